@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Bridador.BaseOper;
+
+namespace Bridador.Start
+{
+    /// <summary>
+    /// Bridador的启动程序：Bridador.exe [-w 工作空间] [功能名]。给出功能名时直接打开或运行该功能
+    /// </summary>
+    public static class Program
+    {
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            StartContext context = new StartContext { ConfigPath = BaseOperate.GetFrameConfigPath() };
+            string strJob = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "-w" && i + 1 < args.Length)
+                {
+                    context.Workspace = Path.GetFullPath(args[++i]);
+                }
+                else
+                {
+                    strJob = args[i];
+                }
+            }
+            Application.EnableVisualStyles();
+            if (string.IsNullOrEmpty(strJob))
+            {
+                Application.Run(new MainForm(context));
+                return 0;
+            }
+            StartJob job = JobList.GetAll().FirstOrDefault(j => j.Name == strJob);
+            if (job == null)
+            {
+                Console.Error.WriteLine("没有这项功能：" + strJob);
+                return 2;
+            }
+            object objResult = job.Run(context);
+            Form frm = objResult as Form;
+            if (frm != null)
+            {
+                Application.Run(frm);
+            }
+            else
+            {
+                Console.WriteLine(objResult);
+            }
+            return 0;
+        }
+    }
+}
