@@ -502,7 +502,7 @@ namespace Bridador.BaseStat
         #endregion
 
         #region  字符串相关
-        [Obsolete("该代码已过时，请使用字符串相关函数替代,如String,list",true)]
+        [Obsolete("该代码已过时，请使用字符串相关函数替代,如String,list")]
         public static bool DealstrArray(List<string> liststr, ref string[] str)
         {
             if (liststr == null)
@@ -529,7 +529,7 @@ namespace Bridador.BaseStat
 
         }
 
-        [Obsolete("该代码已过时，请使用字符串相关函数替代,如String,list", true)]
+        [Obsolete("该代码已过时，请使用字符串相关函数替代,如String,list")]
         public static bool DealArrayToList(string[] arrStr, ref List<string> liststr)
         {
             if (arrStr == null)
@@ -548,7 +548,7 @@ namespace Bridador.BaseStat
             return true;
         }
 
-        [Obsolete("该代码已过时，请使用字符串相关函数替代,如String,list", true)]
+        [Obsolete("该代码已过时，请使用字符串相关函数替代,如String,list")]
         public static bool ListToList(List<string> ListstrFrom, ref List<string> ListstrTo)
         {
             if (ListstrFrom == null || ListstrTo == null)

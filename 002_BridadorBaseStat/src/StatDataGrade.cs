@@ -9,6 +9,7 @@ namespace Bridador.BaseStat
         Town_Data = 1,
         Country_Data = 2,
         City_Data = 3,
-        Province_Data = 4
+        Province_Data = 4,
+        STAT_PRO = Province_Data, STAT_VILLAGE = Village_Data
     }
 }

@@ -17,7 +17,6 @@ using Bridador.ToolOper;
 using Bridador.BaseGisOper;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
-using MapGIS.GeoObjects.Symbol;
 using MapGIS.GeoObjects.Geometry;
 using System.Data.SQLite;
 using System.IO;

@@ -1,7 +1,6 @@
 using Bridador.BaseGisOper;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.Geom;
 using MapGIS.SpatialAnalysis;
 using System;
 using System.Collections.Generic;

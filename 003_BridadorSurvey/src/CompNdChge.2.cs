@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.Geometries;
 
 using Bridador.BaseOper;
 

@@ -2,7 +2,6 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
-using MapGIS.GeoObjects.GeomPrimitives;
 using MapGIS.GeoObjects.Info;
 using Bridador.BaseGisOper;
 using Bridador.BaseSurvey;
@@ -12,7 +11,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Bridador.BaseGisOper.GisFileOper;
-using MapGIS.GeoObjects.Conver;
 
 namespace Bridador.Survey
 {

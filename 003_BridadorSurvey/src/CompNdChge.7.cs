@@ -18,7 +18,6 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoMap;
-using MapGIS.GeoObjects.Metadata;
 using MapGIS.SpatialAnalysis;
 using MapGIS.UI.Controls;
 

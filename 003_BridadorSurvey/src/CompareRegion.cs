@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Data;
 using MapGIS.GeoDataBase;
-using MapGIS.GeoObjects.BaseStruct;
 using MapGIS.GeoObjects.SpatialRef;
 using Bridador.BaseGisOper;
 using Bridador.ToolOper;

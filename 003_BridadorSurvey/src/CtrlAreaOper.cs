@@ -11,7 +11,6 @@ using MapGIS.Analysis.SpatialAnalysis;
 
 using Bridador.BaseOper;
 using Bridador.DcMainUI;
-using MapGIS.GeoObjects.Sql;
 using Bridador.GisOper;
 using Bridador.BaseClrCls;
 using MapGIS.GeoMap;

@@ -10,7 +10,6 @@ using MapGIS.GeoObjects.Att;
 using System.Collections.Generic;
 using MapGIS.GeoObjects.Geometry;
 using GeoLib;
-using MapGIS.GeoObjects.NetWork;
 using Bridador.GeoSqlite3;
 using System.Linq;
 using Bridador.ToolOper;

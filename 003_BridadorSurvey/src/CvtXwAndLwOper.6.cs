@@ -23,7 +23,6 @@ using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Info;
 using MapGIS.GeoDataBase;
 using MapGIS.PluginEngine;
-using MapGIS.GeoObjects.Carto;
 using MapGIS.GeoServices.ServiceMap;
 
 

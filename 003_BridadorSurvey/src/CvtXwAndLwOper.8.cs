@@ -3,7 +3,6 @@ using Bridador.BaseOper;
 using Bridador.BaseGisOper;
 using Bridador.MGBaseSurvey;
 using MapGIS.GeoDataBase;
-using MapGIS.GeoObjects.VectorFeature;
 using MapGIS.GeoObjects.Att;
 
 namespace Bridador.Survey

@@ -14,7 +14,6 @@ using MapGIS.Desktop.UI.Controls;
 using Bridador.BaseGisOper;
 using Bridador.BaseOper;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.Base;
 using Bridador.GISControlClr;
 using Bridador.BaseGisOper.BaseMapLayer;
 using MapGIS.GeoDataBase;

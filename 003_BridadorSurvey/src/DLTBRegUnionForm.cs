@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
-using MapGIS.GeoObjects.Annotations;
 using Bridador.BaseOper;
 using MapGIS.GeoMap;
 using MapGIS.UI.Controls;
@@ -21,7 +20,6 @@ using Bridador.Subject;
 using Bridador.BaseDC;
 using MapGIS.WorkSpaceEngine;
 using Bridador.StatEngine;
-using MapGIS.GeoObjects.VectorObject;
 namespace Bridador.Survey
 {
     public class DLTBRegUnionForm : DevExpress.XtraEditors.XtraForm

@@ -6,7 +6,6 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
-using MapGIS.GeoObjects.Table;
 using System;
 using System.Collections.Generic;
 using System.IO;

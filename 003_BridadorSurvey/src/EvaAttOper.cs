@@ -6,17 +6,10 @@ using System.Windows.Forms;
 
 
 using MapGIS.GeoDataBase;
-using MapGIS.GeoDataBase.SpatialQuery;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.Cartography;
-using MapGIS.GeoObjects.FillPattern;
-using MapGIS.GeoObjects.FillStyle;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
-using MapGIS.GeoObjects.LineStyle;
-using MapGIS.GeoObjects.SymbolStyle;
-using MapGIS.GeoObjects.TextStyle;
 
 using MapGIS.GeoMap;
 

@@ -12,7 +12,6 @@ using Bridador.BaseDC;
 using Bridador.BaseOneMap;
 using Bridador.DataCheck;
 using Bridador.BaseGisOper;
-using MapGIS.GeoObjects.Topos;
 using Bridador.DcMainUI;
 using Bridador.BaseStat;
 using Bridador.MapOut;

@@ -13,7 +13,6 @@ using Bridador.ToolOper;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.SpatialRef;
-using MapGIS.GeoObjects.Symbol;
 using MapGIS.UI.Controls;
 using Field = MapGIS.GeoObjects.Att.Field;
 #endregion

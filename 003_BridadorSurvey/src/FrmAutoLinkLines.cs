@@ -17,7 +17,6 @@ using MapGIS.GeoObjects.Att;
 using System.Xml;
 using DevExpress.XtraTreeList.Nodes;
 using System.Data.SqlClient;
-using MapGIS.GeoObjects.EBProvider;
 using DevExpress.XtraTreeList;
 using MapGIS.PluginEngine;
 using DevExpress.XtraTreeList.Columns;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects;
-using MapGIS.GeoDataBase.Cache;
 using MapGIS.Desktop.UI.Controls;
 using MapGIS.UI.Controls;
 using System.IO;

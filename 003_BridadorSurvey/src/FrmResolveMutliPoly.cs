@@ -15,7 +15,6 @@ using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
-using MapGIS.GeoObjects.SpatialReferences;
 using MapGIS.PluginEngine;
 
 using Bridador.BaseGisOper;

@@ -9,7 +9,6 @@ using Bridador.BaseOper;
 using Bridador.JxEdit;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoMap;
-using MapGIS.GeoObjects.GeoText;
 using MapGIS.PluginEngine;
 using MapGIS.GISControl;
 

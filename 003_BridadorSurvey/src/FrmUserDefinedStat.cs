@@ -24,7 +24,6 @@ using System.Drawing.Printing;
 using FastReport;
 using System.Drawing.Drawing2D;
 using MapGIS.Draw;
-using MapGIS.GeoObjects.Base;
 using System.IO;
 using MapGIS.Project;
 using Bridador.BaseArcFileGDB;

@@ -4,13 +4,6 @@ using System.Windows.Forms;
 
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.SpatialRef;
-using MapGIS.GeoObjects.Attachments;
-using MapGIS.GeoObjects.Styles;
-using MapGIS.GeoObjects.Raster;
-using MapGIS.GeoObjects.Cors;
-using MapGIS.GeoObjects.Wnds;
-using MapGIS.GeoObjects.Toolkit;
-using MapGIS.GeoObjects.Geometries;
 
 using MapGIS.GeoDataBase;
 

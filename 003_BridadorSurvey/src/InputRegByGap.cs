@@ -7,8 +7,6 @@ using System.Windows.Forms;
 
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Info;
-using MapGIS.GeoObjects.VectorObj;
-using MapGIS.GeoObjects.Graph;
 
 using MapGIS.GeoDataBase;
 using MapGIS.GISControl;

@@ -30,7 +30,6 @@ using Bridador.DataCheck;
 using Bridador.MGBaseSurvey;
 using Bridador.BaseStat;
 using System.Windows.Forms;
-using MapGIS.GeoObjects.Algorithm;
 
 namespace Bridador.Survey
 {

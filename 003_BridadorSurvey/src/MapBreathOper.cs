@@ -6,9 +6,7 @@ using System.Data;
 
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Geometry;
-using MapGIS.GeoObjects.BaseAccess;
 using DevExpress.XtraEditors;
-using MapGIS.GeoObjects.BaseOperation;
 using MapGIS.UI.Controls;
 using Bridador.BaseOper;
 using Bridador.BaseFormMsg;

@@ -14,9 +14,8 @@ using Bridador.DataCheck.DataCheck;
 using Bridador.Subject;
 using Bridador.MGBaseSurvey.MGGeoParseSurvey;
 using Bridador.GisOper;
-using MapGIS.GeoDatabase;
+using MapGIS.GeoDataBase;
 using Bridador.BaseSurvey;
-using MapGIS.GeoDatabase.SFGeodatabase;
 namespace Bridador.Survey
 {
     /// <summary>

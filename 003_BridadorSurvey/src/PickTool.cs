@@ -4,9 +4,6 @@ using System.Linq;
 using MapGIS.GISControl;
 using MapGIS.GeoObjects.SpatialRef;
 using MapGIS.GeoObjects.Geometry;
-using MapGIS.GeoObjects.FeatureWork;
-using MapGIS.GeoObjects.VectorObj;
-using MapGIS.GeoObjects.ClientFeatureLib;
 using MapGIS.GeoMap;
 using MapGIS.GeoDataBase;
 

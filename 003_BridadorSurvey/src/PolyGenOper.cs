@@ -2,7 +2,6 @@ namespace Bridador.Survey
 {
     using MapGIS.Analysis.SpatialAnalysis;
     using MapGIS.GeoDataBase;
-    using MapGIS.GeoDataBase.Attribute;
     using MapGIS.GeoMap;
     using MapGIS.GeoObjects;
     using MapGIS.GeoObjects.Att;

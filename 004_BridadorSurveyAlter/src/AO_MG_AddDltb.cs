@@ -8,7 +8,6 @@ using Bridador.ToolOper;
 using MapGIS.Analysis.SpatialAnalysis;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.BasicTypes;
 using MapGIS.GeoObjects.Geometry;
 using System;
 using System.Collections.Generic;

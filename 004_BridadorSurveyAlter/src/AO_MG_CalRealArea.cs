@@ -1,8 +1,6 @@
 using Bridador.ToolOper;
 using MapGIS.GeoDataBase;
 using Bridador.BaseOper;
-using MapGIS.GeoObjects.SpecialData;
-using MapGIS.GeoObjects.VectorObjs;
 
 
 namespace Bridador.SurveyAlter

@@ -4,7 +4,6 @@ using MapGIS.Analysis.SpatialAnalysis;
 using Bridador.GisOper;
 using MapGIS.GeoDataBase;
 using Bridador.BaseOper;
-using MapGIS.GeoObjects.SpecialData;
 using Bridador.BaseSurveyAlter;
 
 

@@ -2,7 +2,6 @@ using System.Linq;
 using Bridador.GeoSqlite3;
 using Bridador.BaseOper;
 using MapGIS.GeoDataBase;
-using MapGIS.GeoObjects.Domain;
 using MapGIS.GeoObjects.Att;
 using Bridador.MGBaseSurvey;
 using MapGIS.GeoObjects;

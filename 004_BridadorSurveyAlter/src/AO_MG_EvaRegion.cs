@@ -1,6 +1,5 @@
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects;
-using MapGIS.GeoObjects.Domain;
 using Bridador.BaseOper;
 using MapGIS.GeoDataBase;
 using Bridador.GeoSqlite3;

@@ -5,7 +5,7 @@ using System.Xml;
 using System.IO;
 using System.Data;
 using System.Windows.Forms;
-using MapGIS.GeoDatabase;
+using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using Bridador.DcMainUI;
 

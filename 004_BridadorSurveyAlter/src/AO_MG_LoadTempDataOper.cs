@@ -6,7 +6,6 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
-using MapGIS.GeoObjects.Cfg;
 using Bridador.BaseAlter;
 using Bridador.BaseGisOper;
 using Bridador.BaseOper;

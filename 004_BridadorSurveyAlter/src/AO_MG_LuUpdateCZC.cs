@@ -12,8 +12,6 @@ using MapGIS.GeoMap;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GISControl;
-using MapGIS.GeoObjects.Symbol;
-using MapGIS.GeoObjects.LabelObject;
 using MapGIS.MapEditor;
 using MapGIS.Analysis.SpatialAnalysis;
 

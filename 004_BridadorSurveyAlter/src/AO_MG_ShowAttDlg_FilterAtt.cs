@@ -1,6 +1,5 @@
 using Bridador.BaseOper;
 using MapGIS.GeoDataBase;
-using MapGIS.GeoObjects.VectorObjs;
 using Bridador.BaseGisOper;
 using MapGIS.GeoMap;
 using Bridador.MGBaseSurvey;

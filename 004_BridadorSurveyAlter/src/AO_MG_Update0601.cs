@@ -2,19 +2,12 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Geo = MapGIS.GeoObjects;
-using GeoComm = MapGIS.GeoObjects.Commons;
-using GeoGlobe = MapGIS.GeoObjects.GlobeType;
-using GeoGMap = MapGIS.GeoObjects.GraphicMap;
 using GeoGeometry = MapGIS.GeoObjects.Geometry;
-using GeoSymbol2D = MapGIS.GeoObjects.Symbol2Ds;
-using GeoRender = MapGIS.GeoObjects.Renders;
 
 using GD = MapGIS.GeoDataBase;
 using GA = MapGIS.GeoObjects.Att;
 
 using MG = MapGIS;
-using Draw = MapGIS.GeoObjects.Draw;
-using Render = MapGIS.GeoObjects.Renders;
 
 using GMap = MapGIS.GisControl;
 using CGInter = MapGIS.OfficeControl;

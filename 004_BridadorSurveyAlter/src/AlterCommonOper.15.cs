@@ -11,7 +11,6 @@ using MapGIS.UI.Controls;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoDataBase.AttDb;
 using MapGIS.GeoMap;
 using MapGIS.PluginEngine;
 using Bridador.JxEdit;

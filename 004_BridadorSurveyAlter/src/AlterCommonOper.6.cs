@@ -1,6 +1,5 @@
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.Filter;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
 using MapGIS.Spatial;

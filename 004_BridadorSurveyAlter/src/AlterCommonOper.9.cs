@@ -7,7 +7,6 @@ using System.Data;
 using DevExpress.XtraGrid.Columns;
 
 using MapGIS.GeoObjects.Geometry;
-using MapGIS.GeoObjects.Annotation;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
@@ -22,7 +21,6 @@ using Bridador.BaseOper;
 using Bridador.BaseOper.DataStore;
 using Bridador.BaseOper.Config;
 using DevExpress.Data.Filtering;
-using MapGIS.Server;
 using Bridador.DataCheck;
 
 using Bridador.BasePluginEngine;

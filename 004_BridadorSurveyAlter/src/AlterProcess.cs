@@ -6,7 +6,6 @@ using MapGIS.GeoDataBase;
 using MapGIS.GISControl;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Geometry;
-using MapGIS.GeoDataBase.GTO;
 using DevExpress.XtraEditors;
 using MapGIS.GeoMap;
 using MapGIS.UI.Controls;

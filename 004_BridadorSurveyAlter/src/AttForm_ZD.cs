@@ -9,7 +9,6 @@ using DevExpress.XtraEditors;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoMap;
 using MapGIS.GeoObjects;
-using MapGIS.GeoObjects.BasicTypes;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GISControl;
 

@@ -1,17 +1,10 @@
 using Bridador.BaseOper;
 
-using MapGIS.GeoObjects.Classify;
 using MapGIS.GeoObjects;
-using MapGIS.GeoObjects.Basic;
-using MapGIS.GeoObjects.Base;
-using MapGIS.GeoObjects.Plots;
-using MapGIS.GeoObjects.Charts;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.Filters;
 
 using MapGIS.GeoDataBase;
 using MapGIS.GeoDataBase.Config;
-using MapGIS.GeoDataBase.QueryFilter;
 
 using MapGIS.GeoMap.Mxd;
 using MapGIS.GeoMap.Layer;
@@ -23,7 +16,6 @@ using MapGIS.GeoMap;
 using MapGIS.GeoMap.Ccs;
 
 using MapGIS.Util;
-using MapGIS.Geometry;
 using MapGIS.Algorithm;
 using MapGIS.Algorithm.GeomAround;
 

@@ -7,7 +7,6 @@ using System.Xml;
 using System.IO;
 using Bridador.BaseOper;
 using Bridador.SurveyAlter;
-using MapGIS.GeoDataBase.QueryFilter;
 using MapGIS.GeoObjects.Att;
 
 namespace Bridador.SurveyAlter

@@ -12,8 +12,6 @@ using MapGIS.GISControl;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.Entity;
-using MapGIS.GeoObjects.Layer;
 using Bridador.SurveyAlter;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Base;

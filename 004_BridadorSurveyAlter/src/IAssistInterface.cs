@@ -11,14 +11,12 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.MapEditor;
 using System.IO;
-using MapGIS.GeoObjects.SpatialAnalysis;
 using Bridador.BaseOper;
 using Bridador.BaseAlter;
 using Bridador.BaseGisOper;
 using Bridador.GisOper;
 using Bridador.JxEdit;
 using DevExpress.XtraEditors;
-using MapGIS.GeoObjects.MapServices;
 
 using System.Windows.Forms;
 

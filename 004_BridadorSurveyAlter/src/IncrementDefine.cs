@@ -11,7 +11,6 @@ using MapGIS.MapEditor.Plugin;
 
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.BasicGeoms;
 using Bridador.BaseOneMap;
 using Bridador.DataCheck;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Bridador.BaseOper;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.BasicGeoms;
 using Bridador.BaseDC;
 using Bridador.BaseAlter;
 using Bridador.BaseGisOper;

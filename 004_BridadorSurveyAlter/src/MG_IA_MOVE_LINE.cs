@@ -27,7 +27,6 @@ using Bridador.JxEdit;
 
 using MapGIS.GeoDataBase;
 using MapGIS.GeoDataBase.Convert;
-using MapGIS.GeoDataBase.MDLayer;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Att;
@@ -43,7 +42,6 @@ using System.Data.SQLite;
 using MapGIS.MapEditor.Plugin;
 using MapGIS.PluginEngine;
 using MapGIS.OfficeControl;
-using MapGIS.GeoObjects.Graph;
 
 namespace Bridador.SurveyAlter
 {

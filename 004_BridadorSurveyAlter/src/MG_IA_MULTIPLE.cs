@@ -9,7 +9,6 @@ namespace Bridador.SurveyAlter
     using MapGIS.GeoObjects.Att;
     using MapGIS.GeoObjects.Geometry;
     using MapGIS.GeoObjects.Info;
-    using MapGIS.GeoObjects.UniMapMetaData;
     using MapGIS.GISControl;
     using MapGIS.GeoMap;
     using MapGIS.PluginEngine;

@@ -7,7 +7,6 @@ using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
-using MapGIS.GeoObjects.UniMapMetaData;
 using MapGIS.GISControl;
 using MapGIS.GeoMap;
 using MapGIS.PluginEngine;

@@ -5,7 +5,6 @@ using System.Data.SQLite;
 using System.IO;
 
 using MapGIS.GeoDataBase;
-using MapGIS.GeoObjects.Feature;
 using MapGIS.GeoObjects.Att;
 
 using Bridador.BaseGisOper;

@@ -11,7 +11,6 @@ using MapGIS.GeoObjects.Att;
 using MapGIS.GISControl;
 using MapGIS.GeoMap;
 using MapGIS.PluginEngine;
-using MapGIS.GeoObjects.Symbol;
 
 
 namespace Bridador.SurveyAlter

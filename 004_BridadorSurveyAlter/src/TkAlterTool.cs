@@ -1,6 +1,5 @@
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoObjects.Cfg;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
 using Bridador.BaseAlter;

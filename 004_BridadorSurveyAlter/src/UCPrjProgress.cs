@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using MapGIS.GeoDataBase;
 using MapGIS.GISControl;
 using MapGIS.GeoObjects.Geometry;
-using MapGIS.GeoDataBase.GTO;
 using DevExpress.XtraEditors;
 using MapGIS.GeoMap;
 using MapGIS.UI.Controls;

@@ -7,7 +7,7 @@ namespace Bridador.BaseOper
     /// <summary>
     /// 框架的路径与配置
     /// </summary>
-    public class BaseOperate
+    public partial class BaseOperate
     {
         /// <summary>
         /// 框架配置文件夹：环境变量 BRIDADOR_CONFIG，或程序配置 FrameConfigPath，否则为程序目录下的 Config

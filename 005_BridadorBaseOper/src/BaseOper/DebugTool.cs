@@ -5,7 +5,7 @@ namespace Bridador.BaseOper
     /// <summary>
     /// 调试工具
     /// </summary>
-    public class DebugTool
+    public partial class DebugTool
     {
         /// <summary>
         /// 输出带时间的调试信息

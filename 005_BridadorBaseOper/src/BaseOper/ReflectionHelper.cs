@@ -42,7 +42,12 @@ namespace Bridador.BaseOper
 
         private static Assembly LoadAssembly(string strDllName)
         {
-            string strName = Path.GetFileNameWithoutExtension(strDllName);
+            // 程序集名里可有点（Bridador.BaseStat），只去掉.dll后缀
+            string strName = Path.GetFileName(strDllName);
+            if (strName.EndsWith(".dll", StringComparison.OrdinalIgnoreCase))
+            {
+                strName = strName.Substring(0, strName.Length - 4);
+            }
             foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
             {
                 if (string.Equals(asm.GetName().Name, strName, StringComparison.OrdinalIgnoreCase))

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace Bridador.Survey
+namespace Bridador.BaseOper
 {
     /// <summary>
     /// 属性错误提示窗口

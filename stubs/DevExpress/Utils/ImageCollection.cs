@@ -1,0 +1,57 @@
+// Stand-in for DevExpress: image collection component and the small helper types of DevExpress.Utils.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DevExpress.Utils
+{
+    /// <summary>Images of a list (kept in a WinForms ImageList).</summary>
+    public class ImageCollection : Component, ISupportInitialize
+    {
+        private readonly ImageList m_il = new ImageList();
+
+        public ImageCollection() { }
+        public ImageCollection(IContainer container) { if (container != null) container.Add(this); }
+
+        public ImageList.ImageCollection Images { get { return m_il.Images; } }
+        public Size ImageSize { get { return m_il.ImageSize; } set { m_il.ImageSize = value; } }
+        public ImageCollectionStreamer ImageStream { get; set; }
+        internal ImageList ImageList { get { return m_il; } }
+
+        public void AddImage(Image img) { m_il.Images.Add(img); }
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+
+    /// <summary>Serialized images of an image collection.</summary>
+    [Serializable]
+    public class ImageCollectionStreamer
+    {
+    }
+
+    /// <summary>Key combination of a shortcut.</summary>
+    public class KeyShortcut
+    {
+        public KeyShortcut(Keys key) { Key = key; }
+        public Keys Key { get; private set; }
+        public static readonly KeyShortcut Empty = new KeyShortcut(Keys.None);
+    }
+
+    /// <summary>Tool tip of several lines.</summary>
+    public class SuperToolTip
+    {
+        public List<object> Items { get; } = new List<object>();
+    }
+
+    internal static class ImageListHelper
+    {
+        /// <summary>Images given as an ImageList or an ImageCollection.</summary>
+        public static ImageList ToImageList(object images)
+        {
+            ImageCollection ic = images as ImageCollection;
+            return ic != null ? ic.ImageList : images as ImageList;
+        }
+    }
+}

@@ -1,0 +1,328 @@
+// Stand-in for DevExpress: text, button, memo, spin, date and combo box editors built on TextBox and ComboBox.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
+using System.Windows.Forms;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+    /// <summary>Text editor (a TextBox).</summary>
+    public class TextEdit : BaseEdit
+    {
+        private string m_strLastValid = "";
+
+        public new RepositoryItemTextEdit Properties { get { return (RepositoryItemTextEdit)base.Properties; } }
+        public int SelectionStart { get { return TextBox.SelectionStart; } set { TextBox.SelectionStart = value; } }
+        public int SelectionLength { get { return TextBox.SelectionLength; } set { TextBox.SelectionLength = value; } }
+        public string SelectedText { get { return TextBox.SelectedText; } set { TextBox.SelectedText = value; } }
+        public override void SelectAll() { TextBox.SelectAll(); }
+        public void DeselectAll() { TextBox.DeselectAll(); }
+        public void Paste(string strText) { TextBox.Paste(strText); }
+
+        protected TextBox TextBox { get { return Inner as TextBox; } }
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemTextEdit(); }
+        protected override Control CreateInner() { return new TextBox(); }
+
+        protected override void ApplyProperties()
+        {
+            TextBox tb = TextBox;
+            if (tb == null) return;
+            tb.ReadOnly = Properties.ReadOnly;
+            tb.MaxLength = Properties.MaxLength > 0 ? Properties.MaxLength : 32767;
+            tb.PasswordChar = Properties.PasswordChar;
+            tb.BorderStyle = Properties.BorderStyle == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
+        }
+
+        /// <summary>Typed text passes the mask or is turned back.</summary>
+        protected override void OnInnerTextChanged()
+        {
+            if (!Properties.Mask.IsValid(Inner.Text))
+            {
+                int iPos = Math.Max(0, TextBox.SelectionStart - 1);
+                SetInnerText(m_strLastValid);
+                TextBox.SelectionStart = Math.Min(iPos, m_strLastValid.Length);
+                return;
+            }
+            m_strLastValid = Inner.Text;
+            base.OnInnerTextChanged();
+        }
+
+        protected override void ShowValue()
+        {
+            base.ShowValue();
+            m_strLastValid = Inner.Text;
+        }
+    }
+
+    /// <summary>Text editor with buttons beside it.</summary>
+    public class ButtonEdit : TextEdit
+    {
+        private readonly Panel m_pnlButtons = new Panel();
+
+        public ButtonEdit()
+        {
+            m_pnlButtons.Dock = DockStyle.Right;
+            m_pnlButtons.Width = 0;
+            Controls.Add(m_pnlButtons);
+            Properties.Buttons.Changed += delegate { BuildButtons(); };
+        }
+
+        public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
+        public event ButtonPressedEventHandler ButtonClick;
+        public event ButtonPressedEventHandler ButtonPressed;
+
+        /// <summary>Fires the button events as a click on the button does.</summary>
+        public void PerformClick(EditorButton button)
+        {
+            ButtonPressedEventArgs e = new ButtonPressedEventArgs(button);
+            Properties.RaiseButtonClick(this, e);
+            if (ButtonPressed != null) ButtonPressed(this, e);
+            if (ButtonClick != null) ButtonClick(this, e);
+        }
+
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemButtonEdit(); }
+
+        protected override void ApplyProperties()
+        {
+            base.ApplyProperties();
+            if (TextBox != null && Properties.TextEditStyle != TextEditStyles.Standard) TextBox.ReadOnly = true;
+        }
+
+        /// <summary>Whether a button is shown by the inner control itself (the arrow of a combo box).</summary>
+        protected virtual bool IsInnerButton(EditorButton button) { return false; }
+
+        private void BuildButtons()
+        {
+            m_pnlButtons.Controls.Clear();
+            int iWidth = 0;
+            foreach (EditorButton eb in Properties.Buttons)
+            {
+                if (!eb.Visible || IsInnerButton(eb)) continue;
+                Button btn = new Button();
+                btn.Text = string.IsNullOrEmpty(eb.Caption) ? ButtonText(eb.Kind) : eb.Caption;
+                btn.Image = eb.Image;
+                btn.Enabled = eb.Enabled;
+                btn.Width = eb.Width > 0 ? eb.Width : 22;
+                btn.Dock = DockStyle.Left;
+                EditorButton ebThis = eb;
+                btn.Click += delegate { PerformClick(ebThis); };
+                m_pnlButtons.Controls.Add(btn);
+                btn.BringToFront();
+                iWidth += btn.Width;
+            }
+            m_pnlButtons.Width = iWidth;
+        }
+
+        private static string ButtonText(ButtonPredefines kind)
+        {
+            switch (kind)
+            {
+                case ButtonPredefines.Ellipsis: return "...";
+                case ButtonPredefines.Delete: return "×";
+                case ButtonPredefines.Plus: return "+";
+                case ButtonPredefines.Minus: return "-";
+                case ButtonPredefines.OK: return "OK";
+                case ButtonPredefines.Combo:
+                case ButtonPredefines.DropDown:
+                case ButtonPredefines.Down: return "▼";
+                case ButtonPredefines.Up: return "▲";
+                default: return "";
+            }
+        }
+    }
+
+    /// <summary>Multi-line text editor.</summary>
+    public class MemoEdit : TextEdit
+    {
+        public MemoEdit() { TextBox.Multiline = true; TextBox.ScrollBars = ScrollBars.Vertical; Size = new Size(100, 96); }
+
+        public new RepositoryItemMemoEdit Properties { get { return (RepositoryItemMemoEdit)base.Properties; } }
+        public string[] Lines { get { return TextBox.Lines; } set { EditValue = string.Join(Environment.NewLine, value); } }
+
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemMemoEdit(); }
+
+        protected override void ApplyProperties()
+        {
+            base.ApplyProperties();
+            TextBox.ScrollBars = Properties.ScrollBars;
+            TextBox.WordWrap = Properties.WordWrap;
+        }
+    }
+
+    /// <summary>Number editor with up/down buttons: EditValue is a decimal.</summary>
+    public class SpinEdit : ButtonEdit
+    {
+        public SpinEdit() { base.EditValue = 0m; }
+
+        public new RepositoryItemSpinEdit Properties { get { return (RepositoryItemSpinEdit)base.Properties; } }
+
+        public decimal Value
+        {
+            get { return ToDecimal(EditValue); }
+            set { EditValue = value; }
+        }
+
+        public override object EditValue
+        {
+            get { return base.EditValue; }
+            set { base.EditValue = value == null || value is DBNull ? value : (object)Properties.Limit(ToDecimal(value)); }
+        }
+
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemSpinEdit(); }
+
+        protected override void OnInnerTextChanged()
+        {
+            decimal d;
+            if (decimal.TryParse(Inner.Text, NumberStyles.Any, CultureInfo.CurrentCulture, out d))
+            {
+                if (!Properties.IsFloatValue) d = Math.Truncate(d);
+                ChangeValueByUser(Properties.Limit(d));
+                OnTextChanged(EventArgs.Empty);
+            }
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (Properties.ReadOnly) return;
+            if (e.KeyCode == Keys.Up) ChangeValueByUser(Properties.Limit(Value + Properties.Increment));
+            else if (e.KeyCode == Keys.Down) ChangeValueByUser(Properties.Limit(Value - Properties.Increment));
+            else return;
+            ShowValue();
+        }
+
+        private static decimal ToDecimal(object value)
+        {
+            if (value == null || value is DBNull) return 0m;
+            decimal d;
+            if (value is string) return decimal.TryParse((string)value, out d) ? d : 0m;
+            return Convert.ToDecimal(value, CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>Date editor: EditValue is a DateTime.</summary>
+    public class DateEdit : ButtonEdit
+    {
+        public new RepositoryItemDateEdit Properties { get { return (RepositoryItemDateEdit)base.Properties; } }
+        public DateTime DateTime
+        {
+            get { return EditValue is DateTime ? (DateTime)EditValue : DateTime.MinValue; }
+            set { EditValue = value; }
+        }
+
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemDateEdit(); }
+
+        protected override void OnInnerTextChanged()
+        {
+            DateTime dt;
+            if (DateTime.TryParse(Inner.Text, out dt)) ChangeValueByUser(dt);
+            OnTextChanged(EventArgs.Empty);
+        }
+    }
+
+    /// <summary>Editor with a drop-down.</summary>
+    public class PopupBaseEdit : ButtonEdit
+    {
+        public new RepositoryItemPopupBase Properties { get { return (RepositoryItemPopupBase)base.Properties; } }
+        public bool IsPopupOpen { get; protected set; }
+        public event EventHandler QueryPopUp;
+        public virtual void ShowPopup() { IsPopupOpen = true; if (QueryPopUp != null) QueryPopUp(this, EventArgs.Empty); Properties.RaisePopup(this); }
+        public virtual void ClosePopup() { IsPopupOpen = false; Properties.RaiseClosed(this); }
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupBase(); }
+    }
+
+    /// <summary>Combo box editor (a ComboBox); EditValue is the chosen item or the typed text.</summary>
+    public class ComboBoxEdit : PopupBaseEdit
+    {
+        public ComboBoxEdit()
+        {
+            ComboBox.SelectedIndexChanged += delegate { if (!Syncing) OnComboSelected(); };
+            ComboBox.DropDown += delegate { ShowPopup(); };
+            ComboBox.DropDownClosed += delegate { ClosePopup(); };
+        }
+
+        public new RepositoryItemComboBox Properties { get { return (RepositoryItemComboBox)base.Properties; } }
+        public event EventHandler SelectedIndexChanged;
+        public event EventHandler SelectedValueChanged;
+
+        public int SelectedIndex
+        {
+            get { return Properties.Items.IndexOf(EditValue); }
+            set { EditValue = value >= 0 && value < Properties.Items.Count ? Properties.Items[value] : null; }
+        }
+
+        public object SelectedItem
+        {
+            get { int i = SelectedIndex; return i >= 0 ? Properties.Items[i] : null; }
+            set { EditValue = value; }
+        }
+
+        protected ComboBox ComboBox { get { return (ComboBox)Inner; } }
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemComboBox(); }
+        protected override Control CreateInner() { return new ComboBox(); }
+        protected override bool IsInnerButton(EditorButton button) { return button.Kind == ButtonPredefines.Combo || button.Kind == ButtonPredefines.DropDown; }
+
+        protected override void ApplyProperties()
+        {
+            ComboBox cb = ComboBox;
+            Syncing = true;
+            try
+            {
+                cb.BeginUpdate();
+                cb.Items.Clear();
+                foreach (object o in Properties.Items) cb.Items.Add(o ?? "");
+                cb.EndUpdate();
+                cb.Sorted = Properties.Sorted;
+                cb.MaxDropDownItems = Math.Max(1, Properties.DropDownRows);
+                cb.DropDownStyle = Properties.TextEditStyle == TextEditStyles.Standard && !Properties.ReadOnly ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+                cb.Enabled = !Properties.ReadOnly;
+            }
+            finally { Syncing = false; }
+            ShowValue();
+        }
+
+        protected override void ShowValue()
+        {
+            ComboBox cb = ComboBox;
+            int i = Properties.Items.IndexOf(EditValue);
+            Syncing = true;
+            try
+            {
+                if (i >= 0 && i < cb.Items.Count) cb.SelectedIndex = i;
+                else
+                {
+                    cb.SelectedIndex = -1;
+                    if (cb.DropDownStyle == ComboBoxStyle.DropDown) cb.Text = DisplayText;
+                }
+            }
+            finally { Syncing = false; }
+            OnTextChanged(EventArgs.Empty);
+        }
+
+        protected override void OnEditValueChanged()
+        {
+            base.OnEditValueChanged();
+            Properties.RaiseSelectedIndexChanged(this);
+            if (SelectedIndexChanged != null) SelectedIndexChanged(this, EventArgs.Empty);
+            if (SelectedValueChanged != null) SelectedValueChanged(this, EventArgs.Empty);
+        }
+
+        private void OnComboSelected()
+        {
+            int i = ComboBox.SelectedIndex;
+            if (i >= 0 && i < Properties.Items.Count) ChangeValueByUser(Properties.Items[i]);
+        }
+
+        protected override void OnInnerTextChanged()
+        {
+            if (ComboBox.SelectedIndex < 0 && ComboBox.DropDownStyle == ComboBoxStyle.DropDown)
+            {
+                ChangeValueByUser(ComboBox.Text);
+            }
+            OnTextChanged(EventArgs.Empty);
+        }
+    }
+}

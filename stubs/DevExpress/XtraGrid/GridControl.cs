@@ -1,0 +1,283 @@
+// Stand-in for DevExpress: the grid control, a DataGridView that shows its DataSource through its main view.
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.LookAndFeel;
+using DevExpress.Utils;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid;
+
+namespace DevExpress.XtraGrid
+{
+    public class ViewRepositoryCollection : Collection<BaseView>
+    {
+        public void AddRange(BaseView[] views) { foreach (BaseView v in views) Add(v); }
+    }
+
+    /// <summary>Navigator bar under the grid (its settings are held).</summary>
+    public class ControlNavigator
+    {
+        public Padding Margin { get; set; }
+        public bool Visible { get; set; }
+    }
+
+    /// <summary>Grid control: shows the rows of DataSource in a DataGridView as its main view lays them out.</summary>
+    public class GridControl : UserControl, ISupportInitialize
+    {
+        public const int InvalidRowHandle = -2147483648;
+        public const int NewItemRowHandle = -2147483647;
+        public const int AutoFilterRowHandle = -2147483646;
+
+        private readonly DataGridView m_dgv = new DataGridView();
+        private BaseView m_mainView;
+        private object m_dataSource;
+        private string m_strDataMember = "";
+        private int m_iLock;
+
+        public GridControl()
+        {
+            m_dgv.Dock = DockStyle.Fill;
+            m_dgv.AutoGenerateColumns = false;
+            m_dgv.AllowUserToAddRows = false;
+            m_dgv.AllowUserToDeleteRows = false;
+            m_dgv.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            m_dgv.MultiSelect = false;
+            m_dgv.BackgroundColor = SystemColors.Window;
+            Controls.Add(m_dgv);
+            WireGrid();
+        }
+
+        internal DataGridView Grid { get { return m_dgv; } }
+        public ViewRepositoryCollection ViewCollection { get; } = new ViewRepositoryCollection();
+        public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
+        public ControlNavigator EmbeddedNavigator { get; } = new ControlNavigator();
+        public bool UseEmbeddedNavigator { get; set; }
+        public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+        public object MenuManager { get; set; }
+        public BaseView DefaultView { get { return MainView; } }
+        public BaseView FocusedView { get { return MainView; } set { } }
+
+        public BaseView MainView
+        {
+            get { return m_mainView; }
+            set
+            {
+                m_mainView = value;
+                if (value != null && value.GridControl != this) value.GridControl = this;
+                BindView();
+            }
+        }
+
+        [AttributeProvider(typeof(IListSource))]
+        public object DataSource
+        {
+            get { return m_dataSource; }
+            set { m_dataSource = value; BindView(); }
+        }
+
+        public string DataMember
+        {
+            get { return m_strDataMember; }
+            set { m_strDataMember = value ?? ""; BindView(); }
+        }
+
+        public void BeginInit() { m_iLock++; }
+        public void EndInit() { if (--m_iLock <= 0) { m_iLock = 0; BindView(); } }
+        public void BeginUpdate() { m_iLock++; }
+        public void EndUpdate() { EndInit(); }
+        public void ForceInitialize() { BindView(); }
+        public void RefreshDataSource() { if (m_mainView != null) m_mainView.RefreshData(); }
+
+        private ColumnView View { get { return m_mainView as ColumnView; } }
+        private GridView GView { get { return m_mainView as GridView; } }
+
+        private void BindView()
+        {
+            if (m_iLock > 0 || View == null) return;
+            View.Bind(m_dataSource, m_strDataMember);
+            m_dgv.DataSource = View.Rows;
+        }
+
+        /// <summary>Makes the DataGridView's columns from the view's visible columns.</summary>
+        internal void BuildColumns()
+        {
+            ColumnView view = View;
+            if (view == null) return;
+            GridView gv = GView;
+            m_dgv.Columns.Clear();
+            GridColumn[] cols = new GridColumn[view.Columns.Count];
+            view.Columns.CopyTo(cols, 0);
+            Array.Sort(cols, (a, b) => a.VisibleIndex.CompareTo(b.VisibleIndex));
+            bool bEditable = view.OptionsBehavior.Editable && !view.OptionsBehavior.ReadOnly;
+            foreach (GridColumn c in cols)
+            {
+                if (!c.Visible) continue;
+                DataGridViewColumn dc = c.ColumnEdit is RepositoryItemCheckEdit ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                dc.DataPropertyName = c.FieldName;
+                dc.Name = string.IsNullOrEmpty(c.Name) ? c.FieldName : c.Name;
+                dc.HeaderText = c.GetCaption();
+                dc.Width = Math.Max(c.Width, 20);
+                dc.ReadOnly = !bEditable || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly || (c.ColumnEdit != null && c.ColumnEdit.ReadOnly);
+                dc.SortMode = gv != null && !gv.OptionsCustomization.AllowSort || !c.OptionsColumn.AllowSort ? DataGridViewColumnSortMode.NotSortable : DataGridViewColumnSortMode.Automatic;
+                dc.Resizable = c.OptionsColumn.FixedWidth ? DataGridViewTriState.False : DataGridViewTriState.True;
+                dc.Frozen = c.Fixed == FixedStyle.Left;
+                dc.Tag = c;
+                if (c.AppearanceCell.Options.UseTextOptions) dc.DefaultCellStyle.Alignment = ToAlignment(c.AppearanceCell.TextOptions.HAlignment);
+                if (c.AppearanceHeader.Options.UseTextOptions) dc.HeaderCell.Style.Alignment = ToAlignment(c.AppearanceHeader.TextOptions.HAlignment);
+                if (!string.IsNullOrEmpty(c.DisplayFormat.FormatString)) dc.DefaultCellStyle.Format = c.DisplayFormat.FormatString;
+                m_dgv.Columns.Add(dc);
+            }
+            if (gv != null)
+            {
+                m_dgv.RowHeadersVisible = gv.OptionsView.ShowIndicator;
+                if (gv.IndicatorWidth > 0) m_dgv.RowHeadersWidth = Math.Max(gv.IndicatorWidth, 4);
+                m_dgv.ColumnHeadersVisible = gv.OptionsView.ShowColumnHeaders;
+                m_dgv.AutoSizeColumnsMode = gv.OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
+                m_dgv.AllowUserToOrderColumns = gv.OptionsCustomization.AllowColumnMoving;
+                m_dgv.AllowUserToResizeColumns = gv.OptionsCustomization.AllowColumnResizing;
+                m_dgv.AllowUserToResizeRows = gv.OptionsCustomization.AllowRowSizing;
+                m_dgv.AllowUserToDeleteRows = gv.OptionsBehavior.AllowDeleteRows == DefaultBoolean.True;
+                m_dgv.MultiSelect = gv.OptionsSelection.MultiSelect;
+                m_dgv.SelectionMode = gv.OptionsSelection.MultiSelectMode == GridMultiSelectMode.CellSelect ? DataGridViewSelectionMode.CellSelect : DataGridViewSelectionMode.FullRowSelect;
+                if (gv.RowHeight > 0) m_dgv.RowTemplate.Height = gv.RowHeight;
+                if (gv.ColumnPanelRowHeight > 0) m_dgv.ColumnHeadersHeight = gv.ColumnPanelRowHeight;
+                if (gv.Appearance.Row.Options.UseTextOptions) m_dgv.DefaultCellStyle.Alignment = ToAlignment(gv.Appearance.Row.TextOptions.HAlignment);
+                if (gv.Appearance.HeaderPanel.Options.UseTextOptions) m_dgv.ColumnHeadersDefaultCellStyle.Alignment = ToAlignment(gv.Appearance.HeaderPanel.TextOptions.HAlignment);
+            }
+        }
+
+        private static DataGridViewContentAlignment ToAlignment(HorzAlignment h)
+        {
+            return h == HorzAlignment.Center ? DataGridViewContentAlignment.MiddleCenter : h == HorzAlignment.Far ? DataGridViewContentAlignment.MiddleRight : DataGridViewContentAlignment.MiddleLeft;
+        }
+
+        private void WireGrid()
+        {
+            m_dgv.MouseDown += delegate (object s, MouseEventArgs e) { OnMouseDown(e); if (m_mainView != null) m_mainView.RaiseMouseDown(e); };
+            m_dgv.MouseUp += delegate (object s, MouseEventArgs e) { OnMouseUp(e); if (m_mainView != null) m_mainView.RaiseMouseUp(e); };
+            m_dgv.MouseMove += delegate (object s, MouseEventArgs e) { OnMouseMove(e); if (m_mainView != null) m_mainView.RaiseMouseMove(e); };
+            m_dgv.Click += delegate (object s, EventArgs e) { OnClick(e); if (m_mainView != null) m_mainView.RaiseClick(e); };
+            m_dgv.DoubleClick += delegate (object s, EventArgs e) { OnDoubleClick(e); if (m_mainView != null) m_mainView.RaiseDoubleClick(e); };
+            m_dgv.MouseDoubleClick += delegate (object s, MouseEventArgs e) { OnMouseDoubleClick(e); };
+            m_dgv.KeyDown += delegate (object s, KeyEventArgs e) { OnKeyDown(e); if (m_mainView != null) m_mainView.RaiseKeyDown(e); };
+            m_dgv.CellMouseClick += OnCellMouseClick;
+            m_dgv.CellValueChanged += delegate (object s, DataGridViewCellEventArgs e)
+            {
+                if (View != null && e.RowIndex >= 0) View.RaiseCellValueChanged(new CellValueChangedEventArgs(e.RowIndex, View.ColumnOf(m_dgv.Columns[e.ColumnIndex]), View.GetRowCellValue(e.RowIndex, View.ColumnOf(m_dgv.Columns[e.ColumnIndex]))));
+            };
+            m_dgv.CurrentCellDirtyStateChanged += delegate
+            {
+                DataGridViewCell cell = m_dgv.CurrentCell;
+                if (View == null || cell == null || !m_dgv.IsCurrentCellDirty) return;
+                View.RaiseCellValueChanging(new CellValueChangedEventArgs(cell.RowIndex, View.ColumnOf(cell.OwningColumn), cell.EditedFormattedValue));
+                if (cell is DataGridViewCheckBoxCell) m_dgv.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            };
+            m_dgv.CellBeginEdit += delegate (object s, DataGridViewCellCancelEventArgs e)
+            {
+                if (View != null) View.RaiseShowingEditor(e);
+            };
+            m_dgv.CurrentCellChanged += delegate
+            {
+                if (View == null) return;
+                GridColumn col = m_dgv.CurrentCell == null ? null : View.ColumnOf(m_dgv.CurrentCell.OwningColumn);
+                if (col != View.FocusedColumn) View.RaiseFocusedColumnChanged(View.FocusedColumn, col);
+            };
+            m_dgv.CellFormatting += OnCellFormatting;
+            m_dgv.CellPainting += OnCellPainting;
+            m_dgv.RowPostPaint += OnRowPostPaint;
+            m_dgv.Paint += OnGridPaint;
+            m_dgv.DataBindingComplete += delegate
+            {
+                if (GView == null || !GView.HasCalcRowHeight) return;
+                foreach (DataGridViewRow r in m_dgv.Rows)
+                {
+                    RowHeightEventArgs e = new RowHeightEventArgs(r.Index, r.Height);
+                    GView.RaiseCalcRowHeight(e);
+                    if (e.RowHeight > 0) r.Height = e.RowHeight;
+                }
+            };
+            m_dgv.DataError += delegate (object s, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; };
+        }
+
+        private void OnCellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            if (GView == null || e.RowIndex < 0) return;
+            Rectangle rc = m_dgv.GetCellDisplayRectangle(Math.Max(e.ColumnIndex, 0), e.RowIndex, false);
+            MouseEventArgs me = new MouseEventArgs(e.Button, e.Clicks, rc.X + e.X, rc.Y + e.Y, e.Delta);
+            GView.RaiseRowClick(new RowClickEventArgs(me, e.RowIndex));
+            if (e.ColumnIndex >= 0)
+            {
+                GridColumn col = GView.ColumnOf(m_dgv.Columns[e.ColumnIndex]);
+                GView.RaiseRowCellClick(new RowCellClickEventArgs(me, e.RowIndex, col, GView.GetRowCellValue(e.RowIndex, col)));
+            }
+        }
+
+        private void OnCellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            if (GView == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
+            GridColumn col = GView.ColumnOf(m_dgv.Columns[e.ColumnIndex]);
+            if (col != null && col.ColumnEdit != null && !(col.ColumnEdit is RepositoryItemCheckEdit) && !(e.Value is bool))
+            {
+                e.Value = col.ColumnEdit.GetDisplayText(e.Value);
+                e.FormattingApplied = true;
+            }
+            if (!GView.HasCellStyle) return;
+            AppearanceObject app = new AppearanceObject();
+            GView.RaiseRowStyle(new RowStyleEventArgs(e.RowIndex, app));
+            GView.RaiseRowCellStyle(new RowCellStyleEventArgs(e.RowIndex, col, app));
+            if (app.Options.UseBackColor) e.CellStyle.BackColor = app.BackColor;
+            if (app.Options.UseForeColor) e.CellStyle.ForeColor = app.ForeColor;
+            if (app.Options.UseFont) e.CellStyle.Font = app.Font;
+        }
+
+        private void OnCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
+        {
+            if (GView == null || !GView.HasCustomDrawCell || e.RowIndex < 0 || e.ColumnIndex < 0) return;
+            GridColumn col = GView.ColumnOf(m_dgv.Columns[e.ColumnIndex]);
+            string strText = Convert.ToString(e.FormattedValue);
+            AppearanceObject app = new AppearanceObject();
+            RowCellCustomDrawEventArgs args = new RowCellCustomDrawEventArgs(e.Graphics, e.CellBounds, app, e.RowIndex, col, e.Value, strText);
+            GView.RaiseCustomDrawCell(args);
+            if (args.Handled)
+            {
+                e.Handled = true;
+                return;
+            }
+            if (app.Options.UseBackColor) e.CellStyle.BackColor = app.BackColor;
+            if (app.Options.UseForeColor) e.CellStyle.ForeColor = app.ForeColor;
+            if (app.Options.UseFont) e.CellStyle.Font = app.Font;
+            if (args.DisplayText != strText)
+            {
+                e.Paint(e.CellBounds, DataGridViewPaintParts.All & ~DataGridViewPaintParts.ContentForeground);
+                TextRenderer.DrawText(e.Graphics, args.DisplayText, e.CellStyle.Font, e.CellBounds, e.CellStyle.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+                e.Handled = true;
+            }
+        }
+
+        private void OnRowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
+        {
+            if (GView == null || !m_dgv.RowHeadersVisible) return;
+            Rectangle rc = new Rectangle(e.RowBounds.Left, e.RowBounds.Top, m_dgv.RowHeadersWidth, e.RowBounds.Height);
+            IndicatorObjectInfoArgs info = new IndicatorObjectInfoArgs();
+            info.IsRowIndicator = true;
+            RowIndicatorCustomDrawEventArgs args = new RowIndicatorCustomDrawEventArgs(e.Graphics, rc, info.Appearance, e.RowIndex, info);
+            GView.RaiseCustomDrawRowIndicator(args);
+            if (!string.IsNullOrEmpty(info.DisplayText))
+            {
+                TextRenderer.DrawText(e.Graphics, info.DisplayText, m_dgv.RowHeadersDefaultCellStyle.Font, rc, m_dgv.RowHeadersDefaultCellStyle.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Right);
+            }
+        }
+
+        private void OnGridPaint(object sender, PaintEventArgs e)
+        {
+            if (GView == null || GView.DataRowCount > 0) return;
+            Rectangle rc = m_dgv.ClientRectangle;
+            if (m_dgv.ColumnHeadersVisible) rc = new Rectangle(rc.X, rc.Y + m_dgv.ColumnHeadersHeight, rc.Width, Math.Max(0, rc.Height - m_dgv.ColumnHeadersHeight));
+            GView.RaiseCustomDrawEmptyForeground(new CustomDrawEventArgs(e.Graphics, rc, GView.Appearance.Empty));
+        }
+    }
+}

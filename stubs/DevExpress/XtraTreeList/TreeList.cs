@@ -1,0 +1,478 @@
+// Stand-in for DevExpress: the tree list, a TreeView that shows nodes with values per column, check boxes and focus.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Text;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Nodes;
+
+namespace DevExpress.XtraTreeList
+{
+    /// <summary>Tree list: nodes with a value per column, shown in a TreeView (the visible columns' texts side by side).</summary>
+    public class TreeList : UserControl, ISupportInitialize
+    {
+        private readonly TreeView m_tv = new TreeView();
+        private TreeListNode m_focused;
+        private int m_iNextId;
+        private int m_iLock;
+        private bool m_bSyncing;
+        private object m_dataSource;
+        private object m_stateImages;
+        private object m_selectImages;
+
+        public TreeList()
+        {
+            Columns = new TreeListColumnCollection(this);
+            Nodes = new TreeListNodes(this, null);
+            m_tv.Dock = DockStyle.Fill;
+            m_tv.HideSelection = false;
+            Controls.Add(m_tv);
+            m_tv.AfterSelect += delegate (object s, TreeViewEventArgs e) { if (!m_bSyncing) ChangeFocus(e.Node == null ? null : e.Node.Tag as TreeListNode); };
+            m_tv.BeforeCheck += OnBeforeCheck;
+            m_tv.AfterCheck += OnAfterCheck;
+            m_tv.BeforeExpand += delegate (object s, TreeViewCancelEventArgs e)
+            {
+                BeforeExpandEventArgs a = new BeforeExpandEventArgs(e.Node.Tag as TreeListNode);
+                if (BeforeExpand != null) BeforeExpand(this, a);
+                e.Cancel = !a.CanExpand;
+            };
+            m_tv.AfterExpand += delegate (object s, TreeViewEventArgs e) { if (AfterExpand != null) AfterExpand(this, new NodeEventArgs(e.Node.Tag as TreeListNode)); };
+            m_tv.AfterCollapse += delegate (object s, TreeViewEventArgs e) { if (AfterCollapse != null) AfterCollapse(this, new NodeEventArgs(e.Node.Tag as TreeListNode)); };
+            m_tv.DrawNode += OnDrawNode;
+            m_tv.MouseDown += delegate (object s, MouseEventArgs e)
+            {
+                TreeNode tn = m_tv.GetNodeAt(e.Location);
+                if (tn != null && e.Button == MouseButtons.Right) FocusedNode = tn.Tag as TreeListNode;
+                OnMouseDown(e);
+            };
+            m_tv.MouseUp += delegate (object s, MouseEventArgs e) { OnMouseUp(e); };
+            m_tv.MouseMove += delegate (object s, MouseEventArgs e) { OnMouseMove(e); };
+            m_tv.MouseClick += delegate (object s, MouseEventArgs e) { OnMouseClick(e); };
+            m_tv.MouseDoubleClick += delegate (object s, MouseEventArgs e) { OnMouseDoubleClick(e); };
+            m_tv.Click += delegate (object s, EventArgs e) { OnClick(e); };
+            m_tv.DoubleClick += delegate (object s, EventArgs e) { OnDoubleClick(e); };
+            m_tv.KeyDown += delegate (object s, KeyEventArgs e) { OnKeyDown(e); };
+            m_tv.DragEnter += delegate (object s, DragEventArgs e) { OnDragEnter(e); };
+            m_tv.DragOver += delegate (object s, DragEventArgs e) { OnDragOver(e); };
+            m_tv.DragDrop += delegate (object s, DragEventArgs e) { OnDragDrop(e); };
+            m_tv.ItemDrag += delegate (object s, ItemDragEventArgs e) { if (OptionsBehavior.DragNodes) m_tv.DoDragDrop(((TreeNode)e.Item).Tag, DragDropEffects.Move | DragDropEffects.Copy); };
+        }
+
+        internal TreeView TreeView { get { return m_tv; } }
+        public TreeListColumnCollection Columns { get; private set; }
+        public TreeListNodes Nodes { get; private set; }
+        public TreeListMultiSelection Selection { get; } = new TreeListMultiSelection();
+        public TreeListOptionsView OptionsView { get; } = new TreeListOptionsView();
+        public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
+        public TreeListOptionsSelection OptionsSelection { get; } = new TreeListOptionsSelection();
+        public TreeListOptionsMenu OptionsMenu { get; } = new TreeListOptionsMenu();
+        public TreeListAppearanceCollection Appearance { get; } = new TreeListAppearanceCollection();
+        public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
+        public TreeListDragNodesMode DragNodesMode { get; set; }
+        public int ColumnPanelRowHeight { get; set; } = -1;
+        public int RowHeight { get; set; } = -1;
+        public string KeyFieldName { get; set; } = "ID";
+        public string ParentFieldName { get; set; } = "ParentID";
+        public object RootValue { get; set; } = 0;
+        public TreeListColumn FocusedColumn { get; set; }
+        public int AllNodesCount { get { int n = 0; Count(Nodes, ref n); return n; } }
+        public object MenuManager { get; set; }
+
+        public object StateImageList
+        {
+            get { return m_stateImages; }
+            set { m_stateImages = value; if (!OptionsView.ShowCheckBoxes) m_tv.StateImageList = ImageListHelper.ToImageList(value); }
+        }
+
+        public object SelectImageList
+        {
+            get { return m_selectImages; }
+            set { m_selectImages = value; m_tv.ImageList = ImageListHelper.ToImageList(value); }
+        }
+
+        public object DataSource
+        {
+            get { return m_dataSource; }
+            set { m_dataSource = value; LoadDataSource(); }
+        }
+
+        public event FocusedNodeChangedEventHandler FocusedNodeChanged;
+        public event BeforeFocusNodeEventHandler BeforeFocusNode;
+        public event NodeEventHandler AfterFocusNode;
+        public event CheckNodeEventHandler BeforeCheckNode;
+        public event NodeEventHandler AfterCheckNode;
+        public event BeforeExpandEventHandler BeforeExpand;
+        public event NodeEventHandler AfterExpand;
+        public event NodeEventHandler AfterCollapse;
+        public event CellValueChangedEventHandler CellValueChanged;
+        public event CellValueChangedEventHandler CellValueChanging;
+        public event CustomDrawNodeCellEventHandler CustomDrawNodeCell;
+        public event GetStateImageEventHandler GetStateImage;
+        public event GetSelectImageEventHandler GetSelectImage;
+        public event EventHandler SelectionChanged;
+
+        public TreeListNode FocusedNode
+        {
+            get { return m_focused; }
+            set { SetFocusedNode(value); }
+        }
+
+        public void SetFocusedNode(TreeListNode node)
+        {
+            m_bSyncing = true;
+            try { m_tv.SelectedNode = node == null ? null : node.TreeNode; }
+            finally { m_bSyncing = false; }
+            ChangeFocus(node);
+        }
+
+        public void BeginInit() { m_iLock++; }
+        public void EndInit() { if (--m_iLock <= 0) { m_iLock = 0; ApplyOptions(); } }
+        public void BeginUpdate() { m_tv.BeginUpdate(); }
+        public void EndUpdate() { m_tv.EndUpdate(); ApplyOptions(); }
+        public void BeginUnboundLoad() { BeginUpdate(); }
+        public void EndUnboundLoad() { EndUpdate(); }
+        public void ForceInitialize() { ApplyOptions(); }
+        public void BestFitColumns() { }
+        public void CloseEditor() { }
+        public bool PostEditor() { return true; }
+        public void ExpandAll() { foreach (TreeListNode n in Nodes) n.ExpandAll(); }
+        public void CollapseAll() { foreach (TreeListNode n in Nodes) n.CollapseAll(); }
+        public void RefreshDataSource() { LoadDataSource(); }
+        public void RefreshNode(TreeListNode node) { if (node != null) ShowNode(node); }
+
+        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode) { return AppendNode(nodeData, parentNode, null); }
+        public TreeListNode AppendNode(object nodeData, int parentNodeId) { return AppendNode(nodeData, FindNodeByID(parentNodeId), null); }
+
+        public TreeListNode AppendNode(object nodeData, int parentNodeId, int imageIndex, int selectImageIndex, int stateImageIndex)
+        {
+            return AppendNode(nodeData, FindNodeByID(parentNodeId), imageIndex, selectImageIndex, stateImageIndex);
+        }
+
+        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode, int imageIndex, int selectImageIndex, int stateImageIndex)
+        {
+            TreeListNode node = AppendNode(nodeData, parentNode, null);
+            node.ImageIndex = imageIndex;
+            node.SelectImageIndex = selectImageIndex;
+            node.StateImageIndex = stateImageIndex;
+            ShowNode(node);
+            return node;
+        }
+
+        /// <summary>Adds a node with the given values (an array in column order, one value, or a DataRow) under a parent.</summary>
+        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode, object tag)
+        {
+            TreeListNodes owner = parentNode == null ? Nodes : parentNode.Nodes;
+            TreeListNode node = new TreeListNode(this, owner, m_iNextId++);
+            node.SetData(nodeData);
+            node.Tag = tag;
+            owner.AddNode(node);
+            ShowNode(node);
+            return node;
+        }
+
+        public void DeleteNode(TreeListNode node) { if (node != null) node.Remove(); }
+        public void DeleteSelectedNodes() { foreach (TreeListNode n in new List<TreeListNode>(Selection)) DeleteNode(n); }
+
+        public void ClearNodes()
+        {
+            Nodes.Clear();
+            m_iNextId = 0;
+        }
+
+        public void MoveNode(TreeListNode node, TreeListNode destinationNode) { MoveNode(node, destinationNode, false); }
+
+        public void MoveNode(TreeListNode node, TreeListNode destinationNode, bool bKeepFocus)
+        {
+            if (node == null || node == destinationNode || (destinationNode != null && destinationNode.HasAsParent(node))) return;
+            node.Owner.Remove(node);
+            (destinationNode == null ? Nodes : destinationNode.Nodes).AddNode(node);
+            if (bKeepFocus) FocusedNode = node;
+        }
+
+        public void SetNodeIndex(TreeListNode node, int index)
+        {
+            TreeListNodes owner = node.Owner;
+            if (owner == null) return;
+            owner.Remove(node);
+            owner.InsertNode(index, node);
+        }
+
+        public int GetNodeIndex(TreeListNode node) { return node == null || node.Owner == null ? -1 : node.Owner.IndexOf(node); }
+
+        public TreeListNode FindNodeByID(int id) { return FindNode(Nodes, n => n.Id == id); }
+
+        public TreeListNode FindNodeByFieldValue(string strFieldName, object value)
+        {
+            return FindNode(Nodes, n => Equals(n.GetValue(strFieldName), value) || (value != null && n.GetValue(strFieldName) != null && value.ToString() == n.GetValue(strFieldName).ToString()));
+        }
+
+        public TreeListNode FindNodeByKeyID(object keyId) { return FindNodeByFieldValue(KeyFieldName, keyId); }
+
+        public object GetDataRecordByNode(TreeListNode node) { return node == null ? null : node.DataRecord; }
+
+        public List<TreeListNode> GetAllCheckedNodes()
+        {
+            List<TreeListNode> lst = new List<TreeListNode>();
+            FindNode(Nodes, n => { if (n.Checked) lst.Add(n); return false; });
+            return lst;
+        }
+
+        public void CheckAll() { FindNode(Nodes, n => { n.Checked = true; return false; }); }
+        public void UncheckAll() { FindNode(Nodes, n => { n.Checked = false; return false; }); }
+
+        public void SetNodeCheckState(TreeListNode node, CheckState state) { SetNodeCheckState(node, state, false); }
+
+        public void SetNodeCheckState(TreeListNode node, CheckState state, bool bRecursive)
+        {
+            node.CheckState = state;
+            if (bRecursive) foreach (TreeListNode c in node.Nodes) SetNodeCheckState(c, state, true);
+        }
+
+        /// <summary>Node and column at a point of the tree list.</summary>
+        public TreeListHitInfo CalcHitInfo(Point pt)
+        {
+            TreeListHitInfo hi = new TreeListHitInfo();
+            hi.MousePoint = pt;
+            TreeViewHitTestInfo ht = m_tv.HitTest(pt);
+            hi.Node = ht.Node == null ? null : ht.Node.Tag as TreeListNode;
+            hi.Column = FirstVisibleColumn();
+            switch (ht.Location)
+            {
+                case TreeViewHitTestLocations.Label: hi.HitInfoType = HitInfoType.Cell; break;
+                case TreeViewHitTestLocations.Image: hi.HitInfoType = HitInfoType.SelectImage; break;
+                case TreeViewHitTestLocations.StateImage: hi.HitInfoType = OptionsView.ShowCheckBoxes ? HitInfoType.Check : HitInfoType.StateImage; break;
+                case TreeViewHitTestLocations.PlusMinus: hi.HitInfoType = HitInfoType.Button; break;
+                default: hi.HitInfoType = hi.Node != null ? HitInfoType.Row : HitInfoType.Empty; break;
+            }
+            return hi;
+        }
+
+        /// <summary>Shows the node's texts, image and check box.</summary>
+        internal void ShowNode(TreeListNode node)
+        {
+            TreeNode tn = node.TreeNode;
+            List<TreeListColumn> lstCols = VisibleColumns();
+            StringBuilder sb = new StringBuilder();
+            if (lstCols.Count == 0)
+            {
+                sb.Append(node.GetDisplayText(0));
+            }
+            foreach (TreeListColumn c in lstCols)
+            {
+                if (sb.Length > 0) sb.Append("  ");
+                sb.Append(node.GetDisplayText(c));
+            }
+            if (tn.Text != sb.ToString()) tn.Text = sb.ToString();
+            if (GetStateImage != null && !OptionsView.ShowCheckBoxes)
+            {
+                GetStateImageEventArgs e = new GetStateImageEventArgs(node, node.StateImageIndex);
+                GetStateImage(this, e);
+                tn.StateImageIndex = e.NodeImageIndex;
+            }
+            else if (!OptionsView.ShowCheckBoxes && node.StateImageIndex >= 0)
+            {
+                tn.StateImageIndex = node.StateImageIndex;
+            }
+            if (GetSelectImage != null)
+            {
+                GetSelectImageEventArgs e = new GetSelectImageEventArgs(node, node.ImageIndex, node == m_focused);
+                GetSelectImage(this, e);
+                tn.ImageIndex = e.NodeImageIndex;
+            }
+            ShowCheck(node);
+        }
+
+        internal void ShowCheck(TreeListNode node)
+        {
+            if (node.TreeNode.Checked == node.Checked) return;
+            m_bSyncing = true;
+            try { node.TreeNode.Checked = node.Checked; }
+            finally { m_bSyncing = false; }
+        }
+
+        internal void RefreshTexts() { if (m_iLock == 0) FindNode(Nodes, n => { ShowNode(n); return false; }); }
+
+        internal void RaiseCellValueChanged(TreeListNode node, TreeListColumn col, object value)
+        {
+            if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs(node, col, value));
+        }
+
+        internal void NodeRemoved(TreeListNode node)
+        {
+            Selection.Remove(node);
+            if (m_focused != null && (m_focused == node || m_focused.HasAsParent(node)))
+            {
+                TreeNode tn = m_tv.SelectedNode;
+                ChangeFocus(tn == null ? null : tn.Tag as TreeListNode);
+            }
+        }
+
+        private void ApplyOptions()
+        {
+            if (m_tv.CheckBoxes != OptionsView.ShowCheckBoxes)
+            {
+                m_tv.CheckBoxes = OptionsView.ShowCheckBoxes;
+                if (!OptionsView.ShowCheckBoxes) m_tv.StateImageList = ImageListHelper.ToImageList(m_stateImages);
+            }
+            m_tv.ShowRootLines = OptionsView.ShowRoot;
+            m_tv.ShowPlusMinus = OptionsView.ShowButtons;
+            m_tv.LabelEdit = false;
+            m_tv.AllowDrop = AllowDrop || OptionsBehavior.DragNodes;
+            if (RowHeight > 0) m_tv.ItemHeight = RowHeight;
+            m_tv.DrawMode = CustomDrawNodeCell != null ? TreeViewDrawMode.OwnerDrawText : TreeViewDrawMode.Normal;
+            RefreshTexts();
+        }
+
+        protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); ApplyOptions(); }
+
+        private void ChangeFocus(TreeListNode node)
+        {
+            if (node == m_focused) return;
+            TreeListNode old = m_focused;
+            if (BeforeFocusNode != null)
+            {
+                BeforeFocusNodeEventArgs b = new BeforeFocusNodeEventArgs(old, node);
+                BeforeFocusNode(this, b);
+                if (!b.CanFocus)
+                {
+                    m_bSyncing = true;
+                    try { m_tv.SelectedNode = old == null ? null : old.TreeNode; }
+                    finally { m_bSyncing = false; }
+                    return;
+                }
+            }
+            m_focused = node;
+            if (!OptionsSelection.MultiSelect || !ModifierKeys.HasFlag(Keys.Control)) Selection.Set(node);
+            else Selection.Add(node);
+            if (FocusedNodeChanged != null) FocusedNodeChanged(this, new FocusedNodeChangedEventArgs(old, node));
+            if (AfterFocusNode != null) AfterFocusNode(this, new NodeEventArgs(node));
+            if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
+        }
+
+        private void OnBeforeCheck(object sender, TreeViewCancelEventArgs e)
+        {
+            TreeListNode node = e.Node.Tag as TreeListNode;
+            if (m_bSyncing || node == null || BeforeCheckNode == null) return;
+            CheckNodeEventArgs a = new CheckNodeEventArgs(node, node.CheckState, node.Checked ? CheckState.Unchecked : CheckState.Checked);
+            BeforeCheckNode(this, a);
+            e.Cancel = !a.CanCheck;
+        }
+
+        /// <summary>The user checked a node: its state, its children's and parents' (when recursive) and AfterCheckNode.</summary>
+        private void OnAfterCheck(object sender, TreeViewEventArgs e)
+        {
+            TreeListNode node = e.Node.Tag as TreeListNode;
+            if (m_bSyncing || node == null) return;
+            node.SetCheckStateQuiet(e.Node.Checked ? CheckState.Checked : CheckState.Unchecked);
+            if (OptionsBehavior.AllowRecursiveNodeChecking)
+            {
+                foreach (TreeListNode c in node.Nodes) SetNodeCheckState(c, node.CheckState, true);
+                for (TreeListNode p = node.ParentNode; p != null; p = p.ParentNode)
+                {
+                    int iChecked = 0;
+                    foreach (TreeListNode c in p.Nodes) if (c.Checked) iChecked++;
+                    p.CheckState = iChecked == p.Nodes.Count ? CheckState.Checked : iChecked == 0 ? CheckState.Unchecked : CheckState.Indeterminate;
+                }
+            }
+            if (AfterCheckNode != null) AfterCheckNode(this, new NodeEventArgs(node));
+        }
+
+        private void OnDrawNode(object sender, DrawTreeNodeEventArgs e)
+        {
+            TreeListNode node = e.Node.Tag as TreeListNode;
+            if (CustomDrawNodeCell == null || node == null || e.Bounds.IsEmpty)
+            {
+                e.DrawDefault = true;
+                return;
+            }
+            CustomDrawNodeCellEventArgs a = new CustomDrawNodeCellEventArgs(e.Graphics, e.Bounds, node, FirstVisibleColumn(), e.Node.Text);
+            CustomDrawNodeCell(this, a);
+            if (a.Handled) return;
+            if (a.CellText == e.Node.Text && !a.Appearance.Options.UseForeColor && !a.Appearance.Options.UseBackColor && !a.Appearance.Options.UseFont)
+            {
+                e.DrawDefault = true;
+                return;
+            }
+            bool bSel = (e.State & TreeNodeStates.Selected) != 0;
+            Color back = a.Appearance.Options.UseBackColor ? a.Appearance.BackColor : bSel ? SystemColors.Highlight : m_tv.BackColor;
+            Color fore = a.Appearance.Options.UseForeColor ? a.Appearance.ForeColor : bSel ? SystemColors.HighlightText : m_tv.ForeColor;
+            using (Brush br = new SolidBrush(back)) e.Graphics.FillRectangle(br, e.Bounds);
+            TextRenderer.DrawText(e.Graphics, a.CellText, a.Appearance.Options.UseFont ? a.Appearance.Font : m_tv.Font, e.Bounds, fore, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+        }
+
+        /// <summary>Nodes from the data source: KeyFieldName and ParentFieldName give the tree.</summary>
+        private void LoadDataSource()
+        {
+            ClearNodes();
+            IList lst = m_dataSource == null ? null : ListBindingHelper.GetList(m_dataSource) as IList;
+            if (lst == null) return;
+            PropertyDescriptorCollection props = ListBindingHelper.GetListItemProperties(m_dataSource);
+            if (Columns.Count == 0)
+            {
+                foreach (PropertyDescriptor pd in props)
+                {
+                    if (!OptionsBehavior.PopulateServiceColumns && (pd.Name == KeyFieldName || pd.Name == ParentFieldName)) continue;
+                    TreeListColumn c = Columns.AddField(pd.Name);
+                    c.Caption = pd.DisplayName;
+                    c.VisibleIndex = Columns.Count - 1;
+                }
+            }
+            PropertyDescriptor pdKey = props.Find(KeyFieldName, true);
+            PropertyDescriptor pdParent = props.Find(ParentFieldName, true);
+            Dictionary<string, TreeListNode> dicByKey = new Dictionary<string, TreeListNode>();
+            List<KeyValuePair<TreeListNode, object>> lstPending = new List<KeyValuePair<TreeListNode, object>>();
+            BeginUpdate();
+            foreach (object row in lst)
+            {
+                TreeListNode node = new TreeListNode(this, Nodes, m_iNextId++);
+                node.DataRecord = row;
+                object key = pdKey == null ? null : pdKey.GetValue(row);
+                if (key != null) dicByKey[key.ToString()] = node;
+                lstPending.Add(new KeyValuePair<TreeListNode, object>(node, pdParent == null ? null : pdParent.GetValue(row)));
+            }
+            foreach (KeyValuePair<TreeListNode, object> kv in lstPending)
+            {
+                TreeListNode parent;
+                string strParent = kv.Value == null || kv.Value is DBNull ? null : kv.Value.ToString();
+                if (strParent == null || !dicByKey.TryGetValue(strParent, out parent) || parent == kv.Key) Nodes.AddNode(kv.Key);
+                else parent.Nodes.AddNode(kv.Key);
+            }
+            EndUpdate();
+        }
+
+        private List<TreeListColumn> VisibleColumns()
+        {
+            List<TreeListColumn> lst = new List<TreeListColumn>();
+            foreach (TreeListColumn c in Columns) if (c.Visible) lst.Add(c);
+            lst.Sort((a, b) => a.VisibleIndex.CompareTo(b.VisibleIndex));
+            return lst;
+        }
+
+        private TreeListColumn FirstVisibleColumn()
+        {
+            List<TreeListColumn> lst = VisibleColumns();
+            return lst.Count > 0 ? lst[0] : (Columns.Count > 0 ? Columns[0] : null);
+        }
+
+        private static TreeListNode FindNode(TreeListNodes nodes, Func<TreeListNode, bool> match)
+        {
+            foreach (TreeListNode n in nodes)
+            {
+                if (match(n)) return n;
+                TreeListNode f = FindNode(n.Nodes, match);
+                if (f != null) return f;
+            }
+            return null;
+        }
+
+        private static void Count(TreeListNodes nodes, ref int n)
+        {
+            foreach (TreeListNode c in nodes) { n++; Count(c.Nodes, ref n); }
+        }
+    }
+}

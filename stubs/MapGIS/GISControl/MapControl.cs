@@ -1,0 +1,346 @@
+// Stand-in for MapGIS: the map control; a WinForms control that holds its map, tool and focus data (it does not draw).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using MapGIS.GeoMap;
+using MapGIS.GeoObjects.Geometry;
+using MapGIS.GeoObjects.Info;
+
+namespace MapGIS.GISControl
+{
+    public enum FocusDataType
+    {
+        DefaultFocus = 0,
+        Geometry = DefaultFocus,
+        SymbolFocus = 1,
+        LinFocus = 2,
+        Line = LinFocus,
+    }
+
+    /// <summary>工具切换事件参数</summary>
+    public class BasToolChangedEventArgs : EventArgs
+    {
+        public BasToolChangedEventArgs(GISBasTool oldTool, GISBasTool newTool)
+        {
+            OldTool = oldTool;
+            NewTool = newTool;
+        }
+
+        public GISBasTool OldTool { get; private set; }
+        public GISBasTool NewTool { get; private set; }
+    }
+
+    /// <summary>焦点（高亮）数据</summary>
+    public class FocusData
+    {
+        public IGeometry Geometry { get; set; }
+        public GeomInfo Info { get; set; }
+        public Guid ID { get; set; }
+        public FocusDataType Type { get; set; }
+    }
+
+    /// <summary>地图视图控件</summary>
+    public class MapControl : Control
+    {
+        public delegate void BasToolChangedEventHandle(object sender, BasToolChangedEventArgs e);
+        public delegate void PostRefreshEventHandle(object sender, EventArgs e);
+
+        private Map m_activeMap;
+        private readonly List<FocusData> m_lstFocus = new List<FocusData>();
+
+        public MapControl()
+        {
+            Transformation = new Transformation();
+            EditHistory = new EditHistory();
+            GisEnvironment = new GisEnvironment();
+            HotKeyManage = new HotKeyManage();
+            Display = new GeoDisplay(this);
+            ShowContextMenu = true;
+        }
+
+        public event BasToolChangedEventHandle BasToolChanged;
+        public event PostRefreshEventHandle PostRefresh;
+
+        public Map ActiveMap
+        {
+            get { return m_activeMap; }
+            set
+            {
+                m_activeMap = value;
+                if (m_activeMap != null)
+                {
+                    Restore();
+                }
+            }
+        }
+
+        public Transformation Transformation { get; private set; }
+        public EditHistory EditHistory { get; private set; }
+        public GisEnvironment GisEnvironment { get; private set; }
+        public HotKeyManage HotKeyManage { get; private set; }
+        public GeoDisplay Display { get; private set; }
+        public GISBasTool ActiveTool { get; private set; }
+        public bool ShowContextMenu { get; set; }
+        public ViewRefreshMode MapRefreshMode { get; set; }
+        public bool EnableLegendBoard { get; set; }
+        public int LegendBoardType { get; set; }
+        public SketchList SketchList { get; set; }
+        public IntPtr ViewHandle { get { return IsHandleCreated ? Handle : IntPtr.Zero; } }
+        public int ViewWidth { get { return Math.Max(1, Width); } }
+        public int ViewHeight { get { return Math.Max(1, Height); } }
+        public bool IsFlashing { get; private set; }
+
+        public List<FocusData> FocusDatas { get { return new List<FocusData>(m_lstFocus); } }
+
+        /// <summary>当前显示范围（地图坐标）</summary>
+        public Rect DispRect
+        {
+            get
+            {
+                Transformation t = Transformation;
+                return new Rect(t.OriginX, t.OriginY - ViewHeight * t.Scale, t.OriginX + ViewWidth * t.Scale, t.OriginY);
+            }
+            set
+            {
+                if (value != null)
+                {
+                    JumpTo(value);
+                }
+            }
+        }
+
+        /// <summary>显示比例（每像素地图单位）</summary>
+        public double DispScale
+        {
+            get { return Transformation.Scale; }
+            set
+            {
+                if (value > 0)
+                {
+                    Rect rect = DispRect;
+                    double cx = (rect.XMin + rect.XMax) / 2, cy = (rect.YMin + rect.YMax) / 2;
+                    Transformation.Scale = value;
+                    CenterOn(cx, cy);
+                }
+            }
+        }
+
+        public bool SetBasTool(GISBasTool tool)
+        {
+            GISBasTool oldTool = ActiveTool;
+            if (oldTool == tool)
+            {
+                return true;
+            }
+            if (oldTool != null)
+            {
+                oldTool.OnUnactive();
+            }
+            ActiveTool = tool;
+            if (tool != null)
+            {
+                tool.MapControl = this;
+                tool.OnActive();
+            }
+            if (BasToolChanged != null)
+            {
+                BasToolChanged(this, new BasToolChangedEventArgs(oldTool, tool));
+            }
+            return true;
+        }
+
+        /// <summary>刷新；返回刷新的图层数</summary>
+        public int TryRefresh()
+        {
+            if (ActiveTool != null)
+            {
+                ActiveTool.OnPreRefresh();
+            }
+            Invalidate();
+            if (ActiveTool != null)
+            {
+                ActiveTool.OnPostRefresh();
+            }
+            if (PostRefresh != null)
+            {
+                PostRefresh(this, EventArgs.Empty);
+            }
+            return m_activeMap == null ? 0 : m_activeMap.LayerCount;
+        }
+
+        public override void Refresh()
+        {
+            TryRefresh();
+        }
+
+        /// <summary>复位到全图</summary>
+        public void Restore()
+        {
+            if (m_activeMap != null)
+            {
+                Rect rect = m_activeMap.GetRange();
+                if (rect.XMax > rect.XMin || rect.YMax > rect.YMin)
+                {
+                    JumpTo(rect);
+                }
+            }
+        }
+
+        public void JumpTo(Rect rect)
+        {
+            if (rect == null)
+            {
+                return;
+            }
+            double w = Math.Max(rect.XMax - rect.XMin, 1e-9), h = Math.Max(rect.YMax - rect.YMin, 1e-9);
+            Transformation.Scale = Math.Max(w / ViewWidth, h / ViewHeight);
+            CenterOn((rect.XMin + rect.XMax) / 2, (rect.YMin + rect.YMax) / 2);
+        }
+
+        public void JumpTo(Dot dot)
+        {
+            if (dot != null)
+            {
+                CenterOn(dot.X, dot.Y);
+            }
+        }
+
+        private void CenterOn(double x, double y)
+        {
+            Transformation.OriginX = x - ViewWidth * Transformation.Scale / 2;
+            Transformation.OriginY = y + ViewHeight * Transformation.Scale / 2;
+        }
+
+        public void PushFocusData(IGeometry geom, GeomInfo info)
+        {
+            PushFocusData(geom, info, Guid.Empty, FocusDataType.DefaultFocus);
+        }
+
+        public void PushFocusData(IGeometry geom, GeomInfo info, Guid id)
+        {
+            PushFocusData(geom, info, id, FocusDataType.DefaultFocus);
+        }
+
+        public void PushFocusData(IGeometry geom, GeomInfo info, Guid id, FocusDataType type)
+        {
+            m_lstFocus.Add(new FocusData { Geometry = geom, Info = info, ID = id, Type = type });
+        }
+
+        public void ClearFocusData()
+        {
+            m_lstFocus.Clear();
+        }
+
+        public void ClearFocusData(FocusDataType type)
+        {
+            m_lstFocus.RemoveAll(x => x.Type == type);
+        }
+
+        public void StartFlash()
+        {
+            IsFlashing = true;
+        }
+
+        public void StartFlash(int nInterval, int nTimes, int nColor)
+        {
+            IsFlashing = true;
+        }
+
+        public void StartFlash(int nInterval, int nTimes, int nColor1, int nColor2)
+        {
+            IsFlashing = true;
+        }
+
+        public void EndFlash()
+        {
+            IsFlashing = false;
+        }
+
+        public void ClearFlashData()
+        {
+            IsFlashing = false;
+        }
+
+        public void ClearStress()
+        {
+            ClearFocusData();
+        }
+    }
+
+    /// <summary>显示对象（不绘制）</summary>
+    public class GeoDisplay
+    {
+        public GeoDisplay(MapControl control)
+        {
+            MapControl = control;
+        }
+
+        public MapControl MapControl { get; private set; }
+    }
+
+    /// <summary>编辑历史：一次操作的原子记录</summary>
+    public class EditHistory
+    {
+        private readonly List<List<object>> m_lstOper = new List<List<object>>();
+        private List<object> m_curOper;
+
+        public string CurOperName { get; private set; }
+
+        public int Count { get { return m_lstOper.Count; } }
+
+        public bool Start(string strName)
+        {
+            CurOperName = strName;
+            m_curOper = new List<object>();
+            return true;
+        }
+
+        public bool AppendDevEnv(IntPtr mapHandle)
+        {
+            return m_curOper != null;
+        }
+
+        public bool DeleteDevEnv(IntPtr handle)
+        {
+            return true;
+        }
+
+        /// <summary>删去最后一次操作</summary>
+        public bool RemovePreData()
+        {
+            if (m_lstOper.Count == 0)
+            {
+                return false;
+            }
+            m_lstOper.RemoveAt(m_lstOper.Count - 1);
+            return true;
+        }
+
+        public bool Append(object atom)
+        {
+            if (m_curOper == null)
+            {
+                return false;
+            }
+            m_curOper.Add(atom);
+            return true;
+        }
+
+        public bool End()
+        {
+            if (m_curOper == null)
+            {
+                return false;
+            }
+            m_lstOper.Add(m_curOper);
+            m_curOper = null;
+            return true;
+        }
+    }
+
+    /// <summary>快捷键管理</summary>
+    public class HotKeyManage
+    {
+        public Dictionary<Keys, string> Keys { get; } = new Dictionary<Keys, string>();
+    }
+}

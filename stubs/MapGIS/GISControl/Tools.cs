@@ -1,0 +1,294 @@
+// Stand-in for MapGIS: interactive tools of the map control; they keep what is set on them and raise the events the host calls.
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoMap;
+using MapGIS.GeoMap.EditUtility;
+using MapGIS.GeoObjects.Att;
+using MapGIS.GeoObjects.Geometry;
+using MapGIS.GeoObjects.Info;
+
+namespace MapGIS.GISControl
+{
+    /// <summary>交互工具基类</summary>
+    public class GISBasTool
+    {
+        public GISBasTool()
+        {
+        }
+
+        public GISBasTool(MapControl control)
+        {
+            MapControl = control;
+        }
+
+        public MapControl MapControl { get; set; }
+
+        public event ToolEventHandler Active;
+        public event ToolEventHandler Unactive;
+        public event ToolEventHandler Cancel;
+        public event ToolEventHandler PreRefresh;
+        public event ToolEventHandler PostRefresh;
+
+        internal void OnActive()
+        {
+            Raise(Active);
+        }
+
+        internal void OnUnactive()
+        {
+            Raise(Unactive);
+        }
+
+        public void OnCancel()
+        {
+            Raise(Cancel);
+        }
+
+        internal void OnPreRefresh()
+        {
+            Raise(PreRefresh);
+        }
+
+        internal void OnPostRefresh()
+        {
+            Raise(PostRefresh);
+        }
+
+        private void Raise(ToolEventHandler handler)
+        {
+            if (handler != null)
+            {
+                handler(this, new ToolEventArgs());
+            }
+        }
+
+        public virtual int OnMouseDown(object sender, MouseEventArgs e)
+        {
+            return 0;
+        }
+
+        public virtual int OnMouseMove(object sender, MouseEventArgs e)
+        {
+            return 0;
+        }
+
+        public virtual int OnMouseUp(object sender, MouseEventArgs e)
+        {
+            return 0;
+        }
+
+        public virtual int OnMouseWheel(object sender, MouseEventArgs e)
+        {
+            return 0;
+        }
+
+        public virtual int OnMouseDbClick(object sender, MouseEventArgs e)
+        {
+            return 0;
+        }
+
+        public virtual int OnKeyDown(object sender, KeyEventArgs e)
+        {
+            return 0;
+        }
+
+        public virtual int OnKeyUp(object sender, KeyEventArgs e)
+        {
+            return 0;
+        }
+
+        public virtual int OnContextMenu(int X, int Y)
+        {
+            return 0;
+        }
+    }
+
+    /// <summary>草图工具：持有草图节点列表</summary>
+    public class SketchTool : GISBasTool
+    {
+        public SketchTool(MapControl control)
+            : base(control)
+        {
+            SketchList = new SketchList();
+        }
+
+        public SketchList SketchList { get; protected set; }
+
+        public virtual bool Move(int x, int y)
+        {
+            return true;
+        }
+
+        public virtual bool Rotate(int x, int y, double angle)
+        {
+            return true;
+        }
+
+        public virtual bool Zoom(double scale)
+        {
+            return true;
+        }
+    }
+
+    /// <summary>捕捉工具</summary>
+    public class SnapTool
+    {
+        public SnapTool(MapControl control)
+            : this(control, null)
+        {
+        }
+
+        public SnapTool(MapControl control, SketchList sketchList)
+        {
+            MapControl = control;
+            SketchList = sketchList;
+        }
+
+        public MapControl MapControl { get; private set; }
+        public SketchList SketchList { get; private set; }
+        /// <summary>最近一次捕捉到的点（地图坐标），无则为null</summary>
+        public Dot SnapDot { get; private set; }
+
+        public void ResetState()
+        {
+            SnapDot = null;
+        }
+
+        public int OnMouseDown(object sender, MouseEventArgs e)
+        {
+            return OnMouseMove(sender, e);
+        }
+
+        public int OnMouseMove(object sender, MouseEventArgs e)
+        {
+            if (MapControl != null && e != null)
+            {
+                SnapDot = MapControl.Transformation.DpToLp(e.X, e.Y);
+            }
+            return 0;
+        }
+
+        public int OnMouseUp(object sender, MouseEventArgs e)
+        {
+            return 0;
+        }
+
+        public int OnKeyDown(object sender, KeyEventArgs e)
+        {
+            return 0;
+        }
+
+        public int OnKeyUp(object sender, KeyEventArgs e)
+        {
+            return 0;
+        }
+
+        public void PostRefresh()
+        {
+        }
+
+        public void TurnRefresh()
+        {
+        }
+
+        public void Dispose()
+        {
+            SnapDot = null;
+        }
+    }
+
+    /// <summary>编辑环境：缺省参数和缺省图形信息</summary>
+    public class GisEnvironment
+    {
+        private EditDefParam m_editParam = new EditDefParam();
+        private SnapDefParam m_snapParam = new SnapDefParam();
+        private readonly Dictionary<GeomInfo, Record> m_dicDefObj = new Dictionary<GeomInfo, Record>();
+
+        public bool GetEditParam(ref EditDefParam param)
+        {
+            param = m_editParam;
+            return true;
+        }
+
+        public bool SetEditParam(EditDefParam param)
+        {
+            m_editParam = param ?? new EditDefParam();
+            return true;
+        }
+
+        public bool GetSnapParam(ref SnapDefParam param)
+        {
+            param = m_snapParam;
+            return true;
+        }
+
+        public bool SetSnapParam(SnapDefParam param)
+        {
+            m_snapParam = param ?? new SnapDefParam();
+            return true;
+        }
+
+        public bool SetDefObjInfo(GeomInfo info, Record record)
+        {
+            if (info == null)
+            {
+                return false;
+            }
+            m_dicDefObj[info] = record;
+            return true;
+        }
+
+        public bool GetDefObjInfo(GeomInfo info, Record record)
+        {
+            return info != null;
+        }
+
+        public bool GetDefGeomInfo(GeomInfo info, Record record)
+        {
+            return info != null;
+        }
+    }
+
+    /// <summary>草图节点列表</summary>
+    public class SketchList
+    {
+        private readonly List<SketchNode> m_lstNode = new List<SketchNode>();
+
+        public SketchNode ActiveNode { get; set; }
+
+        public int Count { get { return m_lstNode.Count; } }
+
+        public SketchNode CreateNode(NodeType type)
+        {
+            SketchNode node = new SketchNode(type);
+            m_lstNode.Add(node);
+            ActiveNode = node;
+            return node;
+        }
+
+        public bool DeleteNode(SketchNode node)
+        {
+            if (ActiveNode == node)
+            {
+                ActiveNode = null;
+            }
+            return m_lstNode.Remove(node);
+        }
+
+        public void DeleteNode(List<SketchNode> lstNode)
+        {
+            if (lstNode != null)
+            {
+                lstNode.ForEach(x => DeleteNode(x));
+            }
+        }
+
+        public void Clear()
+        {
+            m_lstNode.Clear();
+            ActiveNode = null;
+        }
+    }
+}

@@ -1,0 +1,339 @@
+// Stand-in for MapGIS: further operations of feature classes, tables and annotation classes (batch, schema, copy, projection).
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Text;
+using MapGIS.GeoObjects;
+using MapGIS.GeoObjects.Att;
+using MapGIS.GeoObjects.Geometry;
+using MapGIS.GeoObjects.Info;
+using MapGIS.GeoObjects.SpatialRef;
+
+namespace MapGIS.GeoDataBase
+{
+    public abstract partial class ClsStore
+    {
+        public IntPtr Handle
+        {
+            get { return HandleTable.Of(this); }
+        }
+
+        public string ClsName
+        {
+            get { return Name; }
+        }
+
+        public DataBase DataBase
+        {
+            get { return m_db; }
+        }
+
+        /// <summary>类型（要素类、注记类、对象类）</summary>
+        public XClsType ClsType
+        {
+            get { return Kind; }
+        }
+
+        public XClsType Type
+        {
+            get { return Kind; }
+        }
+
+        public string ModelName { get; set; }
+        public string SlaveName
+        {
+            get { return Name; }
+        }
+
+        public double ScaleX { get; set; } = 1;
+        public double ScaleY { get; set; } = 1;
+
+        public int RecordCount
+        {
+            get { return Count; }
+        }
+
+        public string URL
+        {
+            get
+            {
+                string strKind = Kind == XClsType.ACls ? "acls" : Kind == XClsType.OCls ? "ocls" : "sfcls";
+                return m_db == null ? null : m_db.URL + "/" + strKind + "/" + Name;
+            }
+        }
+
+        public bool HasOpen()
+        {
+            return HasOpened;
+        }
+
+        public bool Get(long lOid, out IGeometry geom, out Record rcd, out GeomInfo info)
+        {
+            geom = GetGeometry(lOid);
+            rcd = GetAtt(lOid);
+            info = GetInfo(lOid);
+            return rcd != null;
+        }
+
+        public RecordSet Select()
+        {
+            return Select(null);
+        }
+
+        public bool UpdateAtt(long lOid, Record rcd)
+        {
+            return UpdateObj(lOid, null, rcd, null);
+        }
+
+        public bool UpdateInfo(long lOid, GeomInfo info)
+        {
+            return UpdateObj(lOid, null, null, info);
+        }
+
+        public bool UpdateGeometry(long lOid, IGeometry geom)
+        {
+            return UpdateObj(lOid, geom, null, null);
+        }
+
+        public GeometryType GetGeometryType(long lOid)
+        {
+            IGeometry geom = GetGeometry(lOid);
+            return geom == null ? GeometryType.Unknown : geom.Type;
+        }
+
+        public Rect GetRect(long lOid)
+        {
+            IGeometry geom = GetGeometry(lOid);
+            return geom == null ? null : geom.CalRect();
+        }
+
+        /// <summary>Recomputes the area, perimeter and length fields of one object.</summary>
+        public bool CalcGeomFeature(long lOid)
+        {
+            return UpdateObj(lOid, null, null, null);
+        }
+
+        public bool CalRange()
+        {
+            return HasOpened;
+        }
+
+        /// <summary>把几何面积写入第iFld个字段</summary>
+        public bool AreaToField(bool bAll, int iFld)
+        {
+            return MeasureToField(iFld, geom => geom.CalArea());
+        }
+
+        public bool LengthToField(bool bAll, int iFld)
+        {
+            return MeasureToField(iFld, geom => geom.CalLength());
+        }
+
+        private bool MeasureToField(int iFld, Func<IGeometry, double> fun)
+        {
+            if (!HasOpened || m_flds.GetItem(iFld) == null)
+            {
+                return false;
+            }
+            BeginBatch();
+            RecordSet rs = Select(null);
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                IGeometry geom = rs.Geometry;
+                Record rcd = rs.Att;
+                if (geom != null && rcd != null)
+                {
+                    rcd.set_FldVal(iFld, fun(geom));
+                    UpdateAtt(rs.CurrentID, rcd);
+                }
+            }
+            return EndBatch();
+        }
+
+        #region 批量
+
+        public bool BeginBatch(BatchType type = BatchType.None)
+        {
+            return m_db != null && m_db.BeginTrans();
+        }
+
+        public bool EndBatch()
+        {
+            return m_db != null && m_db.CommitTrans();
+        }
+
+        public UpdateBuffer BatUpdateAtt(short[] arrFld)
+        {
+            return new UpdateBuffer(this, Array.ConvertAll(arrFld, i => (int)i));
+        }
+
+        public UpdateBuffer BatUpdateAtt(int[] arrFld)
+        {
+            return new UpdateBuffer(this, arrFld);
+        }
+
+        public UpdateBuffer BatUpdateAtt(List<short> lstFld)
+        {
+            return BatUpdateAtt(lstFld.ToArray());
+        }
+
+        public UpdateBuffer BatUpdateAtt(List<int> lstFld)
+        {
+            return BatUpdateAtt(lstFld.ToArray());
+        }
+
+        #endregion
+
+        /// <summary>删除全部对象</summary>
+        public bool Clear()
+        {
+            if (!HasOpened)
+            {
+                return false;
+            }
+            m_db.Exec("DELETE FROM " + Quote(Name));
+            return true;
+        }
+
+        /// <summary>把记录集中的对象追加到本类</summary>
+        public bool AddSet(RecordSet rs)
+        {
+            if (!HasOpened || rs == null)
+            {
+                return false;
+            }
+            BeginBatch();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                AppendObj(rs.Geometry, rs.Att, rs.Info);
+            }
+            EndBatch();
+            return true;
+        }
+
+        /// <summary>把查询结果追加到另一个类</summary>
+        public bool SelectToCls(QueryDef def, IVectorCls clsDes, object option = null)
+        {
+            RecordSet rs = Select(def);
+            return rs != null && clsDes != null && clsDes.AddSet(rs);
+        }
+
+        /// <summary>把全部对象投影到另一参照系，并记下其参照系ID</summary>
+        public bool ProjTrans(SRefData srefDes)
+        {
+            SRefData srefSrc = HasOpened ? m_db.SpatialRefMng.Get(SrID) : null;
+            if (srefSrc == null || srefDes == null)
+            {
+                return false;
+            }
+            BeginBatch();
+            RecordSet rs = Select(null);
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                IGeometry geom = rs.Geometry;
+                if (geom != null)
+                {
+                    UpdateObj(rs.CurrentID, GeomUtil.Trans(geom, srefSrc, srefDes), null, null);
+                }
+            }
+            EndBatch();
+            SrID = m_db.SpatialRefMng.AppendEx(srefDes);
+            m_db.Exec("UPDATE gdb_xcls SET srid=@p0 WHERE id=@p1", SrID, ClsID);
+            return true;
+        }
+
+        /// <summary>改字段结构：新表按字段名接过旧值；返回大于0为成功</summary>
+        public int UpdateFields(Fields flds)
+        {
+            if (!HasOpened || flds == null)
+            {
+                return 0;
+            }
+            Fields fldsOld = m_flds;
+            Fields fldsNew = new Fields();
+            foreach (Field fld in fldsOld.m_lstFld)
+            {
+                if (fld.FieldName.StartsWith("mp", StringComparison.Ordinal) && flds.FindField(fld.FieldName) < 0)
+                {
+                    fldsNew.AppendField(fld);
+                }
+            }
+            foreach (Field fld in flds.m_lstFld)
+            {
+                if (fldsNew.FindField(fld.FieldName) < 0)
+                {
+                    fldsNew.AppendField(fld.Clone());
+                }
+            }
+            string strTmp = Name + "_upd";
+            StringBuilder sbCreate = new StringBuilder("CREATE TABLE " + Quote(strTmp) + " (" + SysCols);
+            StringBuilder sbCols = new StringBuilder("OID, mpGeom, mpInfo, mpXMin, mpYMin, mpXMax, mpYMax");
+            foreach (Field fld in fldsNew.m_lstFld)
+            {
+                sbCreate.Append(", ").Append(Quote(fld.FieldName)).Append(' ').Append(SqlType(fld.FieldType));
+                if (fldsOld.FindField(fld.FieldName) >= 0)
+                {
+                    sbCols.Append(", ").Append(Quote(fld.FieldName));
+                }
+            }
+            m_db.Exec(sbCreate.Append(')').ToString());
+            m_db.Exec("INSERT INTO " + Quote(strTmp) + " (" + sbCols + ") SELECT " + sbCols + " FROM " + Quote(Name));
+            m_db.Exec("DROP TABLE " + Quote(Name));
+            m_db.Exec("ALTER TABLE " + Quote(strTmp) + " RENAME TO " + Quote(Name));
+            m_flds = fldsNew;
+            SaveFields();
+            return 1;
+        }
+
+        /// <summary>追加另一个类的全部对象</summary>
+        public bool Append(IVectorCls clsSrc)
+        {
+            return clsSrc != null && AddSet(clsSrc.Select(null));
+        }
+
+        /// <summary>删除库中某类</summary>
+        protected static bool RemoveCls(DataBase db, XClsType type, int iClsId)
+        {
+            return db != null && db.HasOpened && db.DeleteXCls(type, iClsId);
+        }
+    }
+
+    public partial class SFeatureCls
+    {
+        public static bool Remove(DataBase db, int iClsId)
+        {
+            return RemoveCls(db, XClsType.SFCls, iClsId);
+        }
+
+        public static bool Remove(DataBase db, string strName)
+        {
+            return db != null && RemoveCls(db, XClsType.SFCls, db.XClsIsExist(XClsType.SFCls, strName));
+        }
+    }
+
+    public partial class AnnotationCls
+    {
+        public static bool Remove(DataBase db, int iClsId)
+        {
+            return RemoveCls(db, XClsType.ACls, iClsId);
+        }
+
+        public static bool Remove(DataBase db, string strName)
+        {
+            return db != null && RemoveCls(db, XClsType.ACls, db.XClsIsExist(XClsType.ACls, strName));
+        }
+    }
+
+    public partial class ObjectCls
+    {
+        public static bool Remove(DataBase db, int iClsId)
+        {
+            return RemoveCls(db, XClsType.OCls, iClsId);
+        }
+
+        public static bool Remove(DataBase db, string strName)
+        {
+            return db != null && RemoveCls(db, XClsType.OCls, db.XClsIsExist(XClsType.OCls, strName));
+        }
+    }
+}

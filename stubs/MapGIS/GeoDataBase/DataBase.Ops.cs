@@ -1,0 +1,198 @@
+// Stand-in for MapGIS: temporary geodatabases, URLs, feature datasets and transactions of a geodatabase.
+using System;
+using System.Data.SQLite;
+using System.IO;
+using MapGIS.GeoObjects;
+
+namespace MapGIS.GeoDataBase
+{
+    public partial class DataBase
+    {
+        private SpatialRefMng m_srefMng;
+        private SQLiteTransaction m_trans;
+        private int m_iTransLevel;
+
+        /// <summary>gdbp://MapGisLocal/库名</summary>
+        public string URL
+        {
+            get { return "gdbp://MapGisLocal/" + Name; }
+        }
+
+        public IntPtr Handle
+        {
+            get { return HandleTable.Of(this); }
+        }
+
+        public Server Server
+        {
+            get
+            {
+                Server svr = new Server();
+                svr.Connect("MapGisLocal", "", "");
+                return svr;
+            }
+        }
+
+        public SpatialRefMng SpatialRefMng
+        {
+            get
+            {
+                if (m_srefMng == null && HasOpened)
+                {
+                    m_srefMng = new SpatialRefMng(this);
+                }
+                return m_srefMng;
+            }
+        }
+
+        /// <summary>新建一个临时库（用完以 FreeTempDB 删除）</summary>
+        public static DataBase OpenTempDB()
+        {
+            DataBase db = new DataBase();
+            return db.Open(Server.GdbPath("Temp_" + Guid.NewGuid().ToString("N"))) ? db : null;
+        }
+
+        public static bool FreeTempDB(DataBase db)
+        {
+            if (db == null)
+            {
+                return false;
+            }
+            string strPath = db.FilePath;
+            db.Close();
+            SQLiteConnection.ClearAllPools();
+            if (strPath != null && File.Exists(strPath))
+            {
+                File.Delete(strPath);
+            }
+            return true;
+        }
+
+        /// <summary>按URL（gdbp://服务器/库名[/...]）打开库</summary>
+        public static DataBase OpenByURL(string strUrl)
+        {
+            if (string.IsNullOrEmpty(strUrl) || strUrl.IndexOf("://", StringComparison.Ordinal) < 0)
+            {
+                return null;
+            }
+            string[] parts = strUrl.Substring(strUrl.IndexOf("://", StringComparison.Ordinal) + 3).Split(new[] { '/', '\\' }, StringSplitOptions.RemoveEmptyEntries);
+            return parts.Length < 2 ? null : new Server().OpenGDB(parts[1]);
+        }
+
+        /// <summary>取一个某类型的类对象（未打开）</summary>
+        public IBasCls GetXClass(XClsType type)
+        {
+            switch (Kind(type))
+            {
+                case XClsType.ACls:
+                    return new AnnotationCls(this);
+                case XClsType.OCls:
+                    return new ObjectCls(this);
+                default:
+                    return new SFeatureCls(this);
+            }
+        }
+
+        /// <summary>创建要素数据集，返回其ID</summary>
+        public int CreateFds(string strName, int iSrId = 0)
+        {
+            int iId = XClsIsExist(XClsType.Fds, strName);
+            if (iId > 0)
+            {
+                return iId;
+            }
+            Exec("INSERT INTO gdb_xcls (name, xtype, geomtype, alias, dsid, srid) VALUES (@p0, @p1, 0, @p0, 0, @p2)", strName, (int)XClsType.Fds, iSrId);
+            return System.Convert.ToInt32(Scalar("SELECT last_insert_rowid()"));
+        }
+
+        public bool RemoveFds(int iDsId)
+        {
+            return Exec("DELETE FROM gdb_xcls WHERE id=@p0 AND xtype=@p1", iDsId, (int)XClsType.Fds) > 0;
+        }
+
+        public bool CloseSFeatureCls(string strName)
+        {
+            return XClsIsExist(XClsType.SFCls, strName) > 0;
+        }
+
+        internal bool BeginTrans()
+        {
+            if (!HasOpened)
+            {
+                return false;
+            }
+            if (m_iTransLevel++ == 0)
+            {
+                m_trans = m_conn.BeginTransaction();
+            }
+            return true;
+        }
+
+        internal bool CommitTrans()
+        {
+            if (m_iTransLevel == 0)
+            {
+                return false;
+            }
+            if (--m_iTransLevel == 0)
+            {
+                m_trans.Commit();
+                m_trans.Dispose();
+                m_trans = null;
+            }
+            return true;
+        }
+    }
+
+    /// <summary>库的系统信息</summary>
+    public partial class GDBSysInfo
+    {
+        public string Name { get; set; }
+        public string DataFilePath { get; set; }
+    }
+
+    public partial class Server : IDisposable
+    {
+        /// <summary>服务器登录信息：本机数据源无用户名、密码</summary>
+        public static bool GetLogInfo(string strSvcName, out string strUser, out string strPwd)
+        {
+            strUser = "";
+            strPwd = "";
+            return true;
+        }
+
+        public GDBSysInfo GetGDBSysInfo(int iDbId)
+        {
+            System.Collections.Generic.List<string> lstName = GdbNames();
+            if (iDbId <= 0 || iDbId > lstName.Count)
+            {
+                return null;
+            }
+            return new GDBSysInfo { Name = lstName[iDbId - 1], DataFilePath = GdbPath(lstName[iDbId - 1]) };
+        }
+
+        public bool HasConnect
+        {
+            get { return m_bConnected; }
+        }
+
+        /// <summary>全部库的ID</summary>
+        public System.Collections.Generic.List<int> GDBIDs
+        {
+            get
+            {
+                System.Collections.Generic.List<int> lstId = new System.Collections.Generic.List<int>();
+                for (int i = 1; i <= GdbNames().Count; i++)
+                {
+                    lstId.Add(i);
+                }
+                return lstId;
+            }
+        }
+
+        public void Dispose()
+        {
+            DisConnect();
+        }
+    }
+}

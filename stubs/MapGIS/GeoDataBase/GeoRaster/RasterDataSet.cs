@@ -1,0 +1,41 @@
+// Stand-in for MapGIS: raster dataset. The stand-in's geodatabase holds no rasters, so opening one fails.
+using System;
+
+namespace MapGIS.GeoDataBase.GeoRaster
+{
+    /// <summary>栅格访问方式</summary>
+    public enum RasAccessType
+    {
+        OpenOnly,
+        rasRead,
+        enumRasDatasetUpdate
+    }
+
+    /// <summary>栅格数据集</summary>
+    public partial class RasterDataSet : IDisposable
+    {
+        public string URL { get; private set; }
+
+        /// <summary>打开栅格：本替身的库不存栅格，返回 false</summary>
+        public bool Open(string strUrl, RasAccessType type)
+        {
+            URL = null;
+            return false;
+        }
+
+        public bool OpenByURL(string strUrl, RasAccessType type)
+        {
+            return Open(strUrl, type);
+        }
+
+        public void Close()
+        {
+            URL = null;
+        }
+
+        public void Dispose()
+        {
+            Close();
+        }
+    }
+}

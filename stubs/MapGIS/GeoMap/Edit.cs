@@ -1,0 +1,215 @@
+// Stand-in for MapGIS: sketch nodes, edit atoms and map items of the editor.
+using System;
+using System.Collections.Generic;
+using MapGIS.GeoObjects.Geometry;
+
+namespace MapGIS.GeoMap
+{
+    public enum DocItemType
+    {
+        Map = 0,
+        Layer = 1,
+        GroupLayer = 2,
+        Model = 3,
+    }
+
+    /// <summary>草图节点：一组点</summary>
+    public class SketchNode : IDisposable
+    {
+        private readonly List<Dot> m_lstDot = new List<Dot>();
+
+        public SketchNode(NodeType type)
+        {
+            Type = type;
+        }
+
+        public NodeType Type { get; set; }
+        public double ReduceRate { get; private set; }
+        public bool Anlyarc { get; private set; }
+        public bool DaoAngleState { get; private set; }
+        public double DaoAngleRadius { get; private set; }
+
+        public void AppendDot(Dot dot)
+        {
+            m_lstDot.Add(new Dot(dot.X, dot.Y));
+        }
+
+        public void AppendDots(Dots dots)
+        {
+            for (int i = 0; i < dots.Count; i++)
+            {
+                AppendDot(dots[i]);
+            }
+        }
+
+        public void AppendSegment(Dots dots)
+        {
+            AppendDots(dots);
+        }
+
+        public void InsertDot(int index, Dot dot)
+        {
+            m_lstDot.Insert(Math.Max(0, Math.Min(index, m_lstDot.Count)), new Dot(dot.X, dot.Y));
+        }
+
+        public void DeleteDot(int index)
+        {
+            if (index >= 0 && index < m_lstDot.Count)
+            {
+                m_lstDot.RemoveAt(index);
+            }
+        }
+
+        public void ClearDots()
+        {
+            m_lstDot.Clear();
+        }
+
+        public Dots GetDots()
+        {
+            Dots dots = new Dots();
+            m_lstDot.ForEach(x => dots.Append(new Dot(x.X, x.Y)));
+            return dots;
+        }
+
+        /// <summary>离散化后的点（折线节点即其本身）</summary>
+        public Dots GetDiscretizationDots()
+        {
+            return GetDots();
+        }
+
+        public void SetReduceRate(double dRate)
+        {
+            ReduceRate = dRate;
+        }
+
+        public void SetAnlyarc(bool bAnlyarc)
+        {
+            Anlyarc = bAnlyarc;
+        }
+
+        public void SetDaoAngleState(bool bState)
+        {
+            DaoAngleState = bState;
+        }
+
+        public void SetDaoAngleRadius(double dRadius)
+        {
+            DaoAngleRadius = dRadius;
+        }
+
+        public void Dispose()
+        {
+            m_lstDot.Clear();
+        }
+    }
+
+    public enum VectorAtomOperType
+    {
+        Insert = 0,
+        Delete = 1,
+        Update = 2,
+    }
+
+    /// <summary>编辑历史中的一次矢量原子操作</summary>
+    public class VectorAtomOperData
+    {
+        public OperationType OperType { get; set; }
+        public OperationDataType OperDataType { get; set; }
+
+        /// <summary>设置操作的图层与对象</summary>
+        public bool SetOperData(MapLayer layer, long lOid, bool bSave)
+        {
+            Layer = layer;
+            LayerHandle = layer == null ? IntPtr.Zero : layer.Handle;
+            ObjID = lOid;
+            if (!IDList.Contains(lOid))
+            {
+                IDList.Add(lOid);
+            }
+            return layer != null;
+        }
+        public MapLayer Layer { get; set; }
+        public IntPtr LayerHandle { get; set; }
+        public long ObjID { get; set; }
+        public List<long> IDList { get; set; } = new List<long>();
+    }
+
+    /// <summary>数据检查参数</summary>
+    public class DataCheck
+    {
+        public double Tolerance { get; private set; }
+
+        public void SetTolerance(double dTolerance)
+        {
+            Tolerance = dTolerance;
+        }
+    }
+
+    /// <summary>颜色库</summary>
+    public class ColorLibrary
+    {
+        private readonly Dictionary<int, System.Drawing.Color> m_dicColor = new Dictionary<int, System.Drawing.Color>();
+
+        public System.Drawing.Color GetColorByNo(int iNo)
+        {
+            return GetColor(iNo);
+        }
+
+        /// <summary>与所给颜色最接近的颜色号（未设颜色时为0）</summary>
+        public int FindNearColorNoByRgb(byte r, byte g, byte b)
+        {
+            int iBest = 0;
+            double dBest = double.MaxValue;
+            foreach (KeyValuePair<int, System.Drawing.Color> kv in m_dicColor)
+            {
+                double d = Math.Pow(kv.Value.R - r, 2) + Math.Pow(kv.Value.G - g, 2) + Math.Pow(kv.Value.B - b, 2);
+                if (d < dBest)
+                {
+                    dBest = d;
+                    iBest = kv.Key;
+                }
+            }
+            return iBest;
+        }
+
+        public System.Drawing.Color GetColor(int iNo)
+        {
+            System.Drawing.Color color;
+            return m_dicColor.TryGetValue(iNo, out color) ? color : System.Drawing.Color.Black;
+        }
+
+        public void SetColor(int iNo, System.Drawing.Color color)
+        {
+            m_dicColor[iNo] = color;
+        }
+    }
+
+    /// <summary>系统库</summary>
+    public class SystemLibrary
+    {
+        private readonly ColorLibrary m_colorLib = new ColorLibrary();
+
+        public ColorLibrary GetColorLibrary()
+        {
+            return m_colorLib;
+        }
+    }
+
+    /// <summary>系统库集合</summary>
+    public class SystemLibrarys
+    {
+        private static readonly SystemLibrarys s_instance = new SystemLibrarys();
+        private readonly SystemLibrary m_default = new SystemLibrary();
+
+        public static SystemLibrarys GetSystemLibrarys()
+        {
+            return s_instance;
+        }
+
+        public SystemLibrary GetDefaultSystemLibrary()
+        {
+            return m_default;
+        }
+    }
+}

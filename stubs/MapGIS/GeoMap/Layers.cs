@@ -1,0 +1,252 @@
+// Stand-in for MapGIS: document, maps and layers; a layer holds its class and its state.
+using System;
+using System.Collections.Generic;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoObjects;
+using MapGIS.GeoObjects.Geometry;
+using MapGIS.GeoObjects.SpatialRef;
+
+namespace MapGIS.GeoMap
+{
+    /// <summary>文档项：地图、图层的共同基类</summary>
+    public class DocumentItem
+    {
+        private static long s_lNextHandle = 1;
+        private readonly Dictionary<string, string> m_dicProperty = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        public DocumentItem()
+        {
+            Handle = new IntPtr(System.Threading.Interlocked.Increment(ref s_lNextHandle));
+        }
+
+        public string Name { get; set; }
+        public IntPtr Handle { get; private set; }
+        public DocumentItem Parent { get; internal set; }
+        public virtual DocItemType DocItemType { get { return DocItemType.Layer; } }
+
+        public virtual void Dispose()
+        {
+        }
+
+        public string GetPropertyEx(string strKey)
+        {
+            string strValue;
+            return m_dicProperty.TryGetValue(strKey, out strValue) ? strValue : null;
+        }
+
+        public bool SetPropertyEx(string strKey, string strValue)
+        {
+            m_dicProperty[strKey] = strValue;
+            return true;
+        }
+    }
+
+    /// <summary>图层：持有其数据类和状态</summary>
+    public class MapLayer : DocumentItem
+    {
+        protected IBasCls m_data;
+
+        public MapLayer()
+        {
+            State = LayerState.Visible;
+        }
+
+        public LayerState State { get; set; }
+        public virtual LayerType Type { get { return LayerType.VectorLayer; } }
+        public string URL { get; set; }
+        public object Label { get; set; }
+
+        public IBasCls GetData()
+        {
+            return m_data;
+        }
+
+        public virtual bool AttachData(IBasCls data)
+        {
+            m_data = data;
+            if (data != null)
+            {
+                if (string.IsNullOrEmpty(Name))
+                {
+                    Name = data.Name;
+                }
+            }
+            return data != null;
+        }
+
+        public IBasCls DetachData()
+        {
+            IBasCls data = m_data;
+            m_data = null;
+            return data;
+        }
+
+        /// <summary>按URL打开数据</summary>
+        public bool ConnectData()
+        {
+            if (m_data != null)
+            {
+                return true;
+            }
+            if (string.IsNullOrEmpty(URL))
+            {
+                return false;
+            }
+            IBasCls data = MapGIS.UI.Controls.GDBURLHelp.OpenXCls(URL);
+            if (data == null)
+            {
+                return false;
+            }
+            m_data = data;
+            return true;
+        }
+
+        public bool IsValid { get { return m_data != null; } }
+
+        public XClsType ClsType
+        {
+            get
+            {
+                if (m_data is SFeatureCls)
+                {
+                    return XClsType.SFCls;
+                }
+                if (m_data is AnnotationCls)
+                {
+                    return XClsType.ACls;
+                }
+                return m_data is ObjectCls ? XClsType.OCls : XClsType.Unknown;
+            }
+        }
+
+        public GeomType GeometryType
+        {
+            get
+            {
+                ClsStore cls = m_data as ClsStore;
+                return cls == null ? GeomType.Unknown : cls.GeomType;
+            }
+        }
+
+        private SRefData m_sref;
+
+        /// <summary>图层的空间参考：所设的，否则其类的</summary>
+        public SRefData GetSrefInfo()
+        {
+            ClsStore cls = m_data as ClsStore;
+            return m_sref ?? (cls == null ? null : SRefOf(cls));
+        }
+
+        public bool SetSrefInfo(SRefData sref)
+        {
+            m_sref = sref;
+            return true;
+        }
+
+        internal static SRefData SRefOf(ClsStore cls)
+        {
+            return null;
+        }
+
+        public Rect Range
+        {
+            get
+            {
+                ClsStore cls = m_data as ClsStore;
+                return cls == null ? new Rect() : cls.Range;
+            }
+        }
+    }
+
+    /// <summary>矢量图层</summary>
+    public class VectorLayer : MapLayer
+    {
+        public VectorLayer()
+        {
+        }
+
+        public VectorLayer(VectorLayerType type)
+        {
+            VectorLayerType = type;
+        }
+
+        private QueryDef m_dispCondition;
+
+        public VectorLayerType VectorLayerType { get; set; }
+        public bool SymbolShow { get; set; } = true;
+        public bool ShowRegBorder { get; set; } = true;
+        public bool RegBorderSymbolShow { get; set; }
+        public bool FillReg { get; set; } = true;
+        public int FillType { get; set; }
+        public bool FollowZoom { get; set; }
+        public MapGIS.GeoObjects.Info.LinInfo BorderLinInfo { get; set; }
+
+        /// <summary>显示条件（只显示满足条件的对象）</summary>
+        public QueryDef GetDispCondition()
+        {
+            return m_dispCondition ?? new QueryDef();
+        }
+
+        public bool SetDispCondition(QueryDef def)
+        {
+            m_dispCondition = def;
+            return true;
+        }
+
+        public void ClearDispCondition()
+        {
+            m_dispCondition = null;
+        }
+
+        public override LayerType Type
+        {
+            get { return m_data is AnnotationCls || VectorLayerType == VectorLayerType.AnnLayer ? LayerType.AnnotationLayer : LayerType.VectorLayer; }
+        }
+    }
+
+    /// <summary>属性表图层</summary>
+    public class ObjectLayer : MapLayer
+    {
+    }
+
+    /// <summary>组图层</summary>
+    public class GroupLayer : MapLayer
+    {
+        private readonly List<MapLayer> m_lstLayer = new List<MapLayer>();
+
+        public override LayerType Type { get { return LayerType.GroupLayer; } }
+
+        public int Count { get { return m_lstLayer.Count; } }
+
+        public MapLayer Item(int index)
+        {
+            return index >= 0 && index < m_lstLayer.Count ? m_lstLayer[index] : null;
+        }
+
+        public bool Append(MapLayer layer)
+        {
+            return Insert(m_lstLayer.Count, layer);
+        }
+
+        public bool Insert(int index, MapLayer layer)
+        {
+            if (layer == null)
+            {
+                return false;
+            }
+            layer.Parent = this;
+            m_lstLayer.Insert(Math.Max(0, Math.Min(index, m_lstLayer.Count)), layer);
+            return true;
+        }
+
+        public bool Remove(MapLayer layer)
+        {
+            return m_lstLayer.Remove(layer);
+        }
+
+        public bool Dragout(MapLayer layer)
+        {
+            return Remove(layer);
+        }
+    }
+}
