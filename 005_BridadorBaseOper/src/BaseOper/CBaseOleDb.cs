@@ -84,6 +84,11 @@ namespace Bridador.BaseOper
             {
                 return new OleDbConnection(strConn);
             }
+            // 库文件不存在时打开失败，不新建空库
+            if (strConn.IndexOf("failifmissing", StringComparison.OrdinalIgnoreCase) < 0)
+            {
+                strConn = strConn.TrimEnd(' ', ';') + ";FailIfMissing=True";
+            }
             return new SQLiteConnection(strConn);
         }
 

@@ -238,6 +238,16 @@ namespace DevExpress.XtraEditors
     /// <summary>List box (a ListBox).</summary>
     public class ListBoxControl : ListBox
     {
+        public ListBoxControl()
+        {
+            Items.Changed += delegate
+            {
+                base.Items.Clear();
+                foreach (object o in Items) base.Items.Add(o);
+            };
+        }
+
+        public new ListBoxItemCollection Items { get; } = new ListBoxItemCollection();
         public int ItemCount { get { return Items.Count; } }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public new BorderStyles BorderStyle { get; set; }

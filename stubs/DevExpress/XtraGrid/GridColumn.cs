@@ -25,7 +25,7 @@ namespace DevExpress.XtraGrid.Columns
         public bool AllowEdit { get; set; } = true;
         public bool ReadOnly { get; set; }
         public bool AllowFocus { get; set; } = true;
-        public bool AllowSort { get; set; } = true;
+        public DefaultBoolean AllowSort { get; set; } = DefaultBoolean.Default;
         public bool AllowMove { get; set; } = true;
         public bool AllowSize { get; set; } = true;
         public bool FixedWidth { get; set; }
@@ -62,9 +62,9 @@ namespace DevExpress.XtraGrid.Columns
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public Columns.FixedStyle Fixed { get; set; }
-        public Data.ColumnSortOrder SortOrder { get; set; }
+        public global::DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
         public ColumnSortMode SortMode { get; set; }
-        public Data.UnboundColumnType UnboundType { get; set; }
+        public global::DevExpress.Data.UnboundColumnType UnboundType { get; set; }
         public string UnboundExpression { get; set; } = "";
         public Type ColumnType { get; internal set; }
         public ColumnView View { get; internal set; }

@@ -122,7 +122,7 @@ namespace DevExpress.XtraGrid
                 dc.HeaderText = c.GetCaption();
                 dc.Width = Math.Max(c.Width, 20);
                 dc.ReadOnly = !bEditable || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly || (c.ColumnEdit != null && c.ColumnEdit.ReadOnly);
-                dc.SortMode = gv != null && !gv.OptionsCustomization.AllowSort || !c.OptionsColumn.AllowSort ? DataGridViewColumnSortMode.NotSortable : DataGridViewColumnSortMode.Automatic;
+                dc.SortMode = gv != null && !gv.OptionsCustomization.AllowSort || c.OptionsColumn.AllowSort == DefaultBoolean.False ? DataGridViewColumnSortMode.NotSortable : DataGridViewColumnSortMode.Automatic;
                 dc.Resizable = c.OptionsColumn.FixedWidth ? DataGridViewTriState.False : DataGridViewTriState.True;
                 dc.Frozen = c.Fixed == FixedStyle.Left;
                 dc.Tag = c;

@@ -1,5 +1,6 @@
 // Stand-in for DevExpress: tab control and tab pages (a TabControl and TabPages).
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -24,6 +25,27 @@ namespace DevExpress.XtraTab
     }
     public delegate void TabPageChangingEventHandler(object sender, TabPageChangingEventArgs e);
 
+    /// <summary>Pages of a tab control.</summary>
+    public class XtraTabPageCollection : IEnumerable
+    {
+        private readonly TabControl.TabPageCollection m_pages;
+
+        internal XtraTabPageCollection(TabControl.TabPageCollection pages) { m_pages = pages; }
+
+        public int Count { get { return m_pages.Count; } }
+        public XtraTabPage this[int index] { get { return (XtraTabPage)m_pages[index]; } }
+        public XtraTabPage Add(string strText) { XtraTabPage p = new XtraTabPage(strText); m_pages.Add(p); return p; }
+        public void Add(XtraTabPage page) { m_pages.Add(page); }
+        public void AddRange(XtraTabPage[] pages) { m_pages.AddRange(pages); }
+        public void Insert(int index, XtraTabPage page) { m_pages.Insert(index, page); }
+        public void Remove(XtraTabPage page) { m_pages.Remove(page); }
+        public void RemoveAt(int index) { m_pages.RemoveAt(index); }
+        public void Clear() { m_pages.Clear(); }
+        public bool Contains(XtraTabPage page) { return m_pages.Contains(page); }
+        public int IndexOf(XtraTabPage page) { return m_pages.IndexOf(page); }
+        public IEnumerator GetEnumerator() { return m_pages.GetEnumerator(); }
+    }
+
     /// <summary>Tab control; SelectedPageChanging may cancel a change of page.</summary>
     public class XtraTabControl : TabControl, ISupportInitialize
     {
@@ -33,7 +55,10 @@ namespace DevExpress.XtraTab
         public event TabPageChangedEventHandler SelectedPageChanged;
         public event TabPageChangingEventHandler SelectedPageChanging;
 
+        public XtraTabControl() { TabPages = new XtraTabPageCollection(base.TabPages); }
+
         public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public new XtraTabPageCollection TabPages { get; private set; }
 
         public XtraTabPage SelectedTabPage
         {

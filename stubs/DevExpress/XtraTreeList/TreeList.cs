@@ -109,8 +109,6 @@ namespace DevExpress.XtraTreeList
         public event BeforeExpandEventHandler BeforeExpand;
         public event NodeEventHandler AfterExpand;
         public event NodeEventHandler AfterCollapse;
-        public event CellValueChangedEventHandler CellValueChanged;
-        public event CellValueChangedEventHandler CellValueChanging;
         public event CustomDrawNodeCellEventHandler CustomDrawNodeCell;
         public event GetStateImageEventHandler GetStateImage;
         public event GetSelectImageEventHandler GetSelectImage;
@@ -296,11 +294,6 @@ namespace DevExpress.XtraTreeList
         }
 
         internal void RefreshTexts() { if (m_iLock == 0) FindNode(Nodes, n => { ShowNode(n); return false; }); }
-
-        internal void RaiseCellValueChanged(TreeListNode node, TreeListColumn col, object value)
-        {
-            if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs(node, col, value));
-        }
 
         internal void NodeRemoved(TreeListNode node)
         {

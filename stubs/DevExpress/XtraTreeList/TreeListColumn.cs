@@ -40,8 +40,8 @@ namespace DevExpress.XtraTreeList.Columns
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
         public FormatInfo Format { get; } = new FormatInfo();
-        public Data.ColumnSortOrder SortOrder { get; set; }
-        public Data.UnboundColumnType UnboundType { get; set; }
+        public global::DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
+        public global::DevExpress.Data.UnboundColumnType UnboundType { get; set; }
         public TreeList TreeList { get; internal set; }
         public int AbsoluteIndex { get { return TreeList == null ? -1 : TreeList.Columns.IndexOf(this); } }
         public string GetCaption() { return string.IsNullOrEmpty(m_strCaption) ? FieldName : m_strCaption; }
@@ -220,14 +220,6 @@ namespace DevExpress.XtraTreeList
         public bool CanExpand { get; set; }
     }
     public delegate void BeforeExpandEventHandler(object sender, BeforeExpandEventArgs e);
-
-    public class CellValueChangedEventArgs : NodeEventArgs
-    {
-        public CellValueChangedEventArgs(TreeListNode node, TreeListColumn column, object value) : base(node) { Column = column; Value = value; }
-        public TreeListColumn Column { get; private set; }
-        public object Value { get; private set; }
-    }
-    public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
 
     public class CustomDrawNodeCellEventArgs : NodeEventArgs
     {

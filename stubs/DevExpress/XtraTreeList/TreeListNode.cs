@@ -128,11 +128,7 @@ namespace DevExpress.XtraTreeList.Nodes
                 m_dicValues[col] = value;
                 WriteRecord(col.FieldName, value);
             }
-            if (TreeList != null)
-            {
-                TreeList.ShowNode(this);
-                if (col != null) TreeList.RaiseCellValueChanged(this, col, value);
-            }
+            if (TreeList != null) TreeList.ShowNode(this);
         }
 
         public string GetDisplayText(object columnId)

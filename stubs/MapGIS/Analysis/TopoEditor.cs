@@ -89,6 +89,27 @@ namespace MapGIS.Analysis.SpatialAnalysis
             return ids.Count;
         }
 
+        /// <summary>与区共边的相邻区ID；返回个数</summary>
+        public int GetRegIDs(long lRegOid, ref ObjectIDs ids)
+        {
+            ids = new ObjectIDs();
+            IGeometry geom = m_sfcls == null ? null : m_sfcls.GetGeometry(lRegOid);
+            if (geom == null)
+            {
+                return 0;
+            }
+            NtsGeometry gBound = GeomUtil.ToNts(geom).Boundary;
+            foreach (SpatialAnalysis.Feature f in SpatialAnalysis.Features(m_sfcls))
+            {
+                if (f.Oid != lRegOid && f.Geom.EnvelopeInternal.Intersects(gBound.EnvelopeInternal)
+                    && f.Geom.Boundary.Intersection(gBound).Length > Tolerance)
+                {
+                    ids.Append(f.Oid);
+                }
+            }
+            return ids.Count;
+        }
+
         /// <summary>与rect相交的弧段ID；返回个数</summary>
         public int QueryArc(Rect rect, ref ObjectIDs ids)
         {

@@ -226,6 +226,22 @@ namespace MapGIS.GISControl
             m_lstFocus.Add(new FocusData { Geometry = geom, Info = info, ID = id, Type = type });
         }
 
+        /// <summary>把图层对象的几何作为焦点数据</summary>
+        public void PushFocusData(MapLayer layer, long lOid)
+        {
+            PushFocusData(layer, lOid, FocusDataType.DefaultFocus);
+        }
+
+        public void PushFocusData(MapLayer layer, long lOid, FocusDataType type)
+        {
+            MapGIS.GeoDataBase.ClsStore cls = layer == null ? null : layer.GetData() as MapGIS.GeoDataBase.ClsStore;
+            IGeometry geom = cls == null ? null : cls.GetGeometry(lOid);
+            if (geom != null)
+            {
+                PushFocusData(geom, null, Guid.Empty, type);
+            }
+        }
+
         public void ClearFocusData()
         {
             m_lstFocus.Clear();

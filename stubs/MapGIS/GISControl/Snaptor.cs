@@ -12,6 +12,7 @@ namespace MapGIS.GISControl
     /// <summary>捕捉器：在半径（像素）内找最近的端点、节点或线上点</summary>
     public class Snaptor : IDisposable
     {
+        public const int SnaptorNone = 0;
         public const int SnaptorHead = 1;
         public const int SnaptorTail = 2;
         public const int SnaptorEnd = SnaptorHead | SnaptorTail;
@@ -20,6 +21,7 @@ namespace MapGIS.GISControl
         public const int SnaptorVertical = 16;
         public const int SnaptorPartEdge = 32;
         public const int SnaptorIntersection = 64;
+        public const int SnaptorScalePnt = 128;
 
         private readonly Map m_map;
         private readonly Transformation m_trans;

@@ -256,7 +256,14 @@ namespace MapGIS.GISControl
     {
         private readonly List<SketchNode> m_lstNode = new List<SketchNode>();
 
-        public SketchNode ActiveNode { get; set; }
+        private SketchNode m_activeNode;
+
+        /// <summary>活动节点的序号，无则-1</summary>
+        public int ActiveNode
+        {
+            get { return m_lstNode.IndexOf(m_activeNode); }
+            set { m_activeNode = value >= 0 && value < m_lstNode.Count ? m_lstNode[value] : null; }
+        }
 
         public int Count { get { return m_lstNode.Count; } }
 
@@ -264,15 +271,15 @@ namespace MapGIS.GISControl
         {
             SketchNode node = new SketchNode(type);
             m_lstNode.Add(node);
-            ActiveNode = node;
+            m_activeNode = node;
             return node;
         }
 
         public bool DeleteNode(SketchNode node)
         {
-            if (ActiveNode == node)
+            if (m_activeNode == node)
             {
-                ActiveNode = null;
+                m_activeNode = null;
             }
             return m_lstNode.Remove(node);
         }
@@ -288,7 +295,71 @@ namespace MapGIS.GISControl
         public void Clear()
         {
             m_lstNode.Clear();
-            ActiveNode = null;
+            m_activeNode = null;
+        }
+
+        /// <summary>把区的各环载入为节点</summary>
+        public bool LoadFrom(ref GeoPolygons polys, out SketchNode[] nodes, object reserved, long lReserved)
+        {
+            List<SketchNode> lstNode = new List<SketchNode>();
+            NetTopologySuite.Geometries.Geometry g = polys == null ? null : GeomUtil.ToNts(polys);
+            if (g != null)
+            {
+                foreach (NetTopologySuite.Geometries.Geometry ring in NetTopologySuite.Geometries.Utilities.LinearComponentExtracter.GetLines(g))
+                {
+                    SketchNode node = CreateNode(NodeType.NtSpline);
+                    foreach (NetTopologySuite.Geometries.Coordinate c in ring.Coordinates)
+                    {
+                        node.AppendDot(new Dot(c.X, c.Y));
+                    }
+                    lstNode.Add(node);
+                }
+            }
+            nodes = lstNode.ToArray();
+            return nodes.Length > 0;
+        }
+
+        /// <summary>节点写入图层的类：区类由各环构区，线类每节点一线，点类每点一点；oids为新对象</summary>
+        public bool SaveTo(MapLayer layer, GeomInfo info, Record rcd, out long[] oids)
+        {
+            oids = new long[0];
+            SFeatureCls cls = layer == null ? null : layer.GetData() as SFeatureCls;
+            if (cls == null || m_lstNode.Count == 0)
+            {
+                return false;
+            }
+            NetTopologySuite.Geometries.GeometryFactory fac = new NetTopologySuite.Geometries.GeometryFactory();
+            List<NetTopologySuite.Geometries.Geometry> lstGeom = new List<NetTopologySuite.Geometries.Geometry>();
+            List<NetTopologySuite.Geometries.LineString> lstLine = new List<NetTopologySuite.Geometries.LineString>();
+            foreach (SketchNode node in m_lstNode)
+            {
+                Dots dots = node.GetDots();
+                NetTopologySuite.Geometries.Coordinate[] cs = new NetTopologySuite.Geometries.Coordinate[dots.Count];
+                for (int i = 0; i < dots.Count; i++)
+                {
+                    cs[i] = new NetTopologySuite.Geometries.Coordinate(dots[i].X, dots[i].Y);
+                }
+                if (cls.GeomType == MapGIS.GeoObjects.GeomType.Pnt)
+                {
+                    lstGeom.AddRange(Array.ConvertAll(cs, fac.CreatePoint));
+                }
+                else if (cs.Length > 1)
+                {
+                    lstLine.Add(fac.CreateLineString(cs));
+                }
+            }
+            if (cls.GeomType == MapGIS.GeoObjects.GeomType.Reg)
+            {
+                NetTopologySuite.Operation.Polygonize.Polygonizer polygonizer = new NetTopologySuite.Operation.Polygonize.Polygonizer(true);
+                polygonizer.Add(NetTopologySuite.Operation.Union.UnaryUnionOp.Union(lstLine.ConvertAll(x => (NetTopologySuite.Geometries.Geometry)x)));
+                lstGeom.AddRange(polygonizer.GetPolygons());
+            }
+            else if (cls.GeomType != MapGIS.GeoObjects.GeomType.Pnt)
+            {
+                lstGeom.AddRange(lstLine);
+            }
+            oids = lstGeom.ConvertAll(g => cls.Append(GeomUtil.FromNts(g), rcd, info)).ToArray();
+            return oids.Length > 0;
         }
     }
 }

@@ -73,3 +73,32 @@ namespace MapGIS.GeoDataBase
         }
     }
 }
+
+namespace MapGIS.GeoDataBase
+{
+    /// <summary>游标类型常量</summary>
+    public static partial class CursorTypeConst
+    {
+        public const SetCursorType CURSOR_SEL_NONE = SetCursorType.ForwardOnly;
+        public const SetCursorType CURSOR_SEL_ALL = SetCursorType.Static;
+    }
+
+    /// <summary>查询结果存入类的选项</summary>
+    public enum SelToClsType
+    {
+        Append,
+        EN_SAVE_CLIP_GEOM,
+        SELTOCLS_BY_LOCATE
+    }
+
+    /// <summary>查询结果存入类的选项集</summary>
+    public partial class SelectToClsOption
+    {
+        internal System.Collections.Generic.Dictionary<SelToClsType, int> m_dicOpt = new System.Collections.Generic.Dictionary<SelToClsType, int>();
+
+        public void SetOption(SelToClsType type, int iVal)
+        {
+            m_dicOpt[type] = iVal;
+        }
+    }
+}

@@ -334,6 +334,15 @@ namespace MapGIS.GeoMap.EditUtility
             return true;
         }
 
+        /// <summary>线段dot1-dot2与dot3-dot4的交点；相交返回1，否则0</summary>
+        public static int CalTwoSegmentIntersectionFromDots2(Dot dot1, Dot dot2, Dot dot3, Dot dot4, out Dot dotCross)
+        {
+            double x = 0, y = 0;
+            bool bCross = LineCrossCom(dot1.X, dot1.Y, dot2.X, dot2.Y, dot3.X, dot3.Y, dot4.X, dot4.Y, ref x, ref y);
+            dotCross = bCross ? new Dot(x, y) : null;
+            return bCross ? 1 : 0;
+        }
+
         public static double DistanceOf(Dot dot1, Dot dot2)
         {
             double dx = dot2.X - dot1.X, dy = dot2.Y - dot1.Y;

@@ -89,6 +89,12 @@ namespace MapGIS.GeoMap
             return m_lstLayer.IndexOf(layer);
         }
 
+        /// <summary>按名称找图层的序号，无则-1</summary>
+        public int IndexOf(string strName)
+        {
+            return m_lstLayer.FindIndex(x => x.Name == strName);
+        }
+
         /// <summary>所有图层，组图层展开</summary>
         public List<MapLayer> GetAllLayers()
         {

@@ -38,16 +38,19 @@ namespace MapGIS.GeoMap
         /// <summary>源空间参考（图层数据的空间参考）</summary>
         public MapGIS.GeoObjects.SpatialRef.SRefData SourceSRef { get; set; }
 
-        public MapGIS.GeoObjects.SpatialRef.SRefData SetSourceSRef(MapLayer layer)
+        public MapGIS.Desktop.UI.Controls.TransParam SetSourceSRef(MapLayer layer)
         {
-            MapGIS.GeoObjects.SpatialRef.SRefData old = SourceSRef;
-            SourceSRef = layer == null ? null : layer.GetSrefInfo();
-            return old;
+            return MapGIS.Desktop.UI.Controls.OperTransformation.SetSourceSRef(this, layer);
         }
 
-        public void ResumeSourceSRef(MapGIS.GeoObjects.SpatialRef.SRefData old)
+        public MapGIS.Desktop.UI.Controls.TransParam SetSourceSRef(MapGIS.GeoObjects.SpatialRef.SRefData sref)
         {
-            SourceSRef = old;
+            return MapGIS.Desktop.UI.Controls.OperTransformation.SetSourceSRef(this, sref);
+        }
+
+        public void ResumeSourceSRef(MapGIS.Desktop.UI.Controls.TransParam param)
+        {
+            MapGIS.Desktop.UI.Controls.OperTransformation.ResumeSourceSRef(param);
         }
 
         /// <summary>每像素的地图单位</summary>

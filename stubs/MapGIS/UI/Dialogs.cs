@@ -23,6 +23,8 @@ namespace MapGIS.UI.Controls
 
         public string Filter { get; set; }
         public int FilterIndex { get; set; }
+        /// <summary>是否可进入表（属性表类）</summary>
+        public bool EnterTable { get; set; }
         public string Title { get; set; }
         public bool Multiselect { get; set; }
         public string FileName { get; set; }

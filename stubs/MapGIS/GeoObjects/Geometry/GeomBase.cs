@@ -61,13 +61,24 @@ namespace MapGIS.GeoObjects.Geometry
             }
         }
 
-        /// <summary>维数：点0，线1，区2</summary>
-        public int Dimension
+        /// <summary>坐标维数：有非零高程为三维</summary>
+        public GeometryDimension Dimension
         {
             get
             {
                 NtsGeometry g = Nts;
-                return g == null ? -1 : (int)g.Dimension;
+                if (g == null || g.IsEmpty)
+                {
+                    return GeometryDimension.DimensionNULL;
+                }
+                foreach (NetTopologySuite.Geometries.Coordinate c in g.Coordinates)
+                {
+                    if (!double.IsNaN(c.Z) && c.Z != 0)
+                    {
+                        return GeometryDimension.Dimension3D;
+                    }
+                }
+                return GeometryDimension.Dimension2D;
             }
         }
 
@@ -256,7 +267,7 @@ namespace MapGIS.GeoObjects.Geometry
 
         public override string ToWkt()
         {
-            return "POINT (" + GeomUtil.Num(m_dot.X) + " " + GeomUtil.Num(m_dot.Y) + ")";
+            return "POINT Z (" + GeomUtil.Num(m_dot.X) + " " + GeomUtil.Num(m_dot.Y) + " " + GeomUtil.Num(m_dot.Z) + ")";
         }
 
         protected override void CopyFrom(GeomBase geom)
@@ -311,10 +322,10 @@ namespace MapGIS.GeoObjects.Geometry
             {
                 return "MULTIPOINT EMPTY";
             }
-            StringBuilder sb = new StringBuilder("MULTIPOINT (");
+            StringBuilder sb = new StringBuilder("MULTIPOINT Z (");
             for (int i = 0; i < m_dots.Count; i++)
             {
-                sb.Append(i > 0 ? ", (" : "(").Append(GeomUtil.Num(m_dots[i].X)).Append(' ').Append(GeomUtil.Num(m_dots[i].Y)).Append(')');
+                sb.Append(i > 0 ? ", (" : "(").Append(GeomUtil.Num(m_dots[i].X)).Append(' ').Append(GeomUtil.Num(m_dots[i].Y)).Append(' ').Append(GeomUtil.Num(m_dots[i].Z)).Append(')');
             }
             return sb.Append(')').ToString();
         }
@@ -437,7 +448,7 @@ namespace MapGIS.GeoObjects.Geometry
 
         public override string ToWkt()
         {
-            return m_dots.Count < 2 ? "LINESTRING EMPTY" : "LINESTRING " + GeomUtil.DotsWkt(m_dots, false);
+            return m_dots.Count < 2 ? "LINESTRING EMPTY" : "LINESTRING Z " + GeomUtil.DotsWkt(m_dots, false);
         }
 
         protected override void CopyFrom(GeomBase geom)
@@ -514,7 +525,7 @@ namespace MapGIS.GeoObjects.Geometry
                     sb.Append(sb.Length > 0 ? ", " : "").Append(GeomUtil.DotsWkt(dots, false));
                 }
             }
-            return sb.Length == 0 ? "MULTILINESTRING EMPTY" : "MULTILINESTRING (" + sb + ")";
+            return sb.Length == 0 ? "MULTILINESTRING EMPTY" : "MULTILINESTRING Z (" + sb + ")";
         }
 
         protected override void CopyFrom(GeomBase geom)
@@ -605,7 +616,7 @@ namespace MapGIS.GeoObjects.Geometry
         public override string ToWkt()
         {
             string strRings = RingsWkt();
-            return strRings == null ? "POLYGON EMPTY" : "POLYGON " + strRings;
+            return strRings == null ? "POLYGON EMPTY" : "POLYGON Z " + strRings;
         }
 
         protected override void CopyFrom(GeomBase geom)
@@ -667,7 +678,7 @@ namespace MapGIS.GeoObjects.Geometry
                     sb.Append(sb.Length > 0 ? ", " : "").Append(strRings);
                 }
             }
-            return sb.Length == 0 ? "MULTIPOLYGON EMPTY" : "MULTIPOLYGON (" + sb + ")";
+            return sb.Length == 0 ? "MULTIPOLYGON EMPTY" : "MULTIPOLYGON Z (" + sb + ")";
         }
 
         protected override void CopyFrom(GeomBase geom)

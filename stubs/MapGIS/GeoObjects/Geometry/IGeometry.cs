@@ -13,7 +13,7 @@ namespace MapGIS.GeoObjects.Geometry
         Rect CalRect();
         double Length { get; }
         bool IsEmpty { get; }
-        int Dimension { get; }
+        GeometryDimension Dimension { get; }
         System.IntPtr Handle { get; }
         IGeometry Clone();
         IGeometry TransSRS(SpatialRef.SRefData srefSrc, SpatialRef.SRefData srefDes);
@@ -59,13 +59,13 @@ namespace MapGIS.GeoObjects.Geometry
             switch (g)
             {
                 case Point p:
-                    return new GeoPoint(new Dot3D(p.X, p.Y, 0));
+                    return new GeoPoint(new Dot3D(p.X, p.Y, double.IsNaN(p.Z) ? 0 : p.Z));
                 case MultiPoint mp:
                     {
                         GeoPoints pnts = new GeoPoints();
                         foreach (Point p in mp.Geometries)
                         {
-                            pnts.Append(new Dot3D(p.X, p.Y, 0));
+                            pnts.Append(new Dot3D(p.X, p.Y, double.IsNaN(p.Z) ? 0 : p.Z));
                         }
                         return pnts;
                     }
@@ -181,11 +181,11 @@ namespace MapGIS.GeoObjects.Geometry
                 {
                     sb.Append(", ");
                 }
-                sb.Append(Num(dots[i].X)).Append(' ').Append(Num(dots[i].Y));
+                sb.Append(Num(dots[i].X)).Append(' ').Append(Num(dots[i].Y)).Append(' ').Append(Num(dots[i].Z));
             }
             if (bClose && dots.Count > 0 && (dots[0].X != dots[dots.Count - 1].X || dots[0].Y != dots[dots.Count - 1].Y))
             {
-                sb.Append(", ").Append(Num(dots[0].X)).Append(' ').Append(Num(dots[0].Y));
+                sb.Append(", ").Append(Num(dots[0].X)).Append(' ').Append(Num(dots[0].Y)).Append(' ').Append(Num(dots[0].Z));
             }
             return sb.Append(')').ToString();
         }

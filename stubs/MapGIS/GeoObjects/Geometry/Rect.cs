@@ -95,7 +95,7 @@ namespace MapGIS.GeoObjects.Geometry
         {
             if (m_dotsDisperse != null)
             {
-                return "POLYGON (" + GeomUtil.DotsWkt(m_dotsDisperse, true) + ")";
+                return "POLYGON Z (" + GeomUtil.DotsWkt(m_dotsDisperse, true) + ")";
             }
             return string.Format("POLYGON (({0} {1}, {2} {1}, {2} {3}, {0} {3}, {0} {1}))",
                 GeomUtil.Num(XMin), GeomUtil.Num(YMin), GeomUtil.Num(XMax), GeomUtil.Num(YMax));

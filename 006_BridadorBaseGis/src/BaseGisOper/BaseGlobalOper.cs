@@ -1,0 +1,201 @@
+using System;
+using System.Configuration;
+using System.IO;
+using Bridador.BaseOper;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoMap;
+using MapGIS.GeoObjects;
+using MapGIS.GISControl;
+using MapGIS.PluginEngine;
+
+namespace Bridador.BaseGisOper
+{
+    /// <summary>
+    /// 当前应用程序、文档、地图和业务库
+    /// </summary>
+    public class BaseGlobalOper
+    {
+        #region 当前宿主
+        private static IApplication m_curApp = null;
+        private static MapControl m_curMapCtrl = null;
+        private static Document m_curDoc = null;
+        private static string m_strDocFilePath = "";
+
+        /// <summary>
+        /// 宿主启动时登记当前应用程序、地图控件、文档及文档文件(工作空间)
+        /// </summary>
+        public static void bridadorSetCurApplication(IApplication app, MapControl mapCtrl, Document doc, string strDocFilePath)
+        {
+            m_curApp = app;
+            m_curMapCtrl = mapCtrl;
+            m_curDoc = doc;
+            m_strDocFilePath = strDocFilePath ?? "";
+        }
+
+        public static IApplication bridadorGetCurApplication()
+        {
+            return m_curApp;
+        }
+
+        public static MapControl bridadorGetCurMapCtrl(IApplication app = null)
+        {
+            return m_curMapCtrl;
+        }
+
+        public static Document bridadorGetCurDocumet(IApplication app = null)
+        {
+            return m_curDoc;
+        }
+
+        public static Maps bridadorGetCurMaps()
+        {
+            return m_curDoc == null ? null : m_curDoc.GetMaps();
+        }
+
+        /// <summary>
+        /// 当前地图：地图控件的活动地图，否则文档的第一幅地图
+        /// </summary>
+        public static Map bridadorGetCurMap(IApplication app = null)
+        {
+            if (m_curMapCtrl != null && m_curMapCtrl.ActiveMap != null)
+            {
+                return m_curMapCtrl.ActiveMap;
+            }
+            Maps maps = bridadorGetCurMaps();
+            if (maps == null || maps.Count <= 0)
+            {
+                return null;
+            }
+            return maps.GetMap(0);
+        }
+
+        /// <summary>
+        /// 当前文档文件(工作空间)
+        /// </summary>
+        public static string bridadorGetCurDocumetFilePath(IApplication app = null)
+        {
+            return m_strDocFilePath;
+        }
+
+        /// <summary>
+        /// 当前文档所在文件夹
+        /// </summary>
+        public static string bridadorGetCurDocumetPath(IApplication app = null)
+        {
+            if (string.IsNullOrEmpty(m_strDocFilePath))
+            {
+                return "";
+            }
+            return Path.GetDirectoryName(Path.GetFullPath(m_strDocFilePath));
+        }
+        #endregion
+
+        #region 业务库
+        /// <summary>
+        /// 当前业务库(文档旁的 data.db，可由设置 BusinessDbPath 指定)的连接字符串，无文档时为空
+        /// </summary>
+        public static string bridadorGetCurConnectionStr(IApplication app = null)
+        {
+            string strFile = ConfigurationManager.AppSettings["BusinessDbPath"];
+            if (string.IsNullOrEmpty(strFile))
+            {
+                string strDir = bridadorGetCurDocumetPath(app);
+                if (string.IsNullOrEmpty(strDir))
+                {
+                    return "";
+                }
+                strFile = Path.Combine(strDir, "data.db");
+            }
+            return "Data Source=" + strFile;
+        }
+
+        /// <summary>
+        /// 业务库类型：本地文件库按 ACCESS 方言建表
+        /// </summary>
+        public static string bridadorGetCurConnectionType(IApplication app)
+        {
+            return string.IsNullOrEmpty(bridadorGetCurConnectionStr(app)) ? "" : "ACCESS";
+        }
+
+        /// <summary>
+        /// 当前地图数据所在数据源类型：本地库
+        /// </summary>
+        public static ConnectType bridadorGetCurMapDbType(IApplication app)
+        {
+            return ConnectType.Local;
+        }
+        #endregion
+
+        #region 系统专题与模板库
+        /// <summary>
+        /// 当前系统专题：设置 SystemSubject，缺省 Survey
+        /// </summary>
+        public static string bridadorGetCurSystemSubject()
+        {
+            string strSubject = ConfigurationManager.AppSettings["SystemSubject"];
+            return string.IsNullOrEmpty(strSubject) ? "Survey" : strSubject;
+        }
+
+        /// <summary>
+        /// 专题的模板库名称(如 SurveyTable、CnsTable)
+        /// </summary>
+        public static string bridadorGetCurSystemHdfName(string strSubject = null)
+        {
+            if (string.IsNullOrEmpty(strSubject))
+            {
+                strSubject = bridadorGetCurSystemSubject();
+            }
+            return strSubject + "Table";
+        }
+
+        /// <summary>
+        /// 专题的模板库文件：框架配置文件夹下的 名称.hdf
+        /// </summary>
+        /// <param name="bCheckExist">为真时文件不存在返回空</param>
+        public static string bridadorGetCurSystemHdfFilePath(string strSubject = null, bool bCheckExist = false)
+        {
+            string strPath = Path.Combine(BaseOperate.GetFrameConfigPath(), bridadorGetCurSystemHdfName(strSubject) + ".hdf");
+            if (bCheckExist && !File.Exists(strPath))
+            {
+                return "";
+            }
+            return strPath;
+        }
+        #endregion
+
+        #region 当前地图的图层与类
+        public static MapLayer bridadorMapCurGetLayer(string strLyrName)
+        {
+            return BaseMapOper.bridadorMapGetLayer(bridadorGetCurMap(), strLyrName);
+        }
+
+        public static GroupLayer bridadorMapCurGetGroupLayer(string strGrpName)
+        {
+            return BaseMapOper.bridadorMapGetGroupLayer(bridadorGetCurMap(), strGrpName);
+        }
+
+        public static SFeatureCls bridadorMapCurGetSfcls(string strLyrName)
+        {
+            return BaseMapOper.bridadorMapGetsfcls(bridadorGetCurMap(), strLyrName);
+        }
+
+        public static AnnotationCls bridadorMapCurGetAnnocls(string strLyrName)
+        {
+            return BaseMapOper.bridadorMapGetAnnocls(bridadorGetCurMap(), strLyrName);
+        }
+
+        public static ObjectCls bridadorMapCurGetObjcls(string strLyrName)
+        {
+            return BaseMapOper.bridadorMapGetLayerData(bridadorGetCurMap(), strLyrName, true) as ObjectCls;
+        }
+
+        /// <summary>
+        /// 当前地图的活动(当前编辑)图层，可限定几何类型
+        /// </summary>
+        public static MapLayer bridadorMapGetCurActiveLayer(GeomType type = GeomType.Unknown)
+        {
+            return BaseMapOper.bridadorMapGetActiveLayer(bridadorGetCurMap(), type);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bridador.DataCheck
+{
+    public class BaseCheckData
+    {
+        public BaseCheckData(string lpstrConnection, string lpstrFileLog, string lpstrCheckCode, string strErrLevel)
+        {
+        }
+    }
+}

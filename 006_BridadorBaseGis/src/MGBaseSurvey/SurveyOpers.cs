@@ -1,0 +1,247 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoObjects.Geometry;
+using MapGIS.GISControl;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.Operation.Linemerge;
+using Bridador.BaseDC.DC;
+using Bridador.BaseGisOper;
+
+namespace Bridador.MGBaseSurvey
+{
+    /// <summary>
+    /// 通用：配置对象的 XML 读写
+    /// </summary>
+    public class SurveyCommonOper
+    {
+        /// <summary>
+        /// 对象写成 XML 文件
+        /// </summary>
+        public static bool Serialize(object obj, string strPath)
+        {
+            if (obj == null || string.IsNullOrEmpty(strPath))
+            {
+                return false;
+            }
+            string strDir = Path.GetDirectoryName(Path.GetFullPath(strPath));
+            Directory.CreateDirectory(strDir);
+            using (FileStream fs = new FileStream(strPath, FileMode.Create))
+            {
+                new XmlSerializer(obj.GetType()).Serialize(fs, obj);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 由 XML 文件读对象；文件不存在或格式不对为 null
+        /// </summary>
+        public static object DeSerialize(Type type, string strPath)
+        {
+            if (type == null || !File.Exists(strPath))
+            {
+                return null;
+            }
+            try
+            {
+                using (FileStream fs = new FileStream(strPath, FileMode.Open, FileAccess.Read))
+                {
+                    return new XmlSerializer(type).Deserialize(fs);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// 显示：定位与放大
+    /// </summary>
+    public class SurveyDispOper
+    {
+        /// <summary>
+        /// 以中心不变放大矩形 nTimes 倍
+        /// </summary>
+        public static Rect ZoomRect(Rect rect, int nTimes = 2)
+        {
+            return ScaleRect(rect, nTimes);
+        }
+
+        private static Rect ScaleRect(Rect rect, double dTimes)
+        {
+            if (rect == null)
+            {
+                return null;
+            }
+            double dx = (rect.XMax - rect.XMin) * dTimes / 2;
+            double dy = (rect.YMax - rect.YMin) * dTimes / 2;
+            double cx = (rect.XMax + rect.XMin) / 2;
+            double cy = (rect.YMax + rect.YMin) / 2;
+            return new Rect(cx - dx, cy - dy, cx + dx, cy + dy);
+        }
+
+        /// <summary>
+        /// 地图定位到矩形(按 dTimes 放大)；ctrl 为空用当前地图控件
+        /// </summary>
+        public static bool LocationRect(Rect rect, MapControl ctrl, double dTimes)
+        {
+            ctrl = ctrl ?? BaseGlobalOper.bridadorGetCurMapCtrl();
+            if (ctrl == null || rect == null)
+            {
+                return false;
+            }
+            ctrl.JumpTo(ScaleRect(rect, dTimes));
+            return true;
+        }
+
+        /// <summary>
+        /// 高亮几何，可放大到其范围(两倍)与闪烁
+        /// </summary>
+        public static bool JumpToRecord(IGeometry geom, bool bFlash, bool bZoom)
+        {
+            MapControl ctrl = BaseGlobalOper.bridadorGetCurMapCtrl();
+            if (ctrl == null || geom == null)
+            {
+                return false;
+            }
+            if (bZoom)
+            {
+                ctrl.JumpTo(ZoomRect(geom.CalRect()));
+            }
+            ctrl.ClearFocusData();
+            ctrl.PushFocusData(geom, null);
+            if (bFlash)
+            {
+                ctrl.StartFlash();
+            }
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// 数据字典
+    /// </summary>
+    public class SurveyDictOper
+    {
+        /// <summary>
+        /// 田坎系数：行政区代码 → ("坡度级别-耕地类型" → 系数)，读数据中心表 DC_TKXS
+        /// </summary>
+        public static Dictionary<string, Dictionary<string, float>> GetDicXZQ_GDLX_TKXS()
+        {
+            Dictionary<string, Dictionary<string, float>> dic = new Dictionary<string, Dictionary<string, float>>();
+            foreach (DataRow row in DcDataBase.ReadTable("DC_TKXS").Rows)
+            {
+                string strXzq = Convert.ToString(row["行政区代码"]);
+                Dictionary<string, float> dicXs;
+                if (!dic.TryGetValue(strXzq, out dicXs))
+                {
+                    dicXs = new Dictionary<string, float>();
+                    dic.Add(strXzq, dicXs);
+                }
+                float fXs;
+                float.TryParse(Convert.ToString(row["田坎系数"]), out fXs);
+                dicXs[string.Format("{0}-{1}", row["坡度级别"], Convert.ToString(row["耕地类型"]).ToUpper())] = fXs;
+            }
+            return dic;
+        }
+    }
+
+    /// <summary>
+    /// 拓扑：区转线、线打断
+    /// </summary>
+    public class SurveyTopoOper
+    {
+        /// <summary>
+        /// 区的边界转为线写入线类(公共边只写一次，在交点处打断)
+        /// </summary>
+        public static bool ArcToLin(SFeatureCls sfclsReg, SFeatureCls sfclsLin)
+        {
+            if (sfclsReg == null || sfclsLin == null)
+            {
+                return false;
+            }
+            List<NetTopologySuite.Geometries.Geometry> lstBound = new List<NetTopologySuite.Geometries.Geometry>();
+            RecordSet rs = sfclsReg.Select(new QueryDef());
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                NetTopologySuite.Geometries.Geometry g = GeomUtil.ToNts(rs.Geometry);
+                if (g != null && !g.IsEmpty)
+                {
+                    lstBound.Add(g.Boundary);
+                }
+            }
+            rs.Close();
+            foreach (LineString line in Node(lstBound, 0))
+            {
+                sfclsLin.Append(GeomUtil.FromNts(line), null, null);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 线类中的线在交点处互相打断，重合部分只留一条
+        /// </summary>
+        public static bool AutoClipArc(SFeatureCls sfclsLin, double dTolerance)
+        {
+            if (sfclsLin == null)
+            {
+                return false;
+            }
+            List<NetTopologySuite.Geometries.Geometry> lstLine = new List<NetTopologySuite.Geometries.Geometry>();
+            List<long> lstOid = new List<long>();
+            RecordSet rs = sfclsLin.Select(new QueryDef());
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                NetTopologySuite.Geometries.Geometry g = GeomUtil.ToNts(rs.Geometry);
+                if (g != null && !g.IsEmpty)
+                {
+                    lstLine.Add(g);
+                    lstOid.Add(rs.CurrentID);
+                }
+            }
+            rs.Close();
+            List<LineString> lstNoded = Node(lstLine, dTolerance);
+            foreach (long lOid in lstOid)
+            {
+                sfclsLin.Delete(lOid);
+            }
+            foreach (LineString line in lstNoded)
+            {
+                sfclsLin.Append(GeomUtil.FromNts(line), null, null);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 打断并去重；容差大于 0 时先按容差取整坐标
+        /// </summary>
+        internal static List<LineString> Node(List<NetTopologySuite.Geometries.Geometry> lstGeom, double dTolerance)
+        {
+            List<LineString> lstOut = new List<LineString>();
+            if (lstGeom.Count == 0)
+            {
+                return lstOut;
+            }
+            GeometryFactory factory = lstGeom[0].Factory;
+            NetTopologySuite.Geometries.Geometry all = factory.BuildGeometry(lstGeom);
+            if (dTolerance > 0)
+            {
+                all = NetTopologySuite.Precision.GeometryPrecisionReducer.Reduce(all, new PrecisionModel(1.0 / dTolerance));
+            }
+            NetTopologySuite.Geometries.Geometry noded = all.Union();
+            LineMerger merger = new LineMerger();
+            merger.Add(noded);
+            foreach (NetTopologySuite.Geometries.Geometry g in merger.GetMergedLineStrings())
+            {
+                lstOut.Add((LineString)g);
+            }
+            return lstOut;
+        }
+    }
+}
