@@ -7,7 +7,7 @@ namespace Bridador.BaseOper
     /// <summary>
     /// 属性错误提示窗口
     /// </summary>
-    public class FormShowErr : DevExpress.XtraEditors.XtraForm
+    public partial class FormShowErr : DevExpress.XtraEditors.XtraForm
     {
         public FormShowErr()
         {

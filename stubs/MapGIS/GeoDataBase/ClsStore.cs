@@ -13,7 +13,7 @@ using MapGIS.GeoObjects.Info;
 namespace MapGIS.GeoDataBase
 {
     /// <summary>类的基本接口</summary>
-    public partial interface IBasCls
+    public partial interface IBasCls : IDisposable
     {
         string Name { get; }
         string ClsName { get; }
@@ -30,7 +30,6 @@ namespace MapGIS.GeoDataBase
         bool Open(int iClsId, int iMode = 0);
         bool HasOpen();
         bool Close();
-        void Dispose();
     }
 
     /// <summary>矢量类接口（要素类、注记类、对象类）</summary>
@@ -389,7 +388,8 @@ namespace MapGIS.GeoDataBase
             string strWkt = geom == null ? null : geom.ToWkt();
             Rect rc = geom == null ? null : geom.CalRect();
             lstVal.Add(strWkt);
-            lstVal.Add(InfoText.Write(geom as GeoAnno, info));
+            GeoAnno anno = geom as GeoAnno;
+            lstVal.Add(InfoText.Write(anno, info ?? (anno == null ? null : anno.GetAnnInfo())));
             lstVal.Add(rc == null ? (object)null : rc.XMin);
             lstVal.Add(rc == null ? (object)null : rc.YMin);
             lstVal.Add(rc == null ? (object)null : rc.XMax);
@@ -518,7 +518,8 @@ namespace MapGIS.GeoDataBase
             }
             if (def != null && !string.IsNullOrWhiteSpace(def.OrderField))
             {
-                sb.Append(" ORDER BY ").Append(def.OrderField).Append(def.IsAsc ? "" : " DESC");
+                string strOrder = def.OrderField.Trim();
+                sb.Append(" ORDER BY ").Append(strOrder.IndexOfAny(new[] { ' ', ',', '(', '"' }) < 0 ? Quote(strOrder) : strOrder).Append(def.IsAsc ? "" : " DESC");
             }
             else
             {

@@ -9,8 +9,6 @@ namespace MapGIS.GeoDataBase
     public partial class DataBase
     {
         private SpatialRefMng m_srefMng;
-        private SQLiteTransaction m_trans;
-        private int m_iTransLevel;
 
         /// <summary>gdbp://MapGisLocal/库名</summary>
         public string URL
@@ -113,34 +111,6 @@ namespace MapGIS.GeoDataBase
         public bool CloseSFeatureCls(string strName)
         {
             return XClsIsExist(XClsType.SFCls, strName) > 0;
-        }
-
-        internal bool BeginTrans()
-        {
-            if (!HasOpened)
-            {
-                return false;
-            }
-            if (m_iTransLevel++ == 0)
-            {
-                m_trans = m_conn.BeginTransaction();
-            }
-            return true;
-        }
-
-        internal bool CommitTrans()
-        {
-            if (m_iTransLevel == 0)
-            {
-                return false;
-            }
-            if (--m_iTransLevel == 0)
-            {
-                m_trans.Commit();
-                m_trans.Dispose();
-                m_trans = null;
-            }
-            return true;
         }
     }
 

@@ -19,16 +19,38 @@ namespace MapGIS.GeoDataBase
             get { return m_conn != null; }
         }
 
+        /// <summary>One connection per geodatabase file, shared by all DataBase objects of that file (so that their writes do not lock each other).</summary>
+        private sealed class SharedConn
+        {
+            internal SQLiteConnection Conn;
+            internal int Refs;
+            internal SQLiteTransaction Trans;
+            internal int TransLevel;
+        }
+
+        private static readonly Dictionary<string, SharedConn> s_dicConn = new Dictionary<string, SharedConn>(StringComparer.OrdinalIgnoreCase);
+        private SharedConn m_shared;
+
         /// <summary>Opens (creating when absent) the geodatabase file.</summary>
         public bool Open(string strPath)
         {
             Close();
-            string strDir = Path.GetDirectoryName(Path.GetFullPath(strPath));
-            Directory.CreateDirectory(strDir);
-            m_conn = new SQLiteConnection("Data Source=" + strPath);
-            m_conn.Open();
-            FilePath = strPath;
-            Name = Path.GetFileNameWithoutExtension(strPath);
+            string strFull = Path.GetFullPath(strPath);
+            Directory.CreateDirectory(Path.GetDirectoryName(strFull));
+            lock (s_dicConn)
+            {
+                if (!s_dicConn.TryGetValue(strFull, out m_shared))
+                {
+                    SQLiteConnection conn = new SQLiteConnection("Data Source=" + strFull + ";Default Timeout=30");
+                    conn.Open();
+                    m_shared = new SharedConn { Conn = conn };
+                    s_dicConn[strFull] = m_shared;
+                }
+                m_shared.Refs++;
+            }
+            m_conn = m_shared.Conn;
+            FilePath = strFull;
+            Name = Path.GetFileNameWithoutExtension(strFull);
             Exec("CREATE TABLE IF NOT EXISTS gdb_xcls (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT UNIQUE COLLATE NOCASE, "
                 + "xtype INTEGER, geomtype INTEGER, alias TEXT, dsid INTEGER, srid INTEGER, fields TEXT)");
             return true;
@@ -36,16 +58,58 @@ namespace MapGIS.GeoDataBase
 
         public void Close()
         {
-            if (m_conn != null)
+            if (m_conn == null)
             {
-                m_conn.Dispose();
-                m_conn = null;
+                return;
             }
+            lock (s_dicConn)
+            {
+                if (--m_shared.Refs == 0)
+                {
+                    if (m_shared.Trans != null)
+                    {
+                        m_shared.Trans.Commit();
+                    }
+                    m_shared.Conn.Dispose();
+                    s_dicConn.Remove(FilePath);
+                }
+            }
+            m_shared = null;
+            m_conn = null;
+            m_srefMng = null;
         }
 
         public void Dispose()
         {
             Close();
+        }
+
+        internal bool BeginTrans()
+        {
+            if (!HasOpened)
+            {
+                return false;
+            }
+            if (m_shared.TransLevel++ == 0)
+            {
+                m_shared.Trans = m_conn.BeginTransaction();
+            }
+            return true;
+        }
+
+        internal bool CommitTrans()
+        {
+            if (!HasOpened || m_shared.TransLevel == 0)
+            {
+                return false;
+            }
+            if (--m_shared.TransLevel == 0)
+            {
+                m_shared.Trans.Commit();
+                m_shared.Trans.Dispose();
+                m_shared.Trans = null;
+            }
+            return true;
         }
 
         internal SQLiteCommand Cmd(string strSql, params object[] args)

@@ -246,14 +246,37 @@ namespace MapGIS.GeoDataBase
             get { return IsEOF ? 0 : m_lstOid[m_iPos]; }
         }
 
+        private int m_iPosRead = -1;
+        private Record m_rcdCur;
+        private IGeometry m_geomCur;
+
+        /// <summary>Reads the current object once per position, so that changes made to Att stay until the next move.</summary>
+        private void ReadCur()
+        {
+            if (m_iPosRead != m_iPos)
+            {
+                m_iPosRead = m_iPos;
+                m_rcdCur = IsEOF ? null : m_cls.GetAtt(CurrentID);
+                m_geomCur = IsEOF ? null : m_cls.GetGeometry(CurrentID);
+            }
+        }
+
         public Record Att
         {
-            get { return IsEOF ? null : m_cls.GetAtt(CurrentID); }
+            get
+            {
+                ReadCur();
+                return m_rcdCur;
+            }
         }
 
         public IGeometry Geometry
         {
-            get { return IsEOF ? null : m_cls.GetGeometry(CurrentID); }
+            get
+            {
+                ReadCur();
+                return m_geomCur;
+            }
         }
 
 

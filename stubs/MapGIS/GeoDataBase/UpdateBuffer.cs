@@ -37,7 +37,7 @@ namespace MapGIS.GeoDataBase
         public bool FlushBuff()
         {
             bool bOk = true;
-            using (SQLiteTransaction trans = m_cls.GDataBase.m_conn.BeginTransaction())
+            m_cls.GDataBase.BeginTrans();
             {
                 foreach (KeyValuePair<long, object[]> row in m_lstRow)
                 {
@@ -53,7 +53,7 @@ namespace MapGIS.GeoDataBase
                     }
                     bOk &= m_cls.UpdateAtt(row.Key, rcd);
                 }
-                trans.Commit();
+                m_cls.GDataBase.CommitTrans();
             }
             m_lstRow.Clear();
             return bOk;

@@ -115,6 +115,14 @@ namespace MapGIS.GeoMap.EditUtility
         public void DrawRect(Rect rect, bool bXor)
         {
         }
+
+        public void DrawZoomHandle(Rect rect, double dSize)
+        {
+        }
+
+        public void ZoomSelectSet(double cx, double cy, double xScale, double yScale, SelectSet selSet, bool bIsProj, MapGIS.GeoObjects.SpatialRef.SRefData sref)
+        {
+        }
     }
 
     /// <summary>对选择集中的对象做编辑（移动、缩放、删除），操作计入编辑历史</summary>

@@ -145,7 +145,7 @@ namespace MapGIS.GeoMap
 
         internal static SRefData SRefOf(ClsStore cls)
         {
-            return null;
+            return cls.GDataBase == null || cls.SrID <= 0 ? null : cls.GDataBase.SpatialRefMng.Get(cls.SrID);
         }
 
         public Rect Range
@@ -217,6 +217,9 @@ namespace MapGIS.GeoMap
         public override LayerType Type { get { return LayerType.GroupLayer; } }
 
         public int Count { get { return m_lstLayer.Count; } }
+
+        [System.Runtime.CompilerServices.IndexerName("Layer")]
+        public MapLayer this[int index] { get { return Item(index); } }
 
         public MapLayer Item(int index)
         {

@@ -27,6 +27,8 @@ namespace MapGIS.MapEditor
 
         public int Count { get { return m_lstNode.Count; } }
 
+        public SketchNode this[int index] { get { return m_lstNode[index].Key; } }
+
         public void AttachHistory(EditHistory history)
         {
             m_history = history;

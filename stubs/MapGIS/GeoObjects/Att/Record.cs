@@ -138,7 +138,24 @@ namespace MapGIS.GeoObjects.Att
                     case FieldType.Long:
                     case FieldType.Int64:
                     case FieldType.Byte:
-                        return s != null ? (long)double.Parse(s, CultureInfo.InvariantCulture) : Convert.ToInt64(val);
+                        {
+                            // 短整型为 short，长整型为 int，64位整型为 long，字节为 byte
+                            long l = s != null ? (long)Math.Round(double.Parse(s, CultureInfo.InvariantCulture)) : Convert.ToInt64(val);
+                            FieldType kind = FieldKind.Canon(type);
+                            if (kind == FieldType.Short && l >= short.MinValue && l <= short.MaxValue)
+                            {
+                                return (short)l;
+                            }
+                            if (kind == FieldType.Byte && l >= byte.MinValue && l <= byte.MaxValue)
+                            {
+                                return (byte)l;
+                            }
+                            if (kind != FieldType.Int64 && l >= int.MinValue && l <= int.MaxValue)
+                            {
+                                return (int)l;
+                            }
+                            return l;
+                        }
                     case FieldType.Float:
                     case FieldType.Double:
                         return s != null ? double.Parse(s, CultureInfo.InvariantCulture) : Convert.ToDouble(val);
@@ -155,6 +172,14 @@ namespace MapGIS.GeoObjects.Att
                 }
             }
             catch (FormatException)
+            {
+                return null;
+            }
+            catch (OverflowException)
+            {
+                return null;
+            }
+            catch (InvalidCastException)
             {
                 return null;
             }

@@ -195,8 +195,13 @@ namespace MapGIS.GeoObjects.Geometry
         /// <summary>缓冲区（左右半径取大者）</summary>
         public IGeometry Buffer(double dLeft, double dRight)
         {
+            return Buffer(dLeft, dRight, CapsType.CapsRoud);
+        }
+
+        public IGeometry Buffer(double dLeft, double dRight, CapsType caps)
+        {
             NtsGeometry g = Nts;
-            return g == null ? null : GeomUtil.FromNts(g.Buffer(Math.Max(dLeft, dRight)));
+            return g == null ? null : GeomUtil.FromNts(g.Buffer(Math.Max(dLeft, dRight), NetTopologySuite.Operation.Buffer.EndCapStyle.Round));
         }
 
         #endregion
@@ -223,6 +228,12 @@ namespace MapGIS.GeoObjects.Geometry
         public void Dispose()
         {
         }
+    }
+
+    /// <summary>缓冲区端点样式</summary>
+    public enum CapsType
+    {
+        CapsRoud
     }
 
     /// <summary>几何扩展接口（缓冲等）</summary>

@@ -5,7 +5,7 @@ using NetTopologySuite.IO;
 namespace MapGIS.GeoObjects.Geometry
 {
     /// <summary>几何对象</summary>
-    public partial interface IGeometry
+    public partial interface IGeometry : System.IDisposable
     {
         GeometryType Type { get; }
         double CalArea();
@@ -17,7 +17,6 @@ namespace MapGIS.GeoObjects.Geometry
         System.IntPtr Handle { get; }
         IGeometry Clone();
         IGeometry TransSRS(SpatialRef.SRefData srefSrc, SpatialRef.SRefData srefDes);
-        void Dispose();
         /// <summary>WKT of the geometry</summary>
         string ToWkt();
     }

@@ -1,0 +1,90 @@
+// Stand-in for MapGIS: raster analysis. The stand-in's geodatabase holds no rasters, so each operation finds no data and reports failure.
+using MapGIS.GeoDataBase;
+using MapGIS.GeoDataBase.GeoRaster;
+using MapGIS.GeoObjects.Geometry;
+
+namespace MapGIS.RasCommonObj
+{
+    /// <summary>值域分级：[MinValue, MaxValue)记为Code</summary>
+    public class TraceInfo_Stru
+    {
+        public double MinValue { get; set; }
+        public double MaxValue { get; set; }
+        public int Code { get; set; }
+    }
+}
+
+namespace MapGIS.RasAnalysis
+{
+    /// <summary>栅格表面分析（坡度等）</summary>
+    public class RasSurfaceAnalysis
+    {
+        private readonly RasterDataSet m_rds;
+
+        public RasSurfaceAnalysis(RasterDataSet rds, int iBand)
+        {
+            m_rds = rds;
+            Band = iBand;
+        }
+
+        public int Band { get; private set; }
+
+        /// <summary>计算地形因子到strUrl；无栅格数据时返回0</summary>
+        public int RsCalTerrainFacter(string strUrl, int iType, double dZFactor)
+        {
+            return 0;
+        }
+    }
+
+    /// <summary>栅格矢量化</summary>
+    public class RasTrans
+    {
+        /// <summary>栅格转为区写入sfcls；无栅格数据时返回0</summary>
+        public int ConvertRasDataSetToVector(RasterDataSet rds, int iBand, int iMinArea, bool bSmooth, double dTol, SFeatureCls sfcls, object reserved)
+        {
+            return 0;
+        }
+    }
+}
+
+namespace MapGIS.RasStatistic
+{
+    /// <summary>栅格重分类</summary>
+    public class RasReClass
+    {
+        private readonly RasterDataSet m_rds;
+
+        public RasReClass(RasterDataSet rds, int iBand)
+        {
+            m_rds = rds;
+        }
+
+        /// <summary>按值域重分类到新栅格；无栅格数据时返回0</summary>
+        public int RsReClassDemToNewLayer(string strFld, MapGIS.RasCommonObj.TraceInfo_Stru[] scope, string strUrl, int iType)
+        {
+            return 0;
+        }
+    }
+}
+
+namespace MapGIS.InterExtraction
+{
+    /// <summary>影像道路跟踪提取</summary>
+    public class RsRoadExtract
+    {
+        public double Width { get; set; }
+        public double MaxLength { get; set; }
+        public double Angle { get; set; }
+        public double Step { get; set; }
+        public double StepAngle { get; set; }
+        public double Skip { get; set; }
+
+        /// <summary>从种子点沿道路跟踪；无影像数据时提取不到，返回false</summary>
+        public bool Extract(GeoPoints seeds, ref GeoPoints leftPnts, ref GeoPoints rightPnts)
+        {
+            leftPnts = new GeoPoints();
+            rightPnts = new GeoPoints();
+            return false;
+        }
+    }
+}
