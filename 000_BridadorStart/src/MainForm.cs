@@ -28,7 +28,9 @@ namespace Bridador.Start
             m_txtResult.Multiline = true;
             m_txtResult.ReadOnly = true;
             m_txtResult.ScrollBars = ScrollBars.Both;
-            m_txtResult.Dock = DockStyle.Fill;
+            m_txtResult.Dock = DockStyle.Bottom;
+            m_txtResult.Height = 160;
+            Controls.Add(context.App.ActiveMapControl);
             Controls.Add(m_txtResult);
             Controls.Add(m_lstJobs);
             Controls.Add(btnRun);

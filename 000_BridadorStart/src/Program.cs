@@ -3,11 +3,13 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Bridador.BaseOper;
+using MapGIS.GISControl;
+using MapGIS.PluginEngine;
 
 namespace Bridador.Start
 {
     /// <summary>
-    /// Bridador的启动程序：Bridador.exe [-w 工作空间] [功能名]。给出功能名时直接打开或运行该功能
+    /// Bridador的启动程序：Bridador.exe [-w 工作空间] [功能名]。没有给出工作空间时打开样例工作空间；给出功能名时直接打开或运行该功能
     /// </summary>
     public static class Program
     {
@@ -28,6 +30,12 @@ namespace Bridador.Start
                 }
             }
             Application.EnableVisualStyles();
+            context.App = new HostApplication(new MapControl { Dock = DockStyle.Fill });
+            if (string.IsNullOrEmpty(context.Workspace))
+            {
+                context.Workspace = SampleWorkspace.Ensure();
+            }
+            context.App.OpenWorkSpace(context.Workspace);
             if (string.IsNullOrEmpty(strJob))
             {
                 Application.Run(new MainForm(context));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using MapGIS.PluginEngine;
 
 namespace Bridador.Start
 {
@@ -26,12 +27,13 @@ namespace Bridador.Start
     }
 
     /// <summary>
-    /// 功能运行时可用的环境：工作空间与配置文件夹
+    /// 功能运行时可用的环境：宿主应用（地图控件、当前地图）、工作空间与配置文件夹
     /// </summary>
     public class StartContext
     {
         public string Workspace;
         public string ConfigPath;
+        public HostApplication App;
     }
 
     /// <summary>

@@ -20,6 +20,7 @@ namespace Bridador.Survey
 
         #region DllImport
 
+#if false // 与 CompNdChge.cs 的 DllImport 重复，只编译一份
         [DllImport("BaseToolDll", EntryPoint = "BridadorBalanceDltb")]
         extern static private long BridadorBalanceDltb(IntPtr pSfclsDltbHis, IntPtr pSfclsDltbGxgc, IntPtr pSfclsDltbGx);
 
@@ -28,6 +29,7 @@ namespace Bridador.Survey
 
         [DllImport("BaseToolDll", EntryPoint = "BridadorComputeFlowChange")]
         extern static private long BridadorComputeFlowChange(IntPtr pSfclsDltbGxgc, IntPtr pSfclsXzdwGxgc, IntPtr pSfclsLxdwGxgc, string strDBPath, string strRelationPath);
+#endif
 
         #endregion
 

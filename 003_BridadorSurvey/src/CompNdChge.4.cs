@@ -18,6 +18,7 @@ namespace Bridador.Survey
     {
         #region xzdw中计算DLTB和XZDW的流量变-从DLL移到到本类实现
 
+#if false // 与 CompNdChge.cs 的 DllImport 重复，只编译一份
         /// <summary>
         /// Native counterparts of the managed methods below. Overloads with the same names are
         /// resolved by argument types: IntPtr selects these, SFeatureCls selects the managed ones.
@@ -28,6 +29,7 @@ namespace Bridador.Survey
         [DllImport("BaseToolDll")]
         private static extern long BridadorComputeFlowChange(IntPtr pSfclsDltbGxgc, IntPtr pSfclsXzdwGxgc,
             IntPtr pSfclsLxdwGxgc, string strDBPath, string strRelationPath);
+#endif
 
         /// <summary>
         /// 调整线状地物的线长度

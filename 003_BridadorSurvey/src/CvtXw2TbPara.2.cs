@@ -7,7 +7,7 @@ namespace Bridador.Survey
     /// Parameter set for converting linear features into polygons; adds highway and railway source
     /// paths alongside the water and buffer paths, with no validation on any member.
     /// </summary>
-    public class CvtXw2TbPara : CvtCfgBasePara
+    public partial class CvtXw2TbPara : CvtCfgBasePara
     {
         #region 属性
 

@@ -7,7 +7,7 @@ namespace Bridador.Survey
     /// <summary>
     /// 转换线文件成面参数列表
     /// </summary>
-    public class CvtXw2TbPara
+    public partial class CvtXw2TbPara
     {
         /// <summary>
         /// 最小宽度     默认为0

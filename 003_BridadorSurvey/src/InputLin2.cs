@@ -2128,14 +2128,14 @@ namespace Bridador.Survey
                 if (lstSelSetItem != null && lstSelSetItem.Count > 0)
                 {
                     StressMapItem.EndStress(mapControl);
-                    int groupNum = MapEditor.CommMethods.GetSelectCount(e.SelSet);
+                    int groupNum = MapGIS.MapEditor.CommMethods.GetSelectCount(e.SelSet);
                     // A point click that hits several features asks the user to pick one through
                     // SingleSelect. With exactly one hit, the first id is taken directly.
                     if (e.IsPoint && groupNum > 1)
                     {
                         MapLayer mapLayer;
                         long oid = -1;
-                        if (MapEditor.CommMethods.SingleSelect(e.SelSet, mapControl, true,
+                        if (MapGIS.MapEditor.CommMethods.SingleSelect(e.SelSet, mapControl, true,
                            out mapLayer, out oid))
                         {
                             dbInfo.Layer = mapLayer;

@@ -5,6 +5,7 @@ using MapGIS.Analysis.SpatialAnalysis;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
+using GeomType = MapGIS.GeoObjects.GeomType;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -15,7 +15,7 @@ namespace Bridador.SurveyAlter
     /// <summary>
     /// 加载变更范围前图别
     /// </summary>
-    public  class AO_MG_LoadAlterBef : Bridador.BaseAlter.MG_AlterOper
+    public  class AO_MG_LoadAlterBef : MG_AlterOper
     { 
        public override bool Oper(int iOperCode)
        {

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Geometry;
+using Att = MapGIS.GeoObjects.Att;
 using MapGIS.SpatialAnalysis;
 using MapGIS.GISControl;
 using MapGIS.UI.Controls;

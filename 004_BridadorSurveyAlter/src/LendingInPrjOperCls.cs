@@ -7,6 +7,7 @@ using DevExpress.XtraEditors;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
+using Att = MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
 using MapGIS.GeoMap;

@@ -104,7 +104,7 @@ namespace Bridador.SurveyAlter
                 rcdSet.MoveFirst();
                 while (!rcdSet.IsEOF && !rcdSet.IsBOF)
                 {
-                    Record rcd = rcdSet.Att;
+                    MapGIS.GeoObjects.Att.Record rcd = rcdSet.Att;
                     if (rcd == null)
                     {
                         rcdSet.MoveNext();

@@ -104,7 +104,7 @@ namespace Bridador.SurveyAlter
 
             if (GApp.g_alterManageObj != null)
             {
-                Bridador.BaseAlter.MG_AlterManage manageObj = (Bridador.BaseAlter.MG_AlterManage)GApp.g_alterManageObj;
+                MG_AlterManage manageObj = (MG_AlterManage)GApp.g_alterManageObj;
                 if (manageObj.UpdateBgfwUndoId(GApp.alterBoundInfo, GApp.lStateId))
                 {
                     DebugTool.yDebugStr((string)"关联成功");

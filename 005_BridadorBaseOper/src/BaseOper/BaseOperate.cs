@@ -21,7 +21,8 @@ namespace Bridador.BaseOper
             }
             if (string.IsNullOrEmpty(strPath))
             {
-                strPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
+                // 程序的路径按 Windows 的习惯以反斜杠连接（调用方按最后一个反斜杠截取模块目录）
+                strPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "\\Config";
             }
             return strPath.TrimEnd('\\', '/');
         }

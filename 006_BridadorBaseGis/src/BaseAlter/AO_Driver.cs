@@ -20,7 +20,7 @@ namespace Bridador.BaseAlter
         /// </summary>
         public static bool _bShowBGResult = true;
         /// <summary>
-        /// 界面线程上的窗口，工作线程经它刷新界面
+        /// 界面线程上的控件，工作线程经它刷新界面；未设时为首个创建的变更管理面板
         /// </summary>
         public static Control _fp = null;
 
@@ -45,13 +45,17 @@ namespace Bridador.BaseAlter
         /// </summary>
         public List<string> m_lstActName = new List<string>();
         /// <summary>
-        /// 为真时变更必须在打开的变更项目中进行
+        /// 为真时变更必须在打开的变更项目中进行（批量变更在执行前按范围打开项目）
         /// </summary>
         public bool m_bAlterState = true;
         /// <summary>
         /// 本次执行的结果（交互工具结束后由ExecuteAlter写入）
         /// </summary>
         protected int m_iAlterRtn = 0;
+        /// <summary>
+        /// 本次执行失败时是否提示
+        /// </summary>
+        private bool m_bShowMsg = true;
 
         public AO_Driver()
         {
@@ -109,7 +113,7 @@ namespace Bridador.BaseAlter
 
         #region 执行
         /// <summary>
-        /// 检查能否执行动作strActName（配置、管理对象、打开的项目）；通过时记为当前动作
+        /// 检查能否执行动作strActName（配置与管理对象）；通过时记为当前动作
         /// </summary>
         public bool CheckEnv(string strActName)
         {
@@ -168,6 +172,10 @@ namespace Bridador.BaseAlter
                 m_EngineObj.ClearContext();
             }
             int iRtn = PrepareAct(lstAct);
+            if (iRtn > 0 && m_bAlterState && m_alterManangeObj.m_openPrjObj == null)
+            {
+                iRtn = (int)enumAlter_Err.Err_NoPrj;
+            }
             if (iRtn > 0 && !InitEngine())
             {
                 iRtn = (int)enumAlter_Err.Err_NoEngine;
@@ -187,8 +195,6 @@ namespace Bridador.BaseAlter
             return m_iAlterRtn;
         }
 
-        private bool m_bShowMsg = true;
-
         /// <summary>
         /// 读动作配置到m_AoInfo
         /// </summary>
@@ -202,10 +208,6 @@ namespace Bridador.BaseAlter
             if (m_alterManangeObj == null)
             {
                 return (int)enumAlter_Err.Err_NoManage;
-            }
-            if (m_bAlterState && m_alterManangeObj.m_openPrjObj == null)
-            {
-                return (int)enumAlter_Err.Err_NoPrj;
             }
             AO_Info_Active aoInfo = new AO_Info_Active(m_xmlFilePath, lstAct);
             if (!aoInfo.bValid)
@@ -273,6 +275,10 @@ namespace Bridador.BaseAlter
             if (m_alterManangeObj == null)
             {
                 return (int)enumAlter_Err.Err_NoManage;
+            }
+            if (m_bAlterState && m_alterManangeObj.m_openPrjObj == null)
+            {
+                return (int)enumAlter_Err.Err_NoPrj;
             }
             if (!m_EngineObj.IniContext(m_AoInfo))
             {

@@ -257,4 +257,13 @@ namespace Bridador.BaseAlter
             return null;
         }
     }
+
+    /// <summary>
+    /// 增量合并的一组更新数据：更新地类图斑与更新过程地类图斑
+    /// </summary>
+    public class IncreData
+    {
+        public MapGIS.GeoDataBase.SFeatureCls sfclsGx_dltb = null;
+        public MapGIS.GeoDataBase.SFeatureCls sfclsGxgc_dltb = null;
+    }
 }

@@ -172,6 +172,29 @@ namespace Bridador.BaseAlter
             return dt != null;
         }
 
+        /// <summary>
+        /// 插入一行并返回其编号；库未自动编号时（如SQLite中counter列为空）按最大号加1补上
+        /// </summary>
+        private long InsertWithID(string strTbl, string strIdFld, string strSql, params object[] pars)
+        {
+            if (!ExecParSql(strSql, pars))
+            {
+                return 0;
+            }
+            DataTable dtMax = QueryParSql(string.Format("select max({0}) from {1}", strIdFld, strTbl));
+            DataTable dtNull = QueryParSql(string.Format("select count(*) from {1} where {0} is null", strIdFld, strTbl));
+            if (dtMax == null || dtNull == null)
+            {
+                return 0;
+            }
+            long lMax = dtMax.Rows[0][0] == DBNull.Value ? 0 : Convert.ToInt64(dtMax.Rows[0][0]);
+            if (Convert.ToInt64(dtNull.Rows[0][0]) == 0)
+            {
+                return lMax;
+            }
+            return ExecParSql(string.Format("update {1} set {0} = ? where {0} is null", strIdFld, strTbl), lMax + 1) ? lMax + 1 : 0;
+        }
+
         private static string RowStr(DataRow row, string strFld)
         {
             return row.Table.Columns.Contains(strFld) && row[strFld] != DBNull.Value ? row[strFld].ToString().Trim() : "";
@@ -251,17 +274,12 @@ namespace Bridador.BaseAlter
             {
                 return 0;
             }
-            if (!ExecParSql("insert into ALTERPRJ (PrjName,AlterType,CreateUser,CreateDateTime,PrjDec,PrjState,PrjType,SubjectVal) values (?,?,?,?,?,?,?,?)",
-                prj.strName, prj.strAlterType, prj.CreateUser, prj.CreateDate, prj.prjDes, prj.prjState, prj.EnumPrjType.ToString(), prj.strCalInfo))
+            prj.lPrjID = InsertWithID("ALTERPRJ", "PrjID", "insert into ALTERPRJ (PrjName,AlterType,CreateUser,CreateDateTime,PrjDec,PrjState,PrjType,SubjectVal) values (?,?,?,?,?,?,?,?)",
+                prj.strName, prj.strAlterType, prj.CreateUser, prj.CreateDate, prj.prjDes, prj.prjState, prj.EnumPrjType.ToString(), prj.strCalInfo);
+            if (prj.lPrjID <= 0)
             {
                 return 0;
             }
-            DataTable dt = QueryParSql("select max(PrjID) from ALTERPRJ where PrjName = ?", prj.strName);
-            if (dt == null || dt.Rows.Count == 0 || dt.Rows[0][0] == DBNull.Value)
-            {
-                return 0;
-            }
-            prj.lPrjID = Convert.ToInt64(dt.Rows[0][0]);
             m_openPrjObj = prj;
             m_lUndoActID = 0;
             return prj.lPrjID;
@@ -336,17 +354,8 @@ namespace Bridador.BaseAlter
         /// </summary>
         public long NewAct(AlterAct act)
         {
-            if (!ExecParSql("insert into ALTERACT (PrjID,ActName,AlterType,ActDateTime,ActUser,ActLayerName) values (?,?,?,?,?,?)",
-                act.lPrjID, act.strActName, act.strAlterType, act.ActDate, act.strUser, act.strLayerName))
-            {
-                return 0;
-            }
-            DataTable dt = QueryParSql("select max(ActID) from ALTERACT where PrjID = ?", act.lPrjID);
-            if (dt == null || dt.Rows.Count == 0 || dt.Rows[0][0] == DBNull.Value)
-            {
-                return 0;
-            }
-            act.lActID = Convert.ToInt64(dt.Rows[0][0]);
+            act.lActID = InsertWithID("ALTERACT", "ActID", "insert into ALTERACT (PrjID,ActName,AlterType,ActDateTime,ActUser,ActLayerName) values (?,?,?,?,?,?)",
+                act.lPrjID, act.strActName, act.strAlterType, act.ActDate, act.strUser, act.strLayerName);
             return act.lActID;
         }
 

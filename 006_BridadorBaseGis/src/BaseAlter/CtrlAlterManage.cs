@@ -16,6 +16,10 @@ namespace Bridador.BaseAlter
         public CtrlAlterManage(AlterManageObj mObj)
         {
             m_alterManageObj = mObj;
+            if (AO_Driver._fp == null)
+            {
+                AO_Driver._fp = this;
+            }
             m_tree.Dock = DockStyle.Fill;
             m_tree.Columns.Add(new TreeListColumn { FieldName = "Name", Caption = "名称", VisibleIndex = 0 });
             Controls.Add(m_tree);

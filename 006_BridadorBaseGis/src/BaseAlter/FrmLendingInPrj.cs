@@ -87,13 +87,4 @@ namespace Bridador.BaseAlter
         /// </summary>
         public enumImportPrjType EImportPrjType { get { return (enumImportPrjType)m_cmbType.SelectedItem; } }
     }
-
-    /// <summary>
-    /// 增量合并的一组更新数据：更新地类图斑与更新过程地类图斑
-    /// </summary>
-    public class IncreData
-    {
-        public MapGIS.GeoDataBase.SFeatureCls sfclsGx_dltb = null;
-        public MapGIS.GeoDataBase.SFeatureCls sfclsGxgc_dltb = null;
-    }
 }

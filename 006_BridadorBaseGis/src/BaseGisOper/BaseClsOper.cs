@@ -16,7 +16,7 @@ namespace Bridador.BaseGisOper
     /// <summary>
     /// 类操作：查询、临时类、拷贝、新建
     /// </summary>
-    public static class BaseClsOper
+    public static partial class BaseClsOper
     {
         #region 查询
         private static QueryDef NewQuery(string strExp)
@@ -545,87 +545,5 @@ namespace Bridador.BaseGisOper
         }
         #endregion
 
-        #region 外部格式
-        private static bool NoExternalFormat(string strFormat, string strPath)
-        {
-            DebugTool.yDebugStrTime(string.Format("不支持{0}格式:{1}", strFormat, strPath));
-            return false;
-        }
-
-        public static bool bridadorClsExportTo6x(IVectorCls cls, string strExp, string strPath)
-        {
-            return NoExternalFormat("MapGIS 6x", strPath);
-        }
-
-        public static bool bridadorClsExportTo6x(IVectorCls cls, List<long> lstOid, string strPath, bool bOverwrite)
-        {
-            return NoExternalFormat("MapGIS 6x", strPath);
-        }
-
-        public static bool bridadorClsExportTo6x(SFeatureCls sfcls, string strPath, bool bOverwrite)
-        {
-            return NoExternalFormat("MapGIS 6x", strPath);
-        }
-
-        public static bool bridadorClsExportToShape(IVectorCls cls, string strExp, string strPath)
-        {
-            return NoExternalFormat("Shape", strPath);
-        }
-
-        public static bool bridadorClsExportToShape(IVectorCls cls, List<long> lstOid, string strPath, bool bOverwrite, bool bAlias)
-        {
-            return NoExternalFormat("Shape", strPath);
-        }
-
-        public static IVectorCls bridadorGetTempClsFromUrl(string strUrl, string strExp)
-        {
-            SplitUrl(strUrl, out string strDbUrl, out string strName);
-            DataBase db = DataBase.OpenByURL(strDbUrl);
-            SFeatureCls sfcls = db == null ? null : new SFeatureCls(db);
-            if (sfcls == null || !sfcls.Open(strName, 0))
-            {
-                return null;
-            }
-            IVectorCls clsTmp = bridadorGetTempClsFromCls(sfcls, strExp);
-            sfcls.Close();
-            return clsTmp;
-        }
-
-        public static IVectorCls bridadorGetTempSfclsFrom6x(string strPath, GeomType type)
-        {
-            NoExternalFormat("MapGIS 6x", strPath);
-            return null;
-        }
-
-        public static IVectorCls bridadorGetTempAclsFrom6x(string strPath)
-        {
-            NoExternalFormat("MapGIS 6x", strPath);
-            return null;
-        }
-
-        public static IVectorCls bridadorGetTempOclsFrom6x(string strPath)
-        {
-            NoExternalFormat("MapGIS 6x", strPath);
-            return null;
-        }
-
-        public static IVectorCls bridadorGetTempSfclsFromShp(string strPath, GeomType type)
-        {
-            NoExternalFormat("Shape", strPath);
-            return null;
-        }
-
-        public static IVectorCls bridadorGetTempAclsFromShp(string strPath)
-        {
-            NoExternalFormat("Shape", strPath);
-            return null;
-        }
-
-        public static IVectorCls bridadorGetTempOclsFromDbf(string strPath)
-        {
-            NoExternalFormat("DBF", strPath);
-            return null;
-        }
-        #endregion
     }
 }

@@ -13,23 +13,17 @@ namespace Bridador.BaseGisOper
     /// <summary>
     /// 当前应用程序、文档、地图和业务库
     /// </summary>
-    public class BaseGlobalOper
+    public partial class BaseGlobalOper
     {
         #region 当前宿主
         private static IApplication m_curApp = null;
-        private static MapControl m_curMapCtrl = null;
-        private static Document m_curDoc = null;
-        private static string m_strDocFilePath = "";
 
         /// <summary>
-        /// 宿主启动时登记当前应用程序、地图控件、文档及文档文件(工作空间)
+        /// 宿主启动时登记当前应用程序
         /// </summary>
-        public static void bridadorSetCurApplication(IApplication app, MapControl mapCtrl, Document doc, string strDocFilePath)
+        public static void bridadorSetCurApplication(IApplication app)
         {
             m_curApp = app;
-            m_curMapCtrl = mapCtrl;
-            m_curDoc = doc;
-            m_strDocFilePath = strDocFilePath ?? "";
         }
 
         public static IApplication bridadorGetCurApplication()
@@ -39,17 +33,20 @@ namespace Bridador.BaseGisOper
 
         public static MapControl bridadorGetCurMapCtrl(IApplication app = null)
         {
-            return m_curMapCtrl;
+            app = app ?? m_curApp;
+            return app == null ? null : app.ActiveMapControl;
         }
 
         public static Document bridadorGetCurDocumet(IApplication app = null)
         {
-            return m_curDoc;
+            app = app ?? m_curApp;
+            return app == null ? null : app.Document;
         }
 
         public static Maps bridadorGetCurMaps()
         {
-            return m_curDoc == null ? null : m_curDoc.GetMaps();
+            Document doc = bridadorGetCurDocumet();
+            return doc == null ? null : doc.GetMaps();
         }
 
         /// <summary>
@@ -57,11 +54,13 @@ namespace Bridador.BaseGisOper
         /// </summary>
         public static Map bridadorGetCurMap(IApplication app = null)
         {
-            if (m_curMapCtrl != null && m_curMapCtrl.ActiveMap != null)
+            MapControl mapCtrl = bridadorGetCurMapCtrl(app);
+            if (mapCtrl != null && mapCtrl.ActiveMap != null)
             {
-                return m_curMapCtrl.ActiveMap;
+                return mapCtrl.ActiveMap;
             }
-            Maps maps = bridadorGetCurMaps();
+            Document doc = bridadorGetCurDocumet(app);
+            Maps maps = doc == null ? null : doc.GetMaps();
             if (maps == null || maps.Count <= 0)
             {
                 return null;
@@ -70,11 +69,18 @@ namespace Bridador.BaseGisOper
         }
 
         /// <summary>
-        /// 当前文档文件(工作空间)
+        /// 当前文档文件；文档未存盘时为宿主打开的工作空间(地理数据库文件)
         /// </summary>
         public static string bridadorGetCurDocumetFilePath(IApplication app = null)
         {
-            return m_strDocFilePath;
+            app = app ?? m_curApp;
+            string strPath = app == null || app.Document == null ? null : app.Document.GetFilePath();
+            HostApplication host = app as HostApplication;
+            if (string.IsNullOrEmpty(strPath) && host != null && host.WorkSpace != null)
+            {
+                strPath = host.WorkSpace.FilePath;
+            }
+            return strPath ?? "";
         }
 
         /// <summary>
@@ -82,11 +88,12 @@ namespace Bridador.BaseGisOper
         /// </summary>
         public static string bridadorGetCurDocumetPath(IApplication app = null)
         {
-            if (string.IsNullOrEmpty(m_strDocFilePath))
+            string strFile = bridadorGetCurDocumetFilePath(app);
+            if (string.IsNullOrEmpty(strFile))
             {
                 return "";
             }
-            return Path.GetDirectoryName(Path.GetFullPath(m_strDocFilePath));
+            return Path.GetDirectoryName(Path.GetFullPath(strFile));
         }
         #endregion
 
@@ -106,7 +113,7 @@ namespace Bridador.BaseGisOper
                 }
                 strFile = Path.Combine(strDir, "data.db");
             }
-            return "Data Source=" + strFile;
+            return string.Format("Data Source={0};Version=3;", strFile);
         }
 
         /// <summary>
@@ -117,13 +124,6 @@ namespace Bridador.BaseGisOper
             return string.IsNullOrEmpty(bridadorGetCurConnectionStr(app)) ? "" : "ACCESS";
         }
 
-        /// <summary>
-        /// 当前地图数据所在数据源类型：本地库
-        /// </summary>
-        public static ConnectType bridadorGetCurMapDbType(IApplication app)
-        {
-            return ConnectType.Local;
-        }
         #endregion
 
         #region 系统专题与模板库

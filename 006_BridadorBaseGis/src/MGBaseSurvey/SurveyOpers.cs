@@ -245,3 +245,44 @@ namespace Bridador.MGBaseSurvey
         }
     }
 }
+
+namespace Bridador.MGBaseSurvey
+{
+    /// <summary>
+    /// 字段：变更所需字段
+    /// </summary>
+    public class SurveyFldOper
+    {
+        /// <summary>
+        /// 加变更字段 FROM_STATEID、TO_STATEID、PRJ_LOCK(已有的不加)；bInitValue 为真时全部对象置为正式状态(0、100000000、0)
+        /// </summary>
+        public static bool AddAlterFields(SFeatureCls sfcls, bool bInitValue)
+        {
+            if (sfcls == null || sfcls.Fields == null)
+            {
+                return false;
+            }
+            MapGIS.GeoObjects.Att.Fields flds = sfcls.Fields.Clone();
+            bool bChanged = false;
+            foreach (string strFld in new string[] { FN_LAND_USE.STR_FS_FROM_STATEID, FN_LAND_USE.STR_FS_TO_STATEID, FN_NYDLB_MG.strPrjLock })
+            {
+                if (flds.FindField(strFld) < 0)
+                {
+                    flds.AppendField(new MapGIS.GeoObjects.Att.Field() { FieldName = strFld, FieldType = MapGIS.GeoObjects.Att.FieldType.Long });
+                    bChanged = true;
+                }
+            }
+            if (bChanged && sfcls.UpdateFields(flds) <= 0)
+            {
+                return false;
+            }
+            if (bInitValue)
+            {
+                SurveyAttOper.AttSetBat(sfcls, FN_LAND_USE.STR_FS_FROM_STATEID, "0");
+                SurveyAttOper.AttSetBat(sfcls, FN_LAND_USE.STR_FS_TO_STATEID, "100000000");
+                SurveyAttOper.AttSetBat(sfcls, FN_NYDLB_MG.strPrjLock, "0");
+            }
+            return true;
+        }
+    }
+}

@@ -4,10 +4,10 @@ using System.Data;
 using Bridador.BaseOper;
 using Bridador.BaseGisOper;
 
-namespace Bridador.Survey
+namespace Bridador
 {
     //下拉列表的代码与名称,从数据字典中取得
-    public class CC_Fld
+    public partial class CC_Fld
     {
         public List<CmbContent> m_list = new List<CmbContent>();
         private string m_strCodeType = "";

@@ -13,7 +13,7 @@ using MapGIS.GeoObjects;
 using MapGIS.GeoMap;
 using System.Data;
 
-namespace Bridador.Survey
+namespace Bridador
 {
     /// <summary>
     /// Applies one chosen spatial reference to the vector and raster layers of a map or document;

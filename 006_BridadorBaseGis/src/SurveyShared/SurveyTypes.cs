@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using MapGIS.GeoObjects.Geometry;
 using DevExpress.XtraVerticalGrid.Events;
 
-namespace Bridador.Survey
+namespace Bridador
 {
     /// <summary>
     /// A copy of this struct shares the same list instance, so adding to CannotMergeSmallTBOidLst
@@ -16,7 +16,7 @@ namespace Bridador.Survey
         public double Area;
     }
 
-    public struct CmbContent
+    public partial struct CmbContent
     {
         public string strCode;
         public string strName;
@@ -86,6 +86,7 @@ namespace Bridador.Survey
         CMB_TYPE = 2,
         REGION_TREE = 3,
         CMB_EDIT_TYPE = 4,
+        CMB_TEXT_IMAGE = 5,
     }
 
     public enum EnumImpTBType

@@ -18,8 +18,6 @@ namespace DevExpress.Utils
         public bool UseForeColor { get; set; }
         public bool UseFont { get; set; }
         public bool UseTextOptions { get; set; }
-        public bool UseBorderColor { get; set; }
-        public bool UseImage { get; set; }
     }
 
     /// <summary>Text alignment and wrapping.</summary>
@@ -44,10 +42,8 @@ namespace DevExpress.Utils
         public Color BackColor { get { return m_backColor; } set { m_backColor = value; Options.UseBackColor = true; OnChanged(); } }
         public Color BackColor2 { get; set; }
         public Color ForeColor { get { return m_foreColor; } set { m_foreColor = value; Options.UseForeColor = true; OnChanged(); } }
-        public Color BorderColor { get; set; }
         public Font Font { get { return m_font ?? Control_DefaultFont; } set { m_font = value; Options.UseFont = true; OnChanged(); } }
         public Image Image { get; set; }
-        public System.Drawing.Drawing2D.LinearGradientMode GradientMode { get; set; }
         internal static Font Control_DefaultFont { get { return System.Windows.Forms.Control.DefaultFont; } }
 
         public void DrawString(GraphicsCache cache, string strText, Rectangle rect)
@@ -74,15 +70,6 @@ namespace DevExpress.Utils
         }
 
         private void OnChanged() { if (Changed != null) Changed(this, EventArgs.Empty); }
-
-        public void Assign(AppearanceObject app)
-        {
-            m_backColor = app.m_backColor; m_foreColor = app.m_foreColor; m_font = app.m_font;
-            BackColor2 = app.BackColor2;
-            OnChanged();
-            TextOptions.HAlignment = app.TextOptions.HAlignment;
-            TextOptions.VAlignment = app.TextOptions.VAlignment;
-        }
 
         public void Dispose() { }
     }

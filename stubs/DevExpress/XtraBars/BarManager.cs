@@ -29,20 +29,28 @@ namespace DevExpress.XtraBars
     /// <summary>A command of a bar or menu.</summary>
     public class BarItem : Component
     {
+        private readonly List<ToolStripItem> m_lstShown = new List<ToolStripItem>();
+        private string m_strCaption = "";
+        private Image m_glyph;
+        private bool m_bEnabled = true;
+        private BarItemVisibility m_visibility;
+
         public BarItem() { }
-        public string Caption { get; set; } = "";
         public string Name { get; set; } = "";
-        public string Hint { get; set; } = "";
         public int Id { get; set; }
         public int ImageIndex { get; set; } = -1;
-        public Image Glyph { get; set; }
-        public Image LargeGlyph { get; set; }
-        public bool Enabled { get; set; } = true;
         public object Tag { get; set; }
-        public BarItemVisibility Visibility { get; set; }
+        public string Caption { get { return m_strCaption; } set { m_strCaption = value ?? ""; foreach (ToolStripItem ti in m_lstShown) ti.Text = m_strCaption; } }
+        public Image Glyph { get { return m_glyph; } set { m_glyph = value; foreach (ToolStripItem ti in m_lstShown) ti.Image = value; } }
+        public bool Enabled { get { return m_bEnabled; } set { m_bEnabled = value; foreach (ToolStripItem ti in m_lstShown) ti.Enabled = value; } }
+
+        public BarItemVisibility Visibility
+        {
+            get { return m_visibility; }
+            set { m_visibility = value; foreach (ToolStripItem ti in m_lstShown) ti.Visible = value != BarItemVisibility.Never; }
+        }
         public BarItemPaintStyle PaintStyle { get; set; }
         public BarManager Manager { get; set; }
-        public SuperToolTip SuperTip { get; set; }
 
         public event ItemClickEventHandler ItemClick;
 
@@ -54,17 +62,24 @@ namespace DevExpress.XtraBars
             if (Manager != null) Manager.RaiseItemClick(e);
         }
 
+        /// <summary>Keeps a shown WinForms item in step with this one.</summary>
+        internal ToolStripItem Shown(ToolStripItem ti)
+        {
+            m_lstShown.Add(ti);
+            ti.Disposed += delegate { m_lstShown.Remove(ti); };
+            return ti;
+        }
+
         /// <summary>A WinForms item that shows this one.</summary>
         internal virtual ToolStripItem CreateStripItem(bool bInMenu)
         {
             ToolStripItem ti = bInMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
             ti.Text = Caption;
             ti.Image = Glyph;
-            ti.ToolTipText = Hint;
             ti.Enabled = Enabled;
             ti.Visible = Visibility != BarItemVisibility.Never;
             ti.Click += delegate { PerformClick(); };
-            return ti;
+            return Shown(ti);
         }
     }
 
@@ -73,8 +88,6 @@ namespace DevExpress.XtraBars
         public BarButtonItem() { }
         public BarButtonItem(BarManager manager, string strCaption) { Manager = manager; Caption = strCaption; if (manager != null) manager.Items.Add(this); }
         public PopupMenu DropDownControl { get; set; }
-        public bool ActAsDropDown { get; set; }
-        public bool Down { get; set; }
     }
 
     public class BarCheckItem : BarItem
@@ -101,7 +114,7 @@ namespace DevExpress.XtraBars
         {
             ToolStripLabel lbl = new ToolStripLabel(Caption);
             lbl.Visible = Visibility != BarItemVisibility.Never;
-            return lbl;
+            return Shown(lbl);
         }
     }
 
@@ -122,41 +135,64 @@ namespace DevExpress.XtraBars
     {
         public LinkPersistInfo(BarItem item) { Item = item; }
         public LinkPersistInfo(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
-        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, BarItemPaintStyle paintStyle) { UserDefine = userDefine; Item = item; PaintStyle = paintStyle; }
+        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, BarItemPaintStyle paintStyle) { Item = item; PaintStyle = paintStyle; }
         public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, string strKeyTip, bool beginGroup, bool visible, bool mostRecentlyUsed, int width, Image glyph, BarItemPaintStyle paintStyle)
         {
-            UserDefine = userDefine; Item = item; BeginGroup = beginGroup; Visible = visible; Width = width; Glyph = glyph; PaintStyle = paintStyle;
+            Item = item; BeginGroup = beginGroup; Visible = visible; Width = width; Glyph = glyph; PaintStyle = paintStyle;
         }
 
         public BarItem Item { get; private set; }
-        public BarLinkUserDefines UserDefine { get; private set; }
         public bool BeginGroup { get; set; }
         public bool Visible { get; set; } = true;
         public int Width { get; set; }
         public Image Glyph { get; set; }
         public BarItemPaintStyle PaintStyle { get; set; }
+        /// <summary>The link shown on the bar or menu.</summary>
+        public BarItemLink Link { get { if (m_link == null) { m_link = new BarItemLink(Item); m_link.Visible = Visible; m_link.BeginGroup = BeginGroup; } return m_link; } }
+        private BarItemLink m_link;
     }
 
     public class LinksInfo : Collection<LinkPersistInfo>
     {
         public void AddRange(LinkPersistInfo[] links) { foreach (LinkPersistInfo l in links) Add(l); }
 
+        /// <summary>The links, in order.</summary>
+        public List<BarItemLink> Links
+        {
+            get { List<BarItemLink> lst = new List<BarItemLink>(); foreach (LinkPersistInfo l in this) lst.Add(l.Link); return lst; }
+        }
+
         /// <summary>WinForms items for the links.</summary>
         internal void FillStrip(ToolStripItemCollection items, bool bInMenu)
         {
             foreach (LinkPersistInfo l in this)
             {
-                if (l.Item == null || !l.Visible) continue;
-                if (l.BeginGroup && items.Count > 0) items.Add(new ToolStripSeparator());
-                items.Add(l.Item.CreateStripItem(bInMenu));
+                if (l.Item == null) continue;
+                if (l.Link.BeginGroup && items.Count > 0) items.Add(new ToolStripSeparator());
+                ToolStripItem ti = l.Item.CreateStripItem(bInMenu);
+                l.Link.StripItem = ti;
+                ti.Visible = ti.Visible && l.Link.Visible;
+                items.Add(ti);
             }
         }
     }
 
+    /// <summary>An item as placed on one bar or menu; Visible shows or hides it there.</summary>
     public class BarItemLink
     {
+        private bool m_bVisible = true;
+
         public BarItemLink(BarItem item) { Item = item; }
         public BarItem Item { get; private set; }
+        public bool BeginGroup { get; set; }
+        public string Caption { get { return Item == null ? "" : Item.Caption; } }
+        internal ToolStripItem StripItem { get; set; }
+
+        public bool Visible
+        {
+            get { return m_bVisible; }
+            set { m_bVisible = value; if (StripItem != null) StripItem.Visible = value && Item.Visibility != BarItemVisibility.Never; }
+        }
     }
 
     public class BarOptions
@@ -184,6 +220,8 @@ namespace DevExpress.XtraBars
         public bool Visible { get; set; } = true;
         public LinksInfo LinksPersistInfo { get; } = new LinksInfo();
         public BarOptions OptionsBar { get; } = new BarOptions();
+
+        public List<BarItemLink> ItemLinks { get { return LinksPersistInfo.Links; } }
 
         public void AddItem(BarItem item) { LinksPersistInfo.Add(new LinkPersistInfo(item)); }
     }
@@ -222,7 +260,6 @@ namespace DevExpress.XtraBars
         public Collection<BarDockControl> DockControls { get; } = new Collection<BarDockControl>();
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public object Images { get; set; }
-        public object LargeImages { get; set; }
         public Bar MainMenu { get; set; }
         public Bar StatusBar { get; set; }
         public int MaxItemId { get; set; }
@@ -261,9 +298,13 @@ namespace DevExpress.XtraBars
                 if (!bar.Visible) continue;
                 ToolStrip ts = bar == MainMenu ? new MenuStrip() : bar == StatusBar ? new StatusStrip() : new ToolStrip();
                 bar.LinksPersistInfo.FillStrip(ts.Items, false);
-                ts.Dock = bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom : bar.DockStyle == BarDockStyle.Left ? DockStyle.Left : bar.DockStyle == BarDockStyle.Right ? DockStyle.Right : DockStyle.Top;
+                DockStyle dock = bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom : bar.DockStyle == BarDockStyle.Left ? DockStyle.Left : bar.DockStyle == BarDockStyle.Right ? DockStyle.Right : DockStyle.Top;
+                ts.Dock = dock;
                 m_lstStrips.Add(ts);
-                Form.Controls.Add(ts);
+                BarDockControl dc = null;
+                foreach (BarDockControl d in DockControls) if (d.Dock == dock) dc = d;
+                (dc != null ? (Control)dc : Form).Controls.Add(ts);
+                if (dc != null && (dock == DockStyle.Top || dock == DockStyle.Bottom)) dc.Height = dc.Controls.Count * ts.Height;
             }
         }
     }
@@ -278,27 +319,22 @@ namespace DevExpress.XtraBars
         public BarManager Manager { get; set; }
         public LinksInfo LinksPersistInfo { get; } = new LinksInfo();
         public string Name { get; set; } = "";
-        public event CancelEventHandler BeforePopup;
         public event EventHandler Popup;
-        public event EventHandler CloseUp;
 
         public void AddItem(BarItem item) { LinksPersistInfo.Add(new LinkPersistInfo(item)); }
-        public void AddItems(BarItem[] items) { foreach (BarItem i in items) AddItem(i); }
-        public void ClearLinks() { LinksPersistInfo.Clear(); }
 
         public void ShowPopup(Point ptScreen)
         {
-            CancelEventArgs e = new CancelEventArgs();
-            if (BeforePopup != null) BeforePopup(this, e);
-            if (e.Cancel) return;
             ContextMenuStrip cms = new ContextMenuStrip();
             LinksPersistInfo.FillStrip(cms.Items, true);
-            cms.Closed += delegate { if (CloseUp != null) CloseUp(this, EventArgs.Empty); };
             if (Popup != null) Popup(this, EventArgs.Empty);
             cms.Show(ptScreen);
         }
 
         public void ShowPopup(BarManager manager, Point ptScreen) { Manager = manager; ShowPopup(ptScreen); }
-        public void HidePopup() { }
+        public List<BarItemLink> ItemLinks { get { return LinksPersistInfo.Links; } }
+
+        /// <summary>Shows the menu at a point of a control.</summary>
+        public void Show(BarManager manager, Control control, Point pt) { Manager = manager; ShowPopup(control == null ? pt : control.PointToScreen(pt)); }
     }
 }

@@ -24,7 +24,6 @@ namespace DevExpress.XtraEditors
         public BaseEdit()
         {
             m_props = CreateRepositoryItem();
-            m_props.OwnerEdit = this;
             m_props.PropertiesChanged += delegate { ApplyProperties(); };
             Inner = CreateInner();
             if (Inner != null)
@@ -32,7 +31,7 @@ namespace DevExpress.XtraEditors
                 Inner.Dock = DockStyle.Fill;
                 Controls.Add(Inner);
                 Inner.TextChanged += delegate { if (!m_bSyncing) OnInnerTextChanged(); };
-                Inner.Click += delegate { OnClick(EventArgs.Empty); };
+                Inner.Click += delegate { m_props.RaiseClick(this, EventArgs.Empty); OnClick(EventArgs.Empty); };
                 Inner.DoubleClick += delegate { OnDoubleClick(EventArgs.Empty); };
                 Inner.MouseDown += delegate (object s, MouseEventArgs e) { OnMouseDown(e); };
                 Inner.MouseUp += delegate (object s, MouseEventArgs e) { OnMouseUp(e); };
@@ -42,6 +41,7 @@ namespace DevExpress.XtraEditors
                 Inner.Enter += delegate { OnEnter(EventArgs.Empty); };
                 Inner.Leave += delegate { OnLeave(EventArgs.Empty); };
                 Inner.Validating += delegate (object s, CancelEventArgs e) { OnValidating(e); };
+                m_props.Appearance.Changed += delegate { m_props.Appearance.ApplyTo(Inner); };
             }
             Size = new Size(100, 20);
         }
@@ -51,8 +51,6 @@ namespace DevExpress.XtraEditors
         public RepositoryItem Properties { get { return m_props; } }
         public event ChangingEventHandler EditValueChanging;
         public event EventHandler EditValueChanged;
-        public bool IsModified { get; set; }
-        public string ErrorText { get; set; }
         public object MenuManager { get; set; }
         public BorderStyles BorderStyle { get { return m_props.BorderStyle; } set { m_props.BorderStyle = value; } }
         public bool ReadOnly { get { return m_props.ReadOnly; } set { m_props.ReadOnly = value; } }
@@ -84,7 +82,6 @@ namespace DevExpress.XtraEditors
         public virtual void EndInit() { ApplyProperties(); }
         public virtual void SelectAll() { }
         public virtual void Reset() { EditValue = null; }
-        public bool DoValidate() { CancelEventArgs e = new CancelEventArgs(); OnValidating(e); return !e.Cancel; }
 
         protected virtual RepositoryItem CreateRepositoryItem() { return new RepositoryItem(); }
         protected virtual Control CreateInner() { return null; }
@@ -125,7 +122,6 @@ namespace DevExpress.XtraEditors
                 return false;
             }
             m_editValue = e.NewValue;
-            IsModified = true;
             if (!Equals(newValue, e.NewValue)) ShowValue();
             OnEditValueChanged();
             return true;

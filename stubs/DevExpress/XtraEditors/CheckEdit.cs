@@ -54,7 +54,6 @@ namespace DevExpress.XtraEditors
             {
                 CheckBox.Text = Properties.Caption;
                 CheckBox.AutoCheck = !Properties.ReadOnly;
-                CheckBox.ThreeState = Properties.AllowGrayed;
             }
             finally { Syncing = false; }
             ShowValue();

@@ -25,7 +25,6 @@ namespace DevExpress.XtraEditors
 
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public ImageAlignToText ImageAlignToText { get; set; }
-        public bool AllowHtmlString { get; set; }
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
 
         public LabelAutoSizeMode AutoSizeMode
@@ -63,7 +62,6 @@ namespace DevExpress.XtraEditors
         public ImageLocation ImageLocation { get; set; }
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public bool AllowFocus { get; set; } = true;
-        public SuperToolTip SuperTip { get; set; }
 
         public string ToolTip
         {
@@ -81,13 +79,6 @@ namespace DevExpress.XtraEditors
     public class DropDownButton : SimpleButton
     {
         public XtraBars.PopupMenu DropDownControl { get; set; }
-        public bool ActAsDropDown { get; set; }
-
-        protected override void OnClick(EventArgs e)
-        {
-            base.OnClick(e);
-            if (ActAsDropDown && DropDownControl != null) DropDownControl.ShowPopup(PointToScreen(new Point(0, Height)));
-        }
     }
 
     /// <summary>Panel (a Panel).</summary>
@@ -112,14 +103,7 @@ namespace DevExpress.XtraEditors
     {
         private bool m_bShowCaption = true;
 
-        public GroupControl()
-        {
-            Padding = new Padding(2, 20, 2, 2);
-            AppearanceCaption.Changed += delegate { Invalidate(); };
-        }
-
-        public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
-        public HorzAlignment CaptionLocation { get; set; }
+        public GroupControl() { Padding = new Padding(2, 20, 2, 2); }
 
         public bool ShowCaption
         {
@@ -133,11 +117,7 @@ namespace DevExpress.XtraEditors
         {
             base.OnPaint(e);
             if (!m_bShowCaption) return;
-            Font f = AppearanceCaption.Options.UseFont ? AppearanceCaption.Font : Font;
-            using (Brush br = new SolidBrush(AppearanceCaption.ForeColor.IsEmpty ? ForeColor : AppearanceCaption.ForeColor))
-            {
-                e.Graphics.DrawString(Text, f, br, 4, 3);
-            }
+            TextRenderer.DrawText(e.Graphics, Text, Font, new Point(4, 3), ForeColor);
             e.Graphics.DrawLine(SystemPens.ControlDark, 0, 19, Width, 19);
         }
     }
@@ -164,7 +144,6 @@ namespace DevExpress.XtraEditors
     /// <summary>Message box (the WinForms MessageBox).</summary>
     public static class XtraMessageBox
     {
-        public static bool AllowCustomLookAndFeel { get; set; }
 
         public static DialogResult Show(string strText) { return MessageBox.Show(strText); }
         public static DialogResult Show(string strText, string strCaption) { return MessageBox.Show(strText, strCaption); }
@@ -211,8 +190,6 @@ namespace DevExpress.XtraEditors
             set { m_visibility = value; Panel1Collapsed = value == SplitPanelVisibility.Panel2; Panel2Collapsed = value == SplitPanelVisibility.Panel1; }
         }
 
-        public bool Collapsed { get; set; }
-        public SplitFixedPanel CollapsePanel { get; set; }
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
@@ -304,18 +281,6 @@ namespace DevExpress.XtraEditors
             dd.Items.Add(new ToolStripControlHost(lst));
             dd.Closed += delegate { ClosePopup(); ChangeValueByUser(Properties.GetCheckedItems().ToString()); ShowValue(); };
             dd.Show(this, new Point(0, Height));
-        }
-
-        public void SetEditValue(object value)
-        {
-            string[] parts = (value == null ? "" : value.ToString()).Split(new[] { Properties.SeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
-            List<string> lstValues = new List<string>();
-            foreach (string s in parts) lstValues.Add(s.Trim());
-            foreach (CheckedListBoxItem item in Properties.Items)
-            {
-                item.CheckState = lstValues.Contains(Convert.ToString(item.Value)) ? CheckState.Checked : CheckState.Unchecked;
-            }
-            EditValue = value;
         }
     }
 }

@@ -15,12 +15,13 @@ namespace DevExpress.XtraEditors
         private string m_strLastValid = "";
 
         public new RepositoryItemTextEdit Properties { get { return (RepositoryItemTextEdit)base.Properties; } }
-        public int SelectionStart { get { return TextBox.SelectionStart; } set { TextBox.SelectionStart = value; } }
-        public int SelectionLength { get { return TextBox.SelectionLength; } set { TextBox.SelectionLength = value; } }
-        public string SelectedText { get { return TextBox.SelectedText; } set { TextBox.SelectedText = value; } }
-        public override void SelectAll() { TextBox.SelectAll(); }
-        public void DeselectAll() { TextBox.DeselectAll(); }
-        public void Paste(string strText) { TextBox.Paste(strText); }
+        public string SelectedText
+        {
+            get { return Inner is ComboBox ? ((ComboBox)Inner).SelectedText : TextBox.SelectedText; }
+            set { if (Inner is ComboBox) ((ComboBox)Inner).SelectedText = value; else TextBox.SelectedText = value; }
+        }
+
+        public override void SelectAll() { if (Inner is ComboBox) ((ComboBox)Inner).SelectAll(); else TextBox.SelectAll(); }
 
         protected TextBox TextBox { get { return Inner as TextBox; } }
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemTextEdit(); }
@@ -32,7 +33,6 @@ namespace DevExpress.XtraEditors
             if (tb == null) return;
             tb.ReadOnly = Properties.ReadOnly;
             tb.MaxLength = Properties.MaxLength > 0 ? Properties.MaxLength : 32767;
-            tb.PasswordChar = Properties.PasswordChar;
             tb.BorderStyle = Properties.BorderStyle == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
         }
 
@@ -72,14 +72,12 @@ namespace DevExpress.XtraEditors
 
         public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
         public event ButtonPressedEventHandler ButtonClick;
-        public event ButtonPressedEventHandler ButtonPressed;
 
         /// <summary>Fires the button events as a click on the button does.</summary>
         public void PerformClick(EditorButton button)
         {
             ButtonPressedEventArgs e = new ButtonPressedEventArgs(button);
             Properties.RaiseButtonClick(this, e);
-            if (ButtonPressed != null) ButtonPressed(this, e);
             if (ButtonClick != null) ButtonClick(this, e);
         }
 
@@ -203,34 +201,18 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    /// <summary>Date editor: EditValue is a DateTime.</summary>
-    public class DateEdit : ButtonEdit
-    {
-        public new RepositoryItemDateEdit Properties { get { return (RepositoryItemDateEdit)base.Properties; } }
-        public DateTime DateTime
-        {
-            get { return EditValue is DateTime ? (DateTime)EditValue : DateTime.MinValue; }
-            set { EditValue = value; }
-        }
-
-        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemDateEdit(); }
-
-        protected override void OnInnerTextChanged()
-        {
-            DateTime dt;
-            if (DateTime.TryParse(Inner.Text, out dt)) ChangeValueByUser(dt);
-            OnTextChanged(EventArgs.Empty);
-        }
-    }
-
     /// <summary>Editor with a drop-down.</summary>
     public class PopupBaseEdit : ButtonEdit
     {
+        /// <summary>A drop-down button opens the popup.</summary>
+        public PopupBaseEdit()
+        {
+            ButtonClick += delegate (object s, ButtonPressedEventArgs e) { if (e.Button.Kind == ButtonPredefines.Combo || e.Button.Kind == ButtonPredefines.DropDown) ShowPopup(); };
+        }
+
         public new RepositoryItemPopupBase Properties { get { return (RepositoryItemPopupBase)base.Properties; } }
-        public bool IsPopupOpen { get; protected set; }
-        public event EventHandler QueryPopUp;
-        public virtual void ShowPopup() { IsPopupOpen = true; if (QueryPopUp != null) QueryPopUp(this, EventArgs.Empty); Properties.RaisePopup(this); }
-        public virtual void ClosePopup() { IsPopupOpen = false; Properties.RaiseClosed(this); }
+        public virtual void ShowPopup() { Properties.RaisePopup(this); }
+        public virtual void ClosePopup() { Properties.RaiseClosed(this); }
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupBase(); }
     }
 
@@ -242,7 +224,12 @@ namespace DevExpress.XtraEditors
             ComboBox.SelectedIndexChanged += delegate { if (!Syncing) OnComboSelected(); };
             ComboBox.DropDown += delegate { ShowPopup(); };
             ComboBox.DropDownClosed += delegate { ClosePopup(); };
+            ComboBox.KeyPress += delegate (object s, KeyPressEventArgs e) { e.Handled = !TextEditable; };
+            ComboBox.KeyDown += delegate (object s, KeyEventArgs e) { if (!TextEditable && (e.KeyCode == Keys.Delete || e.KeyCode == Keys.Back)) e.Handled = true; };
         }
+
+        /// <summary>Whether the user may type in the text (else only choose an item).</summary>
+        private bool TextEditable { get { return Properties.TextEditStyle == TextEditStyles.Standard && !Properties.ReadOnly; } }
 
         public new RepositoryItemComboBox Properties { get { return (RepositoryItemComboBox)base.Properties; } }
         public event EventHandler SelectedIndexChanged;
@@ -276,8 +263,6 @@ namespace DevExpress.XtraEditors
                 foreach (object o in Properties.Items) cb.Items.Add(o ?? "");
                 cb.EndUpdate();
                 cb.Sorted = Properties.Sorted;
-                cb.MaxDropDownItems = Math.Max(1, Properties.DropDownRows);
-                cb.DropDownStyle = Properties.TextEditStyle == TextEditStyles.Standard && !Properties.ReadOnly ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
                 cb.Enabled = !Properties.ReadOnly;
             }
             finally { Syncing = false; }
@@ -295,20 +280,26 @@ namespace DevExpress.XtraEditors
                 else
                 {
                     cb.SelectedIndex = -1;
-                    if (cb.DropDownStyle == ComboBoxStyle.DropDown) cb.Text = DisplayText;
+                    cb.Text = DisplayText;
                 }
             }
             finally { Syncing = false; }
             OnTextChanged(EventArgs.Empty);
         }
 
+        /// <summary>EditValueChanged, then the selection events when the chosen item changed.</summary>
         protected override void OnEditValueChanged()
         {
             base.OnEditValueChanged();
+            int i = SelectedIndex;
+            if (i == m_iLastIndex) return;
+            m_iLastIndex = i;
             Properties.RaiseSelectedIndexChanged(this);
             if (SelectedIndexChanged != null) SelectedIndexChanged(this, EventArgs.Empty);
             if (SelectedValueChanged != null) SelectedValueChanged(this, EventArgs.Empty);
         }
+
+        private int m_iLastIndex = -1;
 
         private void OnComboSelected()
         {
@@ -318,7 +309,7 @@ namespace DevExpress.XtraEditors
 
         protected override void OnInnerTextChanged()
         {
-            if (ComboBox.SelectedIndex < 0 && ComboBox.DropDownStyle == ComboBoxStyle.DropDown)
+            if (ComboBox.SelectedIndex < 0 && TextEditable)
             {
                 ChangeValueByUser(ComboBox.Text);
             }

@@ -29,7 +29,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public event EventHandler DoubleClick;
         public event MouseEventHandler MouseDown;
         public event MouseEventHandler MouseUp;
-        public event MouseEventHandler MouseMove;
         public event KeyEventHandler KeyDown;
 
         public virtual void BeginInit() { m_iLock++; }
@@ -44,7 +43,6 @@ namespace DevExpress.XtraGrid.Views.Base
         internal void RaiseDoubleClick(EventArgs e) { if (DoubleClick != null) DoubleClick(this, e); }
         internal void RaiseMouseDown(MouseEventArgs e) { if (MouseDown != null) MouseDown(this, e); }
         internal void RaiseMouseUp(MouseEventArgs e) { if (MouseUp != null) MouseUp(this, e); }
-        internal void RaiseMouseMove(MouseEventArgs e) { if (MouseMove != null) MouseMove(this, e); }
         internal void RaiseKeyDown(KeyEventArgs e) { if (KeyDown != null) KeyDown(this, e); }
     }
 
@@ -53,10 +51,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool Editable { get; set; } = true;
         public bool ReadOnly { get; set; }
         public DefaultBoolean AllowDeleteRows { get; set; }
-        public DefaultBoolean AllowAddRows { get; set; }
         public bool AutoExpandAllGroups { get; set; }
-        public bool AllowIncrementalSearch { get; set; }
-        public bool AutoPopulateColumns { get; set; } = true;
         public bool AllowIndeterminateCheckState { get; set; }
     }
 
@@ -65,6 +60,8 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         private BindingSource m_bs;
         private int m_iPrevFocused = GridControl.InvalidRowHandle;
+        private bool m_bAutoColumns;
+        private bool m_bPopulating;
 
         public ColumnView() { Columns = new GridColumnCollection(this); }
 
@@ -73,10 +70,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public GridColumn FocusedColumn { get; set; }
 
         public event FocusedRowChangedEventHandler FocusedRowChanged;
-        public event FocusedColumnChangedEventHandler FocusedColumnChanged;
         public event CellValueChangedEventHandler CellValueChanged;
         public event CellValueChangedEventHandler CellValueChanging;
-        public event CancelEventHandler ShowingEditor;
 
         /// <summary>The rows: the grid's data source (and data member).</summary>
         internal BindingSource Rows { get { return m_bs; } }
@@ -84,27 +79,28 @@ namespace DevExpress.XtraGrid.Views.Base
         public int DataRowCount { get { return m_bs == null ? 0 : m_bs.Count; } }
         public int RowCount { get { return DataRowCount; } }
 
-        internal void Bind(object dataSource, string strDataMember)
+        internal void Bind(object dataSource)
         {
             if (m_bs != null) m_bs.PositionChanged -= OnPositionChanged;
-            m_bs = dataSource == null ? null : new BindingSource(dataSource, strDataMember ?? "");
+            m_bs = dataSource == null ? null : new BindingSource(dataSource, "");
             if (m_bs != null)
             {
                 m_bs.PositionChanged += OnPositionChanged;
-                if (Columns.Count == 0 && OptionsBehavior.AutoPopulateColumns) PopulateColumns();
+                if ((Columns.Count == 0 || m_bAutoColumns) )
+                {
+                    PopulateColumns();
+                    m_bAutoColumns = true;
+                }
             }
             LayoutChanged();
             OnPositionChanged(this, EventArgs.Empty);
         }
 
-        public bool IsValidRowHandle(int rowHandle) { return m_bs != null && rowHandle >= 0 && rowHandle < m_bs.Count; }
-        public bool IsDataRow(int rowHandle) { return IsValidRowHandle(rowHandle); }
+        internal bool IsValidRowHandle(int rowHandle) { return m_bs != null && rowHandle >= 0 && rowHandle < m_bs.Count; }
         public virtual bool IsGroupRow(int rowHandle) { return false; }
         public int GetDataSourceRowIndex(int rowHandle) { return IsValidRowHandle(rowHandle) ? rowHandle : -1; }
         public int GetRowHandle(int dataSourceIndex) { return IsValidRowHandle(dataSourceIndex) ? dataSourceIndex : GridControl.InvalidRowHandle; }
         public int GetFocusedDataSourceRowIndex() { return GetDataSourceRowIndex(FocusedRowHandle); }
-        public int GetVisibleIndex(int rowHandle) { return rowHandle; }
-        public int GetVisibleRowHandle(int visibleIndex) { return GetRowHandle(visibleIndex); }
 
         public int FocusedRowHandle
         {
@@ -112,8 +108,7 @@ namespace DevExpress.XtraGrid.Views.Base
             set { if (IsValidRowHandle(value)) m_bs.Position = value; }
         }
 
-        public object GetRow(int rowHandle) { return IsValidRowHandle(rowHandle) ? m_bs[rowHandle] : null; }
-        public object GetFocusedRow() { return GetRow(FocusedRowHandle); }
+        internal object GetRow(int rowHandle) { return IsValidRowHandle(rowHandle) ? m_bs[rowHandle] : null; }
 
         public DataRow GetDataRow(int rowHandle)
         {
@@ -157,8 +152,6 @@ namespace DevExpress.XtraGrid.Views.Base
             SetRowCellValue(rowHandle, strFieldName, value, Columns.ColumnByFieldName(strFieldName));
         }
 
-        public void SetFocusedRowCellValue(GridColumn column, object value) { SetRowCellValue(FocusedRowHandle, column, value); }
-        public void SetFocusedRowCellValue(string strFieldName, object value) { SetRowCellValue(FocusedRowHandle, strFieldName, value); }
 
         private void SetRowCellValue(int rowHandle, string strFieldName, object value, GridColumn column)
         {
@@ -177,15 +170,17 @@ namespace DevExpress.XtraGrid.Views.Base
         public virtual void PopulateColumns()
         {
             BeginInit();
+            m_bPopulating = true;
             Columns.Clear();
             if (m_bs != null)
             {
                 foreach (PropertyDescriptor pd in m_bs.GetItemProperties(null))
                 {
                     GridColumn c = Columns.AddVisible(pd.Name, pd.DisplayName);
-                    c.ColumnType = pd.PropertyType;
                 }
             }
+            m_bPopulating = false;
+            m_bAutoColumns = false;
             EndInit();
         }
 
@@ -199,22 +194,10 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public void RefreshRow(int rowHandle) { if (IsValidRowHandle(rowHandle)) m_bs.ResetItem(rowHandle); }
         public void CloseEditor() { if (GridControl != null && GridControl.Grid.IsCurrentCellInEditMode) GridControl.Grid.EndEdit(); }
-        public bool PostEditor() { CloseEditor(); return true; }
         public bool UpdateCurrentRow() { CloseEditor(); if (m_bs != null) m_bs.EndEdit(); return true; }
-        public void ShowEditor() { if (GridControl != null) GridControl.Grid.BeginEdit(true); }
-        public void HideEditor() { if (GridControl != null) GridControl.Grid.CancelEdit(); }
         public void MoveFirst() { if (m_bs != null) m_bs.MoveFirst(); }
         public void MoveLast() { if (m_bs != null) m_bs.MoveLast(); }
         public void MoveNext() { if (m_bs != null) m_bs.MoveNext(); }
-        public void MovePrev() { if (m_bs != null) m_bs.MovePrevious(); }
-
-        public void DeleteRow(int rowHandle) { if (IsValidRowHandle(rowHandle)) m_bs.RemoveAt(rowHandle); }
-        public void DeleteSelectedRows()
-        {
-            int[] rows = GetSelectedRows();
-            Array.Sort(rows);
-            for (int i = rows.Length - 1; i >= 0; i--) DeleteRow(rows[i]);
-        }
 
         public void AddNewRow() { if (m_bs != null) { m_bs.AddNew(); m_bs.EndEdit(); } }
 
@@ -245,20 +228,40 @@ namespace DevExpress.XtraGrid.Views.Base
             if (GridControl != null && rowHandle >= 0 && rowHandle < GridControl.Grid.Rows.Count) GridControl.Grid.Rows[rowHandle].Selected = true;
         }
 
-        public void UnselectRow(int rowHandle)
-        {
-            if (GridControl != null && rowHandle >= 0 && rowHandle < GridControl.Grid.Rows.Count) GridControl.Grid.Rows[rowHandle].Selected = false;
-        }
-
         public void SelectAll() { if (GridControl != null) GridControl.Grid.SelectAll(); }
         public void ClearSelection() { if (GridControl != null) GridControl.Grid.ClearSelection(); }
-        public bool IsRowSelected(int rowHandle) { return Array.IndexOf(GetSelectedRows(), rowHandle) >= 0; }
 
         public virtual void BestFitColumns() { if (GridControl != null) GridControl.Grid.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.DisplayedCells); }
 
         public override void LayoutChanged()
         {
-            if (m_iLock == 0 && GridControl != null && GridControl.MainView == this) GridControl.BuildColumns();
+            if (m_iLock != 0) return;
+            SortByGroups();
+            if (GridControl != null && GridControl.MainView == this) GridControl.BuildColumns();
+        }
+
+        /// <summary>Columns added by the caller are kept when the data source changes.</summary>
+        internal void ColumnsChanged() { if (!m_bPopulating) m_bAutoColumns = false; }
+
+        internal int GroupedColumnCount()
+        {
+            int n = 0;
+            foreach (GridColumn c in Columns) if (c.GroupIndex >= 0) n++;
+            return n;
+        }
+
+        /// <summary>Sorts the rows by the grouped columns so each group's rows stand together.</summary>
+        private void SortByGroups()
+        {
+            if (m_bs == null || !m_bs.SupportsSorting) return;
+            List<GridColumn> lst = new List<GridColumn>();
+            foreach (GridColumn c in Columns) if (c.GroupIndex >= 0 && !string.IsNullOrEmpty(c.FieldName)) lst.Add(c);
+            if (lst.Count == 0) return;
+            lst.Sort((a, b) => a.GroupIndex.CompareTo(b.GroupIndex));
+            List<string> lstSort = new List<string>();
+            foreach (GridColumn c in lst) lstSort.Add("[" + c.FieldName + "]");
+            string strSort = string.Join(",", lstSort.ToArray());
+            if (m_bs.Sort != strSort) m_bs.Sort = strSort;
         }
 
         internal int VisibleColumnCount()
@@ -272,21 +275,13 @@ namespace DevExpress.XtraGrid.Views.Base
 
         internal void RaiseCellValueChanged(CellValueChangedEventArgs e) { if (CellValueChanged != null) CellValueChanged(this, e); }
         internal void RaiseCellValueChanging(CellValueChangedEventArgs e) { if (CellValueChanging != null) CellValueChanging(this, e); }
-        internal void RaiseShowingEditor(CancelEventArgs e) { if (ShowingEditor != null) ShowingEditor(this, e); }
-
-        internal void RaiseFocusedColumnChanged(GridColumn prev, GridColumn col)
-        {
-            FocusedColumn = col;
-            if (FocusedColumnChanged != null) FocusedColumnChanged(this, new FocusedColumnChangedEventArgs(prev, col));
-        }
 
         private void OnPositionChanged(object sender, EventArgs e)
         {
             int iNow = FocusedRowHandle;
             if (iNow == m_iPrevFocused) return;
-            int iPrev = m_iPrevFocused;
             m_iPrevFocused = iNow;
-            if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(iPrev, iNow));
+            if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(iNow));
         }
 
         private static PropertyDescriptor FindProperty(object row, string strFieldName)

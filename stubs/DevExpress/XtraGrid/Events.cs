@@ -13,19 +13,10 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public class FocusedRowChangedEventArgs : EventArgs
     {
-        public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle) { PrevFocusedRowHandle = prevFocusedRowHandle; FocusedRowHandle = focusedRowHandle; }
-        public int PrevFocusedRowHandle { get; private set; }
+        public FocusedRowChangedEventArgs(int focusedRowHandle) { FocusedRowHandle = focusedRowHandle; }
         public int FocusedRowHandle { get; private set; }
     }
     public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
-
-    public class FocusedColumnChangedEventArgs : EventArgs
-    {
-        public FocusedColumnChangedEventArgs(GridColumn prev, GridColumn focused) { PrevFocusedColumn = prev; FocusedColumn = focused; }
-        public GridColumn PrevFocusedColumn { get; private set; }
-        public GridColumn FocusedColumn { get; private set; }
-    }
-    public delegate void FocusedColumnChangedEventHandler(object sender, FocusedColumnChangedEventArgs e);
 
     public class CellValueChangedEventArgs : EventArgs
     {
@@ -53,14 +44,13 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public class RowCellCustomDrawEventArgs : CustomDrawEventArgs
     {
-        public RowCellCustomDrawEventArgs(Graphics g, Rectangle bounds, AppearanceObject appearance, int rowHandle, GridColumn column, object cellValue, string strDisplayText)
+        public RowCellCustomDrawEventArgs(Graphics g, Rectangle bounds, AppearanceObject appearance, int rowHandle, GridColumn column, string strDisplayText)
             : base(g, bounds, appearance)
         {
-            RowHandle = rowHandle; Column = column; CellValue = cellValue; DisplayText = strDisplayText;
+            RowHandle = rowHandle; Column = column; DisplayText = strDisplayText;
         }
         public int RowHandle { get; private set; }
         public GridColumn Column { get; private set; }
-        public object CellValue { get; private set; }
         public string DisplayText { get; set; }
     }
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
@@ -83,14 +73,13 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class RowCellClickEventArgs : MouseEventArgs
     {
-        public RowCellClickEventArgs(MouseEventArgs e, int rowHandle, GridColumn column, object cellValue)
+        public RowCellClickEventArgs(MouseEventArgs e, int rowHandle, GridColumn column)
             : base(e.Button, e.Clicks, e.X, e.Y, e.Delta)
         {
-            RowHandle = rowHandle; Column = column; CellValue = cellValue;
+            RowHandle = rowHandle; Column = column;
         }
         public int RowHandle { get; private set; }
         public GridColumn Column { get; private set; }
-        public object CellValue { get; private set; }
         public bool Handled { get; set; }
     }
     public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
@@ -113,36 +102,17 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class CellMergeEventArgs : EventArgs
     {
-        public CellMergeEventArgs(int rowHandle1, int rowHandle2, GridColumn column, object cellValue1, object cellValue2)
+        public CellMergeEventArgs(int rowHandle1, int rowHandle2, GridColumn column)
         {
-            RowHandle1 = rowHandle1; RowHandle2 = rowHandle2; Column = column; CellValue1 = cellValue1; CellValue2 = cellValue2;
+            RowHandle1 = rowHandle1; RowHandle2 = rowHandle2; Column = column;
         }
         public int RowHandle1 { get; private set; }
         public int RowHandle2 { get; private set; }
         public GridColumn Column { get; private set; }
-        public object CellValue1 { get; private set; }
-        public object CellValue2 { get; private set; }
         public bool Merge { get; set; }
         public bool Handled { get; set; }
     }
     public delegate void CellMergeEventHandler(object sender, CellMergeEventArgs e);
-
-    public class RowCellStyleEventArgs : EventArgs
-    {
-        public RowCellStyleEventArgs(int rowHandle, GridColumn column, AppearanceObject appearance) { RowHandle = rowHandle; Column = column; Appearance = appearance; }
-        public int RowHandle { get; private set; }
-        public GridColumn Column { get; private set; }
-        public AppearanceObject Appearance { get; private set; }
-    }
-    public delegate void RowCellStyleEventHandler(object sender, RowCellStyleEventArgs e);
-
-    public class RowStyleEventArgs : EventArgs
-    {
-        public RowStyleEventArgs(int rowHandle, AppearanceObject appearance) { RowHandle = rowHandle; Appearance = appearance; }
-        public int RowHandle { get; private set; }
-        public AppearanceObject Appearance { get; private set; }
-    }
-    public delegate void RowStyleEventHandler(object sender, RowStyleEventArgs e);
 
     /// <summary>What the row indicator shows.</summary>
     public class IndicatorObjectInfoArgs

@@ -32,7 +32,6 @@ namespace DevExpress.XtraGrid.Columns
         public bool ShowCaption { get; set; } = true;
         public bool AllowGroup { get; set; } = true;
         public DefaultBoolean AllowMerge { get; set; }
-        public bool ShowInCustomizationForm { get; set; } = true;
     }
 
     /// <summary>A column of a grid view: which field it shows and how.</summary>
@@ -44,13 +43,13 @@ namespace DevExpress.XtraGrid.Columns
         private int m_iVisibleIndex = -1;
         private int m_iWidth = 75;
         private RepositoryItem m_edit;
+        private int m_iGroupIndex = -1;
 
         public GridColumn() { }
 
         public string Name { get; set; } = "";
         public string FieldName { get { return m_strFieldName; } set { m_strFieldName = value ?? ""; Changed(); } }
         public string Caption { get { return m_strCaption; } set { m_strCaption = value ?? ""; Changed(); } }
-        public string CustomizationCaption { get; set; } = "";
         public string ToolTip { get; set; } = "";
         public object Tag { get; set; }
         public int MinWidth { get; set; } = 20;
@@ -65,10 +64,15 @@ namespace DevExpress.XtraGrid.Columns
         public global::DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
         public ColumnSortMode SortMode { get; set; }
         public global::DevExpress.Data.UnboundColumnType UnboundType { get; set; }
-        public string UnboundExpression { get; set; } = "";
-        public Type ColumnType { get; internal set; }
         public ColumnView View { get; internal set; }
         public int AbsoluteIndex { get { return View == null ? -1 : View.Columns.IndexOf(this); } }
+        /// <summary>Position of the column in its view's Columns.</summary>
+        public int ColumnHandle { get { return AbsoluteIndex; } }
+
+        /// <summary>Grouping level (-1: not grouped); the rows are kept sorted by the grouped columns.</summary>
+        public int GroupIndex { get { return m_iGroupIndex; } set { m_iGroupIndex = value < 0 ? -1 : value; Changed(); } }
+
+        public void Group() { GroupIndex = View == null ? 0 : View.GroupedColumnCount(); }
         public string GetCaption() { return string.IsNullOrEmpty(m_strCaption) ? m_strFieldName : m_strCaption; }
 
         /// <summary>Shown or hidden; a hidden column has VisibleIndex -1.</summary>
@@ -78,9 +82,9 @@ namespace DevExpress.XtraGrid.Columns
             set
             {
                 if (m_bVisible == value) return;
-                m_bVisible = value;
                 if (!value) m_iVisibleIndex = -1;
                 else if (m_iVisibleIndex < 0) m_iVisibleIndex = View == null ? 0 : View.VisibleColumnCount();
+                m_bVisible = value;
                 Changed();
             }
         }
@@ -116,18 +120,9 @@ namespace DevExpress.XtraGrid.Columns
             return null;
         }
 
-        public GridColumn ColumnByName(string strName)
-        {
-            foreach (GridColumn c in this)
-            {
-                if (c.Name == strName) return c;
-            }
-            return null;
-        }
-
         public void AddRange(GridColumn[] columns) { foreach (GridColumn c in columns) Add(c); }
 
-        public GridColumn AddField(string strFieldName)
+        internal GridColumn AddField(string strFieldName)
         {
             GridColumn c = new GridColumn();
             c.FieldName = strFieldName;
@@ -135,9 +130,7 @@ namespace DevExpress.XtraGrid.Columns
             return c;
         }
 
-        public GridColumn AddVisible(string strFieldName) { return AddVisible(strFieldName, strFieldName); }
-
-        public GridColumn AddVisible(string strFieldName, string strCaption)
+        internal GridColumn AddVisible(string strFieldName, string strCaption)
         {
             GridColumn c = AddField(strFieldName);
             c.Caption = strCaption;
@@ -145,7 +138,7 @@ namespace DevExpress.XtraGrid.Columns
             return c;
         }
 
-        protected override void InsertItem(int index, GridColumn item) { item.View = m_view; base.InsertItem(index, item); m_view.LayoutChanged(); }
+        protected override void InsertItem(int index, GridColumn item) { item.View = m_view; base.InsertItem(index, item); m_view.ColumnsChanged(); m_view.LayoutChanged(); }
         protected override void RemoveItem(int index) { this[index].View = null; base.RemoveItem(index); m_view.LayoutChanged(); }
         protected override void ClearItems() { foreach (GridColumn c in this) c.View = null; base.ClearItems(); m_view.LayoutChanged(); }
     }

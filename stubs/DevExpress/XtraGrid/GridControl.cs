@@ -29,13 +29,10 @@ namespace DevExpress.XtraGrid
     public class GridControl : UserControl, ISupportInitialize
     {
         public const int InvalidRowHandle = -2147483648;
-        public const int NewItemRowHandle = -2147483647;
-        public const int AutoFilterRowHandle = -2147483646;
 
         private readonly DataGridView m_dgv = new DataGridView();
         private BaseView m_mainView;
         private object m_dataSource;
-        private string m_strDataMember = "";
         private int m_iLock;
 
         public GridControl()
@@ -55,11 +52,9 @@ namespace DevExpress.XtraGrid
         public ViewRepositoryCollection ViewCollection { get; } = new ViewRepositoryCollection();
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public ControlNavigator EmbeddedNavigator { get; } = new ControlNavigator();
-        public bool UseEmbeddedNavigator { get; set; }
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public object MenuManager { get; set; }
         public BaseView DefaultView { get { return MainView; } }
-        public BaseView FocusedView { get { return MainView; } set { } }
 
         public BaseView MainView
         {
@@ -76,20 +71,32 @@ namespace DevExpress.XtraGrid
         public object DataSource
         {
             get { return m_dataSource; }
-            set { m_dataSource = value; BindView(); }
+            set
+            {
+                m_dataSource = value;
+                BindView();
+                if (DataSourceChanged != null) DataSourceChanged(this, EventArgs.Empty);
+            }
         }
 
-        public string DataMember
+        public event EventHandler DataSourceChanged;
+
+        /// <summary>Writes the visible columns' texts, tab separated, one row a line.</summary>
+        public void ExportToText(string strPath)
         {
-            get { return m_strDataMember; }
-            set { m_strDataMember = value ?? ""; BindView(); }
+            System.IO.File.WriteAllLines(strPath, ExportRows().ConvertAll(r => string.Join("\t", r)).ToArray(), System.Text.Encoding.UTF8);
+        }
+
+        /// <summary>Writes the visible columns' texts to the first sheet of an Excel (xlsx) workbook.</summary>
+        public void ExportToXlsx(string strPath)
+        {
+            XlsxWriter.Write(strPath, ExportRows());
         }
 
         public void BeginInit() { m_iLock++; }
         public void EndInit() { if (--m_iLock <= 0) { m_iLock = 0; BindView(); } }
         public void BeginUpdate() { m_iLock++; }
         public void EndUpdate() { EndInit(); }
-        public void ForceInitialize() { BindView(); }
         public void RefreshDataSource() { if (m_mainView != null) m_mainView.RefreshData(); }
 
         private ColumnView View { get { return m_mainView as ColumnView; } }
@@ -98,7 +105,7 @@ namespace DevExpress.XtraGrid
         private void BindView()
         {
             if (m_iLock > 0 || View == null) return;
-            View.Bind(m_dataSource, m_strDataMember);
+            View.Bind(m_dataSource);
             m_dgv.DataSource = View.Rows;
         }
 
@@ -150,6 +157,24 @@ namespace DevExpress.XtraGrid
             }
         }
 
+        /// <summary>Header and rows of the visible columns as the view shows them.</summary>
+        private System.Collections.Generic.List<string[]> ExportRows()
+        {
+            System.Collections.Generic.List<string[]> lst = new System.Collections.Generic.List<string[]>();
+            ColumnView view = View;
+            if (view == null) return lst;
+            System.Collections.Generic.List<GridColumn> cols = new System.Collections.Generic.List<GridColumn>();
+            foreach (GridColumn c in view.Columns) if (c.Visible) cols.Add(c);
+            cols.Sort((a, b) => a.VisibleIndex.CompareTo(b.VisibleIndex));
+            lst.Add(cols.ConvertAll(c => c.GetCaption()).ToArray());
+            for (int i = 0; i < view.DataRowCount; i++)
+            {
+                int iRow = i;
+                lst.Add(cols.ConvertAll(c => view.GetRowCellDisplayText(iRow, c)).ToArray());
+            }
+            return lst;
+        }
+
         private static DataGridViewContentAlignment ToAlignment(HorzAlignment h)
         {
             return h == HorzAlignment.Center ? DataGridViewContentAlignment.MiddleCenter : h == HorzAlignment.Far ? DataGridViewContentAlignment.MiddleRight : DataGridViewContentAlignment.MiddleLeft;
@@ -159,12 +184,17 @@ namespace DevExpress.XtraGrid
         {
             m_dgv.MouseDown += delegate (object s, MouseEventArgs e) { OnMouseDown(e); if (m_mainView != null) m_mainView.RaiseMouseDown(e); };
             m_dgv.MouseUp += delegate (object s, MouseEventArgs e) { OnMouseUp(e); if (m_mainView != null) m_mainView.RaiseMouseUp(e); };
-            m_dgv.MouseMove += delegate (object s, MouseEventArgs e) { OnMouseMove(e); if (m_mainView != null) m_mainView.RaiseMouseMove(e); };
+            m_dgv.MouseMove += delegate (object s, MouseEventArgs e) { OnMouseMove(e); };
             m_dgv.Click += delegate (object s, EventArgs e) { OnClick(e); if (m_mainView != null) m_mainView.RaiseClick(e); };
             m_dgv.DoubleClick += delegate (object s, EventArgs e) { OnDoubleClick(e); if (m_mainView != null) m_mainView.RaiseDoubleClick(e); };
             m_dgv.MouseDoubleClick += delegate (object s, MouseEventArgs e) { OnMouseDoubleClick(e); };
             m_dgv.KeyDown += delegate (object s, KeyEventArgs e) { OnKeyDown(e); if (m_mainView != null) m_mainView.RaiseKeyDown(e); };
             m_dgv.CellMouseClick += OnCellMouseClick;
+            m_dgv.CellContentClick += delegate (object s, DataGridViewCellEventArgs e)
+            {
+                GridColumn col = View == null || e.ColumnIndex < 0 ? null : View.ColumnOf(m_dgv.Columns[e.ColumnIndex]);
+                if (col != null && col.ColumnEdit != null && e.RowIndex >= 0) col.ColumnEdit.RaiseClick(this, EventArgs.Empty);
+            };
             m_dgv.CellValueChanged += delegate (object s, DataGridViewCellEventArgs e)
             {
                 if (View != null && e.RowIndex >= 0) View.RaiseCellValueChanged(new CellValueChangedEventArgs(e.RowIndex, View.ColumnOf(m_dgv.Columns[e.ColumnIndex]), View.GetRowCellValue(e.RowIndex, View.ColumnOf(m_dgv.Columns[e.ColumnIndex]))));
@@ -178,13 +208,13 @@ namespace DevExpress.XtraGrid
             };
             m_dgv.CellBeginEdit += delegate (object s, DataGridViewCellCancelEventArgs e)
             {
-                if (View != null) View.RaiseShowingEditor(e);
+                if (View == null) return;
+                GridColumn col = View.ColumnOf(m_dgv.Columns[e.ColumnIndex]);
+                e.Cancel = !View.OptionsBehavior.Editable || View.OptionsBehavior.ReadOnly || (col != null && (!col.OptionsColumn.AllowEdit || col.OptionsColumn.ReadOnly));
             };
             m_dgv.CurrentCellChanged += delegate
             {
-                if (View == null) return;
-                GridColumn col = m_dgv.CurrentCell == null ? null : View.ColumnOf(m_dgv.CurrentCell.OwningColumn);
-                if (col != View.FocusedColumn) View.RaiseFocusedColumnChanged(View.FocusedColumn, col);
+                if (View != null) View.FocusedColumn = m_dgv.CurrentCell == null ? null : View.ColumnOf(m_dgv.CurrentCell.OwningColumn);
             };
             m_dgv.CellFormatting += OnCellFormatting;
             m_dgv.CellPainting += OnCellPainting;
@@ -212,7 +242,7 @@ namespace DevExpress.XtraGrid
             if (e.ColumnIndex >= 0)
             {
                 GridColumn col = GView.ColumnOf(m_dgv.Columns[e.ColumnIndex]);
-                GView.RaiseRowCellClick(new RowCellClickEventArgs(me, e.RowIndex, col, GView.GetRowCellValue(e.RowIndex, col)));
+                GView.RaiseRowCellClick(new RowCellClickEventArgs(me, e.RowIndex, col));
             }
         }
 
@@ -225,22 +255,37 @@ namespace DevExpress.XtraGrid
                 e.Value = col.ColumnEdit.GetDisplayText(e.Value);
                 e.FormattingApplied = true;
             }
-            if (!GView.HasCellStyle) return;
-            AppearanceObject app = new AppearanceObject();
-            GView.RaiseRowStyle(new RowStyleEventArgs(e.RowIndex, app));
-            GView.RaiseRowCellStyle(new RowCellStyleEventArgs(e.RowIndex, col, app));
-            if (app.Options.UseBackColor) e.CellStyle.BackColor = app.BackColor;
-            if (app.Options.UseForeColor) e.CellStyle.ForeColor = app.ForeColor;
-            if (app.Options.UseFont) e.CellStyle.Font = app.Font;
+        }
+
+        /// <summary>Whether two neighbouring rows' cells of a column merge: CellMerge decides, else equal values do.</summary>
+        private bool Merges(int iRow1, int iRow2, GridColumn col)
+        {
+            if (iRow2 < 0 || iRow2 >= m_dgv.Rows.Count || col == null) return false;
+            CellMergeEventArgs a = new CellMergeEventArgs(iRow1, iRow2, col);
+            GView.RaiseCellMerge(a);
+            if (a.Handled) return a.Merge;
+            object v1 = GView.GetRowCellValue(iRow1, col);
+            return v1 != null && !(v1 is DBNull) && Equals(v1, GView.GetRowCellValue(iRow2, col));
         }
 
         private void OnCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            if (GView == null || !GView.HasCustomDrawCell || e.RowIndex < 0 || e.ColumnIndex < 0) return;
+            if (GView == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
             GridColumn col = GView.ColumnOf(m_dgv.Columns[e.ColumnIndex]);
+            if (GView.OptionsView.AllowCellMerge)
+            {
+                if (Merges(e.RowIndex, e.RowIndex + 1, col)) e.AdvancedBorderStyle.Bottom = DataGridViewAdvancedCellBorderStyle.None;
+                if (Merges(e.RowIndex - 1, e.RowIndex, col))
+                {
+                    e.Paint(e.CellBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border);
+                    e.Handled = true;
+                    return;
+                }
+            }
+            if (!GView.HasCustomDrawCell) return;
             string strText = Convert.ToString(e.FormattedValue);
             AppearanceObject app = new AppearanceObject();
-            RowCellCustomDrawEventArgs args = new RowCellCustomDrawEventArgs(e.Graphics, e.CellBounds, app, e.RowIndex, col, e.Value, strText);
+            RowCellCustomDrawEventArgs args = new RowCellCustomDrawEventArgs(e.Graphics, e.CellBounds, app, e.RowIndex, col, strText);
             GView.RaiseCustomDrawCell(args);
             if (args.Handled)
             {

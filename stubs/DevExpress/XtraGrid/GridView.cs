@@ -19,12 +19,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
         public bool AllowCellMerge { get; set; }
         public bool ShowGroupedColumns { get; set; }
-        public bool ShowHorzLines { get; set; } = true;
         public bool ShowVertLines { get; set; } = true;
-        public bool ShowFooter { get; set; }
-        public bool ShowAutoFilterRow { get; set; }
-        public bool EnableAppearanceEvenRow { get; set; }
-        public bool EnableAppearanceOddRow { get; set; }
         public bool ShowFocusedFrame { get; set; } = true;
     }
 
@@ -44,7 +39,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool EnableColumnMenu { get; set; } = true;
         public bool EnableFooterMenu { get; set; } = true;
         public bool EnableGroupPanelMenu { get; set; } = true;
-        public bool ShowAutoFilterRowItem { get; set; } = true;
         public bool ShowDateTimeGroupIntervalItems { get; set; } = true;
         public bool ShowGroupSortSummaryItems { get; set; } = true;
     }
@@ -54,7 +48,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool MultiSelect { get; set; }
         public GridMultiSelectMode MultiSelectMode { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
-        public bool EnableAppearanceFocusedRow { get; set; } = true;
         public bool InvertSelection { get; set; }
     }
 
@@ -62,7 +55,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         public bool AllowFindPanel { get; set; } = true;
         public bool AlwaysVisible { get; set; }
-        public bool ShowCloseButton { get; set; } = true;
     }
 
     public class GridViewAppearances
@@ -71,11 +63,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject Row { get; } = new AppearanceObject();
         public AppearanceObject FocusedRow { get; } = new AppearanceObject();
         public AppearanceObject FocusedCell { get; } = new AppearanceObject();
-        public AppearanceObject SelectedRow { get; } = new AppearanceObject();
-        public AppearanceObject EvenRow { get; } = new AppearanceObject();
-        public AppearanceObject OddRow { get; } = new AppearanceObject();
         public AppearanceObject Empty { get; } = new AppearanceObject();
-        public AppearanceObject GroupRow { get; } = new AppearanceObject();
     }
 
     /// <summary>Grid view: the rows of the data source in a table.</summary>
@@ -96,9 +84,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int IndicatorWidth { get; set; } = -1;
         public DrawFocusRectStyle FocusRectStyle { get; set; }
         public ScrollVisibility VertScrollVisibility { get; set; } = ScrollVisibility.Auto;
-        public ScrollVisibility HorzScrollVisibility { get; set; } = ScrollVisibility.Auto;
-        public string GroupPanelText { get; set; } = "";
-        public string ViewCaption { get; set; } = "";
 
         public event RowCellCustomDrawEventHandler CustomDrawCell;
         public event CustomDrawEventHandler CustomDrawEmptyForeground;
@@ -108,14 +93,11 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event CellMergeEventHandler CellMerge;
         public event RowCellClickEventHandler RowCellClick;
         public event RowClickEventHandler RowClick;
-        public event RowCellStyleEventHandler RowCellStyle;
-        public event RowStyleEventHandler RowStyle;
 
         /// <summary>What lies at a point of the grid control.</summary>
         public GridHitInfo CalcHitInfo(Point pt)
         {
             GridHitInfo hi = new GridHitInfo();
-            hi.HitPoint = pt;
             if (GridControl == null) return hi;
             DataGridView.HitTestInfo ht = GridControl.Grid.HitTest(pt.X, pt.Y);
             hi.RowHandle = ht.RowIndex >= 0 ? ht.RowIndex : GridControl.InvalidRowHandle;
@@ -133,11 +115,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public GridHitInfo CalcHitInfo(int x, int y) { return CalcHitInfo(new Point(x, y)); }
 
-        public void ExpandAllGroups() { }
         public void CollapseAllGroups() { }
         public void RefreshEditor(bool updateEditorValue) { RefreshData(); }
-        public void ShowFindPanel() { }
-        public void HideFindPanel() { }
 
         internal bool HasCustomDrawCell { get { return CustomDrawCell != null; } }
         internal void RaiseCustomDrawCell(RowCellCustomDrawEventArgs e) { if (CustomDrawCell != null) CustomDrawCell(this, e); }
@@ -148,10 +127,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         internal void RaiseCellMerge(CellMergeEventArgs e) { if (CellMerge != null) CellMerge(this, e); }
         internal void RaiseRowCellClick(RowCellClickEventArgs e) { if (RowCellClick != null) RowCellClick(this, e); }
         internal void RaiseRowClick(RowClickEventArgs e) { if (RowClick != null) RowClick(this, e); }
-        internal void RaiseRowCellStyle(RowCellStyleEventArgs e) { if (RowCellStyle != null) RowCellStyle(this, e); }
-        internal void RaiseRowStyle(RowStyleEventArgs e) { if (RowStyle != null) RowStyle(this, e); }
         internal bool HasCalcRowHeight { get { return CalcRowHeight != null; } }
-        internal bool HasCellStyle { get { return RowCellStyle != null || RowStyle != null; } }
     }
 }
 
@@ -165,13 +141,8 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public GridHitTest HitTest { get; set; }
         public int RowHandle { get; set; } = GridControl.InvalidRowHandle;
         public GridColumn Column { get; set; }
-        public Point HitPoint { get; set; }
         public bool InRow { get { return HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator || HitTest == GridHitTest.Row; } }
         public bool InRowCell { get { return HitTest == GridHitTest.RowCell; } }
-        public bool InDataRow { get { return InRow && RowHandle >= 0; } }
-        public bool InColumn { get { return HitTest == GridHitTest.Column; } }
-        public bool InColumnPanel { get { return HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnPanel; } }
-        public bool InGroupRow { get { return false; } }
         public bool IsValid { get { return HitTest != GridHitTest.None; } }
     }
 }

@@ -115,8 +115,6 @@ namespace DevExpress.XtraTab
 
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public Image Image { get; set; }
-        public string Tooltip { get; set; } = "";
-        public bool PageEnabled { get { return Enabled; } set { Enabled = value; } }
 
         public bool PageVisible
         {

@@ -16,6 +16,8 @@ namespace DevExpress.XtraTreeList
     /// <summary>Tree list: nodes with a value per column, shown in a TreeView (the visible columns' texts side by side).</summary>
     public class TreeList : UserControl, ISupportInitialize
     {
+        private const string KeyField = "ID";
+        private const string ParentField = "ParentID";
         private readonly TreeView m_tv = new TreeView();
         private TreeListNode m_focused;
         private int m_iNextId;
@@ -33,16 +35,8 @@ namespace DevExpress.XtraTreeList
             m_tv.HideSelection = false;
             Controls.Add(m_tv);
             m_tv.AfterSelect += delegate (object s, TreeViewEventArgs e) { if (!m_bSyncing) ChangeFocus(e.Node == null ? null : e.Node.Tag as TreeListNode); };
-            m_tv.BeforeCheck += OnBeforeCheck;
             m_tv.AfterCheck += OnAfterCheck;
-            m_tv.BeforeExpand += delegate (object s, TreeViewCancelEventArgs e)
-            {
-                BeforeExpandEventArgs a = new BeforeExpandEventArgs(e.Node.Tag as TreeListNode);
-                if (BeforeExpand != null) BeforeExpand(this, a);
-                e.Cancel = !a.CanExpand;
-            };
             m_tv.AfterExpand += delegate (object s, TreeViewEventArgs e) { if (AfterExpand != null) AfterExpand(this, new NodeEventArgs(e.Node.Tag as TreeListNode)); };
-            m_tv.AfterCollapse += delegate (object s, TreeViewEventArgs e) { if (AfterCollapse != null) AfterCollapse(this, new NodeEventArgs(e.Node.Tag as TreeListNode)); };
             m_tv.DrawNode += OnDrawNode;
             m_tv.MouseDown += delegate (object s, MouseEventArgs e)
             {
@@ -76,11 +70,7 @@ namespace DevExpress.XtraTreeList
         public TreeListDragNodesMode DragNodesMode { get; set; }
         public int ColumnPanelRowHeight { get; set; } = -1;
         public int RowHeight { get; set; } = -1;
-        public string KeyFieldName { get; set; } = "ID";
-        public string ParentFieldName { get; set; } = "ParentID";
-        public object RootValue { get; set; } = 0;
         public TreeListColumn FocusedColumn { get; set; }
-        public int AllNodesCount { get { int n = 0; Count(Nodes, ref n); return n; } }
         public object MenuManager { get; set; }
 
         public object StateImageList
@@ -102,16 +92,11 @@ namespace DevExpress.XtraTreeList
         }
 
         public event FocusedNodeChangedEventHandler FocusedNodeChanged;
-        public event BeforeFocusNodeEventHandler BeforeFocusNode;
         public event NodeEventHandler AfterFocusNode;
-        public event CheckNodeEventHandler BeforeCheckNode;
         public event NodeEventHandler AfterCheckNode;
-        public event BeforeExpandEventHandler BeforeExpand;
         public event NodeEventHandler AfterExpand;
-        public event NodeEventHandler AfterCollapse;
         public event CustomDrawNodeCellEventHandler CustomDrawNodeCell;
         public event GetStateImageEventHandler GetStateImage;
-        public event GetSelectImageEventHandler GetSelectImage;
         public event EventHandler SelectionChanged;
 
         public TreeListNode FocusedNode
@@ -132,28 +117,29 @@ namespace DevExpress.XtraTreeList
         public void EndInit() { if (--m_iLock <= 0) { m_iLock = 0; ApplyOptions(); } }
         public void BeginUpdate() { m_tv.BeginUpdate(); }
         public void EndUpdate() { m_tv.EndUpdate(); ApplyOptions(); }
-        public void BeginUnboundLoad() { BeginUpdate(); }
-        public void EndUnboundLoad() { EndUpdate(); }
-        public void ForceInitialize() { ApplyOptions(); }
         public void BestFitColumns() { }
         public void CloseEditor() { }
-        public bool PostEditor() { return true; }
         public void ExpandAll() { foreach (TreeListNode n in Nodes) n.ExpandAll(); }
         public void CollapseAll() { foreach (TreeListNode n in Nodes) n.CollapseAll(); }
         public void RefreshDataSource() { LoadDataSource(); }
         public void RefreshNode(TreeListNode node) { if (node != null) ShowNode(node); }
 
-        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode) { return AppendNode(nodeData, parentNode, null); }
-        public TreeListNode AppendNode(object nodeData, int parentNodeId) { return AppendNode(nodeData, FindNodeByID(parentNodeId), null); }
+        /// <summary>Adds a node with the given values (an array in column order, one value, or a DataRow) under a parent.</summary>
+        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
+        {
+            TreeListNodes owner = parentNode == null ? Nodes : parentNode.Nodes;
+            TreeListNode node = new TreeListNode(this, owner, m_iNextId++);
+            node.SetData(nodeData);
+            owner.AddNode(node);
+            ShowNode(node);
+            return node;
+        }
+
+        public TreeListNode AppendNode(object nodeData, int parentNodeId) { return AppendNode(nodeData, FindNodeByID(parentNodeId)); }
 
         public TreeListNode AppendNode(object nodeData, int parentNodeId, int imageIndex, int selectImageIndex, int stateImageIndex)
         {
-            return AppendNode(nodeData, FindNodeByID(parentNodeId), imageIndex, selectImageIndex, stateImageIndex);
-        }
-
-        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode, int imageIndex, int selectImageIndex, int stateImageIndex)
-        {
-            TreeListNode node = AppendNode(nodeData, parentNode, null);
+            TreeListNode node = AppendNode(nodeData, FindNodeByID(parentNodeId));
             node.ImageIndex = imageIndex;
             node.SelectImageIndex = selectImageIndex;
             node.StateImageIndex = stateImageIndex;
@@ -161,35 +147,12 @@ namespace DevExpress.XtraTreeList
             return node;
         }
 
-        /// <summary>Adds a node with the given values (an array in column order, one value, or a DataRow) under a parent.</summary>
-        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode, object tag)
-        {
-            TreeListNodes owner = parentNode == null ? Nodes : parentNode.Nodes;
-            TreeListNode node = new TreeListNode(this, owner, m_iNextId++);
-            node.SetData(nodeData);
-            node.Tag = tag;
-            owner.AddNode(node);
-            ShowNode(node);
-            return node;
-        }
-
         public void DeleteNode(TreeListNode node) { if (node != null) node.Remove(); }
-        public void DeleteSelectedNodes() { foreach (TreeListNode n in new List<TreeListNode>(Selection)) DeleteNode(n); }
 
         public void ClearNodes()
         {
             Nodes.Clear();
             m_iNextId = 0;
-        }
-
-        public void MoveNode(TreeListNode node, TreeListNode destinationNode) { MoveNode(node, destinationNode, false); }
-
-        public void MoveNode(TreeListNode node, TreeListNode destinationNode, bool bKeepFocus)
-        {
-            if (node == null || node == destinationNode || (destinationNode != null && destinationNode.HasAsParent(node))) return;
-            node.Owner.Remove(node);
-            (destinationNode == null ? Nodes : destinationNode.Nodes).AddNode(node);
-            if (bKeepFocus) FocusedNode = node;
         }
 
         public void SetNodeIndex(TreeListNode node, int index)
@@ -209,33 +172,12 @@ namespace DevExpress.XtraTreeList
             return FindNode(Nodes, n => Equals(n.GetValue(strFieldName), value) || (value != null && n.GetValue(strFieldName) != null && value.ToString() == n.GetValue(strFieldName).ToString()));
         }
 
-        public TreeListNode FindNodeByKeyID(object keyId) { return FindNodeByFieldValue(KeyFieldName, keyId); }
-
-        public object GetDataRecordByNode(TreeListNode node) { return node == null ? null : node.DataRecord; }
-
-        public List<TreeListNode> GetAllCheckedNodes()
-        {
-            List<TreeListNode> lst = new List<TreeListNode>();
-            FindNode(Nodes, n => { if (n.Checked) lst.Add(n); return false; });
-            return lst;
-        }
-
         public void CheckAll() { FindNode(Nodes, n => { n.Checked = true; return false; }); }
-        public void UncheckAll() { FindNode(Nodes, n => { n.Checked = false; return false; }); }
-
-        public void SetNodeCheckState(TreeListNode node, CheckState state) { SetNodeCheckState(node, state, false); }
-
-        public void SetNodeCheckState(TreeListNode node, CheckState state, bool bRecursive)
-        {
-            node.CheckState = state;
-            if (bRecursive) foreach (TreeListNode c in node.Nodes) SetNodeCheckState(c, state, true);
-        }
 
         /// <summary>Node and column at a point of the tree list.</summary>
         public TreeListHitInfo CalcHitInfo(Point pt)
         {
             TreeListHitInfo hi = new TreeListHitInfo();
-            hi.MousePoint = pt;
             TreeViewHitTestInfo ht = m_tv.HitTest(pt);
             hi.Node = ht.Node == null ? null : ht.Node.Tag as TreeListNode;
             hi.Column = FirstVisibleColumn();
@@ -243,7 +185,7 @@ namespace DevExpress.XtraTreeList
             {
                 case TreeViewHitTestLocations.Label: hi.HitInfoType = HitInfoType.Cell; break;
                 case TreeViewHitTestLocations.Image: hi.HitInfoType = HitInfoType.SelectImage; break;
-                case TreeViewHitTestLocations.StateImage: hi.HitInfoType = OptionsView.ShowCheckBoxes ? HitInfoType.Check : HitInfoType.StateImage; break;
+                case TreeViewHitTestLocations.StateImage: hi.HitInfoType = OptionsView.ShowCheckBoxes ? HitInfoType.NodeCheckBox : HitInfoType.StateImage; break;
                 case TreeViewHitTestLocations.PlusMinus: hi.HitInfoType = HitInfoType.Button; break;
                 default: hi.HitInfoType = hi.Node != null ? HitInfoType.Row : HitInfoType.Empty; break;
             }
@@ -253,6 +195,7 @@ namespace DevExpress.XtraTreeList
         /// <summary>Shows the node's texts, image and check box.</summary>
         internal void ShowNode(TreeListNode node)
         {
+            if (m_tv.CheckBoxes != OptionsView.ShowCheckBoxes) ApplyOptions();
             TreeNode tn = node.TreeNode;
             List<TreeListColumn> lstCols = VisibleColumns();
             StringBuilder sb = new StringBuilder();
@@ -266,22 +209,7 @@ namespace DevExpress.XtraTreeList
                 sb.Append(node.GetDisplayText(c));
             }
             if (tn.Text != sb.ToString()) tn.Text = sb.ToString();
-            if (GetStateImage != null && !OptionsView.ShowCheckBoxes)
-            {
-                GetStateImageEventArgs e = new GetStateImageEventArgs(node, node.StateImageIndex);
-                GetStateImage(this, e);
-                tn.StateImageIndex = e.NodeImageIndex;
-            }
-            else if (!OptionsView.ShowCheckBoxes && node.StateImageIndex >= 0)
-            {
-                tn.StateImageIndex = node.StateImageIndex;
-            }
-            if (GetSelectImage != null)
-            {
-                GetSelectImageEventArgs e = new GetSelectImageEventArgs(node, node.ImageIndex, node == m_focused);
-                GetSelectImage(this, e);
-                tn.ImageIndex = e.NodeImageIndex;
-            }
+            if (GetStateImage != null) GetStateImage(this, new GetStateImageEventArgs(node));
             ShowCheck(node);
         }
 
@@ -312,13 +240,11 @@ namespace DevExpress.XtraTreeList
                 m_tv.CheckBoxes = OptionsView.ShowCheckBoxes;
                 if (!OptionsView.ShowCheckBoxes) m_tv.StateImageList = ImageListHelper.ToImageList(m_stateImages);
             }
-            m_tv.ShowRootLines = OptionsView.ShowRoot;
-            m_tv.ShowPlusMinus = OptionsView.ShowButtons;
             m_tv.LabelEdit = false;
             m_tv.AllowDrop = AllowDrop || OptionsBehavior.DragNodes;
             if (RowHeight > 0) m_tv.ItemHeight = RowHeight;
             m_tv.DrawMode = CustomDrawNodeCell != null ? TreeViewDrawMode.OwnerDrawText : TreeViewDrawMode.Normal;
-            RefreshTexts();
+            if (m_iLock == 0) FindNode(Nodes, n => { ShowCheck(n); return false; });
         }
 
         protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); ApplyOptions(); }
@@ -327,18 +253,6 @@ namespace DevExpress.XtraTreeList
         {
             if (node == m_focused) return;
             TreeListNode old = m_focused;
-            if (BeforeFocusNode != null)
-            {
-                BeforeFocusNodeEventArgs b = new BeforeFocusNodeEventArgs(old, node);
-                BeforeFocusNode(this, b);
-                if (!b.CanFocus)
-                {
-                    m_bSyncing = true;
-                    try { m_tv.SelectedNode = old == null ? null : old.TreeNode; }
-                    finally { m_bSyncing = false; }
-                    return;
-                }
-            }
             m_focused = node;
             if (!OptionsSelection.MultiSelect || !ModifierKeys.HasFlag(Keys.Control)) Selection.Set(node);
             else Selection.Add(node);
@@ -347,31 +261,12 @@ namespace DevExpress.XtraTreeList
             if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
         }
 
-        private void OnBeforeCheck(object sender, TreeViewCancelEventArgs e)
-        {
-            TreeListNode node = e.Node.Tag as TreeListNode;
-            if (m_bSyncing || node == null || BeforeCheckNode == null) return;
-            CheckNodeEventArgs a = new CheckNodeEventArgs(node, node.CheckState, node.Checked ? CheckState.Unchecked : CheckState.Checked);
-            BeforeCheckNode(this, a);
-            e.Cancel = !a.CanCheck;
-        }
-
-        /// <summary>The user checked a node: its state, its children's and parents' (when recursive) and AfterCheckNode.</summary>
+        /// <summary>The user checked a node: its state and AfterCheckNode.</summary>
         private void OnAfterCheck(object sender, TreeViewEventArgs e)
         {
             TreeListNode node = e.Node.Tag as TreeListNode;
             if (m_bSyncing || node == null) return;
             node.SetCheckStateQuiet(e.Node.Checked ? CheckState.Checked : CheckState.Unchecked);
-            if (OptionsBehavior.AllowRecursiveNodeChecking)
-            {
-                foreach (TreeListNode c in node.Nodes) SetNodeCheckState(c, node.CheckState, true);
-                for (TreeListNode p = node.ParentNode; p != null; p = p.ParentNode)
-                {
-                    int iChecked = 0;
-                    foreach (TreeListNode c in p.Nodes) if (c.Checked) iChecked++;
-                    p.CheckState = iChecked == p.Nodes.Count ? CheckState.Checked : iChecked == 0 ? CheckState.Unchecked : CheckState.Indeterminate;
-                }
-            }
             if (AfterCheckNode != null) AfterCheckNode(this, new NodeEventArgs(node));
         }
 
@@ -398,7 +293,7 @@ namespace DevExpress.XtraTreeList
             TextRenderer.DrawText(e.Graphics, a.CellText, a.Appearance.Options.UseFont ? a.Appearance.Font : m_tv.Font, e.Bounds, fore, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
         }
 
-        /// <summary>Nodes from the data source: KeyFieldName and ParentFieldName give the tree.</summary>
+        /// <summary>Nodes from the data source: the fields ID and ParentID (when there) give the tree.</summary>
         private void LoadDataSource()
         {
             ClearNodes();
@@ -409,14 +304,14 @@ namespace DevExpress.XtraTreeList
             {
                 foreach (PropertyDescriptor pd in props)
                 {
-                    if (!OptionsBehavior.PopulateServiceColumns && (pd.Name == KeyFieldName || pd.Name == ParentFieldName)) continue;
+                    if (!OptionsBehavior.PopulateServiceColumns && (pd.Name == KeyField || pd.Name == ParentField)) continue;
                     TreeListColumn c = Columns.AddField(pd.Name);
                     c.Caption = pd.DisplayName;
                     c.VisibleIndex = Columns.Count - 1;
                 }
             }
-            PropertyDescriptor pdKey = props.Find(KeyFieldName, true);
-            PropertyDescriptor pdParent = props.Find(ParentFieldName, true);
+            PropertyDescriptor pdKey = props.Find(KeyField, true);
+            PropertyDescriptor pdParent = props.Find(ParentField, true);
             Dictionary<string, TreeListNode> dicByKey = new Dictionary<string, TreeListNode>();
             List<KeyValuePair<TreeListNode, object>> lstPending = new List<KeyValuePair<TreeListNode, object>>();
             BeginUpdate();
@@ -463,9 +358,5 @@ namespace DevExpress.XtraTreeList
             return null;
         }
 
-        private static void Count(TreeListNodes nodes, ref int n)
-        {
-            foreach (TreeListNode c in nodes) { n++; Count(c.Nodes, ref n); }
-        }
     }
 }

@@ -19,7 +19,6 @@ namespace DevExpress.XtraTreeList.Columns
         public bool AllowSize { get; set; } = true;
         public bool FixedWidth { get; set; }
         public bool ReadOnly { get; set; }
-        public bool ShowInCustomizationForm { get; set; } = true;
     }
 
     /// <summary>A column of a tree list.</summary>
@@ -77,16 +76,9 @@ namespace DevExpress.XtraTreeList.Columns
             return null;
         }
 
-        public TreeListColumn ColumnByName(string strName)
-        {
-            foreach (TreeListColumn c in this) if (c.Name == strName) return c;
-            return null;
-        }
-
         public void AddRange(TreeListColumn[] columns) { foreach (TreeListColumn c in columns) Add(c); }
-        public TreeListColumn Add() { TreeListColumn c = new TreeListColumn(); Add(c); return c; }
 
-        public TreeListColumn AddField(string strFieldName)
+        internal TreeListColumn AddField(string strFieldName)
         {
             TreeListColumn c = new TreeListColumn();
             c.FieldName = strFieldName;
@@ -112,7 +104,7 @@ namespace DevExpress.XtraTreeList.Columns
 namespace DevExpress.XtraTreeList
 {
     public enum TreeListDragNodesMode { Standard, Advanced }
-    public enum HitInfoType { None, Cell, Button, StateImage, SelectImage, Column, ColumnPanel, Empty, RowIndicator, Row, Check }
+    public enum HitInfoType { None, Cell, Button, StateImage, SelectImage, Column, ColumnPanel, Empty, RowIndicator, Row, NodeCheckBox }
 
     public class TreeListOptionsView
     {
@@ -120,12 +112,8 @@ namespace DevExpress.XtraTreeList
         public bool ShowColumns { get; set; } = true;
         public bool ShowIndicator { get; set; } = true;
         public bool ShowVertLines { get; set; } = true;
-        public bool ShowHorzLines { get; set; } = true;
-        public bool ShowRoot { get; set; } = true;
-        public bool ShowButtons { get; set; } = true;
         public bool ShowFocusedFrame { get; set; } = true;
         public bool AutoWidth { get; set; } = true;
-        public bool EnableAppearanceEvenRow { get; set; }
     }
 
     public class TreeListOptionsBehavior
@@ -135,10 +123,6 @@ namespace DevExpress.XtraTreeList
         public bool AutoChangeParent { get; set; } = true;
         public bool ExpandNodeOnDrag { get; set; } = true;
         public bool PopulateServiceColumns { get; set; }
-        public bool AllowIndeterminateCheckState { get; set; }
-        public bool AllowRecursiveNodeChecking { get; set; }
-        public bool ImmediateEditor { get; set; } = true;
-        public bool EnableFiltering { get; set; }
     }
 
     public class TreeListOptionsSelection
@@ -146,7 +130,6 @@ namespace DevExpress.XtraTreeList
         public bool MultiSelect { get; set; }
         public bool InvertSelection { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
-        public bool EnableAppearanceFocusedRow { get; set; } = true;
     }
 
     public class TreeListOptionsMenu
@@ -159,7 +142,6 @@ namespace DevExpress.XtraTreeList
     {
         public AppearanceObject FocusedCell { get; } = new AppearanceObject();
         public AppearanceObject FocusedRow { get; } = new AppearanceObject();
-        public AppearanceObject SelectedRow { get; } = new AppearanceObject();
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject();
         public AppearanceObject Row { get; } = new AppearanceObject();
         public AppearanceObject Empty { get; } = new AppearanceObject();
@@ -178,7 +160,6 @@ namespace DevExpress.XtraTreeList
         public TreeListNode Node { get; set; }
         public TreeListColumn Column { get; set; }
         public HitInfoType HitInfoType { get; set; }
-        public Point MousePoint { get; set; }
         public bool InRow { get { return Node != null; } }
         public bool InRowCell { get { return Node != null && HitInfoType == HitInfoType.Cell; } }
     }
@@ -197,44 +178,18 @@ namespace DevExpress.XtraTreeList
     }
     public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
 
-    public class BeforeFocusNodeEventArgs : NodeEventArgs
-    {
-        public BeforeFocusNodeEventArgs(TreeListNode oldNode, TreeListNode node) : base(node) { OldNode = oldNode; CanFocus = true; }
-        public TreeListNode OldNode { get; private set; }
-        public bool CanFocus { get; set; }
-    }
-    public delegate void BeforeFocusNodeEventHandler(object sender, BeforeFocusNodeEventArgs e);
-
-    public class CheckNodeEventArgs : NodeEventArgs
-    {
-        public CheckNodeEventArgs(TreeListNode node, CheckState prevState, CheckState state) : base(node) { PrevState = prevState; State = state; CanCheck = true; }
-        public CheckState PrevState { get; private set; }
-        public CheckState State { get; set; }
-        public bool CanCheck { get; set; }
-    }
-    public delegate void CheckNodeEventHandler(object sender, CheckNodeEventArgs e);
-
-    public class BeforeExpandEventArgs : NodeEventArgs
-    {
-        public BeforeExpandEventArgs(TreeListNode node) : base(node) { CanExpand = true; }
-        public bool CanExpand { get; set; }
-    }
-    public delegate void BeforeExpandEventHandler(object sender, BeforeExpandEventArgs e);
-
     public class CustomDrawNodeCellEventArgs : NodeEventArgs
     {
         public CustomDrawNodeCellEventArgs(Graphics g, Rectangle bounds, TreeListNode node, TreeListColumn column, string strText)
             : base(node)
         {
             Graphics = g; Bounds = bounds; Column = column; CellText = strText; Cache = new GraphicsCache(g);
-            CellValue = node == null || column == null ? null : node.GetValue(column);
         }
         public Graphics Graphics { get; private set; }
         public GraphicsCache Cache { get; private set; }
         public Rectangle Bounds { get; private set; }
         public TreeListColumn Column { get; private set; }
         public string CellText { get; set; }
-        public object CellValue { get; private set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public bool Handled { get; set; }
     }
@@ -242,15 +197,7 @@ namespace DevExpress.XtraTreeList
 
     public class GetStateImageEventArgs : NodeEventArgs
     {
-        public GetStateImageEventArgs(TreeListNode node, int imageIndex) : base(node) { NodeImageIndex = imageIndex; }
-        public int NodeImageIndex { get; set; }
+        public GetStateImageEventArgs(TreeListNode node) : base(node) { }
     }
     public delegate void GetStateImageEventHandler(object sender, GetStateImageEventArgs e);
-    public delegate void GetSelectImageEventHandler(object sender, GetSelectImageEventArgs e);
-
-    public class GetSelectImageEventArgs : GetStateImageEventArgs
-    {
-        public GetSelectImageEventArgs(TreeListNode node, int imageIndex, bool focused) : base(node, imageIndex) { FocusedNode = focused; }
-        public bool FocusedNode { get; private set; }
-    }
 }

@@ -15,6 +15,7 @@ namespace DevExpress.XtraTreeList.Nodes
         private readonly List<object> m_lstPending = new List<object>();
         private CheckState m_checkState;
         private bool m_bExpanded;
+        private int m_iStateImage = -1;
 
         internal TreeListNode(TreeList treeList, TreeListNodes owner, int id)
         {
@@ -39,7 +40,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
         public bool HasChildren { get { return Nodes.Count > 0; } }
         public TreeListNode FirstNode { get { return Nodes.FirstNode; } }
-        public TreeListNode LastNode { get { return Nodes.LastNode; } }
         public object Tag { get; set; }
         public bool Visible { get; set; } = true;
 
@@ -55,7 +55,12 @@ namespace DevExpress.XtraTreeList.Nodes
 
         public int ImageIndex { get { return TreeNode.ImageIndex; } set { TreeNode.ImageIndex = value; } }
         public int SelectImageIndex { get { return TreeNode.SelectedImageIndex; } set { TreeNode.SelectedImageIndex = value; } }
-        public int StateImageIndex { get; set; } = -1;
+        /// <summary>State image (shown when the tree has no check boxes).</summary>
+        public int StateImageIndex
+        {
+            get { return m_iStateImage; }
+            set { m_iStateImage = value; if (TreeList == null || !TreeList.OptionsView.ShowCheckBoxes) TreeNode.StateImageIndex = value; }
+        }
 
         public bool Expanded
         {
@@ -160,7 +165,7 @@ namespace DevExpress.XtraTreeList.Nodes
         public void ExpandAll() { Expanded = true; foreach (TreeListNode n in Nodes) n.ExpandAll(); }
         public void CollapseAll() { Expanded = false; foreach (TreeListNode n in Nodes) n.CollapseAll(); }
         public void Remove() { if (Owner != null) Owner.Remove(this); }
-        public bool HasAsParent(TreeListNode node) { for (TreeListNode p = ParentNode; p != null; p = p.ParentNode) if (p == node) return true; return false; }
+        internal bool HasAsParent(TreeListNode node) { for (TreeListNode p = ParentNode; p != null; p = p.ParentNode) if (p == node) return true; return false; }
 
         private object ReadRecord(string strField)
         {
@@ -189,7 +194,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public int Count { get { return m_lst.Count; } }
         public TreeListNode this[int index] { get { return m_lst[index]; } }
         public TreeListNode FirstNode { get { return m_lst.Count > 0 ? m_lst[0] : null; } }
-        public TreeListNode LastNode { get { return m_lst.Count > 0 ? m_lst[m_lst.Count - 1] : null; } }
 
         internal TreeNodeCollection TreeNodes { get { return ParentNode == null ? TreeList.TreeView.Nodes : ParentNode.TreeNode.Nodes; } }
 

@@ -73,7 +73,6 @@ namespace DevExpress.XtraVerticalGrid
     public class VGridAppearanceCollection
     {
         public AppearanceObject RecordValue { get; } = new AppearanceObject();
-        public AppearanceObject RowHeaderPanel { get; } = new AppearanceObject();
     }
 
     /// <summary>Vertical grid: each row shows its caption and its value, which the user may edit.</summary>
@@ -104,8 +103,6 @@ namespace DevExpress.XtraVerticalGrid
         public VGridOptionsBehavior OptionsBehavior { get; } = new VGridOptionsBehavior();
         public VGridAppearanceCollection Appearance { get; } = new VGridAppearanceCollection();
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
-        public int RecordWidth { get; set; } = 100;
-        public int RowHeaderWidth { get; set; } = 100;
 
         public event CellValueChangedEventHandler CellValueChanged;
 
@@ -132,7 +129,6 @@ namespace DevExpress.XtraVerticalGrid
         public void BeginUpdate() { m_iUpdate++; }
         public void EndUpdate() { if (--m_iUpdate <= 0) { m_iUpdate = 0; BuildRows(); } }
         public void CloseEditor() { if (m_dgv.IsCurrentCellInEditMode) m_dgv.EndEdit(); }
-        public bool PostEditor() { CloseEditor(); return true; }
         public void RefreshDataSource() { BuildRows(); }
 
         /// <summary>Puts the rows and their values in the grid; a combo box row edits with a combo box cell.</summary>

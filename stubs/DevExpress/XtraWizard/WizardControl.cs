@@ -16,14 +16,6 @@ namespace DevExpress.XtraWizard
     }
     public delegate void WizardCommandButtonClickEventHandler(object sender, WizardCommandButtonClickEventArgs e);
 
-    public class WizardPageChangedEventArgs : EventArgs
-    {
-        public WizardPageChangedEventArgs(BaseWizardPage prevPage, BaseWizardPage page) { PrevPage = prevPage; Page = page; }
-        public BaseWizardPage PrevPage { get; private set; }
-        public BaseWizardPage Page { get; private set; }
-    }
-    public delegate void WizardPageChangedEventHandler(object sender, WizardPageChangedEventArgs e);
-
     public class WizardAppearanceCollection
     {
         public AppearanceObject PageTitle { get; } = new AppearanceObject();
@@ -34,12 +26,8 @@ namespace DevExpress.XtraWizard
     public class BaseWizardPage : Panel
     {
         private bool m_bAllowNext = true;
-        private bool m_bAllowBack = true;
 
         public bool AllowNext { get { return m_bAllowNext; } set { m_bAllowNext = value; Changed(); } }
-        public bool AllowBack { get { return m_bAllowBack; } set { m_bAllowBack = value; Changed(); } }
-        public bool AllowFinish { get; set; } = true;
-        public bool AllowCancel { get; set; } = true;
 
         private void Changed() { WizardControl w = Parent as WizardControl; if (w != null) w.UpdateButtons(); }
     }
@@ -89,13 +77,7 @@ namespace DevExpress.XtraWizard
             Controls.Add(m_pnlButtons);
             m_btnBack.Click += delegate { MoveBy(-1); };
             m_btnNext.Click += delegate { if (IsLastPage) Finish(); else MoveBy(1); };
-            m_btnCancel.Click += delegate
-            {
-                CancelEventArgs e = new CancelEventArgs();
-                if (CancelClick != null) CancelClick(this, e);
-                Form f = FindForm();
-                if (!e.Cancel && f != null) f.Close();
-            };
+            m_btnCancel.Click += delegate { Form f = FindForm(); if (f != null) f.Close(); };
             Pages.Changed += delegate { ShowPages(); };
             UpdateButtons();
         }
@@ -104,34 +86,25 @@ namespace DevExpress.XtraWizard
         public WizardAppearanceCollection Appearance { get; } = new WizardAppearanceCollection();
         public bool AllowPagePadding { get; set; } = true;
         public string FinishText { get; set; } = "&Finish";
-        public string NextText { get; set; } = "&Next >";
 
         public event WizardCommandButtonClickEventHandler NextClick;
-        public event WizardCommandButtonClickEventHandler PrevClick;
         public event CancelEventHandler FinishClick;
-        public event CancelEventHandler CancelClick;
-        public event WizardPageChangedEventHandler SelectedPageChanged;
 
         public BaseWizardPage SelectedPage
         {
             get { return m_selected; }
             set
             {
-                if (m_selected == value) return;
-                BaseWizardPage prev = m_selected;
                 m_selected = value;
                 foreach (BaseWizardPage p in Pages) p.Visible = p == value;
                 UpdateButtons();
-                if (SelectedPageChanged != null) SelectedPageChanged(this, new WizardPageChangedEventArgs(prev, value));
             }
         }
 
-        public int SelectedPageIndex { get { return Pages.IndexOf(m_selected); } set { if (value >= 0 && value < Pages.Count) SelectedPage = Pages[value]; } }
+        private int SelectedPageIndex { get { return Pages.IndexOf(m_selected); } set { if (value >= 0 && value < Pages.Count) SelectedPage = Pages[value]; } }
 
         public void BeginInit() { }
         public void EndInit() { ShowPages(); }
-        public void SetNextPage() { MoveBy(1); }
-        public void SetPreviousPage() { MoveBy(-1); }
 
         private bool IsLastPage { get { return Pages.Count == 0 || SelectedPageIndex == Pages.Count - 1; } }
 
@@ -150,8 +123,7 @@ namespace DevExpress.XtraWizard
         private void MoveBy(int iStep)
         {
             WizardCommandButtonClickEventArgs e = new WizardCommandButtonClickEventArgs(m_selected);
-            WizardCommandButtonClickEventHandler h = iStep > 0 ? NextClick : PrevClick;
-            if (h != null) h(this, e);
+            if (iStep > 0 && NextClick != null) NextClick(this, e);
             if (!e.Handled) SelectedPageIndex = SelectedPageIndex + iStep;
         }
 
@@ -163,9 +135,9 @@ namespace DevExpress.XtraWizard
 
         internal void UpdateButtons()
         {
-            m_btnBack.Enabled = SelectedPageIndex > 0 && (m_selected == null || m_selected.AllowBack);
+            m_btnBack.Enabled = SelectedPageIndex > 0;
             m_btnNext.Enabled = m_selected == null || m_selected.AllowNext;
-            m_btnNext.Text = IsLastPage ? FinishText : NextText;
+            m_btnNext.Text = IsLastPage ? FinishText : "&Next >";
             m_lblTitle.Text = m_selected == null ? "" : m_selected.Text + (m_selected is WizardPage ? Environment.NewLine + ((WizardPage)m_selected).DescriptionText : "");
             if (Appearance.PageTitle.Options.UseFont) m_lblTitle.Font = Appearance.PageTitle.Font;
         }

@@ -25,11 +25,27 @@ namespace MapGIS.GISControl
 
         public MapControl MapControl { get; set; }
 
+        /// <summary>工具子类型（如所选数据类型）</summary>
+        public virtual int SubType
+        {
+            get { return 0; }
+        }
+
         public event ToolEventHandler Active;
         public event ToolEventHandler Unactive;
         public event ToolEventHandler Cancel;
         public event ToolEventHandler PreRefresh;
         public event ToolEventHandler PostRefresh;
+        public event ToolEventHandler Finish;
+
+        /// <summary>触发完成事件</summary>
+        protected void raise_Finish(object sender, ToolEventArgs e)
+        {
+            if (Finish != null)
+            {
+                Finish(sender, e);
+            }
+        }
 
         internal void OnActive()
         {

@@ -13,10 +13,10 @@ namespace MapGIS.GeoMap
         Model = 3,
     }
 
-    /// <summary>草图节点：一组点</summary>
+    /// <summary>草图节点：一段或多段点</summary>
     public class SketchNode : IDisposable
     {
-        private readonly List<Dot> m_lstDot = new List<Dot>();
+        private readonly List<List<Dot3D>> m_lstSeg = new List<List<Dot3D>> { new List<Dot3D>() };
 
         public SketchNode(NodeType type)
         {
@@ -29,9 +29,23 @@ namespace MapGIS.GeoMap
         public bool DaoAngleState { get; private set; }
         public double DaoAngleRadius { get; private set; }
 
+        private List<Dot3D> Last { get { return m_lstSeg[m_lstSeg.Count - 1]; } }
+
+        private List<Dot3D> All()
+        {
+            List<Dot3D> lst = new List<Dot3D>();
+            m_lstSeg.ForEach(x => lst.AddRange(x));
+            return lst;
+        }
+
         public void AppendDot(Dot dot)
         {
-            m_lstDot.Add(new Dot(dot.X, dot.Y));
+            Last.Add(new Dot3D(dot.X, dot.Y, 0));
+        }
+
+        public void AppendDot(Dot3D dot)
+        {
+            Last.Add(new Dot3D(dot.X, dot.Y, dot.Z));
         }
 
         public void AppendDots(Dots dots)
@@ -42,40 +56,119 @@ namespace MapGIS.GeoMap
             }
         }
 
+        public void AppendDots(Dots3D dots)
+        {
+            for (int i = 0; i < dots.Count; i++)
+            {
+                AppendDot(dots[i]);
+            }
+        }
+
+        /// <summary>开始新的一段</summary>
+        public void AppendSegment()
+        {
+            if (Last.Count > 0)
+            {
+                m_lstSeg.Add(new List<Dot3D>());
+            }
+        }
+
         public void AppendSegment(Dots dots)
         {
+            AppendSegment();
             AppendDots(dots);
         }
 
+        /// <summary>按全部点的序号插入</summary>
         public void InsertDot(int index, Dot dot)
         {
-            m_lstDot.Insert(Math.Max(0, Math.Min(index, m_lstDot.Count)), new Dot(dot.X, dot.Y));
+            int i = Math.Max(0, index);
+            foreach (List<Dot3D> seg in m_lstSeg)
+            {
+                if (i <= seg.Count)
+                {
+                    seg.Insert(i, new Dot3D(dot.X, dot.Y, 0));
+                    return;
+                }
+                i -= seg.Count;
+            }
+            Last.Add(new Dot3D(dot.X, dot.Y, 0));
         }
 
         public void DeleteDot(int index)
         {
-            if (index >= 0 && index < m_lstDot.Count)
+            DeleteDot(index, index);
+        }
+
+        /// <summary>删除全部点中序号iStart到iEnd的点</summary>
+        public void DeleteDot(int iStart, int iEnd)
+        {
+            int iBase = 0;
+            foreach (List<Dot3D> seg in m_lstSeg)
             {
-                m_lstDot.RemoveAt(index);
+                int n = seg.Count;
+                int iFrom = Math.Max(iStart - iBase, 0), iTo = Math.Min(iEnd - iBase, n - 1);
+                if (iTo >= iFrom)
+                {
+                    seg.RemoveRange(iFrom, iTo - iFrom + 1);
+                }
+                iBase += n;
             }
         }
 
         public void ClearDots()
         {
-            m_lstDot.Clear();
+            m_lstSeg.Clear();
+            m_lstSeg.Add(new List<Dot3D>());
         }
 
+        /// <summary>全部点</summary>
         public Dots GetDots()
         {
             Dots dots = new Dots();
-            m_lstDot.ForEach(x => dots.Append(new Dot(x.X, x.Y)));
+            All().ForEach(x => dots.Append(new Dot(x.X, x.Y)));
             return dots;
+        }
+
+        /// <summary>各段的点</summary>
+        public bool GetDots(out List<Dots> lstDots, out NodeType type)
+        {
+            type = Type;
+            lstDots = m_lstSeg.FindAll(x => x.Count > 0).ConvertAll(seg =>
+            {
+                Dots dots = new Dots();
+                seg.ForEach(x => dots.Append(new Dot(x.X, x.Y)));
+                return dots;
+            });
+            return lstDots.Count > 0;
+        }
+
+        public bool GetDots(out List<Dots3D> lstDots, out NodeType type)
+        {
+            type = Type;
+            lstDots = m_lstSeg.FindAll(x => x.Count > 0).ConvertAll(seg =>
+            {
+                Dots3D dots = new Dots3D();
+                seg.ForEach(x => dots.Append(new Dot3D(x.X, x.Y, x.Z)));
+                return dots;
+            });
+            return lstDots.Count > 0;
         }
 
         /// <summary>离散化后的点（折线节点即其本身）</summary>
         public Dots GetDiscretizationDots()
         {
             return GetDots();
+        }
+
+        public bool GetDiscretizationDots(out List<Dots3D> lstDots, out NodeType type)
+        {
+            return GetDots(out lstDots, out type);
+        }
+
+        public bool GetDiscretizationDots(out List<Dots> lstDots, out NodeType type)
+        {
+            return GetDots(out lstDots, out type);
         }
 
         public void SetReduceRate(double dRate)
@@ -100,7 +193,7 @@ namespace MapGIS.GeoMap
 
         public void Dispose()
         {
-            m_lstDot.Clear();
+            ClearDots();
         }
     }
 

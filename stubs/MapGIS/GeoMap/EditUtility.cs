@@ -116,6 +116,11 @@ namespace MapGIS.GeoMap.EditUtility
         {
         }
 
+        /// <summary>按偏移画选择集</summary>
+        public void DrawSelectSet(double dx, double dy, SelectSet selSet, bool bIsProj, MapGIS.GeoObjects.SpatialRef.SRefData sref, bool bXor)
+        {
+        }
+
         public void DrawZoomHandle(Rect rect, double dSize)
         {
         }

@@ -21,6 +21,14 @@ namespace MapGIS.GeoMap
             Geom = geom;
         }
 
+        /// <summary>带工具所在窗口句柄</summary>
+        public ToolEventArgs(IntPtr hWnd)
+        {
+            HWnd = hWnd;
+        }
+
+        public IntPtr HWnd { get; private set; }
+
         /// <summary>工具得到的几何（如输入的线）</summary>
         public MapGIS.GeoObjects.Geometry.IGeometry Geom { get; private set; }
     }

@@ -161,6 +161,5 @@ namespace DevExpress.XtraBars.Ribbon.ViewInfo
     {
         public GalleryItem GalleryItem { get; set; }
         public GalleryItemGroup GalleryItemGroup { get; set; }
-        public bool InGalleryItem { get { return GalleryItem != null; } }
     }
 }

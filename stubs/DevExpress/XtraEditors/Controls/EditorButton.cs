@@ -26,9 +26,8 @@ namespace DevExpress.XtraEditors.Controls
             ImageLocation imageLocation, Image image, KeyShortcut shortcut, AppearanceObject appearance, string toolTip,
             object tag, SuperToolTip superTip, bool enableImageTransparency)
         {
-            Kind = kind; Caption = caption; Width = width; Enabled = enabled; Visible = visible; IsLeft = isLeft;
-            ImageLocation = imageLocation; Image = image; Shortcut = shortcut; ToolTip = toolTip; Tag = tag;
-            SuperTip = superTip;
+            Kind = kind; Caption = caption; Width = width; Enabled = enabled; Visible = visible;
+            ImageLocation = imageLocation; Image = image; ToolTip = toolTip; Tag = tag;
         }
 
         public ButtonPredefines Kind { get; set; }
@@ -36,13 +35,10 @@ namespace DevExpress.XtraEditors.Controls
         public int Width { get; set; }
         public bool Enabled { get; set; }
         public bool Visible { get; set; }
-        public bool IsLeft { get; set; }
         public ImageLocation ImageLocation { get; set; }
         public Image Image { get; set; }
-        public KeyShortcut Shortcut { get; set; }
         public string ToolTip { get; set; }
         public object Tag { get; set; }
-        public SuperToolTip SuperTip { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         /// <summary>Position of the button in its collection.</summary>
         public int Index { get { return Collection == null ? -1 : Collection.IndexOf(this); } }

@@ -28,17 +28,14 @@ namespace DevExpress.XtraEditors.Repository
         public bool AutoHeight { get; set; } = true;
         public bool AllowFocused { get; set; } = true;
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         /// <summary>The editor these settings belong to (null for a repository item of a grid).</summary>
-        public BaseEdit OwnerEdit { get; internal set; }
 
         public event ChangingEventHandler EditValueChanging;
         public event EventHandler EditValueChanged;
+        public event EventHandler Click;
 
         public void BeginInit() { }
         public void EndInit() { OnPropertiesChanged(); }
@@ -54,19 +51,16 @@ namespace DevExpress.XtraEditors.Repository
 
         protected void OnPropertiesChanged() { if (PropertiesChanged != null) PropertiesChanged(this, EventArgs.Empty); }
         internal void RaiseEditValueChanging(object sender, ChangingEventArgs e) { if (EditValueChanging != null) EditValueChanging(sender, e); }
+        internal void RaiseClick(object sender, EventArgs e) { if (Click != null) Click(sender, e); }
         internal void RaiseEditValueChanged(object sender, EventArgs e) { if (EditValueChanged != null) EditValueChanged(sender, e); }
     }
 
     public class RepositoryItemTextEdit : RepositoryItem
     {
         private int m_iMaxLength;
-        private char m_cPassword;
 
         public MaskProperties Mask { get; } = new MaskProperties();
         public int MaxLength { get { return m_iMaxLength; } set { m_iMaxLength = value; OnPropertiesChanged(); } }
-        public char PasswordChar { get { return m_cPassword; } set { m_cPassword = value; OnPropertiesChanged(); } }
-        public CharacterCasing CharacterCasing { get; set; }
-        public bool UseSystemPasswordChar { get; set; }
     }
 
     public class RepositoryItemButtonEdit : RepositoryItemTextEdit
@@ -79,11 +73,9 @@ namespace DevExpress.XtraEditors.Repository
         public TextEditStyles TextEditStyle { get { return m_textEditStyle; } set { m_textEditStyle = value; OnPropertiesChanged(); } }
 
         public event ButtonPressedEventHandler ButtonClick;
-        public event ButtonPressedEventHandler ButtonPressed;
 
         internal void RaiseButtonClick(object sender, ButtonPressedEventArgs e)
         {
-            if (ButtonPressed != null) ButtonPressed(sender, e);
             if (ButtonClick != null) ButtonClick(sender, e);
         }
     }
@@ -91,9 +83,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemPopupBase : RepositoryItemButtonEdit
     {
         public ShowDropDown ShowDropDown { get; set; }
-        public bool PopupSizeable { get; set; }
-        public bool ShowPopupCloseButton { get; set; }
-        public Size PopupFormSize { get; set; }
         public event EventHandler Popup;
         public event EventHandler Closed;
         internal void RaisePopup(object sender) { if (Popup != null) Popup(sender, EventArgs.Empty); }
@@ -106,10 +95,7 @@ namespace DevExpress.XtraEditors.Repository
 
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
         public bool HotTrackItems { get; set; } = true;
-        public int DropDownRows { get; set; } = 7;
         public bool Sorted { get; set; }
-        public bool CycleOnDblClick { get; set; } = true;
-        public bool ImmediatePopup { get; set; }
 
         public event EventHandler SelectedIndexChanged;
         public event EventHandler SelectedValueChanged;
@@ -128,9 +114,6 @@ namespace DevExpress.XtraEditors.Repository
 
         public ScrollBars ScrollBars { get { return m_scrollBars; } set { m_scrollBars = value; OnPropertiesChanged(); } }
         public bool WordWrap { get { return m_bWordWrap; } set { m_bWordWrap = value; OnPropertiesChanged(); } }
-        public bool AcceptsReturn { get; set; } = true;
-        public bool AcceptsTab { get; set; }
-        public int LinesCount { get; set; }
     }
 
     public class RepositoryItemSpinEdit : RepositoryItemButtonEdit
@@ -173,12 +156,19 @@ namespace DevExpress.XtraEditors.Repository
         public CheckStyles CheckStyle { get { return m_checkStyle; } set { m_checkStyle = value; OnPropertiesChanged(); } }
         public int RadioGroupIndex { get; set; } = -1;
         public StyleIndeterminate NullStyle { get; set; }
-        public bool AllowGrayed { get; set; }
         public bool AutoWidth { get; set; }
         public object ValueChecked { get; set; } = true;
         public object ValueUnchecked { get; set; } = false;
         public object ValueGrayed { get; set; }
-        public HorzAlignment GlyphAlignment { get; set; }
+        public object DisplayValueChecked { get; set; }
+        public object DisplayValueUnchecked { get; set; }
+
+        /// <summary>The display value set for the state, else the value itself.</summary>
+        public override string GetDisplayText(object value)
+        {
+            object display = Equals(value, ValueChecked) ? DisplayValueChecked : Equals(value, ValueUnchecked) ? DisplayValueUnchecked : null;
+            return display != null ? display.ToString() : base.GetDisplayText(value);
+        }
 
         public event EventHandler CheckedChanged;
         public event EventHandler CheckStateChanged;
@@ -195,8 +185,6 @@ namespace DevExpress.XtraEditors.Repository
         private PictureSizeMode m_sizeMode;
 
         public PictureSizeMode SizeMode { get { return m_sizeMode; } set { m_sizeMode = value; OnPropertiesChanged(); } }
-        public bool ShowMenu { get; set; } = true;
-        public HorzAlignment PictureAlignment { get; set; }
     }
 
     public class RepositoryItemRadioGroup : RepositoryItem
@@ -218,11 +206,8 @@ namespace DevExpress.XtraEditors.Repository
 
         public CheckedListBoxItemCollection Items { get; } = new CheckedListBoxItemCollection();
         public string SelectAllItemCaption { get; set; } = "";
-        public bool SelectAllItemVisible { get; set; } = true;
+        public bool ShowPopupCloseButton { get; set; } = true;
         public char SeparatorChar { get; set; } = ',';
-        public object DataSource { get; set; }
-        public string DisplayMember { get; set; } = "";
-        public string ValueMember { get; set; } = "";
     }
 
     public class RepositoryItemPopupContainerEdit : RepositoryItemPopupBase
@@ -230,14 +215,7 @@ namespace DevExpress.XtraEditors.Repository
         public PopupContainerControl PopupControl { get; set; }
     }
 
-    public class RepositoryItemLookUpEditBase : RepositoryItemPopupBase
-    {
-        public object DataSource { get; set; }
-        public string DisplayMember { get; set; } = "";
-        public string ValueMember { get; set; } = "";
-    }
-
-    public class RepositoryItemGridLookUpEdit : RepositoryItemLookUpEditBase
+    public class RepositoryItemGridLookUpEdit : RepositoryItemPopupBase
     {
         public RepositoryItemGridLookUpEdit() { View = new XtraGrid.Views.Grid.GridView(); }
         public XtraGrid.Views.Grid.GridView View { get; set; }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 
-namespace Bridador.Survey {
+namespace Bridador {
     /// <summary>
     /// 数据表对应布局
     /// </summary>

@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-namespace Bridador.Survey
+namespace Bridador
 {
     /// <summary>
     /// Settings for one form control, read from the attributes of a Control element. Every value is

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Text;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoObjects;
+using MapGIS.GeoObjects.Att;
+using MapGIS.GeoObjects.Geometry;
+
+namespace Bridador.Start
+{
+    /// <summary>
+    /// 样例工作空间：由 Sample\workspace.txt 建成地理数据库文件（已有则直接用）
+    /// </summary>
+    public static class SampleWorkspace
+    {
+        /// <summary>
+        /// 返回样例地理数据库文件；不存在时在地理数据库文件夹中由文本建成
+        /// </summary>
+        public static string Ensure()
+        {
+            string strFile = Path.Combine(Server.GdbDir, "样例.hdf");
+            if (File.Exists(strFile))
+            {
+                return strFile;
+            }
+            string strText = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt");
+            Build(strText, strFile);
+            return strFile;
+        }
+
+        /// <summary>
+        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”
+        /// </summary>
+        public static void Build(string strText, string strFile)
+        {
+            DataBase db = new DataBase();
+            db.Open(strFile);
+            SFeatureCls sfcls = null;
+            Fields flds = null;
+            try
+            {
+                foreach (string strLine in File.ReadAllLines(strText, Encoding.UTF8))
+                {
+                    if (strLine.Trim().Length == 0 || strLine.StartsWith("#"))
+                    {
+                        continue;
+                    }
+                    string[] arrParts = strLine.Split('|');
+                    if (arrParts[0] == "类")
+                    {
+                        if (sfcls != null)
+                        {
+                            sfcls.Close();
+                        }
+                        flds = new Fields();
+                        foreach (string strFld in arrParts[3].Split(','))
+                        {
+                            string[] arrFld = strFld.Split(':');
+                            flds.AppendField(new Field { FieldName = arrFld[0], FieldType = (FieldType)Enum.Parse(typeof(FieldType), arrFld[1]) });
+                        }
+                        sfcls = new SFeatureCls(db);
+                        sfcls.Create(arrParts[1], (GeomType)Enum.Parse(typeof(GeomType), arrParts[2]), 0, 0, flds);
+                        continue;
+                    }
+                    Record rcd = new Record();
+                    rcd.Fields = sfcls.Fields;
+                    for (int i = 1; i < arrParts.Length; i++)
+                    {
+                        if (arrParts[i].Length > 0)
+                        {
+                            rcd.SetFldValByName(flds.GetItem(i - 1).FieldName, arrParts[i]);
+                        }
+                    }
+                    sfcls.Append(GeomUtil.FromWkt(arrParts[0]), rcd, null);
+                }
+            }
+            finally
+            {
+                if (sfcls != null)
+                {
+                    sfcls.Close();
+                }
+                db.Close();
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bridador.MGBaseSurvey.MGGeoParseSurvey
+{
+    /// <summary>
+    /// 调查几何解析子命名空间(调用方只引用命名空间，未使用其中的类型)
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
