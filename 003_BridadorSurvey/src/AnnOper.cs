@@ -13,7 +13,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using MapGIS.Analysis.SpatialAnalysis;
-using MapGIS.Analysis.SpatialAnalysis.TopologyAnalysis;
 
 namespace Bridador.Survey
 {

@@ -4,7 +4,6 @@ using System.Xml;
 using Bridador.BaseOper;
 using Bridador.ToolOper;
 using MapGIS.GeoObjects.Info;
-using MapGIS.WorkSpaceEngine;
 using MapGIS.GeoMap;
 using System.IO;
 using DevExpress.XtraEditors;

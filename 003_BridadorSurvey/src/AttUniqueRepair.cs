@@ -4,8 +4,6 @@ using System.Linq;
 using System.Data;
 
 using MapGIS;
-using MapGIS.Controls;
-using MapGIS.RasExtraction;
 using Bridador;
 using Bridador.BaseOper;
 using Bridador.DataCheck;

@@ -1,7 +1,6 @@
 using Bridador.BaseGisOper;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
-using MapGIS.SpatialAnalysis;
 using System;
 using System.Collections.Generic;
 using System.Linq;

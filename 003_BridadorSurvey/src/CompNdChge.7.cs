@@ -13,12 +13,10 @@ using System.IO;
 using System.Data;
 using System.Data.SqlClient;
 
-using MapGIS.WorkSpaceEngine;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoMap;
-using MapGIS.SpatialAnalysis;
 using MapGIS.UI.Controls;
 
 using Bridador.DataCheck;

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using MapGIS.GeoObjects.Geometry;
-using MapGIS.WorkSpaceEngine.Access;
-using MapGIS.WorkSpaceEngine;
-using MapGIS.GISControl.LayerOper;
 using MapGIS.GeoDataBase;
 
 using Bridador.ToolOper;

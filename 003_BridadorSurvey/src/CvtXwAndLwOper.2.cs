@@ -5,7 +5,6 @@ using Bridador.GisOper;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
-using MapGIS.WorkSpaceEngine;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -23,15 +23,11 @@ using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Info;
 using MapGIS.GeoDataBase;
 using MapGIS.PluginEngine;
-using MapGIS.GeoServices.ServiceMap;
 
 
 using MapGIS.GeoObjects;
 
 using MapGIS.GISControl;
-using MapGIS.WorkSpaceEngine.Geodatabase;
-using MapGIS.WorkSpaceEngine.Carto;
-using MapGIS.WorkSpaceEngine.Control;
 
 
 

@@ -18,7 +18,6 @@ using Bridador.ToolOper;
 using Bridador.MapOut;
 using Bridador.Subject;
 using Bridador.BaseDC;
-using MapGIS.WorkSpaceEngine;
 using Bridador.StatEngine;
 namespace Bridador.Survey
 {

@@ -32,7 +32,6 @@ namespace Bridador.Survey {
     using Bridador.ToolOper;
     using DevExpress.XtraWizard;
     using MapGIS.GISControl;
-    using MapGIS.Desktop.UI.Controls.Style;
 
     public class EntityProUserCtrl : XtraUserControl
     {

@@ -15,7 +15,6 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoMap;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
-using MapGIS.MapEditor.SubWindow;
 using Server = MapGIS.GeoDataBase.Server;
 
 namespace Bridador.Survey

@@ -28,7 +28,6 @@ using System.Data.SQLite;
 using Bridador.BaseRightManage;
 using Bridador.BaseOneMap;
 using Bridador.Subject;
-using MapGIS.WorkSpaceEngine;
 namespace Bridador.Survey
 {
     public class FrmAssignKCDLBM : DevExpress.XtraEditors.XtraForm

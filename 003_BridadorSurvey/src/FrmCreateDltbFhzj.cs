@@ -20,12 +20,9 @@ using DevExpress.Utils;
 using Bridador.DcMainUI;
 using System.Runtime.Remoting;
 using Bridador.BaseDC;
-using MapGIS.UI.ClientAPI.PluginEngin;
 using MapGIS.Desktop.UI.Controls;
-using MapGIS.UI.ClientAPI;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
-using MapGIS.UI.ClientAPI.SpatialAnalysis;
 
 namespace Bridador.Survey
 {

@@ -16,7 +16,6 @@ using MapGIS.GeoMap;
 using MapGIS.GeoObjects.Att;
 using MapGIS.PluginEngine;
 using MapGIS.UI.Controls;
-using MapGIS.SpatialAnalysis;
 using MapGIS.GeoDataBase;
 using System.IO;
 using MapGIS.GeoObjects;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 using System.IO;
 using System.Runtime.InteropServices;
-using MapGIS.WorkSpaceEngine;
 using Bridador.BaseGisOper;
 using MapGIS.PluginEngine;
 using DevExpress.XtraGrid.Views.Base;

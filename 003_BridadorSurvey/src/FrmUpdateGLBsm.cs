@@ -23,7 +23,6 @@ using MapGIS.GeoObjects.Att;
 using MapGIS.GeoDataBase;
 using MapGIS.Analysis.SpatialAnalysis;
 using MapGIS.UI.Controls;
-using MapGIS.WorkSpaceEngine;
 using MapGIS.GISControl;
 using Bridador.BaseClrCls;
 using Bridador.BaseClrCls.XmlOper;

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using MapGIS.Analysis.SpatialAnalysis;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
-using MapGIS.Utility;
 
 namespace Bridador.Survey
 {

@@ -23,9 +23,7 @@ using Bridador.BaseClrCls.Edit;
 using System.Drawing.Printing;
 using FastReport;
 using System.Drawing.Drawing2D;
-using MapGIS.Draw;
 using System.IO;
-using MapGIS.Project;
 using Bridador.BaseArcFileGDB;
 
 namespace Bridador.Survey

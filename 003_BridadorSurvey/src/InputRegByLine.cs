@@ -14,12 +14,9 @@ using MapGIS.GeoObjects.SpatialRef;
 
 using MapGIS.GeoMap;
 using MapGIS.GeoMap.EditUtility;
-using MapGIS.GeoMap.Measure;
-using MapGIS.GeoMap.GeoText;
 
 using MapGIS.Core.LicUtility;
 using MapGIS.GISControl.IATool;
-using MapGIS.GeoMap.PageEngine;
 
 using Bridador.BaseOper;
 using MapGIS.Desktop.UI.Controls;

@@ -12,7 +12,6 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList.Data;
 
-using MapGIS.WorkSpaceEngine;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Info;
 using MapGIS.MapEditor.Plugin;

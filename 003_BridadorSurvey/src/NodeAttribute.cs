@@ -1,5 +1,4 @@
 using Bridador.DataCheck;
-using MapGIS.UI.TreeList;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

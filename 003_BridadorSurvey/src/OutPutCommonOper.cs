@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using MapGIS.GeoDataBase;
 using MapGIS.RasAnalysis;
-using MapGIS.WorkSpaceEngine;
 using System.Xml.Linq;
 
 namespace Bridador.Survey

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using MapGIS.WorkSpaceEngine;
 
 using Bridador.BaseSurvey.Tree;
 using Bridador.BaseSurvey;

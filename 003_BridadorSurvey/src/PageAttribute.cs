@@ -1,5 +1,4 @@
 using Bridador.DataCheck;
-using MapGIS.UI.TreeList;
 using System.Windows.Forms;
 
 namespace Bridador.Survey

@@ -7,7 +7,6 @@ using MapGIS.GeoMap;
 using MapGIS.GISControl;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
-using MapGIS.Controls;
 
 using Bridador.ToolOper;
 using Bridador.BaseClrCls;

@@ -7,9 +7,7 @@ using Bridador.BaseOper;
 using Bridador.BaseGisOper;
 
 using MapGIS;
-using MapGIS.UI.Controls.WindowControl;
 using MapGIS.UI.Controls;
-using MapGIS.UI.Controls.Event;
 using MapGIS.GeoObjects;
 using MapGIS.GeoDataBase;
 

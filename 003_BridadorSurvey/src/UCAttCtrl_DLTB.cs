@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using DevExpress.XtraEditors.Repository;
-using MapGIS.Controls;
 using Bridador.BaseSurvey;
 
 using MapGIS.GeoDataBase;

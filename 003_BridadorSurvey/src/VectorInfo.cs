@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MapGIS.GeoDataBase;
 using MapGIS.RasAnalysis;
-using MapGIS.WorkSpaceEngine;
 
 namespace Bridador.Survey
 {

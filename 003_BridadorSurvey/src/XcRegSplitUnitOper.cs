@@ -10,8 +10,6 @@ using MapGIS.MapEditor.Plugin;
 using MapGIS.GeoMap;
 using MapGIS.GISControl;
 using MapGIS.PluginEngine;
-using MapGIS.Reach;
-using MapGIS.Analysis.Generatization;
 using Bridador.BaseGisOper;
 using Bridador.BaseArcFileGDB;
 using Bridador.BaseMapOut;

@@ -1,10 +1,8 @@
 using Bridador.UI;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
-using MapGISLayerSource;
 using Bridador.UI.PropertySetForMGDB;
 using Bridador.GeoSqlite3;
-using MapGIS.UI.Controls.PropertyGrid;
 using MapGIS.GISControl;
 using System.Windows.Forms;
 using Bridador.DataCheck.AK;

@@ -10,7 +10,7 @@ namespace Bridador.SurveyAlter
    /// names and conditions, is marshalled as ANSI in the system code page. The native side must
    /// read it that way.
    /// </summary>
-   public class AlterCPlusOper
+   public partial class AlterCPlusOper
     { 
         //空间分析方法调用  BaseSpaAnlyDll
         [DllImport("BaseSpaAnlyDll", EntryPoint = "bridadorFilterAndCopy")]

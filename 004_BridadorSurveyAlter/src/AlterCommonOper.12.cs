@@ -11,14 +11,12 @@ using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 
-using MapGIS.SpatialAnalysis;
 
 using MapGIS.GeoMap;
 
 using MapGIS.UI.Controls;
 using MapGIS.GISControl;
 
-using MapGIS.OfficeControl;
 
 using MapGIS.GeoDataBase;
 
@@ -931,7 +929,7 @@ namespace Bridador.SurveyAlter
 
             // The current map control's flash is ended after the filters change. If no map control
             // is found, the layers are updated but nothing further is done.
-            MapControl mapControl = BaseGisOper.BaseGlobalOper.bridadorGetCurMapCtrl(GApp.g_objApplication);
+            MapControl mapControl = BaseGisOper.BaseGlobalOper.bridadorGetCurMapCtrl(GApp.g_app);
             if (mapControl != null)
             {
                 mapControl.EndFlash();

@@ -9,7 +9,6 @@ using MapGIS.GeoObjects.Att;
 using MapGIS.GeoMap;
 using MapGIS.GISControl;
 using MapGIS.UI.Controls;
-using MapGIS.UI.Controls.Properties;
 using Bridador.BaseGisOper;
 using MapGIS.GeoObjects.Geometry;
 using Bridador.BaseOper;

@@ -2,7 +2,6 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
-using MapGIS.Spatial;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -10,7 +9,6 @@ using System.Linq;
 using System.Xml;
 using Bridador.BaseGisOper;
 using Bridador.BaseOper;
-using MapGIS.SpatialAnalysis;
 
 
 namespace Bridador.SurveyAlter

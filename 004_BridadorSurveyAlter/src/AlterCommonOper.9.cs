@@ -24,7 +24,6 @@ using DevExpress.Data.Filtering;
 using Bridador.DataCheck;
 
 using Bridador.BasePluginEngine;
-using MapGIS.UI.Controls.DockUI;
 using MapGIS.GISControl;
 using MapGIS.UI;
 using BaseGlobalOper=Bridador.BaseGisOper.BaseGlobalOper;

@@ -8,7 +8,6 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Geometry;
 using Att = MapGIS.GeoObjects.Att;
-using MapGIS.SpatialAnalysis;
 using MapGIS.GISControl;
 using MapGIS.UI.Controls;
 using MapGIS.GeoMap;
@@ -489,7 +488,7 @@ namespace Bridador.SurveyAlter
 
                     if (string.IsNullOrEmpty(xzqinfo._strOldXzqdm))
                     {
-                        objValue = recDLXZQ.get_FldVal(mg_contextObj.dicPar[OPER_PARNAME.strXzqCode]);
+                        objValue = recDLXZQ.get_FldVal(dicPar[OPER_PARNAME.strXzqCode]);
                         if (objValue != null)
                         {
                             xzqinfo._strOldXzqdm = objValue.ToString();

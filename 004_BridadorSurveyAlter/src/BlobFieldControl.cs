@@ -9,7 +9,6 @@ using DevExpress.XtraLayout.Utils;
 using DevExpress.XtraLayout;
 using MapGIS.GeoDataBase.Config;
 using System.Windows.Forms;
-using MapGIS.OfficeControl;
 using MapGIS.GeoObjects.Att;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Grid;

@@ -4,7 +4,6 @@ using System.Linq;
 using MapGIS.GeoDataBase;               //使用到GeoDataBase相关的命名空间
 using MapGIS.GeoObjects;                //使用到GeoObjects相关命名空间
 using MapGIS.GeoObjects.Att;            //GeoObjects中属性相关命名空间
-using MapGIS.Utility;                   //使用到常用辅助类
 
 using Bridador.BaseOper;
 using Bridador.BaseAlter;

@@ -1,14 +1,9 @@
 using System;
 using System.Windows.Forms;
 using Bridador.BaseSurveyAlter;
-using MapGIS.GeoOperationClass;
 using MapGIS.GeoDataBase;
-using MapGIS.GeoNetwork;
-using MapGIS.GeoEditClass;
-using MapGIS.GeoNetClass;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoBase;
 using Bridador.BaseDC;
 using Bridador.IntegrityCheck;
 using Bridador.BaseGisOper;

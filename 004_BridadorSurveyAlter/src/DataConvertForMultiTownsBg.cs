@@ -15,6 +15,7 @@ using MapGIS.GeoDataBase.Convert;
 
 namespace Bridador.SurveyAlter
 {
+    using EnumVCTVersion = Bridador.BaseArcFileGDB.EnumVCTVersion;
     /// <summary>
     /// 说明：多镇矢量底板批量生成工程  的数据格式转换
     /// </summary>

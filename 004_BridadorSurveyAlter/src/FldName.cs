@@ -6,20 +6,9 @@ using MapGIS.GeoObjects.Att;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoDataBase.Config;
 
-using MapGIS.GeoMap.Mxd;
-using MapGIS.GeoMap.Layer;
-using MapGIS.GeoMap.Mml;
-using MapGIS.GeoMap.Cls;
-using MapGIS.GeoMap.Do;
-using MapGIS.GeoMap.Lgd;
 using MapGIS.GeoMap;
-using MapGIS.GeoMap.Ccs;
 
-using MapGIS.Util;
-using MapGIS.Algorithm;
-using MapGIS.Algorithm.GeomAround;
 
-using MapGIS.GeoDraw;
 using System.Windows.Forms;
 using Bridador.DataCheck;
 using Bridador.SurveyAlter;

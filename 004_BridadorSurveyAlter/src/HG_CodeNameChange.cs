@@ -8,7 +8,6 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.MapEditor.Plugin;
 using MapGIS.GeoObjects.Att;
-using MapGIS.GeoNetwork;
 using Bridador.BaseSurveyAlter;
 
 namespace Bridador.SurveyAlter

@@ -6,7 +6,6 @@ using Bridador.BaseDC;
 using Bridador.BaseGisOper;
 using Bridador.BaseOper;
 using MapGIS.GeoDataBase;
-using MapGIS.GeoNetwork;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 

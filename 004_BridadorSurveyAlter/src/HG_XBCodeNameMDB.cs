@@ -6,7 +6,6 @@ using Bridador.BaseGisOper;
 using Bridador.BaseSurveyAlter;
 using Bridador.JxEdit;
 using MapGIS.GeoDataBase;
-using MapGIS.GeoNetwork;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 

@@ -23,7 +23,7 @@ using System.Windows.Forms;
 
 namespace Bridador.SurveyAlter
 {
-    public class MG_IA_DRAW : MG_AlterIATool
+    public partial class MG_IA_DRAW : MG_AlterIATool
     {
         /// <summary>
         /// 几何元素类型

@@ -432,7 +432,7 @@ namespace Bridador.SurveyAlter
     /// <summary>
     /// 变更业务中参数名称(名称对应参数名称，DoOper参数配置)
     /// </summary>
-    public class OPER_PARNAME
+    public partial class OPER_PARNAME
     {
         /// <summary>
         /// 两点最小距离

@@ -33,15 +33,11 @@ using MapGIS.GeoObjects.Att;
 using MapGIS.GISControl;
 using MapGIS.GeoMap;
 using MapGIS.UI.Controls;
-using MapGIS.SpatialAnalysis;
-using MapGIS.SpatialAnalysis.AnalyseUI;
-using MapGIS.SpatialAnalysis.EditUI;
 using System.IO;
 using System.Data.SQLite;
 
 using MapGIS.MapEditor.Plugin;
 using MapGIS.PluginEngine;
-using MapGIS.OfficeControl;
 
 namespace Bridador.SurveyAlter
 {

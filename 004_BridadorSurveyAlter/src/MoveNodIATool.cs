@@ -8,7 +8,6 @@ using MapGIS.GeoMap;
 using MapGIS.GeoMap.EditUtility;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.PluginEngine;
-using MapGIS.SpatialAnalysis;
 using MapGIS.Desktop.UI.Controls;
 using MapGIS.GeoObjects;
 using Bridador.BaseGisOper;

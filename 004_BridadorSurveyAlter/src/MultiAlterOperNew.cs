@@ -18,7 +18,6 @@ using MapGIS.PluginEngine;
 using Bridador.SurveyGisOper;
 using MapGIS.GeoMap;
 using System.Data;
-using MapGIS.OfficeControls.Editor;
 using Bridador.BaseGisOper.GDALDeal;
 using DevExpress.XtraEditors.Controls;
 using Bridador.RightManage;

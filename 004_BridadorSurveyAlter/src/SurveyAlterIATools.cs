@@ -9,7 +9,6 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
-using MapGIS.SpatialAnalysis;
 using System.Data;
 using System.Windows.Forms;
 using Bridador.JxEdit;

@@ -12,7 +12,6 @@ using MapGIS.GeoObjects;
 using MapGIS.GISControl;
 using MapGIS.MapEditor.Plugin;
 using MapGIS.PluginEngine;
-using MapGIS.SpatialAnalysis;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -263,3 +263,33 @@ namespace Bridador.GisOper
         }
     }
 }
+
+namespace Bridador.GisOper
+{
+    /// <summary>
+    /// 修改名称
+    /// </summary>
+    public class FormEditName : FormInputBase
+    {
+        private readonly System.Windows.Forms.TextBox m_txtName;
+
+        public FormEditName(string strOldName)
+            : base("修改名称")
+        {
+            m_txtName = AddRow("名称", new System.Windows.Forms.TextBox { Text = strOldName ?? "" });
+        }
+
+        /// <summary>新名称</summary>
+        public string StrNewName { get; private set; }
+
+        protected override string CheckInput()
+        {
+            if (string.IsNullOrWhiteSpace(m_txtName.Text))
+            {
+                return "名称不能为空。";
+            }
+            StrNewName = m_txtName.Text.Trim();
+            return null;
+        }
+    }
+}

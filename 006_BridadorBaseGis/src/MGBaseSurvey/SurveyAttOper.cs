@@ -105,6 +105,14 @@ namespace Bridador.MGBaseSurvey
         }
 
         /// <summary>
+        /// 同上，类以句柄传入
+        /// </summary>
+        public static bool bridadorSFClsAttSetBat(IntPtr hCls, short shFld, string strVal)
+        {
+            return AttSetBat(MapGIS.HandleTable.Get(hCls) as SFeatureCls, shFld, strVal, null);
+        }
+
+        /// <summary>
         /// 按表达式由其他字段赋值：项以 + 相连，项为字段名、'文字'、数值、left(字段,n)、right(字段,n)、mid(字段,起,长)；
         /// 各项均为数值时求和，否则相接
         /// </summary>

@@ -17,7 +17,7 @@ namespace Bridador.MGBaseSurvey
     /// <summary>
     /// 通用：配置对象的 XML 读写
     /// </summary>
-    public class SurveyCommonOper
+    public partial class SurveyCommonOper
     {
         /// <summary>
         /// 对象写成 XML 文件
@@ -57,6 +57,66 @@ namespace Bridador.MGBaseSurvey
             {
                 return null;
             }
+        }
+    }
+
+    /// <summary>
+    /// 地类界线
+    /// </summary>
+    public partial class SurveyCommonOper
+    {
+        /// <summary>
+        /// 由地类图斑提取地类界线：区转线后在交点处打断；各线按左右图斑的地类编码去掉两侧同地类的线
+        /// </summary>
+        /// <param name="bPickUp">提取线图形</param>
+        /// <param name="bOnlyDiffDlbm">只留两侧地类编码不同(或一侧无图斑)的线</param>
+        public static bool PickUpDljx(SFeatureCls sfclsDltb, SFeatureCls sfclsDljx, bool bPickUp, bool bOnlyDiffDlbm)
+        {
+            if (sfclsDltb == null || sfclsDljx == null)
+            {
+                return false;
+            }
+            if (bPickUp && (!SurveyTopoOper.ArcToLin(sfclsDltb, sfclsDljx) || !SurveyTopoOper.AutoClipArc(sfclsDljx, 0.0001)))
+            {
+                return false;
+            }
+            if (!bOnlyDiffDlbm || sfclsDltb.Fields.FindField("地类编码") < 0)
+            {
+                return true;
+            }
+            List<long> lstDel = new List<long>();
+            RecordSet rs = sfclsDljx.Select(new QueryDef());
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                NetTopologySuite.Geometries.Geometry gLin = GeomUtil.ToNts(rs.Geometry);
+                if (gLin == null)
+                {
+                    continue;
+                }
+                QueryDef def = new QueryDef();
+                def.SetSpatial(rs.Geometry, SpaQueryMode.Intersect);
+                RecordSet rsReg = sfclsDltb.Select(def);
+                List<string> lstDlbm = new List<string>();
+                for (rsReg.MoveFirst(); !rsReg.IsEOF; rsReg.MoveNext())
+                {
+                    NetTopologySuite.Geometries.Geometry gReg = GeomUtil.ToNts(rsReg.Geometry);
+                    if (gReg != null && gReg.Boundary.Intersection(gLin).Length > gLin.Length / 2)
+                    {
+                        lstDlbm.Add(Convert.ToString(rsReg.Att.GetFldValByName("地类编码")));
+                    }
+                }
+                rsReg.Close();
+                if (lstDlbm.Count >= 2 && lstDlbm.Distinct().Count() == 1)
+                {
+                    lstDel.Add(rs.CurrentID);
+                }
+            }
+            rs.Close();
+            foreach (long lOid in lstDel)
+            {
+                sfclsDljx.Delete(lOid);
+            }
+            return true;
         }
     }
 
@@ -283,6 +343,71 @@ namespace Bridador.MGBaseSurvey
                 SurveyAttOper.AttSetBat(sfcls, FN_NYDLB_MG.strPrjLock, "0");
             }
             return true;
+        }
+    }
+}
+
+namespace Bridador.MGBaseSurvey
+{
+    /// <summary>
+    /// 分析：按空间关系筛选复制(类以句柄传入)
+    /// </summary>
+    public class SurveyAnalyOper
+    {
+        /// <summary>
+        /// 把源类中与筛选类对象相交(nMode 为 1 时)或被其包含(其余)的对象复制到目标类；
+        /// arrFID[0] 为复制个数，其后为复制的源对象号(放不下的不记)
+        /// </summary>
+        public static long bridadorFilterAndCopy(IntPtr hSrc, IntPtr hDes, IntPtr hFilter, string strSqlSrc, string strSqlFilter, int nMode, double dTolerance, long[] arrFID)
+        {
+            SFeatureCls sfclsSrc = MapGIS.HandleTable.Get(hSrc) as SFeatureCls;
+            SFeatureCls sfclsDes = MapGIS.HandleTable.Get(hDes) as SFeatureCls;
+            SFeatureCls sfclsFilter = MapGIS.HandleTable.Get(hFilter) as SFeatureCls;
+            if (sfclsSrc == null || sfclsDes == null || sfclsFilter == null)
+            {
+                return -1;
+            }
+            NetTopologySuite.Geometries.Geometry gFilter = null;
+            QueryDef defFilter = new QueryDef();
+            defFilter.Filter = string.IsNullOrEmpty(strSqlFilter) ? null : strSqlFilter;
+            RecordSet rsFilter = sfclsFilter.Select(defFilter);
+            for (rsFilter.MoveFirst(); !rsFilter.IsEOF; rsFilter.MoveNext())
+            {
+                NetTopologySuite.Geometries.Geometry g = GeomUtil.ToNts(rsFilter.Geometry);
+                if (g != null)
+                {
+                    gFilter = gFilter == null ? g : gFilter.Union(g);
+                }
+            }
+            rsFilter.Close();
+            long lCount = 0;
+            if (gFilter != null)
+            {
+                NetTopologySuite.Geometries.Geometry gTest = nMode == 1 ? gFilter : gFilter.Buffer(dTolerance);
+                QueryDef def = new QueryDef();
+                def.Filter = string.IsNullOrEmpty(strSqlSrc) ? null : strSqlSrc;
+                RecordSet rs = sfclsSrc.Select(def);
+                for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                {
+                    NetTopologySuite.Geometries.Geometry g = GeomUtil.ToNts(rs.Geometry);
+                    if (g == null || !(nMode == 1 ? gTest.Intersects(g) && gTest.Intersection(g).Area > dTolerance * dTolerance : gTest.Contains(g)))
+                    {
+                        continue;
+                    }
+                    sfclsDes.Append(rs.Geometry, rs.Att, rs.GeomInfo);
+                    lCount++;
+                    if (arrFID != null && lCount < arrFID.Length)
+                    {
+                        arrFID[lCount] = rs.CurrentID;
+                    }
+                }
+                rs.Close();
+            }
+            if (arrFID != null && arrFID.Length > 0)
+            {
+                arrFID[0] = lCount;
+            }
+            return lCount;
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Bridador.ToolOper
     /// <summary>
     /// 工具的公共操作：取值、释放、打开、查询
     /// </summary>
-    public class CommonOprClass
+    public partial class CommonOprClass
     {
         #region 取值
         public static object GetColObjValueOfDr(DataRow dr, string strCol)

@@ -123,6 +123,103 @@ namespace Bridador.ToolOper
         }
         #endregion
 
+        #region 投影与按位置赋值(类以句柄传入)
+        /// <summary>
+        /// 源要素类的对象投影到目标类的参照系后追加到目标类；返回追加个数，失败为 -1
+        /// </summary>
+        public static long BridadorPrjSfcls2000(IntPtr hSrc, IntPtr hDes)
+        {
+            return PrjCopy(MapGIS.HandleTable.Get(hSrc) as ClsStore, MapGIS.HandleTable.Get(hDes) as ClsStore);
+        }
+
+        /// <summary>
+        /// 注记类投影，同上
+        /// </summary>
+        public static long BridadorPrjAfcls2000(IntPtr hSrc, IntPtr hDes)
+        {
+            return PrjCopy(MapGIS.HandleTable.Get(hSrc) as ClsStore, MapGIS.HandleTable.Get(hDes) as ClsStore);
+        }
+
+        private static long PrjCopy(ClsStore clsSrc, ClsStore clsDes)
+        {
+            if (clsSrc == null || clsDes == null || clsSrc.GDataBase == null || clsDes.GDataBase == null)
+            {
+                return -1;
+            }
+            SRefData srefSrc = clsSrc.GDataBase.SpatialRefMng.Get(clsSrc.SrID);
+            SRefData srefDes = clsDes.GDataBase.SpatialRefMng.Get(clsDes.SrID);
+            if (srefSrc == null || srefDes == null)
+            {
+                return -1;
+            }
+            long lCount = 0;
+            RecordSet rs = clsSrc.Select(new QueryDef());
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                IGeometry geom = rs.Geometry == null ? null : rs.Geometry.TransSRS(srefSrc, srefDes);
+                long lOid = clsDes is SFeatureCls ? ((SFeatureCls)clsDes).Append(geom, rs.Att, rs.GeomInfo)
+                    : clsDes is AnnotationCls ? ((AnnotationCls)clsDes).Append(geom, rs.Att, rs.GeomInfo) : 0;
+                if (lOid > 0)
+                {
+                    lCount++;
+                }
+            }
+            rs.Close();
+            return lCount;
+        }
+
+        /// <summary>
+        /// 按位置汇总源类属性到目标类字段：取内点落在目标对象中的源对象(shMethod 为 1)或与之相交的源对象，
+        /// 表达式为 sum/max/min/avg/count(字段) 或字段名，结果保留 nDigit 位
+        /// </summary>
+        public static long BridadorInputAccdPos(IntPtr hDes, short shFld, string strSqlDes, IntPtr hSrc, string strSqlSrc, short shMethod, string strExp, int nDigit, double dTolerance)
+        {
+            SFeatureCls sfclsDes = MapGIS.HandleTable.Get(hDes) as SFeatureCls;
+            SFeatureCls sfclsSrc = MapGIS.HandleTable.Get(hSrc) as SFeatureCls;
+            if (sfclsDes == null || sfclsSrc == null || shFld < 0 || string.IsNullOrEmpty(strExp))
+            {
+                return -1;
+            }
+            string strFunc = "", strSrcFld = strExp.Trim();
+            int nOpen = strSrcFld.IndexOf('(');
+            if (nOpen > 0 && strSrcFld.EndsWith(")"))
+            {
+                strFunc = strSrcFld.Substring(0, nOpen).Trim().ToLowerInvariant();
+                strSrcFld = strSrcFld.Substring(nOpen + 1, strSrcFld.Length - nOpen - 2).Trim();
+            }
+            return SurveyAttOper.ForEach(sfclsDes, string.IsNullOrEmpty(strSqlDes) ? null : strSqlDes, (oid, rcd) =>
+            {
+                NetTopologySuite.Geometries.Geometry gDes = GeomUtil.ToNts(sfclsDes.GetGeometry(oid));
+                if (gDes == null)
+                {
+                    return false;
+                }
+                QueryDef def = new QueryDef();
+                def.Filter = string.IsNullOrEmpty(strSqlSrc) ? null : strSqlSrc;
+                def.SetSpatial(sfclsDes.GetGeometry(oid), SpaQueryMode.Intersect);
+                List<double> lstVal = new List<double>();
+                RecordSet rs = sfclsSrc.Select(def);
+                for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                {
+                    NetTopologySuite.Geometries.Geometry gSrc = GeomUtil.ToNts(rs.Geometry);
+                    bool bHit = gSrc != null && (shMethod == 1 ? gDes.Buffer(dTolerance).Contains(gSrc.InteriorPoint) : gDes.Intersection(gSrc).Area > dTolerance * dTolerance);
+                    if (bHit)
+                    {
+                        lstVal.Add(SurveyAttOper.ToDouble(rs.Att.GetFldValByName(strSrcFld)));
+                    }
+                }
+                rs.Close();
+                if (lstVal.Count == 0)
+                {
+                    return false;
+                }
+                double dVal = strFunc == "max" ? lstVal.Max() : strFunc == "min" ? lstVal.Min() : strFunc == "avg" ? lstVal.Average()
+                    : strFunc == "count" ? lstVal.Count : strFunc == "sum" ? lstVal.Sum() : lstVal[0];
+                return rcd.set_FldVal(shFld, Math.Round(dVal, Math.Max(0, Math.Min(nDigit, 15)), MidpointRounding.AwayFromZero));
+            });
+        }
+        #endregion
+
         #region 调平
         /// <summary>
         /// 面积调平：按分组字段(原对象号)分组，各组按比例缩放使面积和等于控制字段之值，保留 nDigit 位，尾差加在最大的一块上

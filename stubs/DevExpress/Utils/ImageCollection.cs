@@ -55,3 +55,14 @@ namespace DevExpress.Utils
         }
     }
 }
+
+namespace DevExpress.Utils.Menu
+{
+    /// <summary>An item of a context menu.</summary>
+    public class DXMenuItem
+    {
+        public DXMenuItem() { }
+        public DXMenuItem(string strCaption) { Caption = strCaption; }
+        public string Caption { get; set; } = "";
+    }
+}

@@ -301,3 +301,13 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 }
+
+namespace DevExpress.XtraEditors.DXErrorProvider
+{
+    /// <summary>Error marks next to controls (an ErrorProvider).</summary>
+    public class DXErrorProvider : System.Windows.Forms.ErrorProvider
+    {
+        public DXErrorProvider() { }
+        public DXErrorProvider(System.ComponentModel.IContainer container) : base(container) { }
+    }
+}

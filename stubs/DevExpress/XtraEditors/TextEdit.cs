@@ -1,4 +1,4 @@
-// Stand-in for DevExpress: text, button, memo, spin, date and combo box editors built on TextBox and ComboBox.
+// Stand-in for DevExpress: text, button, memo, spin and combo box editors built on TextBox and ComboBox.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -153,7 +153,26 @@ namespace DevExpress.XtraEditors
     /// <summary>Number editor with up/down buttons: EditValue is a decimal.</summary>
     public class SpinEdit : ButtonEdit
     {
-        public SpinEdit() { base.EditValue = 0m; }
+        /// <summary>Up and down buttons step the value by Increment.</summary>
+        public SpinEdit()
+        {
+            base.EditValue = 0m;
+            Panel pnl = new Panel();
+            pnl.Dock = DockStyle.Right;
+            pnl.Width = 18;
+            Button btnUp = new Button();
+            Button btnDown = new Button();
+            btnUp.Text = "▲";
+            btnDown.Text = "▼";
+            btnUp.Dock = DockStyle.Top;
+            btnDown.Dock = DockStyle.Fill;
+            btnUp.Height = 10;
+            btnUp.Click += delegate { Step(1); };
+            btnDown.Click += delegate { Step(-1); };
+            pnl.Controls.Add(btnDown);
+            pnl.Controls.Add(btnUp);
+            Controls.Add(pnl);
+        }
 
         public new RepositoryItemSpinEdit Properties { get { return (RepositoryItemSpinEdit)base.Properties; } }
 
@@ -170,6 +189,14 @@ namespace DevExpress.XtraEditors
         }
 
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemSpinEdit(); }
+        protected override bool IsInnerButton(EditorButton button) { return true; }
+
+        private void Step(int iSign)
+        {
+            if (Properties.ReadOnly) return;
+            ChangeValueByUser(Properties.Limit(Value + iSign * Properties.Increment));
+            ShowValue();
+        }
 
         protected override void OnInnerTextChanged()
         {
@@ -185,11 +212,8 @@ namespace DevExpress.XtraEditors
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            if (Properties.ReadOnly) return;
-            if (e.KeyCode == Keys.Up) ChangeValueByUser(Properties.Limit(Value + Properties.Increment));
-            else if (e.KeyCode == Keys.Down) ChangeValueByUser(Properties.Limit(Value - Properties.Increment));
-            else return;
-            ShowValue();
+            if (e.KeyCode == Keys.Up) Step(1);
+            else if (e.KeyCode == Keys.Down) Step(-1);
         }
 
         private static decimal ToDecimal(object value)

@@ -10,12 +10,6 @@ namespace DevExpress.XtraGrid
     public enum ColumnSortMode { Default, Value, DisplayText, Custom }
 }
 
-namespace DevExpress.Data
-{
-    public enum ColumnSortOrder { None, Ascending, Descending }
-    public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
-}
-
 namespace DevExpress.XtraGrid.Columns
 {
     public enum FixedStyle { None, Left, Right }

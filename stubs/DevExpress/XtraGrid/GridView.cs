@@ -39,6 +39,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool EnableColumnMenu { get; set; } = true;
         public bool EnableFooterMenu { get; set; } = true;
         public bool EnableGroupPanelMenu { get; set; } = true;
+        public bool ShowAutoFilterRowItem { get; set; } = true;
         public bool ShowDateTimeGroupIntervalItems { get; set; } = true;
         public bool ShowGroupSortSummaryItems { get; set; } = true;
     }
@@ -135,6 +136,12 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
     public enum GridHitTest { None, Row, RowCell, RowIndicator, Column, ColumnPanel, EmptyRow, GroupPanel, Footer }
 
+    /// <summary>What a group row shows.</summary>
+    public class GridGroupRowInfo
+    {
+        public string GroupText { get; set; } = "";
+    }
+
     /// <summary>What lies at a point of the grid.</summary>
     public class GridHitInfo
     {
@@ -144,5 +151,13 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public bool InRow { get { return HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator || HitTest == GridHitTest.Row; } }
         public bool InRowCell { get { return HitTest == GridHitTest.RowCell; } }
         public bool IsValid { get { return HitTest != GridHitTest.None; } }
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Layout
+{
+    /// <summary>View showing each row as a card.</summary>
+    public class LayoutView : Base.ColumnView
+    {
     }
 }

@@ -28,16 +28,19 @@ namespace DevExpress.XtraTab
     /// <summary>Pages of a tab control.</summary>
     public class XtraTabPageCollection : IEnumerable
     {
+        private readonly XtraTabControl m_owner;
         private readonly TabControl.TabPageCollection m_pages;
 
-        internal XtraTabPageCollection(TabControl.TabPageCollection pages) { m_pages = pages; }
+        internal XtraTabPageCollection(XtraTabControl owner, TabControl.TabPageCollection pages) { m_owner = owner; m_pages = pages; }
 
         public int Count { get { return m_pages.Count; } }
         public XtraTabPage this[int index] { get { return (XtraTabPage)m_pages[index]; } }
-        public XtraTabPage Add(string strText) { XtraTabPage p = new XtraTabPage(strText); m_pages.Add(p); return p; }
-        public void Add(XtraTabPage page) { m_pages.Add(page); }
-        public void AddRange(XtraTabPage[] pages) { m_pages.AddRange(pages); }
-        public void Insert(int index, XtraTabPage page) { m_pages.Insert(index, page); }
+        public XtraTabPage Add(string strText) { XtraTabPage p = new XtraTabPage(strText); Add(p); return p; }
+        public void AddRange(XtraTabPage[] pages) { foreach (XtraTabPage p in pages) Add(p); }
+
+        /// <summary>Adds a page; a page whose PageVisible is false waits off the control.</summary>
+        public void Add(XtraTabPage page) { if (page.Attach(m_owner, m_pages.Count)) m_pages.Add(page); }
+        public void Insert(int index, XtraTabPage page) { if (page.Attach(m_owner, index)) m_pages.Insert(index, page); }
         public void Remove(XtraTabPage page) { m_pages.Remove(page); }
         public void RemoveAt(int index) { m_pages.RemoveAt(index); }
         public void Clear() { m_pages.Clear(); }
@@ -55,7 +58,7 @@ namespace DevExpress.XtraTab
         public event TabPageChangedEventHandler SelectedPageChanged;
         public event TabPageChangingEventHandler SelectedPageChanging;
 
-        public XtraTabControl() { TabPages = new XtraTabPageCollection(base.TabPages); }
+        public XtraTabControl() { TabPages = new XtraTabPageCollection(this, base.TabPages); }
 
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public new XtraTabPageCollection TabPages { get; private set; }
@@ -125,8 +128,9 @@ namespace DevExpress.XtraTab
                 m_bPageVisible = value;
                 if (!value)
                 {
-                    m_owner = Parent as XtraTabControl;
-                    if (m_owner == null) return;
+                    XtraTabControl owner = Parent as XtraTabControl;
+                    if (owner == null) return;
+                    m_owner = owner;
                     m_iIndex = m_owner.TabPages.IndexOf(this);
                     m_owner.TabPages.Remove(this);
                 }
@@ -135,6 +139,14 @@ namespace DevExpress.XtraTab
                     m_owner.TabPages.Insert(Math.Min(m_iIndex, m_owner.TabPages.Count), this);
                 }
             }
+        }
+
+        /// <summary>Notes the tab control of the page; true when the page is to be shown on it now.</summary>
+        internal bool Attach(XtraTabControl owner, int index)
+        {
+            m_owner = owner;
+            m_iIndex = index;
+            return m_bPageVisible;
         }
     }
 }

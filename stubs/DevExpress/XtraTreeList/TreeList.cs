@@ -95,7 +95,14 @@ namespace DevExpress.XtraTreeList
         public event NodeEventHandler AfterFocusNode;
         public event NodeEventHandler AfterCheckNode;
         public event NodeEventHandler AfterExpand;
-        public event CustomDrawNodeCellEventHandler CustomDrawNodeCell;
+        private CustomDrawNodeCellEventHandler m_customDraw;
+
+        /// <summary>Owner-draws the node texts while a handler is attached.</summary>
+        public event CustomDrawNodeCellEventHandler CustomDrawNodeCell
+        {
+            add { m_customDraw += value; m_tv.DrawMode = TreeViewDrawMode.OwnerDrawText; }
+            remove { m_customDraw -= value; if (m_customDraw == null) m_tv.DrawMode = TreeViewDrawMode.Normal; }
+        }
         public event GetStateImageEventHandler GetStateImage;
         public event EventHandler SelectionChanged;
 
@@ -243,7 +250,6 @@ namespace DevExpress.XtraTreeList
             m_tv.LabelEdit = false;
             m_tv.AllowDrop = AllowDrop || OptionsBehavior.DragNodes;
             if (RowHeight > 0) m_tv.ItemHeight = RowHeight;
-            m_tv.DrawMode = CustomDrawNodeCell != null ? TreeViewDrawMode.OwnerDrawText : TreeViewDrawMode.Normal;
             if (m_iLock == 0) FindNode(Nodes, n => { ShowCheck(n); return false; });
         }
 
@@ -273,13 +279,13 @@ namespace DevExpress.XtraTreeList
         private void OnDrawNode(object sender, DrawTreeNodeEventArgs e)
         {
             TreeListNode node = e.Node.Tag as TreeListNode;
-            if (CustomDrawNodeCell == null || node == null || e.Bounds.IsEmpty)
+            if (m_customDraw == null || node == null || e.Bounds.IsEmpty)
             {
                 e.DrawDefault = true;
                 return;
             }
             CustomDrawNodeCellEventArgs a = new CustomDrawNodeCellEventArgs(e.Graphics, e.Bounds, node, FirstVisibleColumn(), e.Node.Text);
-            CustomDrawNodeCell(this, a);
+            m_customDraw(this, a);
             if (a.Handled) return;
             if (a.CellText == e.Node.Text && !a.Appearance.Options.UseForeColor && !a.Appearance.Options.UseBackColor && !a.Appearance.Options.UseFont)
             {

@@ -123,6 +123,7 @@ namespace DevExpress.XtraTreeList
         public bool AutoChangeParent { get; set; } = true;
         public bool ExpandNodeOnDrag { get; set; } = true;
         public bool PopulateServiceColumns { get; set; }
+        public bool AllowIndeterminateCheckState { get; set; }
     }
 
     public class TreeListOptionsSelection
@@ -200,4 +201,9 @@ namespace DevExpress.XtraTreeList
         public GetStateImageEventArgs(TreeListNode node) : base(node) { }
     }
     public delegate void GetStateImageEventHandler(object sender, GetStateImageEventArgs e);
+}
+
+namespace DevExpress.XtraTreeList.Data
+{
+    public enum TreeListUnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
 }

@@ -125,18 +125,18 @@ namespace MapGIS.Analysis.SpatialAnalysis
             return ids.Count;
         }
 
-        /// <summary>合并这些区为一（属性取第一个），原区删除；newIDs为新区ID</summary>
-        public bool Merge(ObjectIDs ids, ref ObjectIDs newIDs)
+        /// <summary>合并这些区（属性取第一个），原区删除；newIDs为新区ID，返回新区个数</summary>
+        public int Merge(ObjectIDs ids, ref ObjectIDs newIDs)
         {
             newIDs = new ObjectIDs();
             if (m_sfcls == null || ids == null || ids.Count < 1)
             {
-                return false;
+                return 0;
             }
             ObjectIDs outIds;
-            bool bRet = new TopoOperation { Tolerance = Tolerance }.UnionRegion(m_sfcls, ids, out outIds);
+            new TopoOperation { Tolerance = Tolerance }.UnionRegion(m_sfcls, ids, out outIds);
             newIDs = outIds;
-            return bRet;
+            return newIDs.Count;
         }
 
         /// <summary>用线把区类中的这些区（oids为空时全部）分开；返回新区个数</summary>
@@ -234,6 +234,13 @@ namespace MapGIS.Analysis.SpatialAnalysis
         public bool ConvertTopologyRule(SPTopologyRuleType type, ref int iRule)
         {
             iRule = (int)type;
+            return type != SPTopologyRuleType.Undefined;
+        }
+
+        /// <summary>规则名称</summary>
+        public bool ConvertTopologyRule(SPTopologyRuleType type, ref string strRule)
+        {
+            strRule = type.ToString();
             return type != SPTopologyRuleType.Undefined;
         }
     }

@@ -65,9 +65,10 @@ namespace MapGIS.Analysis.SpatialAnalysis
         /// <summary>最短线长度</summary>
         public double MinLength { get; set; }
 
-        public void SetClipType(ClipRefMode mode)
+        public bool SetClipType(ClipRefMode mode)
         {
             ClipType = mode;
+            return true;
         }
 
         /// <summary>缓冲区：每个要素按半径缓冲，结果写入clsDes（IsDissolve时合并为一）</summary>
@@ -399,7 +400,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
         public SPTopologyRuleType RuleType { get; set; }
         /// <summary>错误的几何（重叠部分、缝隙、重合点）</summary>
         public IGeometry ErrorDestFeature { get; set; }
-        public IVectorCls SrcSfcls { get; set; }
+        public SFeatureCls SrcSfcls { get; set; }
         public long SrcSfclsOid { get; set; }
         public long ReferSfclsOid { get; set; }
         public string Message { get; set; }
@@ -498,7 +499,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
                         NtsGeometry gErr = Violation(rule, a.Geom, b.Geom, dTol);
                         if (gErr != null)
                         {
-                            errMgr.m_lstError.Add(new SPTopologyErrorInfo { RuleType = rule, ErrorDestFeature = GeomUtil.FromNts(gErr), SrcSfcls = m_cls, SrcSfclsOid = a.Oid, ReferSfclsOid = b.Oid });
+                            errMgr.m_lstError.Add(new SPTopologyErrorInfo { RuleType = rule, ErrorDestFeature = GeomUtil.FromNts(gErr), SrcSfcls = m_cls as SFeatureCls, SrcSfclsOid = a.Oid, ReferSfclsOid = b.Oid });
                         }
                     }
                 }

@@ -275,6 +275,12 @@ namespace MapGIS.Desktop.UI.Controls
             return MpToWp(trans, sref, dot);
         }
 
+        public static Rect LpToDp(Transformation trans, SRefData sref, Rect rect)
+        {
+            Dot dot1 = MpToWp(trans, sref, new Dot(rect.XMin, rect.YMin)), dot2 = MpToWp(trans, sref, new Dot(rect.XMax, rect.YMax));
+            return new Rect(Math.Min(dot1.X, dot2.X), Math.Min(dot1.Y, dot2.Y), Math.Max(dot1.X, dot2.X), Math.Max(dot1.Y, dot2.Y));
+        }
+
         public static Dot LpToMp(Transformation trans, SRefData sref, Dot dot)
         {
             return new Dot(dot.X, dot.Y);

@@ -83,7 +83,7 @@ namespace MapGIS.GISControl
         public bool ShowContextMenu { get; set; }
         public ViewRefreshMode MapRefreshMode { get; set; }
         public bool EnableLegendBoard { get; set; }
-        public int LegendBoardType { get; set; }
+        public MapGIS.GeoObjects.GeomType LegendBoardType { get; set; }
         public SketchList SketchList { get; set; }
         public IntPtr ViewHandle { get { return IsHandleCreated ? Handle : IntPtr.Zero; } }
         public int ViewWidth { get { return Math.Max(1, Width); } }
@@ -172,6 +172,78 @@ namespace MapGIS.GISControl
         {
             TryRefresh();
         }
+
+        #region 鼠标、键盘转给当前工具
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (ActiveTool != null)
+            {
+                ActiveTool.OnMouseDown(this, e);
+            }
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (ActiveTool != null)
+            {
+                ActiveTool.OnMouseMove(this, e);
+            }
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (ActiveTool == null)
+            {
+                return;
+            }
+            ActiveTool.OnMouseUp(this, e);
+            if (e.Button == MouseButtons.Right && ShowContextMenu)
+            {
+                ActiveTool.OnContextMenu(e.X, e.Y);
+            }
+        }
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            if (ActiveTool != null)
+            {
+                ActiveTool.OnMouseDbClick(this, e);
+            }
+        }
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            if (ActiveTool != null)
+            {
+                ActiveTool.OnMouseWheel(this, e);
+            }
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (ActiveTool != null)
+            {
+                ActiveTool.OnKeyDown(this, e);
+            }
+        }
+
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            base.OnKeyUp(e);
+            if (ActiveTool != null)
+            {
+                ActiveTool.OnKeyUp(this, e);
+            }
+        }
+
+        #endregion
 
         /// <summary>复位到全图</summary>
         public void Restore()

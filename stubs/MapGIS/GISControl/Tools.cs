@@ -172,18 +172,28 @@ namespace MapGIS.GISControl
             SnapDot = null;
         }
 
-        public int OnMouseDown(object sender, MouseEventArgs e)
+        /// <summary>按下点（地图坐标），在半径内有对象点时取最近的对象点</summary>
+        public Dot OnMouseDown(object sender, MouseEventArgs e)
         {
-            return OnMouseMove(sender, e);
+            OnMouseMove(sender, e);
+            return SnapDot;
         }
 
         public int OnMouseMove(object sender, MouseEventArgs e)
         {
-            if (MapControl != null && e != null)
+            if (MapControl == null || e == null)
             {
-                SnapDot = MapControl.Transformation.DpToLp(e.X, e.Y);
+                return 0;
             }
-            return 0;
+            Dot dot = MapControl.Transformation.DpToLp(e.X, e.Y);
+            MapGIS.GeoMap.EditUtility.SnapDefParam param = null;
+            MapControl.GisEnvironment.GetSnapParam(ref param);
+            List<SelectSetItem> items;
+            int nType = 0;
+            SnapDot = param.EnableSnaptor && MapControl.ActiveMap != null
+                ? new Snaptor(MapControl.ActiveMap, MapControl.Transformation) { SnaptorRadius = param.CaptureRadius }.Run(dot, null, true, out items, out nType)
+                : dot;
+            return nType;
         }
 
         public int OnMouseUp(object sender, MouseEventArgs e)
@@ -220,7 +230,7 @@ namespace MapGIS.GISControl
     {
         private EditDefParam m_editParam = new EditDefParam();
         private SnapDefParam m_snapParam = new SnapDefParam();
-        private readonly Dictionary<GeomInfo, Record> m_dicDefObj = new Dictionary<GeomInfo, Record>();
+        private readonly Dictionary<Type, KeyValuePair<GeomInfo, Record>> m_dicDefObj = new Dictionary<Type, KeyValuePair<GeomInfo, Record>>();
 
         public bool GetEditParam(ref EditDefParam param)
         {
@@ -246,24 +256,34 @@ namespace MapGIS.GISControl
             return true;
         }
 
+        /// <summary>按图形信息的种类（点、线、区、注记）记下缺省图形信息和属性</summary>
         public bool SetDefObjInfo(GeomInfo info, Record record)
         {
             if (info == null)
             {
                 return false;
             }
-            m_dicDefObj[info] = record;
+            m_dicDefObj[info.GetType()] = new KeyValuePair<GeomInfo, Record>(info, record);
             return true;
         }
 
-        public bool GetDefObjInfo(GeomInfo info, Record record)
+        /// <summary>取与info同种的缺省图形信息和属性；无则保持原值</summary>
+        public bool GetDefObjInfo(ref GeomInfo info, ref Record record)
         {
-            return info != null;
+            KeyValuePair<GeomInfo, Record> kv;
+            if (info == null || !m_dicDefObj.TryGetValue(info.GetType(), out kv))
+            {
+                return false;
+            }
+            info = kv.Key;
+            record = kv.Value ?? record;
+            return true;
         }
 
+        /// <summary>是否有与info同种的缺省图形信息</summary>
         public bool GetDefGeomInfo(GeomInfo info, Record record)
         {
-            return info != null;
+            return info != null && m_dicDefObj.ContainsKey(info.GetType());
         }
     }
 

@@ -25,7 +25,8 @@ namespace MapGIS.GeoMap
 
         public NodeType Type { get; set; }
         public double ReduceRate { get; private set; }
-        public bool Anlyarc { get; private set; }
+        /// <summary>解析曲线（矩形、圆、椭圆、弧）</summary>
+        public IGeometry Anlyarc { get; private set; }
         public bool DaoAngleState { get; private set; }
         public double DaoAngleRadius { get; private set; }
 
@@ -43,9 +44,15 @@ namespace MapGIS.GeoMap
             Last.Add(new Dot3D(dot.X, dot.Y, 0));
         }
 
-        public void AppendDot(Dot3D dot)
+        public bool AppendDot(Dot3D dot)
         {
             Last.Add(new Dot3D(dot.X, dot.Y, dot.Z));
+            return true;
+        }
+
+        public void AppendDots(List<Dot3D> lstDot)
+        {
+            lstDot.ForEach(x => AppendDot(x));
         }
 
         public void AppendDots(Dots dots)
@@ -80,6 +87,11 @@ namespace MapGIS.GeoMap
         }
 
         /// <summary>按全部点的序号插入</summary>
+        public void InsertDot(int index, Dot3D dot)
+        {
+            InsertDot(index, new Dot(dot.X, dot.Y));
+        }
+
         public void InsertDot(int index, Dot dot)
         {
             int i = Math.Max(0, index);
@@ -95,14 +107,15 @@ namespace MapGIS.GeoMap
             Last.Add(new Dot3D(dot.X, dot.Y, 0));
         }
 
-        public void DeleteDot(int index)
+        public bool DeleteDot(int index)
         {
-            DeleteDot(index, index);
+            return DeleteDot(index, index);
         }
 
         /// <summary>删除全部点中序号iStart到iEnd的点</summary>
-        public void DeleteDot(int iStart, int iEnd)
+        public bool DeleteDot(int iStart, int iEnd)
         {
+            bool bRet = false;
             int iBase = 0;
             foreach (List<Dot3D> seg in m_lstSeg)
             {
@@ -111,9 +124,11 @@ namespace MapGIS.GeoMap
                 if (iTo >= iFrom)
                 {
                     seg.RemoveRange(iFrom, iTo - iFrom + 1);
+                    bRet = true;
                 }
                 iBase += n;
             }
+            return bRet;
         }
 
         public void ClearDots()
@@ -176,9 +191,18 @@ namespace MapGIS.GeoMap
             ReduceRate = dRate;
         }
 
-        public void SetAnlyarc(bool bAnlyarc)
+        /// <summary>节点取为解析曲线，其点为曲线离散后的点</summary>
+        public void SetAnlyarc(IGeometry geom)
         {
-            Anlyarc = bAnlyarc;
+            Anlyarc = geom;
+            ClearDots();
+            if (geom != null)
+            {
+                foreach (NetTopologySuite.Geometries.Coordinate c in GeomUtil.ToNts(geom).Coordinates)
+                {
+                    AppendDot(new Dot(c.X, c.Y));
+                }
+            }
         }
 
         public void SetDaoAngleState(bool bState)
@@ -195,13 +219,6 @@ namespace MapGIS.GeoMap
         {
             ClearDots();
         }
-    }
-
-    public enum VectorAtomOperType
-    {
-        Insert = 0,
-        Delete = 1,
-        Update = 2,
     }
 
     /// <summary>编辑历史中的一次矢量原子操作</summary>

@@ -39,9 +39,10 @@ namespace MapGIS.GeoMap
 
         public MapLayer this[int index] { get { return get_Layer(index); } }
 
-        public bool Append(MapLayer layer)
+        /// <summary>加到最后；成功返回1</summary>
+        public int Append(MapLayer layer)
         {
-            return Insert(m_lstLayer.Count, layer);
+            return Insert(m_lstLayer.Count, layer) ? 1 : 0;
         }
 
         public bool Insert(int index, MapLayer layer)
@@ -248,12 +249,33 @@ namespace MapGIS.GeoMap
         }
     }
 
+    /// <summary>版面</summary>
+    public class PageLayout
+    {
+        public double Width { get; set; }
+        public double Height { get; set; }
+
+        public void GetLayoutSize(ref double dWidth, ref double dHeight)
+        {
+            dWidth = Width;
+            dHeight = Height;
+        }
+    }
+
     /// <summary>地图文档：地图和图层（名称、URL、状态）存为XML文件</summary>
     public class Document : DocumentItem
     {
         private readonly Maps m_maps = new Maps();
 
         public string Title { get; set; }
+
+        /// <summary>版面；文档无版面时为null</summary>
+        public PageLayout GetLayout()
+        {
+            return m_layout;
+        }
+
+        private PageLayout m_layout;
 
         public string GetFilePath()
         {

@@ -75,6 +75,12 @@ namespace MapGIS.GeoMap
             return m_lstItem.RemoveAll(x => x.Layer == layer) > 0;
         }
 
+        public bool Remove(MapLayer layer, List<long> lstID)
+        {
+            SelectSetItem item = Get(layer);
+            return item != null && lstID != null && item.IDList.RemoveAll(lstID.Contains) > 0;
+        }
+
         public bool Remove(MapLayer layer, long id)
         {
             SelectSetItem item = Get(layer);

@@ -236,10 +236,10 @@ namespace MapGIS.MapEditor
         }
 
         /// <summary>编辑对象属性（此处仅校验对象存在）</summary>
-        public static bool EditProperty(MapControl control, MapLayer layer, List<long> lstOid)
+        public static bool EditProperty(MapControl control, MapLayer layer, long[] oids)
         {
             ClsStore cls = layer == null ? null : layer.GetData() as ClsStore;
-            return cls != null && lstOid != null && lstOid.TrueForAll(x => cls.GetAtt(x) != null);
+            return cls != null && oids != null && Array.TrueForAll(oids, x => cls.GetAtt(x) != null);
         }
     }
 

@@ -31,6 +31,12 @@ namespace MapGIS.MapEditor.Plugin
         }
 
         /// <summary>左键进一步，右键回到开始</summary>
+        /// <summary>bNext为true时进一步，否则回到开始</summary>
+        public void Process(bool bNext)
+        {
+            Step = bNext ? Step + 1 : 0;
+        }
+
         public void Process(MouseButtons button)
         {
             Step = button == MouseButtons.Right ? 0 : Step + 1;

@@ -79,12 +79,12 @@ namespace MapGIS.InterExtraction
         public double StepAngle { get; set; }
         public double Skip { get; set; }
 
-        /// <summary>从种子点沿道路跟踪；无影像数据时提取不到，返回false</summary>
-        public bool Extract(GeoPoints seeds, ref GeoPoints leftPnts, ref GeoPoints rightPnts)
+        /// <summary>从种子点沿道路跟踪；返回提取的点数（无影像数据时为0）</summary>
+        public int Extract(GeoPoints seeds, ref GeoPoints leftPnts, ref GeoPoints rightPnts)
         {
             leftPnts = new GeoPoints();
             rightPnts = new GeoPoints();
-            return false;
+            return 0;
         }
     }
 }

@@ -53,9 +53,11 @@ namespace MapGIS.UI.Controls
             return svr.Connect(parts[0], null, null) ? svr.OpenGDB(parts[1]) : null;
         }
 
-        public static DataBase GetDataBase(string strUrl)
+        /// <summary>URL中地理数据库部分：GDBP://server/database</summary>
+        public static string GetDataBase(string strUrl)
         {
-            return OpenDataBase(strUrl);
+            string[] parts = SplitUrl(strUrl);
+            return parts == null ? null : string.Format("GDBP://{0}/{1}", parts[0], parts[1]);
         }
 
         /// <summary>删除URL所指的类</summary>
