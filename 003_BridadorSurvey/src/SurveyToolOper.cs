@@ -350,7 +350,7 @@ namespace Bridador.Survey
                 DevExpress.XtraEditors.XtraMessageBox.Show("请打开地图文档！");
                 return;
             }
-            FormXzdw2Dltb xw2tb = new FormXzdw2Dltb();
+            FormXzdw2Dltb_Beta xw2tb = new FormXzdw2Dltb_Beta();
             if (xw2tb.ShowDialog() != DialogResult.OK)
                 return;
             // The output path is read before the thread starts, so the dialog values are fixed at

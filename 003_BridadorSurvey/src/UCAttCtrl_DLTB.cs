@@ -221,7 +221,7 @@ namespace Bridador.Survey
                 strFld = "属性字段中文名";
             }
 
-            if ((entityObj.CurGridMode == GridMode.VIEW || entityObj.m_LyrPam == null))
+            if ((entityObj.CurGridMode == GridMode.STATIC || entityObj.m_LyrPam == null))
             {
                 return;
             }

@@ -84,3 +84,26 @@ namespace ArcGisClrCls
         }
     }
 }
+
+namespace ArcGisClrCls
+{
+    /// <summary>
+    /// MapGIS类转出到ArcGIS个人地理数据库(.mdb)。要写Access库，这里没有Jet/ACE引擎，不能转换
+    /// </summary>
+    public static class MapGisToArcMdb
+    {
+        /// <summary>要素类转出，返回新类ID；不能转换时返回-1</summary>
+        public static int CLR_CvtMpSFClsToArcMDB(string strMdbPath, System.IntPtr hCls, int nVer, string strDsName, string strDesName)
+        {
+            Bridador.BaseOper.DebugTool.yDebugStr(string.Format("无法转出到{0}：没有Access(Jet/ACE)引擎", strMdbPath));
+            return -1;
+        }
+
+        /// <summary>对象类转出，返回新类ID；不能转换时返回-1</summary>
+        public static int CLR_CvtMpObjClsToArcMDB(string strMdbPath, System.IntPtr hCls, int nVer, string strDesName)
+        {
+            Bridador.BaseOper.DebugTool.yDebugStr(string.Format("无法转出到{0}：没有Access(Jet/ACE)引擎", strMdbPath));
+            return -1;
+        }
+    }
+}

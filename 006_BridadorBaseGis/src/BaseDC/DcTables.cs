@@ -155,3 +155,17 @@ namespace Bridador.BaseDC
         }
     }
 }
+
+namespace Bridador.BaseDC
+{
+    /// <summary>
+    /// 专题数据的公共约定
+    /// </summary>
+    public class SubjectCommonOper
+    {
+        /// <summary>
+        /// 现势数据的终止状态号(TO_STATEID)：未被变更掉的对象取此值
+        /// </summary>
+        public static long lToStateID = 100000000;
+    }
+}

@@ -295,3 +295,25 @@ namespace Bridador.BaseDC
         public string StatusInfo { get; set; }
     }
 }
+
+namespace Bridador.BaseDC
+{
+    /// <summary>
+    /// 数据中心的公共调用
+    /// </summary>
+    public class DcPublicInvoker
+    {
+        /// <summary>
+        /// 按图层名(与专题)的图例改类中对象的图形参数；bOnlyMatched 为真时无对应图例项的对象不改。返回改动个数，无图例为 -1
+        /// </summary>
+        public static long ModifyClsInfo(SFeatureCls sfcls, string strLayerName, string strSubject, bool bOnlyMatched)
+        {
+            string strField = "", strFile = "";
+            if (sfcls == null || !LegendCfg.GetInfoFromXml(strLayerName, ref strField, ref strFile, strSubject, ""))
+            {
+                return -1;
+            }
+            return new BridadorLegendLayer(strFile).CopyGeomInfoToVectorCls(sfcls, strField, RegInfoOperType.LEGEND, bOnlyMatched);
+        }
+    }
+}

@@ -78,11 +78,11 @@ namespace Bridador.BaseOneMap
                     return;
                 }
                 m_strYear = strYear;
+                LoadTree();
                 if (m_cmbYear != null && !Equals(m_cmbYear.SelectedItem, strYear))
                 {
                     m_cmbYear.SelectedItem = strYear;
                 }
-                LoadTree();
                 if (SelectYearChanged != null)
                 {
                     SelectYearChanged(m_strYear);

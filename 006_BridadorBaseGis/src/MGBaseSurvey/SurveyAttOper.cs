@@ -54,6 +54,20 @@ namespace Bridador.MGBaseSurvey
             return nCount;
         }
 
+        /// <summary>
+        /// 类中全部对象号
+        /// </summary>
+        internal static List<long> ForEachOid(IBasCls cls)
+        {
+            List<long> lst = new List<long>();
+            ForEach(cls, null, (oid, rcd) =>
+            {
+                lst.Add(oid);
+                return false;
+            });
+            return lst;
+        }
+
         internal static bool UpdateAtt(IBasCls cls, long lOid, Record rcd)
         {
             if (cls is SFeatureCls)

@@ -25,7 +25,3 @@ namespace DevExpress.XtraDataLayout
         public object DataSource { get; set; }
     }
 }
-
-}
-
-}
