@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Bridador.BaseGisOper;
 using Bridador.BaseOper;
 using MapGIS.GISControl;
 using MapGIS.PluginEngine;
@@ -36,6 +37,7 @@ namespace Bridador.Start
                 context.Workspace = SampleWorkspace.Ensure();
             }
             context.App.OpenWorkSpace(context.Workspace);
+            BaseGlobalOper.bridadorSetCurApplication(context.App);
             if (string.IsNullOrEmpty(strJob))
             {
                 Application.Run(new MainForm(context));

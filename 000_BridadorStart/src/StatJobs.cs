@@ -11,6 +11,8 @@ using Bridador.StatEngine;
 
 namespace Bridador.Start
 {
+    using Subject = Bridador.StatEngine.Subject;
+
     /// <summary>
     /// 001、002统计部分的功能。每项功能在由输入建成的SQLite库上运行统计类，返回简短的文字结果
     /// </summary>

@@ -73,7 +73,12 @@ namespace Bridador.BaseAlter
             {
                 return null;
             }
-            TreeListNode node = FindPrjNode(prj.lPrjID) ?? m_tree.AppendNode(new object[] { prj.strName }, parentNode, prj);
+            TreeListNode node = FindPrjNode(prj.lPrjID);
+            if (node == null)
+            {
+                node = m_tree.AppendNode(new object[] { prj.strName }, parentNode);
+                node.Tag = prj;
+            }
             node.ImageIndex = iImage;
             FillActs(node, prj.lPrjID);
             return node;
@@ -88,7 +93,7 @@ namespace Bridador.BaseAlter
             }
             foreach (AlterAct act in m_alterManageObj.GetActInfoList(lPrjID))
             {
-                m_tree.AppendNode(new object[] { string.Format("{0}({1})", act.strActName, act.lActID) }, node, act);
+                m_tree.AppendNode(new object[] { string.Format("{0}({1})", act.strActName, act.lActID) }, node).Tag = act;
             }
         }
 

@@ -158,7 +158,7 @@ namespace Bridador.DataCheck
         }
 
         /// <summary>
-        /// 两个区类叠加(GIS_FID_Class1/2 为两类的对象号，不在该类中为 0；同名字段取类2的值)，按各条件(DataTable 表达式)筛选叠加结果
+        /// 两个区类叠加(GIS_FID_Class1/2 为两类的对象号，不在该类中为 -1；同名字段取类2的值)，按各条件(DataTable 表达式)筛选叠加结果
         /// </summary>
         protected Dictionary<string, DataRow[]> CheckAttCoherenceBetweenTwoSfcls(SFeatureCls sfcls1, SFeatureCls sfcls2, OverlayType type,
             Dictionary<string, string> dicCondition, List<string> lstCol, double dTolerance)
@@ -201,14 +201,14 @@ namespace Bridador.DataCheck
                 }
                 if (type != OverlayType.Intersect && gRest.Area > dTolerance * dTolerance)
                 {
-                    AddRow(dt, sfcls1, kv1.Key, null, 0);
+                    AddRow(dt, sfcls1, kv1.Key, null, -1);
                 }
             }
             if (type == OverlayType.Union)
             {
                 foreach (long lOid2 in dic2.Keys.Where(k => !setHit2.Contains(k)))
                 {
-                    AddRow(dt, null, 0, sfcls2, lOid2);
+                    AddRow(dt, null, -1, sfcls2, lOid2);
                 }
             }
             Dictionary<string, DataRow[]> dicOut = new Dictionary<string, DataRow[]>();

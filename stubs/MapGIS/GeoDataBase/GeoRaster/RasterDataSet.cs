@@ -33,6 +33,12 @@ namespace MapGIS.GeoDataBase.GeoRaster
             URL = null;
         }
 
+        /// <summary>设置栅格的参照系：没有打开的栅格时返回 false</summary>
+        public bool SetProj(MapGIS.GeoObjects.SpatialRef.SRefData sref)
+        {
+            return URL != null && sref != null;
+        }
+
         public void Dispose()
         {
             Close();
