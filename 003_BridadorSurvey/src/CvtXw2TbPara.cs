@@ -1,5 +1,4 @@
 using System;
-using LandDataDeal;
 using Bridador.GisScene3d;
 
 namespace Bridador.Survey

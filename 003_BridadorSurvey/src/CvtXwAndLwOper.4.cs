@@ -9,7 +9,6 @@ using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 using System.Collections.Generic;
 using MapGIS.GeoObjects.Geometry;
-using GeoLib;
 using Bridador.GeoSqlite3;
 using System.Linq;
 using Bridador.ToolOper;

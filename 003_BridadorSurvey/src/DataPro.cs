@@ -19,7 +19,7 @@ namespace Bridador.Survey
     /// source field as unmapped, and the chosen ImportOptions rule then decides whether that field
     /// is deleted and whether unmatched standard fields are appended.
     /// </summary>
-    public class DataPro
+    public partial class DataPro
     {
 
         #region "字段属性处理方式枚举"

@@ -8,8 +8,6 @@ using System.Windows.Forms;
 using Bridador.BaseGisOper;
 using MapGIS.GeoObjects;
 using Bridador.BaseOper;
-using Geo.Utilities;
-using SMG;
 using Bridador.BaseSurvey;
 using Bridador.ToolOper;
 using DevExpress.XtraTreeList.Nodes;

@@ -9,8 +9,6 @@ using GA = MapGIS.GeoObjects.Att;
 
 using MG = MapGIS;
 
-using GMap = MapGIS.GisControl;
-using CGInter = MapGIS.OfficeControl;
 
 using Bridador.BaseGisOper;
 using Bridador.BaseOper;

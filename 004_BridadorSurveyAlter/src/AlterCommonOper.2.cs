@@ -18,7 +18,6 @@ using MapGIS.PluginEngine;
 using Bridador.BaseSurvey.Interface;
 using Bridador.MGBaseSurvey;
 using MapGIS.GeoObjects.SpatialRef;
-using CfgEdit.Code;
 
 namespace Bridador.SurveyAlter
 {

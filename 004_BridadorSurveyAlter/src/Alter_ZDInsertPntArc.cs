@@ -11,7 +11,6 @@ using Att = MapGIS.GeoObjects.Att;
 using MapGIS.GISControl;
 using MapGIS.UI.Controls;
 using MapGIS.GeoMap;
-using MapEditor;
 
 using Bridador.BaseOper;
 using Bridador.BaseGisOper;

@@ -19,6 +19,7 @@ namespace Bridador.SurveyAlter
         /// 属性是否可编辑
         /// </summary>
         protected bool m_bEditable = true;
+        private bool m_bModifyPro = false;
 
         public EntityPropertiesForm(List<LyrParm> parmList, bool bJumptoRcd = true, List<long> listOid = null)
         {
@@ -60,10 +61,23 @@ namespace Bridador.SurveyAlter
             this.entityCtrl.InitData();
         }
 
+        /// <summary>
+        /// 设为true时，保存前没有修改的属性即视为失败（保存时交给属性控件）
+        /// </summary>
+        public void SetIsModifyPro(bool bModifyPro)
+        {
+            m_bModifyPro = bModifyPro;
+        }
+
         private void btnSave_Click(object sender, EventArgs e)
         {
+            if (this.entityCtrl == null)
+            {
+                return;
+            }
+            this.entityCtrl.SetIsModifyPro(m_bModifyPro);
             // 保存失败时窗口保持打开
-            if (this.entityCtrl == null || !this.entityCtrl.ModifyAtt())
+            if (!this.entityCtrl.ModifyAtt())
             {
                 return;
             }

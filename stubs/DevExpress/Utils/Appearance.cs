@@ -57,7 +57,12 @@ namespace DevExpress.Utils
         /// <summary>Puts the colours and font that are set on a control.</summary>
         internal void ApplyTo(System.Windows.Forms.Control ctrl)
         {
-            if (!m_backColor.IsEmpty) ctrl.BackColor = m_backColor;
+            if (!m_backColor.IsEmpty)
+            {
+                // a control that cannot show a transparent back colour keeps its own
+                try { ctrl.BackColor = m_backColor; }
+                catch (ArgumentException) { }
+            }
             if (!m_foreColor.IsEmpty) ctrl.ForeColor = m_foreColor;
             if (m_font != null) ctrl.Font = m_font;
         }

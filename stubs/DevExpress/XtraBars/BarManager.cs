@@ -310,8 +310,11 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>Context menu of bar items (a ContextMenuStrip).</summary>
-    public class PopupMenu : Component
+    public class PopupMenu : Component, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
+
         public PopupMenu() { }
         public PopupMenu(IContainer container) { if (container != null) container.Add(this); }
         public PopupMenu(BarManager manager) { Manager = manager; }

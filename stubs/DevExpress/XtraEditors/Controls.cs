@@ -82,8 +82,11 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>Panel (a Panel).</summary>
-    public class PanelControl : Panel
+    public class PanelControl : Panel, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
+
         private BorderStyles m_borderStyle;
 
         public PanelControl() { Appearance.Changed += delegate { Appearance.ApplyTo(this); }; }
@@ -213,8 +216,11 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>List box (a ListBox).</summary>
-    public class ListBoxControl : ListBox
+    public class ListBoxControl : ListBox, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
+
         public ListBoxControl()
         {
             Items.Changed += delegate
@@ -231,8 +237,11 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>List of check boxes (a CheckedListBox).</summary>
-    public class CheckedListBoxControl : CheckedListBox
+    public class CheckedListBoxControl : CheckedListBox, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
+
         private BorderStyles m_borderStyle;
 
         public CheckedListBoxControl() { Appearance.Changed += delegate { Appearance.ApplyTo(this); }; }

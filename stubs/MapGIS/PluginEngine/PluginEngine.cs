@@ -117,3 +117,11 @@ namespace MapGIS.PluginEngine
         Document Document { get; }
     }
 }
+
+namespace MapGIS.PluginEngine
+{
+    /// <summary>应用程序关闭事件的参数：可取消关闭</summary>
+    public class ApplicationClosingEventArgs : System.ComponentModel.CancelEventArgs
+    {
+    }
+}
