@@ -1,6 +1,7 @@
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
+using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Info;
 using Bridador.BaseGisOper;
 using Bridador.BaseOper;

@@ -11,6 +11,7 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoMap;
 using MapGIS.PluginEngine;
 using MapGIS.GISControl;
+using IATool = MapGIS.GISControl.IATool;
 
 namespace Bridador.Survey
 {

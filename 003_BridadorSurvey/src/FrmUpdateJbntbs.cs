@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using MapGIS.Analysis.SpatialAnalysis;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
+using MapGIS.GeoObjects;
 
 namespace Bridador.Survey
 {

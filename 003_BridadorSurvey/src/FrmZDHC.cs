@@ -11,6 +11,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraTreeList.Nodes;
+using DevExpress.XtraTreeList;
 
 using MapGIS.GeoDataBase;
 using MapGIS.GeoMap;

@@ -12,6 +12,7 @@ using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.SpatialRef;
 using MapGIS.MapEditor;
 using MapGIS.MapEditor.Plugin;
+using EditUtility = MapGIS.GeoMap.EditUtility;
 using MapGIS.Desktop.UI.Controls;
 
 namespace Bridador.Survey

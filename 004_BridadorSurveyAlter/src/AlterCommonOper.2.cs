@@ -18,6 +18,7 @@ using MapGIS.PluginEngine;
 using Bridador.BaseSurvey.Interface;
 using Bridador.MGBaseSurvey;
 using MapGIS.GeoObjects.SpatialRef;
+using Bridador.SurveyAlter.Properties;
 
 namespace Bridador.SurveyAlter
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Bridador.BaseAlter;
 using MapGIS.GISControl;
+using IATool = MapGIS.GISControl.IATool;
 using Bridador.BaseGisOper;
 using MapGIS.GeoMap;
 using MapGIS.GeoDataBase;

@@ -3,7 +3,7 @@ using System.Drawing;
 namespace Bridador.SurveyAlter.Properties
 {
     /// <summary>
-    /// 界面资源：原图片缺失，取空白占位图
+    /// 界面资源：文字；原图片缺失，取空白占位图
     /// </summary>
     internal static class Resources
     {
@@ -13,6 +13,21 @@ namespace Bridador.SurveyAlter.Properties
         internal static Bitmap 划归类型
         {
             get { return new Bitmap(16, 16); }
+        }
+
+        internal static string String_SFCls
+        {
+            get { return "简单要素类"; }
+        }
+
+        internal static string String_ACls
+        {
+            get { return "注记类"; }
+        }
+
+        internal static string String_PointFile
+        {
+            get { return "点文件"; }
         }
     }
 }
