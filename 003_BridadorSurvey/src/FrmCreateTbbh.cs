@@ -23,7 +23,7 @@ namespace Bridador.Survey
             m_txtLyrName = new TextEdit() { Dock = DockStyle.Fill, EditValue = "地类图斑" };
             m_txtFldName = new TextEdit() { Dock = DockStyle.Fill, EditValue = "图斑编号" };
             m_txtBaseFldName = new TextEdit() { Dock = DockStyle.Fill, EditValue = "座落单位代码" };
-            m_spinStart = new SpinEdit() { Dock = DockStyle.Fill, EditValue = 1 };
+            m_spinStart = new SpinEdit() { Dock = DockStyle.Fill, EditValue = 1m };
             TableLayoutPanel panel = new TableLayoutPanel() { Dock = DockStyle.Fill, ColumnCount = 2 };
             string[] aryCaption = { "图层", "编号字段", "分组字段", "起始编号" };
             Control[] aryCtrl = { m_txtLyrName, m_txtFldName, m_txtBaseFldName, m_spinStart };

@@ -18,7 +18,7 @@ namespace Bridador.BaseAlter
         /// <summary>
         /// 步骤所在图层
         /// </summary>
-        public string strLayerName = "";
+        public string strLyrName = "";
         /// <summary>
         /// 失败原因
         /// </summary>
@@ -95,7 +95,7 @@ namespace Bridador.BaseAlter
                     return (int)enumAlter_Err.Err_Oper;
                 }
                 oper.strStepName = step.strStepName;
-                oper.strLayerName = step.strLayerName;
+                oper.strLyrName = step.strLayerName;
                 oper.dicPar = new Dictionary<string, string>(step.dicPar);
                 if (!oper.Oper(step.iOperCode))
                 {

@@ -8,6 +8,7 @@ using MapGIS.GeoObjects.Geometry;
 using NetTopologySuite.Densify;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries.Prepared;
+using NetTopologySuite.Operation.Buffer;
 using NetTopologySuite.Operation.Linemerge;
 using NetTopologySuite.Operation.Union;
 using NetTopologySuite.Triangulate;
@@ -47,7 +48,7 @@ namespace Bridador.BaseGisOper
         }
 
         /// <summary>
-        /// 多边形聚合：sfclsSrc中(oids为空时全部)相距不超过dDis的区合成一片(闭运算：外扩dDis/2合并后内缩)，各片写入sfclsDes
+        /// 多边形聚合：sfclsSrc中(oids为空时全部)相距不超过dDis的区合成一片(闭运算：外扩dDis/2合并后内缩，斜接保持直角)，各片写入sfclsDes
         /// </summary>
         public static bool GenPolygonsMerge(SFeatureCls sfclsSrc, SFeatureCls sfclsDes, double dDis, PolygonUnionMode mode, AggregateParamInfo info, ObjectIDs oids)
         {
@@ -61,10 +62,11 @@ namespace Bridador.BaseGisOper
                 return false;
             }
             double dHalf = Math.Max(dDis > 0 ? dDis : (info == null ? 0 : info.MinMedgeDis), 0) / 2;
-            Geometry g = UnaryUnionOp.Union(lstReg.Select(r => r.Buffer(dHalf)).ToList());
+            BufferParameters par = new BufferParameters { JoinStyle = JoinStyle.Mitre };
+            Geometry g = UnaryUnionOp.Union(lstReg.Select(r => r.Buffer(dHalf, par)).ToList());
             if (dHalf > 0)
             {
-                g = g.Buffer(-dHalf);
+                g = g.Buffer(-dHalf, par);
             }
             for (int i = 0; i < g.NumGeometries; i++)
             {
