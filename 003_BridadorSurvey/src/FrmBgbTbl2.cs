@@ -1558,7 +1558,7 @@ namespace Bridador.Survey
                 Dictionary<int, double> dicRing_Area = new Dictionary<int, double>();//一个面的多环
                 Dictionary<int, double> dicRing_BalancedArea = new Dictionary<int, double>();
 
-                BaseDistributeNum distributeNum = new BaseDistributeNum();
+                SurveyAlter.BaseDistributeNum distributeNum = new SurveyAlter.BaseDistributeNum();
 
                 foreach (long key in dicOID_GeoPoylgons.Keys)//删除多区
                 {

@@ -87,7 +87,7 @@ namespace Bridador.Survey
                 lst.Add(gl.Name);
             }
 
-            m_xmlPath = Bridador.BaseSurvey.BaseCfgOper.BridadorGetSubMainDirPath() + "\\扩展属性表.xml";
+            m_xmlPath = Bridador.BaseOper.BaseCfgOper.BridadorGetSubMainDirPath() + "\\扩展属性表.xml";
             if(!File.Exists(m_xmlPath))
             {
                 DevExpress.XtraEditors.XtraMessageBox.Show("扩展属性表配置不存在！");

@@ -2,6 +2,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList;
 using Bridador.ToolOper;
+using Bridador.BaseOper;
 using MapGIS.UI.Controls;
 using System;
 using System.Collections.Generic;

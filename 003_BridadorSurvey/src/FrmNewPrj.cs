@@ -110,7 +110,7 @@ namespace Bridador.Survey
             dr3["状态"] = "未开始";
 
             //读取配置文件确认编码升级方式，备选方式：地类编码升级、细化地类编码升级
-            m_xmlPath = Bridador.BaseSurvey.BaseCfgOper.BridadorGetSubMainDirPath() + "\\一键数据导入.xml";
+            m_xmlPath = Bridador.BaseOper.BaseCfgOper.BridadorGetSubMainDirPath() + "\\一键数据导入.xml";
             if (System.IO.File.Exists(m_xmlPath))
             {
                 XmlDocument xmlDoc = new XmlDocument();

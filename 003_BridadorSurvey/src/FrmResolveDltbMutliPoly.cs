@@ -259,7 +259,7 @@ namespace Bridador.Survey
             Dictionary<int, double> dicArea = new Dictionary<int, double>();
             Dictionary<int, double> dicOldArea = new Dictionary<int, double>();
             MapGIS.GeoObjects.Att.Record geoRcdT = null;
-            BaseDistributeNum dNum = new BaseDistributeNum();
+            SurveyAlter.BaseDistributeNum dNum = new SurveyAlter.BaseDistributeNum();
             //删除要分解的图元
             foreach (long lOidT in m_dicGeo.Keys)
             {

@@ -76,7 +76,7 @@ namespace Bridador.Survey
         /// </summary>
         private bool InitializeXml()
         {
-            string strFile = Bridador.BaseSurvey.BaseCfgOper.BridadorGetSubMainDirPath() + "\\" + "地类编码升级" + ".xml";
+            string strFile = Bridador.BaseOper.BaseCfgOper.BridadorGetSubMainDirPath() + "\\" + "地类编码升级" + ".xml";
             if (!System.IO.File.Exists(strFile))
             {
                 DevExpress.XtraEditors.XtraMessageBox.Show("地类编码升级配置不存在！");

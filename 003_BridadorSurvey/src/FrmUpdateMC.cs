@@ -96,7 +96,7 @@ namespace Bridador.Survey
             m_dt.Columns.Add("赋值字段", System.Type.GetType("System.String"));
             m_dt.Columns.Add("代码类型", System.Type.GetType("System.String"));
             //读取xml文件
-            m_xmlPath = Bridador.BaseSurvey.BaseCfgOper.BridadorGetSubMainDirPath() + @"\根据数据字典代码赋名称.xml";
+            m_xmlPath = Bridador.BaseOper.BaseCfgOper.BridadorGetSubMainDirPath() + @"\根据数据字典代码赋名称.xml";
             // A missing file only warns here. The Load below then throws and the method returns
             // false, so the user sees both messages.
             if (!File.Exists(m_xmlPath))

@@ -85,7 +85,7 @@ namespace Bridador.Survey
         /// <summary>
         /// 打开库中同名同类型的类，没有则按源类的类型、几何类型和字段新建
         /// </summary>
-        private static IVectorCls OpenOrCreateCls(DataBase gdb, IVectorCls clsSrc, string strName, int nSrId)
+        internal static IVectorCls OpenOrCreateCls(DataBase gdb, IVectorCls clsSrc, string strName, int nSrId)
         {
             IVectorCls clsDes = null;
             if (clsSrc is AnnotationCls)

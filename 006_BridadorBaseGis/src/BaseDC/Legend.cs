@@ -304,6 +304,22 @@ namespace Bridador.BaseDC
     public class DcPublicInvoker
     {
         /// <summary>
+        /// 弹出行政区划树选区划；取消为 null
+        /// </summary>
+        /// <param name="invoker">调用方</param>
+        /// <param name="nDepth">显示的级数</param>
+        /// <param name="bMulSel">是否多选</param>
+        /// <param name="bHasYear">是否可选年度</param>
+        public static List<Bridador.BaseOneMap.BaseRegionObject> SelectRegion(object invoker, int nDepth, bool bMulSel, bool bHasYear)
+        {
+            using (Bridador.BaseOneMap.BaseRegionTreeForm frm = new Bridador.BaseOneMap.BaseRegionTreeForm("", nDepth, bMulSel, "", invoker, bHasYear))
+            {
+                frm.Text = "选择行政区划";
+                return frm.ShowDialog() == System.Windows.Forms.DialogResult.OK ? frm.ArrCheckedNode : null;
+            }
+        }
+
+        /// <summary>
         /// 按图层名(与专题)的图例改类中对象的图形参数；bOnlyMatched 为真时无对应图例项的对象不改。返回改动个数，无图例为 -1
         /// </summary>
         public static long ModifyClsInfo(SFeatureCls sfcls, string strLayerName, string strSubject, bool bOnlyMatched)

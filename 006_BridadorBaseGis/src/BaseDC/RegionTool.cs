@@ -179,7 +179,7 @@ namespace Bridador.BaseDC
     public class BridadorFrame
     {
         private static BridadorDocOperator m_docOperator = new BridadorDocOperator();
-        private static RegionTool m_regionTool = new RegionTool();
+        private static RegionTool m_regionTool = new Bridador.BaseOneMap.BaseRegionTool();
         private static HistoryTree m_historyTree = new HistoryTree();
 
         public static BridadorDocOperator PrjDocOperator
@@ -187,6 +187,9 @@ namespace Bridador.BaseDC
             get { return m_docOperator; }
         }
 
+        /// <summary>
+        /// 行政区划工具(带缓存与改名的 BaseOneMap.BaseRegionTool)
+        /// </summary>
         public static RegionTool RegionTool
         {
             get { return m_regionTool; }

@@ -1,7 +1,7 @@
 using System;
 using Bridador.BaseOper;
 
-namespace Bridador.BaseSurveyAlter
+namespace Bridador.MGBaseSurvey
 {
     /// <summary>
     /// 变更调查的授权检查。授权由授权文件给出，本工程不生成授权文件，
@@ -32,7 +32,10 @@ namespace Bridador.BaseSurveyAlter
             throw new UnauthorizedAccessException(strMsg);
         }
     }
+}
 
+namespace Bridador.BaseSurveyAlter
+{
     /// <summary>
     /// 数据状态：入库（正式）数据或变更数据
     /// </summary>

@@ -18,9 +18,19 @@ namespace MapGIS.GeoDataBase
             get { return HandleTable.Of(this); }
         }
 
+        /// <summary>类名；赋值时改名（表和类目录一起改）</summary>
         public string ClsName
         {
             get { return Name; }
+            set
+            {
+                if (HasOpened && !string.IsNullOrEmpty(value) && value != Name)
+                {
+                    m_db.Exec("ALTER TABLE " + Quote(Name) + " RENAME TO " + Quote(value));
+                    m_db.Exec("UPDATE gdb_xcls SET name=@p0 WHERE id=@p1", value, ClsID);
+                }
+                Name = value;
+            }
         }
 
         public DataBase DataBase

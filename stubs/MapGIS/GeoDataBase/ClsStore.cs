@@ -40,6 +40,7 @@ namespace MapGIS.GeoDataBase
         int RecordCount { get; }
         Rect Range { get; }
         RecordSet Select(QueryDef def = null);
+        long Append(IGeometry geom, Record rcd, GeomInfo info);
         Record GetAtt(long lOid);
         IGeometry GetGeometry(long lOid);
         GeomInfo GetInfo(long lOid);

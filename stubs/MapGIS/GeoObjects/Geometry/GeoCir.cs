@@ -1,7 +1,7 @@
 // Stand-in for MapGIS: analytic geometries (circle, ellipse, arc) as lines of many points; coordinate dimension.
 using System;
 
-namespace MapGIS.GeoObjects.Geometry
+namespace MapGIS.GeoObjects
 {
     /// <summary>坐标维数</summary>
     public enum GeometryDimension
@@ -11,7 +11,10 @@ namespace MapGIS.GeoObjects.Geometry
         Dimension3D,
         dimension3 = Dimension3D
     }
+}
 
+namespace MapGIS.GeoObjects.Geometry
+{
     /// <summary>解析几何基类：按中心、半径与角度离散成折线</summary>
     public abstract partial class GeoAnlyarc : GeomBase
     {
