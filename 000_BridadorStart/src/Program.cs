@@ -17,7 +17,7 @@ namespace Bridador.Start
         [STAThread]
         public static int Main(string[] args)
         {
-            StartContext context = new StartContext { ConfigPath = BaseOperate.GetFrameConfigPath() };
+            StartContext context = new StartContext();
             string strJob = null;
             for (int i = 0; i < args.Length; i++)
             {
@@ -31,13 +31,7 @@ namespace Bridador.Start
                 }
             }
             Application.EnableVisualStyles();
-            context.App = new HostApplication(new MapControl { Dock = DockStyle.Fill });
-            if (string.IsNullOrEmpty(context.Workspace))
-            {
-                context.Workspace = SampleWorkspace.Ensure();
-            }
-            context.App.OpenWorkSpace(context.Workspace);
-            BaseGlobalOper.bridadorSetCurApplication(context.App);
+            OpenHost(context);
             if (string.IsNullOrEmpty(strJob))
             {
                 Application.Run(new MainForm(context));
@@ -60,6 +54,21 @@ namespace Bridador.Start
                 Console.WriteLine(objResult);
             }
             return 0;
+        }
+
+        /// <summary>
+        /// 做宿主桌面的事：建宿主应用与地图控件，打开工作空间（未给出时用样例工作空间），设为当前应用
+        /// </summary>
+        public static void OpenHost(StartContext context)
+        {
+            context.ConfigPath = BaseOperate.GetFrameConfigPath();
+            context.App = new HostApplication(new MapControl { Dock = DockStyle.Fill });
+            if (string.IsNullOrEmpty(context.Workspace))
+            {
+                context.Workspace = SampleWorkspace.Ensure();
+            }
+            context.App.OpenWorkSpace(context.Workspace);
+            BaseGlobalOper.bridadorSetCurApplication(context.App);
         }
     }
 }

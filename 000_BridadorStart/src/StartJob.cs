@@ -45,6 +45,7 @@ namespace Bridador.Start
         {
             List<StartJob> lstJobs = new List<StartJob>();
             StatJobs.Add(lstJobs);
+            SurveyJobs.Add(lstJobs, "Bridador.Survey", "调查");
             return lstJobs;
         }
     }

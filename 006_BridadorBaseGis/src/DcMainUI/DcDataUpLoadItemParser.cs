@@ -61,3 +61,25 @@ namespace Bridador.DcMainUI
         }
     }
 }
+
+namespace Bridador.DcMainUI
+{
+    /// <summary>
+    /// 上载数据项的基本信息：专题、目标图层名、目标类地址与几何类型
+    /// </summary>
+    public class DcDataUpLoadItemBasicInfo
+    {
+        public string m_strSubject = "";
+        public string m_strDesLayerName = "";
+        public string m_strDesDataUrl = "";
+        public GeomType m_desDataGeomType = GeomType.GeoUnKnown;
+    }
+
+    /// <summary>
+    /// 一个上载数据项
+    /// </summary>
+    public class DcDataUpLoadItem
+    {
+        public DcDataUpLoadItemBasicInfo m_itemBasicInfo = new DcDataUpLoadItemBasicInfo();
+    }
+}

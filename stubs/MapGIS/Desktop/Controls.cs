@@ -365,13 +365,4 @@ namespace MapGIS.Desktop.UI.Controls
             control.ClearFocusData();
         }
     }
-
-    /// <summary>缺省图形参数对话框</summary>
-    public static class EditDefGraphParam
-    {
-        public static bool ShowGraphParam(MapControl control, GeomType type, bool bModal)
-        {
-            return control != null;
-        }
-    }
 }

@@ -100,5 +100,10 @@ namespace MapGIS.GeoDataBase
         {
             m_dicOpt[type] = iVal;
         }
+
+        public void Dispose()
+        {
+            m_dicOpt.Clear();
+        }
     }
 }

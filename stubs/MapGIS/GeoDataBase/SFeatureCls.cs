@@ -32,7 +32,8 @@ namespace MapGIS.GeoDataBase
             return AppendObj(geom, rcd, info);
         }
 
-        public bool Update(long lOid, IGeometry geom, Record rcd, GeomInfo info)
+        /// <summary>更新对象；rcd、info为null时保留原值</summary>
+        public bool Update(long lOid, IGeometry geom, Record rcd = null, GeomInfo info = null)
         {
             return UpdateObj(lOid, geom, rcd, info);
         }

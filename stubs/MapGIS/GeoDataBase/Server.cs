@@ -104,7 +104,7 @@ namespace MapGIS.GeoDataBase
         }
 
         /// <summary>Makes a geodatabase file known under a name: copies it into the folder when it lies elsewhere.</summary>
-        public int AttachGDB(string strName, string strPath, string strLogPath)
+        public int AttachGDB(string strName, string strPath, string strLogPath = null)
         {
             string strDes = GdbPath(strName);
             if (!File.Exists(strPath))
@@ -121,6 +121,11 @@ namespace MapGIS.GeoDataBase
         public bool DetachGDB(string strName)
         {
             return GetDBID(strName) > 0;
+        }
+
+        public bool DetachGDB(int iDbId)
+        {
+            return iDbId > 0 && iDbId <= GdbNames().Count;
         }
 
         public bool DeleteGDB(string strName)

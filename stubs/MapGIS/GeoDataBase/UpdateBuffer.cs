@@ -24,7 +24,7 @@ namespace MapGIS.GeoDataBase
         {
         }
 
-        public bool AddRow(long lOid, object[] arrVal)
+        public bool AddRow(long lOid, params object[] arrVal)
         {
             if (arrVal == null || arrVal.Length < m_arrFld.Length)
             {

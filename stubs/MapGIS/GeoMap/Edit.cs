@@ -300,6 +300,9 @@ namespace MapGIS.GeoMap
     {
         private readonly ColorLibrary m_colorLib = new ColorLibrary();
 
+        /// <summary>系统库的标识</summary>
+        public Guid Guid { get; } = Guid.NewGuid();
+
         public ColorLibrary GetColorLibrary()
         {
             return m_colorLib;

@@ -305,7 +305,7 @@ namespace MapGIS.GeoMap.EditUtility
         }
 
         /// <summary>dot到直线dot1-dot2的垂足；垂足在线段内返回1，否则0</summary>
-        public static int GetAVectDot(Dot dot1, Dot dot2, Dot dot, ref Dot dotVect)
+        public static int GetAVectDot(Dot dot1, Dot dot2, Dot dot, out Dot dotVect)
         {
             LineSegment seg = new LineSegment(dot1.X, dot1.Y, dot2.X, dot2.Y);
             double r = seg.ProjectionFactor(new Coordinate(dot.X, dot.Y));

@@ -143,6 +143,22 @@ namespace MapGIS.GeoMap
             return true;
         }
 
+        private ElpTransParam m_elpSrc;
+        private ElpTransParam m_elpDes;
+
+        /// <summary>图层投影变换所用的椭球变换参数（源、目的）</summary>
+        public void GetSRSIndex(ref ElpTransParam src, ref ElpTransParam des)
+        {
+            src = m_elpSrc ?? src;
+            des = m_elpDes ?? des;
+        }
+
+        public void SetSRSIndex(ElpTransParam src, ElpTransParam des)
+        {
+            m_elpSrc = src;
+            m_elpDes = des;
+        }
+
         internal static SRefData SRefOf(ClsStore cls)
         {
             return cls.GDataBase == null || cls.SrID <= 0 ? null : cls.GDataBase.SpatialRefMng.Get(cls.SrID);
@@ -226,9 +242,10 @@ namespace MapGIS.GeoMap
             return index >= 0 && index < m_lstLayer.Count ? m_lstLayer[index] : null;
         }
 
-        public bool Append(MapLayer layer)
+        /// <summary>追加图层；返回其序号（失败为-1）</summary>
+        public int Append(MapLayer layer)
         {
-            return Insert(m_lstLayer.Count, layer);
+            return Insert(m_lstLayer.Count, layer) ? m_lstLayer.Count - 1 : -1;
         }
 
         public bool Insert(int index, MapLayer layer)

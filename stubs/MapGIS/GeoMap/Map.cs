@@ -260,6 +260,18 @@ namespace MapGIS.GeoMap
             dWidth = Width;
             dHeight = Height;
         }
+
+        /// <summary>版面输出为栅格图片：本替身不绘制地图，返回false</summary>
+        public bool OutputToRasterFile(string strFile, double dWidth, double dHeight, int iDpi, FileMode mode)
+        {
+            return false;
+        }
+    }
+
+    /// <summary>输出图片格式</summary>
+    public enum FileMode
+    {
+        jpg
     }
 
     /// <summary>地图文档：地图和图层（名称、URL、状态）存为XML文件</summary>

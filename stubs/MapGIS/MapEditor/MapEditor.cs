@@ -47,6 +47,22 @@ namespace MapGIS.MapEditor
         UnDefine = 33,
     }
 
+    /// <summary>造点方式</summary>
+    public enum CrtPntType
+    {
+        CommonType,
+        Single
+    }
+
+    /// <summary>缺省图形参数对话框</summary>
+    public static class EditDefGraphParam
+    {
+        public static bool ShowGraphParam(MapControl control, MapGIS.GeoObjects.GeomType type, bool bModal)
+        {
+            return control != null;
+        }
+    }
+
     /// <summary>输入完成事件参数</summary>
     public class InputFinishedEventArgs : EventArgs
     {

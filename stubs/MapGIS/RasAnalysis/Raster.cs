@@ -79,12 +79,90 @@ namespace MapGIS.InterExtraction
         public double StepAngle { get; set; }
         public double Skip { get; set; }
 
+        /// <summary>按影像准备提取；影像未打开时返回false</summary>
+        public bool InitEnv(RasterDataSet rds)
+        {
+            m_rds = rds;
+            return rds != null && rds.URL != null;
+        }
+
+        public void CloseEnv()
+        {
+            m_rds = null;
+        }
+
+        public void Dispose()
+        {
+            CloseEnv();
+        }
+
+        private RasterDataSet m_rds;
+
         /// <summary>从种子点沿道路跟踪；返回提取的点数（无影像数据时为0）</summary>
         public int Extract(GeoPoints seeds, ref GeoPoints leftPnts, ref GeoPoints rightPnts)
         {
             leftPnts = new GeoPoints();
             rightPnts = new GeoPoints();
             return 0;
+        }
+    }
+
+    /// <summary>多光谱影像类型</summary>
+    public enum MSImgClassifyType
+    {
+        mctTM,
+        mctHJ,
+        mctLandSat8,
+        mctSPOT
+    }
+
+    /// <summary>提取的地物类型</summary>
+    public enum MSWaterType
+    {
+        mwtWater
+    }
+
+    /// <summary>影像水体提取</summary>
+    public class RasWaterExtractTool : System.IDisposable
+    {
+        private RasterDataSet m_rds;
+        private SFeatureCls m_sfclsRes;
+
+        public MSWaterType Type { get; set; }
+        public MSImgClassifyType ImgType { get; private set; }
+        public double MinArea { get; set; }
+        public int MaxPnts { get; set; }
+
+        /// <summary>按影像、结果类和影像类型准备提取；影像未打开或没有结果类时返回false</summary>
+        public bool InitEnv(RasterDataSet rds, SFeatureCls sfclsRes, MSImgClassifyType type)
+        {
+            m_rds = rds;
+            m_sfclsRes = sfclsRes;
+            ImgType = type;
+            return rds != null && rds.URL != null && sfclsRes != null;
+        }
+
+        /// <summary>在范围内从种子点提取水体区写入结果类；返回提取的区数（无影像数据时为0）</summary>
+        public int Extract(Rect rect, GeoPoints seeds)
+        {
+            return 0;
+        }
+
+        /// <summary>在范围内沿画出的线提取水体区；返回提取的区数（无影像数据时为0）</summary>
+        public int Extract(Rect rect, GeoVarLine line)
+        {
+            return 0;
+        }
+
+        public void CloseEnv()
+        {
+            m_rds = null;
+            m_sfclsRes = null;
+        }
+
+        public void Dispose()
+        {
+            CloseEnv();
         }
     }
 }

@@ -28,6 +28,12 @@ namespace MapGIS.GeoDataBase.GeoRaster
             return Open(strUrl, type);
         }
 
+        /// <summary>波段数：没有打开的栅格时为0</summary>
+        public int GetBandNum()
+        {
+            return 0;
+        }
+
         public void Close()
         {
             URL = null;

@@ -19,6 +19,18 @@ namespace MapGIS.GeoObjects.Att
         public const int EditableYes = 1;
     }
 
+    /// <summary>字段可编辑标志（枚举形式）</summary>
+    public enum FieldEditable
+    {
+        enumFldEditNotEdit = NumberEditable.EditableNo
+    }
+
+    /// <summary>字段读写属性</summary>
+    public enum FieldAttribute
+    {
+        ATT_BOTH = NumberEditable.EditableYes
+    }
+
     /// <summary>字段扩展信息（别名、缺省值等）</summary>
     public partial class ExtField : IDisposable
     {
@@ -122,6 +134,13 @@ namespace MapGIS.GeoObjects.Att
         public Field this[int i]
         {
             get { return GetItem(i); }
+            set { SetItem(i, value); }
+        }
+
+        /// <summary>按字段名取字段；没有时为null</summary>
+        public Field this[string strName]
+        {
+            get { return GetItem(strName); }
         }
 
         public Field GetItem(int i)

@@ -6,6 +6,9 @@ namespace MapGIS.GeoObjects.Att
     /// <summary>子类型</summary>
     public partial class SubType
     {
+        /// <summary>普通字段（不属于子类型）</summary>
+        public const int SUBTYPE_NORMAL = 0;
+
         public string name { get; set; }
         public int Code { get; set; }
     }

@@ -127,6 +127,11 @@ namespace MapGIS.GeoObjects.Geometry
     /// <summary>二维点序列</summary>
     public partial class Dots : DotList<Dot>
     {
+        public void Append(double x, double y)
+        {
+            m_lstDot.Add(new Dot(x, y));
+        }
+
         public void Append(Dots dots)
         {
             foreach (Dot dot in dots.m_lstDot)
@@ -159,6 +164,11 @@ namespace MapGIS.GeoObjects.Geometry
     /// <summary>三维点序列</summary>
     public partial class Dots3D : DotList<Dot3D>
     {
+        public void Append(double x, double y, double z)
+        {
+            m_lstDot.Add(new Dot3D(x, y, z));
+        }
+
         public void Append(Dots3D dots)
         {
             foreach (Dot3D dot in dots.m_lstDot)

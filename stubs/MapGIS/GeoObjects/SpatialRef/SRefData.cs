@@ -5,6 +5,11 @@ using NetTopologySuite.Geometries;
 
 namespace MapGIS.GeoObjects.SpatialRef
 {
+    /// <summary>椭球间变换参数：本替身的坐标变换不换椭球，参数只随图层保存</summary>
+    public class ElpTransParam
+    {
+    }
+
     /// <summary>空间参照系：无投影名为地理坐标（度），否则为高斯-克吕格投影</summary>
     public partial class SRefData : IDisposable
     {
