@@ -7,6 +7,12 @@ using DevExpress.XtraEditors;
 
 namespace Bridador.BaseOper
 {
+    /// <summary>功能的图标类型</summary>
+    public enum EnumIconType
+    {
+        MapEditer
+    }
+
     /// <summary>
     /// 带帮助的窗口基类：按F1打开配置文件夹Help下以窗口类名命名的帮助文件（有时）
     /// </summary>
@@ -17,6 +23,30 @@ namespace Bridador.BaseOper
             KeyPreview = true;
         }
 
+        /// <summary>打开本窗口的功能：名称、类别、类名、图标类型</summary>
+        public string FunctionCaption { get; private set; }
+        public string FunctionCategory { get; private set; }
+        public string FunctionClassName { get; private set; }
+        public EnumIconType? FunctionIconType { get; private set; }
+
+        /// <summary>记下打开本窗口的功能；名称作窗口标题，帮助按功能类名查找</summary>
+        public void InitFunctionInfo(string strCaption, string strCategory, string strClassName)
+        {
+            FunctionCaption = strCaption;
+            FunctionCategory = strCategory;
+            FunctionClassName = strClassName;
+            if (!string.IsNullOrEmpty(strCaption))
+            {
+                Text = strCaption;
+            }
+        }
+
+        public void InitFunctionInfo(string strCaption, string strCategory, string strClassName, EnumIconType iconType)
+        {
+            InitFunctionInfo(strCaption, strCategory, strClassName);
+            FunctionIconType = iconType;
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
@@ -25,7 +55,8 @@ namespace Bridador.BaseOper
                 return;
             }
             string strDir = Path.Combine(BaseOperate.GetFrameConfigPath(), "Help");
-            string strFile = Directory.Exists(strDir) ? Directory.GetFiles(strDir, GetType().Name + ".*").FirstOrDefault() : null;
+            string strName = string.IsNullOrEmpty(FunctionClassName) ? GetType().Name : FunctionClassName;
+            string strFile = Directory.Exists(strDir) ? Directory.GetFiles(strDir, strName + ".*").FirstOrDefault() : null;
             if (strFile == null)
             {
                 return;

@@ -111,5 +111,22 @@ namespace Bridador.DcMainUI
             string strPath = System.IO.Path.Combine(Bridador.BaseOper.BaseOperate.GetMainConfigPath(), "ini", "SysTemplate.mdb");
             return bAllowMissing || System.IO.File.Exists(strPath) ? strPath : "";
         }
+
+        /// <summary>
+        /// 当前业务库设为工程文件夹下的 data.db(写入程序设置 BusinessDbPath)
+        /// </summary>
+        public static bool bridadorSetCurConnectionStr(string strPrjDir)
+        {
+            if (string.IsNullOrEmpty(strPrjDir))
+            {
+                return false;
+            }
+            System.Configuration.Configuration config = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
+            config.AppSettings.Settings.Remove("BusinessDbPath");
+            config.AppSettings.Settings.Add("BusinessDbPath", System.IO.Path.Combine(strPrjDir, "data.db"));
+            config.Save(System.Configuration.ConfigurationSaveMode.Modified);
+            System.Configuration.ConfigurationManager.RefreshSection("appSettings");
+            return true;
+        }
     }
 }

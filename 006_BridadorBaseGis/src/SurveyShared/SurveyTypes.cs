@@ -87,6 +87,7 @@ namespace Bridador
         REGION_TREE = 3,
         CMB_EDIT_TYPE = 4,
         CMB_TEXT_IMAGE = 5,
+        SHOW_TYPE = NULL_TYPE,
     }
 
     public enum EnumImpTBType
@@ -110,6 +111,7 @@ namespace Bridador
         MUST_FILL = 1,
         CONDITON_FILL = 2,
         MUST_NULL = 3,
+        NULL_NOALLOW = MUST_FILL,
     }
 
     public enum EnumRelationBalMode

@@ -50,7 +50,15 @@ namespace DevExpress.Utils
         {
             using (Brush br = new SolidBrush(ForeColor.IsEmpty ? Color.Black : ForeColor))
             {
-                cache.Graphics.DrawString(strText, Font, br, rect);
+                DrawString(cache, strText, rect, br);
+            }
+        }
+
+        public void DrawString(GraphicsCache cache, string strText, Rectangle rect, Brush brush)
+        {
+            if (!string.IsNullOrEmpty(strText))
+            {
+                cache.Graphics.DrawString(strText, Font, brush, rect);
             }
         }
 

@@ -21,6 +21,7 @@ namespace DevExpress.Utils
         internal ImageList ImageList { get { return m_il; } }
 
         public void AddImage(Image img) { m_il.Images.Add(img); }
+        public void AddImage(Image img, string strKey) { m_il.Images.Add(strKey, img); }
         public void BeginInit() { }
         public void EndInit() { }
     }

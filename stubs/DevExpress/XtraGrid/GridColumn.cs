@@ -116,6 +116,9 @@ namespace DevExpress.XtraGrid.Columns
 
         public void AddRange(GridColumn[] columns) { foreach (GridColumn c in columns) Add(c); }
 
+        /// <summary>Adds a new column without a field.</summary>
+        public GridColumn Add() { return AddField(null); }
+
         internal GridColumn AddField(string strFieldName)
         {
             GridColumn c = new GridColumn();

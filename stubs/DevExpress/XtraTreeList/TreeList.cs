@@ -65,6 +65,7 @@ namespace DevExpress.XtraTreeList
         public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
         public TreeListOptionsSelection OptionsSelection { get; } = new TreeListOptionsSelection();
         public TreeListOptionsMenu OptionsMenu { get; } = new TreeListOptionsMenu();
+        public TreeListOptionsFind OptionsFind { get; } = new TreeListOptionsFind();
         public TreeListAppearanceCollection Appearance { get; } = new TreeListAppearanceCollection();
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public TreeListDragNodesMode DragNodesMode { get; set; }
@@ -129,7 +130,7 @@ namespace DevExpress.XtraTreeList
         public void ExpandAll() { foreach (TreeListNode n in Nodes) n.ExpandAll(); }
         public void CollapseAll() { foreach (TreeListNode n in Nodes) n.CollapseAll(); }
         public void RefreshDataSource() { LoadDataSource(); }
-        public void RefreshNode(TreeListNode node) { if (node != null) ShowNode(node); }
+        public virtual void RefreshNode(TreeListNode node) { if (node != null) ShowNode(node); }
 
         /// <summary>Adds a node with the given values (an array in column order, one value, or a DataRow) under a parent.</summary>
         public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
@@ -155,6 +156,9 @@ namespace DevExpress.XtraTreeList
         }
 
         public void DeleteNode(TreeListNode node) { if (node != null) node.Remove(); }
+
+        /// <summary>Removes the node and its children (the flag is the data-source removal, which the stand-in's nodes do not need).</summary>
+        protected void DeleteNodeCore(TreeListNode node, bool bFromDataSource) { DeleteNode(node); }
 
         public void ClearNodes()
         {

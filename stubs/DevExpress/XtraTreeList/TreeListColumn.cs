@@ -78,6 +78,9 @@ namespace DevExpress.XtraTreeList.Columns
 
         public void AddRange(TreeListColumn[] columns) { foreach (TreeListColumn c in columns) Add(c); }
 
+        /// <summary>Adds a new column without a field.</summary>
+        public TreeListColumn Add() { return AddField(null); }
+
         internal TreeListColumn AddField(string strFieldName)
         {
             TreeListColumn c = new TreeListColumn();
@@ -131,6 +134,12 @@ namespace DevExpress.XtraTreeList
         public bool MultiSelect { get; set; }
         public bool InvertSelection { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
+    }
+
+    public class TreeListOptionsFind
+    {
+        public bool AllowFindPanel { get; set; }
+        public bool AlwaysVisible { get; set; }
     }
 
     public class TreeListOptionsMenu

@@ -37,6 +37,8 @@ namespace MapGIS.Desktop.UI.Controls
 
         public event PreAddLayerHandler PreAddLayerEvent;
         public event EventHandler EditValueChanged;
+        /// <summary>编辑按钮的单击（本替身的下拉框不画按钮）</summary>
+        public event DevExpress.XtraEditors.Controls.ButtonPressedEventHandler ButtonClick;
 
         public EditorProperties Properties { get; } = new EditorProperties();
         public string Filter { get; set; }
