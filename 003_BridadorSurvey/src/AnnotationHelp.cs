@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using System.Drawing;
 using Bridador.BaseOper;
 using Bridador.ToolOper;
 using MapGIS.GeoObjects.Info;

@@ -1,4 +1,5 @@
 using Bridador.ToolOper;
+using Bridador.BaseOper;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
+using System.Text;
 
 namespace Esri.FileGDB
 {
@@ -64,6 +65,30 @@ namespace Esri.FileGDB
                 }
             }
             return new Table(m_conn, strName);
+        }
+
+        /// <summary>
+        /// 新建表：OBJECTID和给出的列，路径的最后一节是表名；表已存在时抛出异常
+        /// </summary>
+        public Table CreateTable(string strPath, IEnumerable<string> columns)
+        {
+            string strName = TableName(strPath);
+            StringBuilder sb = new StringBuilder("create table " + Quote(strName) + " (OBJECTID integer primary key autoincrement");
+            foreach (string strCol in columns)
+            {
+                sb.Append(", ").Append(Quote(strCol));
+            }
+            sb.Append(")");
+            using (SQLiteCommand cmd = new SQLiteCommand(sb.ToString(), m_conn))
+            {
+                cmd.ExecuteNonQuery();
+            }
+            return new Table(m_conn, strName);
+        }
+
+        internal static string Quote(string strName)
+        {
+            return "\"" + strName.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>
@@ -140,6 +165,35 @@ namespace Esri.FileGDB
             }
         }
 
+        /// <summary>
+        /// 插入一行(行中给出的列)
+        /// </summary>
+        public void Insert(Row row)
+        {
+            if (m_conn == null)
+            {
+                throw new InvalidOperationException(string.Format("table {0} is closed", m_strName));
+            }
+            List<string> lstCol = new List<string>(row.Columns);
+            StringBuilder sbCol = new StringBuilder();
+            StringBuilder sbVal = new StringBuilder();
+            for (int i = 0; i < lstCol.Count; i++)
+            {
+                sbCol.Append(i == 0 ? "" : ", ").Append(Geodatabase.Quote(lstCol[i]));
+                sbVal.Append(i == 0 ? "@p" : ", @p").Append(i);
+            }
+            string strSql = lstCol.Count == 0 ? string.Format("insert into {0} default values", Geodatabase.Quote(m_strName))
+                : string.Format("insert into {0} ({1}) values ({2})", Geodatabase.Quote(m_strName), sbCol, sbVal);
+            using (SQLiteCommand cmd = new SQLiteCommand(strSql, m_conn))
+            {
+                for (int i = 0; i < lstCol.Count; i++)
+                {
+                    cmd.Parameters.AddWithValue("@p" + i, row[lstCol[i]] ?? DBNull.Value);
+                }
+                cmd.ExecuteNonQuery();
+            }
+        }
+
         public void Close()
         {
             m_conn = null;
@@ -153,9 +207,28 @@ namespace Esri.FileGDB
     {
         private readonly Dictionary<string, object> m_dicValue;
 
+        public Row()
+            : this(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase))
+        {
+        }
+
         internal Row(Dictionary<string, object> dicValue)
         {
             m_dicValue = dicValue;
+        }
+
+        /// <summary>
+        /// 字段的值，没有该字段时为null
+        /// </summary>
+        public object this[string strField]
+        {
+            get { object obj; return m_dicValue.TryGetValue(strField, out obj) ? obj : null; }
+            set { m_dicValue[strField] = value; }
+        }
+
+        internal IEnumerable<string> Columns
+        {
+            get { return m_dicValue.Keys; }
         }
 
         /// <summary>

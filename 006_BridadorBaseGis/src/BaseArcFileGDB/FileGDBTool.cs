@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using Bridador.BaseOper;
+using Esri.FileGDB;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoObjects.Att;
+using MapGIS.GeoObjects.Geometry;
 
 namespace Bridador.BaseArcFileGDB
 {
@@ -56,6 +60,57 @@ namespace Bridador.BaseArcFileGDB
                 }
             }
             return lstName.ToArray();
+        }
+
+        /// <summary>
+        /// 把MapGIS简单要素类(def为null时全部要素；flds为null时全部字段)写为文件地理数据库中的新要素类strName：
+        /// 几何以WKT写入SHAPE列。返回写入的要素数，失败时为-1
+        /// </summary>
+        public static long CvtMpSFCls2ArcFileGDB(SFeatureCls sfcls, Geodatabase gdb, string strName, QueryDef def, Fields flds)
+        {
+            if (sfcls == null || gdb == null || string.IsNullOrEmpty(strName))
+            {
+                return -1;
+            }
+            Fields fldsSrc = sfcls.Fields;
+            List<string> lstFld = new List<string>();
+            Fields fldsOut = flds ?? fldsSrc;
+            for (int i = 0; fldsOut != null && i < fldsOut.Count; i++)
+            {
+                if (fldsSrc.FindField(fldsOut[i].FieldName) >= 0)
+                {
+                    lstFld.Add(fldsOut[i].FieldName);
+                }
+            }
+            List<string> lstCol = new List<string>(lstFld);
+            lstCol.Insert(0, strShapeCol);
+            long lCount = 0;
+            try
+            {
+                Table table = gdb.CreateTable(strName, lstCol);
+                RecordSet rs = sfcls.Select(def);
+                for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                {
+                    Row row = new Row();
+                    IGeometry geom = rs.Geometry;
+                    row[strShapeCol] = geom == null ? null : GeomUtil.ToNts(geom).AsText();
+                    Record rcd = rs.Att;
+                    foreach (string strFld in lstFld)
+                    {
+                        row[strFld] = rcd == null ? null : rcd.GetFldValByName(strFld);
+                    }
+                    table.Insert(row);
+                    lCount++;
+                }
+                rs.Close();
+                table.Close();
+            }
+            catch (Exception ex)
+            {
+                DebugTool.yDebugStr(string.Format("写入文件地理数据库要素类{0}失败:{1}", strName, ex.Message));
+                return -1;
+            }
+            return lCount;
         }
     }
 }

@@ -109,7 +109,7 @@ namespace Bridador.BaseDC
             m_curPrjInfo = prjInfo;
             if (prjInfo != null)
             {
-                if (!m_lstAdjusted.Any(p => p.PrjName == prjInfo.PrjName))
+                if (prjInfo.PrjName.Length > 0 && !m_lstAdjusted.Any(p => p.PrjName == prjInfo.PrjName))
                 {
                     m_lstAdjusted.Add(prjInfo);
                 }

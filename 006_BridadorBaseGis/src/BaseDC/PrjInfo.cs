@@ -97,11 +97,15 @@ namespace Bridador.BaseDC
         }
 
         /// <summary>
-        /// 本成果的图层
+        /// 本成果的图层(无分类信息时没有)
         /// </summary>
         public List<LayerNodeInfo> LyrInfos()
         {
             List<LayerNodeInfo> lstInfo = new List<LayerNodeInfo>();
+            if (m_dicCode.Count == 0)
+            {
+                return lstInfo;
+            }
             DataTable dt = m_dtLayer ?? ReadCatalog();
             if (dt == null)
             {

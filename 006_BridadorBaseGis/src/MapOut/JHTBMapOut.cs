@@ -115,7 +115,11 @@ namespace Bridador.MapOut
         /// </summary>
         protected double m_dx
         {
-            get { return SheetOfScale() == null ? 0 : SheetOfScale().XSpan; }
+            get
+            {
+                MapSheetObject sheet = SheetOfScale();
+                return null == sheet ? 0 : sheet.XSpan;
+            }
         }
 
         /// <summary>
@@ -123,7 +127,11 @@ namespace Bridador.MapOut
         /// </summary>
         protected double m_dy
         {
-            get { return SheetOfScale() == null ? 0 : SheetOfScale().YSpan; }
+            get
+            {
+                MapSheetObject sheet = SheetOfScale();
+                return null == sheet ? 0 : sheet.YSpan;
+            }
         }
 
         private MapSheetObject SheetOfScale()
@@ -406,7 +414,7 @@ namespace Bridador.MapOut
                 return m_StrScale;
             }
             int iScale = arrScale[iIndex];
-            return "1:" + (iScale >= 10000 ? (iScale / 10000.0).ToString() + "万" : iScale.ToString());
+            return "1:" + (iScale >= 10000 ? (iScale / 10000.0).ToString(System.Globalization.CultureInfo.InvariantCulture) + "万" : iScale.ToString());
         }
 
         /// <summary>

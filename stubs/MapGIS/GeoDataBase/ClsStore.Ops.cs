@@ -18,14 +18,22 @@ namespace MapGIS.GeoDataBase
             get { return HandleTable.Of(this); }
         }
 
-        /// <summary>类名；赋值时改名（表和类目录一起改）</summary>
+        /// <summary>类名；赋值时改名（表和类目录一起改；库中已有同名类时不改）</summary>
         public string ClsName
         {
             get { return Name; }
             set
             {
-                if (HasOpened && !string.IsNullOrEmpty(value) && value != Name)
+                if (string.IsNullOrEmpty(value) || value == Name)
                 {
+                    return;
+                }
+                if (HasOpened)
+                {
+                    if (m_db.XClsIsExist(Kind, value) > 0)
+                    {
+                        return;
+                    }
                     m_db.Exec("ALTER TABLE " + Quote(Name) + " RENAME TO " + Quote(value));
                     m_db.Exec("UPDATE gdb_xcls SET name=@p0 WHERE id=@p1", value, ClsID);
                 }
