@@ -10,6 +10,6 @@ namespace Bridador.BaseStat
         Country_Data = 2,
         City_Data = 3,
         Province_Data = 4,
-        STAT_PRO = Province_Data, STAT_VILLAGE = Village_Data
+        STAT_PRO = Province_Data, STAT_VILLAGE = Village_Data, VillageGrade = Village_Data
     }
 }

@@ -10,6 +10,7 @@ namespace Bridador.BaseStat
         DB_TYPE_ORACLE = 0x3,
         DB_TYPE_ACCESS = 0x4,
         DB_TYPE_SQLITE = 0X5,
-        DB_TYPE_POSTGRESQL = 0x6
+        DB_TYPE_POSTGRESQL = 0x6,
+        Sqlite3 = DB_TYPE_SQLITE, StatDbTypeSqlite4 = DB_TYPE_SQLITE, SqlServer = DB_TYPE_SQL, Oracle = DB_TYPE_ORACLE
     }
 }

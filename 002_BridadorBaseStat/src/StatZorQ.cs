@@ -8,6 +8,7 @@ namespace Bridador.BaseStat
         /// </summary>
         STAT_TYPE_ZL = 1, //农业统计（图斑图层统计）
         STAT_TYPE_QS = 2,  //土地统计（权属统计）
-        STAT_TYPE_ALL = 3   //混合统计（图斑和权属图层统计）
+        STAT_TYPE_ALL = 3,   //混合统计（图斑和权属图层统计）
+        StatZorQ_TDLY = STAT_TYPE_ZL
     }
 }
