@@ -48,7 +48,7 @@ namespace Bridador.Survey
                 long partIndexStart = -1; long pntIndexStart = -1;
                 int nReturnIndex = -1;
                 //首先寻找线承包依次的点在面状要素那条弧段的什么地方。
-                if (BridadorUseExportAPI.IsRegContainCoord(polygon, dotStart0, out partIndexStart, out pntIndexStart, 0.0001))
+                if (BridadorUseExportAPI.IsRegContainCoord(polygon, dotStart0, ref partIndexStart, ref pntIndexStart, 0.0001))
                 {
                 }
                 else
@@ -62,7 +62,7 @@ namespace Bridador.Survey
                 Dots3D dot3D = dots3D[partIndexStart];
                 long nLenPartIndexStart = -1;
                 long nLenPntIndexStart = -1;
-                if (BridadorUseExportAPI.IsRegContainCoord(polygon, dotStart1, out nLenPartIndexStart, out nLenPntIndexStart, 0.0001))
+                if (BridadorUseExportAPI.IsRegContainCoord(polygon, dotStart1, ref nLenPartIndexStart, ref nLenPntIndexStart, 0.0001))
                 {
                 }
                 else
@@ -193,7 +193,7 @@ namespace Bridador.Survey
                             long nRegArcIndex = -1;
                             long nRegArcSegIndex = -1;
                             Dot dotRegArc = null;
-                            if (BridadorUseExportAPI.FindFirstIntDot_Line_Reg(dotTemp2D, dotTemp3, geoPolygon, out nRegArcIndex, out nRegArcSegIndex, out dotRegArc))
+                            if (BridadorUseExportAPI.FindFirstIntDot_Line_Reg(dotTemp2D, dotTemp3, geoPolygon, ref nRegArcIndex, ref nRegArcSegIndex, ref dotRegArc))
                             {
 
                                 if (dotRegArc != null)
@@ -201,14 +201,14 @@ namespace Bridador.Survey
                                     long nLwPartIndexStart = -1;
                                     long nLwPntIndexStart = -1;
                                     Dot dotVert = null;
-                                    if (BridadorUseExportAPI.IsRegContainCoord(geoPolygon, dotStart0, out nLwPartIndexStart, out nLwPntIndexStart, 0.0001))
+                                    if (BridadorUseExportAPI.IsRegContainCoord(geoPolygon, dotStart0, ref nLwPartIndexStart, ref nLwPntIndexStart, 0.0001))
                                     {
                                         dotVert = dotStart0;
                                     }
                                     else
                                     {
                                         BridadorUseExportAPI.FindIntDot_Line_Reg(dotStart0, dotStart1, geoPolygon,
-                                            out nLwPartIndexStart, out nLwPntIndexStart, out dotVert);
+                                            ref nLwPartIndexStart, ref nLwPntIndexStart, ref dotVert);
                                     }
 
 
@@ -345,8 +345,8 @@ namespace Bridador.Survey
                                 // Find the first place where the probe polyline crosses this
                                 // parcel's boundary; dot5 is that crossing and nPartIndex its
                                 // segment.
-                                if (BridadorUseExportAPI.LineBreakRegArcForFirstDot(geoLine, geoPolygon, out nPalyIndex,
-                                    out nPartIndex, out dot5))
+                                if (BridadorUseExportAPI.LineBreakRegArcForFirstDot(geoLine, geoPolygon, ref nPalyIndex,
+                                    ref nPartIndex, ref dot5))
                                 {
                                     if (dot5 != null)
                                     {
@@ -363,14 +363,14 @@ namespace Bridador.Survey
                                             long nLwPntIndexStart = -1;
                                             Dot dotVert = null;
                                             if (BridadorUseExportAPI.IsRegContainCoord(geoPolygon, dotStart0,
-                                                out nLwPartIndexStart, out nLwPntIndexStart, 0.0001))
+                                                ref nLwPartIndexStart, ref nLwPntIndexStart, 0.0001))
                                             {
                                                 dotVert = dotStart0;
                                             }
                                             else
                                             {
                                                 BridadorUseExportAPI.FindIntDot_Line_Reg(dotStart0, dotStart1, geoPolygon,
-                                                    out nLwPartIndexStart, out nLwPntIndexStart, out dotVert);
+                                                    ref nLwPartIndexStart, ref nLwPntIndexStart, ref dotVert);
                                             }
 
 

@@ -200,7 +200,7 @@ namespace Bridador.Survey
                             // The new class takes its geometry type and spatial reference from the
                             // source layer and its fields from the template. It does not take them
                             // from the source layer.
-                            bool bCreateRes = m_sfclsSave.Create(strSaveSfclsName, m_sfclsEx.GeomType, 0, m_sfclsEx.SrID, fields);
+                            bool bCreateRes = m_sfclsSave.Create(strSaveSfclsName, m_sfclsEx.GeomType, 0, m_sfclsEx.SrID, fields) > 0;
                         }
                     }
                     else

@@ -137,7 +137,7 @@ namespace Bridador.Survey
             {
                 return;
             }
-            LyrParm tmpLyrParm = new LyrParm(m_mapLyr.Name, m_sfcls, m_oidList);
+            LyrParm tmpLyrParm = new LyrParm(m_mapLyr.Name, m_sfcls, m_oidList, "");
             List<LyrParm> lstEntityPara = new List<LyrParm>() { tmpLyrParm };
             // Parcels get the specialised attribute control; every other layer gets the generic
             // one.

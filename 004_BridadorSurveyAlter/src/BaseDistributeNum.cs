@@ -649,7 +649,7 @@ namespace Bridador.SurveyAlter
         /// 分配图斑编号
         /// </summary>
         /// <returns></returns>
-        public string DistributeTbbh(string strXzqdm)
+        public string DistributeTbbh(string strXzqdm, string strZldwdmFld = null)
         {
             string str = GetFieldMaxNumByZldwdm(strXzqdm, FN_DLTB_MG.strTbbh, FN_LNDUSE_MG.strDltb, strType_Tbbh);
             return str;

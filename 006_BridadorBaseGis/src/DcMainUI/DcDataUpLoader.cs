@@ -12,7 +12,7 @@ namespace Bridador.DcMainUI
         /// <summary>
         /// 补上模板库同名类中有而本类缺的字段；返回是否有改动，模板缺失时为假
         /// </summary>
-        public static bool ModifyFieldsByStd(SFeatureCls sfcls, string strClsName)
+        public static bool ModifyFieldsByStd(IVectorCls sfcls, string strClsName)
         {
             string strHdf = BaseGlobalOper.bridadorGetCurSystemHdfFilePath(null, true);
             if (sfcls == null || sfcls.Fields == null || string.IsNullOrEmpty(strHdf))

@@ -316,7 +316,7 @@ namespace Bridador.MGBaseSurvey
         /// <summary>
         /// 加变更字段 FROM_STATEID、TO_STATEID、PRJ_LOCK(已有的不加)；bInitValue 为真时全部对象置为正式状态(0、100000000、0)
         /// </summary>
-        public static bool AddAlterFields(SFeatureCls sfcls, bool bInitValue)
+        public static bool AddAlterFields(IVectorCls sfcls, bool bInitValue)
         {
             if (sfcls == null || sfcls.Fields == null)
             {

@@ -17,9 +17,9 @@ namespace Bridador.ToolOper
     {
         #region 椭球面积
         /// <summary>
-        /// 计算满足条件的对象的椭球面积(平方米)写入字段，保留 nDigit 位；返回写入个数，失败为 -1
+        /// 计算满足条件的对象的椭球面积(平方米)写入字段，保留 nDigit 位；返回 1 已写入，0 无对象写入，-1 失败
         /// </summary>
-        public static long BridadorCalcEllipseArea(SFeatureCls sfcls, string strWhere, string strFld, long nDigit = 2)
+        public static short BridadorCalcEllipseArea(SFeatureCls sfcls, string strWhere, string strFld, long nDigit = 2)
         {
             if (sfcls == null || sfcls.Fields == null || sfcls.Fields.FindField(strFld) < 0)
             {
@@ -30,7 +30,7 @@ namespace Bridador.ToolOper
             SRefData srefGeo = sref == null ? null : new SRefData { SRSName = sref.GCSName, GCSName = sref.GCSName, Spheroid = sref.Spheroid };
             double a, e2;
             Ellipsoid(sref == null ? 0 : sref.Spheroid, out a, out e2);
-            return SurveyAttOper.ForEach(sfcls, string.IsNullOrEmpty(strWhere) ? null : strWhere, (oid, rcd) =>
+            return (short)Math.Sign(SurveyAttOper.ForEach(sfcls, string.IsNullOrEmpty(strWhere) ? null : strWhere, (oid, rcd) =>
             {
                 IGeometry geom = sfcls.GetGeometry(oid);
                 if (geom == null)
@@ -44,7 +44,7 @@ namespace Bridador.ToolOper
                 double dArea = EllipseArea(GeomUtil.ToNts(geom), a, e2);
                 rcd.set_FldVal(shFld, Math.Round(dArea, (int)Math.Max(0, Math.Min(nDigit, 15)), MidpointRounding.AwayFromZero));
                 return true;
-            });
+            }));
         }
 
         /// <summary>

@@ -40,12 +40,12 @@ namespace Bridador.ToolOper
         /// </summary>
         public abstract bool AnalysisObj(object obj);
 
-        protected void WriteOperLog(string strMsg, bool bTime)
+        protected void WriteOperLog(string strMsg, bool bTime = true)
         {
             WriteLog("LogOper.txt", strMsg, bTime);
         }
 
-        protected void WriteErrorLog(string strMsg, bool bTime)
+        protected void WriteErrorLog(string strMsg, bool bTime = true)
         {
             m_bHasMistake = true;
             WriteLog("LogError.txt", strMsg, bTime);

@@ -28,6 +28,16 @@ namespace BridadorBaseClrCls
         }
 
         /// <summary>字段类型的VCT写法：Char、Int、Float、Date、Time、Datetime、Varbin</summary>
+        /// <summary>字段宽度的VCT写法：整型为其位数(长整型10，64位19)</summary>
+        public static int Width(Field fld)
+        {
+            if (TypeName(fld.FieldType) != "Int")
+            {
+                return fld.MskLength;
+            }
+            return fld.FieldType == FieldType.Int64 ? 19 : Math.Min(fld.MskLength, 10);
+        }
+
         public static string TypeName(FieldType type)
         {
             switch (type)
@@ -60,7 +70,7 @@ namespace BridadorBaseClrCls
             switch (strType.Trim().ToLower())
             {
                 case "int":
-                    return nWidth > 9 ? FieldType.Int64 : FieldType.Long;
+                    return nWidth > 10 ? FieldType.Int64 : FieldType.Long;
                 case "float":
                     return FieldType.Double;
                 case "date":
@@ -107,10 +117,10 @@ namespace BridadorBaseClrCls
             return Convert.ToString(val, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>读属性值：空为null，日期按写法解析，其余为字符串交记录转换</summary>
+        /// <summary>读属性值：空值(字符串以外的空串)为null，日期按写法解析，其余为字符串交记录转换</summary>
         public static object ParseValue(FieldType type, string strVal)
         {
-            if (strVal == null || strVal.Length == 0)
+            if (strVal == null || (strVal.Length == 0 && TypeName(type) != "Char"))
             {
                 return null;
             }

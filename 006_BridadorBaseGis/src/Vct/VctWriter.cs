@@ -70,7 +70,9 @@ namespace BridadorBaseClrCls
             string strBody = writer.Body(lstOut);
             StringBuilder sbHead = new StringBuilder();
             writer.WriteHead(sbHead, cfg.strDataMark, strVersion, lstOut);
-            File.WriteAllText(strPath.Replace('\\', Path.DirectorySeparatorChar), sbHead + strBody, Encoding.Default);
+            // 按系统代码页写；为UTF-8时不写字节序标记
+            Encoding enc = Encoding.Default.CodePage == 65001 ? new UTF8Encoding(false) : Encoding.Default;
+            File.WriteAllText(strPath.Replace('\\', Path.DirectorySeparatorChar), sbHead + strBody, enc);
             return true;
         }
 
@@ -130,7 +132,7 @@ namespace BridadorBaseClrCls
                 lyr.lstFld.Add(fld);
             }
             // 表的第一个字段为标识码BSM：类有BSM字段时用它
-            lyr.lstFld.Insert(0, fldBsm ?? new Field { FieldName = "BSM", FieldType = FieldType.Int64, MskLength = 18 });
+            lyr.lstFld.Insert(0, fldBsm ?? new Field { FieldName = "BSM", FieldType = FieldType.Int64, MskLength = 19 });
             if (fldBsm != null)
             {
                 lyr.strBsmFld = fldBsm.FieldName;
@@ -221,7 +223,7 @@ namespace BridadorBaseClrCls
                     sb.Append(fld.FieldName).Append(',').Append(strType2);
                     if (strType2 == "Char" || strType2 == "Int" || strType2 == "Float")
                     {
-                        sb.Append(',').Append(fld.MskLength);
+                        sb.Append(',').Append(VctFormat.Width(fld));
                     }
                     if (strType2 == "Float")
                     {
