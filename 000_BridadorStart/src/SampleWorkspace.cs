@@ -1,4 +1,5 @@
 using System;
+using System.Data.SQLite;
 using System.IO;
 using System.Text;
 using MapGIS.GeoDataBase;
@@ -14,7 +15,7 @@ namespace Bridador.Start
     public static class SampleWorkspace
     {
         /// <summary>
-        /// 返回样例地理数据库文件；不存在时在地理数据库文件夹中由文本建成
+        /// 返回样例地理数据库文件；不存在时在地理数据库文件夹中由文本建成，旁边建空的业务库 data.db
         /// </summary>
         public static string Ensure()
         {
@@ -25,6 +26,7 @@ namespace Bridador.Start
             }
             string strText = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt");
             Build(strText, strFile);
+            SQLiteConnection.CreateFile(Path.Combine(Server.GdbDir, "data.db"));
             return strFile;
         }
 

@@ -510,8 +510,8 @@ namespace Bridador.Survey
                 rdSet.MoveFirst();
                 while (!rdSet.IsEOF)
                 {
-                    Record rd = rdSet.Att;
-                    string strRegion = rd.GetFldToStr(nRegionFldno);
+                    Record rdCur = rdSet.Att;
+                    string strRegion = rdCur.GetFldToStr(nRegionFldno);
                     // The region key is the parcel's region code cut to nRegionlen. That length
                     // comes from the last base-layer code read, so all base codes are assumed to
                     // share one length. Codes shorter than that length are skipped.
@@ -527,7 +527,7 @@ namespace Bridador.Survey
                         rdSet.MoveNext();
                         continue;
                     }
-                    object tmp = rd.get_FldVal(clyIter.AreaField);
+                    object tmp = rdCur.get_FldVal(clyIter.AreaField);
                     if (tmp == null)
                     {
                         rdSet.MoveNext();

@@ -909,7 +909,7 @@ namespace Bridador.Survey
                     // Only records with FROM_STATEID=0 are copied into the temporary class, so
                     // edits to the source layer do not affect it.
                     string filter = "FROM_STATEID=0";
-                    vclsTemp = bridadorGetTempClsFromCls(vcls as SFeatureCls, filter);
+                    vclsTemp = BaseClsOper.bridadorGetTempClsFromCls(vcls as SFeatureCls, filter);
 
                     //获取字段信息
                     List<CnvFldInfo> arrFldInfo = GetFldLst(eleLyr);
@@ -1170,7 +1170,7 @@ namespace Bridador.Survey
                 if (vcls != null)
                 {
                     string filter = "FROM_STATEID=0";
-                    vclsTemp = bridadorGetTempClsFromCls(vcls as SFeatureCls, filter);
+                    vclsTemp = BaseClsOper.bridadorGetTempClsFromCls(vcls as SFeatureCls, filter);
 
                     //获取字段信息
                     List<CnvFldInfo> arrFldInfo = GetFldLst(eleLyr);
@@ -1184,7 +1184,7 @@ namespace Bridador.Survey
                 vcls = BaseMapOper.bridadorMapGetAnnocls(m_map, strLyrChNm);
                 if (vcls != null)
                 {
-                    vclsTemp = bridadorGetTempClsFromCls(vcls, "");
+                    vclsTemp = BaseClsOper.bridadorGetTempClsFromCls(vcls, "");
                 }
             }
 
@@ -2101,7 +2101,7 @@ namespace Bridador.Survey
                 if (vcls != null)
                 {
                     string filter = "FROM_STATEID=0";
-                    vclsTemp = bridadorGetTempClsFromCls(vcls as SFeatureCls, filter);
+                    vclsTemp = BaseClsOper.bridadorGetTempClsFromCls(vcls as SFeatureCls, filter);
 
                     //获取字段信息
                     List<CnvFldInfo> arrFldInfo = GetFldLst(eleLyr);
@@ -2749,7 +2749,7 @@ namespace Bridador.Survey
                 if (vcls != null)
                 {
                     string filter = "FROM_STATEID=0";
-                    vclsTemp = bridadorGetTempClsFromCls(vcls as SFeatureCls, filter);
+                    vclsTemp = BaseClsOper.bridadorGetTempClsFromCls(vcls as SFeatureCls, filter);
 
                     //获取字段信息
                     List<CnvFldInfo> arrFldInfo = GetFldLst(eleLyr);

@@ -230,6 +230,10 @@ namespace Bridador
     {
         DLBM_FIRST = 0,
         KD_FIRST = 1,
+        /// <summary>窗体中的叫法：优先继承地类优先级高的</summary>
+        优先继承类准 = DLBM_FIRST,
+        /// <summary>窗体中的叫法：优先继承宽度较大的</summary>
+        优先继承最大面 = KD_FIRST,
     }
 
     public enum ParNodeMode

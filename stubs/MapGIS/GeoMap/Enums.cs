@@ -71,6 +71,8 @@ namespace MapGIS.GeoMap
         SelLin = 2,
         SelReg = 3,
         SelAnn = 4,
+        /// <summary>点与注记</summary>
+        SelPntAnn = 5,
         SELECTBYOID = SelAny,
         SELECT_ANNOTATION = SelAnn,
         SELECT_LINE = SelLin,
@@ -82,7 +84,6 @@ namespace MapGIS.GeoMap
         SelDataPoint = SelPnt,
         SelDataRegion = SelReg,
         SelDataText = SelAnn,
-        SelPntAnn = SelPnt,
         sdtAnn = SelAnn,
         sdtCom = SelAny,
         sdtLabel = SelAnn,
