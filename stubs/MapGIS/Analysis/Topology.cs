@@ -475,7 +475,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
                 int iRule = (int)rule;
                 if (rule == SPTopologyRuleType.emPolygonIsland)
                 {
-                    CheckGaps(rule, lstSrc, dTol, errMgr);
+                    CheckGaps(rule, lstSrc, dTol, errMgr, m_cls as SFeatureCls);
                     continue;
                 }
                 bool bSelf = iRule == SelfMerge || iRule == SelfClip || rule == SPTopologyRuleType.RingSelfOverlapping
@@ -527,7 +527,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
         }
 
         /// <summary>面之间的缝隙（合并后的内环）</summary>
-        private static void CheckGaps(SPTopologyRuleType rule, List<SpatialAnalysis.Feature> lstSrc, double dTol, SPTopologyErrorManager errMgr)
+        private static void CheckGaps(SPTopologyRuleType rule, List<SpatialAnalysis.Feature> lstSrc, double dTol, SPTopologyErrorManager errMgr, SFeatureCls sfcls)
         {
             NtsGeometry gAll = UnaryUnionOp.Union(lstSrc.Select(f => f.Geom).ToList());
             for (int i = 0; gAll != null && i < gAll.NumGeometries; i++)
@@ -541,7 +541,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
                         continue;
                     }
                     SpatialAnalysis.Feature near = lstSrc.FirstOrDefault(f => f.Geom.Intersects(hole));
-                    errMgr.m_lstError.Add(new SPTopologyErrorInfo { RuleType = rule, ErrorDestFeature = GeomUtil.FromNts(hole), SrcSfclsOid = near == null ? -1 : near.Oid, ReferSfclsOid = -1 });
+                    errMgr.m_lstError.Add(new SPTopologyErrorInfo { RuleType = rule, ErrorDestFeature = GeomUtil.FromNts(hole), SrcSfcls = sfcls, SrcSfclsOid = near == null ? -1 : near.Oid, ReferSfclsOid = -1 });
                 }
             }
         }
