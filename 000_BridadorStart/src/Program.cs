@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using Bridador.BaseGisOper;
 using Bridador.BaseOper;
 using MapGIS.GISControl;
@@ -10,7 +11,7 @@ using MapGIS.PluginEngine;
 namespace Bridador.Start
 {
     /// <summary>
-    /// Bridador的启动程序：Bridador.exe [-w 工作空间] [功能名]。没有给出工作空间时打开样例工作空间；给出功能名时直接打开或运行该功能
+    /// Bridador的启动程序：Bridador.exe [-w 工作空间] [--try] [功能名或“部分:功能名”]。没有给出工作空间时打开样例工作空间；给出功能名时直接打开或运行该功能，--try 时打开后即关闭（无人值守的试运行）
     /// </summary>
     public static class Program
     {
@@ -19,11 +20,16 @@ namespace Bridador.Start
         {
             StartContext context = new StartContext();
             string strJob = null;
+            bool bTry = false;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "-w" && i + 1 < args.Length)
                 {
                     context.Workspace = Path.GetFullPath(args[++i]);
+                }
+                else if (args[i] == "--try")
+                {
+                    bTry = true;
                 }
                 else
                 {
@@ -37,12 +43,18 @@ namespace Bridador.Start
                 Application.Run(new MainForm(context));
                 return 0;
             }
-            StartJob job = JobList.GetAll().FirstOrDefault(j => j.Name == strJob);
+            // 功能名可带部分：“部分:名称”
+            StartJob job = JobList.GetAll().FirstOrDefault(j => j.Name == strJob || j.Part + ":" + j.Name == strJob);
             if (job == null)
             {
                 Console.Error.WriteLine("没有这项功能：" + strJob);
                 return 2;
             }
+            return bTry ? Try(job, context) : Open(job, context);
+        }
+
+        private static int Open(StartJob job, StartContext context)
+        {
             object objResult = job.Run(context);
             Form frm = objResult as Form;
             if (frm != null)
@@ -54,6 +66,47 @@ namespace Bridador.Start
                 Console.WriteLine(objResult);
             }
             return 0;
+        }
+
+        /// <summary>
+        /// 试运行（无人值守，如在 xvfb-run 下）：运行功能，打开的窗口显示后即关闭，弹出的模态提示框打印后关闭；
+        /// 功能出错时返回1
+        /// </summary>
+        private static int Try(StartJob job, StartContext context)
+        {
+            Timer timer = new Timer { Interval = 2000 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form frmModal in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    Console.WriteLine("提示框：" + frmModal.Text);
+                    frmModal.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                object objResult = job.Run(context);
+                Form frm = objResult as Form;
+                if (frm != null)
+                {
+                    frm.Show();
+                    Application.DoEvents();
+                    frm.Close();
+                    objResult = "已打开：" + frm.Text;
+                }
+                Console.WriteLine(objResult);
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                return 1;
+            }
+            finally
+            {
+                timer.Dispose();
+            }
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using Bridador.Start;
 using Xunit;
 
@@ -23,9 +24,23 @@ namespace Bridador.Tests.Survey
             Jobs = JobList.GetAll();
         }
 
+        /// <summary>
+        /// 运行功能；功能弹出的模态提示框在几秒后关闭，测试不会停在那里
+        /// </summary>
         public object Run(string strPart, string strName)
         {
-            return Jobs.Single(j => j.Part == strPart && j.Name == strName).Run(Context);
+            using (Timer timer = new Timer { Interval = 3000 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form frm in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        frm.Close();
+                    }
+                };
+                timer.Start();
+                return Jobs.First(j => j.Part == strPart && j.Name == strName).Run(Context);
+            }
         }
     }
 
@@ -53,6 +68,8 @@ namespace Bridador.Tests.Survey
         }
 
         [Theory]
+        [MemberData(nameof(Jobs), "调查界面")]
+        [MemberData(nameof(Jobs), "调查控件")]
         [MemberData(nameof(Jobs), "变更窗口")]
         public void ScreenOpens(string strPart, string strName)
         {
@@ -65,6 +82,7 @@ namespace Bridador.Tests.Survey
         }
 
         [Theory]
+        [MemberData(nameof(Jobs), "调查地图工具")]
         [MemberData(nameof(Jobs), "变更工具")]
         public void MapToolIsInstalled(string strPart, string strName)
         {
