@@ -55,6 +55,7 @@ namespace MapGIS.GISControl
             GisEnvironment = new GisEnvironment();
             HotKeyManage = new HotKeyManage();
             Display = new GeoDisplay(this);
+            SketchList = new SketchList();
             ShowContextMenu = true;
         }
 
