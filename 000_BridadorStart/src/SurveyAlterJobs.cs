@@ -167,9 +167,28 @@ namespace Bridador.Start
                     GApp.g_iaTool.Release();
                 }
                 GApp.g_iaTool = create(iaInfo, ctrl);
+                GApp.g_driverobj.m_AoInfo = ToolAct(GApp.g_iaTool.GetType()) ?? GApp.g_driverobj.m_AoInfo;
                 bool bSet = GApp.g_iaTool.CreateIATool() && GApp.g_iaTool.SetIATool();
                 return string.Format("{0}：{1}，地图当前工具：{2}", strName, bSet ? "已启用" : "未启用", ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name);
             }));
+        }
+
+        /// <summary>
+        /// 交互工具由变更动作启动：取配置中第一个用该工具（或其基类工具）的动作，作为驱动的当前动作信息，同驱动执行动作时的准备
+        /// </summary>
+        private static AO_Info_Active ToolAct(Type toolType)
+        {
+            string strXml = BaseOperate.GetMainConfigPath() + "\\Alter\\AlterOper.xml";
+            XmlElement root = AO_Info_Active.LoadRoot(strXml);
+            for (Type t = toolType; root != null && t != typeof(MG_AlterIATool); t = t.BaseType)
+            {
+                XmlElement act = root.SelectSingleNode(string.Format("Act[IATool/@Type='{0}']", t.Name.Substring(3))) as XmlElement;
+                if (act != null)
+                {
+                    return new AO_Info_Active(strXml, new List<string> { act.GetAttribute("Name") });
+                }
+            }
+            return null;
         }
 
         /// <summary>
@@ -216,7 +235,7 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 检查地图中地类图斑图层的字段值域，打开检查结果窗口
+        /// 检查地图中地类图斑图层的字段值域，同宿主只在有错误时打开检查结果窗口
         /// </summary>
         private static object ChkFldForm()
         {
@@ -227,7 +246,7 @@ namespace Bridador.Start
             }
             ChkAlterFld chk = new ChkAlterFld(new List<ChkAlterFldUnit> { new ChkAlterFldUnit(lyr.Name, lyr.GetData() as IVectorCls, lyr.URL) });
             chk.ChkFld();
-            return new ChkAlterFldForm(chk);
+            return chk.LErrCount > 0 ? (object)new ChkAlterFldForm(chk) : "字段值域检查：没有超出值域的字段";
         }
 
         /// <summary>

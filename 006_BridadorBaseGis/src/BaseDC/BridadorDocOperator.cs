@@ -61,7 +61,10 @@ namespace Bridador.BaseDC
         /// </summary>
         public static event AfterViewDataHander AfterViewData;
 
-        private static PrjInfo m_curPrjInfo = null;
+        /// <summary>
+        /// 未调阅成果（打开工程方式）时为名称空的成果
+        /// </summary>
+        private static PrjInfo m_curPrjInfo = new PrjInfo();
         private static ViewDataType m_curViewType = ViewDataType.Library;
         private static List<PrjInfo> m_lstAdjusted = new List<PrjInfo>();
 

@@ -11,13 +11,26 @@ namespace DevExpress.Utils
     public class ImageCollection : Component, ISupportInitialize
     {
         private readonly ImageList m_il = new ImageList();
+        private ImageCollectionStreamer m_stream;
 
         public ImageCollection() { }
         public ImageCollection(IContainer container) { if (container != null) container.Add(this); }
 
         public ImageList.ImageCollection Images { get { return m_il.Images; } }
         public Size ImageSize { get { return m_il.ImageSize; } set { m_il.ImageSize = value; } }
-        public ImageCollectionStreamer ImageStream { get; set; }
+        /// <summary>Images from resources: setting it replaces the list by the streamer's images.</summary>
+        public ImageCollectionStreamer ImageStream
+        {
+            get { return m_stream; }
+            set
+            {
+                m_stream = value;
+                m_il.Images.Clear();
+                if (value == null || value.Strip == null) return;
+                m_il.ImageSize = new Size(value.Strip.Height, value.Strip.Height);
+                m_il.Images.AddStrip(value.Strip);
+            }
+        }
         internal ImageList ImageList { get { return m_il; } }
 
         public void AddImage(Image img) { m_il.Images.Add(img); }
@@ -26,10 +39,29 @@ namespace DevExpress.Utils
         public void EndInit() { }
     }
 
-    /// <summary>Serialized images of an image collection.</summary>
+    /// <summary>Serialized images of an image collection: one image strip of square images side by side (a resource of bytes).</summary>
     [Serializable]
+    [TypeConverter(typeof(ImageCollectionStreamerConverter))]
     public class ImageCollectionStreamer
     {
+        public ImageCollectionStreamer(Image strip) { Strip = strip; }
+        public Image Strip { get; private set; }
+    }
+
+    /// <summary>Reads an image collection streamer from the bytes of its image strip.</summary>
+    public class ImageCollectionStreamerConverter : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(byte[]) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
+        {
+            byte[] bytes = value as byte[];
+            if (bytes == null) return base.ConvertFrom(context, culture, value);
+            return new ImageCollectionStreamer(Image.FromStream(new System.IO.MemoryStream(bytes)));
+        }
     }
 
     /// <summary>Key combination of a shortcut.</summary>

@@ -41,7 +41,7 @@ namespace DevExpress.XtraEditors
             }
         }
 
-        public override string Text { get { return Properties.Caption; } set { Properties.Caption = value; } }
+        public override string Text { get { return Properties.Caption ?? ""; } set { Properties.Caption = value; } }
 
         protected CheckBox CheckBox { get { return (CheckBox)Inner; } }
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemCheckEdit(); }

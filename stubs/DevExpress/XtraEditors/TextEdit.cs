@@ -296,6 +296,7 @@ namespace DevExpress.XtraEditors
         protected override void ShowValue()
         {
             ComboBox cb = ComboBox;
+            string strOldText = cb.Text;
             int i = Properties.Items.IndexOf(EditValue);
             Syncing = true;
             try
@@ -308,7 +309,8 @@ namespace DevExpress.XtraEditors
                 }
             }
             finally { Syncing = false; }
-            OnTextChanged(EventArgs.Empty);
+            // TextChanged only when the shown text really changed
+            if (cb.Text != strOldText) OnTextChanged(EventArgs.Empty);
         }
 
         /// <summary>EditValueChanged, then the selection events when the chosen item changed.</summary>

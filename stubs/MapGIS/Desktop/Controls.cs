@@ -14,13 +14,16 @@ namespace MapGIS.Desktop.UI.Controls
 {
     public delegate bool PreAddLayerHandler(object sender, object data);
 
-    /// <summary>编辑器外观属性（按钮、弹出框大小等），只保存所设的值</summary>
-    public class EditorProperties
+    /// <summary>编辑器外观属性（按钮、弹出框大小等），只保存所设的值；设计器在设值前后调用 BeginInit/EndInit</summary>
+    public class EditorProperties : System.ComponentModel.ISupportInitialize
     {
         public List<object> Buttons { get; } = new List<object>();
         public bool AutoComplete { get; set; }
         public object TextEditStyle { get; set; }
         public Size PopupFormSize { get; set; }
+
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 
     /// <summary>图层选择下拉框：列出文档中地图的图层，选中项给出图层和URL</summary>

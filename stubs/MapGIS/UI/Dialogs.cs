@@ -165,6 +165,7 @@ namespace MapGIS.UI.Controls
         {
             Controls.Add(m_tree);
             m_tree.AfterSelect += (s, e) => { if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty); };
+            Document = new Document();
         }
 
         public event EventHandler SelectionChanged;

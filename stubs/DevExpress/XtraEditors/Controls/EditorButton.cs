@@ -143,8 +143,8 @@ namespace DevExpress.XtraEditors.Controls
 
     public class CheckedListBoxItemCollection : ItemCollectionBase<CheckedListBoxItem>
     {
-        public void Add(object value) { Add(value as CheckedListBoxItem ?? new CheckedListBoxItem(value)); }
-        public void Add(object value, bool isChecked) { Add(new CheckedListBoxItem(value, isChecked)); }
-        public void Add(object value, string description) { Add(new CheckedListBoxItem(value, description)); }
+        public void Add(object value) { base.Add(value as CheckedListBoxItem ?? new CheckedListBoxItem(value)); }
+        public void Add(object value, bool isChecked) { base.Add(new CheckedListBoxItem(value, isChecked)); }
+        public void Add(object value, string description) { base.Add(new CheckedListBoxItem(value, description)); }
     }
 }
