@@ -110,7 +110,7 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 做宿主桌面的事：建宿主应用与地图控件，打开工作空间（未给出时用样例工作空间），设为当前应用
+        /// 做宿主桌面的事：建宿主应用与地图控件，打开工作空间（未给出时用样例工作空间）并把地图文档存在它旁边，设为当前应用
         /// </summary>
         public static void OpenHost(StartContext context)
         {
@@ -121,6 +121,8 @@ namespace Bridador.Start
                 context.Workspace = SampleWorkspace.Ensure();
             }
             context.App.OpenWorkSpace(context.Workspace);
+            // 地图文档存在工作空间旁（路径按 Windows 的习惯以反斜杠连接，调用方由它找旁边的文件夹）
+            context.App.Document.SaveAs(Path.GetDirectoryName(context.Workspace) + "\\" + Path.GetFileNameWithoutExtension(context.Workspace) + ".mapx");
             BaseGlobalOper.bridadorSetCurApplication(context.App);
         }
     }

@@ -6,6 +6,7 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
+using MapGIS.GeoObjects.SpatialRef;
 
 namespace Bridador.Start
 {
@@ -31,7 +32,8 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”
+        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”；
+        /// “参照系|名称|中央经线|带号”给其后的类设参照系
         /// </summary>
         public static void Build(string strText, string strFile)
         {
@@ -39,6 +41,7 @@ namespace Bridador.Start
             db.Open(strFile);
             SFeatureCls sfcls = null;
             Fields flds = null;
+            int iSrId = 0;
             try
             {
                 foreach (string strLine in File.ReadAllLines(strText, Encoding.UTF8))
@@ -48,6 +51,12 @@ namespace Bridador.Start
                         continue;
                     }
                     string[] arrParts = strLine.Split('|');
+                    if (arrParts[0] == "参照系")
+                    {
+                        SRefData sref = new SRefData { SRSName = arrParts[1], GCSName = "CGCS2000", ProjName = "Gauss", Lon = double.Parse(arrParts[2]), Zone = int.Parse(arrParts[3]), ZoneType = 3, X = 500000 };
+                        iSrId = db.SpatialRefMng.Append(sref);
+                        continue;
+                    }
                     if (arrParts[0] == "类")
                     {
                         if (sfcls != null)
@@ -61,7 +70,7 @@ namespace Bridador.Start
                             flds.AppendField(new Field { FieldName = arrFld[0], FieldType = (FieldType)Enum.Parse(typeof(FieldType), arrFld[1]) });
                         }
                         sfcls = new SFeatureCls(db);
-                        sfcls.Create(arrParts[1], (GeomType)Enum.Parse(typeof(GeomType), arrParts[2]), 0, 0, flds);
+                        sfcls.Create(arrParts[1], (GeomType)Enum.Parse(typeof(GeomType), arrParts[2]), 0, iSrId, flds);
                         continue;
                     }
                     Record rcd = new Record();

@@ -246,7 +246,7 @@ namespace Bridador.Start
             }
             ChkAlterFld chk = new ChkAlterFld(new List<ChkAlterFldUnit> { new ChkAlterFldUnit(lyr.Name, lyr.GetData() as IVectorCls, lyr.URL) });
             chk.ChkFld();
-            return chk.LErrCount > 0 ? (object)new ChkAlterFldForm(chk) : "字段值域检查：没有超出值域的字段";
+            return chk.LErrCount > 0 ? (object)new ChkAlterFldForm(chk) : "字段值域检查：错误数为0，不打开检查结果窗口";
         }
 
         /// <summary>

@@ -69,26 +69,26 @@ namespace Bridador.BaseGisOper
         }
 
         /// <summary>
-        /// 当前文档文件；文档未存盘时为宿主打开的工作空间(地理数据库文件)
+        /// 当前文档文件；文档未存盘时为空
         /// </summary>
         public static string bridadorGetCurDocumetFilePath(IApplication app = null)
         {
             app = app ?? m_curApp;
             string strPath = app == null || app.Document == null ? null : app.Document.GetFilePath();
-            HostApplication host = app as HostApplication;
-            if (string.IsNullOrEmpty(strPath) && host != null && host.WorkSpace != null)
-            {
-                strPath = host.WorkSpace.FilePath;
-            }
             return strPath ?? "";
         }
 
         /// <summary>
-        /// 当前文档所在文件夹
+        /// 当前文档所在文件夹；文档未存为文件时为工作空间所在文件夹
         /// </summary>
         public static string bridadorGetCurDocumetPath(IApplication app = null)
         {
             string strFile = bridadorGetCurDocumetFilePath(app);
+            HostApplication host = (app ?? m_curApp) as HostApplication;
+            if (string.IsNullOrEmpty(strFile) && host != null && host.WorkSpace != null)
+            {
+                strFile = host.WorkSpace.FilePath;
+            }
             if (string.IsNullOrEmpty(strFile))
             {
                 return "";
