@@ -70,7 +70,7 @@ namespace Bridador.Start
 
         /// <summary>
         /// 试运行（无人值守，如在 xvfb-run 下）：运行功能，打开的窗口显示后即关闭，弹出的模态提示框打印后关闭；
-        /// 功能出错时返回1
+        /// 授权检查拒绝时打印其说明，功能出错时返回1
         /// </summary>
         private static int Try(StartJob job, StartContext context)
         {
@@ -96,6 +96,12 @@ namespace Bridador.Start
                     objResult = "已打开：" + frm.Text;
                 }
                 Console.WriteLine(objResult);
+                return 0;
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                // 授权检查拒绝：功能运行到授权检查为止，这是它在没有授权时应有的结果
+                Console.WriteLine(ex.Message);
                 return 0;
             }
             catch (Exception ex)

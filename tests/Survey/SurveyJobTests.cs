@@ -14,15 +14,19 @@ namespace Bridador.Tests.Survey
     /// </summary>
     public class SurveyJobTests
     {
-        private static readonly string m_strGdbDir = Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N"));
+        /// <summary>
+        /// 要用 Access 数据库（OLE DB）的功能：Mono 没有 OLE DB，连接对象回收时进程即退出，这里不试（README 列出）
+        /// </summary>
+        private static readonly string[] m_arrNeedAccess = { "调查界面:FormProvincialLevelKZMJ_GJXF", "变更窗口:ChkAlterFldForm" };
 
         public static IEnumerable<object[]> Jobs(string strPart)
         {
-            return JobList.GetAll().Where(j => j.Part == strPart).Select(j => new object[] { j.Part + ":" + j.Name }).Distinct();
+            return JobList.GetAll().Where(j => j.Part == strPart).Select(j => j.Part + ":" + j.Name)
+                .Where(s => !m_arrNeedAccess.Contains(s)).Select(s => new object[] { s });
         }
 
         /// <summary>
-        /// 在新进程中试运行启动程序的一项功能，返回退出码与输出
+        /// 在新进程中、在新建的样例工作空间上试运行启动程序的一项功能，返回退出码与输出
         /// </summary>
         public static int Try(string strJob, out string strOutput)
         {
@@ -32,7 +36,7 @@ namespace Bridador.Tests.Survey
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
-            info.EnvironmentVariables["BRIDADOR_GDB_DIR"] = m_strGdbDir;
+            info.EnvironmentVariables["BRIDADOR_GDB_DIR"] = Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N"));
             using (Process proc = Process.Start(info))
             {
                 System.Threading.Tasks.Task<string> err = proc.StandardError.ReadToEndAsync();
