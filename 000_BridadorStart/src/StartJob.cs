@@ -46,6 +46,7 @@ namespace Bridador.Start
             List<StartJob> lstJobs = new List<StartJob>();
             StatJobs.Add(lstJobs);
             SurveyJobs.Add(lstJobs, "Bridador.Survey", "调查");
+            SurveyOperJobs.Add(lstJobs);
             SurveyAlterJobs.Add(lstJobs);
             return lstJobs;
         }

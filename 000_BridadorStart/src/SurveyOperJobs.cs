@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+namespace Bridador.Start
+{
+    /// <summary>
+    /// 003中不以窗体、工具或“…Oper”入口出现的操作类：各自按其代码的要求创建并调用入口
+    /// </summary>
+    public static partial class SurveyOperJobs
+    {
+        public static void Add(List<StartJob> lstJobs)
+        {
+            AddA(lstJobs);
+            AddB(lstJobs);
+        }
+
+        static partial void AddA(List<StartJob> lstJobs);
+
+        static partial void AddB(List<StartJob> lstJobs);
+    }
+}
