@@ -219,13 +219,13 @@ namespace Bridador.BaseGisOper
             if (acls != null)
             {
                 AnnotationCls aclsNew = new AnnotationCls(db);
-                return aclsNew.Create(strName, iDsID, acls.SrID, acls.Fields) > 0 ? aclsNew : null;
+                return aclsNew.Create(strName, iDsID, SrIDIn(acls, db), acls.Fields) > 0 ? aclsNew : null;
             }
             SFeatureCls sfcls = cls as SFeatureCls;
             if (sfcls != null)
             {
                 SFeatureCls sfclsNew = new SFeatureCls(db);
-                return sfclsNew.Create(strName, sfcls.GeomType, iDsID, sfcls.SrID, sfcls.Fields) > 0 ? sfclsNew : null;
+                return sfclsNew.Create(strName, sfcls.GeomType, iDsID, SrIDIn(sfcls, db), sfcls.Fields) > 0 ? sfclsNew : null;
             }
             ObjectCls ocls = cls as ObjectCls;
             if (ocls != null)
@@ -234,6 +234,19 @@ namespace Bridador.BaseGisOper
                 return oclsNew.Create(strName, iDsID, ocls.Fields) > 0 ? oclsNew : null;
             }
             return null;
+        }
+
+        /// <summary>
+        /// 源类的参照系在库db中的ID：另一个库的参照系先加入db
+        /// </summary>
+        private static int SrIDIn(IVectorCls cls, DataBase db)
+        {
+            if (cls.GDataBase == null || cls.GDataBase == db)
+            {
+                return cls.SrID;
+            }
+            MapGIS.GeoObjects.SpatialRef.SRefData sref = cls.GDataBase.SpatialRefMng.Get(cls.SrID);
+            return sref == null ? 0 : db.SpatialRefMng.AppendEx(sref);
         }
 
         /// <summary>

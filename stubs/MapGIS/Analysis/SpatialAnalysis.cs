@@ -148,7 +148,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
         /// <summary>裁剪：cls1被cls2裁剪，保留内部（OverlayType为Erase类时保留外部）</summary>
         public bool SP_Clip(IVectorCls cls1, IVectorCls cls2, IVectorCls clsDes, OverlayOption option)
         {
-            return Clip(cls1, cls2, clsDes, option != null && option.OverlayType == OverlayType.Erase);
+            // 裁剪时 Erase 与 Union 均为外裁(保留裁剪范围以外的部分)，其余为内裁
+            return Clip(cls1, cls2, clsDes, option != null && (option.OverlayType == OverlayType.Erase || option.OverlayType == OverlayType.Union));
         }
 
         public bool Clip(IVectorCls cls1, IVectorCls cls2, IVectorCls clsDes, OverlayOption option)
@@ -402,12 +403,30 @@ namespace MapGIS.Analysis.SpatialAnalysis
             }
             if (bUserFld || sfDes.Count > 0)
             {
+                // 已有属性结构的空结果类补上两类叠加的属性(含另一类加0的同名字段)与源对象ID字段
+                if (sfDes.Count == 0 && flds.FindField(FidClass2) >= 0 && sfDes.Fields.FindField(FidClass2) < 0)
+                {
+                    Fields fldsDes = sfDes.Fields;
+                    for (int i = 0; i < flds.Count; i++)
+                    {
+                        if (fldsDes.FindField(flds.GetItem(i).FieldName) < 0)
+                        {
+                            fldsDes.AppendField(flds.GetItem(i).Clone());
+                        }
+                    }
+                    sfDes.Fields = fldsDes;
+                }
                 return true;
             }
             DataBase db = sfDes.GDataBase;
             string strName = sfDes.Name;
             GeomType type = sfDes.GeomType == GeomType.Unknown && src != null ? src.GeomType : sfDes.GeomType;
             int iDsId = sfDes.DsID, iSrId = sfDes.SrID, iClsId = sfDes.ClsID;
+            if (iSrId <= 0 && src != null && src.SrID > 0 && src.GDataBase != null)
+            {
+                // 未设参照系的结果类取源类的参照系（按名称登记到结果类所在的库）
+                iSrId = db.SpatialRefMng.AppendEx(src.GDataBase.SpatialRefMng.Get(src.SrID));
+            }
             sfDes.Close();
             db.DeleteXCls(XClsType.SFCls, iClsId);
             return sfDes.Create(strName, type, iDsId, iSrId, flds) > 0;
