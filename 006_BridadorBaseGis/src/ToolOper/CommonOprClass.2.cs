@@ -80,7 +80,7 @@ namespace Bridador.ToolOper
         }
 
         /// <summary>
-        /// 两区类叠加写入结果类：每块带 GIS_FID_Class1、GIS_FID_Class2(不在该类中为 -1)及两类的属性(同名取类1)
+        /// 两区类叠加写入结果类：每块带 GIS_FID_Class1、GIS_FID_Class2(不在该类中为 -1)及两类的属性(类2中与类1同名的字段名后加0)
         /// </summary>
         public static bool GetSpatialAnalyisResult(SFeatureCls sfcls1, SFeatureCls sfcls2, SFeatureCls sfclsResult, OverlayType type, double dTolerance)
         {
@@ -93,9 +93,12 @@ namespace Bridador.ToolOper
             {
                 for (int i = 0; fldsSrc != null && i < fldsSrc.Count; i++)
                 {
-                    if (!fldsSrc[i].FieldName.StartsWith("mp") && flds.FindField(fldsSrc[i].FieldName) < 0)
+                    string strName = ResultFldName(sfcls1, fldsSrc == sfcls1.Fields ? null : sfcls2, fldsSrc[i].FieldName);
+                    if (!strName.StartsWith("mp") && flds.FindField(strName) < 0)
                     {
-                        flds.AppendField(fldsSrc[i].Clone());
+                        Field fld = fldsSrc[i].Clone();
+                        fld.FieldName = strName;
+                        flds.AppendField(fld);
                     }
                 }
             }
@@ -158,6 +161,14 @@ namespace Bridador.ToolOper
             return dic;
         }
 
+        /// <summary>
+        /// 叠加结果中的字段名：类2(sfcls2非null)中与类1同名的字段名后加0
+        /// </summary>
+        private static string ResultFldName(SFeatureCls sfcls1, SFeatureCls sfcls2, string strName)
+        {
+            return sfcls2 != null && sfcls1.Fields != null && sfcls1.Fields.FindField(strName) >= 0 ? strName + "0" : strName;
+        }
+
         private static void AppendPiece(SFeatureCls sfclsResult, NtsGeometry g, SFeatureCls sfcls1, long lOid1, SFeatureCls sfcls2, long lOid2)
         {
             Record rcd = new Record();
@@ -167,9 +178,10 @@ namespace Bridador.ToolOper
                 Record rcdSrc = kv.Key == null ? null : kv.Key.GetAtt(kv.Value);
                 for (int i = 0; rcdSrc != null && i < rcdSrc.Fields.Count; i++)
                 {
-                    if (rcd.Fields.FindField(rcdSrc.Fields[i].FieldName) >= 0)
+                    string strName = ResultFldName(sfcls1, kv.Key == sfcls1 ? null : sfcls2, rcdSrc.Fields[i].FieldName);
+                    if (rcd.Fields.FindField(strName) >= 0)
                     {
-                        rcd.SetFldValByName(rcdSrc.Fields[i].FieldName, rcdSrc.get_FldVal(i));
+                        rcd.SetFldValByName(strName, rcdSrc.get_FldVal(i));
                     }
                 }
             }

@@ -425,7 +425,7 @@ namespace MapGIS.GeoObjects.Geometry
             return m_dots.SetItem(i, dot);
         }
 
-        /// <summary>在第i个点前插入点序列（-1 为末尾）</summary>
+        /// <summary>在第i个点前插入点序列（-1 为首点之前，超出点数为末尾）</summary>
         public bool Insert(int i, Dots dots)
         {
             return Insert(i, dots.To3D());
@@ -433,10 +433,7 @@ namespace MapGIS.GeoObjects.Geometry
 
         public bool Insert(int i, Dots3D dots)
         {
-            if (i < 0 || i > m_dots.Count)
-            {
-                i = m_dots.Count;
-            }
+            i = Math.Max(0, Math.Min(i, m_dots.Count));
             m_dots.m_lstDot.InsertRange(i, dots.m_lstDot);
             return true;
         }
