@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using System.Text;
+using Bridador.BaseOper;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
@@ -16,7 +19,7 @@ namespace Bridador.Start
     public static class SampleWorkspace
     {
         /// <summary>
-        /// 返回样例地理数据库文件；不存在时在地理数据库文件夹中由文本建成，旁边建空的业务库 data.db
+        /// 返回样例地理数据库文件；不存在时在地理数据库文件夹中由文本建成，旁边建业务库 data.db
         /// </summary>
         public static string Ensure()
         {
@@ -26,14 +29,14 @@ namespace Bridador.Start
                 return strFile;
             }
             string strText = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt");
-            Build(strText, strFile);
             SQLiteConnection.CreateFile(Path.Combine(Server.GdbDir, "data.db"));
+            Build(strText, strFile);
             return strFile;
         }
 
         /// <summary>
         /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”；
-        /// “参照系|名称|中央经线|带号”给其后的类设参照系
+        /// “参照系|名称|中央经线|带号”给其后的类设参照系；“表|表名|字段名:Str,...”其后每行“字段值|...”写入旁边业务库 data.db 的表
         /// </summary>
         public static void Build(string strText, string strFile)
         {
@@ -42,8 +45,12 @@ namespace Bridador.Start
             SFeatureCls sfcls = null;
             Fields flds = null;
             int iSrId = 0;
+            string strTbl = null;
+            List<string> lstTblFlds = null;
+            SQLiteConnection conn = new SQLiteConnection(string.Format("Data Source={0};Version=3;", Path.Combine(Path.GetDirectoryName(strFile), "data.db")));
             try
             {
+                conn.Open();
                 foreach (string strLine in File.ReadAllLines(strText, Encoding.UTF8))
                 {
                     if (strLine.Trim().Length == 0 || strLine.StartsWith("#"))
@@ -57,8 +64,21 @@ namespace Bridador.Start
                         iSrId = db.SpatialRefMng.Append(sref);
                         continue;
                     }
+                    if (arrParts[0] == "表")
+                    {
+                        strTbl = arrParts[1];
+                        lstTblFlds = arrParts[2].Split(',').Select(f => f.Split(':')[0]).ToList();
+                        new SQLiteCommand(string.Format("create table {0} ({1})", strTbl, string.Join(",", lstTblFlds.Select(f => "[" + f + "] text"))), conn).ExecuteNonQuery();
+                        continue;
+                    }
+                    if (strTbl != null && arrParts[0] != "类")
+                    {
+                        new InsertSqlite(conn).Insert(strTbl, lstTblFlds, new[] { arrParts.Cast<object>().ToArray() });
+                        continue;
+                    }
                     if (arrParts[0] == "类")
                     {
+                        strTbl = null;
                         if (sfcls != null)
                         {
                             sfcls.Close();
@@ -87,6 +107,7 @@ namespace Bridador.Start
             }
             finally
             {
+                conn.Close();
                 if (sfcls != null)
                 {
                     sfcls.Close();

@@ -11,10 +11,13 @@ namespace Bridador.Start
         {
             AddA(lstJobs);
             AddB(lstJobs);
+            AddC(lstJobs);
         }
 
         static partial void AddA(List<StartJob> lstJobs);
 
         static partial void AddB(List<StartJob> lstJobs);
+
+        static partial void AddC(List<StartJob> lstJobs);
     }
 }

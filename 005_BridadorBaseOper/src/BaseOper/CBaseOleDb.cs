@@ -89,7 +89,26 @@ namespace Bridador.BaseOper
             {
                 strConn = strConn.TrimEnd(' ', ';') + ";FailIfMissing=True";
             }
-            return new SQLiteConnection(strConn);
+            SQLiteConnection conn = new SQLiteConnection(strConn);
+            conn.StateChange += (s, e) =>
+            {
+                if (e.CurrentState == ConnectionState.Open)
+                {
+                    conn.BindFunction(new SQLiteFunctionAttribute("len", 1, FunctionType.Scalar), new SQLiteLen());
+                }
+            };
+            return conn;
+        }
+
+        /// <summary>
+        /// 业务库的条件按Access方言写：SQLite连接上补Access的len(字符串长度)
+        /// </summary>
+        private class SQLiteLen : SQLiteFunction
+        {
+            public override object Invoke(object[] args)
+            {
+                return args[0] == null || args[0] is DBNull ? (object)DBNull.Value : args[0].ToString().Length;
+            }
         }
 
         /// <summary>
