@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Bridador.BaseOper;
 using MapGIS.PluginEngine;
 
 namespace Bridador.Start
@@ -43,6 +47,7 @@ namespace Bridador.Start
     {
         public static List<StartJob> GetAll()
         {
+            LoadPlugins();
             List<StartJob> lstJobs = new List<StartJob>();
             StatJobs.Add(lstJobs);
             SurveyJobs.Add(lstJobs, "Bridador.Survey", "调查");
@@ -50,5 +55,29 @@ namespace Bridador.Start
             SurveyAlterJobs.Add(lstJobs);
             return lstJobs;
         }
+
+        /// <summary>
+        /// 如宿主加载插件：按变更插件自己的路径写法（配置文件夹所在的文件夹加“\文件名”）加载它，
+        /// 插件再按同一路径取其引擎、交互工具与变更操作的类时得到的是同一个程序集
+        /// </summary>
+        public static void LoadPlugins()
+        {
+            string strConfig = BaseOperate.GetMainConfigPath();
+            Assembly.LoadFile(strConfig.Substring(0, strConfig.LastIndexOf('\\')) + "\\Bridador.SurveyAlter.dll");
+            // 插件的本机函数库在程序文件夹（如 Windows 先在程序文件夹找 DLL）：先按路径载入，插件按库名调用时即用它
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                foreach (string strLib in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "libBase*.so"))
+                {
+                    dlopen(strLib, RTLD_NOW | RTLD_GLOBAL);
+                }
+            }
+        }
+
+        private const int RTLD_NOW = 0x2;
+        private const int RTLD_GLOBAL = 0x100;
+
+        [DllImport("libdl.so.2")]
+        private static extern IntPtr dlopen(string strFile, int nMode);
     }
 }

@@ -12,6 +12,8 @@ namespace Bridador.Start
             AddA(lstJobs);
             AddB(lstJobs);
             AddC(lstJobs);
+            AddD(lstJobs);
+            AddE(lstJobs);
         }
 
         static partial void AddA(List<StartJob> lstJobs);
@@ -19,5 +21,9 @@ namespace Bridador.Start
         static partial void AddB(List<StartJob> lstJobs);
 
         static partial void AddC(List<StartJob> lstJobs);
+
+        static partial void AddD(List<StartJob> lstJobs);
+
+        static partial void AddE(List<StartJob> lstJobs);
     }
 }

@@ -240,7 +240,8 @@ namespace Bridador.BaseDC
                 return new MapSheetObject(strCode, "", "A", dLon0, dLat0, 6, 4, 0);
             }
             double dx = s_arrSpan[nScaleIndex, 0] / 3600, dy = s_arrSpan[nScaleIndex, 1] / 3600;
-            int nRow = (int)Math.Floor((dLat0 + 4 - dLat) / dy) + 1, nCol = (int)Math.Floor((dLon - dLon0) / dx) + 1;
+            // 图幅含其西、南图廓(左下角)：行号自北向南、列号自西向东
+            int nRow = (int)Math.Round(4 / dy) - (int)Math.Floor((dLat - dLat0) / dy + 1e-9), nCol = (int)Math.Floor((dLon - dLon0) / dx + 1e-9) + 1;
             nRow = Math.Max(1, Math.Min(nRow, (int)Math.Round(4 / dy)));
             string strFmt = nScaleIndex >= 8 ? "{0:0000}{1:0000}" : "{0:000}{1:000}";
             strCode += chScale + string.Format(strFmt, nRow, nCol);

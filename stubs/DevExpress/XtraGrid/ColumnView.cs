@@ -259,7 +259,8 @@ namespace DevExpress.XtraGrid.Views.Base
             if (lst.Count == 0) return;
             lst.Sort((a, b) => a.GroupIndex.CompareTo(b.GroupIndex));
             List<string> lstSort = new List<string>();
-            foreach (GridColumn c in lst) lstSort.Add("[" + c.FieldName + "]");
+            // Mono 的 BindingSource 按原名找列，不认方括号
+            foreach (GridColumn c in lst) lstSort.Add(c.FieldName);
             string strSort = string.Join(",", lstSort.ToArray());
             if (m_bs.Sort != strSort) m_bs.Sort = strSort;
         }

@@ -173,7 +173,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
             }
             Dictionary<string, string> dicA, dicB;
             Fields flds = JoinFields(cls1.Fields, null, out dicA, out dicB);
-            if (!PrepareDes(sfDes, flds, cls1 as ClsStore))
+            // 裁剪结果取被裁类的属性结构
+            if (!PrepareDes(sfDes, flds, cls1 as ClsStore, true))
             {
                 return false;
             }
@@ -389,8 +390,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
             return dic;
         }
 
-        /// <summary>空的目标类按结果字段重建；已有字段时按名写入</summary>
-        internal static bool PrepareDes(SFeatureCls sfDes, Fields flds, ClsStore src)
+        /// <summary>空的目标类(bSrcFlds为真时：无图元的目标类)按结果字段重建；已有字段时按名写入</summary>
+        internal static bool PrepareDes(SFeatureCls sfDes, Fields flds, ClsStore src, bool bSrcFlds = false)
         {
             if (!sfDes.HasOpened)
             {
@@ -401,7 +402,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
             {
                 bUserFld |= !s_setSysFld.Contains(sfDes.Fields.GetItem(i).FieldName);
             }
-            if (bUserFld || sfDes.Count > 0)
+            if (bUserFld && !bSrcFlds || sfDes.Count > 0)
             {
                 // 已有属性结构的空结果类补上两类叠加的属性(含另一类加0的同名字段)与源对象ID字段
                 if (sfDes.Count == 0 && flds.FindField(FidClass2) >= 0 && sfDes.Fields.FindField(FidClass2) < 0)

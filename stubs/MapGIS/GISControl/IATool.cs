@@ -201,7 +201,8 @@ namespace MapGIS.GISControl.IATool
                 }
                 foreach (MapLayer layer in lstLayer)
                 {
-                    if (m_lstFilter != null && !m_lstFilter.Contains(layer.Name))
+                    // 过滤图层按图层名或图层的URL给出
+                    if (m_lstFilter != null && !m_lstFilter.Contains(layer.Name) && !m_lstFilter.Contains(layer.URL))
                     {
                         continue;
                     }
@@ -229,6 +230,10 @@ namespace MapGIS.GISControl.IATool
                     }
                     selSet.Append(layer, lstId);
                 }
+            }
+            if (map != null)
+            {
+                map.SetSelectSet(selSet);
             }
             if (Selected != null)
             {

@@ -286,16 +286,31 @@ namespace MapGIS.GeoDataBase
             string strTmp = Name + "_upd";
             StringBuilder sbCreate = new StringBuilder("CREATE TABLE " + Quote(strTmp) + " (" + SysCols);
             StringBuilder sbCols = new StringBuilder("OID, mpGeom, mpInfo, mpXMin, mpYMin, mpXMax, mpYMax");
+            StringBuilder sbSel = new StringBuilder(sbCols.ToString());
+            // 原表的列（调用方可能已就地改了本类的字段集）
+            HashSet<string> setOld = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            using (SQLiteCommand cmd = m_db.Cmd("SELECT * FROM " + Quote(Name) + " LIMIT 0"))
+            using (SQLiteDataReader reader = cmd.ExecuteReader())
+            {
+                for (int i = 0; i < reader.FieldCount; i++)
+                {
+                    setOld.Add(reader.GetName(i));
+                }
+            }
             foreach (Field fld in fldsNew.m_lstFld)
             {
                 sbCreate.Append(", ").Append(Quote(fld.FieldName)).Append(' ').Append(SqlType(fld.FieldType));
-                if (fldsOld.FindField(fld.FieldName) >= 0)
+                // 同名字段，或替换了原字段的字段，接过原值
+                string strOld = setOld.Contains(fld.FieldName) ? fld.FieldName : fld.FromName != null && setOld.Contains(fld.FromName) ? fld.FromName : null;
+                fld.FromName = null;
+                if (strOld != null)
                 {
                     sbCols.Append(", ").Append(Quote(fld.FieldName));
+                    sbSel.Append(", ").Append(Quote(strOld));
                 }
             }
             m_db.Exec(sbCreate.Append(')').ToString());
-            m_db.Exec("INSERT INTO " + Quote(strTmp) + " (" + sbCols + ") SELECT " + sbCols + " FROM " + Quote(Name));
+            m_db.Exec("INSERT INTO " + Quote(strTmp) + " (" + sbCols + ") SELECT " + sbSel + " FROM " + Quote(Name));
             m_db.Exec("DROP TABLE " + Quote(Name));
             m_db.Exec("ALTER TABLE " + Quote(strTmp) + " RENAME TO " + Quote(Name));
             m_flds = fldsNew;

@@ -155,6 +155,10 @@ namespace MapGIS.GeoDataBase
                 {
                     return false;
                 }
+                if (ClsID <= 0)
+                {
+                    m_db.m_iOpenCls++;
+                }
                 ClsID = iClsId;
                 Name = reader.GetString(0);
                 GeomType = (GeomType)reader.GetInt32(1);
@@ -298,8 +302,10 @@ namespace MapGIS.GeoDataBase
 
         public bool Close()
         {
+            // 库已释放而等本类关闭的临时库，在其最后一个打开的类关闭时删除
+            bool bFree = ClsID > 0 && m_db != null && --m_db.m_iOpenCls == 0 && m_db.m_bFreePending;
             ClsID = 0;
-            return true;
+            return !bFree || DataBase.FreeTempDB(m_db);
         }
 
         public void Dispose()
@@ -444,7 +450,9 @@ namespace MapGIS.GeoDataBase
             {
                 return null;
             }
-            return InfoText.ReadInfo((string)m_db.Scalar("SELECT mpInfo FROM " + Quote(Name) + " WHERE OID=@p0", lOid));
+            // 写入时未给图形参数的区、线、点图元取该类几何的缺省参数
+            GeomInfo info = InfoText.ReadInfo((string)m_db.Scalar("SELECT mpInfo FROM " + Quote(Name) + " WHERE OID=@p0", lOid));
+            return info ?? (GeomType == GeomType.Reg ? new RegInfo() : GeomType == GeomType.Lin ? new LinInfo() : GeomType == GeomType.Pnt ? (GeomInfo)new PntInfo() : null);
         }
 
         public Record GetAtt(long lOid)

@@ -50,11 +50,28 @@ namespace MapGIS.GeoDataBase
             return db.Open(Server.GdbPath("Temp_" + Guid.NewGuid().ToString("N"))) ? db : null;
         }
 
+        /// <summary>本库对象上打开着的类数；释放时还有打开的类则记下，待其都关闭(或程序退出)时再删</summary>
+        internal int m_iOpenCls;
+        internal bool m_bFreePending;
+
         public static bool FreeTempDB(DataBase db)
         {
             if (db == null)
             {
                 return false;
+            }
+            if (db.m_iOpenCls > 0)
+            {
+                if (!db.m_bFreePending)
+                {
+                    db.m_bFreePending = true;
+                    AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+                    {
+                        db.m_iOpenCls = 0;
+                        FreeTempDB(db);
+                    };
+                }
+                return true;
             }
             string strPath = db.FilePath;
             db.Close();

@@ -116,7 +116,7 @@ namespace MapGIS.GeoMap
         Selectable = 2,
         AllVisible = 3,
         ANNOCATION_LAYER = 4,
-        CurrentEditableLayer = Editable,
+        CurrentEditableLayer = Selectable,
         SELECT_LAYER_ALLOWED = Selectable,
         SELONLY = Selectable,
         ST_SLCT_TOP = Selectable,

@@ -39,6 +39,9 @@ namespace MapGIS.GeoMap
             m_dicProperty[strKey] = strValue;
             return true;
         }
+
+        /// <summary>全部扩展属性（文档存盘时写出）</summary>
+        internal Dictionary<string, string> Properties { get { return m_dicProperty; } }
     }
 
     /// <summary>图层：持有其数据类和状态</summary>

@@ -304,6 +304,7 @@ namespace MapGIS.GeoMap
         public bool New()
         {
             m_maps.Clear();
+            Properties.Clear();
             m_strPath = null;
             return true;
         }
@@ -327,6 +328,10 @@ namespace MapGIS.GeoMap
             System.Xml.Linq.XElement root = System.Xml.Linq.XElement.Load(strPath);
             New();
             Title = (string)root.Attribute("title");
+            foreach (System.Xml.Linq.XElement xProp in root.Elements("Property"))
+            {
+                SetPropertyEx((string)xProp.Attribute("key"), (string)xProp.Attribute("value"));
+            }
             foreach (System.Xml.Linq.XElement xMap in root.Elements("Map"))
             {
                 Map map = new Map { Name = (string)xMap.Attribute("name") };
@@ -355,6 +360,10 @@ namespace MapGIS.GeoMap
         public bool SaveAs(string strPath)
         {
             System.Xml.Linq.XElement root = new System.Xml.Linq.XElement("Document", new System.Xml.Linq.XAttribute("title", Title ?? ""));
+            foreach (KeyValuePair<string, string> kv in Properties)
+            {
+                root.Add(new System.Xml.Linq.XElement("Property", new System.Xml.Linq.XAttribute("key", kv.Key), new System.Xml.Linq.XAttribute("value", kv.Value ?? "")));
+            }
             for (int i = 0; i < m_maps.Count; i++)
             {
                 Map map = m_maps.GetMap(i);

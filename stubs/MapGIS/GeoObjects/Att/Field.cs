@@ -77,6 +77,8 @@ namespace MapGIS.GeoObjects.Att
         public int FieldLength { get; set; } = 255;
         public int FieldOffset { get; set; }
         public int PtcPosition { get; set; }
+        /// <summary>在类的字段集中替换了的原字段名：改结构时接过原字段的值</summary>
+        internal string FromName { get; set; }
         public int Editable { get; set; } = 1;
         public bool PtFlag { get; set; }
 
@@ -202,7 +204,9 @@ namespace MapGIS.GeoObjects.Att
             {
                 return false;
             }
-            m_lstFld[i] = fld;
+            Field fldNew = fld.Clone();
+            fldNew.FromName = m_lstFld[i].FromName ?? m_lstFld[i].FieldName;
+            m_lstFld[i] = fldNew;
             return true;
         }
 

@@ -189,7 +189,9 @@ namespace MapGIS.GeoObjects.Geometry
             {
                 return null;
             }
-            return GeomUtil.FromNts(fun(GeomUtil.Valid(a), GeomUtil.Valid(b)));
+            // 结果为空（如不相交、差为空）时返回null，调用方以null判断
+            NtsGeometry g = fun(GeomUtil.Valid(a), GeomUtil.Valid(b));
+            return g.IsEmpty ? null : GeomUtil.FromNts(g);
         }
 
         /// <summary>缓冲区（左右半径取大者）</summary>
