@@ -30,19 +30,21 @@ namespace Bridador.Start
             }
             string strText = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt");
             SQLiteConnection.CreateFile(Path.Combine(Server.GdbDir, "data.db"));
+            // 工作空间的设置：系统库（变更项目等表所在）即旁边的业务库，地图文档旁的程序由它找库
+            File.WriteAllText(Path.Combine(Server.GdbDir, "SysSet.ini"), "[系统库]\r\n数据库=data.db\r\n");
             Build(strText, strFile);
             return strFile;
         }
 
         /// <summary>
-        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”；
+        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”（几何类型 Tab 为对象类，WKT 留空）；
         /// “参照系|名称|中央经线|带号”给其后的类设参照系；“表|表名|字段名:Str,...”其后每行“字段值|...”写入旁边业务库 data.db 的表
         /// </summary>
         public static void Build(string strText, string strFile)
         {
             DataBase db = new DataBase();
             db.Open(strFile);
-            SFeatureCls sfcls = null;
+            ClsStore cls = null;
             Fields flds = null;
             int iSrId = 0;
             string strTbl = null;
@@ -60,7 +62,7 @@ namespace Bridador.Start
                     string[] arrParts = strLine.Split('|');
                     if (arrParts[0] == "参照系")
                     {
-                        SRefData sref = new SRefData { SRSName = arrParts[1], GCSName = "CGCS2000", ProjName = "Gauss", Lon = double.Parse(arrParts[2]), Zone = int.Parse(arrParts[3]), ZoneType = 3, X = 500000 };
+                        SRefData sref = new SRefData { SRSName = arrParts[1], GCSName = "CGCS2000", ProjName = "Gauss", Lon = double.Parse(arrParts[2]), Zone = int.Parse(arrParts[3]), ZoneType = 3 };
                         iSrId = db.SpatialRefMng.Append(sref);
                         continue;
                     }
@@ -79,9 +81,9 @@ namespace Bridador.Start
                     if (arrParts[0] == "类")
                     {
                         strTbl = null;
-                        if (sfcls != null)
+                        if (cls != null)
                         {
-                            sfcls.Close();
+                            cls.Close();
                         }
                         flds = new Fields();
                         foreach (string strFld in arrParts[3].Split(','))
@@ -89,12 +91,20 @@ namespace Bridador.Start
                             string[] arrFld = strFld.Split(':');
                             flds.AppendField(new Field { FieldName = arrFld[0], FieldType = (FieldType)Enum.Parse(typeof(FieldType), arrFld[1]) });
                         }
-                        sfcls = new SFeatureCls(db);
+                        if (arrParts[2] == "Tab")
+                        {
+                            ObjectCls ocls = new ObjectCls(db);
+                            ocls.Create(arrParts[1], 0, flds);
+                            cls = ocls;
+                            continue;
+                        }
+                        SFeatureCls sfcls = new SFeatureCls(db);
                         sfcls.Create(arrParts[1], (GeomType)Enum.Parse(typeof(GeomType), arrParts[2]), 0, iSrId, flds);
+                        cls = sfcls;
                         continue;
                     }
                     Record rcd = new Record();
-                    rcd.Fields = sfcls.Fields;
+                    rcd.Fields = cls.Fields;
                     for (int i = 1; i < arrParts.Length; i++)
                     {
                         if (arrParts[i].Length > 0)
@@ -102,15 +112,22 @@ namespace Bridador.Start
                             rcd.SetFldValByName(flds.GetItem(i - 1).FieldName, arrParts[i]);
                         }
                     }
-                    sfcls.Append(GeomUtil.FromWkt(arrParts[0]), rcd, null);
+                    if (cls is ObjectCls)
+                    {
+                        ((ObjectCls)cls).Append(rcd);
+                    }
+                    else
+                    {
+                        ((SFeatureCls)cls).Append(GeomUtil.FromWkt(arrParts[0]), rcd, null);
+                    }
                 }
             }
             finally
             {
                 conn.Close();
-                if (sfcls != null)
+                if (cls != null)
                 {
-                    sfcls.Close();
+                    cls.Close();
                 }
                 db.Close();
             }

@@ -39,8 +39,9 @@ namespace Bridador.Start
                         break;
                     }
                 }
+                // 各项给监测图斑加了字段：按URL重新打开类读结果
                 return string.Join("; ", lstItems.Select(i => i.StrItemName + ":" + i.EnumProgressStatus)) + "\n监测图斑: "
-                    + ReadFlds(BaseMapOper.bridadorMapGetsfcls(map, "监测图斑"), "图斑编号", "水田面积", "旱地面积", "建设用地面积", "基本农田面积");
+                    + ReadFlds(MapGIS.UI.Controls.GDBURLHelp.OpenXCls(BaseMapOper.bridadorMapGetsfcls(map, "监测图斑").URL) as SFeatureCls, "图斑编号", "水田面积", "旱地面积", "建设用地面积", "基本农田面积");
             }));
             lstJobs.Add(new StartJob(PartA, "Assigment_Pzwjstd_Progress.assigment", c =>
             {

@@ -1,9 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Bridador.BaseGisOper;
+using Bridador.BaseStat;
 using Bridador.Survey;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoMap;
@@ -33,20 +36,24 @@ namespace Bridador.Start
             }));
             lstJobs.Add(new StartJob("调查操作", "PickUpJbntOper.PickUpJbntFromTb", c =>
             {
-                // 专题模板库（框架配置文件夹下的SurveyTable.hdf，含永久基本农田图斑的模板类YJJBNTTB）如安装所做由文本建成
-                string strHdf = BaseGlobalOper.bridadorGetCurSystemHdfFilePath();
-                if (!File.Exists(strHdf))
-                {
-                    string strTmp = Path.Combine(Server.GdbDir, Path.GetFileName(strHdf));
-                    SampleWorkspace.Build(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "SurveyTable.txt"), strTmp);
-                    File.Copy(strTmp, strHdf);
-                }
+                // 专题模板库中有永久基本农田图斑的模板类YJJBNTTB
+                EnsureSurveyTable();
                 // 对“将覆盖原永久基本农田图斑”答“是”
                 AnswerD("提示", DialogResult.Yes);
                 int iRslt = new PickUpJbntOper().PickUpJbntFromTb("永久基本农田保护片块");
                 return "PickUpJbntFromTb=" + iRslt + "：永久基本农田图斑 " + ReadFlds(BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "永久基本农田图斑"),
                     "要素代码", "地类编码", "座落单位代码", "基本农田图斑面积", "基本农田面积");
             }));
+            // 规划范围内的土地利用现状：地类图斑与范围叠加、面积平衡后入统计库，按配置的语句汇入基础表
+            AddLuD(lstJobs, "StatKFYQxzDltb", "KFYQXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatKFYQxzDltb(p, t, ht, new StatInfor()), "开发园区");
+            AddLuD(lstJobs, "StatKFYQ_xz_GXFW_Dltb", "KFYQGXFWXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatKFYQ_xz_GXFW_Dltb(p, t, ht, new StatInfor()), "开发园区管辖范围");
+            AddLuD(lstJobs, "StatCSKFBJxz_Dltb", "CSKFBJXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatCSKFBJxz_Dltb(p, t, ht, new StatInfor()), "城市开发边界");
+            AddLuD(lstJobs, "StatSTBHHXxz_Dltb", "STBHHXXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatSTBHHXxz_Dltb(p, t, ht, new StatInfor()), "生态保护红线");
+            AddLuD(lstJobs, "StatZRBHQxz_Dltb", "ZRBHQXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatZRBHQxz_Dltb(p, t, ht, new StatInfor()), "自然保护区", "风景名胜区");
+            AddLuD(lstJobs, "StatCMTXDxz_Dltb", "CMTXDXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatCMTXDxz_Dltb(p, t, ht, new StatInfor()), "采煤塌陷地", "永久基本农田图斑");
+            // 比率模式：范围内各块按原图斑的图斑面积与图面积之比折算
+            AddLuD(lstJobs, "StatPewyDltb", "KFYQXZ", (c, p, t, ht) => StatBaseTblApi_LU.StatPewyDltb(p, t, BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "地类图斑"),
+                BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "开发园区"), "开发区范围土地利用现状", "开发园区", true));
         }
 
         /// <summary>
@@ -65,6 +72,27 @@ namespace Bridador.Start
                 }
             };
             timer.Start();
+        }
+
+        /// <summary>
+        /// StatBaseTblApi_LU的统计：如统计引擎，在专题TDLY的统计库中建好基础表strTblName，并按“图层名+序号”给出地类图斑与各范围图层；返回基础表各行
+        /// </summary>
+        private static void AddLuD(List<StartJob> lstJobs, string strMethod, string strTblName, Func<StartContext, StatPara, string, Hashtable, bool> stat, params string[] arrLyrs)
+        {
+            lstJobs.Add(new StartJob("调查操作", "StatBaseTblApi_LU." + strMethod, c =>
+            {
+                string strConn = StatJobs.NewDb("create table " + strTblName + "(座落单位代码 varchar(19), 地类编码 varchar(5), 图斑地类面积 double)");
+                Hashtable htData = new Hashtable();
+                foreach (string strLyr in new[] { "地类图斑" }.Concat(arrLyrs))
+                {
+                    htData.Add(strLyr + "1", UrlD(c, strLyr));
+                }
+                StatPara statPara = StatJobs.NewPara(strConn, c.ConfigPath);
+                bool bOk = stat(c, statPara, strTblName, htData);
+                statPara.CloseConnections();
+                DataTable dt = StatJobs.Query(strConn, "select * from " + strTblName + " order by 座落单位代码, 地类编码");
+                return strMethod + "=" + bOk + "：" + strTblName + " " + string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
+            }));
         }
 
         private static string UrlD(StartContext c, string strLyr)

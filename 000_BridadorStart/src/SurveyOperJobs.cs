@@ -14,6 +14,7 @@ namespace Bridador.Start
             AddC(lstJobs);
             AddD(lstJobs);
             AddE(lstJobs);
+            AddF(lstJobs);
         }
 
         static partial void AddA(List<StartJob> lstJobs);
@@ -25,5 +26,7 @@ namespace Bridador.Start
         static partial void AddD(List<StartJob> lstJobs);
 
         static partial void AddE(List<StartJob> lstJobs);
+
+        static partial void AddF(List<StartJob> lstJobs);
     }
 }

@@ -412,7 +412,7 @@ namespace Bridador.SurveyAlter
 
             _ctrl.SetBasTool(null);
 
-            InputRegEx tool = new InputRegEx(_ctrl, _lyrLin, null, LinType.FreeCurve);
+            InputRegEx tool = new InputRegEx(_ctrl, _lyrReg, null, LinType.FreeCurve);
             _ctrl.SetBasTool(tool);
 
             tool.InputFinishedEvent += new InputFinishedHandler(tool_InputFinishedEvent);

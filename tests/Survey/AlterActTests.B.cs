@@ -1,6 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Bridador.BaseAlter;
+using Bridador.BaseGisOper;
 using Bridador.Start;
+using Bridador.SurveyAlter;
+using MapGIS.GeoDataBase;
+using Record = MapGIS.GeoObjects.Att.Record;
 using Xunit;
 
 namespace Bridador.Tests.Survey
@@ -9,21 +15,179 @@ namespace Bridador.Tests.Survey
     {
         static partial void AddB()
         {
-            m_dicNotHere.Add("0601属性维护", "样例缺字段：城镇村属性码");
-            m_dicNotHere.Add("增加测点测段用地", "样例缺字段：FROM_STATEID");
-            m_dicNotHere.Add("清空界址点线编辑专题", "样例缺字段：FROM_STATEID");
-            m_dicNotHere.Add("赋行政区", "样例缺字段：FROM_STATEID");
-            m_dicNotHere.Add("图斑属性检查与一致性检查", "样例缺字段：OLD图斑面积");
-            m_dicNotHere.Add("显示面积变化图斑属性", "样例缺字段：OLD图斑面积");
-            m_dicNotHere.Add("赋要素代码", "图层【地类图斑]】缺少要素代码字段");
-            m_dicNotHere.Add("临时用地删除", "获取临时用地数据失败!");
-            m_dicNotHere.Add("临时用地擦除变更范围", "获取变更图层信息失败");
-            m_dicNotHere.Add("临时用地新增变更范围", "获取变更图层信息失败");
-            m_dicNotHere.Add("推土区新增变更范围", "获取变更图层信息失败");
-            m_dicNotHere.Add("拆除未尽区新增变更范围", "获取变更图层信息失败");
-            m_dicNotHere.Add("撤销变更范围", "获取当前变更范围信息失败");
-            m_dicNotHere.Add("其他要素属性赋值", "变更未提交");
-            m_dicNotHere.Add("关联图斑标识码赋值", "变更未提交");
+            m_dicNotHere.Add("清空界址点线编辑专题", "动作不改数据（AO_MG_ClearJxEdit 只清界址编辑专题），提交时无增删，MG_AlterEngine.Commit 不记动作");
+            m_dicNotHere.Add("赋行政区", "动作不改数据（AO_MG_EvaRegion.Oper 只返回 true），提交时无增删，MG_AlterEngine.Commit 不记动作");
+            m_dicNotHere.Add("其他要素属性赋值", "标识码分配（BaseDistributeNum）用 OLE DB（Mono 没有）");
+            m_dicNotHere.Add("临时用地新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
+            m_dicNotHere.Add("推土区新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
+            m_dicNotHere.Add("拆除未尽区新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
+            m_dicNotHere.Add("关联图斑标识码赋值", "提交时的比较（AlterCommitCls 代原生 GetAppendDelectID）只比 Alter\\IA_MultiplyAlterField.xml 所列字段，看不出关联图斑标识码的修改，不提交");
+            m_dicNotHere.Add("增加测点测段用地", "要人在属性窗口改值；缺属性窗口配置 Alter\\AttDlg.xml（字段信息为空），城镇村等用地的字段也不在提交比较的字段中");
+            m_dicNotHere.Add("图斑属性检查与一致性检查", "要人在属性窗口改值；缺属性窗口配置 Alter\\AttDlg.xml，保存时 LyrParm.UpdateRowByDtSingle 找不到字段信息");
+            m_dicNotHere.Add("显示面积变化图斑属性", "要人在属性窗口改值；缺属性窗口配置 Alter\\AttDlg.xml");
+            m_dicNotHere.Add("撤销变更范围", "结果不对：范围内外没分开（两个整块的图斑1，新旧属性各一，图斑面积为0），已关闭的历史图斑又被关闭");
+
+            // 宿主先问“是否自动更新”答“是”（FormDLTBAttOperation）；样例的地类图斑1改为标注203A、与宅基地（203）相邻且同座落的0601
+            m_dicBefore["0601属性维护"] = c =>
+            {
+                GApp.bIsAutoUpdate = true;
+                SetAtt("地类图斑", 1, new Dictionary<string, string> { { "地类编码", "0601" }, { "地类名称", "工业用地" }, { "城镇村属性码", "203A" }, { "座落单位代码", "330102001002" }, { "座落单位名称", "劳动路社区" } });
+            };
+            m_dicCheck["0601属性维护"] = c =>
+            {
+                Assert.Equal("203", Current("地类图斑", "标识码='330102001000001'").Single().GetFldToStr("城镇村属性码"));
+                Assert.Equal("203A", Records("地类图斑", "标识码='330102001000001' and FROM_STATEID>0").Single().GetFldToStr("城镇村属性码"));
+            };
+
+            m_dicCheck["赋要素代码"] = c =>
+            {
+                Assert.Equal("2001010100", Current("地类图斑", "标识码='330102001000001'").Single().GetFldToStr("要素代码"));
+                Assert.Equal(4, Current("地类图斑", "").Count);
+            };
+
+            // 其他要素变更：宿主（其他要素检查窗口）先设好要变更的图元与范围，再执行动作
+            m_dicBefore["临时用地删除"] = c => SetOtherFea(1, null);
+            m_dicCheck["临时用地删除"] = c =>
+            {
+                Assert.Empty(Current("临时用地", ""));
+                Assert.Single(Records("临时用地", "FROM_STATEID>0"));
+            };
+            // 擦除：以地类图斑3（宅基地）为范围擦去样例临时用地在其中的一半
+            m_dicBefore["临时用地擦除变更范围"] = c => SetOtherFea(1, BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").bridadorGetTempClsFromCls(new List<long> { 3 }) as SFeatureCls);
+            m_dicCheck["临时用地擦除变更范围"] = c =>
+            {
+                Record rcd = Current("临时用地", "").Single();
+                Assert.Equal(10000, Convert.ToDouble(rcd.get_FldVal("面积")), 0);
+                Assert.Equal("330102001300001", rcd.GetFldToStr("标识码"));
+            };
+
+            // 撤销变更范围：先有一次变更（赋要素代码改了地类图斑1），宿主再按变更范围层中的范围（AlterBoundInfo）撤销它
+            m_dicBefore["撤销变更范围"] = c =>
+            {
+                long lActID = CommitAct(c, "赋要素代码");
+                new AlterBoundCancel(new AlterBoundInfo { ActId = lActID, OID = 1, strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("变更范围").URL });
+            };
+            m_dicCheck["撤销变更范围"] = c =>
+            {
+                // 范围内的部分恢复为变更前（无要素代码），范围外仍为变更后
+                List<Record> lstCur = Current("地类图斑", "标识码='330102001000001'");
+                Assert.Contains(lstCur, r => r.GetFldToStr("要素代码") == "" && Math.Abs(Convert.ToDouble(r.get_FldVal("图斑面积")) - 10000) < 1);
+                Assert.Contains(lstCur, r => r.GetFldToStr("要素代码") == "2001010100" && Math.Abs(Convert.ToDouble(r.get_FldVal("图斑面积")) - 30000) < 1);
+            };
         }
+
+        [Fact]
+        public void Update0601WithoutMarkedParcelCommitsNothing()
+        {
+            // 样例中没有标注20XA的0601图斑：动作给出原因，不记变更
+            string strMsg;
+            StartContext c;
+            Action<StartContext> before = m_dicBefore["0601属性维护"];
+            m_dicBefore["0601属性维护"] = x => GApp.bIsAutoUpdate = true;
+            try
+            {
+                Assert.Null(RunBehindCheck("0601属性维护", out strMsg, out c));
+            }
+            finally
+            {
+                m_dicBefore["0601属性维护"] = before;
+            }
+            Assert.Contains("不存在地类编码为0601且城镇村属性码为20XA的图元", strMsg);
+        }
+
+        [Fact]
+        public void OtherFeatureDeleteWithoutFeatureCommitsNothing()
+        {
+            // 宿主没有选定要删除的临时用地：动作给出原因，不记变更，临时用地不变
+            string strMsg;
+            StartContext c;
+            Action<StartContext> before = m_dicBefore["临时用地删除"];
+            m_dicBefore["临时用地删除"] = x => SetOtherFea(-1, null);
+            try
+            {
+                Assert.Null(RunBehindCheck("临时用地删除", out strMsg, out c));
+            }
+            finally
+            {
+                m_dicBefore["临时用地删除"] = before;
+            }
+            Assert.Contains("获取临时用地数据失败!", strMsg);
+            Assert.Single(Current("临时用地", ""));
+        }
+
+        #region B组的帮助方法
+
+        /// <summary>
+        /// 其他要素变更的输入（OtherFeaAlterInfo）：要变更的图元（小于1为无）与变更范围
+        /// </summary>
+        private static void SetOtherFea(long lOid, SFeatureCls sfclsReg)
+        {
+            OtherFeaAlterInfo.bShowBGResult = false;
+            OtherFeaAlterInfo.lCurOid = lOid;
+            OtherFeaAlterInfo.sfclsInputReg = sfclsReg;
+        }
+
+        /// <summary>
+        /// 改图层中图元lOid的属性
+        /// </summary>
+        private static void SetAtt(string strLyr, long lOid, Dictionary<string, string> dicVal)
+        {
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr);
+            Record rcd = sfcls.GetAtt(lOid);
+            foreach (KeyValuePair<string, string> kv in dicVal)
+            {
+                rcd.SetFldFromStr(kv.Key, kv.Value);
+            }
+            Assert.True(sfcls.UpdateAtt(lOid, rcd));
+        }
+
+        private static List<Record> Records(string strLyr, string strFilter)
+        {
+            RecordSet rs = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new QueryDef { Filter = strFilter });
+            List<Record> lst = new List<Record>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lst.Add(rs.Att.Clone());
+            }
+            return lst;
+        }
+
+        /// <summary>
+        /// 图层的现状图元（FROM_STATEID为0）中满足条件的记录
+        /// </summary>
+        private static List<Record> Current(string strLyr, string strFilter)
+        {
+            return Records(strLyr, "FROM_STATEID=0" + (strFilter == "" ? "" : " and " + strFilter));
+        }
+
+        /// <summary>
+        /// 图层各现状图元的面积
+        /// </summary>
+        private static List<double> Areas(string strLyr)
+        {
+            RecordSet rs = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new QueryDef { Filter = "FROM_STATEID=0" });
+            List<double> lst = new List<double>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lst.Add(((MapGIS.GeoObjects.Geometry.GeomBase)rs.Geometry).CalArea());
+            }
+            return lst;
+        }
+
+        /// <summary>
+        /// 执行一个（默认交互的）动作并返回其变更动作ID
+        /// </summary>
+        private static long CommitAct(StartContext c, string strAct)
+        {
+            MG_AO_Driver driver = GApp.g_driverobj;
+            Assert.True(driver.CheckEnv(strAct) && driver.InitEngine(), strAct);
+            driver.StartIATool();
+            Interact(c.App.ActiveMapControl, driver.m_AoInfo.aoAiTool);
+            AlterAct act = GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID).Last();
+            Assert.Equal(strAct, act.strActName);
+            return act.lActID;
+        }
+
+        #endregion
     }
 }

@@ -1,6 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Bridador.BaseAlter;
+using Bridador.BaseGisOper;
 using Bridador.Start;
+using Bridador.SurveyAlter;
+using MapGIS.GeoDataBase;
+using MapGIS.GISControl;
 using Xunit;
 
 namespace Bridador.Tests.Survey
@@ -9,21 +16,104 @@ namespace Bridador.Tests.Survey
     {
         static partial void AddC()
         {
-            m_dicNotHere.Add("删除宗地", "变更未提交");
-            m_dicNotHere.Add("提取权利人", "变更未提交");
-            m_dicNotHere.Add("显示宗地属性", "变更未提交");
-            m_dicNotHere.Add("分页显示属性", "变更未提交");
-            m_dicNotHere.Add("新增宗地", "NullReferenceException");
-            m_dicNotHere.Add("新增宗地(区域)", "变更未提交");
-            m_dicNotHere.Add("新增点显示属性", "NullReferenceException");
-            m_dicNotHere.Add("区域新增地类图斑", "变更未提交");
-            m_dicNotHere.Add("地类图斑工作分类变更", "变更未提交");
-            m_dicNotHere.Add("移除范围外图斑", "变更未提交");
-            m_dicNotHere.Add("范围划归", "变更未提交");
-            m_dicNotHere.Add("裁剪图层", "变更未提交");
-            m_dicNotHere.Add("合并地类图斑", "不符合合并要求，至少选中两个图元");
-            m_dicNotHere.Add("地类图斑合并", "变更未提交");
-            m_dicNotHere.Add("合并相邻属性相同地类图斑", "没有找到需要合并的图元");
+            // 按空间条件把图元取到临时层的 AlterCommonOper.bridadorFilterAndCopy，在本机过滤之后无条件 new OleDbConnection（查图元被哪个项目锁定）
+            const string strFilter = "临时层：AlterCommonOper.bridadorFilterAndCopy 无条件 new OleDbConnection 查锁定者，用 OLE DB（Mono 没有）";
+            const string strNum = "编号分配 BaseDistributeNum 以变更管理的业务库连接串 new OleDbConnection";
+            m_dicNotHere.Add("删除宗地", "与所选宗地相交的界址点、界址线取到" + strFilter);
+            m_dicNotHere.Add("显示宗地属性", "与所选宗地相交的界址点、界址线取到" + strFilter);
+            m_dicNotHere.Add("新增宗地", "所绘线交到的宗地取到" + strFilter + "；AO_MG_AddZDBase 分配宗地标识码的" + strNum + "也用");
+            m_dicNotHere.Add("新增宗地(区域)", "所绘区交到的宗地取到" + strFilter + "；AO_MG_AddZDBase 分配宗地标识码的" + strNum + "也用");
+            m_dicNotHere.Add("新增点显示属性", "所绘点处的宗地取到" + strFilter);
+            m_dicNotHere.Add("区域新增地类图斑", "所绘区交到的地类图斑取到" + strFilter);
+            m_dicNotHere.Add("地类图斑工作分类变更", "所绘区交到的地类图斑取到" + strFilter + "；HG_CodeNameChange.Function 的" + strNum + "也用");
+            m_dicNotHere.Add("范围划归", "所绘区交到的地类图斑取到" + strFilter + "；HG_CodeNameChange.Function 的" + strNum + "也用");
+            m_dicNotHere.Add("移除范围外图斑", "所绘区交到的地类图斑取到" + strFilter);
+            m_dicNotHere.Add("裁剪图层", "所绘区交到的地类图斑、变更范围取到" + strFilter);
+            m_dicNotHere.Add("地类图斑合并", "样例中所选图斑没有属性相同的相邻图斑；AO_MG_AlterUnionDltb 找相邻图斑的叠加 SP_OverLay(OnlyReservedInnerRegion，区对线) 在替身中不出结果（要带 GIS_FID_Class1、PolygonArea 的区），步骤不加说明地失败");
+            m_dicNotHere.Add("分页显示属性", "动作不改数据（AO_MG_ShowAttDlgOnPage 只开属性窗口；在窗口中改值要属性窗口配置 Alter\\AttDlg.xml，缺），提交时无增删，MG_AlterEngine.Commit 不记动作");
+            m_dicNotHere.Add("合并相邻属性相同地类图斑", "样例地类图斑中没有相邻且属性相同的图斑（AO_MG_UnionSameAtt：没有找到需要合并的图元）");
+
+            // 合并要选中两个相邻图斑：在图斑1、2之间拖框（同用户框选）；合成的图斑取先选中的图斑1的属性
+            m_dicInteract["合并地类图斑"] = c => Drag(c.App.ActiveMapControl, 500100, 3300050, 500300, 3300150);
+            m_dicCheck["合并地类图斑"] = c =>
+            {
+                Assert.Empty(Current("地类图斑", "标识码='330102001000002'"));
+                Assert.Equal("0101", Current("地类图斑", "标识码='330102001000001'").Single().GetFldToStr("地类编码"));
+                Assert.Contains(Areas("地类图斑"), d => Math.Abs(d - 80000) < 0.001);
+            };
+            // 相邻且属性相同的图斑合为一个，图斑面积为两者之和
+            m_dicCheck["合并相邻属性相同地类图斑"] = c => Assert.Equal(240000, Convert.ToDouble(Current("地类图斑", "标识码='330102002000004'").Single().GetFldValByName("图斑面积")), 3);
+            // 提取权利人：所选宗地的权利人记录选为变更前的记录，临时权利人表中没有它们，提交后成为历史；宗地照旧
+            m_dicCheck["提取权利人"] = c =>
+            {
+                Assert.Equal(0, OwnerCount("FROM_STATEID=0"));
+                Assert.Equal(1, OwnerCount("FROM_STATEID>0 and 宗地标识码='330102001000100001'"));
+                Assert.Single(Current("宗地", "标识码='330102001000100001'"));
+            };
+        }
+
+        /// <summary>
+        /// 权利人扩展表中满足条件的记录数
+        /// </summary>
+        private static int OwnerCount(string strFilter)
+        {
+            ObjectCls ocls = BaseGlobalOper.bridadorMapCurGetLayer("权利人扩展表").GetData() as ObjectCls;
+            return ocls.Select(new QueryDef { Filter = strFilter }).Count;
+        }
+
+        /// <summary>
+        /// 在地图上从(dX1, dY1)按下鼠标左键拖到(dX2, dY2)松开
+        /// </summary>
+        private static void Drag(MapControl ctrl, double dX1, double dY1, double dX2, double dY2)
+        {
+            double dx1 = 0, dy1 = 0, dx2 = 0, dy2 = 0;
+            ctrl.Transformation.LpToDp(dX1, dY1, ref dx1, ref dy1);
+            ctrl.Transformation.LpToDp(dX2, dY2, ref dx2, ref dy2);
+            GISBasTool tool = ctrl.ActiveTool;
+            tool.OnMouseDown(ctrl, new MouseEventArgs(MouseButtons.Left, 1, (int)Math.Round(dx1), (int)Math.Round(dy1), 0));
+            tool.OnMouseUp(ctrl, new MouseEventArgs(MouseButtons.Left, 1, (int)Math.Round(dx2), (int)Math.Round(dy2), 0));
+        }
+
+        /// <summary>
+        /// 合并地类图斑只点选了一个图斑：提示至少选中两个图元，不提交变更，图斑照旧
+        /// </summary>
+        [Fact]
+        public void MergingOneParcelIsRefused()
+        {
+            m_dicInteract["合并地类图斑"] = c => Click(c.App.ActiveMapControl, 500100, 3300100, MouseButtons.Left);
+            try
+            {
+                string strMsg;
+                StartContext c;
+                Assert.Null(RunBehindCheck("合并地类图斑", out strMsg, out c));
+                Assert.Equal("不符合合并要求，至少选中两个图元", AO_Driver.m_strErrorContent);
+                Assert.Single(Current("地类图斑", "标识码='330102001000002'"));
+            }
+            finally
+            {
+                m_dicInteract["合并地类图斑"] = c => Drag(c.App.ActiveMapControl, 500100, 3300050, 500300, 3300150);
+            }
+        }
+
+        /// <summary>
+        /// 提取权利人点在没有宗地处：选择工具留着等再选，不提交变更，权利人记录照旧
+        /// </summary>
+        [Fact]
+        public void OwnersWithNoParcelPickedWait()
+        {
+            m_dicInteract["提取权利人"] = c => Click(c.App.ActiveMapControl, 500300, 3300300, MouseButtons.Left);
+            try
+            {
+                string strMsg;
+                StartContext c;
+                Assert.Null(RunBehindCheck("提取权利人", out strMsg, out c));
+                Assert.IsType<Bridador.JxEdit.SelectDataEx>(c.App.ActiveMapControl.ActiveTool);
+                Assert.Equal(1, OwnerCount("FROM_STATEID=0"));
+            }
+            finally
+            {
+                m_dicInteract.Remove("提取权利人");
+            }
         }
     }
 }

@@ -1,6 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Bridador.BaseAlter;
+using Bridador.BaseGisOper;
 using Bridador.Start;
+using Bridador.SurveyAlter;
+using DevExpress.XtraEditors;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoObjects;
+using MapGIS.GeoObjects.Geometry;
+using Record = MapGIS.GeoObjects.Att.Record;
 using Xunit;
 
 namespace Bridador.Tests.Survey
@@ -9,21 +19,203 @@ namespace Bridador.Tests.Survey
     {
         static partial void AddD()
         {
-            m_dicNotHere.Add("批量修改地类图斑属性", "变更未提交");
-            m_dicNotHere.Add("批量新增地类图斑", "变更未提交");
-            m_dicNotHere.Add("批量新增地类图斑变更", "变更未提交");
-            m_dicNotHere.Add("变更范围变更", "变更未提交");
-            m_dicNotHere.Add("行政区变更", "变更操作取消");
-            m_dicNotHere.Add("部分地区划改", "变更操作取消");
-            m_dicNotHere.Add("导入新增地类图斑", "IndexOutOfRangeException");
-            m_dicNotHere.Add("导入地类图斑属性预处理", "IndexOutOfRangeException");
-            m_dicNotHere.Add("在线新增地类图斑", "变更未提交");
-            m_dicNotHere.Add("利用更新村级调查区", "初始化图层失败");
-            m_dicNotHere.Add("利用更新行政区", "初始化图层失败");
-            m_dicNotHere.Add("城镇村等用地更新", "变更未提交");
-            m_dicNotHere.Add("按地类图斑更新行政区", "变更未提交");
-            m_dicNotHere.Add("增量合并", "获取各乡镇地类图斑增量数据失败");
-            m_dicNotHere.Add("关闭变更", "变更未提交");
+            const string strOleDb = "，用 OLE DB（Mono 没有）";
+            m_dicNotHere.Add("行政区变更", "选好划出、划入的行政区并对好新旧代码后，HG_CodeNameChange.Function 建 BaseDistributeNum（图斑编号分配）" + strOleDb);
+            m_dicNotHere.Add("部分地区划改", "选好划归类型、行政区并对好新旧代码后，HG_CodeNameChange.Function 建 BaseDistributeNum（图斑编号分配）" + strOleDb);
+            m_dicNotHere.Add("城镇村等用地更新", "AO_MG_LuUpdateCZC 建 BaseDistributeNum（图斑编号分配）" + strOleDb);
+            m_dicNotHere.Add("按地类图斑更新行政区", "AO_MG_LuUpdateXZQ 建 BaseDistributeNum（图斑编号分配）" + strOleDb);
+            m_dicNotHere.Add("增量合并", "IncrementUnionOper 维护标识码与图斑编号时建 BaseDistributeNum" + strOleDb);
+            m_dicNotHere.Add("在线新增地类图斑", "MG_IA_FROM_OTHER 按外部给的区取临时数据经 AlterCommonOper.bridadorFilterAndCopy（锁图元）" + strOleDb);
+            m_dicNotHere.Add("批量修改地类图斑属性", "要当前变更范围（_curOid_6x）：逐个变更范围执行时 MG_IA_MULTIPLE 取数经 AlterCommonOper.bridadorFilterAndCopy_OPT" + strOleDb);
+            m_dicNotHere.Add("批量新增地类图斑变更", "要当前变更范围（_curOid_6x）：逐个变更范围执行时 MG_IA_MULTIPLE 取数经 AlterCommonOper.bridadorFilterAndCopy_OPT" + strOleDb);
+            m_dicNotHere.Add("变更范围变更", "要当前变更范围层（_sfcls_temp6x）：逐个变更范围执行时 MG_IA_MULTIPLE 取数经 AlterCommonOper.bridadorFilterAndCopy_OPT" + strOleDb);
+            m_dicNotHere.Add("导入新增地类图斑", "只维护导入的图斑（AO_MG_BatAddDltb 的批量属性对话框为空），MG_IA_IMP_FILE 不给地类图斑临时层取数：没有增删的图元，提交按 MG_AlterEngine.Commit 的代码失败");
+            m_dicNotHere.Add("导入地类图斑属性预处理", "只给导入的图斑填地类名称等（AO_MG_BatAddDltbAttPre），MG_IA_IMP_FILE 不给地类图斑临时层取数：没有增删的图元，提交按 MG_AlterEngine.Commit 的代码失败");
+            m_dicNotHere.Add("关闭变更", "只改多专题变更开关（Config/template/Flag.ini），不改图层：没有增删的图元，提交按 MG_AlterEngine.Commit 的代码失败");
+
+            // 批量变更（IA_MULTIPLE）：同批量变更窗口开始变更，按变更范围层与项目名称批量执行动作
+            m_dicBefore["批量新增地类图斑"] = c => BackupArea();
+            m_dicInteract["批量新增地类图斑"] = c => MultiGo("批量新增地类图斑", BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围").URL);
+            m_dicCheck["批量新增地类图斑"] = c =>
+            {
+                // 与变更范围相交的三个图斑被打断，范围内的部分继承外业变更范围的地类（0601 工业用地），相同属性的相邻部分合并；面积调平到原图斑面积
+                List<Record> lstLive = LiveRecords("地类图斑");
+                Assert.Equal(7, lstLive.Count);
+                List<Record> lstNew = lstLive.Where(r => r.GetFldToStr("地类编码") == "0601").ToList();
+                Assert.Equal(3, lstNew.Count);
+                Assert.All(lstNew, r => Assert.Equal("工业用地", r.GetFldToStr("地类名称")));
+                Assert.Equal(320000, lstLive.Sum(r => Convert.ToDouble(r.get_FldVal("图斑面积"))), 0);
+            };
+
+            // 利用更新行政区：样例行政区没有调查面积，各行政区都按地类图斑（座落单位代码前9位）重建，界线按两侧代码重赋类型
+            m_dicCheck["利用更新行政区"] = c =>
+            {
+                List<Record> lstXzq = LiveRecords("行政区");
+                Assert.Equal(new[] { "330102001", "330102002" }, lstXzq.Select(r => r.GetFldToStr("行政区代码")).OrderBy(s => s));
+                Assert.Equal(new[] { "清波街道", "湖滨街道" }, lstXzq.OrderBy(r => r.GetFldToStr("行政区代码")).Select(r => r.GetFldToStr("行政区名称")));
+                // 两街道之间的界线：代码前9位不同，为镇界（660200，已调界600001），原来的650206不再现状
+                List<Record> lstJx = LiveRecords("行政区界线");
+                Assert.NotEmpty(lstJx);
+                Assert.All(lstJx, r => Assert.Equal("660200", r.GetFldToStr("界线类型")));
+            };
+
+            // 利用更新村级调查区：此前地类图斑已变更（2号图斑由柳翠井社区划入劳动路社区），调查面积与图斑面积不符的村级调查区按图斑重建
+            m_dicBefore["利用更新村级调查区"] = c => MoveParcel2();
+            m_dicCheck["利用更新村级调查区"] = c =>
+            {
+                Dictionary<string, double> dicArea = LiveRecords("村级调查区").ToDictionary(r => r.GetFldToStr("座落单位代码"), r => Convert.ToDouble(r.get_FldVal("调查面积")));
+                // 重建的两个按12位代码补足19位，调查面积为其中图斑面积之和；东坡路社区不变
+                Assert.Equal(3, dicArea.Count);
+                Assert.Equal(40000, dicArea["3301020010010000000"]);
+                Assert.Equal(120000, dicArea["3301020010020000000"]);
+                Assert.Equal(160000, dicArea["330102002001"]);
+                // 两村间的新界线为村界（670500）
+                Assert.Contains(LiveRecords("村级调查区界线"), r => r.GetFldToStr("界线类型") == "670500");
+            };
+        }
+
+        /// <summary>
+        /// 变更前已备份图斑面积（同“图层字段备份”）：OLD图斑面积为各图斑的图斑面积，批量变更按它调平打断后的面积
+        /// </summary>
+        private static void BackupArea()
+        {
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            RecordSet rs = sfcls.Select(new QueryDef());
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                Record rcd = rs.Att;
+                rcd.set_FldVal("OLD图斑面积", rcd.get_FldVal("图斑面积"));
+                Assert.True(sfcls.UpdateAtt(rs.CurrentID, rcd));
+            }
+        }
+
+        /// <summary>
+        /// 样例中2号地类图斑此前已划入劳动路社区（座落单位代码、名称改为330102001002、劳动路社区）
+        /// </summary>
+        private static void MoveParcel2()
+        {
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            RecordSet rs = sfcls.Select(new QueryDef { Filter = "图斑编号='2'" });
+            rs.MoveFirst();
+            Record rcd = rs.Att;
+            rcd.SetFldFromStr("座落单位代码", "330102001002");
+            rcd.SetFldFromStr("座落单位名称", "劳动路社区");
+            Assert.True(sfcls.UpdateAtt(rs.CurrentID, rcd));
+        }
+
+        /// <summary>
+        /// 地类图斑没有变化时利用更新村级调查区：代码查出没有调查面积与图斑面积不符的村级调查区，提示且不提交变更
+        /// </summary>
+        [Fact]
+        public void UpdateVillageWithoutChangedParcelsCommitsNothing()
+        {
+            const string strAct = "利用更新村级调查区";
+            Action<StartContext> before = m_dicBefore[strAct];
+            m_dicBefore.Remove(strAct);
+            try
+            {
+                string strMsg;
+                StartContext c;
+                Assert.Null(RunBehindCheck(strAct, out strMsg, out c));
+                Assert.Contains("没有发生变化的村级调查区图元!", strMsg);
+            }
+            finally
+            {
+                m_dicBefore[strAct] = before;
+            }
+        }
+
+        /// <summary>
+        /// 批量变更，同用户在批量变更窗口（AlterMuitiDltbForm）中选变更范围数据（strRangeUrl，样例为带新地类的外业变更范围层）、输入当前变更项目的名称为统一的项目名称、点“开始变更”；开始变更后同MultiAlterOperNew：设项目名称、错误记录表与失败图元层，检查动作并按变更范围批量执行。返回成功个数
+        /// </summary>
+        private static int MultiGo(string strAct, string strRangeUrl)
+        {
+            int iRtn = -1;
+            AlterMuitiDltbForm frm = new AlterMuitiDltbForm(strAct, false, "");
+            frm.OnBeginAlterClicked += f =>
+            {
+                GApp._strPrjName = f._strPrjName;
+                DataTable dt = new DataTable();
+                dt.Columns.Add("OID", typeof(string));
+                dt.Columns.Add("项目名称", typeof(string));
+                dt.Columns.Add("错误信息", typeof(string));
+                GApp.g_resultDataTable = dt;
+                GApp.g_bUnion = true;
+                GApp.g_resultSfcls = f.m_bgcwSfcls;
+                if (GApp.g_driverobj.CheckEnv(f.StrActName))
+                {
+                    iRtn = GApp.g_driverobj.multi_go(f.StrActName);
+                }
+                GApp.g_bUnion = false;
+                GApp._strPrjName = "";
+                f.CloseData();
+            };
+            // 同宿主：变更管理面板已显示（有窗口句柄），批量变更经它刷新项目
+            _ = AO_Driver._fp.Handle;
+            frm.Show();
+            frm.Controls.OfType<ButtonEdit>().First().Text = strRangeUrl;
+            frm.Controls.OfType<TextEdit>().First(x => !(x is ButtonEdit)).Text = GApp.g_alterManageObj.m_openPrjObj.strName;
+            frm.Controls.OfType<SimpleButton>().First(x => x.Text == "开始变更").PerformClick();
+            frm.Dispose();
+            return iRtn;
+        }
+
+        /// <summary>
+        /// 当前图层中现状（FROM_STATEID为0）图元的属性
+        /// </summary>
+        private static List<Record> LiveRecords(string strLyr)
+        {
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr);
+            List<Record> lstRcd = new List<Record>();
+            RecordSet rs = sfcls.Select(new QueryDef { Filter = "FROM_STATEID=0" });
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lstRcd.Add(rs.Att);
+            }
+            return lstRcd;
+        }
+
+        /// <summary>
+        /// 批量变更的范围与地类图斑不相交（范围数据在样例图斑以外）：叠加取不到图斑，不提交变更，错误记录表记下失败原因
+        /// </summary>
+        [Fact]
+        public void BatchRangeOffTheParcelsCommitsNothing()
+        {
+            const string strAct = "批量新增地类图斑";
+            Action<StartContext> interact = m_dicInteract[strAct];
+            m_dicInteract[strAct] = c => MultiGo(strAct, OffRangeUrl());
+            try
+            {
+                string strMsg;
+                StartContext c;
+                Assert.Null(RunBehindCheck(strAct, out strMsg, out c));
+                Assert.Equal(new[] { "失败原因可能为与原图层叠加失败" }, ResultErrors());
+            }
+            finally
+            {
+                m_dicInteract[strAct] = interact;
+            }
+        }
+
+        /// <summary>
+        /// 在样例库中建一个范围在图斑以外的变更范围数据，返回其URL
+        /// </summary>
+        private static string OffRangeUrl()
+        {
+            SFeatureCls sfclsFrom = BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围");
+            SFeatureCls sfcls = new SFeatureCls(sfclsFrom.GDataBase);
+            Assert.True(sfcls.Create("外业变更范围_图斑外", GeomType.Reg, 0, sfclsFrom.SrID, sfclsFrom.Fields) > 0);
+            Record rcd = sfclsFrom.GetAtt(1);
+            Assert.True(sfcls.Append(GeomUtil.FromWkt("POLYGON((501000 3300100,501200 3300100,501200 3300300,501000 3300300,501000 3300100))"), rcd, null) > 0);
+            return sfcls.URL;
+        }
+
+        /// <summary>
+        /// 批量变更的错误记录表中的错误信息
+        /// </summary>
+        private static string[] ResultErrors()
+        {
+            return GApp.g_resultDataTable.Rows.Cast<DataRow>().Select(r => r["错误信息"].ToString()).ToArray();
         }
     }
 }

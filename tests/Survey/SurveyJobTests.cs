@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Bridador.Start;
 using Xunit;
 
@@ -19,6 +20,54 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static readonly string[] m_arrNeedAccess = { "调查界面:FormProvincialLevelKZMJ_GJXF", "变更窗口:ChkAlterFldForm" };
 
+        /// <summary>
+        /// 调查操作各项在样例工作空间上算出并打印的结果：操作写入的字段值、个数与成败（不是样例中原有的值）
+        /// </summary>
+        private static readonly Dictionary<string, string[]> m_dicResults = new Dictionary<string, string[]>
+        {
+            { "AnalysisJctb.GetProcessItemInfoLst", new[] { "添加字段且赋图斑编号:Success", "更新监测图斑:Success", "水田面积=15000,旱地面积=15000,建设用地面积=10000,基本农田面积=28500" } },
+            { "Assigment_Pzwjstd_Progress.assigment", new[] { "新增建设用地面积=5000,占用耕地面积=4800" } },
+            { "AttGLRepair.Execute", new[] { "扣除地类系数=0.08,扣除地类编码=1203", "余下错误记录：0" } },
+            { "AttUniqueRepair.Execute", new[] { "座落单位代码=330102001001,图斑编号=3" } },
+            { "CompareRegion.Compare", new[] { "Compare=True: 清波街道→湖滨街道 40000" } },
+            { "DLGMergeOper.Merge", new[] { "Merge=True", "地类名称=乔木林地,座落单位名称=清波街道,权属单位代码=330102001", "地类名称=河流水面,座落单位名称=湖滨街道,权属单位代码=330102002" } },
+            { "DealWithXfClass.DealWithLogicOfFrm", new[] { "DealWithLogicOfFrm=True: 待套合地类图斑 2 个，总面积 159999.9" } },
+            { "DocProExOper.GetCurSrefName", new[] { "工程空间参考系：（当前文档未记）" } },
+            { "DoubleLin2RegOper.StartCvt", new[] { "StartCvt=True: 双线道路边线 2 条", "CODE=4208014,mpLength=420" } },
+            { "JBNTAreaManagerCls.CalArea", new[] { "计算完成", "基本农田图斑面积=80000,扣除地类面积=4000,基本农田面积=76000" } },
+            { "LayerAttAssign.assign_dltb_frdbs", new[] { "权属单位代码=330102001001,飞入地标识=0" } },
+            { "LayerAttAssign.assign_Czcdyddm_czcdm", new[] { "城镇村代码=3301020010020000000" } },
+            { "RepairOper.DealSelfOverlayLine", new[] { "修复自重叠0条" } },
+            { "XZQJXOper.PickUpXzjx", new[] { "提取成功，行政区界线3条" } },
+            { "RoadBufferOper.Buffer", new[] { "缓冲成功，道路缓冲面4个" } },
+            { "MergeBuildingOper.Merge", new[] { "聚合完成：4个图斑合为1个" } },
+            { "PickUpJbntOper.CalJbntArea", new[] { "计算成功，基本农田图斑面积/基本农田面积：80000/76800" } },
+            { "QSJXProCls.Start", new[] { "连接窗口已打开（编辑图层地类图斑），关闭后Flag=0" } },
+            { "OutPutVector.OutPut", new[] { "OutPut=1，" } },
+            { "VctToMapGis.StartCvt", new[] { "VCT2_0（转换成功）导入：", "村级调查区:3，地类图斑:4" } },
+            { "PickUpTownOper.PickUpTownByVillage", new[] { "提取成功：行政区代码=330102001,行政区名称=清波街道,调查面积=160000,计算面积=160000" } },
+            { "PickUpTownOper.PickUpTownByCjdcq", new[] { "提取成功：座落单位代码=330102001,座落单位名称=清波街道,调查面积=160000" } },
+            { "PickUpTownOper.PickUpCountyByXzq", new[] { "提取成功：行政区代码=330102,行政区名称=上城区,调查面积=320000,计算面积=320000" } },
+            { "PickUpTownOperByDltb.PickUpTownByDltb", new[] { "提取成功：座落单位代码=330102001,座落单位名称=清波街道,图斑面积=160000" } },
+            { "PickUpTownOperByDltb.PickUpCjdcqByDltb", new[] { "座落单位代码=3301020010020000000,座落单位名称=劳动路社区,图斑面积=80000" } },
+            { "PickUpTownOperByDltb.PickUpVillageByDltb", new[] { "座落单位代码=330102002001,座落单位名称=东坡路社区,图斑面积=160000,图斑地类面积=160000" } },
+            { "JHTBMapOut_GD.GetMap", new[] { "行政区界线:1，界外面积注记:1(6655515)，界内面积注记:1(320000)，接合图表:1" } },
+            { "JHTBMapOut_Prov.GetMap", new[] { "基础图件:2，线:30，行政区界线:1，界外面积注记:1(6655515)，界内面积注记:1(320000)" } },
+            { "SfclsOutput.Start", new[] { "导出成功：DLTB_330102001001.shp, DLTB_330102001002.shp, DLTB_330102002001.shp" } },
+            { "MapBreathOper.GenerateJhtb(1)", new[] { "生成成功：图幅号=H51G053001,比例尺=G,图幅面积=27904906" } },
+            { "MapBreathOper.GenerateJhtb(2)", new[] { "生成成功：图幅号=H51G053001,比例尺=G,图幅面积=27904906" } },
+            { "MapBreathOper.GenerateJhtb(3)", new[] { "图幅号=H51H106001,比例尺=H,图幅面积=6976939", "图幅号=H51H105002,比例尺=H" } },
+            { "StatBaseTblApi_LU.StatKFYQxzDltb", new[] { "330102001001,0101,9999.98 | 330102001001,0103,18400 | 330102001002,0702,30000.13 | 330102002001,0301,20000" } },
+            { "StatBaseTblApi_LU.StatKFYQ_xz_GXFW_Dltb", new[] { "330102001001,0103,36800 | 330102001002,0702,80000 | 330102002001,0301,80000" } },
+            { "StatBaseTblApi_LU.StatCSKFBJxz_Dltb", new[] { "CSKFBJXZ 330102001002,0702,80000 | 330102002001,0301,80000" } },
+            { "StatBaseTblApi_LU.StatSTBHHXxz_Dltb", new[] { "STBHHXXZ 330102002001,0301,120000" } },
+            { "StatBaseTblApi_LU.StatZRBHQxz_Dltb", new[] { "ZRBHQXZ 330102002001,0301,59999.76" } },
+            { "StatBaseTblApi_LU.StatCMTXDxz_Dltb", new[] { "CMTXDXZ 330102001001,0101,30000 | 330102001001,0103,13799.98 | 330102001002,0702,15000.13" } },
+            { "StatBaseTblApi_LU.StatPewyDltb", new[] { "KFYQXZ 330102001001,0101,10000 | 330102001001,0103,18400 | 330102001002,0702,30000 | 330102002001,0301,20000" } },
+            { "PickUpJbntOper.PickUpJbntFromTb", new[] { "PickUpJbntFromTb=1", "要素代码=2099010100,地类编码=0103,座落单位代码=330102001001,基本农田图斑面积=20000,基本农田面积=18400" } },
+            { "CountyDocOperator_LU.NewPrj", new[] { "图层 行政区、地类图斑、线状地物，空间参考系 CGCS2000 3度带 120E；时间编码.xml 已写" } },
+        };
+
         public static IEnumerable<object[]> Jobs(string strPart)
         {
             return JobList.GetAll().Where(j => j.Part == strPart).Select(j => j.Part + ":" + j.Name)
@@ -30,23 +79,33 @@ namespace Bridador.Tests.Survey
         /// </summary>
         public static int Try(string strJob, out string strOutput)
         {
+            return Try(strJob, Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N")), out strOutput);
+        }
+
+        /// <summary>
+        /// 在地理数据库文件夹strGdbDir中的工作空间上试运行（没有时启动程序新建样例工作空间）
+        /// </summary>
+        public static int Try(string strJob, string strGdbDir, out string strOutput)
+        {
             ProcessStartInfo info = new ProcessStartInfo("mono", string.Format("\"{0}\" --try \"{1}\"", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Bridador.exe"), strJob))
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
-            info.EnvironmentVariables["BRIDADOR_GDB_DIR"] = Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N"));
+            info.EnvironmentVariables["BRIDADOR_GDB_DIR"] = strGdbDir;
             using (Process proc = Process.Start(info))
             {
+                // 两路输出都在后台读，超时才生效
+                System.Threading.Tasks.Task<string> output = proc.StandardOutput.ReadToEndAsync();
                 System.Threading.Tasks.Task<string> err = proc.StandardError.ReadToEndAsync();
-                strOutput = proc.StandardOutput.ReadToEnd();
                 if (!proc.WaitForExit(120000))
                 {
                     proc.Kill();
+                    strOutput = "超时未结束：" + strJob;
                     return -1;
                 }
-                strOutput += err.Result;
+                strOutput = output.Result + err.Result;
                 return proc.ExitCode;
             }
         }
@@ -62,6 +121,72 @@ namespace Bridador.Tests.Survey
         {
             string strOutput;
             Assert.True(Try(strJob, out strOutput) == 0, strOutput);
+            string[] arrFragments;
+            if (strJob.StartsWith("调查操作:") && m_dicResults.TryGetValue(strJob.Substring("调查操作:".Length), out arrFragments))
+            {
+                foreach (string strFragment in arrFragments)
+                {
+                    Assert.True(strOutput.Contains(strFragment), "缺少结果“" + strFragment + "”：" + strOutput);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 在由样例工作空间文本改出的工作空间上试运行（如同用户的数据中有一处差错）：edit按行所在段的首行与行本身给出新行，为null时删去该行
+        /// </summary>
+        public static int TryEdited(string strJob, Func<string, string, string> edit, out string strOutput)
+        {
+            string strDir = Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(strDir);
+            string strSection = "";
+            List<string> lstLines = new List<string>();
+            foreach (string strLine in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt"), Encoding.UTF8))
+            {
+                if (strLine.StartsWith("类|") || strLine.StartsWith("表|"))
+                {
+                    strSection = strLine;
+                }
+                string strNew = edit(strSection, strLine);
+                if (strNew != null)
+                {
+                    lstLines.Add(strNew);
+                }
+            }
+            string strText = Path.Combine(strDir, "workspace.txt");
+            File.WriteAllLines(strText, lstLines, Encoding.UTF8);
+            SampleWorkspace.Build(strText, Path.Combine(strDir, "样例.hdf"));
+            return Try(strJob, strDir, out strOutput);
+        }
+
+        [Fact]
+        public void MonitoringAnalysisStopsWhenMonitoringParcelsLackJcbh()
+        {
+            // 监测图斑缺JCBH字段：第一步赋图斑编号失败，其后各步不做
+            string strOutput;
+            Assert.Equal(0, TryEdited("调查操作:AnalysisJctb.GetProcessItemInfoLst", (s, l) => l.StartsWith("类|监测图斑|") ? l.Replace("JCBH:", "监测编号:") : l, out strOutput));
+            Assert.Contains("添加字段且赋图斑编号:Fail; 地类图斑与监测图斑求交:Default", strOutput);
+            Assert.Contains("更新监测图斑:Default", strOutput);
+        }
+
+        [Fact]
+        public void TownExtractionFailsWithoutTownNamesInTheRegionIndex()
+        {
+            // 行政区索引表中没有乡级（9位）代码：提示缺少行政区字典数据，不提取
+            string strOutput;
+            Assert.Equal(0, TryEdited("调查操作:PickUpTownOper.PickUpTownByVillage", (s, l) => s.StartsWith("表|BRIDADOR_REGIONINDEX|") && l.Split('|')[0].Length == 9 ? null : l, out strOutput));
+            Assert.Contains("提示框：", strOutput);
+            Assert.Contains("提取失败：", strOutput);
+            Assert.DoesNotContain("行政区名称=", strOutput);
+        }
+
+        [Fact]
+        public void FarmlandExtractionKeepsOldParcelsWhenLandParcelsAreEmpty()
+        {
+            // 地类图斑没有图元：提示当前工程中没有地类图斑，不清空原有的永久基本农田图斑
+            string strOutput;
+            Assert.Equal(0, TryEdited("调查操作:PickUpJbntOper.PickUpJbntFromTb", (s, l) => s.StartsWith("类|地类图斑|") && s != l ? null : l, out strOutput));
+            Assert.Contains("PickUpJbntFromTb=0", strOutput);
+            Assert.Contains("地类编码=0101,座落单位代码=,基本农田图斑面积=80000,基本农田面积=80000", strOutput);
         }
 
         [Fact]

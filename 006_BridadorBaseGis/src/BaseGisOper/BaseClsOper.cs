@@ -287,6 +287,21 @@ namespace Bridador.BaseGisOper
 
         #region 拷贝与新建
         /// <summary>
+        /// 有无系统字段(mp*)以外的字段
+        /// </summary>
+        private static bool HasUserFld(Fields flds)
+        {
+            for (int i = 0; i < flds.Count; i++)
+            {
+                if (!flds.GetItem(i).FieldName.StartsWith("mp", StringComparison.Ordinal))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
         /// 按字段名把源记录的值写入目标结构的新记录
         /// </summary>
         private static Record MapRecord(Record rcdFrom, Fields fldsTo)
@@ -345,6 +360,25 @@ namespace Bridador.BaseGisOper
                 clsTo.Clear();
             }
             Fields fldsTo = clsTo.Fields;
+            // 只有系统字段(mp*)的空目标类(新建的临时类)先取源类的属性结构
+            Fields fldsFrom = clsFrom.Fields;
+            if (clsTo.Count == 0 && fldsTo != null && fldsFrom != null && !HasUserFld(fldsTo) && HasUserFld(fldsFrom))
+            {
+                Fields fldsNew = new Fields();
+                for (int i = 0; i < fldsTo.Count; i++)
+                {
+                    fldsNew.AppendField(fldsTo.GetItem(i).Clone());
+                }
+                for (int i = 0; i < fldsFrom.Count; i++)
+                {
+                    if (!fldsFrom.GetItem(i).FieldName.StartsWith("mp", StringComparison.Ordinal))
+                    {
+                        fldsNew.AppendField(fldsFrom.GetItem(i).Clone());
+                    }
+                }
+                clsTo.Fields = fldsNew;
+                fldsTo = clsTo.Fields;
+            }
             int iCount = 0;
             List<long> lstOid = FilterOids(clsFrom, objFilter);
             foreach (long lOid in lstOid)

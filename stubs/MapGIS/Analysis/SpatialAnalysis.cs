@@ -93,7 +93,10 @@ namespace MapGIS.Analysis.SpatialAnalysis
                 return false;
             }
             Dictionary<string, string> dicA, dicB;
-            Fields flds = JoinFields(cls1.Fields, cls2.Fields, out dicA, out dicB);
+            // 同名字段：结果中原名取第一类的值，第二类的改名加序号（“标识码0”）；DefaultL1 时反之
+            Fields flds = option != null && option.AttOptType == OverlayAttOptType.DefaultL1
+                ? JoinFields(cls2.Fields, cls1.Fields, out dicB, out dicA)
+                : JoinFields(cls1.Fields, cls2.Fields, out dicA, out dicB);
             if (!PrepareDes(sfDes, flds, cls1 as ClsStore))
             {
                 return false;

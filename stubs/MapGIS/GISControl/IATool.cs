@@ -134,6 +134,7 @@ namespace MapGIS.GISControl.IATool
         private readonly SpaQueryMode m_mode;
         private readonly Transformation m_trans;
         private Dot m_dotDown;
+        private bool m_bDrag;
         private List<string> m_lstFilter;
         private List<string> m_lstFirst;
 
@@ -182,8 +183,11 @@ namespace MapGIS.GISControl.IATool
             double dTol = MapControl == null ? 0 : MapControl.Transformation.Scale * 3;
             Rect rect = new Rect(Math.Min(m_dotDown.X, dotUp.X) - dTol, Math.Min(m_dotDown.Y, dotUp.Y) - dTol,
                 Math.Max(m_dotDown.X, dotUp.X) + dTol, Math.Max(m_dotDown.Y, dotUp.Y) + dTol);
+            // 点选只取一个对象；拖出的框选中框内全部对象
+            m_bDrag = dotUp.X != m_dotDown.X || dotUp.Y != m_dotDown.Y;
             m_dotDown = null;
             Select(rect);
+            m_bDrag = false;
             return 1;
         }
 
@@ -223,7 +227,7 @@ namespace MapGIS.GISControl.IATool
                     {
                         continue;
                     }
-                    if (m_type == SelectType.Point)
+                    if (m_type == SelectType.Point && !m_bDrag)
                     {
                         selSet.Append(layer, lstId[0]);
                         break;

@@ -47,7 +47,12 @@ namespace MapGIS.GeoDataBase
         public static DataBase OpenTempDB()
         {
             DataBase db = new DataBase();
-            return db.Open(Server.GdbPath("Temp_" + Guid.NewGuid().ToString("N"))) ? db : null;
+            if (!db.Open(Server.GdbPath("Temp_" + Guid.NewGuid().ToString("N"))))
+            {
+                return null;
+            }
+            db.m_shared.Temp = true;
+            return db;
         }
 
         /// <summary>本库对象上打开着的类数；释放时还有打开的类则记下，待其都关闭(或程序退出)时再删</summary>

@@ -26,6 +26,30 @@ namespace MapGIS.GeoDataBase
             internal int Refs;
             internal SQLiteTransaction Trans;
             internal int TransLevel;
+            internal bool Temp;
+        }
+
+        /// <summary>Whether this is a temporary geodatabase (OpenTempDB).</summary>
+        internal bool IsTemp
+        {
+            get { return m_shared != null && m_shared.Temp; }
+        }
+
+        /// <summary>Connections of the other open, non-temporary geodatabases that hold a spatial reference list.</summary>
+        internal List<SQLiteConnection> OtherConns()
+        {
+            List<SQLiteConnection> lstConn = new List<SQLiteConnection>();
+            lock (s_dicConn)
+            {
+                foreach (SharedConn shared in s_dicConn.Values)
+                {
+                    if (shared != m_shared && !shared.Temp && new SQLiteCommand("SELECT 1 FROM sqlite_master WHERE name='gdb_sref'", shared.Conn).ExecuteScalar() != null)
+                    {
+                        lstConn.Add(shared.Conn);
+                    }
+                }
+            }
+            return lstConn;
         }
 
         private static readonly Dictionary<string, SharedConn> s_dicConn = new Dictionary<string, SharedConn>(StringComparer.OrdinalIgnoreCase);

@@ -78,36 +78,68 @@ namespace MapGIS.GeoDataBase
 
         public SRefData Get(int iId)
         {
-            using (SQLiteCommand cmd = m_db.Cmd("SELECT name, gcs, pcs, proj, spheroid, angunit, lon, zone, zonetype, x, y FROM gdb_sref WHERE id=@p0", iId))
-            using (SQLiteDataReader r = cmd.ExecuteReader())
+            SRefData sref = Read(m_db.m_conn, iId);
+            if (sref == null && m_db.IsTemp)
             {
-                if (!r.Read())
+                // 临时库与本机打开着的库同在一个服务器：临时库中建类所用的参照系ID按打开着的库取
+                foreach (SQLiteConnection conn in m_db.OtherConns())
                 {
-                    return null;
+                    if ((sref = Read(conn, iId)) != null)
+                    {
+                        break;
+                    }
                 }
-                return new SRefData
+            }
+            return sref;
+        }
+
+        private static SRefData Read(SQLiteConnection conn, int iId)
+        {
+            using (SQLiteCommand cmd = new SQLiteCommand("SELECT name, gcs, pcs, proj, spheroid, angunit, lon, zone, zonetype, x, y FROM gdb_sref WHERE id=@p0", conn))
+            {
+                cmd.Parameters.AddWithValue("@p0", iId);
+                using (SQLiteDataReader r = cmd.ExecuteReader())
                 {
-                    SRSID = iId,
-                    SRSName = r.IsDBNull(0) ? null : r.GetString(0),
-                    GCSName = r.IsDBNull(1) ? null : r.GetString(1),
-                    PCSName = r.IsDBNull(2) ? null : r.GetString(2),
-                    ProjName = r.IsDBNull(3) ? null : r.GetString(3),
-                    Spheroid = r.GetInt32(4),
-                    AngUnit = r.GetInt32(5),
-                    Lon = r.GetDouble(6),
-                    Zone = r.GetInt32(7),
-                    ZoneType = r.GetInt32(8),
-                    X = r.GetDouble(9),
-                    Y = r.GetDouble(10)
-                };
+                    if (!r.Read())
+                    {
+                        return null;
+                    }
+                    return new SRefData
+                    {
+                        SRSID = iId,
+                        SRSName = r.IsDBNull(0) ? null : r.GetString(0),
+                        GCSName = r.IsDBNull(1) ? null : r.GetString(1),
+                        PCSName = r.IsDBNull(2) ? null : r.GetString(2),
+                        ProjName = r.IsDBNull(3) ? null : r.GetString(3),
+                        Spheroid = r.GetInt32(4),
+                        AngUnit = r.GetInt32(5),
+                        Lon = r.GetDouble(6),
+                        Zone = r.GetInt32(7),
+                        ZoneType = r.GetInt32(8),
+                        X = r.GetDouble(9),
+                        Y = r.GetDouble(10)
+                    };
+                }
             }
         }
 
+        /// <summary>按名称取参照系ID；系统预定义的地理坐标系（库中还没有时）先加入库中</summary>
         public int GetID(string strName)
         {
             object obj = m_db.Scalar("SELECT id FROM gdb_sref WHERE name=@p0", strName);
+            if (obj == null && strName != null && s_dicSystem.ContainsKey(strName))
+            {
+                return Append(new SRefData { SRSName = strName, GCSName = strName, Spheroid = s_dicSystem[strName] });
+            }
             return obj == null ? 0 : System.Convert.ToInt32(obj);
         }
+
+        /// <summary>系统预定义的地理坐标系（度）及其椭球</summary>
+        private static readonly System.Collections.Generic.Dictionary<string, int> s_dicSystem = new System.Collections.Generic.Dictionary<string, int>
+        {
+            { "中国2000国家大地坐标系_度", 0 },
+            { "地理坐标系(西安)_度", 1 },
+        };
 
         public int GetID(SRefData sref)
         {

@@ -18,6 +18,8 @@ namespace MapGIS.GeoMap
         AnnotationLayer = 1,
         GroupLayer = 2,
         Model = 3,
+        /// <summary>对象类（属性表）图层</summary>
+        ObjectLayer = 4,
         AnnoLayer = AnnotationLayer,
         AnnoSuperLayer = AnnotationLayer,
         Annotation = AnnotationLayer,

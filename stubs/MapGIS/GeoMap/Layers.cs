@@ -226,6 +226,10 @@ namespace MapGIS.GeoMap
     /// <summary>属性表图层</summary>
     public class ObjectLayer : MapLayer
     {
+        public override LayerType Type
+        {
+            get { return LayerType.ObjectLayer; }
+        }
     }
 
     /// <summary>组图层</summary>

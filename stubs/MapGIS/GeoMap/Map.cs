@@ -1,6 +1,7 @@
 // Stand-in for MapGIS: a map holds its layers, its spatial reference and its selection.
 using System;
 using System.Collections.Generic;
+using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.SpatialRef;
 
@@ -187,13 +188,14 @@ namespace MapGIS.GeoMap
             return true;
         }
 
-        /// <summary>所有有效图层的外包矩形</summary>
+        /// <summary>所有有效图层的外包矩形（空类与对象类没有范围，不计）</summary>
         public Rect GetRange()
         {
             Rect rect = null;
             foreach (MapLayer layer in GetAllLayers())
             {
-                if (!layer.IsValid)
+                ClsStore cls = layer.GetData() as ClsStore;
+                if (!layer.IsValid || cls == null || cls is ObjectCls || cls.Count == 0)
                 {
                     continue;
                 }
@@ -214,6 +216,9 @@ namespace MapGIS.GeoMap
     {
         private readonly List<Map> m_lstMap = new List<Map>();
 
+        /// <summary>所属文档：加入的地图以它为父</summary>
+        internal Document m_doc;
+
         public int Count { get { return m_lstMap.Count; } }
 
         public Map GetMap(int index)
@@ -230,6 +235,7 @@ namespace MapGIS.GeoMap
                 return false;
             }
             m_lstMap.Add(map);
+            map.Parent = m_doc;
             return true;
         }
 
@@ -278,6 +284,11 @@ namespace MapGIS.GeoMap
     public class Document : DocumentItem
     {
         private readonly Maps m_maps = new Maps();
+
+        public Document()
+        {
+            m_maps.m_doc = this;
+        }
 
         public string Title { get; set; }
 

@@ -29,7 +29,7 @@ namespace MapGIS.PluginEngine
         /// <summary>工作空间（地理数据库文件）</summary>
         public DataBase WorkSpace { get; private set; }
 
-        /// <summary>打开地理数据库文件，其要素类和注记类作为图层加到当前地图；返回加入的图层数，文件不存在为-1</summary>
+        /// <summary>打开地理数据库文件，其要素类、注记类和对象类作为图层加到当前地图；返回加入的图层数，文件不存在为-1</summary>
         public int OpenWorkSpace(string strGdbFile)
         {
             if (string.IsNullOrEmpty(strGdbFile) || !File.Exists(strGdbFile))
@@ -44,16 +44,16 @@ namespace MapGIS.PluginEngine
             WorkSpace = db;
             Map map = ActiveMapControl.ActiveMap;
             int nCount = 0;
-            foreach (XClsType type in new[] { XClsType.SFCls, XClsType.ACls })
+            foreach (XClsType type in new[] { XClsType.SFCls, XClsType.ACls, XClsType.OCls })
             {
                 foreach (int iClsId in db.GetXclses(type))
                 {
-                    ClsStore cls = type == XClsType.SFCls ? (ClsStore)new SFeatureCls(db) : new AnnotationCls(db);
+                    ClsStore cls = type == XClsType.SFCls ? new SFeatureCls(db) : type == XClsType.ACls ? (ClsStore)new AnnotationCls(db) : new ObjectCls(db);
                     if (!cls.Open(iClsId))
                     {
                         continue;
                     }
-                    VectorLayer layer = new VectorLayer(type == XClsType.SFCls ? VectorLayerType.SFclsLayer : VectorLayerType.AnnLayer);
+                    MapLayer layer = type == XClsType.OCls ? (MapLayer)new ObjectLayer() : new VectorLayer(type == XClsType.SFCls ? VectorLayerType.SFclsLayer : VectorLayerType.AnnLayer);
                     layer.AttachData((IBasCls)cls);
                     layer.URL = GDBURLHelp.GetURL(GDBOpenFileDialog.LocalServer, db.Name, type, cls.Name);
                     map.Append(layer);

@@ -89,10 +89,13 @@ namespace MapGIS.GeoObjects.Geometry
             return true;
         }
 
+        /// <summary>追加点的值（存副本：调用方可接着改同一个点对象再追加）</summary>
         public void Append(T dot)
         {
-            m_lstDot.Add(dot);
+            m_lstDot.Add(dot == null ? null : Copy(dot));
         }
+
+        protected abstract T Copy(T dot);
 
         public bool Remove(int i)
         {
@@ -127,6 +130,11 @@ namespace MapGIS.GeoObjects.Geometry
     /// <summary>二维点序列</summary>
     public partial class Dots : DotList<Dot>
     {
+        protected override Dot Copy(Dot dot)
+        {
+            return dot.Clone();
+        }
+
         public void Append(double x, double y)
         {
             m_lstDot.Add(new Dot(x, y));
@@ -164,6 +172,11 @@ namespace MapGIS.GeoObjects.Geometry
     /// <summary>三维点序列</summary>
     public partial class Dots3D : DotList<Dot3D>
     {
+        protected override Dot3D Copy(Dot3D dot)
+        {
+            return dot.Clone();
+        }
+
         public void Append(double x, double y, double z)
         {
             m_lstDot.Add(new Dot3D(x, y, z));
