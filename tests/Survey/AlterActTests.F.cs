@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
 using Bridador.Start;
 using Xunit;
 
@@ -7,13 +10,65 @@ namespace Bridador.Tests.Survey
 {
     public partial class AlterActTests
     {
+        /// <summary>
+        /// 在属性窗口中改的字段与值
+        /// </summary>
+        private const string F_EDIT_FLD = "描述说明";
+
+        private const string F_EDIT_VAL = "属性窗口中改";
+
+        /// <summary>
+        /// 已改过值、等着按“确定”的属性窗口
+        /// </summary>
+        private static readonly HashSet<Form> m_setEdited = new HashSet<Form>();
+
         static partial void AddF()
         {
-            m_dicNotHere.Add("显示地类图斑属性", "要人在属性窗口中改值：不改时提交没有增删的图元，MG_AlterEngine.Commit 不记动作");
-            m_dicNotHere.Add("过滤显示属性", "要人在属性窗口中改值：不改时提交没有增删的图元，MG_AlterEngine.Commit 不记动作");
-            m_dicNotHere.Add("显示属性窗口", "要人在属性窗口中改值：不改时提交没有增删的图元，MG_AlterEngine.Commit 不记动作");
-            m_dicNotHere.Add("修改地类图斑属性", "要人在属性窗口中改值：不改时提交没有增删的图元，MG_AlterEngine.Commit 不记动作");
-            m_dicNotHere.Add("修改属性", "要人在属性窗口中改值：不改时提交没有增删的图元，MG_AlterEngine.Commit 不记动作");
+            foreach (string strAct in new[] { "显示地类图斑属性", "过滤显示属性", "显示属性窗口", "修改属性", "修改地类图斑属性" })
+            {
+                m_dicDialog[strAct] = EditInAttWindow;
+                m_dicCheck[strAct] = c =>
+                {
+                    Assert.Single(Current("地类图斑", F_EDIT_FLD + "='" + F_EDIT_VAL + "'"));
+                };
+            }
+        }
+
+        /// <summary>
+        /// 如用户：在属性窗口的属性表格中把第一个图元的字段F_EDIT_FLD改为F_EDIT_VAL，按“确定”（保存并关闭）；不是属性窗口时返回false
+        /// </summary>
+        private static bool EditInAttWindow(Form frm)
+        {
+            Bridador.SurveyAlter.EntityProUserCtrl ctrl = AllControls(frm).OfType<Bridador.SurveyAlter.EntityProUserCtrl>().FirstOrDefault();
+            if (ctrl == null)
+            {
+                return false;
+            }
+            if (!m_setEdited.Add(frm))
+            {
+                return true;
+            }
+            DevExpress.XtraGrid.Views.Grid.GridView view = ctrl.entityProGridView;
+            DataTable dt = (DataTable)ctrl.entityProGridCtrl.DataSource;
+            int n = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == F_EDIT_FLD);
+            view.FocusedRowHandle = n;
+            view.SetRowCellValue(n, "属性值", F_EDIT_VAL);
+            // 在计时器的处理返回后再按，随后弹出的提示框仍由计时器回答
+            Button btnOk = AllControls(frm).OfType<Button>().First(b => b.Text == "确定");
+            frm.BeginInvoke((Action)btnOk.PerformClick);
+            return true;
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control sub in AllControls(child))
+                {
+                    yield return sub;
+                }
+            }
         }
     }
 }
