@@ -15,16 +15,20 @@ namespace Bridador.Tests.Survey
     {
         static partial void AddB()
         {
+            // 临时用地盖着图斑3、4：关联图斑标识码记两者的标识码
+            m_dicCheck["关联图斑标识码赋值"] = c =>
+            {
+                string strBsm = Current("临时用地", "").Single().GetFldToStr("关联图斑标识码");
+                Assert.Contains("330102001000003", strBsm);
+                Assert.Contains("330102002000004", strBsm);
+            };
             m_dicNotHere.Add("清空界址点线编辑专题", "动作不改数据（AO_MG_ClearJxEdit 只清界址编辑专题），提交时无增删，MG_AlterEngine.Commit 不记动作");
             m_dicNotHere.Add("赋行政区", "动作不改数据（AO_MG_EvaRegion.Oper 只返回 true），提交时无增删，MG_AlterEngine.Commit 不记动作");
             m_dicNotHere.Add("其他要素属性赋值", "标识码分配（BaseDistributeNum）用 OLE DB（Mono 没有）");
             m_dicNotHere.Add("临时用地新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
             m_dicNotHere.Add("推土区新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
             m_dicNotHere.Add("拆除未尽区新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
-            m_dicNotHere.Add("关联图斑标识码赋值", "提交时的比较（AlterCommitCls 代原生 GetAppendDelectID）只比 Alter\\IA_MultiplyAlterField.xml 所列字段，看不出关联图斑标识码的修改，不提交");
             m_dicNotHere.Add("增加测点测段用地", "要人在属性窗口改值；缺属性窗口配置 Alter\\AttDlg.xml（字段信息为空），城镇村等用地的字段也不在提交比较的字段中");
-            m_dicNotHere.Add("图斑属性检查与一致性检查", "要人在属性窗口改值；缺属性窗口配置 Alter\\AttDlg.xml，保存时 LyrParm.UpdateRowByDtSingle 找不到字段信息");
-            m_dicNotHere.Add("显示面积变化图斑属性", "要人在属性窗口改值；缺属性窗口配置 Alter\\AttDlg.xml");
             m_dicNotHere.Add("撤销变更范围", "结果不对：范围内外没分开（两个整块的图斑1，新旧属性各一，图斑面积为0），已关闭的历史图斑又被关闭");
 
             // 宿主先问“是否自动更新”答“是”（FormDLTBAttOperation）；样例的地类图斑1改为标注203A、与宅基地（203）相邻且同座落的0601

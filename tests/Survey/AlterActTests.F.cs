@@ -24,7 +24,7 @@ namespace Bridador.Tests.Survey
 
         static partial void AddF()
         {
-            foreach (string strAct in new[] { "显示地类图斑属性", "过滤显示属性", "显示属性窗口", "修改属性", "修改地类图斑属性" })
+            foreach (string strAct in new[] { "显示地类图斑属性", "过滤显示属性", "显示属性窗口", "修改属性", "修改地类图斑属性", "图斑属性检查与一致性检查", "显示面积变化图斑属性" })
             {
                 m_dicDialog[strAct] = EditInAttWindow;
                 m_dicCheck[strAct] = c =>
