@@ -45,7 +45,7 @@ namespace Bridador.Start
             }));
             lstJobs.Add(new StartJob(PartA, "Assigment_Pzwjstd_Progress.assigment", c =>
             {
-                AnswerOk("提示");
+                Answer("提示", DialogResult.OK);
                 Assigment_Pzwjstd_Progress.assigment();
                 return ReadFlds(BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "批准未建设土地"), "批准文号", "新增建设用地面积", "占用耕地面积");
             }));
@@ -124,14 +124,14 @@ namespace Bridador.Start
             lstJobs.Add(new StartJob(PartA, "LayerAttAssign.assign_dltb_frdbs", c =>
             {
                 // 按座落与权属单位代码、权属性质给地类图斑的飞入地标识赋值
-                AnswerOk("提示");
+                Answer("提示", DialogResult.OK);
                 LayerAttAssign.assign_dltb_frdbs();
                 return "地类图斑 " + ReadFlds(BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "地类图斑"), "座落单位代码", "权属单位代码", "飞入地标识");
             }));
             lstJobs.Add(new StartJob(PartA, "LayerAttAssign.assign_Czcdyddm_czcdm", c =>
             {
                 // 按所在地类图斑的座落单位代码与城镇村等用地类型给城镇村代码赋值
-                AnswerOk("提示");
+                Answer("提示", DialogResult.OK);
                 LayerAttAssign.assign_Czcdyddm_czcdm();
                 return "城镇村等用地 " + ReadFlds(BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "城镇村等用地"), "城镇村等用地类型", "城镇村代码");
             }));
@@ -218,9 +218,9 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 如同用户，对随后弹出的标题为strCaption的确认框答“确定”
+        /// 如同用户，对随后弹出的标题为strCaption的提示框答result
         /// </summary>
-        private static void AnswerOk(string strCaption)
+        private static void Answer(string strCaption, DialogResult result)
         {
             Timer timer = new Timer { Interval = 300 };
             timer.Tick += (s, e) =>
@@ -229,7 +229,7 @@ namespace Bridador.Start
                 if (frm != null)
                 {
                     timer.Dispose();
-                    frm.DialogResult = DialogResult.OK;
+                    frm.DialogResult = result;
                 }
             };
             timer.Start();

@@ -21,15 +21,15 @@ namespace Bridador.Start
         {
             lstJobs.Add(new StartJob("调查操作", "JHTBMapOut_GD.GetMap", c =>
             {
-                // 县域内两幅1:5000图幅，破幅接合图表记各幅的界内(描述说明1、行政区代码330102)与界外部分
-                JHTBMapOut_GD oper = new JHTBMapOut_GD(UrlD(c, "接合图表"), UrlD(c, "县域"), UrlD(c, "行政区界线"), UrlD(c, "破幅接合图表"), c.App.WorkSpace.URL);
+                // 县域所在的1:5000图幅，破幅接合图表记它的界内(描述说明1、行政区代码330102)与界外部分
+                JHTBMapOut_GD oper = new JHTBMapOut_GD(SfclsB(c, "接合图表").URL, SfclsB(c, "县域").URL, SfclsB(c, "行政区界线").URL, SfclsB(c, "破幅接合图表").URL, c.App.WorkSpace.URL);
                 oper.SetXZQDM("330102");
                 oper.GetMap();
                 return DocLayersD(oper.m_StrDocumentPath);
             }));
             lstJobs.Add(new StartJob("调查操作", "JHTBMapOut_Prov.GetMap", c =>
             {
-                JHTBMapOut_Prov oper = new JHTBMapOut_Prov(UrlD(c, "接合图表"), UrlD(c, "县域"), UrlD(c, "行政区界线"), UrlD(c, "破幅接合图表"), c.App.WorkSpace.URL);
+                JHTBMapOut_Prov oper = new JHTBMapOut_Prov(SfclsB(c, "接合图表").URL, SfclsB(c, "县域").URL, SfclsB(c, "行政区界线").URL, SfclsB(c, "破幅接合图表").URL, c.App.WorkSpace.URL);
                 oper.SetXZQDM("330102");
                 oper.GetMap();
                 return DocLayersD(oper.m_StrDocumentPath);
@@ -39,7 +39,7 @@ namespace Bridador.Start
                 // 专题模板库中有永久基本农田图斑的模板类YJJBNTTB
                 EnsureSurveyTable();
                 // 对“将覆盖原永久基本农田图斑”答“是”
-                AnswerD("提示", DialogResult.Yes);
+                Answer("提示", DialogResult.Yes);
                 int iRslt = new PickUpJbntOper().PickUpJbntFromTb("永久基本农田保护片块");
                 return "PickUpJbntFromTb=" + iRslt + "：永久基本农田图斑 " + ReadFlds(BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "永久基本农田图斑"),
                     "要素代码", "地类编码", "座落单位代码", "基本农田图斑面积", "基本农田面积");
@@ -57,24 +57,6 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 如同用户，对随后弹出的标题为strCaption的提示框答result
-        /// </summary>
-        private static void AnswerD(string strCaption, DialogResult result)
-        {
-            Timer timer = new Timer { Interval = 300 };
-            timer.Tick += (s, e) =>
-            {
-                Form frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Text == strCaption);
-                if (frm != null)
-                {
-                    timer.Dispose();
-                    frm.DialogResult = result;
-                }
-            };
-            timer.Start();
-        }
-
-        /// <summary>
         /// StatBaseTblApi_LU的统计：如统计引擎，在专题TDLY的统计库中建好基础表strTblName，并按“图层名+序号”给出地类图斑与各范围图层；返回基础表各行
         /// </summary>
         private static void AddLuD(List<StartJob> lstJobs, string strMethod, string strTblName, Func<StartContext, StatPara, string, Hashtable, bool> stat, params string[] arrLyrs)
@@ -85,7 +67,7 @@ namespace Bridador.Start
                 Hashtable htData = new Hashtable();
                 foreach (string strLyr in new[] { "地类图斑" }.Concat(arrLyrs))
                 {
-                    htData.Add(strLyr + "1", UrlD(c, strLyr));
+                    htData.Add(strLyr + "1", SfclsB(c, strLyr).URL);
                 }
                 StatPara statPara = StatJobs.NewPara(strConn, c.ConfigPath);
                 bool bOk = stat(c, statPara, strTblName, htData);
@@ -93,11 +75,6 @@ namespace Bridador.Start
                 DataTable dt = StatJobs.Query(strConn, "select * from " + strTblName + " order by 座落单位代码, 地类编码");
                 return strMethod + "=" + bOk + "：" + strTblName + " " + string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
             }));
-        }
-
-        private static string UrlD(StartContext c, string strLyr)
-        {
-            return BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, strLyr).URL;
         }
 
         /// <summary>

@@ -14,10 +14,10 @@ namespace Bridador.Start
         static partial void AddF(List<StartJob> lstJobs)
         {
             // 图幅接合表：行政区范围内的1:10000（G）图幅生成到新类（结构取自专题模板库的JHTB），接口3另在村级调查区内按1:5000（H）细分
-            AddJhtb(lstJobs, "MapBreathOper.GenerateJhtb(1)", (c, strOut) => new MapBreathOper().GenerateJhtb(SfclsF(c, "行政区"), "G", strOut));
-            AddJhtb(lstJobs, "MapBreathOper.GenerateJhtb(2)", (c, strOut) => new MapBreathOper().GenerateJhtb(SfclsF(c, "行政区").URL, "G", strOut));
-            AddJhtb(lstJobs, "MapBreathOper.GenerateJhtb(3)", (c, strOut) => new MapBreathOper().GenerateJhtb(SfclsF(c, "行政区").URL, "G", strOut,
-                new Dictionary<string, string> { { "H", SfclsF(c, "村级调查区").URL } }));
+            AddJhtb(lstJobs, "MapBreathOper.GenerateJhtb(1)", (c, strOut) => new MapBreathOper().GenerateJhtb(SfclsB(c, "行政区"), "G", strOut));
+            AddJhtb(lstJobs, "MapBreathOper.GenerateJhtb(2)", (c, strOut) => new MapBreathOper().GenerateJhtb(SfclsB(c, "行政区").URL, "G", strOut));
+            AddJhtb(lstJobs, "MapBreathOper.GenerateJhtb(3)", (c, strOut) => new MapBreathOper().GenerateJhtb(SfclsB(c, "行政区").URL, "G", strOut,
+                new Dictionary<string, string> { { "H", SfclsB(c, "村级调查区").URL } }));
             lstJobs.Add(new StartJob("调查操作", "SfclsOutput.Start", c =>
             {
                 // 地类图斑按座落单位代码分组导出为Shape文件，文件名取自命名规则，输出到工作空间旁的新文件夹
@@ -34,7 +34,7 @@ namespace Bridador.Start
             lstJobs.Add(new StartJob("调查操作", strName, c =>
             {
                 EnsureSurveyTable();
-                string strOut = SfclsF(c, "行政区").URL.Replace("/行政区", "/生成接合图表");
+                string strOut = SfclsB(c, "行政区").URL.Replace("/行政区", "/生成接合图表");
                 bool bOk = generate(c, strOut);
                 SFeatureCls sfcls = GDBURLHelp.OpenXCls(strOut) as SFeatureCls;
                 return "生成" + (bOk ? "成功：" : "失败：") + (sfcls == null ? "" : ReadFlds(sfcls, "图幅号", "比例尺", "图幅面积"));
@@ -56,11 +56,6 @@ namespace Bridador.Start
             {
                 File.Copy(strGdb, strHdf);
             }
-        }
-
-        private static SFeatureCls SfclsF(StartContext c, string strLyr)
-        {
-            return BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, strLyr);
         }
     }
 }
