@@ -13,7 +13,7 @@ namespace Bridador.Tests.Survey
     /// 003、004的界面、控件、地图工具与操作入口：各由启动程序试运行（Bridador.exe --try，打开后即关闭），
     /// 功能出错时启动程序返回1
     /// </summary>
-    public class SurveyJobTests
+    public partial class SurveyJobTests
     {
         /// <summary>
         /// 要用 Access 数据库（OLE DB）的功能：Mono 没有 OLE DB，连接对象回收时进程即退出，这里不试（README 列出）
@@ -71,7 +71,7 @@ namespace Bridador.Tests.Survey
         public static IEnumerable<object[]> Jobs(string strPart)
         {
             return JobList.GetAll().Where(j => j.Part == strPart).Select(j => j.Part + ":" + j.Name)
-                .Where(s => !m_arrNeedAccess.Contains(s)).Select(s => new object[] { s });
+                .Where(s => !m_arrNeedAccess.Contains(s) && !m_arrScreensA.Contains(s) && !m_arrScreensB.Contains(s)).Select(s => new object[] { s });
         }
 
         /// <summary>
