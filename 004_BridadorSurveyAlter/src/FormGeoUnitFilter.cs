@@ -227,10 +227,10 @@ namespace Bridador.SurveyAlter
             // 3.设定被修改的 地类图斑 "数据年份"的赋值为默认值，无默认值时取当前年份
             if (changedRcd != null && changedRcd.Count > 0)
             {
-                // A configured default takes priority. The current year is used only when the
-                // lookup returns null.
+                // A configured default takes priority. The current year is used when the lookup
+                // finds none (GetDefauleVal then returns "").
                 string dsSetValue = AttControlCfgParser.GetDefauleVal(_LayerInfo.strLayerName, "数据年份");
-                if (dsSetValue == null)
+                if (string.IsNullOrEmpty(dsSetValue))
                 {
                     dsSetValue = DateTime.Now.Year.ToString();
                 }
