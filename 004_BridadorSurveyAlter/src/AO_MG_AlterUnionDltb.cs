@@ -337,13 +337,20 @@ namespace Bridador.SurveyAlter
                                     {
                                         oidsNeedUnion.Dispose();
                                         //合并图斑成功
-                                        bRes = UpdateAreaField(tmpSfclsTmpUnion, lyr.TmpSFCls, strAreaFields);
+                                        bRes = UpdateAreaField(lyr.TmpSFCls, tmpSfclsTmpUnion, strAreaFields);
                                         if (!bRes)
                                         {
                                             DebugTool.yDebugStr("更新合并后面积值失败");
                                         }
                                         else
-                                            bRes = true;
+                                        {
+                                            //合并结果替换临时层中参与合并的图斑
+                                            foreach (long lOidMerged in lstOidsToMerge)
+                                            {
+                                                lyr.TmpSFCls.Delete(lOidMerged);
+                                            }
+                                            bRes = BaseClsOper.bridadorClsCopy(lyr.TmpSFCls, tmpSfclsTmpUnion);
+                                        }
                                     }
                                     else
                                     {

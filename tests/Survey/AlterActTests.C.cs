@@ -29,9 +29,7 @@ namespace Bridador.Tests.Survey
             m_dicNotHere.Add("范围划归", "所绘区交到的地类图斑取到" + strFilter + "；HG_CodeNameChange.Function 的" + strNum + "也用");
             m_dicNotHere.Add("移除范围外图斑", "所绘区交到的地类图斑取到" + strFilter);
             m_dicNotHere.Add("裁剪图层", "所绘区交到的地类图斑、变更范围取到" + strFilter);
-            m_dicNotHere.Add("地类图斑合并", "样例中所选图斑没有属性相同的相邻图斑；AO_MG_AlterUnionDltb 找相邻图斑的叠加 SP_OverLay(OnlyReservedInnerRegion，区对线) 在替身中不出结果（要带 GIS_FID_Class1、PolygonArea 的区），步骤不加说明地失败");
             m_dicNotHere.Add("分页显示属性", "动作不改数据（AO_MG_ShowAttDlgOnPage 只开属性窗口；在窗口中改值要属性窗口配置 Alter\\AttDlg.xml，缺），提交时无增删，MG_AlterEngine.Commit 不记动作");
-            m_dicNotHere.Add("合并相邻属性相同地类图斑", "样例地类图斑中没有相邻且属性相同的图斑（AO_MG_UnionSameAtt：没有找到需要合并的图元）");
 
             // 合并要选中两个相邻图斑：在图斑1、2之间拖框（同用户框选）；合成的图斑取先选中的图斑1的属性
             m_dicInteract["合并地类图斑"] = c => Drag(c.App.ActiveMapControl, 500100, 3300050, 500300, 3300150);
@@ -41,8 +39,17 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("0101", Current("地类图斑", "标识码='330102001000001'").Single().GetFldToStr("地类编码"));
                 Assert.Contains(Areas("地类图斑"), d => Math.Abs(d - 80000) < 0.001);
             };
-            // 相邻且属性相同的图斑合为一个，图斑面积为两者之和
-            m_dicCheck["合并相邻属性相同地类图斑"] = c => Assert.Equal(240000, Convert.ToDouble(Current("地类图斑", "标识码='330102002000004'").Single().GetFldValByName("图斑面积")), 3);
+            // 样例的图斑2改为与相邻的图斑1属性相同（水田，国有，1级坡）：两者合为一个，图斑面积为两者之和
+            foreach (string strAct in new[] { "地类图斑合并", "合并相邻属性相同地类图斑" })
+            {
+                m_dicBefore[strAct] = c => SetAtt("地类图斑", 2, new Dictionary<string, string> { { "地类编码", "0101" }, { "地类名称", "水田" }, { "权属性质", "10" }, { "扣除地类系数", "0" }, { "耕地坡度级别", "1" } });
+                m_dicCheck[strAct] = c =>
+                {
+                    Assert.Empty(Current("地类图斑", "标识码='330102001000002'"));
+                    Assert.Equal(80000, Convert.ToDouble(Current("地类图斑", "标识码='330102001000001'").Single().get_FldVal("图斑面积")), 3);
+                    Assert.Contains(Areas("地类图斑"), d => Math.Abs(d - 80000) < 0.001);
+                };
+            }
             // 提取权利人：所选宗地的权利人记录选为变更前的记录，临时权利人表中没有它们，提交后成为历史；宗地照旧
             m_dicCheck["提取权利人"] = c =>
             {

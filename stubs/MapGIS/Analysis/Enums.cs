@@ -22,7 +22,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
         OT_Clip = Clip,
         OT_Identity = Identity,
         OVERLAY_UNION = Union,
-        OnlyReservedInnerRegion = Clip,
+        // 只留区的叠加：第一类的区被第二类的线打断（第二类为区时取相交部分），留下第二类触及的各块区，带两类的源对象ID与块面积 PolygonArea
+        OnlyReservedInnerRegion = 5,
         OrMeshAnalysis = Union,
         // 输出面：两类求并的全部面（只在一类中的部分另一类的源对象ID为-1）
         OutputPolygon = Union,

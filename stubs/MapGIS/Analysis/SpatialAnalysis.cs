@@ -9,6 +9,7 @@ using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Index.Strtree;
+using NetTopologySuite.Operation.Polygonize;
 using NetTopologySuite.Operation.Union;
 using NtsGeometry = NetTopologySuite.Geometries.Geometry;
 
@@ -59,6 +60,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
         /// <summary>结果中第一、二个类的源对象ID字段；不在该类中的部分为-1</summary>
         public const string FidClass1 = "GIS_FID_Class1";
         public const string FidClass2 = "GIS_FID_Class2";
+        /// <summary>只留区的叠加结果中各块的面积字段</summary>
+        public const string PolygonArea = "PolygonArea";
 
         /// <summary>要素类自带的系统字段，不作为属性复制</summary>
         private static readonly HashSet<string> s_setSysFld = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "mpLayer", "mpArea", "mpPerimeter", "mpLength" };
@@ -97,6 +100,11 @@ namespace MapGIS.Analysis.SpatialAnalysis
             Fields flds = option != null && option.AttOptType == OverlayAttOptType.DefaultL1
                 ? JoinFields(cls2.Fields, cls1.Fields, out dicB, out dicA)
                 : JoinFields(cls1.Fields, cls2.Fields, out dicA, out dicB);
+            bool bInnerReg = type == OverlayType.OnlyReservedInnerRegion;
+            if (bInnerReg)
+            {
+                flds.AppendField(new Field { FieldName = PolygonArea, FieldType = FieldType.Double });
+            }
             if (!PrepareDes(sfDes, flds, cls1 as ClsStore))
             {
                 return false;
@@ -112,6 +120,25 @@ namespace MapGIS.Analysis.SpatialAnalysis
                 {
                     if (!a.Geom.Intersects(b.Geom))
                     {
+                        continue;
+                    }
+                    if (bInnerReg && b.Geom.Dimension == Dimension.Curve)
+                    {
+                        // 区对线：区被线打断后，线段所触及（线在其边上或内部）的各块；只在一点相碰的不算
+                        NtsGeometry gLin = Part(b.Geom.Intersection(a.Geom), Dimension.Curve);
+                        if (gLin == null)
+                        {
+                            continue;
+                        }
+                        Polygonizer poly = new Polygonizer();
+                        poly.Add(a.Geom.Boundary.Union(gLin));
+                        foreach (NtsGeometry gPiece in poly.GetPolygons())
+                        {
+                            if (a.Geom.Contains(gPiece.InteriorPoint) && gPiece.Intersects(gLin))
+                            {
+                                Write(sfDes, gPiece, a, dicA, b, dicB);
+                            }
+                        }
                         continue;
                     }
                     NtsGeometry gInter = Part(a.Geom.Intersection(b.Geom), dim);
@@ -446,6 +473,10 @@ namespace MapGIS.Analysis.SpatialAnalysis
             {
                 rcd.set_FldVal(FidClass1, a == null ? -1 : a.Oid);
                 rcd.set_FldVal(FidClass2, b == null ? -1 : b.Oid);
+            }
+            if (rcd.Fields.FindField(PolygonArea) >= 0)
+            {
+                rcd.set_FldVal(PolygonArea, g.Area);
             }
             GeomInfo info = a != null ? a.Info : b != null ? b.Info : null;
             sfDes.Append(GeomUtil.FromNts(g), rcd, info);
