@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Bridador.BaseOper;
@@ -67,7 +68,8 @@ namespace Bridador.Start
             // 插件的本机函数库在程序文件夹（如 Windows 先在程序文件夹找 DLL）：先按路径载入，插件按库名调用时即用它
             if (Environment.OSVersion.Platform == PlatformID.Unix)
             {
-                foreach (string strLib in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "libBase*.so"))
+                // Windows 宿主函数的替身 libWinApi.so 也如此（Bridador.Survey.dll.config 把 kernel32 等映射到它）
+                foreach (string strLib in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "libBase*.so").Concat(Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "libWinApi.so")))
                 {
                     dlopen(strLib, RTLD_NOW | RTLD_GLOBAL);
                 }
