@@ -49,6 +49,7 @@ namespace Bridador.Survey
         /// </summary>
         public void StartPick()
         {
+            m_MapCtl = BaseGlobalOper.bridadorGetCurMapCtrl(null);
             // Without a map control nothing can be set up, so any resources already held are
             // released and the tool exits at once.
             if (m_MapCtl == null)
@@ -91,6 +92,7 @@ namespace Bridador.Survey
                 return;
             }
             //步骤4：初始化道路的解译参数
+            this.roadExt = new RsRoadExtract();
             bool flag = this.roadExt.InitEnv(this.rasData);
             if (flag == false)
             {
@@ -112,6 +114,7 @@ namespace Bridador.Survey
 
 
             //步骤6：创建存储用于绘制的线的要素类
+            m_tmpDatabase = DataBase.OpenTempDB();
             m_tmpSfcls = new SFeatureCls(m_tmpDatabase);
             // A random GUID name keeps each run's width-line class unique in the temporary
             // database. It uses the edit layer's spatial reference so the drawn width lies in the

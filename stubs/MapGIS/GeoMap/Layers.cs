@@ -118,6 +118,10 @@ namespace MapGIS.GeoMap
                 {
                     return XClsType.ACls;
                 }
+                if (this is RasterLayer)
+                {
+                    return XClsType.Raster;
+                }
                 return m_data is ObjectCls ? XClsType.OCls : XClsType.Unknown;
             }
         }
@@ -275,5 +279,10 @@ namespace MapGIS.GeoMap
         {
             return Remove(layer);
         }
+    }
+
+    /// <summary>栅格图层：URL指其栅格数据集（本替身中为影像文件），不持有矢量类</summary>
+    public class RasterLayer : MapLayer
+    {
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for MapGIS: raster analysis. The stand-in's geodatabase holds no rasters, so each operation finds no data and reports failure.
+// Stand-in for MapGIS: raster analysis. No image analysis is done: the extractions prepare on an opened raster and
+// extract nothing (0 points or regions); the other operations report failure (0).
 using MapGIS.GeoDataBase;
 using MapGIS.GeoDataBase.GeoRaster;
 using MapGIS.GeoObjects.Geometry;
