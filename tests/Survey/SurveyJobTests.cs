@@ -18,7 +18,10 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 要用 Access 数据库（OLE DB）的功能：Mono 没有 OLE DB，连接对象回收时进程即退出，这里不试（README 列出）
         /// </summary>
-        private static readonly string[] m_arrNeedAccess = { "调查界面:FormProvincialLevelKZMJ_GJXF", "变更窗口:ChkAlterFldForm" };
+        private static readonly string[] m_arrNeedAccess = { "调查界面:FormProvincialLevelKZMJ_GJXF", "变更窗口:ChkAlterFldForm",
+            "调查操作:MapAttCheck.CheckFieldIsStd", "调查操作:MapAttCheck.CheckFieldIsStd2", "调查操作:MapAttCheck.CheckBsmLegality",
+            "调查操作:MapAttCheck.DataCheckInnerLryPropertyConsistency", "调查操作:MapAttCheck.CheckGdpdjb", "调查操作:MapAttCoherenceCheck.CheckAttCoherence",
+            "调查操作:CompNdChgeApi.NdChgeByStep" };
 
         /// <summary>
         /// 调查操作各项在样例工作空间上算出并打印的结果：操作写入的字段值、个数与成败（不是样例中原有的值）
