@@ -18,7 +18,10 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 要用 Access 数据库（OLE DB）的功能：Mono 没有 OLE DB，连接对象回收时进程即退出，这里不试（README 列出）
         /// </summary>
-        private static readonly string[] m_arrNeedAccess = { "调查界面:FormProvincialLevelKZMJ_GJXF", "变更窗口:ChkAlterFldForm" };
+        private static readonly string[] m_arrNeedAccess = { "调查界面:FormProvincialLevelKZMJ_GJXF", "变更窗口:ChkAlterFldForm",
+            "调查操作:MapAttCheck.CheckFieldIsStd", "调查操作:MapAttCheck.CheckFieldIsStd2", "调查操作:MapAttCheck.CheckBsmLegality",
+            "调查操作:MapAttCheck.DataCheckInnerLryPropertyConsistency", "调查操作:MapAttCheck.CheckGdpdjb", "调查操作:MapAttCoherenceCheck.CheckAttCoherence",
+            "调查操作:CompNdChgeApi.NdChgeByStep" };
 
         /// <summary>
         /// 调查操作各项在样例工作空间上算出并打印的结果：操作写入的字段值、个数与成败（不是样例中原有的值）
@@ -66,6 +69,8 @@ namespace Bridador.Tests.Survey
             { "StatBaseTblApi_LU.StatPewyDltb", new[] { "KFYQXZ 330102001001,0101,10000 | 330102001001,0103,18400 | 330102001002,0702,30000 | 330102002001,0301,20000" } },
             { "PickUpJbntOper.PickUpJbntFromTb", new[] { "PickUpJbntFromTb=1", "要素代码=2099010100,地类编码=0103,座落单位代码=330102001001,基本农田图斑面积=20000,基本农田面积=18400" } },
             { "CountyDocOperator_LU.NewPrj", new[] { "图层 行政区、地类图斑、线状地物，空间参考系 CGCS2000 3度带 120E；时间编码.xml 已写" } },
+            { "PickRoadReal.StartPick", new[] { "拾取工具 InputLineEx；画出宽度后工具 InputLineExtract2，道路宽度 50.2" } },
+            { "WaterPickReal.StartOper", new[] { "影像类型 HJ（已锁定）；提取后地类图斑 4 个" } },
         };
 
         public static IEnumerable<object[]> Jobs(string strPart)
