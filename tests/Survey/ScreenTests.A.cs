@@ -1,4 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Bridador.BaseOper;
+using Bridador.Start;
+using Bridador.Survey;
+using Xunit;
 
 namespace Bridador.Tests.Survey
 {
@@ -7,6 +18,155 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensA = { };
+        private static readonly string[] m_arrScreensA = { "调查界面:FrmReSort", "调查界面:FrmStatResult", "调查界面:FrmUserDefinedStat" };
+
+        /// <summary>
+        /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
+        /// </summary>
+        public static T OpenScreen<T>(out StartContext c) where T : Form
+        {
+            string strGdbDir = Environment.GetEnvironmentVariable("BRIDADOR_GDB_DIR");
+            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
+            try
+            {
+                c = new StartContext();
+                Program.OpenHost(c);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir);
+            }
+            StartContext context = c;
+            T frm = null;
+            Answer(() => { frm = (T)SurveyJobs.Create(typeof(T), context); frm.Show(); Application.DoEvents(); });
+            return frm;
+        }
+
+        /// <summary>
+        /// 界面的私有成员（控件字段）
+        /// </summary>
+        public static TCtrl Member<TCtrl>(object frm, string strName)
+        {
+            return (TCtrl)frm.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(frm);
+        }
+
+        /// <summary>
+        /// 如用户按下按钮：调用界面自己的事件处理strHandler，其间弹出的模态窗口由answer回答（返回null时按“确定”）；
+        /// 返回其间弹出的窗口“标题：内容”
+        /// </summary>
+        public static List<string> Press(object frm, string strHandler, Func<Form, DialogResult?> answer = null)
+        {
+            MethodInfo method = frm.GetType().GetMethod(strHandler, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+            return Answer(() =>
+            {
+                try
+                {
+                    method.Invoke(frm, new object[] { frm, EventArgs.Empty });
+                }
+                catch (TargetInvocationException ex)
+                {
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                }
+            }, answer);
+        }
+
+        /// <summary>
+        /// 做act，其间弹出的模态窗口（进度窗口除外，它在工作线程结束后自己关闭）由answer回答，返回其“标题：内容”
+        /// </summary>
+        public static List<string> Answer(Action act, Func<Form, DialogResult?> answer = null)
+        {
+            List<string> lstShown = new List<string>();
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form frm in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is FormProgress)).ToList())
+                {
+                    System.Reflection.FieldInfo fldText = frm.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    lstShown.Add(frm.Text + "：" + (fldText == null ? "" : fldText.GetValue(frm)));
+                    frm.DialogResult = (answer == null ? null : answer(frm)) ?? DialogResult.OK;
+                }
+            };
+            timer.Start();
+            try
+            {
+                act();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            return lstShown;
+        }
+
+        /// <summary>
+        /// 读SQLite库中strSql的结果，每行“值,值”，行间“ | ”
+        /// </summary>
+        public static string ReadDb(string strDb, string strSql)
+        {
+            DataTable dt = new DataTable();
+            using (SQLiteDataAdapter adapter = new SQLiteDataAdapter(strSql, "Data Source=" + strDb))
+            {
+                adapter.Fill(dt);
+            }
+            return string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
+        }
+
+        [Fact]
+        public void UserDefinedStatSumsAreaByClassField()
+        {
+            StartContext c;
+            FrmUserDefinedStat frm = OpenScreen<FrmUserDefinedStat>(out c);
+            CheckedListBox lstShow = Member<CheckedListBox>(frm, "checkedList_ShowFlds");
+            CheckedListBox lstArea = Member<CheckedListBox>(frm, "checkedList_AreaFlds");
+            lstArea.SetItemChecked(lstArea.Items.IndexOf("图斑面积"), true);
+            Member<Control>(frm, "textEditSave").Text = "按座落单位";
+            // 没有选分类字段：提示，不汇总
+            Assert.Equal(new[] { "：请选择分类依据字段！" }, Press(frm, "btnOk_Click"));
+            lstShow.SetItemChecked(lstShow.Items.IndexOf("座落单位代码"), true);
+            Assert.Equal(new[] { "：自定义汇总完成" }, Press(frm, "btnOk_Click"));
+            string strDb = Path.Combine(Path.GetDirectoryName(c.Workspace), "History", "汇总数据", "自定义汇总", "按座落单位", "自定义汇总数据库.db");
+            Assert.Equal("330102001001,80000 | 330102001002,80000 | 330102002001,160000", ReadDb(strDb, "select * from ZDYHZB order by 座落单位代码"));
+            Assert.Equal("按座落单位", Member<Control>(frm, "comboBoxEdit_Result").Text);
+            frm.Close();
+        }
+
+        [Fact]
+        public void StatResultExportsExcel()
+        {
+            StartContext c;
+            FrmStatResult frm = OpenScreen<FrmStatResult>(out c);
+            string strXls = Path.Combine(Path.GetDirectoryName(c.Workspace), "History", "汇总数据", "自定义汇总", "按座落单位", "汇总表格.xls");
+            Assert.Equal(new[] { "提示：导出成功，是否打开?" }, Press(frm, "Btn_OutPutExcel_Click", f => DialogResult.No));
+            string strText = File.ReadAllText(strXls);
+            Assert.Contains(">330102002001<", strText);
+            Assert.Contains(">160000<", strText);
+            frm.Close();
+        }
+
+        [Fact]
+        public void ReSortSavesTheNumberingStep()
+        {
+            StartContext c;
+            string strXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "XmlConfig", "编号设置.xml");
+            string strOld = File.ReadAllText(strXml);
+            try
+            {
+                List<string> lstShown = null;
+                FrmReSort frm = null;
+                lstShown = Answer(() => frm = OpenScreen<FrmReSort>(out c));
+                Assert.Empty(lstShown);
+                BaseSortNumberControl ctrl = Member<BaseSortNumberControl>(frm, "_sortControl");
+                Member<Control>(ctrl, "textEdit_y").Text = "50";
+                Assert.Equal(new[] { "：设置成功！" }, Press(frm, "simpleButton2_Click"));
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(strXml);
+                Assert.Equal("50", doc.SelectSingleNode("root/item[@sfcls='基本农田保护片块']/step").InnerText);
+                frm.Close();
+            }
+            finally
+            {
+                File.WriteAllText(strXml, strOld);
+            }
+        }
     }
 }

@@ -21,17 +21,23 @@ namespace Bridador.BaseDC
         /// </summary>
         Folder,
         ArcFileGDB,
-        ProDb3,
+        /// <summary>
+        /// MapGIS 数据库的另一名称（汇总成果在工程文档旁）
+        /// </summary>
+        ProDb3 = Library,
         /// <summary>
         /// 辖区版工作模式
         /// </summary>
-        EnTryBaseDataMode,
+        EnTryBaseDataMode = 4,
         /// <summary>
         /// 国家版工作模式
         /// </summary>
         EnCountryBaseDataMode,
         SheetLayer,
-        XianHuaFen,
+        /// <summary>
+        /// MapGIS 数据库的另一名称（汇总成果在工程文档旁）
+        /// </summary>
+        XianHuaFen = Library,
     }
 
     /// <summary>

@@ -16,6 +16,11 @@ namespace BridadorGeoSqlite3
     {
         private SQLiteConnection m_conn;
 
+        /// <summary>
+        /// 连接由本类打开（交来时未打开）
+        /// </summary>
+        private bool m_bOpened;
+
         public GeoSqlite3Ex(SQLiteConnection conn)
         {
             m_conn = conn;
@@ -40,6 +45,7 @@ namespace BridadorGeoSqlite3
                 if (m_conn.State != ConnectionState.Open)
                 {
                     m_conn.Open();
+                    m_bOpened = true;
                 }
                 List<Field> lstFld = GetFields(cls.Fields, arrFld);
                 bool bExist = TableExists(strTblName);
@@ -112,14 +118,15 @@ namespace BridadorGeoSqlite3
         }
 
         /// <summary>
-        /// 关闭连接
+        /// 结束复制：只关闭本类自己打开的连接，调用者交来的已打开的连接由调用者接着用、自己关闭
         /// </summary>
         public void Close()
         {
-            if (m_conn != null && m_conn.State != ConnectionState.Closed)
+            if (m_bOpened && m_conn != null && m_conn.State != ConnectionState.Closed)
             {
                 m_conn.Close();
             }
+            m_bOpened = false;
         }
 
         private static List<Field> GetFields(Fields flds, string[] arrFld)
