@@ -238,7 +238,7 @@ namespace Bridador.Start
         /// <summary>
         /// 读回类中各图元的字段值，每图元一段“字段=值,…”
         /// </summary>
-        private static string ReadFlds(SFeatureCls sfcls, params string[] arrFlds)
+        public static string ReadFlds(SFeatureCls sfcls, params string[] arrFlds)
         {
             List<string> lstRows = new List<string>();
             RecordSet rs = sfcls.Select(new QueryDef());

@@ -134,7 +134,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 改图层中图元lOid的属性
         /// </summary>
-        private static void SetAtt(string strLyr, long lOid, Dictionary<string, string> dicVal)
+        internal static void SetAtt(string strLyr, long lOid, Dictionary<string, string> dicVal)
         {
             SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr);
             Record rcd = sfcls.GetAtt(lOid);

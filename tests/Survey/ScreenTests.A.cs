@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Bridador.BaseGisOper;
 using Bridador.BaseOper;
 using Bridador.Start;
 using Bridador.Survey;
@@ -18,27 +19,28 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensA = { "调查界面:FrmReSort", "调查界面:FrmStatResult", "调查界面:FrmUserDefinedStat" };
+        private static readonly string[] m_arrScreensA = { "调查界面:FrmReSort", "调查界面:FrmStatResult", "调查界面:FrmUserDefinedStat",
+            "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
         /// </summary>
         public static T OpenScreen<T>(out StartContext c) where T : Form
         {
-            string strGdbDir = Environment.GetEnvironmentVariable("BRIDADOR_GDB_DIR");
+            // 地理数据库文件夹留在进程环境中：替身按它找服务器上的库（启动程序的试运行各自另设）
             Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
-            try
-            {
-                c = new StartContext();
-                Program.OpenHost(c);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir);
-            }
-            StartContext context = c;
+            c = new StartContext();
+            Program.OpenHost(c);
+            return OpenScreen<T>(c);
+        }
+
+        /// <summary>
+        /// 在已打开的工作空间上创建并显示界面typeof(T)
+        /// </summary>
+        public static T OpenScreen<T>(StartContext c) where T : Form
+        {
             T frm = null;
-            Answer(() => { frm = (T)SurveyJobs.Create(typeof(T), context); frm.Show(); Application.DoEvents(); });
+            Answer(() => { frm = (T)SurveyJobs.Create(typeof(T), c); frm.Show(); Application.DoEvents(); });
             return frm;
         }
 
@@ -167,6 +169,60 @@ namespace Bridador.Tests.Survey
             {
                 File.WriteAllText(strXml, strOld);
             }
+        }
+
+        /// <summary>
+        /// 当前地图中图层strLyr各图元的字段值（启动程序读回结果的写法）
+        /// </summary>
+        public static string Flds(string strLyr, params string[] arrFlds)
+        {
+            return SurveyOperJobs.ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls(strLyr), arrFlds);
+        }
+
+        [Fact]
+        public void FactorCalcTurnsPercentCoefficientsIntoFractions()
+        {
+            StartContext c;
+            DLTBFactorCalcForm frm = OpenScreen<DLTBFactorCalcForm>(out c);
+            AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "扣除地类系数", "8" } });
+            Control cbeField = Member<Control>(frm, "cbe_Field");
+            string strField = cbeField.Text;
+            cbeField.Text = "";
+            Assert.Equal(new[] { "：信息不全！" }, Press(frm, "simpleButton1_Click"));
+            cbeField.Text = strField;
+            Assert.Equal(new[] { "提示：是否对[地类图斑]的[扣除地类系数]进行属性升级？", "：升级完成！" }, Press(frm, "simpleButton1_Click"));
+            Assert.Equal("扣除地类系数=0.08 | 扣除地类系数=0.08 | 扣除地类系数=0 | 扣除地类系数=0", Flds("地类图斑", "扣除地类系数"));
+            frm.Close();
+        }
+
+        [Fact]
+        public void TerraceCoefficientsAreEnteredThenAssignedToParcels()
+        {
+            StartContext c;
+            // 尚未录入田坎系数：提示，不赋值
+            DLTBFactorEvaluateFormMultiXzq frmEva = OpenScreen<DLTBFactorEvaluateFormMultiXzq>(out c);
+            Assert.Equal(new[] { "：请先录入田坎系数!" }, Press(frmEva, "simpleButton3_Click"));
+            frmEva.Close();
+
+            FormImportKcxsMultiXzq frmImp = OpenScreen<FormImportKcxsMultiXzq>(c);
+            DataTable dt = Member<DataTable>(frmImp, "_dtSource");
+            Assert.Equal("330102", dt.Rows[0]["区域代码"]);
+            dt.Rows[0]["区域代码"] = "";
+            Assert.Equal(new[] { "：以下行的区域代码为空:1;请修改区域或者移除后再保存!" }, Press(frmImp, "btnImport_Click"));
+            dt.Rows[0]["区域代码"] = "330102";
+            dt.Rows[0][4] = "0.05";
+            dt.Rows[1][4] = "0.08";
+            Assert.Equal(new[] { "：保存成功" }, Press(frmImp, "btnImport_Click"));
+
+            // 旱地（坡度级别2）为坡地：取坡地的二到六度系数；坡度级别为1或空的图斑清空耕地类型与系数
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "PD" } });
+            frmEva = OpenScreen<DLTBFactorEvaluateFormMultiXzq>(c);
+            ComboBox cboLyr = Member<ComboBox>(frmEva, "layerSelectCbo1");
+            cboLyr.SelectedIndex = cboLyr.FindStringExact("地类图斑");
+            Assert.Equal("地类图斑", cboLyr.Text);
+            Assert.Equal(new[] { "：赋值完成！" }, Press(frmEva, "simpleButton3_Click"));
+            Assert.Equal("耕地类型=,扣除地类系数=0 | 耕地类型=PD,扣除地类系数=0.08 | 耕地类型=,扣除地类系数=0 | 耕地类型=,扣除地类系数=0", Flds("地类图斑", "耕地类型", "扣除地类系数"));
+            frmEva.Close();
         }
     }
 }
