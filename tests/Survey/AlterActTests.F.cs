@@ -48,18 +48,26 @@ namespace Bridador.Tests.Survey
             {
                 return true;
             }
-            DevExpress.XtraGrid.Views.Grid.GridView view = ctrl.entityProGridView;
-            DataTable dt = (DataTable)ctrl.entityProGridCtrl.DataSource;
-            int n = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == F_EDIT_FLD);
-            view.FocusedRowHandle = n;
-            view.SetRowCellValue(n, "属性值", F_EDIT_VAL);
+            EditAtt(ctrl, F_EDIT_FLD, F_EDIT_VAL);
             // 在计时器的处理返回后再按，随后弹出的提示框仍由计时器回答
             Button btnOk = AllControls(frm).OfType<Button>().First(b => b.Text == "确定");
             frm.BeginInvoke((Action)btnOk.PerformClick);
             return true;
         }
 
-        private static IEnumerable<Control> AllControls(Control parent)
+        /// <summary>
+        /// 如用户：在属性控件的属性表格中把当前图元的字段strFld改为strVal
+        /// </summary>
+        internal static void EditAtt(Bridador.SurveyAlter.EntityProUserCtrl ctrl, string strFld, string strVal)
+        {
+            DevExpress.XtraGrid.Views.Grid.GridView view = ctrl.entityProGridView;
+            DataTable dt = (DataTable)ctrl.entityProGridCtrl.DataSource;
+            int n = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == strFld);
+            view.FocusedRowHandle = n;
+            view.SetRowCellValue(n, "属性值", strVal);
+        }
+
+        internal static IEnumerable<Control> AllControls(Control parent)
         {
             foreach (Control child in parent.Controls)
             {
