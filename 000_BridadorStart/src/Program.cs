@@ -79,7 +79,9 @@ namespace Bridador.Start
             {
                 foreach (Form frmModal in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
-                    Console.WriteLine("提示框：" + frmModal.Text);
+                    // 提示框的正文（Mono 的 MessageBox 窗体记在 msgbox_text 中）
+                    System.Reflection.FieldInfo fldText = frmModal.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    Console.WriteLine("提示框：" + frmModal.Text + (fldText == null ? "" : "：" + fldText.GetValue(frmModal)));
                     frmModal.Close();
                 }
             };

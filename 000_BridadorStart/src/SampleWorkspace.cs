@@ -37,7 +37,7 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”（几何类型 Tab 为对象类，WKT 留空）；
+        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”（几何类型 Tab 为对象类，WKT 留空；Ann 为注记类）；
         /// “参照系|名称|中央经线|带号”给其后的类设参照系；“表|表名|字段名:Str,...”其后每行“字段值|...”写入旁边业务库 data.db 的表
         /// </summary>
         public static void Build(string strText, string strFile)
@@ -96,6 +96,13 @@ namespace Bridador.Start
                             ObjectCls ocls = new ObjectCls(db);
                             ocls.Create(arrParts[1], 0, flds);
                             cls = ocls;
+                            continue;
+                        }
+                        if (arrParts[2] == "Ann")
+                        {
+                            AnnotationCls acls = new AnnotationCls(db);
+                            acls.Create(arrParts[1], 0, iSrId, flds);
+                            cls = acls;
                             continue;
                         }
                         SFeatureCls sfcls = new SFeatureCls(db);

@@ -15,6 +15,7 @@ namespace Bridador.Start
             AddD(lstJobs);
             AddE(lstJobs);
             AddF(lstJobs);
+            AddG(lstJobs);
         }
 
         static partial void AddA(List<StartJob> lstJobs);
@@ -28,5 +29,7 @@ namespace Bridador.Start
         static partial void AddE(List<StartJob> lstJobs);
 
         static partial void AddF(List<StartJob> lstJobs);
+
+        static partial void AddG(List<StartJob> lstJobs);
     }
 }

@@ -172,10 +172,10 @@ namespace Bridador.Survey
                 return;
             }
 
-            // Arcs are built in a temporary class with the region layer's fields so the boundary
+            // Arcs are built in a temporary class with the boundary layer's type and fields so the boundary
             // layer is untouched until the whole pipeline has run.
             SFeatureCls sfclsArb = new SFeatureCls(dbTemp);
-            int nRet = sfclsArb.Create(Guid.NewGuid().ToString(), sfclsXzq.GeomType, sfclsXzq.DsID, sfclsXzq.SrID, sfclsXzq.Fields);
+            int nRet = sfclsArb.Create(Guid.NewGuid().ToString(), sfclsXzqjx.GeomType, sfclsXzqjx.DsID, sfclsXzqjx.SrID, sfclsXzqjx.Fields);
             if (nRet < 0)
             {
                 DebugTool.yDebugStrTime("创建临时简单要素类失败！");

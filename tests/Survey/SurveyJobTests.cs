@@ -66,6 +66,15 @@ namespace Bridador.Tests.Survey
             { "StatBaseTblApi_LU.StatPewyDltb", new[] { "KFYQXZ 330102001001,0101,10000 | 330102001001,0103,18400 | 330102001002,0702,30000 | 330102002001,0301,20000" } },
             { "PickUpJbntOper.PickUpJbntFromTb", new[] { "PickUpJbntFromTb=1", "要素代码=2099010100,地类编码=0103,座落单位代码=330102001001,基本农田图斑面积=20000,基本农田面积=18400" } },
             { "CountyDocOperator_LU.NewPrj", new[] { "图层 行政区、地类图斑、线状地物，空间参考系 CGCS2000 3度带 120E；时间编码.xml 已写" } },
+            { "AnnOper.CreateDltbAnnotation", new[] { "地类图斑注记 10个：001 | /1/0101/ | 001 | /2/0103/ | R | 002 | /3/0702/ | R | 001 | /4/0301/" } },
+            { "AnnOper.CreateXzqAnnotation", new[] { "行政区注记 2个：清波街道 | 湖滨街道" } },
+            { "AnnOper.CreateCjdcqAnnotation", new[] { "村级调查区注记 3个：柳翠井社区 | 劳动路社区 | 东坡路社区" } },
+            { "AnnOper.CreateDltbAnnotation_thread", new[] { "地类图斑注记 10个：001 | /1/0101/" } },
+            { "AnnOper.CreateRegionAnntation_thread", new[] { "行政区注记 2个：清波街道 | 湖滨街道" } },
+            { "AnnOper.CreateRegionAnntation2_thread", new[] { "村级调查区注记 3个：柳翠井社区 | 劳动路社区 | 东坡路社区" } },
+            { "TdqscOper.GenTdqscByDltb", new[] { "权属区代码=330102001001,座落单位代码=330102001001,权利类型=01,调查面积=80000 | 权属区代码=330102001002" } },
+            { "TdqscOper.GenTdqsqjxByTdqsq", new[] { "土地权属区界线 5条，长度 600,400,200,400,800：界线类型=660200,界线性质=600001" } },
+            { "XzqjxOper.GenXzqjxByXzq", new[] { "行政区界线 5条，长度 400,400,800,400,1200：界线类型=650200,界线性质=600001 | 界线类型=660200" } },
         };
 
         public static IEnumerable<object[]> Jobs(string strPart)
@@ -187,6 +196,15 @@ namespace Bridador.Tests.Survey
             Assert.Equal(0, TryEdited("调查操作:PickUpJbntOper.PickUpJbntFromTb", (s, l) => s.StartsWith("类|地类图斑|") && s != l ? null : l, out strOutput));
             Assert.Contains("PickUpJbntFromTb=0", strOutput);
             Assert.Contains("地类编码=0101,座落单位代码=,基本农田图斑面积=80000,基本农田面积=80000", strOutput);
+        }
+
+        [Fact]
+        public void AnnotationStopsWithoutItsAnnotationClass()
+        {
+            // 工作空间中没有地类图斑注记类：提示其不存在，不生成
+            string strOutput;
+            Assert.Equal(0, TryEdited("调查操作:AnnOper.CreateDltbAnnotation", (s, l) => l.StartsWith("类|地类图斑注记|") ? null : l, out strOutput));
+            Assert.Contains("地类图斑注记不存在！", strOutput);
         }
 
         [Fact]
