@@ -97,5 +97,91 @@ namespace Bridador.Tests.Survey
             sref.GCSName = "CGCS2000";
             Assert.Equal(0, AlterCPlusOper.BalanceEllipseArea(Cls(GeomType.Reg, "图斑面积:d,OLDOID:s", sref, new object[] { Box(0, 0, 1, 1), 5.0, "1" }), "图斑面积", "OLDOID", "", false));
         }
+
+        private static string Line(params double[] arrXY)
+        {
+            return "LINESTRING (" + string.Join(", ", Enumerable.Range(0, arrXY.Length / 2).Select(i => arrXY[2 * i] + " " + arrXY[2 * i + 1])) + ")";
+        }
+
+        /// <summary>
+        /// 切分与包含：一条线把区切成两块（属性随块），切分线在区内的部分成弧段、端点成节点；
+        /// 线所围的范围包含左块；线的左、右区；由闭合线构区；线没有围出范围时什么也不包含
+        /// </summary>
+        [Fact]
+        public void SplitRegionByLineAndFindContainedRegions()
+        {
+            SFeatureCls sfclsReg = Cls(GeomType.Reg, "DLBM:s,OLDOID:s", null, new object[] { Box(0, 0, 100, 100), "011", "5" });
+            SFeatureCls sfclsLin = Cls(GeomType.Lin, "", null, new object[] { Line(40, -0.00005, 40, 100.00005) });
+            SFeatureCls sfclsArc = Cls(GeomType.Lin, "", null);
+            SFeatureCls sfclsNod = Cls(GeomType.Pnt, "", null);
+            Assert.Equal(2, AlterCPlusOper.SplitRegAndArc(sfclsLin.Handle, sfclsReg.Handle, sfclsArc.Handle, sfclsNod.Handle));
+            List<long> lstReg = BaseClsOper.bridadorGetOidsByExp(sfclsReg, "");
+            Assert.Equal(2, lstReg.Count);
+            Assert.All(lstReg, l => Assert.Equal("5", sfclsReg.GetAtt(l).GetFldToStr("OLDOID")));
+            Assert.Equal(new[] { 4000.0, 6000.0 }, lstReg.Select(l => Math.Round(((GeomBase)sfclsReg.GetGeometry(l)).CalArea())).OrderBy(d => d));
+            Assert.Equal(1, sfclsArc.Count);
+            Assert.Equal(100, Math.Round(((GeomBase)sfclsArc.GetGeometry(BaseClsOper.bridadorGetOidsByExp(sfclsArc, "")[0])).CalLength(), 3));
+            Assert.Equal(2, sfclsNod.Count);
+            long lWest = lstReg.First(l => ((GeomBase)sfclsReg.GetGeometry(l)).CalArea() < 5000);
+
+            long[] arrLR = new long[2];
+            Assert.True(AlterCPlusOper.BridadorGetLinLRRegExport(sfclsReg.Handle, sfclsLin.Handle, 1, arrLR, 0.001));
+            Assert.Equal(lWest, arrLR[0]);
+            Assert.Equal(lstReg.Single(l => l != lWest), arrLR[1]);
+
+            // 闭合线围住西块
+            SFeatureCls sfclsRing = Cls(GeomType.Lin, "", null, new object[] { Line(-1, -1, 41, -1, 41, 101) }, new object[] { Line(41, 101, -1, 101, -1, -1) });
+            long[] arrOut = new long[sfclsReg.Count + 2];
+            Assert.Equal(1, AlterCPlusOper.BaseSpaRegContainReg(sfclsRing.Handle, null, sfclsReg.Handle, arrOut, 0.001));
+            Assert.Equal(lWest, arrOut[1]);
+            SFeatureCls sfclsTopo = Cls(GeomType.Reg, "", null);
+            Assert.Equal(1, AlterCPlusOper.BaseSpaLinTopo2RegCls(sfclsRing.Handle, sfclsTopo.Handle, 0));
+            Assert.Equal(42 * 102, Math.Round(((GeomBase)sfclsTopo.GetGeometry(1)).CalArea()));
+            // 不闭合的线围不出范围
+            Assert.Equal(0, AlterCPlusOper.BaseSpaRegContainReg(sfclsLin.Handle, null, sfclsReg.Handle, arrOut, 0.001));
+            Assert.Equal(0, arrOut[0]);
+            // 只用线切分
+            Assert.Equal(4, AlterCPlusOper.SplitRegNoArc(Cls(GeomType.Lin, "", null, new object[] { Line(-1, 50, 101, 50) }).Handle, sfclsReg.Handle));
+            Assert.Equal(4, sfclsReg.Count);
+        }
+
+        /// <summary>
+        /// 按属性条件与空间条件筛选（相交、包含、边界上）并拷贝（记原ID）；基底没有图元时什么也筛不出
+        /// </summary>
+        [Fact]
+        public void FilterByAttributeAndSpatialCondition()
+        {
+            SFeatureCls sfclsCur = Cls(GeomType.Reg, "DLBM:s", null,
+                new object[] { Box(0, 0, 10, 10), "011" },
+                new object[] { Box(10, 0, 20, 10), "011" },
+                new object[] { Box(20, 0, 30, 10), "031" },
+                new object[] { Box(30, 0, 40, 10), "011" });
+            SFeatureCls sfclsBase = Cls(GeomType.Reg, "", null, new object[] { Box(0, 0, 25, 10) });
+            long[] arrID = new long[sfclsCur.Count + 2];
+            Assert.True(AlterCPlusOper.bridadorFilterCommFun(sfclsCur.Handle, sfclsBase.Handle, "DLBM='011'", "", 0, 0.0001, arrID));
+            Assert.Equal(new long[] { 2, 1, 2 }, arrID.Take(3));
+            Assert.True(AlterCPlusOper.bridadorFilterCommFun(sfclsCur.Handle, sfclsBase.Handle, "", "", 1, 0.0001, arrID));
+            Assert.Equal(new long[] { 2, 1, 2 }, arrID.Take(3));
+            Assert.True(AlterCPlusOper.bridadorFilterCommFun(sfclsCur.Handle, sfclsBase.Handle, "", "", 4, 0.0001, arrID));
+            Assert.Equal(new long[] { 1, 3 }, arrID.Take(2));
+            SFeatureCls sfclsLin = Cls(GeomType.Lin, "", null, new object[] { Line(0, 0, 0, 10) }, new object[] { Line(5, 0, 5, 10) });
+            Assert.True(AlterCPlusOper.bridadorFilterCommFun(sfclsLin.Handle, sfclsBase.Handle, "", "", 16, 0.00001, arrID));
+            Assert.Equal(new long[] { 1, 1 }, arrID.Take(2));
+
+            SFeatureCls sfclsTmp = Cls(GeomType.Reg, "DLBM:s,OLDOID:l", null);
+            Assert.True(AlterCPlusOper.bridadorFilterAndCopy(sfclsCur.Handle, sfclsTmp.Handle, sfclsBase.Handle, "DLBM<>'011'", "", 0, 0.0001, arrID));
+            Assert.Equal(new long[] { 1, 3 }, arrID.Take(2));
+            Assert.Equal("031", sfclsTmp.GetAtt(1).GetFldToStr("DLBM"));
+            Assert.Equal("3", sfclsTmp.GetAtt(1).GetFldToStr("OLDOID"));
+            ObjectIDs oidsFrom = new ObjectIDs();
+            oidsFrom.Append(4);
+            ObjectIDs oidsNew = new ObjectIDs();
+            Assert.True(AlterCPlusOper.bridadorAlterCopyObj(sfclsCur.Handle, sfclsTmp.Handle, oidsFrom.Handle, oidsNew.Handle, "OLDOID"));
+            Assert.Equal("4", sfclsTmp.GetAtt(oidsNew.GetItem(0).Int64Val).GetFldToStr("OLDOID"));
+
+            // 基底为空：筛不出（调用方按[0]判断）
+            Assert.True(AlterCPlusOper.bridadorFilterCommFun(sfclsCur.Handle, Cls(GeomType.Reg, "", null).Handle, "", "", 0, 0.0001, arrID));
+            Assert.Equal(0, arrID[0]);
+        }
     }
 }
