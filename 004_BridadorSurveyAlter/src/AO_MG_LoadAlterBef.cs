@@ -156,6 +156,13 @@ namespace Bridador.SurveyAlter
            if (vectorClsTemp != null)
            {
                GApp.g_iaTool._sfcls_temp6x = vectorClsTemp as SFeatureCls;
+               //8.只留变更范围内的部分(范围内恢复为变更前)
+               foreach (long lTempOid in BaseClsOper.bridadorGetOidsByExp(GApp.g_iaTool._sfcls_temp6x, ""))
+               {
+                   IGeometry pTempGeo = GApp.g_iaTool._sfcls_temp6x.GetGeometry(lTempOid);
+                   IGeometry pInGeo = pTempGeo is GeoPolygons ? (pTempGeo as GeoPolygons).Intersection(pgBoundOri) : (pTempGeo as GeoPolygon).Intersection(pgBoundOri);
+                   GApp.g_iaTool._sfcls_temp6x.Update(lTempOid, pInGeo);
+               }
            }
           
            //9.判断

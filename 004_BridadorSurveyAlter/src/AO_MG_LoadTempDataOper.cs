@@ -186,7 +186,8 @@ namespace Bridador.SurveyAlter
                 }
                 long id = -1;
                 long.TryParse(objVal.ToString(), out id);
-                if (id < 1 || copyIds.Contains(id))
+                //只取现状图斑(FROM_STATEID为0)，已关闭的历史图斑不再变更
+                if (id < 1 || copyIds.Contains(id) || Convert.ToInt64(rd.get_FldVal("FROM_STATEID")) != 0)
                 {
                     goto NEXT1;
                 }

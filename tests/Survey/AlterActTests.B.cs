@@ -29,7 +29,6 @@ namespace Bridador.Tests.Survey
             m_dicNotHere.Add("推土区新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
             m_dicNotHere.Add("拆除未尽区新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
             m_dicNotHere.Add("增加测点测段用地", "要人在属性窗口改值；缺属性窗口配置 Alter\\AttDlg.xml（字段信息为空），城镇村等用地的字段也不在提交比较的字段中");
-            m_dicNotHere.Add("撤销变更范围", "结果不对：范围内外没分开（两个整块的图斑1，新旧属性各一，图斑面积为0），已关闭的历史图斑又被关闭");
 
             // 宿主先问“是否自动更新”答“是”（FormDLTBAttOperation）；样例的地类图斑1改为标注203A、与宅基地（203）相邻且同座落的0601
             m_dicBefore["0601属性维护"] = c =>
@@ -65,18 +64,23 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("330102001300001", rcd.GetFldToStr("标识码"));
             };
 
-            // 撤销变更范围：先有一次变更（赋要素代码改了地类图斑1），宿主再按变更范围层中的范围（AlterBoundInfo）撤销它
+            // 撤销变更范围：先有一次变更（图层间属性赋值把地类图斑1的座落单位名称由劳动路社区改回柳翠井社区，变更前已备份面积），
+            // 宿主再按变更范围层中的范围1（盖住图斑1的四分之一）撤销它
             m_dicBefore["撤销变更范围"] = c =>
             {
-                long lActID = CommitAct(c, "赋要素代码");
+                BackupArea();
+                SetAtt("地类图斑", 1, new Dictionary<string, string> { { "座落单位名称", "劳动路社区" } });
+                long lActID = CommitAct(c, "图层间属性赋值");
                 new AlterBoundCancel(new AlterBoundInfo { ActId = lActID, OID = 1, strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("变更范围").URL });
             };
             m_dicCheck["撤销变更范围"] = c =>
             {
-                // 范围内的部分恢复为变更前（无要素代码），范围外仍为变更后
+                // 范围内的部分恢复为变更前，范围外仍为变更后，面积调平到原图斑面积；变更前的历史图斑不再关闭
                 List<Record> lstCur = Current("地类图斑", "标识码='330102001000001'");
-                Assert.Contains(lstCur, r => r.GetFldToStr("要素代码") == "" && Math.Abs(Convert.ToDouble(r.get_FldVal("图斑面积")) - 10000) < 1);
-                Assert.Contains(lstCur, r => r.GetFldToStr("要素代码") == "2001010100" && Math.Abs(Convert.ToDouble(r.get_FldVal("图斑面积")) - 30000) < 1);
+                Assert.Equal(2, lstCur.Count);
+                Assert.Contains(lstCur, r => r.GetFldToStr("座落单位名称") == "劳动路社区" && Math.Abs(Convert.ToDouble(r.get_FldVal("图斑面积")) - 10000) < 1);
+                Assert.Contains(lstCur, r => r.GetFldToStr("座落单位名称") == "柳翠井社区" && Math.Abs(Convert.ToDouble(r.get_FldVal("图斑面积")) - 30000) < 1);
+                Assert.Equal("劳动路社区", Records("地类图斑", "标识码='330102001000001' and FROM_STATEID=1").Single().GetFldToStr("座落单位名称"));
             };
         }
 
