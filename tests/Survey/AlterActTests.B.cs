@@ -28,7 +28,6 @@ namespace Bridador.Tests.Survey
             m_dicNotHere.Add("临时用地新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
             m_dicNotHere.Add("推土区新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
             m_dicNotHere.Add("拆除未尽区新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
-            m_dicNotHere.Add("增加测点测段用地", "要人在属性窗口改值；缺属性窗口配置 Alter\\AttDlg.xml（字段信息为空），城镇村等用地的字段也不在提交比较的字段中");
 
             // 宿主先问“是否自动更新”答“是”（FormDLTBAttOperation）；样例的地类图斑1改为标注203A、与宅基地（203）相邻且同座落的0601
             m_dicBefore["0601属性维护"] = c =>

@@ -29,7 +29,6 @@ namespace Bridador.Tests.Survey
             m_dicNotHere.Add("范围划归", "所绘区交到的地类图斑取到" + strFilter + "；HG_CodeNameChange.Function 的" + strNum + "也用");
             m_dicNotHere.Add("移除范围外图斑", "所绘区交到的地类图斑取到" + strFilter);
             m_dicNotHere.Add("裁剪图层", "所绘区交到的地类图斑、变更范围取到" + strFilter);
-            m_dicNotHere.Add("分页显示属性", "动作不改数据（AO_MG_ShowAttDlgOnPage 只开属性窗口；在窗口中改值要属性窗口配置 Alter\\AttDlg.xml，缺），提交时无增删，MG_AlterEngine.Commit 不记动作");
 
             // 合并要选中两个相邻图斑：在图斑1、2之间拖框（同用户框选）；合成的图斑取先选中的图斑1的属性
             m_dicInteract["合并地类图斑"] = c => Drag(c.App.ActiveMapControl, 500100, 3300050, 500300, 3300150);

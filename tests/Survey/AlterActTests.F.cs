@@ -32,12 +32,22 @@ namespace Bridador.Tests.Survey
                     Assert.Single(Current("地类图斑", F_EDIT_FLD + "='" + F_EDIT_VAL + "'"));
                 };
             }
+            // 测点测段用地的城镇村代码、宗地的权利人名称在各自的属性窗口中改
+            m_dicDialog["增加测点测段用地"] = f => EditInAttWindow(f, "城镇村代码", "330102001002");
+            m_dicCheck["增加测点测段用地"] = c => Assert.Single(Current("城镇村等用地", "城镇村代码='330102001002'"));
+            m_dicDialog["分页显示属性"] = f => EditInAttWindow(f, "权利人名称", "李四");
+            m_dicCheck["分页显示属性"] = c => Assert.Single(Current("宗地", "权利人名称='李四'"));
+        }
+
+        private static bool EditInAttWindow(Form frm)
+        {
+            return EditInAttWindow(frm, F_EDIT_FLD, F_EDIT_VAL);
         }
 
         /// <summary>
-        /// 如用户：在属性窗口的属性表格中把第一个图元的字段F_EDIT_FLD改为F_EDIT_VAL，按“确定”（保存并关闭）；不是属性窗口时返回false
+        /// 如用户：在属性窗口的属性表格中把第一个图元的字段strFld改为strVal，按“确定”（保存并关闭）；不是属性窗口时返回false
         /// </summary>
-        private static bool EditInAttWindow(Form frm)
+        private static bool EditInAttWindow(Form frm, string strFld, string strVal)
         {
             Bridador.SurveyAlter.EntityProUserCtrl ctrl = AllControls(frm).OfType<Bridador.SurveyAlter.EntityProUserCtrl>().FirstOrDefault();
             if (ctrl == null)
@@ -50,9 +60,9 @@ namespace Bridador.Tests.Survey
             }
             DevExpress.XtraGrid.Views.Grid.GridView view = ctrl.entityProGridView;
             DataTable dt = (DataTable)ctrl.entityProGridCtrl.DataSource;
-            int n = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == F_EDIT_FLD);
+            int n = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == strFld);
             view.FocusedRowHandle = n;
-            view.SetRowCellValue(n, "属性值", F_EDIT_VAL);
+            view.SetRowCellValue(n, "属性值", strVal);
             // 在计时器的处理返回后再按，随后弹出的提示框仍由计时器回答
             Button btnOk = AllControls(frm).OfType<Button>().First(b => b.Text == "确定");
             frm.BeginInvoke((Action)btnOk.PerformClick);
