@@ -62,7 +62,7 @@ namespace Bridador.Start
                     string[] arrParts = strLine.Split('|');
                     if (arrParts[0] == "参照系")
                     {
-                        SRefData sref = new SRefData { SRSName = arrParts[1], GCSName = "CGCS2000", ProjName = "Gauss", Lon = double.Parse(arrParts[2]), Zone = int.Parse(arrParts[3]), ZoneType = 3 };
+                        SRefData sref = new SRefData { SRSName = arrParts[1], GCSName = "中国2000坐标系", ProjName = "Gauss", Lon = double.Parse(arrParts[2]), Zone = int.Parse(arrParts[3]), ZoneType = 3 };
                         iSrId = db.SpatialRefMng.Append(sref);
                         continue;
                     }

@@ -14,7 +14,6 @@ namespace Bridador.Tests.Survey
             m_dicNotHere.Add("重置地类图斑属性值", "动作不改数据：AO_MG_ResetDltbValue.Oper 只在批中遍历临时层，不读不写任何记录，提交时无改动，MG_AlterEngine.Commit 不记动作");
             m_dicNotHere.Add("变更乡镇范围检查", "动作不改数据：AlterBoundaryCheckOper 只检查变更图元是否超出变更乡镇范围（非乡镇变更模式时直接通过），提交时无改动，MG_AlterEngine.Commit 不记动作");
             m_dicNotHere.Add("图例统改参数", "只改图元的图形参数（无图例文件时把现状层第一个图元的参数抄给临时层，即所选图斑自己的参数），不改图形与属性，提交的比较看不出，MG_AlterEngine.Commit 不记动作");
-            m_dicNotHere.Add("图斑面积调平", "AlterCPlusOper.BalanceEllipseArea 只认参照系 GCSName 为“西安80坐标系”或“中国2000坐标系”（样例为 CGCS2000）才调原生 Balance(2000)EllipseArea(N)（未实现），否则返回0不调平；未配精度，不改数据，提交时无改动");
 
             // 默认交互点选地类图斑1（水田，柳翠井社区，200×200米）：用户此前只改了一个字段，由动作按代码补算其余字段
             const string strTb1 = "标识码='330102001000001'";
@@ -72,6 +71,20 @@ namespace Bridador.Tests.Survey
             };
             m_dicCheck["设置变更记录号和变更日期"] = c =>
                 Assert.Equal(DateTime.Now.Year.ToString(), Current("地类图斑", strTb1).Single().GetFldToStr("数据年份"));
+
+            // 图斑1、2如同一图斑分出的两块，都带原图斑面积80000：框选两者，按椭球面积（中国2000坐标系）分得80000，座落单位代码同组
+            m_dicBefore["图斑面积调平"] = c =>
+            {
+                SetAtt("地类图斑", 1, new Dictionary<string, string> { { "图斑面积", "80000" } });
+                SetAtt("地类图斑", 2, new Dictionary<string, string> { { "图斑面积", "80000" } });
+            };
+            m_dicInteract["图斑面积调平"] = c => Drag(c.App.ActiveMapControl, 500100, 3300050, 500300, 3300150);
+            m_dicCheck["图斑面积调平"] = c =>
+            {
+                List<double> lstArea = Current("地类图斑", "座落单位代码='330102001001'").Select(r => Convert.ToDouble(r.get_FldVal("图斑面积"))).ToList();
+                Assert.Equal(80000, lstArea.Sum(), 2);
+                Assert.All(lstArea, d => Assert.InRange(d, 39600, 40400));
+            };
 
             // 座落单位名称写错：按位置（Label提取，最近的村级调查区）取回柳翠井社区
             m_dicBefore["图层间属性赋值"] = c => SetAtt("地类图斑", 1, new Dictionary<string, string> { { "座落单位名称", "劳动路社区" } });
