@@ -21,14 +21,34 @@ namespace Bridador.Start
             {
                 // 用户选中影像图层、把地类图斑设为当前编辑的区图层后开始拾取道路，先画一条线段给出道路宽度（两点相距50米）
                 MapControl ctrl = c.App.ActiveMapControl;
-                AddImageR(c, LayerState.Selected);
+                SFeatureCls sfcls = AddImageR(c, LayerState.Selected);
                 new PickRoadReal().StartPick();
                 string strTool = ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name;
                 ClickR(ctrl, 500100, 3300100, MouseButtons.Left);
                 ClickR(ctrl, 500130, 3300140, MouseButtons.Left);
                 ClickR(ctrl, 500130, 3300140, MouseButtons.Right);
-                return string.Format("拾取工具 {0}；画出宽度后工具 {1}，道路宽度 {2}", strTool, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name,
+                string strWidth = string.Format("拾取工具 {0}；画出宽度后工具 {1}，道路宽度 {2}", strTool, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name,
                     PickRoadReal.form_Pick == null ? "" : PickRoadReal.form_Pick.textEdit_Width.EditValue);
+                // 再沿道路点出两点（影像上跟踪不出道路时按所点的线），右键结束：道路面按宽度构成，与所在的地类图斑拓扑重建后写入
+                long lCount = sfcls.Count, lMaxOid = 0;
+                RecordSet rsOld = sfcls.Select(new QueryDef());
+                for (rsOld.MoveFirst(); !rsOld.IsEOF; rsOld.MoveNext())
+                {
+                    lMaxOid = Math.Max(lMaxOid, rsOld.CurrentID);
+                }
+                ClickR(ctrl, 500050, 3300300, MouseButtons.Left);
+                ClickR(ctrl, 500350, 3300300, MouseButtons.Left);
+                ClickR(ctrl, 500350, 3300300, MouseButtons.Right);
+                List<string> lstNew = new List<string>();
+                RecordSet rs = sfcls.Select(new QueryDef());
+                for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                {
+                    if (rs.CurrentID > lMaxOid)
+                    {
+                        lstNew.Add(Math.Round(rs.Geometry.CalArea(), 1).ToString());
+                    }
+                }
+                return strWidth + "；地类图斑 " + lCount + " → " + sfcls.Count + " 个，新增的区面积 " + string.Join("、", lstNew);
             }));
             lstJobs.Add(new StartJob("调查操作", "WaterPickReal.StartOper", c =>
             {
@@ -127,7 +147,7 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 在地图坐标(dX, dY)处按下并松开鼠标键，交给地图控件的当前工具
+        /// 在地图坐标(dX, dY)处按下并松开鼠标键，交给地图控件的当前工具（右键随后弹出右键菜单）
         /// </summary>
         private static void ClickR(MapControl ctrl, double dX, double dY, MouseButtons btn)
         {
@@ -137,6 +157,10 @@ namespace Bridador.Start
             GISBasTool tool = ctrl.ActiveTool;
             tool.OnMouseDown(ctrl, e);
             tool.OnMouseUp(ctrl, e);
+            if (btn == MouseButtons.Right && ctrl.ShowContextMenu)
+            {
+                tool.OnContextMenu(e.X, e.Y);
+            }
         }
     }
 }

@@ -69,7 +69,7 @@ namespace Bridador.Tests.Survey
             { "StatBaseTblApi_LU.StatPewyDltb", new[] { "KFYQXZ 330102001001,0101,10000 | 330102001001,0103,18400 | 330102001002,0702,30000 | 330102002001,0301,20000" } },
             { "PickUpJbntOper.PickUpJbntFromTb", new[] { "PickUpJbntFromTb=1", "要素代码=2099010100,地类编码=0103,座落单位代码=330102001001,基本农田图斑面积=20000,基本农田面积=18400" } },
             { "CountyDocOperator_LU.NewPrj", new[] { "图层 行政区、地类图斑、线状地物，空间参考系 CGCS2000 3度带 120E；时间编码.xml 已写" } },
-            { "PickRoadReal.StartPick", new[] { "拾取工具 InputLineEx；画出宽度后工具 InputLineExtract2，道路宽度 50.2" } },
+            { "PickRoadReal.StartPick", new[] { "拾取工具 InputLineEx；画出宽度后工具 InputLineExtract2，道路宽度 50.2；地类图斑 4 → 5 个，新增的区面积 64926.4、15073.6" } },
             { "WaterPickReal.StartOper", new[] { "影像类型 HJ（已锁定）；提取后地类图斑 4 个" } },
         };
 
