@@ -16,6 +16,7 @@ namespace Bridador.Start
             AddE(lstJobs);
             AddF(lstJobs);
             AddR(lstJobs);
+            AddG(lstJobs);
         }
 
         static partial void AddA(List<StartJob> lstJobs);
@@ -31,5 +32,6 @@ namespace Bridador.Start
         static partial void AddF(List<StartJob> lstJobs);
 
         static partial void AddR(List<StartJob> lstJobs);
+        static partial void AddG(List<StartJob> lstJobs);
     }
 }
