@@ -20,15 +20,17 @@ namespace Bridador.Tests.Survey
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
         private static readonly string[] m_arrScreensA = { "调查界面:FrmReSort", "调查界面:FrmStatResult", "调查界面:FrmUserDefinedStat",
-            "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq" };
+            "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq",
+            "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
         /// </summary>
-        public static T OpenScreen<T>(out StartContext c) where T : Form
+        public static T OpenScreen<T>(out StartContext c, string strGdbDir = null) where T : Form
         {
-            // 地理数据库文件夹留在进程环境中：替身按它找服务器上的库（启动程序的试运行各自另设）
-            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
+            // 地理数据库文件夹留在进程环境中：替身按它找服务器上的库（启动程序的试运行各自另设）；
+            // strGdbDir为改出的工作空间（EditedSample）
+            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir ?? Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
             c = new StartContext();
             Program.OpenHost(c);
             return OpenScreen<T>(c);
@@ -223,6 +225,40 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "：赋值完成！" }, Press(frmEva, "simpleButton3_Click"));
             Assert.Equal("耕地类型=,扣除地类系数=0 | 耕地类型=PD,扣除地类系数=0.08 | 耕地类型=,扣除地类系数=0 | 耕地类型=,扣除地类系数=0", Flds("地类图斑", "耕地类型", "扣除地类系数"));
             frmEva.Close();
+        }
+
+        [Fact]
+        public void RegUnionMergesSmallParcelsIntoNeighbours()
+        {
+            // 图层按二调字段（扣除类型、耕地坡度级）：样例的地类图斑加上这两个字段
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|地类图斑|") ? l : l == s ? l + ",扣除类型:Str,耕地坡度级:Str" : l + "||");
+            StartContext c;
+            DLTBRegUnionForm frm = OpenScreen<DLTBRegUnionForm>(out c, strDir);
+            Assert.Equal(new[] { "提示：请选择需要合并的图层" }, Press(frm, "simpleButtonUnion_Click"));
+            Member<Control>(frm, "textEdit1").Text = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
+            Member<Control>(frm, "textEdit2").Text = "50000";
+            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit3").Checked = true;
+            // 八字段都相同的相邻图斑没有；按权属、座落单位代码两字段，水田并入相邻的旱地
+            Assert.Equal(new[] { "：合并成功,需要再次重算椭球面积和图斑地类面积!" }, Press(frm, "simpleButtonUnion_Click"));
+            Assert.Equal("标识码=330102001000002,mpArea=80000 | 标识码=330102001000003,mpArea=80000 | 标识码=330102002000004,mpArea=160000", Flds("地类图斑", "标识码", "mpArea"));
+            frm.Close();
+        }
+
+        [Fact]
+        public void BoundaryPlacementFindsThenMovesTheFeature()
+        {
+            StartContext c;
+            Form_QSJXLT frm = OpenScreen<Form_QSJXLT>(out c);
+            Assert.Equal(new[] { "：请输入查询条件!" }, Press(frm, "btnOK_Click"));
+            Member<Control>(frm, "btEdit_Exp").Text = "标识码='330102002000004'";
+            Assert.Empty(Press(frm, "btnOK_Click"));
+            Assert.Equal("权属界线落图-地类图斑-图元OID:4", frm.Text);
+            // 按坐标（横;纵）移动：图斑的标注点移到该处
+            Member<Control>(frm, "txtHXZB").Text = "500600;3301200";
+            Assert.Empty(Press(frm, "btnMove_Click"));
+            MapGIS.GeoObjects.Geometry.Rect rc = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetGeometry(4).CalRect();
+            Assert.Equal(new[] { 500400.0, 3301000, 500800, 3301400 }, new[] { rc.XMin, rc.YMin, rc.XMax, rc.YMax });
+            frm.Close();
         }
     }
 }

@@ -136,6 +136,14 @@ namespace Bridador.Tests.Survey
         /// </summary>
         public static int TryEdited(string strJob, Func<string, string, string> edit, out string strOutput)
         {
+            return Try(strJob, EditedSample(edit), out strOutput);
+        }
+
+        /// <summary>
+        /// 由样例工作空间文本按edit改出的工作空间（同TryEdited），返回其地理数据库文件夹
+        /// </summary>
+        public static string EditedSample(Func<string, string, string> edit)
+        {
             string strDir = Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(strDir);
             string strSection = "";
@@ -155,7 +163,7 @@ namespace Bridador.Tests.Survey
             string strText = Path.Combine(strDir, "workspace.txt");
             File.WriteAllLines(strText, lstLines, Encoding.UTF8);
             SampleWorkspace.Build(strText, Path.Combine(strDir, "样例.hdf"));
-            return Try(strJob, strDir, out strOutput);
+            return strDir;
         }
 
         [Fact]
