@@ -21,7 +21,8 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static readonly string[] m_arrScreensA = { "调查界面:FrmReSort", "调查界面:FrmStatResult", "调查界面:FrmUserDefinedStat",
             "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq",
-            "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT" };
+            "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
+            "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -216,14 +217,21 @@ namespace Bridador.Tests.Survey
             dt.Rows[1][4] = "0.08";
             Assert.Equal(new[] { "：保存成功" }, Press(frmImp, "btnImport_Click"));
 
-            // 旱地（坡度级别2）为坡地：取坡地的二到六度系数；坡度级别为1或空的图斑清空耕地类型与系数
-            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "PD" } });
+            // 旱地（坡度级别2）为坡地：取坡地的二到六度系数，坡度级别2以上的耕地赋扣除地类编码1203；坡度级别为1的清空耕地类型与系数
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "PD" }, { "扣除地类系数", "0" } });
+            FormAssignKCDLInfoMulti frmMulti = OpenScreen<FormAssignKCDLInfoMulti>(c);
+            Assert.Equal(new[] { "：扣除地类系数赋值成功，扣除地类编码赋值成功" }, Press(frmMulti, "btnSet_Click"));
+            Assert.Equal("耕地类型=,扣除地类系数=0,扣除地类编码= | 耕地类型=PD,扣除地类系数=0.08,扣除地类编码=1203 | 耕地类型=,扣除地类系数=0,扣除地类编码= | 耕地类型=,扣除地类系数=0,扣除地类编码=",
+                Flds("地类图斑", "耕地类型", "扣除地类系数", "扣除地类编码"));
+
+            // 改为梯田后逐区赋值：取梯田的系数；坡度级别为1或空的图斑清空耕地类型与系数
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "TT" } });
             frmEva = OpenScreen<DLTBFactorEvaluateFormMultiXzq>(c);
             ComboBox cboLyr = Member<ComboBox>(frmEva, "layerSelectCbo1");
             cboLyr.SelectedIndex = cboLyr.FindStringExact("地类图斑");
             Assert.Equal("地类图斑", cboLyr.Text);
             Assert.Equal(new[] { "：赋值完成！" }, Press(frmEva, "simpleButton3_Click"));
-            Assert.Equal("耕地类型=,扣除地类系数=0 | 耕地类型=PD,扣除地类系数=0.08 | 耕地类型=,扣除地类系数=0 | 耕地类型=,扣除地类系数=0", Flds("地类图斑", "耕地类型", "扣除地类系数"));
+            Assert.Equal("耕地类型=,扣除地类系数=0 | 耕地类型=TT,扣除地类系数=0.05 | 耕地类型=,扣除地类系数=0 | 耕地类型=,扣除地类系数=0", Flds("地类图斑", "耕地类型", "扣除地类系数"));
             frmEva.Close();
         }
 
@@ -259,6 +267,43 @@ namespace Bridador.Tests.Survey
             MapGIS.GeoObjects.Geometry.Rect rc = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetGeometry(4).CalRect();
             Assert.Equal(new[] { 500400.0, 3301000, 500800, 3301400 }, new[] { rc.XMin, rc.YMin, rc.XMax, rc.YMax });
             frm.Close();
+        }
+
+        [Fact]
+        public void LinearParcelWidthIsComputedFromShape()
+        {
+            // 地类图斑带线状地物宽度字段，劳动路社区的图斑为农村道路（400×200）
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|地类图斑|") ? l : l == s ? l + ",线状地物宽度:Float" : l.Replace("|0702|农村宅基地|", "|1006|农村道路|") + "|");
+            StartContext c;
+            Form_XXTBWidthSet frm = OpenScreen<Form_XXTBWidthSet>(out c, strDir);
+            Control edtExp = Member<Control>(frm, "btEdit_Exp");
+            string strExp = edtExp.Text;
+            edtExp.Text = "";
+            Assert.Equal(new[] { "：筛选条件不得为空!" }, Press(frm, "btn_SetWidthInLin_Click"));
+            edtExp.Text = strExp;
+            Assert.Equal(new[] { "：赋值完毕" }, Press(frm, "btn_SetWidthInLin_Click"));
+            Assert.Equal("线状地物宽度= | 线状地物宽度= | 线状地物宽度=200 | 线状地物宽度=", Flds("地类图斑", "线状地物宽度"));
+            frm.Close();
+        }
+
+        [Fact]
+        public void DeductionInfoIsAssignedBySlopeGrade()
+        {
+            StartContext c;
+            FormAssignKCDLInfo frm = OpenScreen<FormAssignKCDLInfo>(out c);
+            frm.Close();
+            // 业务库的数据字典中坡度级别的备注为“梯田系数,坡地系数”（用户的业务库所有，样例中没有）
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db")))
+            {
+                conn.Open();
+                new SQLiteCommand("CREATE TABLE BRIDADOR_DATADICTIONARY (代码类型 TEXT, 代码 TEXT, 代码名称 TEXT, 备注 TEXT)", conn).ExecuteNonQuery();
+                new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY VALUES ('坡度级别', '1', '≤2°', '0,0'), ('坡度级别', '2', '2°～6°', '0.05,0.12')", conn).ExecuteNonQuery();
+            }
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "PD" } });
+            frm = OpenScreen<FormAssignKCDLInfo>(c);
+            Assert.Equal(new[] { "：扣除地类系数赋值成功，扣除地类编码赋值成功" }, Press(frm, "btnSet_Click"));
+            Assert.Equal("耕地类型=,扣除地类系数=0,扣除地类编码= | 耕地类型=PD,扣除地类系数=0.12,扣除地类编码=1203 | 耕地类型=,扣除地类系数=0,扣除地类编码= | 耕地类型=,扣除地类系数=0,扣除地类编码=",
+                Flds("地类图斑", "耕地类型", "扣除地类系数", "扣除地类编码"));
         }
     }
 }
