@@ -22,7 +22,8 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensA = { "调查界面:FrmReSort", "调查界面:FrmStatResult", "调查界面:FrmUserDefinedStat",
             "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq",
             "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
-            "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti" };
+            "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
+            "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -304,6 +305,57 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "：扣除地类系数赋值成功，扣除地类编码赋值成功" }, Press(frm, "btnSet_Click"));
             Assert.Equal("耕地类型=,扣除地类系数=0,扣除地类编码= | 耕地类型=PD,扣除地类系数=0.12,扣除地类编码=1203 | 耕地类型=,扣除地类系数=0,扣除地类编码= | 耕地类型=,扣除地类系数=0,扣除地类编码=",
                 Flds("地类图斑", "耕地类型", "扣除地类系数", "扣除地类编码"));
+        }
+
+        [Fact]
+        public void RegionControlAreaIsBalancedOntoParcels()
+        {
+            // 行政区带调查面积（控制面积）：清波街道比其图斑面积之和多3（样例的面积字段不带小数位）
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|行政区|") ? l : l == s ? l + ",调查面积:Double" : l + (l.Contains("|330102001|") ? "|160003" : "|160000"));
+            StartContext c;
+            FormBalanceArea_DLTB frm = OpenScreen<FormBalanceArea_DLTB>(out c, strDir);
+            DataTable dt = Member<DataTable>(frm, "m_dt");
+            Assert.Equal("330102001,清波街道,3,160003,160000,3 | 330102002,湖滨街道,1,160000,160000,0", string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray.Skip(1)))));
+            Press(frm, "btnClean_Click");
+            Assert.Equal(new[] { "：请选择要进行平差的行政区" }, Press(frm, "simBtCal_Click"));
+            Press(frm, "btnCheckAll_Click");
+            Assert.Equal(new[] { "提示：确认开始平差？", "：写入完毕！" }, Press(frm, "simBtCal_Click", f => DialogResult.Yes));
+            Assert.Equal("图斑面积=40001 | 图斑面积=40001 | 图斑面积=80001 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
+            frm.Close();
+        }
+
+        [Fact]
+        public void BalanceSettingsAreSavedForTheBalancer()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "控制面积平差设置.xml");
+            try
+            {
+                StartContext c;
+                FormBalanceArea frm = OpenScreen<FormBalanceArea>(out c);
+                Member<Control>(frm, "comboBoxEditLayerName").Text = "行政区";
+                Member<Control>(frm, "comboBoxEditAreaFld").Text = "调查面积";
+                Member<Control>(frm, "comboBoxEditRegionFld").Text = "行政区代码";
+                Member<Control>(frm, "comboBoxEditUnit").Text = "平方米";
+                Member<Control>(frm, "comboBoxEditPointLen").Text = "2";
+                Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comBoxChose").SelectedItem = "地类图斑";
+                Press(frm, "simBtAdd_Click");
+                DataRow dr = Member<DataTable>(frm, "m_dt").Rows[0];
+                dr["面积字段"] = "图斑面积";
+                dr["行政代码字段"] = "座落单位代码";
+                dr["面积单位"] = "平方米";
+                dr["小数位数"] = "2";
+                // “计算”关闭窗口，设置存入平差配置，平差类读取
+                Press(frm, "simBtCal_Click");
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                DotNetBalanceClass balance = new DotNetBalanceClass();
+                balance.InitConfig();
+                Assert.Equal("行政区,调查面积,行政区代码,2", string.Join(",", balance.BaseLayerName, balance.BaseLayerAreafield, balance.BaseLayerRegionField, balance.BaseLayerDigit));
+                Assert.Equal("地类图斑,图斑面积,座落单位代码,2", string.Join(" | ", balance.DicCompLayer.Select(l => string.Join(",", l.LayerName, l.AreaField, l.RegionField, l.BlncDigit))));
+            }
+            finally
+            {
+                File.Delete(strCfg);
+            }
         }
     }
 }
