@@ -23,7 +23,7 @@ namespace Bridador.Tests.Survey
             "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq",
             "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
-            "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB" };
+            "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -356,6 +356,24 @@ namespace Bridador.Tests.Survey
             {
                 File.Delete(strCfg);
             }
+        }
+
+        [Fact]
+        public void CrossRegionClipGivesTheConfiguredFields()
+        {
+            StartContext c;
+            FormClipForCrossRegion frm = OpenScreen<FormClipForCrossRegion>(out c);
+            CheckedListBox lstLyr = Member<CheckedListBox>(frm, "checkedListBox_Lyr");
+            Assert.Equal("村级调查区", Member<Control>(frm, "cboRegionLyr").Text);
+            lstLyr.SetItemChecked(0, false);
+            Assert.Equal(new[] { "：[被分割图层]不能为空！" }, Press(frm, "btnOk_Click"));
+            lstLyr.SetItemChecked(0, true);
+            Assert.Empty(Press(frm, "btnOk_Click"));
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            // 宿主按窗口给出的分割信息（区域图层、被分割图层、由区域图层带入的字段）调用 ClipForCrossRegionOper
+            ClipInfoCls info = frm.clipInfoLst.Single();
+            Assert.Equal("村级调查区>地类图斑:座落单位代码|座落单位名称>座落单位代码|座落单位名称",
+                info.strRegion + ">" + info.strIsClipedLyr + ":" + string.Join("|", info.lstFormFld) + ">" + string.Join("|", info.lstToFld));
         }
     }
 }

@@ -257,6 +257,22 @@ namespace DevExpress.XtraEditors
 
         public void CheckAll() { for (int i = 0; i < Items.Count; i++) SetItemChecked(i, true); }
         public void UnCheckAll() { for (int i = 0; i < Items.Count; i++) SetItemChecked(i, false); }
+
+        /// <summary>Checked items, each as a CheckedListBoxItem (value and check state), as callers enumerate them.</summary>
+        public new List<CheckedListBoxItem> CheckedItems
+        {
+            get
+            {
+                List<CheckedListBoxItem> lst = new List<CheckedListBoxItem>();
+                foreach (object obj in base.CheckedItems)
+                {
+                    CheckedListBoxItem item = obj as CheckedListBoxItem ?? new CheckedListBoxItem(obj);
+                    item.CheckState = CheckState.Checked;
+                    lst.Add(item);
+                }
+                return lst;
+            }
+        }
     }
 
     /// <summary>Control shown in a drop-down.</summary>
