@@ -44,7 +44,7 @@ namespace Bridador.Start
         /// <summary>
         /// 专题模板库SurveyTable（各图层的标准结构）如安装所做：由文本建成，挂在数据源（地理数据库文件夹）中，并放在框架配置文件夹下
         /// </summary>
-        private static void EnsureSurveyTable()
+        public static void EnsureSurveyTable()
         {
             string strHdf = BaseGlobalOper.bridadorGetCurSystemHdfFilePath();
             string strGdb = Path.Combine(Server.GdbDir, Path.GetFileName(strHdf));

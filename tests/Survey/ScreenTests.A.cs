@@ -23,7 +23,7 @@ namespace Bridador.Tests.Survey
             "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq",
             "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
-            "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion" };
+            "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -374,6 +374,22 @@ namespace Bridador.Tests.Survey
             ClipInfoCls info = frm.clipInfoLst.Single();
             Assert.Equal("村级调查区>地类图斑:座落单位代码|座落单位名称>座落单位代码|座落单位名称",
                 info.strRegion + ">" + info.strIsClipedLyr + ":" + string.Join("|", info.lstFormFld) + ">" + string.Join("|", info.lstToFld));
+        }
+
+        [Fact]
+        public void FarmlandGradeLayerIsExtractedFromParcels()
+        {
+            StartContext c;
+            FormCreateGDDB frm = OpenScreen<FormCreateGDDB>(out c);
+            Assert.Equal(new[] { "：请选择存放位置!" }, Press(frm, "simpleButton1_Click"));
+            // 专题模板库（耕地等别的标准结构GDDB）如安装所做
+            SurveyOperJobs.EnsureSurveyTable();
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL.Replace("/地类图斑", "/耕地等别");
+            Member<Control>(frm, "buttonEdit_layer").Text = strUrl;
+            Assert.Equal(new[] { "：提取完成!" }, Press(frm, "simpleButton1_Click"));
+            // 耕地（地类编码01开头）逐个提取，单元编号按座落单位顺次编
+            Assert.Equal("地类编码=0101,单元编号=3301020010010000001,图斑地类面积=40000 | 地类编码=0103,单元编号=3301020010010000002,图斑地类面积=36800",
+                SurveyOperJobs.ReadFlds((MapGIS.GeoDataBase.SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl), "地类编码", "单元编号", "图斑地类面积"));
         }
     }
 }
