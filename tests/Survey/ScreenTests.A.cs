@@ -23,7 +23,8 @@ namespace Bridador.Tests.Survey
             "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq",
             "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
-            "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB" };
+            "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
+            "调查界面:FormCreatMapSheep" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -390,6 +391,36 @@ namespace Bridador.Tests.Survey
             // 耕地（地类编码01开头）逐个提取，单元编号按座落单位顺次编
             Assert.Equal("地类编码=0101,单元编号=3301020010010000001,图斑地类面积=40000 | 地类编码=0103,单元编号=3301020010010000002,图斑地类面积=36800",
                 SurveyOperJobs.ReadFlds((MapGIS.GeoDataBase.SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl), "地类编码", "单元编号", "图斑地类面积"));
+        }
+
+        [Fact]
+        public void MapSheetsAreCreatedForTheDistrict()
+        {
+            StartContext c;
+            FormCreatMapSheep frm = OpenScreen<FormCreatMapSheep>(out c);
+            DevExpress.XtraWizard.WizardControl wizard = Member<DevExpress.XtraWizard.WizardControl>(frm, "wizardControl1");
+            Button btnNext = Member<Button>(wizard, "m_btnNext");
+            // 配置页（行政区、标准分幅）“下一步”算出行政区所涉的图幅，列表页“完成”写入图幅表
+            List<string> lstShown = Answer(() => btnNext.PerformClick());
+            Assert.Same(Member<Control>(frm, "wizardPageList"), wizard.SelectedPage);
+            Assert.Empty(lstShown);
+            Bridador.BaseDC.MapSheetObjects sheets = (Bridador.BaseDC.MapSheetObjects)Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListMapSheet").DataSource;
+            Assert.Equal("H51G053001,G", string.Join(" | ", sheets.Select(s => s.sheetCode + "," + s.sheetScale)));
+            using (SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
+            {
+                SQLiteCommand cmd = new SQLiteCommand("SELECT COUNT(*) FROM DC_MAPSHEET WHERE 图幅编号='H51G053001'", conn);
+                long nOld = (long)cmd.ExecuteScalar();
+                try
+                {
+                    Assert.Equal(new[] { "：创建成功!" }, Answer(() => btnNext.PerformClick()));
+                    Assert.Equal(nOld + 1, (long)cmd.ExecuteScalar());
+                }
+                finally
+                {
+                    // 数据中心库为各测试共用：删去本测试写入的图幅
+                    new SQLiteCommand("DELETE FROM DC_MAPSHEET WHERE rowid IN (SELECT rowid FROM DC_MAPSHEET WHERE 图幅编号='H51G053001' ORDER BY rowid DESC LIMIT " + ((long)cmd.ExecuteScalar() - nOld) + ")", conn).ExecuteNonQuery();
+                }
+            }
         }
     }
 }

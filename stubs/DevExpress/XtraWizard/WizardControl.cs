@@ -136,7 +136,8 @@ namespace DevExpress.XtraWizard
         internal void UpdateButtons()
         {
             m_btnBack.Enabled = SelectedPageIndex > 0;
-            m_btnNext.Enabled = m_selected == null || m_selected.AllowNext;
+            // On the last page the button is Finish, which AllowNext does not govern
+            m_btnNext.Enabled = m_selected == null || IsLastPage || m_selected.AllowNext;
             m_btnNext.Text = IsLastPage ? FinishText : "&Next >";
             m_lblTitle.Text = m_selected == null ? "" : m_selected.Text + (m_selected is WizardPage ? Environment.NewLine + ((WizardPage)m_selected).DescriptionText : "");
             if (Appearance.PageTitle.Options.UseFont) m_lblTitle.Font = Appearance.PageTitle.Font;
