@@ -24,7 +24,7 @@ namespace Bridador.Tests.Survey
             "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
             "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
-            "调查界面:FormCreatMapSheep" };
+            "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -420,6 +420,34 @@ namespace Bridador.Tests.Survey
                     // 数据中心库为各测试共用：删去本测试写入的图幅
                     new SQLiteCommand("DELETE FROM DC_MAPSHEET WHERE rowid IN (SELECT rowid FROM DC_MAPSHEET WHERE 图幅编号='H51G053001' ORDER BY rowid DESC LIMIT " + ((long)cmd.ExecuteScalar() - nOld) + ")", conn).ExecuteNonQuery();
                 }
+            }
+        }
+
+        [Fact]
+        public void EllipsoidAreaIsRecomputedForTheChosenField()
+        {
+            // 面积字段为单精度（窗口列出单精度与整型字段）
+            string strDir = EditedSample((s, l) => s.StartsWith("类|地类图斑|") && l == s ? l.Replace("图斑面积:Double", "图斑面积:Float") : l);
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "椭球面积计算.xml");
+            try
+            {
+                StartContext c;
+                FormDisGlobalCal frm = OpenScreen<FormDisGlobalCal>(out c, strDir);
+                AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "图斑面积", "1" } });
+                Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comBoxChose").SelectedItem = "地类图斑";
+                Press(frm, "simBtAdd_Click");
+                Assert.Equal(new[] { "：没有添加需计算椭球面积的字段！" }, Press(frm, "simBtCal_Click"));
+                // 在表格中选面积字段
+                Member<DevExpress.XtraGrid.Views.Grid.GridView>(frm, "gridView1").FocusedRowHandle = 0;
+                DevExpress.XtraEditors.Repository.RepositoryItemCheckedComboBoxEdit edtFld = Member<DevExpress.XtraEditors.Repository.RepositoryItemCheckedComboBoxEdit>(frm, "repositoryItemCheckedComboBoxEdit1");
+                edtFld.Items.Cast<DevExpress.XtraEditors.Controls.CheckedListBoxItem>().Single(item => item.Value.ToString() == "图斑面积").CheckState = CheckState.Checked;
+                Press(frm, "repositoryItemCheckedComboBoxEdit1_EditValueChanged");
+                Assert.Equal(new[] { "：椭球面积计算完毕！" }, Press(frm, "simBtCal_Click"));
+                Assert.InRange(Convert.ToDouble(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).get_FldVal("图斑面积")), 39600, 40400);
+            }
+            finally
+            {
+                File.Delete(strCfg);
             }
         }
     }
