@@ -24,7 +24,7 @@ namespace Bridador.Tests.Survey
             "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
             "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
-            "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal" };
+            "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -444,6 +444,32 @@ namespace Bridador.Tests.Survey
                 Press(frm, "repositoryItemCheckedComboBoxEdit1_EditValueChanged");
                 Assert.Equal(new[] { "：椭球面积计算完毕！" }, Press(frm, "simBtCal_Click"));
                 Assert.InRange(Convert.ToDouble(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).get_FldVal("图斑面积")), 39600, 40400);
+            }
+            finally
+            {
+                File.Delete(strCfg);
+            }
+        }
+
+        [Fact]
+        public void DlgMergeSettingsLeaveOutUncheckedLayers()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "CommSurvey", "图斑融合设置.xml");
+            try
+            {
+                StartContext c;
+                FormDLGMerge frm = OpenScreen<FormDLGMerge>(out c);
+                ComboBox cboDltb = Member<ComboBox>(frm, "layerSelectComboBoxDLTB");
+                cboDltb.SelectedIndex = cboDltb.FindStringExact("DLG地类图斑");
+                // 不导入水域
+                DataTable dt = Member<DataTable>(frm, "m_dt");
+                dt.Rows.Cast<DataRow>().Single(r => (string)r[FormDLGMerge.COL_LYENAME] == "水域")[FormDLGMerge.COL_IPT] = false;
+                Press(frm, "btnOK_Click");
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                // 宿主以窗口选定的图层融合（同调查操作 DLGMergeOper.Merge）
+                DLGMergeOper oper = new DLGMergeOper { strDLTBUrl = frm.strDLTBUrl, strXZQUrl = frm.strXZQUrl };
+                Assert.True(oper.Merge());
+                Assert.Equal("地类名称=乔木林地", Flds("DLG地类图斑", "地类名称"));
             }
             finally
             {
