@@ -10,6 +10,7 @@ using Bridador.BaseGisOper;
 using Bridador.BaseOper;
 using Bridador.Start;
 using Bridador.Survey;
+using MapGIS.GeoDataBase;
 using Xunit;
 
 namespace Bridador.Tests.Survey
@@ -24,7 +25,7 @@ namespace Bridador.Tests.Survey
             "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
             "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
-            "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge" };
+            "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -103,6 +104,22 @@ namespace Bridador.Tests.Survey
                 timer.Dispose();
             }
             return lstShown;
+        }
+
+        /// <summary>
+        /// 回答地理数据库的选择数据对话框：选定（或新建的）类strUrl
+        /// </summary>
+        public static Func<Form, DialogResult?> ChooseData(string strUrl)
+        {
+            return f =>
+            {
+                TextBox txt = f.Controls.OfType<TextBox>().FirstOrDefault();
+                if (txt != null && f.Controls.OfType<ListBox>().Any())
+                {
+                    txt.Text = strUrl;
+                }
+                return null;
+            };
         }
 
         /// <summary>
@@ -475,6 +492,27 @@ namespace Bridador.Tests.Survey
             {
                 File.Delete(strCfg);
             }
+        }
+
+        [Fact]
+        public void RegUnionMergesParcelsWithEqualFieldsIntoASavedCopy()
+        {
+            StartContext c;
+            FormRegUnion frm = OpenScreen<FormRegUnion>(out c);
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
+            Press(frm, "btnSelectLayer_Click", ChooseData(strUrl));
+            Press(frm, "btnSaveAs_Click", ChooseData(strUrl.Replace("/地类图斑", "/合并结果")));
+            // 相等条件只留座落单位代码：柳翠井社区的水田与旱地合并
+            DataTable dt = frm.m_DataTable;
+            foreach (DataRow dr in dt.Rows)
+            {
+                dr[0] = (string)dr[1] == "座落单位代码";
+            }
+            Assert.Equal(new[] { "提示：合并后，数据不可恢复，是否继续合并？", "：合并成功" }, Press(frm, "btnUnion_Click", f => DialogResult.Yes));
+            SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl.Replace("/地类图斑", "/合并结果"));
+            Assert.Equal("座落单位代码=330102001002,mpArea=80000 | 座落单位代码=330102002001,mpArea=160000 | 座落单位代码=330102001001,mpArea=80000", SurveyOperJobs.ReadFlds(sfcls, "座落单位代码", "mpArea"));
+            Assert.Equal(4, BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").Count);
+            frm.Close();
         }
     }
 }

@@ -299,7 +299,7 @@ namespace Bridador.BaseGisOper
         }
 
         /// <summary>
-        /// 点与区的关系：1 在内，2 在边界(容差内)，0 在外
+        /// 点与区的关系：1 在边界(容差内)，2 在内，0 在外（调用者以1取落在边界上的点）
         /// </summary>
         public static short IsDotInReg0(Dot dot, Dots[] aryRings, double dTol, int iReserve = 0)
         {
@@ -317,10 +317,10 @@ namespace Bridador.BaseGisOper
                 double dClose = DistancePnt2Segment(dot, ring.GetItem(ring.Count - 1), ring.GetItem(0));
                 if (Math.Min(d, dClose) <= dTol)
                 {
-                    return 2;
+                    return 1;
                 }
             }
-            return IsDotInReg(dot, aryRings);
+            return (short)(IsDotInReg(dot, aryRings) * 2);
         }
 
         /// <summary>

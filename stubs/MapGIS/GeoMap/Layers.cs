@@ -104,7 +104,8 @@ namespace MapGIS.GeoMap
             return true;
         }
 
-        public bool IsValid { get { return m_data != null; } }
+        /// <summary>图层的数据可用：未连接时按URL连接（调用者设了URL即判断）</summary>
+        public bool IsValid { get { return m_data != null || ConnectData(); } }
 
         public XClsType ClsType
         {
