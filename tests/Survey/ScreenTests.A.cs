@@ -79,7 +79,7 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
-        /// 做act，其间弹出的模态窗口（进度窗口除外，它在工作线程结束后自己关闭）由answer回答，返回其“标题：内容”
+        /// 做act，其间弹出的模态窗口（进度窗口除外，它在工作线程结束后自己关闭，或显示完成后由用户关闭）由answer回答，返回其“标题：内容”
         /// </summary>
         public static List<string> Answer(Action act, Func<Form, DialogResult?> answer = null)
         {
@@ -87,6 +87,10 @@ namespace Bridador.Tests.Survey
             Timer timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
+                foreach (FormProgress frm in Application.OpenForms.OfType<FormProgress>().Where(f => Member<Button>(f, "m_btnClose").Visible).ToList())
+                {
+                    frm.Close();
+                }
                 foreach (Form frm in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is FormProgress)).ToList())
                 {
                     System.Reflection.FieldInfo fldText = frm.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
