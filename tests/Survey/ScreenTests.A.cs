@@ -25,7 +25,8 @@ namespace Bridador.Tests.Survey
             "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
             "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
-            "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion" };
+            "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
+            "调查界面:FormExportVCT" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -517,6 +518,34 @@ namespace Bridador.Tests.Survey
             Assert.Equal("座落单位代码=330102001002,mpArea=80000 | 座落单位代码=330102002001,mpArea=160000 | 座落单位代码=330102001001,mpArea=80000", SurveyOperJobs.ReadFlds(sfcls, "座落单位代码", "mpArea"));
             Assert.Equal(4, BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").Count);
             frm.Close();
+        }
+
+        [Fact]
+        public void VctFileIsExportedWithTheChosenLayers()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT3.0.xml");
+            string strOld = File.ReadAllText(strCfg);
+            try
+            {
+                StartContext c;
+                FormExportVCT frm = OpenScreen<FormExportVCT>(out c);
+                Assert.Equal(new[] { "：请选择保存路径！" }, Press(frm, "btnOutPut_Click"));
+                // 只导出地类图斑
+                foreach (DataRow dr in Member<DataTable>(frm, "m_dt").Rows)
+                {
+                    dr["选择"] = (string)dr["图层名称"] == "地类图斑";
+                }
+                string strVct = Path.Combine(Path.GetDirectoryName(c.Workspace), "导出.vct");
+                Member<Control>(frm, "txtDataExportPath").Text = strVct;
+                Assert.Equal(new[] { "：导出完成" }, Press(frm, "btnOutPut_Click"));
+                string strText = File.ReadAllText(strVct);
+                Assert.Contains("330102002000004", strText);
+                Assert.DoesNotContain("330102002100001", strText);
+            }
+            finally
+            {
+                File.WriteAllText(strCfg, strOld);
+            }
         }
     }
 }
