@@ -26,7 +26,7 @@ namespace Bridador.Tests.Survey
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
             "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
             "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
-            "调查界面:FormExportVCT" };
+            "调查界面:FormExportVCT", "调查界面:FormXZQHFill" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -546,6 +546,17 @@ namespace Bridador.Tests.Survey
             {
                 File.WriteAllText(strCfg, strOld);
             }
+        }
+
+        [Fact]
+        public void RegionCodesArePaddedWithZeros()
+        {
+            StartContext c;
+            FormXZQHFill frm = OpenScreen<FormXZQHFill>(out c);
+            Assert.Equal(new[] { "：补零完毕！" }, Press(frm, "btnFillZero_Click"));
+            // 行政区划补零配置中的图层与字段补足19位
+            Assert.Equal("权属单位代码=3301020010010000000,座落单位代码=3301020010010000000", Flds("地类图斑", "权属单位代码", "座落单位代码").Split('|')[0].Trim());
+            Assert.Equal("座落单位代码=3301020020010000000", Flds("村级调查区", "座落单位代码").Split('|')[2].Trim());
         }
     }
 }
