@@ -10,6 +10,7 @@ using Bridador.BaseGisOper;
 using Bridador.BaseOper;
 using Bridador.Start;
 using Bridador.Survey;
+using MapGIS.GeoDataBase;
 using Xunit;
 
 namespace Bridador.Tests.Survey
@@ -20,15 +21,21 @@ namespace Bridador.Tests.Survey
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
         private static readonly string[] m_arrScreensA = { "调查界面:FrmReSort", "调查界面:FrmStatResult", "调查界面:FrmUserDefinedStat",
-            "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq" };
+            "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq",
+            "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
+            "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
+            "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
+            "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
+            "调查界面:FormExportVCT", "调查界面:FormXZQHFill" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
         /// </summary>
-        public static T OpenScreen<T>(out StartContext c) where T : Form
+        public static T OpenScreen<T>(out StartContext c, string strGdbDir = null) where T : Form
         {
-            // 地理数据库文件夹留在进程环境中：替身按它找服务器上的库（启动程序的试运行各自另设）
-            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
+            // 地理数据库文件夹留在进程环境中：替身按它找服务器上的库（启动程序的试运行各自另设）；
+            // strGdbDir为改出的工作空间（EditedSample）
+            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir ?? Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
             c = new StartContext();
             Program.OpenHost(c);
             return OpenScreen<T>(c);
@@ -73,7 +80,7 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
-        /// 做act，其间弹出的模态窗口（进度窗口除外，它在工作线程结束后自己关闭）由answer回答，返回其“标题：内容”
+        /// 做act，其间弹出的模态窗口（进度窗口除外，它在工作线程结束后自己关闭，或显示完成后由用户关闭）由answer回答，返回其“标题：内容”
         /// </summary>
         public static List<string> Answer(Action act, Func<Form, DialogResult?> answer = null)
         {
@@ -81,6 +88,10 @@ namespace Bridador.Tests.Survey
             Timer timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
+                foreach (FormProgress frm in Application.OpenForms.OfType<FormProgress>().Where(f => Member<Button>(f, "m_btnClose").Visible).ToList())
+                {
+                    frm.Close();
+                }
                 foreach (Form frm in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is FormProgress)).ToList())
                 {
                     System.Reflection.FieldInfo fldText = frm.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -98,6 +109,22 @@ namespace Bridador.Tests.Survey
                 timer.Dispose();
             }
             return lstShown;
+        }
+
+        /// <summary>
+        /// 回答地理数据库的选择数据对话框：选定（或新建的）类strUrl
+        /// </summary>
+        public static Func<Form, DialogResult?> ChooseData(string strUrl)
+        {
+            return f =>
+            {
+                TextBox txt = f.Controls.OfType<TextBox>().FirstOrDefault();
+                if (txt != null && f.Controls.OfType<ListBox>().Any())
+                {
+                    txt.Text = strUrl;
+                }
+                return null;
+            };
         }
 
         /// <summary>
@@ -214,15 +241,322 @@ namespace Bridador.Tests.Survey
             dt.Rows[1][4] = "0.08";
             Assert.Equal(new[] { "：保存成功" }, Press(frmImp, "btnImport_Click"));
 
-            // 旱地（坡度级别2）为坡地：取坡地的二到六度系数；坡度级别为1或空的图斑清空耕地类型与系数
-            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "PD" } });
+            // 旱地（坡度级别2）为坡地：取坡地的二到六度系数，坡度级别2以上的耕地赋扣除地类编码1203；坡度级别为1的清空耕地类型与系数
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "PD" }, { "扣除地类系数", "0" } });
+            FormAssignKCDLInfoMulti frmMulti = OpenScreen<FormAssignKCDLInfoMulti>(c);
+            Assert.Equal(new[] { "：扣除地类系数赋值成功，扣除地类编码赋值成功" }, Press(frmMulti, "btnSet_Click"));
+            Assert.Equal("耕地类型=,扣除地类系数=0,扣除地类编码= | 耕地类型=PD,扣除地类系数=0.08,扣除地类编码=1203 | 耕地类型=,扣除地类系数=0,扣除地类编码= | 耕地类型=,扣除地类系数=0,扣除地类编码=",
+                Flds("地类图斑", "耕地类型", "扣除地类系数", "扣除地类编码"));
+
+            // 改为梯田后逐区赋值：取梯田的系数；坡度级别为1或空的图斑清空耕地类型与系数
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "TT" } });
             frmEva = OpenScreen<DLTBFactorEvaluateFormMultiXzq>(c);
             ComboBox cboLyr = Member<ComboBox>(frmEva, "layerSelectCbo1");
             cboLyr.SelectedIndex = cboLyr.FindStringExact("地类图斑");
             Assert.Equal("地类图斑", cboLyr.Text);
             Assert.Equal(new[] { "：赋值完成！" }, Press(frmEva, "simpleButton3_Click"));
-            Assert.Equal("耕地类型=,扣除地类系数=0 | 耕地类型=PD,扣除地类系数=0.08 | 耕地类型=,扣除地类系数=0 | 耕地类型=,扣除地类系数=0", Flds("地类图斑", "耕地类型", "扣除地类系数"));
+            Assert.Equal("耕地类型=,扣除地类系数=0 | 耕地类型=TT,扣除地类系数=0.05 | 耕地类型=,扣除地类系数=0 | 耕地类型=,扣除地类系数=0", Flds("地类图斑", "耕地类型", "扣除地类系数"));
             frmEva.Close();
+        }
+
+        [Fact]
+        public void RegUnionMergesSmallParcelsIntoNeighbours()
+        {
+            // 图层按二调字段（扣除类型、耕地坡度级）：样例的地类图斑加上这两个字段
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|地类图斑|") ? l : l == s ? l + ",扣除类型:Str,耕地坡度级:Str" : l + "||");
+            StartContext c;
+            DLTBRegUnionForm frm = OpenScreen<DLTBRegUnionForm>(out c, strDir);
+            Assert.Equal(new[] { "提示：请选择需要合并的图层" }, Press(frm, "simpleButtonUnion_Click"));
+            Member<Control>(frm, "textEdit1").Text = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
+            Member<Control>(frm, "textEdit2").Text = "50000";
+            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit3").Checked = true;
+            // 八字段都相同的相邻图斑没有；按权属、座落单位代码两字段，水田并入相邻的旱地
+            Assert.Equal(new[] { "：合并成功,需要再次重算椭球面积和图斑地类面积!" }, Press(frm, "simpleButtonUnion_Click"));
+            Assert.Equal("标识码=330102001000002,mpArea=80000 | 标识码=330102001000003,mpArea=80000 | 标识码=330102002000004,mpArea=160000", Flds("地类图斑", "标识码", "mpArea"));
+            frm.Close();
+        }
+
+        [Fact]
+        public void BoundaryPlacementFindsThenMovesTheFeature()
+        {
+            StartContext c;
+            Form_QSJXLT frm = OpenScreen<Form_QSJXLT>(out c);
+            Assert.Equal(new[] { "：请输入查询条件!" }, Press(frm, "btnOK_Click"));
+            Member<Control>(frm, "btEdit_Exp").Text = "标识码='330102002000004'";
+            Assert.Empty(Press(frm, "btnOK_Click"));
+            Assert.Equal("权属界线落图-地类图斑-图元OID:4", frm.Text);
+            // 按坐标（横;纵）移动：图斑的标注点移到该处
+            Member<Control>(frm, "txtHXZB").Text = "500600;3301200";
+            Assert.Empty(Press(frm, "btnMove_Click"));
+            MapGIS.GeoObjects.Geometry.Rect rc = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetGeometry(4).CalRect();
+            Assert.Equal(new[] { 500400.0, 3301000, 500800, 3301400 }, new[] { rc.XMin, rc.YMin, rc.XMax, rc.YMax });
+            frm.Close();
+        }
+
+        [Fact]
+        public void LinearParcelWidthIsComputedFromShape()
+        {
+            // 地类图斑带线状地物宽度字段，劳动路社区的图斑为农村道路（400×200）
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|地类图斑|") ? l : l == s ? l + ",线状地物宽度:Float" : l.Replace("|0702|农村宅基地|", "|1006|农村道路|") + "|");
+            StartContext c;
+            Form_XXTBWidthSet frm = OpenScreen<Form_XXTBWidthSet>(out c, strDir);
+            Control edtExp = Member<Control>(frm, "btEdit_Exp");
+            string strExp = edtExp.Text;
+            edtExp.Text = "";
+            Assert.Equal(new[] { "：筛选条件不得为空!" }, Press(frm, "btn_SetWidthInLin_Click"));
+            edtExp.Text = strExp;
+            Assert.Equal(new[] { "：赋值完毕" }, Press(frm, "btn_SetWidthInLin_Click"));
+            Assert.Equal("线状地物宽度= | 线状地物宽度= | 线状地物宽度=200 | 线状地物宽度=", Flds("地类图斑", "线状地物宽度"));
+            frm.Close();
+        }
+
+        [Fact]
+        public void DeductionInfoIsAssignedBySlopeGrade()
+        {
+            StartContext c;
+            FormAssignKCDLInfo frm = OpenScreen<FormAssignKCDLInfo>(out c);
+            frm.Close();
+            // 业务库的数据字典中坡度级别的备注为“梯田系数,坡地系数”（用户的业务库所有，样例中没有）
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db")))
+            {
+                conn.Open();
+                new SQLiteCommand("CREATE TABLE BRIDADOR_DATADICTIONARY (代码类型 TEXT, 代码 TEXT, 代码名称 TEXT, 备注 TEXT)", conn).ExecuteNonQuery();
+                new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY VALUES ('坡度级别', '1', '≤2°', '0,0'), ('坡度级别', '2', '2°～6°', '0.05,0.12')", conn).ExecuteNonQuery();
+            }
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "PD" } });
+            frm = OpenScreen<FormAssignKCDLInfo>(c);
+            Assert.Equal(new[] { "：扣除地类系数赋值成功，扣除地类编码赋值成功" }, Press(frm, "btnSet_Click"));
+            Assert.Equal("耕地类型=,扣除地类系数=0,扣除地类编码= | 耕地类型=PD,扣除地类系数=0.12,扣除地类编码=1203 | 耕地类型=,扣除地类系数=0,扣除地类编码= | 耕地类型=,扣除地类系数=0,扣除地类编码=",
+                Flds("地类图斑", "耕地类型", "扣除地类系数", "扣除地类编码"));
+        }
+
+        [Fact]
+        public void RegionControlAreaIsBalancedOntoParcels()
+        {
+            // 行政区带调查面积（控制面积）：清波街道比其图斑面积之和多3（样例的面积字段不带小数位）
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|行政区|") ? l : l == s ? l + ",调查面积:Double" : l + (l.Contains("|330102001|") ? "|160003" : "|160000"));
+            StartContext c;
+            FormBalanceArea_DLTB frm = OpenScreen<FormBalanceArea_DLTB>(out c, strDir);
+            DataTable dt = Member<DataTable>(frm, "m_dt");
+            Assert.Equal("330102001,清波街道,3,160003,160000,3 | 330102002,湖滨街道,1,160000,160000,0", string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray.Skip(1)))));
+            Press(frm, "btnClean_Click");
+            Assert.Equal(new[] { "：请选择要进行平差的行政区" }, Press(frm, "simBtCal_Click"));
+            Press(frm, "btnCheckAll_Click");
+            Assert.Equal(new[] { "提示：确认开始平差？", "：写入完毕！" }, Press(frm, "simBtCal_Click", f => DialogResult.Yes));
+            Assert.Equal("图斑面积=40001 | 图斑面积=40001 | 图斑面积=80001 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
+            frm.Close();
+        }
+
+        [Fact]
+        public void BalanceSettingsAreSavedForTheBalancer()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "控制面积平差设置.xml");
+            try
+            {
+                StartContext c;
+                FormBalanceArea frm = OpenScreen<FormBalanceArea>(out c);
+                Member<Control>(frm, "comboBoxEditLayerName").Text = "行政区";
+                Member<Control>(frm, "comboBoxEditAreaFld").Text = "调查面积";
+                Member<Control>(frm, "comboBoxEditRegionFld").Text = "行政区代码";
+                Member<Control>(frm, "comboBoxEditUnit").Text = "平方米";
+                Member<Control>(frm, "comboBoxEditPointLen").Text = "2";
+                Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comBoxChose").SelectedItem = "地类图斑";
+                Press(frm, "simBtAdd_Click");
+                DataRow dr = Member<DataTable>(frm, "m_dt").Rows[0];
+                dr["面积字段"] = "图斑面积";
+                dr["行政代码字段"] = "座落单位代码";
+                dr["面积单位"] = "平方米";
+                dr["小数位数"] = "2";
+                // “计算”关闭窗口，设置存入平差配置，平差类读取
+                Press(frm, "simBtCal_Click");
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                DotNetBalanceClass balance = new DotNetBalanceClass();
+                balance.InitConfig();
+                Assert.Equal("行政区,调查面积,行政区代码,2", string.Join(",", balance.BaseLayerName, balance.BaseLayerAreafield, balance.BaseLayerRegionField, balance.BaseLayerDigit));
+                Assert.Equal("地类图斑,图斑面积,座落单位代码,2", string.Join(" | ", balance.DicCompLayer.Select(l => string.Join(",", l.LayerName, l.AreaField, l.RegionField, l.BlncDigit))));
+            }
+            finally
+            {
+                File.Delete(strCfg);
+            }
+        }
+
+        [Fact]
+        public void CrossRegionClipGivesTheConfiguredFields()
+        {
+            StartContext c;
+            FormClipForCrossRegion frm = OpenScreen<FormClipForCrossRegion>(out c);
+            CheckedListBox lstLyr = Member<CheckedListBox>(frm, "checkedListBox_Lyr");
+            Assert.Equal("村级调查区", Member<Control>(frm, "cboRegionLyr").Text);
+            lstLyr.SetItemChecked(0, false);
+            Assert.Equal(new[] { "：[被分割图层]不能为空！" }, Press(frm, "btnOk_Click"));
+            lstLyr.SetItemChecked(0, true);
+            Assert.Empty(Press(frm, "btnOk_Click"));
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            // 宿主按窗口给出的分割信息（区域图层、被分割图层、由区域图层带入的字段）调用 ClipForCrossRegionOper
+            ClipInfoCls info = frm.clipInfoLst.Single();
+            Assert.Equal("村级调查区>地类图斑:座落单位代码|座落单位名称>座落单位代码|座落单位名称",
+                info.strRegion + ">" + info.strIsClipedLyr + ":" + string.Join("|", info.lstFormFld) + ">" + string.Join("|", info.lstToFld));
+        }
+
+        [Fact]
+        public void FarmlandGradeLayerIsExtractedFromParcels()
+        {
+            StartContext c;
+            FormCreateGDDB frm = OpenScreen<FormCreateGDDB>(out c);
+            Assert.Equal(new[] { "：请选择存放位置!" }, Press(frm, "simpleButton1_Click"));
+            // 专题模板库（耕地等别的标准结构GDDB）如安装所做
+            SurveyOperJobs.EnsureSurveyTable();
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL.Replace("/地类图斑", "/耕地等别");
+            Member<Control>(frm, "buttonEdit_layer").Text = strUrl;
+            Assert.Equal(new[] { "：提取完成!" }, Press(frm, "simpleButton1_Click"));
+            // 耕地（地类编码01开头）逐个提取，单元编号按座落单位顺次编
+            Assert.Equal("地类编码=0101,单元编号=3301020010010000001,图斑地类面积=40000 | 地类编码=0103,单元编号=3301020010010000002,图斑地类面积=36800",
+                SurveyOperJobs.ReadFlds((MapGIS.GeoDataBase.SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl), "地类编码", "单元编号", "图斑地类面积"));
+        }
+
+        [Fact]
+        public void MapSheetsAreCreatedForTheDistrict()
+        {
+            StartContext c;
+            FormCreatMapSheep frm = OpenScreen<FormCreatMapSheep>(out c);
+            DevExpress.XtraWizard.WizardControl wizard = Member<DevExpress.XtraWizard.WizardControl>(frm, "wizardControl1");
+            Button btnNext = Member<Button>(wizard, "m_btnNext");
+            // 配置页（行政区、标准分幅）“下一步”算出行政区所涉的图幅，列表页“完成”写入图幅表
+            List<string> lstShown = Answer(() => btnNext.PerformClick());
+            Assert.Same(Member<Control>(frm, "wizardPageList"), wizard.SelectedPage);
+            Assert.Empty(lstShown);
+            Bridador.BaseDC.MapSheetObjects sheets = (Bridador.BaseDC.MapSheetObjects)Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListMapSheet").DataSource;
+            Assert.Equal("H51G053001,G", string.Join(" | ", sheets.Select(s => s.sheetCode + "," + s.sheetScale)));
+            using (SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
+            {
+                SQLiteCommand cmd = new SQLiteCommand("SELECT COUNT(*) FROM DC_MAPSHEET WHERE 图幅编号='H51G053001'", conn);
+                long nOld = (long)cmd.ExecuteScalar();
+                try
+                {
+                    Assert.Equal(new[] { "：创建成功!" }, Answer(() => btnNext.PerformClick()));
+                    Assert.Equal(nOld + 1, (long)cmd.ExecuteScalar());
+                }
+                finally
+                {
+                    // 数据中心库为各测试共用：删去本测试写入的图幅
+                    new SQLiteCommand("DELETE FROM DC_MAPSHEET WHERE rowid IN (SELECT rowid FROM DC_MAPSHEET WHERE 图幅编号='H51G053001' ORDER BY rowid DESC LIMIT " + ((long)cmd.ExecuteScalar() - nOld) + ")", conn).ExecuteNonQuery();
+                }
+            }
+        }
+
+        [Fact]
+        public void EllipsoidAreaIsRecomputedForTheChosenField()
+        {
+            // 面积字段为单精度（窗口列出单精度与整型字段）
+            string strDir = EditedSample((s, l) => s.StartsWith("类|地类图斑|") && l == s ? l.Replace("图斑面积:Double", "图斑面积:Float") : l);
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "椭球面积计算.xml");
+            try
+            {
+                StartContext c;
+                FormDisGlobalCal frm = OpenScreen<FormDisGlobalCal>(out c, strDir);
+                AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "图斑面积", "1" } });
+                Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comBoxChose").SelectedItem = "地类图斑";
+                Press(frm, "simBtAdd_Click");
+                Assert.Equal(new[] { "：没有添加需计算椭球面积的字段！" }, Press(frm, "simBtCal_Click"));
+                // 在表格中选面积字段
+                Member<DevExpress.XtraGrid.Views.Grid.GridView>(frm, "gridView1").FocusedRowHandle = 0;
+                DevExpress.XtraEditors.Repository.RepositoryItemCheckedComboBoxEdit edtFld = Member<DevExpress.XtraEditors.Repository.RepositoryItemCheckedComboBoxEdit>(frm, "repositoryItemCheckedComboBoxEdit1");
+                edtFld.Items.Cast<DevExpress.XtraEditors.Controls.CheckedListBoxItem>().Single(item => item.Value.ToString() == "图斑面积").CheckState = CheckState.Checked;
+                Press(frm, "repositoryItemCheckedComboBoxEdit1_EditValueChanged");
+                Assert.Equal(new[] { "：椭球面积计算完毕！" }, Press(frm, "simBtCal_Click"));
+                Assert.InRange(Convert.ToDouble(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).get_FldVal("图斑面积")), 39600, 40400);
+            }
+            finally
+            {
+                File.Delete(strCfg);
+            }
+        }
+
+        [Fact]
+        public void DlgMergeSettingsLeaveOutUncheckedLayers()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "CommSurvey", "图斑融合设置.xml");
+            try
+            {
+                StartContext c;
+                FormDLGMerge frm = OpenScreen<FormDLGMerge>(out c);
+                ComboBox cboDltb = Member<ComboBox>(frm, "layerSelectComboBoxDLTB");
+                cboDltb.SelectedIndex = cboDltb.FindStringExact("DLG地类图斑");
+                // 不导入水域
+                DataTable dt = Member<DataTable>(frm, "m_dt");
+                dt.Rows.Cast<DataRow>().Single(r => (string)r[FormDLGMerge.COL_LYENAME] == "水域")[FormDLGMerge.COL_IPT] = false;
+                Press(frm, "btnOK_Click");
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                // 宿主以窗口选定的图层融合（同调查操作 DLGMergeOper.Merge）
+                DLGMergeOper oper = new DLGMergeOper { strDLTBUrl = frm.strDLTBUrl, strXZQUrl = frm.strXZQUrl };
+                Assert.True(oper.Merge());
+                Assert.Equal("地类名称=乔木林地", Flds("DLG地类图斑", "地类名称"));
+            }
+            finally
+            {
+                File.Delete(strCfg);
+            }
+        }
+
+        [Fact]
+        public void RegUnionMergesParcelsWithEqualFieldsIntoASavedCopy()
+        {
+            StartContext c;
+            FormRegUnion frm = OpenScreen<FormRegUnion>(out c);
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
+            Press(frm, "btnSelectLayer_Click", ChooseData(strUrl));
+            Press(frm, "btnSaveAs_Click", ChooseData(strUrl.Replace("/地类图斑", "/合并结果")));
+            // 相等条件只留座落单位代码：柳翠井社区的水田与旱地合并
+            DataTable dt = frm.m_DataTable;
+            foreach (DataRow dr in dt.Rows)
+            {
+                dr[0] = (string)dr[1] == "座落单位代码";
+            }
+            Assert.Equal(new[] { "提示：合并后，数据不可恢复，是否继续合并？", "：合并成功" }, Press(frm, "btnUnion_Click", f => DialogResult.Yes));
+            SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl.Replace("/地类图斑", "/合并结果"));
+            Assert.Equal("座落单位代码=330102001002,mpArea=80000 | 座落单位代码=330102002001,mpArea=160000 | 座落单位代码=330102001001,mpArea=80000", SurveyOperJobs.ReadFlds(sfcls, "座落单位代码", "mpArea"));
+            Assert.Equal(4, BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").Count);
+            frm.Close();
+        }
+
+        [Fact]
+        public void VctFileIsExportedWithTheChosenLayers()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT3.0.xml");
+            string strOld = File.ReadAllText(strCfg);
+            try
+            {
+                StartContext c;
+                FormExportVCT frm = OpenScreen<FormExportVCT>(out c);
+                Assert.Equal(new[] { "：请选择保存路径！" }, Press(frm, "btnOutPut_Click"));
+                // 只导出地类图斑
+                foreach (DataRow dr in Member<DataTable>(frm, "m_dt").Rows)
+                {
+                    dr["选择"] = (string)dr["图层名称"] == "地类图斑";
+                }
+                string strVct = Path.Combine(Path.GetDirectoryName(c.Workspace), "导出.vct");
+                Member<Control>(frm, "txtDataExportPath").Text = strVct;
+                Assert.Equal(new[] { "：导出完成" }, Press(frm, "btnOutPut_Click"));
+                string strText = File.ReadAllText(strVct);
+                Assert.Contains("330102002000004", strText);
+                Assert.DoesNotContain("330102002100001", strText);
+            }
+            finally
+            {
+                File.WriteAllText(strCfg, strOld);
+            }
+        }
+
+        [Fact]
+        public void RegionCodesArePaddedWithZeros()
+        {
+            StartContext c;
+            FormXZQHFill frm = OpenScreen<FormXZQHFill>(out c);
+            Assert.Equal(new[] { "：补零完毕！" }, Press(frm, "btnFillZero_Click"));
+            // 行政区划补零配置中的图层与字段补足19位
+            Assert.Equal("权属单位代码=3301020010010000000,座落单位代码=3301020010010000000", Flds("地类图斑", "权属单位代码", "座落单位代码").Split('|')[0].Trim());
+            Assert.Equal("座落单位代码=3301020020010000000", Flds("村级调查区", "座落单位代码").Split('|')[2].Trim());
         }
     }
 }
