@@ -18,7 +18,8 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensB =
         {
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
-            "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting",
+            "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
+            "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis",
         };
 
         #region 帮助方法
@@ -31,6 +32,14 @@ namespace Bridador.Tests.Survey
             Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N")));
             c = new StartContext();
             Program.OpenHost(c);
+            return OpenB(strJob, c);
+        }
+
+        /// <summary>
+        /// 在宿主c中如启动程序打开功能strJob，返回它打开的窗口
+        /// </summary>
+        private static Form OpenB(string strJob, StartContext c)
+        {
             StartJob job = JobList.GetAll().First(j => j.Part + ":" + j.Name == strJob);
             object obj = job.Run(c);
             Assert.True(obj is Form, strJob + "：" + obj);
@@ -204,6 +213,137 @@ namespace Bridador.Tests.Survey
             AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "确定").PerformClick();
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             Assert.Equal(new[] { "330102001002", "330102002" }, frm.ArrCheckedNode.Select(r => r.RegionCode).OrderBy(s => s));
+        }
+
+        /// <summary>
+        /// 回答区划选择窗口：如用户点选（多选时勾选）代码为strCode的区划，按“确定”；不是区划选择窗口时返回false
+        /// </summary>
+        private static Func<Form, bool> PickRegion(string strCode)
+        {
+            return frm =>
+            {
+                Bridador.BaseOneMap.BaseRegionTreeForm frmTree = frm as Bridador.BaseOneMap.BaseRegionTreeForm;
+                if (frmTree == null)
+                {
+                    return false;
+                }
+                DevExpress.XtraTreeList.Nodes.TreeListNode node = RegionNodes(frmTree).First(n => RegionCode(n) == strCode);
+                frmTree.CurRegionTree.FocusedNode = node;
+                node.Checked = true;
+                AlterActTests.AllControls(frmTree).OfType<Button>().First(b => b.Text == "确定").PerformClick();
+                return true;
+            };
+        }
+
+        [Fact]
+        public void RegionRenameWindowTakesThePickedTownAndTheNewCode()
+        {
+            FillRegionIndex();
+            StartContext c;
+            FormModifyXZQName frm = (FormModifyXZQName)OpenB("变更窗口:FormModifyXZQName", out c);
+            DevExpress.XtraEditors.ButtonEdit editOld = Ctl<DevExpress.XtraEditors.ButtonEdit>(frm, "textEditOldOid");
+            // 选县级区划：只能用于乡镇和村，提示且不取
+            List<string> lstShown = Answered(() => editOld.PerformClick(null), PickRegion("330102"));
+            Assert.Contains("行政区名称变更只能用于乡镇和村!", lstShown);
+            Assert.Equal("", editOld.Text);
+            // 选清波街道，改为新代码与名称，按“确定”
+            Answered(() => editOld.PerformClick(null), PickRegion("330102001"));
+            Assert.Equal("330102001", editOld.Text);
+            Assert.Equal("330102001", frm.textEditNewOid.Text);
+            frm.textEditNewOid.Text = "330102003";
+            frm.textEditDesName.Text = "望江街道";
+            Ctl<Button>(frm, "simpleButton1").PerformClick();
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.Equal("清波街道", frm.stuOriCode2Name.strName);
+            Assert.Equal("330102001", frm.stuOriCode2Name.strCode);
+            Assert.Equal("3301020030000000000", frm.stuDesCode2Name.strCode);
+            Assert.Equal("望江街道", frm.stuDesCode2Name.strName);
+        }
+
+        [Fact]
+        public void RegionReassignWindowMapsEveryUnitToThePickedTown()
+        {
+            FillRegionIndex();
+            StartContext c;
+            FormHG_XZQAtt frm = (FormHG_XZQAtt)OpenB("变更窗口:FormHG_XZQAtt", out c);
+            // 统赋：座落单位全部并入湖滨街道（代码补足19位）；确定后记下新旧代码并把新区划写入行政区划索引
+            Answered(() => Ctl<Button>(frm, "simpleButton1").PerformClick(), PickRegion("330102002"));
+            Ctl<Button>(frm, "SBYes").PerformClick();
+            Assert.Equal(new[] { "330102001001", "330102001002", "330102002001" }, frm.m_old2NewZlInfo.Keys.Select(k => k.strCode).OrderBy(s => s));
+            Assert.All(frm.m_old2NewZlInfo.Values, v => Assert.Equal("3301020020000000000|湖滨街道", v.strCode + "|" + v.strName));
+            Assert.Contains(new Bridador.BaseDC.CRegionIndex().GetDataRow("", false), r => r[0].ToString() == "3301020020000000000" && r[2].ToString() == DateTime.Today.Year.ToString());
+        }
+
+        #endregion
+
+        #region 变更项目与动作的窗口
+
+        [Fact]
+        public void ParcelPickWindowTicksTheRowsForTheMerge()
+        {
+            StartContext c;
+            FormGeoUnitFilter frm = (FormGeoUnitFilter)OpenB("变更窗口:FormGeoUnitFilter", out c);
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridctrlUnit").DataSource;
+            // 全选后反选、再全选，按“合并”：勾选留在调用者给的图层参数的表中
+            Ctl<Button>(frm, "btnSelAll").PerformClick();
+            Ctl<Button>(frm, "btnRevSel").PerformClick();
+            Assert.All(dt.Rows.Cast<System.Data.DataRow>(), r => Assert.False((bool)r["选择"]));
+            Ctl<Button>(frm, "btnSelAll").PerformClick();
+            Ctl<Button>(frm, "btnOK").PerformClick();
+            Assert.False(frm.Visible);
+            Assert.Equal(4, dt.Rows.Cast<System.Data.DataRow>().Count(r => (bool)r["选择"]));
+        }
+
+        [Fact]
+        public void ParcelMaintenanceWindowStopsAtTheLicenceCheck()
+        {
+            StartContext c;
+            Form frm = OpenB("变更窗口:FormDLTBAttOperation", out c);
+            // 一项也没选：提示先选择，不执行
+            Ctl<Button>(frm, "btnCl").PerformClick();
+            Assert.Contains("请先选择要执行的操作", Answered(() => Ctl<Button>(frm, "simpleButton4").PerformClick()));
+            // 选了0601属性维护：答过“是否自动更新”后经变更驱动执行，驱动先查授权，授权检查不通过（其后各步见变更动作的测试）
+            Ctl<Button>(frm, "btnSelAll").PerformClick();
+            UnauthorizedAccessException ex = null;
+            Answered(() => ex = Assert.Throws<UnauthorizedAccessException>(() => Ctl<Button>(frm, "simpleButton4").PerformClick()), f =>
+            {
+                f.DialogResult = DialogResult.Yes;
+                return true;
+            });
+            Assert.Contains("变更数据管理未授权", ex.Message);
+            Assert.True(GApp.bIsAutoUpdate);
+        }
+
+        [Fact]
+        public void NewProjectWindowRefusesAnEmptyName()
+        {
+            // 确定时查同名项目用 OLE DB（Mono 没有），这里只试项目名称为空
+            StartContext c;
+            FrmNewPrj frm = (FrmNewPrj)OpenB("变更窗口:FrmNewPrj", out c);
+            Assert.Contains("项目名称不能为空！", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+            Assert.Null(frm.m_PrjInfo);
+            Assert.True(frm.Visible);
+        }
+
+        [Fact]
+        public void HistoryWindowRollsBackToTheYearStart()
+        {
+            // 样例变更项目中已有一个变更动作（赋要素代码，授权检查之后执行）
+            string strMsg;
+            StartContext c;
+            Assert.True(AlterActTests.RunBehindCheck("赋要素代码", out strMsg, out c) != null, strMsg);
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            Assert.Equal(1, Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "要素代码='2001010100' and FROM_STATEID=0").Count);
+            // 历史窗口列出年初状态与该动作；选年初状态，按“选择还原”：动作删去，图斑回到变更前
+            FormRecordAlterHis frm = (FormRecordAlterHis)OpenB("变更窗口:FormRecordAlterHis", c);
+            DevExpress.XtraEditors.ListBoxControl lst = Ctl<DevExpress.XtraEditors.ListBoxControl>(frm, "listBoxAct");
+            Assert.Equal(2, lst.ItemCount);
+            lst.SelectedIndex = 0;
+            Ctl<Button>(frm, "simpleButton2").PerformClick();
+            Assert.False(frm.Visible);
+            Assert.Empty(GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID));
+            Assert.Empty(Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "要素代码='2001010100'"));
+            Assert.Equal(4, Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "FROM_STATEID=0").Count);
         }
 
         #endregion
