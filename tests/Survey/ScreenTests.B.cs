@@ -19,7 +19,7 @@ namespace Bridador.Tests.Survey
         {
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
-            "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis",
+            "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
         };
 
         #region 帮助方法
@@ -344,6 +344,29 @@ namespace Bridador.Tests.Survey
             Assert.Empty(GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID));
             Assert.Empty(Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "要素代码='2001010100'"));
             Assert.Equal(4, Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "FROM_STATEID=0").Count);
+        }
+
+        [Fact]
+        public void AfterAlterCheckWindowComparesTheRangeWithTheChangedParcels()
+        {
+            // 样例变更项目中已有一个变更动作：地类图斑1赋了要素代码
+            string strMsg;
+            StartContext c;
+            Assert.True(AlterActTests.RunBehindCheck("赋要素代码", out strMsg, out c) != null, strMsg);
+            Form frm = OpenB("变更窗口:FormCheckAlter", c);
+            // 没有选变更范围：提示先选择
+            Assert.Contains("请先选择要检查的变更范围", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+            // 在下拉框中选外业变更范围（0601 工业用地，盖着图斑1的一部分），按“确定”
+            ComboBox cmb = AlterActTests.AllControls(frm).OfType<MapGIS.Desktop.UI.Controls.LayerSelectComboBox>().First();
+            cmb.SelectedIndex = cmb.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "外业变更范围");
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridControl1").DataSource;
+            Assert.Equal("外业变更范围", dt.Rows.Cast<System.Data.DataRow>().Single()["变更范围名称"]);
+            Assert.Contains("请在[变更后检查结果]停靠窗中查看结果", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+            // 变更后的图斑1与范围属性不同（只改了要素代码），范围伸到图斑1以外的部分没有变更的图斑
+            List<string> lstRes = Ctl<System.Data.DataTable>(frm, "m_checkResDt").Rows.Cast<System.Data.DataRow>().Select(r => r["地类图斑标识码"] + ":" + r["检查结果"]).ToList();
+            Assert.Equal(2, lstRes.Count);
+            Assert.Contains(":该变更范围图斑未变更!", lstRes);
+            Assert.Contains("330102001000001:[外业变更范围]变更范围图元与地类图斑层存在以下属性不同:地类编码,地类名称,描述说明", lstRes);
         }
 
         #endregion

@@ -35,7 +35,15 @@ namespace MapGIS.Desktop.UI.Controls
         public LayerSelectComboBox()
         {
             DropDownStyle = ComboBoxStyle.DropDownList;
-            SelectedIndexChanged += (s, e) => { if (EditValueChanged != null) EditValueChanged(this, EventArgs.Empty); };
+            // 选中项即文字改变（Mono 的下拉框选中时不引发 TextChanged）
+            SelectedIndexChanged += (s, e) => { if (EditValueChanged != null) EditValueChanged(this, EventArgs.Empty); OnTextChanged(EventArgs.Empty); };
+        }
+
+        /// <summary>文字设为空即不选任何项（Mono 的只选下拉框设空文字时不清选中项）</summary>
+        public override string Text
+        {
+            get { return base.Text; }
+            set { if (string.IsNullOrEmpty(value) && DropDownStyle == ComboBoxStyle.DropDownList) SelectedIndex = -1; else base.Text = value; }
         }
 
         public event PreAddLayerHandler PreAddLayerEvent;
