@@ -20,6 +20,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
+            "变更窗口:SubjectLayerSelForm",
         };
 
         #region 帮助方法
@@ -29,10 +30,19 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static Form OpenB(string strJob, out StartContext c)
         {
-            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N")));
-            c = new StartContext();
-            Program.OpenHost(c);
+            c = FreshHost();
             return OpenB(strJob, c);
+        }
+
+        /// <summary>
+        /// 如启动程序建宿主，打开新建的样例工作空间
+        /// </summary>
+        private static StartContext FreshHost()
+        {
+            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N")));
+            StartContext c = new StartContext();
+            Program.OpenHost(c);
+            return c;
         }
 
         /// <summary>
@@ -367,6 +377,39 @@ namespace Bridador.Tests.Survey
             Assert.Equal(2, lstRes.Count);
             Assert.Contains(":该变更范围图斑未变更!", lstRes);
             Assert.Contains("330102001000001:[外业变更范围]变更范围图元与地类图斑层存在以下属性不同:地类编码,地类名称,描述说明", lstRes);
+        }
+
+        [Fact]
+        public void SubjectLayerWindowTurnsOnTheChosenSubjectLayer()
+        {
+            // 地图中有一个专题图层组（不动产专题，含区图层房屋）
+            StartContext c = FreshHost();
+            MapGIS.GeoMap.GroupLayer grp = new MapGIS.GeoMap.GroupLayer { Name = "不动产专题" };
+            MapGIS.GeoMap.VectorLayer lyr = new MapGIS.GeoMap.VectorLayer(MapGIS.GeoMap.VectorLayerType.SFclsLayer);
+            lyr.AttachData(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("宗地"));
+            lyr.Name = "房屋";
+            grp.Append(lyr);
+            c.App.ActiveMapControl.ActiveMap.Append(grp);
+            try
+            {
+                Form frm = OpenB("变更窗口:SubjectLayerSelForm", c);
+                DevExpress.XtraTreeList.TreeList tree = Ctl<DevExpress.XtraTreeList.TreeList>(frm, "treeList1");
+                DevExpress.XtraTreeList.Nodes.TreeListNode nodeGroup = tree.Nodes[0].Nodes[0];
+                // 选的是图层组：提示未选择图层
+                tree.FocusedNode = nodeGroup;
+                Assert.Contains("未选择相关图层图层 !", Answered(() => Ctl<Button>(frm, "simpleButton2").PerformClick()));
+                // 选组中的房屋，按“确定”：多专题变更开启，记下专题与图层
+                tree.FocusedNode = nodeGroup.Nodes[0];
+                Ctl<Button>(frm, "simpleButton2").PerformClick();
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                string strSubject, strLayer, strState;
+                AlterCommonOper.getInfoToConfig(out strSubject, out strLayer, out strState);
+                Assert.Equal("不动产专题|房屋|开", strSubject + "|" + strLayer + "|" + strState);
+            }
+            finally
+            {
+                AlterCommonOper.writeInfoToConfig("", "", "关");
+            }
         }
 
         #endregion
