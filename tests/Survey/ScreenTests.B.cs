@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
-            "变更窗口:SubjectLayerSelForm",
+            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck",
         };
 
         #region 帮助方法
@@ -410,6 +410,37 @@ namespace Bridador.Tests.Survey
             {
                 AlterCommonOper.writeInfoToConfig("", "", "关");
             }
+        }
+
+        [Fact]
+        public void OtherFeatureCheckWindowFiltersAndHandsTheFeatureToTheDelete()
+        {
+            // 其他要素检查的结果：临时用地1盖着图斑3（未归属）与图斑4（已归属）
+            StartContext c = FreshHost();
+            Assert.Null(Bridador.Start.SurveyAlterJobs.Start(c));
+            System.Data.DataTable dt = new System.Data.DataTable();
+            dt.Columns.Add("OID", typeof(long));
+            dt.Columns.Add("地类图斑OID", typeof(long));
+            dt.Columns.Add("图斑归属");
+            dt.Rows.Add(1L, 3L, "");
+            dt.Rows.Add(1L, 4L, "已归属");
+            Form_OtherAltCheck frm = new Form_OtherAltCheck();
+            frm.Init("临时用地", dt, new Dictionary<string, List<long>>());
+            frm.Show();
+            Application.DoEvents();
+            // 只看未归属的
+            Bridador.BaseDC.UCCheckResultView view = AlterActTests.AllControls(frm).OfType<Bridador.BaseDC.UCCheckResultView>().Single();
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit1").Checked = true;
+            Assert.Equal(1, ((System.Data.DataTable)view.MainGridControl.DataSource).Rows.Count);
+            // 删除临时用地：窗口打开（没有时新建）临时用地变更项目，把临时用地1交给删除动作，经变更驱动执行，授权检查不通过（其后各步见变更动作的测试）
+            view.MainDataCheckResView.FocusedRowHandle = 0;
+            UnauthorizedAccessException ex = Assert.Throws<UnauthorizedAccessException>(() => view.DeleteLsydItem.PerformClick());
+            Assert.Contains("变更数据管理未授权", ex.Message);
+            Assert.Equal(1, Bridador.BaseAlter.OtherFeaAlterInfo.lCurOid);
+            Assert.Equal("临时用地变更", GApp.g_alterManageObj.m_openPrjObj.strName);
+            // 授权检查打断了窗口在执行后的还原，这里还原
+            Bridador.BaseAlter.OtherFeaAlterInfo.bShowBGResult = true;
+            Bridador.BaseAlter.OtherFeaAlterInfo.lCurOid = -1;
         }
 
         #endregion
