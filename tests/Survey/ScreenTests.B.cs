@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
-            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck",
+            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool",
         };
 
         #region 帮助方法
@@ -441,6 +441,57 @@ namespace Bridador.Tests.Survey
             // 授权检查打断了窗口在执行后的还原，这里还原
             Bridador.BaseAlter.OtherFeaAlterInfo.bShowBGResult = true;
             Bridador.BaseAlter.OtherFeaAlterInfo.lCurOid = -1;
+        }
+
+        #endregion
+
+        #region 地图工具
+
+        /// <summary>
+        /// 在新建的样例工作空间上（图层strEditLayer可编辑）如启动程序把地图工具strTool装到地图控件上（控件800×600，显示全图），返回地图控件
+        /// </summary>
+        private static MapGIS.GISControl.MapControl InstallB(string strTool, string strEditLayer, out StartContext c)
+        {
+            c = FreshHost();
+            // 如用户先把要编辑的图层设为可编辑
+            Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer(strEditLayer).State = MapGIS.GeoMap.LayerState.Editable;
+            MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
+            ctrl.Size = new System.Drawing.Size(800, 600);
+            ctrl.Restore();
+            JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查地图工具:" + strTool).Run(c);
+            Assert.NotNull(ctrl.ActiveTool);
+            return ctrl;
+        }
+
+        /// <summary>
+        /// 如用户把鼠标移到地图坐标(dX, dY)处
+        /// </summary>
+        private static void MoveTo(MapGIS.GISControl.MapControl ctrl, double dX, double dY)
+        {
+            double dx = 0, dy = 0;
+            ctrl.Transformation.LpToDp(dX, dY, ref dx, ref dy);
+            ctrl.ActiveTool.OnMouseMove(ctrl, new MouseEventArgs(MouseButtons.None, 0, (int)Math.Round(dx), (int)Math.Round(dy), 0));
+        }
+
+        [Fact]
+        public void MoveItemToolMovesThePickedParcel()
+        {
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = InstallB("MoveItemTool", "地类图斑", out c);
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            MapGIS.GeoObjects.Geometry.Rect rc = sfcls.GetGeometry(1).CalRect();
+            double dArea = ((MapGIS.GeoObjects.Geometry.GeomBase)sfcls.GetGeometry(1)).CalArea();
+            // 点选图斑1，鼠标移开40、20米（屏幕上不到一个像素的误差），左键放下
+            double dX = (rc.XMin + rc.XMax) / 2, dY = (rc.YMin + rc.YMax) / 2;
+            AlterActTests.Click(ctrl, dX, dY, MouseButtons.Left);
+            MoveTo(ctrl, dX + 40, dY + 20);
+            AlterActTests.Click(ctrl, dX + 40, dY + 20, MouseButtons.Left);
+            MapGIS.GeoObjects.Geometry.Rect rcNew = sfcls.GetGeometry(1).CalRect();
+            Assert.InRange(rcNew.XMin - rc.XMin, 35, 45);
+            Assert.InRange(rcNew.YMin - rc.YMin, 15, 25);
+            Assert.Equal(dArea, ((MapGIS.GeoObjects.Geometry.GeomBase)sfcls.GetGeometry(1)).CalArea(), 3);
+            // 其他图斑不动
+            Assert.Equal(500200, sfcls.GetGeometry(2).CalRect().XMin, 3);
         }
 
         #endregion
