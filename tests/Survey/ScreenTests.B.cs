@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
-            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool",
+            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine",
         };
 
         #region 帮助方法
@@ -452,14 +452,22 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static MapGIS.GISControl.MapControl InstallB(string strTool, string strEditLayer, out StartContext c)
         {
+            MapGIS.GISControl.MapControl ctrl = MapHost(strEditLayer, out c);
+            JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查地图工具:" + strTool).Run(c);
+            Assert.NotNull(ctrl.ActiveTool);
+            return ctrl;
+        }
+
+        /// <summary>
+        /// 在新建的样例工作空间上，图层strEditLayer可编辑（如用户先设好），地图控件800×600、显示全图，返回地图控件
+        /// </summary>
+        private static MapGIS.GISControl.MapControl MapHost(string strEditLayer, out StartContext c)
+        {
             c = FreshHost();
-            // 如用户先把要编辑的图层设为可编辑
             Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer(strEditLayer).State = MapGIS.GeoMap.LayerState.Editable;
             MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
             ctrl.Size = new System.Drawing.Size(800, 600);
             ctrl.Restore();
-            JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查地图工具:" + strTool).Run(c);
-            Assert.NotNull(ctrl.ActiveTool);
             return ctrl;
         }
 
@@ -492,6 +500,61 @@ namespace Bridador.Tests.Survey
             Assert.Equal(dArea, ((MapGIS.GeoObjects.Geometry.GeomBase)sfcls.GetGeometry(1)).CalArea(), 3);
             // 其他图斑不动
             Assert.Equal(500200, sfcls.GetGeometry(2).CalRect().XMin, 3);
+        }
+
+        [Fact]
+        public void GapToolFillsTheHoleBetweenParcels()
+        {
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = InstallB("InputRegByGap", "地类图斑", out c);
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            // 图斑4中间留一块空隙（如相邻图斑间未录入的地方）
+            Assert.True(sfcls.UpdateGeometry(4, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500400 3300000,500800 3300000,500800 3300400,500400 3300400,500400 3300000),(500500 3300100,500500 3300200,500600 3300200,500600 3300100,500500 3300100))")));
+            // 点在空隙中：按空隙的边界新建一个图斑
+            Answered(() => AlterActTests.Click(ctrl, 500550, 3300150, MouseButtons.Left));
+            Assert.Equal(5, sfcls.Count);
+            MapGIS.GeoObjects.Geometry.GeomBase geoNew = (MapGIS.GeoObjects.Geometry.GeomBase)sfcls.GetGeometry(5);
+            Assert.Equal(10000, geoNew.CalArea(), 3);
+            Assert.Equal(500500, geoNew.CalRect().XMin, 3);
+            Assert.Equal(3300200, geoNew.CalRect().YMax, 3);
+            // 点在图层范围以外：不新建
+            Answered(() => AlterActTests.Click(ctrl, 499950, 3300150, MouseButtons.Left));
+            Assert.Equal(5, sfcls.Count);
+        }
+
+        [Fact]
+        public void RegionByLineToolCutsTheDrawnRegionOutOfTheParcels()
+        {
+            // 手动加线成面（EditRegArcOper.ExcuteAddInReg 装上按折线录入的工具），在图斑4中画一个方块，右键结束
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = MapHost("地类图斑", out c);
+            new Bridador.Survey.EditRegArcOper().ExcuteAddInReg(ctrl);
+            Assert.IsType<Bridador.Survey.InputRegByLine>(ctrl.ActiveTool);
+            AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500600, 3300100, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500600, 3300200, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500500, 3300200, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500550, 3300150, MouseButtons.Right);
+            // 方块成为新图斑（屏幕上不到一个像素的误差），图斑4留下其余部分、属性不变
+            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            Assert.Equal(5, lstArea.Count);
+            double dNew = lstArea.Single(kv => kv.Key == "").Value;
+            Assert.InRange(dNew, 9500, 10500);
+            Assert.Equal(160000 - dNew, lstArea.Single(kv => kv.Key == "330102002000004").Value, 3);
+        }
+
+        /// <summary>
+        /// 图层各图元的标识码与面积
+        /// </summary>
+        private static List<KeyValuePair<string, double>> AreasB(string strLyr)
+        {
+            MapGIS.GeoDataBase.RecordSet rs = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new MapGIS.GeoDataBase.QueryDef());
+            List<KeyValuePair<string, double>> lst = new List<KeyValuePair<string, double>>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lst.Add(new KeyValuePair<string, double>(rs.Att.GetFldToStr("标识码"), ((MapGIS.GeoObjects.Geometry.GeomBase)rs.Geometry).CalArea()));
+            }
+            return lst;
         }
 
         #endregion

@@ -279,7 +279,7 @@ namespace Bridador.BaseGisOper
         }
 
         /// <summary>
-        /// 点是否在区(首圈为外圈，其余为洞)内：1 在内，0 在外
+        /// 点是否在区(首圈为外圈，其余为洞)内：2 在内，0 在外
         /// </summary>
         public static short IsDotInReg(Dot dot, Dots[] aryRings, int iReserve = 0)
         {
@@ -295,11 +295,11 @@ namespace Bridador.BaseGisOper
                     iIn++;
                 }
             }
-            return (short)(iIn % 2);
+            return (short)(iIn % 2 * 2);
         }
 
         /// <summary>
-        /// 点与区的关系：1 在内，2 在边界(容差内)，0 在外
+        /// 点与区的关系：2 在内，1 在边界(容差内)，0 在外
         /// </summary>
         public static short IsDotInReg0(Dot dot, Dots[] aryRings, double dTol, int iReserve = 0)
         {
@@ -317,7 +317,7 @@ namespace Bridador.BaseGisOper
                 double dClose = DistancePnt2Segment(dot, ring.GetItem(ring.Count - 1), ring.GetItem(0));
                 if (Math.Min(d, dClose) <= dTol)
                 {
-                    return 2;
+                    return 1;
                 }
             }
             return IsDotInReg(dot, aryRings);

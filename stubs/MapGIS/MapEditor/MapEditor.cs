@@ -28,7 +28,8 @@ namespace MapGIS.MapEditor
         LinType_TangentLine = 14,
         LinType_Three_Dot_Arc = 15,
         LinType_VerticIntsectRect = 16,
-        lngArcT = 17,
+        /// <summary>弧段线（按折线输入，同LinType_Line）</summary>
+        lngArcT = LinType_Line,
         LT_FW = 18,
         LtAutoLink2 = 19,
         LtCircle = 20,
