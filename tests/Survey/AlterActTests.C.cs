@@ -64,7 +64,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 在地图上从(dX1, dY1)按下鼠标左键拖到(dX2, dY2)松开
         /// </summary>
-        private static void Drag(MapControl ctrl, double dX1, double dY1, double dX2, double dY2)
+        internal static void Drag(MapControl ctrl, double dX1, double dY1, double dX2, double dY2)
         {
             double dx1 = 0, dy1 = 0, dx2 = 0, dy2 = 0;
             ctrl.Transformation.LpToDp(dX1, dY1, ref dx1, ref dy1);

@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
-            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine",
+            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool",
         };
 
         #region 帮助方法
@@ -541,6 +541,27 @@ namespace Bridador.Tests.Survey
             double dNew = lstArea.Single(kv => kv.Key == "").Value;
             Assert.InRange(dNew, 9500, 10500);
             Assert.Equal(160000 - dNew, lstArea.Single(kv => kv.Key == "330102002000004").Value, 3);
+        }
+
+        [Fact]
+        public void FormatBrushCopiesThePickedParcelsLookToTheBrushedParcel()
+        {
+            // 图斑1填了红色，如用户先选中图斑1再拿起格式刷
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = MapHost("地类图斑", out c);
+            MapGIS.GeoMap.MapLayer lyr = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
+            MapGIS.GeoDataBase.SFeatureCls sfcls = (MapGIS.GeoDataBase.SFeatureCls)lyr.GetData();
+            Assert.True(sfcls.UpdateInfo(1, new MapGIS.GeoObjects.Info.RegInfo { FillClr = 6 }));
+            ctrl.ActiveMap.GetSelectSet().Append(lyr, 1);
+            JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查地图工具:FormatBrushTool").Run(c);
+            // 在图斑2中拖一下：图斑2的图形参数同图斑1，选择集回到图斑1
+            AlterActTests.Drag(ctrl, 500250, 3300050, 500350, 3300150);
+            Assert.Equal(6, ((MapGIS.GeoObjects.Info.RegInfo)sfcls.GetInfo(2)).FillClr);
+            Assert.NotEqual(6, ((MapGIS.GeoObjects.Info.RegInfo)sfcls.GetInfo(3)).FillClr);
+            Assert.Equal(new long[] { 1 }, ctrl.ActiveMap.GetSelectSet().Get().Single().IDList);
+            // 右键放下格式刷
+            AlterActTests.Click(ctrl, 500300, 3300100, MouseButtons.Right);
+            Assert.Null(ctrl.ActiveTool);
         }
 
         /// <summary>
