@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
-            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool",
+            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
         };
 
         #region 帮助方法
@@ -472,13 +472,13 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
-        /// 如用户把鼠标移到地图坐标(dX, dY)处
+        /// 如用户把鼠标移到地图坐标(dX, dY)处（按着键btn）
         /// </summary>
-        private static void MoveTo(MapGIS.GISControl.MapControl ctrl, double dX, double dY)
+        private static void MoveTo(MapGIS.GISControl.MapControl ctrl, double dX, double dY, MouseButtons btn = MouseButtons.None)
         {
             double dx = 0, dy = 0;
             ctrl.Transformation.LpToDp(dX, dY, ref dx, ref dy);
-            ctrl.ActiveTool.OnMouseMove(ctrl, new MouseEventArgs(MouseButtons.None, 0, (int)Math.Round(dx), (int)Math.Round(dy), 0));
+            ctrl.ActiveTool.OnMouseMove(ctrl, new MouseEventArgs(btn, 0, (int)Math.Round(dx), (int)Math.Round(dy), 0));
         }
 
         [Fact]
@@ -562,6 +562,23 @@ namespace Bridador.Tests.Survey
             // 右键放下格式刷
             AlterActTests.Click(ctrl, 500300, 3300100, MouseButtons.Right);
             Assert.Null(ctrl.ActiveTool);
+        }
+
+        [Fact]
+        public void ArcAdjustToolReshapesTheSharedBoundaryAlongTheDrawnLine()
+        {
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = InstallB("AdjustArcByDrawLineEx", "地类图斑", out c);
+            // 从图斑1画进图斑2再回到图斑1，右键结束：两图斑的公共边改走所画的线（图斑2中的三角约1786平方米划给图斑1，屏幕上有像素误差）
+            AlterActTests.Click(ctrl, 500180, 3300050, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500250, 3300100, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500180, 3300150, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500180, 3300150, MouseButtons.Right);
+            Dictionary<string, double> dicArea = AreasB("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
+            Assert.Equal(4, dicArea.Count);
+            Assert.InRange(dicArea["330102001000001"] - 40000, 1700, 1900);
+            Assert.Equal(80000, dicArea["330102001000001"] + dicArea["330102001000002"], 3);
+            Assert.Equal(80000, dicArea["330102001000003"], 3);
         }
 
         /// <summary>
