@@ -21,6 +21,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
             "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
+            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl",
         };
 
         #region 帮助方法
@@ -441,6 +442,37 @@ namespace Bridador.Tests.Survey
             // 授权检查打断了窗口在执行后的还原，这里还原
             Bridador.BaseAlter.OtherFeaAlterInfo.bShowBGResult = true;
             Bridador.BaseAlter.OtherFeaAlterInfo.lCurOid = -1;
+        }
+
+        #endregion
+
+        #region 调查控件
+
+        [Theory]
+        [InlineData("DltbSortControl", "地类图斑", "0|19|10")]
+        [InlineData("JbntbhpkSortControl", "基本农田保护片块", "||10")]
+        [InlineData("JbntbhtbSortControl", "永久基本农田图斑", "||10")]
+        public void SortControlSavesTheNumberingSettings(string strCtrl, string strLayer, string strSaved)
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:" + strCtrl, out c);
+            Bridador.Survey.BaseSortNumberControl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.BaseSortNumberControl>().Single();
+            // 如编号窗口按“应用”：把控件中填的步长（地类图斑还有编号位数19位）存入编号设置
+            Ctl<Control>(ctrl, "textEdit_y").Text = "10";
+            if (strCtrl == "DltbSortControl")
+            {
+                Ctl<DevExpress.XtraEditors.ComboBoxEdit>(ctrl, "cbe_lv").SelectedIndex = 1;
+            }
+            string strXml = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            // 编号设置中没有该图层的项：提示配置文件错误
+            File.WriteAllText(strXml, "<root><item sfcls=\"其他\"/></root>");
+            Assert.Contains("配置文件错误！", Answered(() => ctrl.SaveCfgInfo(strXml, true)));
+            File.WriteAllText(strXml, "<root><item sfcls=\"" + strLayer + "\"><step>100</step></item></root>");
+            Assert.Contains("设置成功！", Answered(() => ctrl.SaveCfgInfo(strXml, true)));
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(strXml);
+            System.Xml.XmlNode item = doc.SelectSingleNode("root/item[@sfcls='" + strLayer + "']");
+            Assert.Equal(strSaved, item["position"].InnerText + "|" + item["length"].InnerText + "|" + item["step"].InnerText);
         }
 
         #endregion
