@@ -18,7 +18,10 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensB =
         {
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
-            "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting",
+            "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
+            "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
+            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
+            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl",
         };
 
         #region 帮助方法
@@ -28,9 +31,26 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static Form OpenB(string strJob, out StartContext c)
         {
+            c = FreshHost();
+            return OpenB(strJob, c);
+        }
+
+        /// <summary>
+        /// 如启动程序建宿主，打开新建的样例工作空间
+        /// </summary>
+        private static StartContext FreshHost()
+        {
             Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N")));
-            c = new StartContext();
+            StartContext c = new StartContext();
             Program.OpenHost(c);
+            return c;
+        }
+
+        /// <summary>
+        /// 在宿主c中如启动程序打开功能strJob，返回它打开的窗口
+        /// </summary>
+        private static Form OpenB(string strJob, StartContext c)
+        {
             StartJob job = JobList.GetAll().First(j => j.Part + ":" + j.Name == strJob);
             object obj = job.Run(c);
             Assert.True(obj is Form, strJob + "：" + obj);
@@ -204,6 +224,407 @@ namespace Bridador.Tests.Survey
             AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "确定").PerformClick();
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             Assert.Equal(new[] { "330102001002", "330102002" }, frm.ArrCheckedNode.Select(r => r.RegionCode).OrderBy(s => s));
+        }
+
+        /// <summary>
+        /// 回答区划选择窗口：如用户点选（多选时勾选）代码为strCode的区划，按“确定”；不是区划选择窗口时返回false
+        /// </summary>
+        private static Func<Form, bool> PickRegion(string strCode)
+        {
+            return frm =>
+            {
+                Bridador.BaseOneMap.BaseRegionTreeForm frmTree = frm as Bridador.BaseOneMap.BaseRegionTreeForm;
+                if (frmTree == null)
+                {
+                    return false;
+                }
+                DevExpress.XtraTreeList.Nodes.TreeListNode node = RegionNodes(frmTree).First(n => RegionCode(n) == strCode);
+                frmTree.CurRegionTree.FocusedNode = node;
+                node.Checked = true;
+                AlterActTests.AllControls(frmTree).OfType<Button>().First(b => b.Text == "确定").PerformClick();
+                return true;
+            };
+        }
+
+        [Fact]
+        public void RegionRenameWindowTakesThePickedTownAndTheNewCode()
+        {
+            FillRegionIndex();
+            StartContext c;
+            FormModifyXZQName frm = (FormModifyXZQName)OpenB("变更窗口:FormModifyXZQName", out c);
+            DevExpress.XtraEditors.ButtonEdit editOld = Ctl<DevExpress.XtraEditors.ButtonEdit>(frm, "textEditOldOid");
+            // 选县级区划：只能用于乡镇和村，提示且不取
+            List<string> lstShown = Answered(() => editOld.PerformClick(null), PickRegion("330102"));
+            Assert.Contains("行政区名称变更只能用于乡镇和村!", lstShown);
+            Assert.Equal("", editOld.Text);
+            // 选清波街道，改为新代码与名称，按“确定”
+            Answered(() => editOld.PerformClick(null), PickRegion("330102001"));
+            Assert.Equal("330102001", editOld.Text);
+            Assert.Equal("330102001", frm.textEditNewOid.Text);
+            frm.textEditNewOid.Text = "330102003";
+            frm.textEditDesName.Text = "望江街道";
+            Ctl<Button>(frm, "simpleButton1").PerformClick();
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.Equal("清波街道", frm.stuOriCode2Name.strName);
+            Assert.Equal("330102001", frm.stuOriCode2Name.strCode);
+            Assert.Equal("3301020030000000000", frm.stuDesCode2Name.strCode);
+            Assert.Equal("望江街道", frm.stuDesCode2Name.strName);
+        }
+
+        [Fact]
+        public void RegionReassignWindowMapsEveryUnitToThePickedTown()
+        {
+            FillRegionIndex();
+            StartContext c;
+            FormHG_XZQAtt frm = (FormHG_XZQAtt)OpenB("变更窗口:FormHG_XZQAtt", out c);
+            // 统赋：座落单位全部并入湖滨街道（代码补足19位）；确定后记下新旧代码并把新区划写入行政区划索引
+            Answered(() => Ctl<Button>(frm, "simpleButton1").PerformClick(), PickRegion("330102002"));
+            Ctl<Button>(frm, "SBYes").PerformClick();
+            Assert.Equal(new[] { "330102001001", "330102001002", "330102002001" }, frm.m_old2NewZlInfo.Keys.Select(k => k.strCode).OrderBy(s => s));
+            Assert.All(frm.m_old2NewZlInfo.Values, v => Assert.Equal("3301020020000000000|湖滨街道", v.strCode + "|" + v.strName));
+            Assert.Contains(new Bridador.BaseDC.CRegionIndex().GetDataRow("", false), r => r[0].ToString() == "3301020020000000000" && r[2].ToString() == DateTime.Today.Year.ToString());
+        }
+
+        #endregion
+
+        #region 变更项目与动作的窗口
+
+        [Fact]
+        public void ParcelPickWindowTicksTheRowsForTheMerge()
+        {
+            StartContext c;
+            FormGeoUnitFilter frm = (FormGeoUnitFilter)OpenB("变更窗口:FormGeoUnitFilter", out c);
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridctrlUnit").DataSource;
+            // 全选后反选、再全选，按“合并”：勾选留在调用者给的图层参数的表中
+            Ctl<Button>(frm, "btnSelAll").PerformClick();
+            Ctl<Button>(frm, "btnRevSel").PerformClick();
+            Assert.All(dt.Rows.Cast<System.Data.DataRow>(), r => Assert.False((bool)r["选择"]));
+            Ctl<Button>(frm, "btnSelAll").PerformClick();
+            Ctl<Button>(frm, "btnOK").PerformClick();
+            Assert.False(frm.Visible);
+            Assert.Equal(4, dt.Rows.Cast<System.Data.DataRow>().Count(r => (bool)r["选择"]));
+        }
+
+        [Fact]
+        public void ParcelMaintenanceWindowStopsAtTheLicenceCheck()
+        {
+            StartContext c;
+            Form frm = OpenB("变更窗口:FormDLTBAttOperation", out c);
+            // 一项也没选：提示先选择，不执行
+            Ctl<Button>(frm, "btnCl").PerformClick();
+            Assert.Contains("请先选择要执行的操作", Answered(() => Ctl<Button>(frm, "simpleButton4").PerformClick()));
+            // 选了0601属性维护：答过“是否自动更新”后经变更驱动执行，驱动先查授权，授权检查不通过（其后各步见变更动作的测试）
+            Ctl<Button>(frm, "btnSelAll").PerformClick();
+            UnauthorizedAccessException ex = null;
+            Answered(() => ex = Assert.Throws<UnauthorizedAccessException>(() => Ctl<Button>(frm, "simpleButton4").PerformClick()), f =>
+            {
+                f.DialogResult = DialogResult.Yes;
+                return true;
+            });
+            Assert.Contains("变更数据管理未授权", ex.Message);
+            Assert.True(GApp.bIsAutoUpdate);
+        }
+
+        [Fact]
+        public void NewProjectWindowRefusesAnEmptyName()
+        {
+            // 确定时查同名项目用 OLE DB（Mono 没有），这里只试项目名称为空
+            StartContext c;
+            FrmNewPrj frm = (FrmNewPrj)OpenB("变更窗口:FrmNewPrj", out c);
+            Assert.Contains("项目名称不能为空！", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+            Assert.Null(frm.m_PrjInfo);
+            Assert.True(frm.Visible);
+        }
+
+        [Fact]
+        public void HistoryWindowRollsBackToTheYearStart()
+        {
+            // 样例变更项目中已有一个变更动作（赋要素代码，授权检查之后执行）
+            string strMsg;
+            StartContext c;
+            Assert.True(AlterActTests.RunBehindCheck("赋要素代码", out strMsg, out c) != null, strMsg);
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            Assert.Equal(1, Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "要素代码='2001010100' and FROM_STATEID=0").Count);
+            // 历史窗口列出年初状态与该动作；选年初状态，按“选择还原”：动作删去，图斑回到变更前
+            FormRecordAlterHis frm = (FormRecordAlterHis)OpenB("变更窗口:FormRecordAlterHis", c);
+            DevExpress.XtraEditors.ListBoxControl lst = Ctl<DevExpress.XtraEditors.ListBoxControl>(frm, "listBoxAct");
+            Assert.Equal(2, lst.ItemCount);
+            lst.SelectedIndex = 0;
+            Ctl<Button>(frm, "simpleButton2").PerformClick();
+            Assert.False(frm.Visible);
+            Assert.Empty(GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID));
+            Assert.Empty(Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "要素代码='2001010100'"));
+            Assert.Equal(4, Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "FROM_STATEID=0").Count);
+        }
+
+        [Fact]
+        public void AfterAlterCheckWindowComparesTheRangeWithTheChangedParcels()
+        {
+            // 样例变更项目中已有一个变更动作：地类图斑1赋了要素代码
+            string strMsg;
+            StartContext c;
+            Assert.True(AlterActTests.RunBehindCheck("赋要素代码", out strMsg, out c) != null, strMsg);
+            Form frm = OpenB("变更窗口:FormCheckAlter", c);
+            // 没有选变更范围：提示先选择
+            Assert.Contains("请先选择要检查的变更范围", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+            // 在下拉框中选外业变更范围（0601 工业用地，盖着图斑1的一部分），按“确定”
+            ComboBox cmb = AlterActTests.AllControls(frm).OfType<MapGIS.Desktop.UI.Controls.LayerSelectComboBox>().First();
+            cmb.SelectedIndex = cmb.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "外业变更范围");
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridControl1").DataSource;
+            Assert.Equal("外业变更范围", dt.Rows.Cast<System.Data.DataRow>().Single()["变更范围名称"]);
+            Assert.Contains("请在[变更后检查结果]停靠窗中查看结果", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+            // 变更后的图斑1与范围属性不同（只改了要素代码），范围伸到图斑1以外的部分没有变更的图斑
+            List<string> lstRes = Ctl<System.Data.DataTable>(frm, "m_checkResDt").Rows.Cast<System.Data.DataRow>().Select(r => r["地类图斑标识码"] + ":" + r["检查结果"]).ToList();
+            Assert.Equal(2, lstRes.Count);
+            Assert.Contains(":该变更范围图斑未变更!", lstRes);
+            Assert.Contains("330102001000001:[外业变更范围]变更范围图元与地类图斑层存在以下属性不同:地类编码,地类名称,描述说明", lstRes);
+        }
+
+        [Fact]
+        public void SubjectLayerWindowTurnsOnTheChosenSubjectLayer()
+        {
+            // 地图中有一个专题图层组（不动产专题，含区图层房屋）
+            StartContext c = FreshHost();
+            MapGIS.GeoMap.GroupLayer grp = new MapGIS.GeoMap.GroupLayer { Name = "不动产专题" };
+            MapGIS.GeoMap.VectorLayer lyr = new MapGIS.GeoMap.VectorLayer(MapGIS.GeoMap.VectorLayerType.SFclsLayer);
+            lyr.AttachData(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("宗地"));
+            lyr.Name = "房屋";
+            grp.Append(lyr);
+            c.App.ActiveMapControl.ActiveMap.Append(grp);
+            try
+            {
+                Form frm = OpenB("变更窗口:SubjectLayerSelForm", c);
+                DevExpress.XtraTreeList.TreeList tree = Ctl<DevExpress.XtraTreeList.TreeList>(frm, "treeList1");
+                DevExpress.XtraTreeList.Nodes.TreeListNode nodeGroup = tree.Nodes[0].Nodes[0];
+                // 选的是图层组：提示未选择图层
+                tree.FocusedNode = nodeGroup;
+                Assert.Contains("未选择相关图层图层 !", Answered(() => Ctl<Button>(frm, "simpleButton2").PerformClick()));
+                // 选组中的房屋，按“确定”：多专题变更开启，记下专题与图层
+                tree.FocusedNode = nodeGroup.Nodes[0];
+                Ctl<Button>(frm, "simpleButton2").PerformClick();
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                string strSubject, strLayer, strState;
+                AlterCommonOper.getInfoToConfig(out strSubject, out strLayer, out strState);
+                Assert.Equal("不动产专题|房屋|开", strSubject + "|" + strLayer + "|" + strState);
+            }
+            finally
+            {
+                AlterCommonOper.writeInfoToConfig("", "", "关");
+            }
+        }
+
+        [Fact]
+        public void OtherFeatureCheckWindowFiltersAndHandsTheFeatureToTheDelete()
+        {
+            // 其他要素检查的结果：临时用地1盖着图斑3（未归属）与图斑4（已归属）
+            StartContext c = FreshHost();
+            Assert.Null(Bridador.Start.SurveyAlterJobs.Start(c));
+            System.Data.DataTable dt = new System.Data.DataTable();
+            dt.Columns.Add("OID", typeof(long));
+            dt.Columns.Add("地类图斑OID", typeof(long));
+            dt.Columns.Add("图斑归属");
+            dt.Rows.Add(1L, 3L, "");
+            dt.Rows.Add(1L, 4L, "已归属");
+            Form_OtherAltCheck frm = new Form_OtherAltCheck();
+            frm.Init("临时用地", dt, new Dictionary<string, List<long>>());
+            frm.Show();
+            Application.DoEvents();
+            // 只看未归属的
+            Bridador.BaseDC.UCCheckResultView view = AlterActTests.AllControls(frm).OfType<Bridador.BaseDC.UCCheckResultView>().Single();
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit1").Checked = true;
+            Assert.Equal(1, ((System.Data.DataTable)view.MainGridControl.DataSource).Rows.Count);
+            // 删除临时用地：窗口打开（没有时新建）临时用地变更项目，把临时用地1交给删除动作，经变更驱动执行，授权检查不通过（其后各步见变更动作的测试）
+            view.MainDataCheckResView.FocusedRowHandle = 0;
+            UnauthorizedAccessException ex = Assert.Throws<UnauthorizedAccessException>(() => view.DeleteLsydItem.PerformClick());
+            Assert.Contains("变更数据管理未授权", ex.Message);
+            Assert.Equal(1, Bridador.BaseAlter.OtherFeaAlterInfo.lCurOid);
+            Assert.Equal("临时用地变更", GApp.g_alterManageObj.m_openPrjObj.strName);
+            // 授权检查打断了窗口在执行后的还原，这里还原
+            Bridador.BaseAlter.OtherFeaAlterInfo.bShowBGResult = true;
+            Bridador.BaseAlter.OtherFeaAlterInfo.lCurOid = -1;
+        }
+
+        #endregion
+
+        #region 调查控件
+
+        [Theory]
+        [InlineData("DltbSortControl", "地类图斑", "0|19|10")]
+        [InlineData("JbntbhpkSortControl", "基本农田保护片块", "||10")]
+        [InlineData("JbntbhtbSortControl", "永久基本农田图斑", "||10")]
+        public void SortControlSavesTheNumberingSettings(string strCtrl, string strLayer, string strSaved)
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:" + strCtrl, out c);
+            Bridador.Survey.BaseSortNumberControl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.BaseSortNumberControl>().Single();
+            // 如编号窗口按“应用”：把控件中填的步长（地类图斑还有编号位数19位）存入编号设置
+            Ctl<Control>(ctrl, "textEdit_y").Text = "10";
+            if (strCtrl == "DltbSortControl")
+            {
+                Ctl<DevExpress.XtraEditors.ComboBoxEdit>(ctrl, "cbe_lv").SelectedIndex = 1;
+            }
+            string strXml = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            // 编号设置中没有该图层的项：提示配置文件错误
+            File.WriteAllText(strXml, "<root><item sfcls=\"其他\"/></root>");
+            Assert.Contains("配置文件错误！", Answered(() => ctrl.SaveCfgInfo(strXml, true)));
+            File.WriteAllText(strXml, "<root><item sfcls=\"" + strLayer + "\"><step>100</step></item></root>");
+            Assert.Contains("设置成功！", Answered(() => ctrl.SaveCfgInfo(strXml, true)));
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(strXml);
+            System.Xml.XmlNode item = doc.SelectSingleNode("root/item[@sfcls='" + strLayer + "']");
+            Assert.Equal(strSaved, item["position"].InnerText + "|" + item["length"].InnerText + "|" + item["step"].InnerText);
+        }
+
+        #endregion
+
+        #region 地图工具
+
+        /// <summary>
+        /// 在新建的样例工作空间上（图层strEditLayer可编辑）如启动程序把地图工具strTool装到地图控件上（控件800×600，显示全图），返回地图控件
+        /// </summary>
+        private static MapGIS.GISControl.MapControl InstallB(string strTool, string strEditLayer, out StartContext c)
+        {
+            MapGIS.GISControl.MapControl ctrl = MapHost(strEditLayer, out c);
+            JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查地图工具:" + strTool).Run(c);
+            Assert.NotNull(ctrl.ActiveTool);
+            return ctrl;
+        }
+
+        /// <summary>
+        /// 在新建的样例工作空间上，图层strEditLayer可编辑（如用户先设好），地图控件800×600、显示全图，返回地图控件
+        /// </summary>
+        private static MapGIS.GISControl.MapControl MapHost(string strEditLayer, out StartContext c)
+        {
+            c = FreshHost();
+            Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer(strEditLayer).State = MapGIS.GeoMap.LayerState.Editable;
+            MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
+            ctrl.Size = new System.Drawing.Size(800, 600);
+            ctrl.Restore();
+            return ctrl;
+        }
+
+        /// <summary>
+        /// 如用户把鼠标移到地图坐标(dX, dY)处（按着键btn）
+        /// </summary>
+        private static void MoveTo(MapGIS.GISControl.MapControl ctrl, double dX, double dY, MouseButtons btn = MouseButtons.None)
+        {
+            double dx = 0, dy = 0;
+            ctrl.Transformation.LpToDp(dX, dY, ref dx, ref dy);
+            ctrl.ActiveTool.OnMouseMove(ctrl, new MouseEventArgs(btn, 0, (int)Math.Round(dx), (int)Math.Round(dy), 0));
+        }
+
+        [Fact]
+        public void MoveItemToolMovesThePickedParcel()
+        {
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = InstallB("MoveItemTool", "地类图斑", out c);
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            MapGIS.GeoObjects.Geometry.Rect rc = sfcls.GetGeometry(1).CalRect();
+            double dArea = ((MapGIS.GeoObjects.Geometry.GeomBase)sfcls.GetGeometry(1)).CalArea();
+            // 点选图斑1，鼠标移开40、20米（屏幕上不到一个像素的误差），左键放下
+            double dX = (rc.XMin + rc.XMax) / 2, dY = (rc.YMin + rc.YMax) / 2;
+            AlterActTests.Click(ctrl, dX, dY, MouseButtons.Left);
+            MoveTo(ctrl, dX + 40, dY + 20);
+            AlterActTests.Click(ctrl, dX + 40, dY + 20, MouseButtons.Left);
+            MapGIS.GeoObjects.Geometry.Rect rcNew = sfcls.GetGeometry(1).CalRect();
+            Assert.InRange(rcNew.XMin - rc.XMin, 35, 45);
+            Assert.InRange(rcNew.YMin - rc.YMin, 15, 25);
+            Assert.Equal(dArea, ((MapGIS.GeoObjects.Geometry.GeomBase)sfcls.GetGeometry(1)).CalArea(), 3);
+            // 其他图斑不动
+            Assert.Equal(500200, sfcls.GetGeometry(2).CalRect().XMin, 3);
+        }
+
+        [Fact]
+        public void GapToolFillsTheHoleBetweenParcels()
+        {
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = InstallB("InputRegByGap", "地类图斑", out c);
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            // 图斑4中间留一块空隙（如相邻图斑间未录入的地方）
+            Assert.True(sfcls.UpdateGeometry(4, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500400 3300000,500800 3300000,500800 3300400,500400 3300400,500400 3300000),(500500 3300100,500500 3300200,500600 3300200,500600 3300100,500500 3300100))")));
+            // 点在空隙中：按空隙的边界新建一个图斑
+            Answered(() => AlterActTests.Click(ctrl, 500550, 3300150, MouseButtons.Left));
+            Assert.Equal(5, sfcls.Count);
+            MapGIS.GeoObjects.Geometry.GeomBase geoNew = (MapGIS.GeoObjects.Geometry.GeomBase)sfcls.GetGeometry(5);
+            Assert.Equal(10000, geoNew.CalArea(), 3);
+            Assert.Equal(500500, geoNew.CalRect().XMin, 3);
+            Assert.Equal(3300200, geoNew.CalRect().YMax, 3);
+            // 点在图层范围以外：不新建
+            Answered(() => AlterActTests.Click(ctrl, 499950, 3300150, MouseButtons.Left));
+            Assert.Equal(5, sfcls.Count);
+        }
+
+        [Fact]
+        public void RegionByLineToolCutsTheDrawnRegionOutOfTheParcels()
+        {
+            // 手动加线成面（EditRegArcOper.ExcuteAddInReg 装上按折线录入的工具），在图斑4中画一个方块，右键结束
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = MapHost("地类图斑", out c);
+            new Bridador.Survey.EditRegArcOper().ExcuteAddInReg(ctrl);
+            Assert.IsType<Bridador.Survey.InputRegByLine>(ctrl.ActiveTool);
+            AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500600, 3300100, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500600, 3300200, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500500, 3300200, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500550, 3300150, MouseButtons.Right);
+            // 方块成为新图斑（屏幕上不到一个像素的误差），图斑4留下其余部分、属性不变
+            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            Assert.Equal(5, lstArea.Count);
+            double dNew = lstArea.Single(kv => kv.Key == "").Value;
+            Assert.InRange(dNew, 9500, 10500);
+            Assert.Equal(160000 - dNew, lstArea.Single(kv => kv.Key == "330102002000004").Value, 3);
+        }
+
+        [Fact]
+        public void FormatBrushCopiesThePickedParcelsLookToTheBrushedParcel()
+        {
+            // 图斑1填了红色，如用户先选中图斑1再拿起格式刷
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = MapHost("地类图斑", out c);
+            MapGIS.GeoMap.MapLayer lyr = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
+            MapGIS.GeoDataBase.SFeatureCls sfcls = (MapGIS.GeoDataBase.SFeatureCls)lyr.GetData();
+            Assert.True(sfcls.UpdateInfo(1, new MapGIS.GeoObjects.Info.RegInfo { FillClr = 6 }));
+            ctrl.ActiveMap.GetSelectSet().Append(lyr, 1);
+            JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查地图工具:FormatBrushTool").Run(c);
+            // 在图斑2中拖一下：图斑2的图形参数同图斑1，选择集回到图斑1
+            AlterActTests.Drag(ctrl, 500250, 3300050, 500350, 3300150);
+            Assert.Equal(6, ((MapGIS.GeoObjects.Info.RegInfo)sfcls.GetInfo(2)).FillClr);
+            Assert.NotEqual(6, ((MapGIS.GeoObjects.Info.RegInfo)sfcls.GetInfo(3)).FillClr);
+            Assert.Equal(new long[] { 1 }, ctrl.ActiveMap.GetSelectSet().Get().Single().IDList);
+            // 右键放下格式刷
+            AlterActTests.Click(ctrl, 500300, 3300100, MouseButtons.Right);
+            Assert.Null(ctrl.ActiveTool);
+        }
+
+        [Fact]
+        public void ArcAdjustToolReshapesTheSharedBoundaryAlongTheDrawnLine()
+        {
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = InstallB("AdjustArcByDrawLineEx", "地类图斑", out c);
+            // 从图斑1画进图斑2再回到图斑1，右键结束：两图斑的公共边改走所画的线（图斑2中的三角约1786平方米划给图斑1，屏幕上有像素误差）
+            AlterActTests.Click(ctrl, 500180, 3300050, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500250, 3300100, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500180, 3300150, MouseButtons.Left);
+            AlterActTests.Click(ctrl, 500180, 3300150, MouseButtons.Right);
+            Dictionary<string, double> dicArea = AreasB("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
+            Assert.Equal(4, dicArea.Count);
+            Assert.InRange(dicArea["330102001000001"] - 40000, 1700, 1900);
+            Assert.Equal(80000, dicArea["330102001000001"] + dicArea["330102001000002"], 3);
+            Assert.Equal(80000, dicArea["330102001000003"], 3);
+        }
+
+        /// <summary>
+        /// 图层各图元的标识码与面积
+        /// </summary>
+        private static List<KeyValuePair<string, double>> AreasB(string strLyr)
+        {
+            MapGIS.GeoDataBase.RecordSet rs = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new MapGIS.GeoDataBase.QueryDef());
+            List<KeyValuePair<string, double>> lst = new List<KeyValuePair<string, double>>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lst.Add(new KeyValuePair<string, double>(rs.Att.GetFldToStr("标识码"), ((MapGIS.GeoObjects.Geometry.GeomBase)rs.Geometry).CalArea()));
+            }
+            return lst;
         }
 
         #endregion
