@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -53,6 +54,11 @@ namespace Bridador.Start
             return bTry ? Try(job, context) : Open(job, context);
         }
 
+        /// <summary>
+        /// 试运行时由功能自己回答的窗口标题：试运行不关闭这些窗口
+        /// </summary>
+        public static readonly HashSet<string> Answering = new HashSet<string>();
+
         private static int Open(StartJob job, StartContext context)
         {
             object objResult = job.Run(context);
@@ -77,7 +83,8 @@ namespace Bridador.Start
             Timer timer = new Timer { Interval = 2000 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form frmModal in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                // 功能自己要答的提示框（如同用户的回答）留给它答
+                foreach (Form frmModal in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !Answering.Contains(f.Text)).ToList())
                 {
                     // 提示框的正文（Mono 的 MessageBox 窗体记在 msgbox_text 中）
                     System.Reflection.FieldInfo fldText = frmModal.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);

@@ -222,17 +222,7 @@ namespace Bridador.Start
         /// </summary>
         private static void Answer(string strCaption, DialogResult result)
         {
-            Timer timer = new Timer { Interval = 300 };
-            timer.Tick += (s, e) =>
-            {
-                Form frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Text == strCaption);
-                if (frm != null)
-                {
-                    timer.Dispose();
-                    frm.DialogResult = result;
-                }
-            };
-            timer.Start();
+            OnForm(strCaption, frm => frm.DialogResult = result);
         }
 
         /// <summary>

@@ -35,6 +35,93 @@ namespace Bridador.Start
                 c => ReadLines("土地权属区界线", "界线类型", "界线性质"));
             Wrap(lstJobs, "XzqjxOper.GenXzqjxByXzq", c => Answer("提示", DialogResult.Yes),
                 c => ReadLines("行政区界线", "界线类型", "界线性质"));
+            // 地图工具入口：把工具装到宿主的地图控件上
+            foreach (string strName in new[] { "EditRegArcOper.ExcuteEditRegArc", "EditRegArcOper.ExcuteAddInReg", "EditRegArcOper.CreateGap2Poly" })
+            {
+                Wrap(lstJobs, strName, null, c => "地图控件当前工具：" + c.App.ActiveMapControl.ActiveTool.GetType().Name);
+            }
+            Wrap(lstJobs, "CvtXwAndLwOper.ConverRegSfcls2LinSfcls", null, c => ReadLines("界址线", "界线类型"));
+            // 三维要素：检查窗口列出三维图元，全选后修复为二维；当前编辑（激活）图层为等高线
+            Wrap(lstJobs, "CheckDimensionOper.CheckAll3Dimension", c => OnForm("查看三维要素", f => { Press(f, "btnSelAll"); Press(f, "btnDeal"); }), Read3D);
+            Wrap(lstJobs, "CheckDimensionOper.CheckActive3Dimension", c =>
+            {
+                BaseGlobalOper.bridadorMapCurGetLayer("等高线").State = MapGIS.GeoMap.LayerState.Active;
+                OnForm("查看三维要素", f => { Press(f, "btnSelAll"); Press(f, "btnDeal"); });
+            }, Read3D);
+            // 编号的线程入口：参数如检查结果修复（AttUniqueRepair）所给，按座落单位代码的前12位编号
+            foreach (string strName in new[] { "SortNumberOper.SortEx", "SortNumberOper.DltbbhSortBF" })
+            {
+                System.Reflection.MethodInfo method = typeof(SortNumberOper).GetMethod(strName.Substring(strName.IndexOf('.') + 1));
+                lstJobs.First(j => j.Part == "调查操作" && j.Name == strName).Run = c =>
+                {
+                    SortParamerEx sp = new SortParamerEx { strLyrName = "地类图斑", strFldName = "图斑编号", strBaseFldName = "座落单位代码", iLength = 12, Index = 1, Ins = 1, iStep = 100, bMessageBox = false };
+                    method.Invoke(null, new object[] { sp });
+                    return "sort_error=" + Environment.GetEnvironmentVariable("sort_error") + "\n地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "座落单位代码", "图斑编号");
+                };
+            }
+            // 同值重编号：权属单位代码相同的图斑以“代码-序号”编号
+            lstJobs.First(j => j.Part == "调查操作" && j.Name == "SortNumberOper.ReSortForRepeatVal").Run = c =>
+            {
+                Answer("提示", DialogResult.OK);
+                SortNumberOper.ReSortForRepeatVal("地类图斑", "图斑编号", "权属单位代码", "-", 1);
+                return "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "权属单位代码", "图斑编号");
+            };
+            // 授权：系统授权挂上打开数据后的处理；数据授权在授权检查处拒绝
+            Wrap(lstJobs, "SurveyToolOper.BridadorSurveySysIsLicense", null, c =>
+            {
+                Delegate handler = (Delegate)typeof(Bridador.BaseDC.BridadorDocOperator).GetField("AfterViewData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                return "打开数据后的处理：" + (handler == null ? 0 : handler.GetInvocationList().Length) + "个";
+            });
+            // 打开窗口的入口：如同用户按下窗口的主按钮
+            Wrap(lstJobs, "SurveyToolOper.DltbAreaOper", c => OnForm("土地利用面积重算", f => Press(f, "计算")),
+                c => "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "图斑面积", "扣除地类面积", "图斑地类面积"));
+            Wrap(lstJobs, "SurveyToolOper.CreateTbbhOper", c =>
+            {
+                Answer("提示", DialogResult.OK);
+                OnForm("生成图斑编号", f => Press(f, "生成"));
+            }, c => "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "座落单位代码", "图斑编号"));
+            // 扩展属性的交互查询：地类图斑（扩展属性配置中的主图层）为当前编辑图层，工具装到地图控件上
+            Wrap(lstJobs, "SurveyToolOper.ExtendAttByIA", c => BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Active,
+                c => "地图控件当前工具：" + c.App.ActiveMapControl.ActiveTool.GetType().Name);
+            // 提取永久基本农田图斑：窗口默认名称含“保护”的片块图层，对覆盖原图斑答“是”
+            Wrap(lstJobs, "SurveyToolOper.PickUpJbntbhtbOper", c =>
+            {
+                EnsureSurveyTable();
+                Answer("提示", DialogResult.Yes);
+                OnForm("提取永久基本农田图斑", f => Press(f, "提取"));
+            }, c => "永久基本农田图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("永久基本农田图斑"), "要素代码", "地类编码", "座落单位代码", "基本农田图斑面积"));
+            // 元数据：窗口取行政区的行政区代码与本年度，在成果目录写METADATA.xml
+            Wrap(lstJobs, "SurveyToolOper.GenerateMetaXMLOper", c => OnForm("输出元数据(行政区代码、年度)", f => Press(f, "确定")), c =>
+            {
+                string strFile = Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("METADATA.xml", DateTime.Now.Year.ToString(), "I", "330102001", "");
+                if (!System.IO.File.Exists(strFile))
+                {
+                    return "未写元数据";
+                }
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(strFile);
+                return "METADATA.xml：" + string.Join(",", doc.DocumentElement.ChildNodes.Cast<System.Xml.XmlElement>().Where(e => e.GetAttribute("Name") != "生成时间")
+                    .Take(8).Select(e => e.GetAttribute("Name") + "=" + (e.HasAttribute("Count") ? e.GetAttribute("Count") : e.InnerText)));
+            });
+            // 线状地物转地类图斑：保存位置为工作空间中的新类，其余取窗口的默认值
+            Wrap(lstJobs, "SurveyToolOper.XZDW2DLTBOper", c => OnForm("线状地物转地类图斑(内测)", f =>
+            {
+                f.Controls.Find("buttonEditSaveURL", true)[0].Text = c.App.WorkSpace.URL + "/sfcls/线物图斑";
+                ((DevExpress.XtraEditors.CheckEdit)f.Controls.Find("checkEditSorbEndAngle", true)[0]).Checked = false;
+                Press(f, "转换");
+            }), c =>
+            {
+                SFeatureCls sfcls = new SFeatureCls();
+                return sfcls.Open(c.App.WorkSpace.URL + "/sfcls/线物图斑") ? string.Format("线物图斑 {0}个：{1}", sfcls.Count, ReadFlds(sfcls, "地类编码", "座落单位代码", "线状地物宽度", "mpArea")) : "未生成线物图斑";
+            });
+        }
+
+        /// <summary>
+        /// 等高线中的三维图元个数（检查三维要素的方法所查）
+        /// </summary>
+        private static string Read3D(StartContext c)
+        {
+            return "等高线三维图元：" + CheckDimensionOper.CheckDimensionSingle(BaseGlobalOper.bridadorMapCurGetLayer("等高线")).Count + "个";
         }
 
         /// <summary>
@@ -53,6 +140,59 @@ namespace Bridador.Start
                 object objResult = run(c);
                 return objResult + "\n" + report(c);
             };
+        }
+
+        /// <summary>
+        /// 如同用户，在随后弹出的标题为strCaption的模态窗口中做act（试运行不关闭它）
+        /// </summary>
+        private static void OnForm(string strCaption, Action<Form> act)
+        {
+            Program.Answering.Add(strCaption);
+            Timer timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                Form frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f.Text == strCaption);
+                if (frm != null)
+                {
+                    timer.Dispose();
+                    Program.Answering.Remove(strCaption);
+                    act(frm);
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// 按下窗口中名为（或写着）strButton的按钮
+        /// </summary>
+        private static void Press(Form frm, string strButton)
+        {
+            Button btn = FindButton(frm, strButton);
+            if (btn != null)
+            {
+                btn.PerformClick();
+            }
+        }
+
+        /// <summary>
+        /// 窗口中名称或文字为strButton的按钮
+        /// </summary>
+        private static Button FindButton(Control ctrl, string strButton)
+        {
+            foreach (Control child in ctrl.Controls)
+            {
+                Button btn = child as Button;
+                if (btn != null && (btn.Name == strButton || btn.Text == strButton))
+                {
+                    return btn;
+                }
+                btn = FindButton(child, strButton);
+                if (btn != null)
+                {
+                    return btn;
+                }
+            }
+            return null;
         }
 
         /// <summary>

@@ -75,6 +75,23 @@ namespace Bridador.Tests.Survey
             { "TdqscOper.GenTdqscByDltb", new[] { "权属区代码=330102001001,座落单位代码=330102001001,权利类型=01,调查面积=80000 | 权属区代码=330102001002" } },
             { "TdqscOper.GenTdqsqjxByTdqsq", new[] { "土地权属区界线 5条，长度 600,400,200,400,800：界线类型=660200,界线性质=600001" } },
             { "XzqjxOper.GenXzqjxByXzq", new[] { "行政区界线 5条，长度 400,400,800,400,1200：界线类型=650200,界线性质=600001 | 界线类型=660200" } },
+            { "EditRegArcOper.ExcuteEditRegArc", new[] { "地图控件当前工具：AdjustArcByDrawLineEx" } },
+            { "EditRegArcOper.ExcuteAddInReg", new[] { "地图控件当前工具：InputRegByLine" } },
+            { "EditRegArcOper.CreateGap2Poly", new[] { "地图控件当前工具：InputRegByGap" } },
+            { "CvtXwAndLwOper.ConverRegSfcls2LinSfcls", new[] { "界址线 5条，长度 400,800,800,1200,1600" } },
+            { "CheckDimensionOper.CheckAll3Dimension", new[] { "修复成功！", "等高线三维图元：0个" } },
+            { "CheckDimensionOper.CheckActive3Dimension", new[] { "修复成功！", "等高线三维图元：0个" } },
+            { "SortNumberOper.SortEx", new[] { "sort_error=\n", "座落单位代码=330102001001,图斑编号=2 | 座落单位代码=330102001002,图斑编号=1 | 座落单位代码=330102002001,图斑编号=1" } },
+            { "SortNumberOper.DltbbhSortBF", new[] { "sort_error=\n", "座落单位代码=330102001002,图斑编号=3 | 座落单位代码=330102002001,图斑编号=4" } },
+            { "SortNumberOper.ReSortForRepeatVal", new[] { "编号已重新生成!", "图斑编号=330102001001-1 | 权属单位代码=330102001001,图斑编号=330102001001-2 | 权属单位代码=330102001002,图斑编号=330102001002" } },
+            { "SurveyToolOper.BridadorSurveySysIsLicense", new[] { "打开数据后的处理：1个" } },
+            { "SurveyToolOper.BridadorSurveyDataLicense", new[] { "模块74449920/65536未授权" } },
+            { "SurveyToolOper.DltbAreaOper", new[] { "土地利用面积重算完毕!", "图斑面积=40000,扣除地类面积=3200,图斑地类面积=36800" } },
+            { "SurveyToolOper.CreateTbbhOper", new[] { "编号已重新生成!", "座落单位代码=330102001002,图斑编号=1 | 座落单位代码=330102002001,图斑编号=1" } },
+            { "SurveyToolOper.ExtendAttByIA", new[] { "地图控件当前工具：SelectDataEx" } },
+            { "SurveyToolOper.PickUpJbntbhtbOper", new[] { "提取基本农田图斑完成!", "要素代码=2099010100,地类编码=0101,座落单位代码=330102001001,基本农田图斑面积=40000" } },
+            { "SurveyToolOper.GenerateMetaXMLOper", new[] { "METADATA.xml：行政区代码=330102001,", ",比例尺=I,行政区=2,村级调查区=3" } },
+            { "SurveyToolOper.XZDW2DLTBOper", new[] { "缓冲完成！", "地类编码=1006,座落单位代码=330102001001,线状地物宽度=,mpArea=1440" } },
         };
 
         public static IEnumerable<object[]> Jobs(string strPart)
@@ -205,6 +222,15 @@ namespace Bridador.Tests.Survey
             string strOutput;
             Assert.Equal(0, TryEdited("调查操作:AnnOper.CreateDltbAnnotation", (s, l) => l.StartsWith("类|地类图斑注记|") ? null : l, out strOutput));
             Assert.Contains("地类图斑注记不存在！", strOutput);
+        }
+
+        [Fact]
+        public void MissingParcelNumberFollowsTheHighestOfItsVillage()
+        {
+            // 2号图斑没有图斑编号：补赋为同一村（座落单位代码前12位）中最大编号加1
+            string strOutput;
+            Assert.Equal(0, TryEdited("调查操作:SortNumberOper.DltbbhSortBF", (s, l) => l.Replace("|330102001000002|2|", "|330102001000002||"), out strOutput));
+            Assert.Contains("座落单位代码=330102001001,图斑编号=1 | 座落单位代码=330102001001,图斑编号=2 |", strOutput);
         }
 
         [Fact]

@@ -314,6 +314,10 @@ namespace MapGIS.GeoDataBase
             m_db.Exec("DROP TABLE " + Quote(Name));
             m_db.Exec("ALTER TABLE " + Quote(strTmp) + " RENAME TO " + Quote(Name));
             m_flds = fldsNew;
+            for (int i = 0; i < m_flds.Count; i++)
+            {
+                m_flds.GetItem(i).PtcPosition = i;
+            }
             SaveFields();
             return 1;
         }

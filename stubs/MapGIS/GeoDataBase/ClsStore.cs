@@ -288,7 +288,9 @@ namespace MapGIS.GeoDataBase
                     FieldType = (FieldType)int.Parse(parts[1]),
                     MskLength = int.Parse(parts[2]),
                     PointLength = int.Parse(parts[3]),
-                    Alias = parts[4].Length == 0 ? null : parts[4]
+                    Alias = parts[4].Length == 0 ? null : parts[4],
+                    // 字段在类的表中的位置
+                    PtcPosition = flds.Count
                 });
             }
             return flds;
