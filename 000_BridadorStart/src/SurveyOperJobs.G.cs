@@ -114,6 +114,41 @@ namespace Bridador.Start
                 SFeatureCls sfcls = new SFeatureCls();
                 return sfcls.Open(c.App.WorkSpace.URL + "/sfcls/线物图斑") ? string.Format("线物图斑 {0}个：{1}", sfcls.Count, ReadFlds(sfcls, "地类编码", "座落单位代码", "线状地物宽度", "mpArea")) : "未生成线物图斑";
             });
+            // 细化地类编码升级：按随主程序的对照表由细化地类编码赋地类编码与名称
+            Wrap(lstJobs, "SurveyToolOper.UpdateXhDlbm", c => OnForm("细化地类编码升级", f => Press(f, "赋值")),
+                c => "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "XHDLBM", "地类编码", "地类名称"));
+            // 缓冲结果导入地类图斑（线物转换的结果，选择窗口用缺省标题）：在选择数据窗口中选外业变更范围
+            lstJobs.First(j => j.Part == "调查操作" && j.Name == "SurveyToolOper.BuffLyr2DLTBOper").Run = c =>
+            {
+                OnForm("请选择要导入的缓冲结果", f =>
+                {
+                    f.Controls.OfType<TextBox>().First().Text = BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围").URL;
+                    Press(f, "确定");
+                });
+                SurveyToolOper.BuffLyr2DLTBOper(EnumImpTBType.XwConver);
+                return "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "地类编码", "座落单位代码", "mpArea");
+            };
+            // 单个图斑面积重算：按“计算”装上选择工具，再在地图上点选2号图斑（旱地）
+            Wrap(lstJobs, "SurveyToolOper.DltbSingleAreaOper", c => OnForm("单个图斑面积重算", f => Press(f, "计算")), c =>
+            {
+                // 地图窗口的大小，地图满窗显示
+                MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
+                ctrl.Size = new System.Drawing.Size(800, 600);
+                ctrl.Restore();
+                double dx = 0, dy = 0;
+                ctrl.Transformation.LpToDp(500300, 3300100, ref dx, ref dy);
+                MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, (int)Math.Round(dx), (int)Math.Round(dy), 0);
+                ctrl.ActiveTool.OnMouseDown(ctrl, e);
+                ctrl.ActiveTool.OnMouseUp(ctrl, e);
+                return "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "图斑面积", "扣除地类面积", "图斑地类面积");
+            });
+            // 评价指标自动标注：地类图斑的耕地坡度级别取坡度图中坡度级别按面积加权的值
+            lstJobs.First(j => j.Part == "调查操作" && j.Name == "EvaAttOper.UpdateFldValAuto").Run = c =>
+            {
+                SFeatureCls sfclsDltb = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+                EvaAttOper.UpdateFldValAuto(sfclsDltb, new List<EvaAttOper.EvalTaget> { new EvaAttOper.EvalTaget("耕地坡度级别", "", "坡度图", "坡度级别", new List<string>()) });
+                return "地类图斑 " + ReadFlds(sfclsDltb, "图斑编号", "耕地坡度级别");
+            };
         }
 
         /// <summary>

@@ -92,6 +92,11 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.PickUpJbntbhtbOper", new[] { "提取基本农田图斑完成!", "要素代码=2099010100,地类编码=0101,座落单位代码=330102001001,基本农田图斑面积=40000" } },
             { "SurveyToolOper.GenerateMetaXMLOper", new[] { "METADATA.xml：行政区代码=330102001,", ",比例尺=I,行政区=2,村级调查区=3" } },
             { "SurveyToolOper.XZDW2DLTBOper", new[] { "缓冲完成！", "地类编码=1006,座落单位代码=330102001001,线状地物宽度=,mpArea=1440" } },
+            { "SurveyToolOper.UpdateXhDlbm", new[] { "升级完成", "XHDLBM=203,地类编码=0702,地类名称=农村宅基地 | XHDLBM=031,地类编码=0301,地类名称=乔木林地" } },
+            { "SurveyToolOper.BuffLyr2DLTBOper", new[] { "导入完成！", "地类编码=0103,座落单位代码=330102001001,mpArea=30000", "地类编码=0601,座落单位代码=,mpArea=40000" } },
+            { "SurveyToolOper.DltbSingleAreaOper", new[] { "所选图斑相关字段值更新完毕!", "图斑面积=40000,扣除地类面积=3200,图斑地类面积=36800" } },
+            { "EvaAttOper.UpdateFldValAuto", new[] { "图斑编号=3,耕地坡度级别=2 | 图斑编号=4,耕地坡度级别=4" } },
+            { "LinePickOper.StartOper", new[] { "请选择栅格图像并设置其为正在编辑状态!" } },
         };
 
         public static IEnumerable<object[]> Jobs(string strPart)
