@@ -22,7 +22,6 @@ namespace Bridador.Tests.Survey
                 Assert.Contains("330102001000003", strBsm);
                 Assert.Contains("330102002000004", strBsm);
             };
-            m_dicNotHere.Add("清空界址点线编辑专题", "动作不改数据（AO_MG_ClearJxEdit 只清界址编辑专题），提交时无增删，MG_AlterEngine.Commit 不记动作");
             m_dicNotHere.Add("赋行政区", "动作不改数据（AO_MG_EvaRegion.Oper 只返回 true），提交时无增删，MG_AlterEngine.Commit 不记动作");
             m_dicNotHere.Add("其他要素属性赋值", "标识码分配（BaseDistributeNum）用 OLE DB（Mono 没有）");
             m_dicNotHere.Add("临时用地新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");

@@ -29,9 +29,38 @@ namespace Bridador.Tests.Survey
             m_dicNotHere.Add("批量修改地类图斑属性", "要当前变更范围（_curOid_6x）：逐个变更范围执行时 MG_IA_MULTIPLE 取数经 AlterCommonOper.bridadorFilterAndCopy_OPT" + strOleDb);
             m_dicNotHere.Add("批量新增地类图斑变更", "要当前变更范围（_curOid_6x）：逐个变更范围执行时 MG_IA_MULTIPLE 取数经 AlterCommonOper.bridadorFilterAndCopy_OPT" + strOleDb);
             m_dicNotHere.Add("变更范围变更", "要当前变更范围层（_sfcls_temp6x）：逐个变更范围执行时 MG_IA_MULTIPLE 取数经 AlterCommonOper.bridadorFilterAndCopy_OPT" + strOleDb);
-            m_dicNotHere.Add("导入新增地类图斑", "只维护导入的图斑（AO_MG_BatAddDltb 的批量属性对话框为空），MG_IA_IMP_FILE 不给地类图斑临时层取数：没有增删的图元，提交按 MG_AlterEngine.Commit 的代码失败");
-            m_dicNotHere.Add("导入地类图斑属性预处理", "只给导入的图斑填地类名称等（AO_MG_BatAddDltbAttPre），MG_IA_IMP_FILE 不给地类图斑临时层取数：没有增删的图元，提交按 MG_AlterEngine.Commit 的代码失败");
-            m_dicNotHere.Add("关闭变更", "只改多专题变更开关（Config/template/Flag.ini），不改图层：没有增删的图元，提交按 MG_AlterEngine.Commit 的代码失败");
+            m_dicNotHere.Add("导入新增地类图斑", "代码什么也不改：AO_MG_BatAddDltb 的批量属性对话框 ShowBatAlterAttDialog 为空，导入的图斑不进地类图斑临时层，提交时无增删，MG_AlterEngine.Commit 不记动作");
+
+            // 导入的图斑（与地类图斑同结构的类“导入图斑”，一块水田带扣除系数与耕地类型）：按业务库的数据字典填地类名称、权属单位名称；
+            // 没有 Alter\AlterConfig.xml（不分耕地与建设用地）时清空扣除地类系数、扣除地类编码、耕地类型、耕地坡度级别。只改导入的图斑，不记变更
+            m_setNoCommit.Add("导入地类图斑属性预处理");
+            string strImpUrl = null;
+            m_dicBefore["导入地类图斑属性预处理"] = c =>
+            {
+                strImpUrl = ImpUrl();
+                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(BaseGlobalOper.bridadorGetCurConnectionStr(null)))
+                {
+                    conn.Open();
+                    new System.Data.SQLite.SQLiteCommand("create table BRIDADOR_DATADICTIONARY (代码类型 text, 代码 text, 代码名称 text); insert into BRIDADOR_DATADICTIONARY values ('地类代码', '0101', '水田'), ('行政代码', '330102001001', '柳翠井社区')", conn).ExecuteNonQuery();
+                }
+            };
+            // 如用户：在选择文件的窗口中填入要导入的类
+            m_dicDialog["导入地类图斑属性预处理"] = f =>
+            {
+                foreach (System.Windows.Forms.TextBox txt in f.Controls.OfType<System.Windows.Forms.TextBox>())
+                {
+                    txt.Text = strImpUrl;
+                }
+                return false;
+            };
+            m_dicCheck["导入地类图斑属性预处理"] = c =>
+            {
+                Record rcd = GApp.g_iaTool._sfclsReg.GetAtt(1);
+                Assert.Equal("水田", rcd.GetFldToStr("地类名称"));
+                Assert.Equal("柳翠井社区", rcd.GetFldToStr("权属单位名称"));
+                Assert.Equal("", rcd.GetFldToStr("耕地类型") + rcd.GetFldToStr("耕地坡度级别") + rcd.GetFldToStr("扣除地类编码"));
+                Assert.Single(Current("地类图斑", "标识码='330102001000001'"));
+            };
 
             // 批量变更（IA_MULTIPLE）：同批量变更窗口开始变更，按变更范围层与项目名称批量执行动作
             m_dicBefore["批量新增地类图斑"] = c => BackupArea();
@@ -206,6 +235,24 @@ namespace Bridador.Tests.Survey
             SFeatureCls sfcls = new SFeatureCls(sfclsFrom.GDataBase);
             Assert.True(sfcls.Create("外业变更范围_图斑外", GeomType.Reg, 0, sfclsFrom.SrID, sfclsFrom.Fields) > 0);
             Record rcd = sfclsFrom.GetAtt(1);
+            Assert.True(sfcls.Append(GeomUtil.FromWkt("POLYGON((501000 3300100,501200 3300100,501200 3300300,501000 3300300,501000 3300100))"), rcd, null) > 0);
+            return sfcls.URL;
+        }
+
+        /// <summary>
+        /// 在样例库中建与地类图斑同结构的类“导入图斑”，放一块水田（耕地类型TT，2级坡，扣除地类系数0.08），返回其URL
+        /// </summary>
+        private static string ImpUrl()
+        {
+            SFeatureCls sfclsDltb = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            SFeatureCls sfcls = new SFeatureCls(sfclsDltb.GDataBase);
+            Assert.True(sfcls.Create("导入图斑", GeomType.Reg, 0, sfclsDltb.SrID, sfclsDltb.Fields) > 0);
+            Record rcd = new Record { Fields = sfcls.Fields };
+            rcd.SetFldFromStr("地类编码", "0101");
+            rcd.SetFldFromStr("权属单位代码", "330102001001");
+            rcd.SetFldFromStr("耕地类型", "TT");
+            rcd.SetFldFromStr("耕地坡度级别", "2");
+            rcd.SetFldFromStr("扣除地类编码", "1203");
             Assert.True(sfcls.Append(GeomUtil.FromWkt("POLYGON((501000 3300100,501200 3300100,501200 3300300,501000 3300300,501000 3300100))"), rcd, null) > 0);
             return sfcls.URL;
         }

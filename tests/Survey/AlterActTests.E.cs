@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Bridador.BaseAlter;
+using Bridador.BaseGisOper;
+using Bridador.BaseOper;
 using Bridador.Start;
 using Record = MapGIS.GeoObjects.Att.Record;
 using Xunit;
@@ -12,8 +16,31 @@ namespace Bridador.Tests.Survey
         static partial void AddE()
         {
             m_dicNotHere.Add("重置地类图斑属性值", "动作不改数据：AO_MG_ResetDltbValue.Oper 只在批中遍历临时层，不读不写任何记录，提交时无改动，MG_AlterEngine.Commit 不记动作");
-            m_dicNotHere.Add("变更乡镇范围检查", "动作不改数据：AlterBoundaryCheckOper 只检查变更图元是否超出变更乡镇范围（非乡镇变更模式时直接通过），提交时无改动，MG_AlterEngine.Commit 不记动作");
-            m_dicNotHere.Add("图例统改参数", "只改图元的图形参数（无图例文件时把现状层第一个图元的参数抄给临时层，即所选图斑自己的参数），不改图形与属性，提交的比较看不出，MG_AlterEngine.Commit 不记动作");
+            m_dicNotHere.Add("图例统改参数", "只改临时层图元的图形参数（按 Legend\\地类图斑.xml 的图例项，样例配置中没有项；无图例文件时抄现状层第一个图元的参数），提交的比较（GetAppendDelectID，图形与属性）看不出，MG_AlterEngine.Commit 不记动作");
+
+            // 不改图层的动作，检查各自改的别处或给的回答
+            m_setNoCommit.UnionWith(new[] { "清空界址点线编辑专题", "关闭变更", "变更乡镇范围检查" });
+            // 界址点1在界址编辑专题中（编辑窗口开着）：动作清空专题并关窗
+            m_dicBefore["清空界址点线编辑专题"] = c => Bridador.JxEdit.JxEditTool.Show(true, BaseGlobalOper.bridadorMapCurGetSfcls("界址点"), new List<long> { 1 }, false);
+            m_dicCheck["清空界址点线编辑专题"] = c => Assert.Equal(0, Bridador.JxEdit.JxEditTool.PntSFCls.Count);
+            // 多专题变更开着（Flag.ini 状态为开）：动作把状态改为关，专题与名称不变
+            string strFlag = Path.Combine(BaseOperate.GetMainConfigPath(), "template", "Flag.ini");
+            m_dicBefore["关闭变更"] = c =>
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(strFlag));
+                File.WriteAllText(strFlag, "[多专题变更]\r\n专题=土地利用\r\n名称=地类图斑\r\n状态=开\r\n");
+            };
+            m_dicCheck["关闭变更"] = c =>
+            {
+                string strText = File.ReadAllText(strFlag);
+                File.Delete(strFlag);
+                Assert.Contains("状态=关", strText);
+                Assert.Contains("专题=土地利用", strText);
+                Assert.Contains("名称=地类图斑", strText);
+            };
+            // 分乡镇变更，只许变更湖滨街道（330102002）：所选的图斑1在清波街道，检查不过并说出图层
+            m_dicBefore["变更乡镇范围检查"] = c => File.AppendAllText(Path.Combine(BaseGlobalOper.bridadorGetCurDocumetPath(null), "SysSet.ini"), "[变更模式]\r\n分乡镇变更=true\r\n变更乡镇代码=330102002\r\n");
+            m_dicCheck["变更乡镇范围检查"] = c => Assert.Equal("图层[地类图斑]的变更图元超出了设置的变更乡镇范围", AO_Driver.m_strErrorContent);
 
             // 默认交互点选地类图斑1（水田，柳翠井社区，200×200米）：用户此前只改了一个字段，由动作按代码补算其余字段
             const string strTb1 = "标识码='330102001000001'";

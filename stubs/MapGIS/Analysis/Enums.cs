@@ -22,6 +22,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
         OT_Clip = Clip,
         OT_Identity = Identity,
         OVERLAY_UNION = Union,
+        // 两类叠加后的全部面：只在一类中的部分另一类的源对象ID为-1（查交互图形超出范围的部分）
+        OVERLAY_AND = Union,
         // 只留区的叠加：第一类的区被第二类的线打断（第二类为区时取相交部分），留下第二类触及的各块区，带两类的源对象ID与块面积 PolygonArea
         OnlyReservedInnerRegion = 5,
         OrMeshAnalysis = Union,

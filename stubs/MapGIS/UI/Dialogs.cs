@@ -22,7 +22,15 @@ namespace MapGIS.UI.Controls
         }
 
         public string Filter { get; set; }
-        public int FilterIndex { get; set; }
+        private int m_iFilterIndex;
+        private bool m_bFilterIndexSet;
+
+        /// <summary>所选的过滤项（从1起）：调用方设了的留着（窗口开在该项上），没设的为所选类的种类在过滤串中的序号</summary>
+        public int FilterIndex
+        {
+            get { return m_iFilterIndex; }
+            set { m_iFilterIndex = value; m_bFilterIndexSet = true; }
+        }
         /// <summary>是否可进入表（属性表类）</summary>
         public bool EnterTable { get; set; }
         public string Title { get; set; }
@@ -116,9 +124,28 @@ namespace MapGIS.UI.Controls
                     }
                     FileNames = lstSel.ToArray();
                     FileName = lstSel.Count > 0 ? lstSel[0] : "";
+                    if (!m_bFilterIndexSet)
+                    {
+                        m_iFilterIndex = FilterIndexOf(FileName);
+                    }
                 }
                 return result;
             }
+        }
+
+        /// <summary>所选类的种类在过滤串中的序号（从1起；不在其中时为0）</summary>
+        private int FilterIndexOf(string strUrl)
+        {
+            string[] arrUrl = GDBURLHelp.SplitUrl(strUrl);
+            string[] parts = (Filter ?? "").Split('|');
+            for (int i = 1; arrUrl != null && i < parts.Length; i += 2)
+            {
+                if (parts[i].Trim().StartsWith(arrUrl[2], StringComparison.OrdinalIgnoreCase))
+                {
+                    return (i + 1) / 2;
+                }
+            }
+            return 0;
         }
 
         public void Dispose()
