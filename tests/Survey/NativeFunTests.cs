@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Bridador.BaseGisOper;
 using Bridador.Start;
+using Bridador.Survey;
 using Bridador.SurveyAlter;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
@@ -182,6 +183,77 @@ namespace Bridador.Tests.Survey
             // 基底为空：筛不出（调用方按[0]判断）
             Assert.True(AlterCPlusOper.bridadorFilterCommFun(sfclsCur.Handle, Cls(GeomType.Reg, "", null).Handle, "", "", 0, 0.0001, arrID));
             Assert.Equal(0, arrID[0]);
+        }
+
+        /// <summary>
+        /// 年度变更的流量分析（CompNdChge 经 BaseToolDll）：两次调查的小图斑类，按对照表地类未变、图形相同的图斑不进历史层与更新层；
+        /// 历史图斑的线状地物与零星地物按图斑属性取出；叠加后的各块面积调平到历史、更新图斑的面积；两次调查相同时分析失败
+        /// </summary>
+        [Fact]
+        public void FlowAnalysisOfTwoParcelClasses()
+        {
+            string strFlds = "地类编码:s,图斑面积:d,座落单位代码:s,图斑编号:s";
+            SFeatureCls sfclsSecond = Cls(GeomType.Reg, strFlds, null,
+                new object[] { Box(0, 0, 100, 100), "011", 10000.0, "D1", "1" },
+                new object[] { Box(100, 0, 200, 100), "031", 10000.4, "D1", "2" });
+            SFeatureCls sfclsThird = Cls(GeomType.Reg, strFlds, null,
+                new object[] { Box(0, 0, 100, 100), "0101", 10000.0, "D1", "1" },
+                new object[] { Box(100, 0, 160, 100), "0301", 6000.2, "D1", "2" },
+                new object[] { Box(160, 0, 200, 100), "0602", 4000.3, "D1", "3" });
+            SFeatureCls sfclsXzdw = Cls(GeomType.Lin, "扣除图斑座落代码1:s,扣除图斑编号1:s,扣除图斑座落代码2:s,扣除图斑编号2:s", null,
+                new object[] { Line(120, 0, 120, 100), "D1", "2", "", "" },
+                new object[] { Line(50, 0, 50, 100), "D1", "1", "", "" });
+            SFeatureCls sfclsLxdw = Cls(GeomType.Pnt, "座落单位代码:s,座落图斑编号:s", null, new object[] { "POINT (150 50)", "D1", "2" });
+            string strXml = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(strXml, "<Root><items><item secDLBM=\"011\" thdDLBM=\"0101\" thdName=\"水田\"/><item secDLBM=\"031\" thdDLBM=\"0301\" thdName=\"乔木林地\"/></items></Root>");
+            // 结果类（随测试存在，调用方按URL打开）
+            SFeatureCls[] arrDes = { Cls(GeomType.Reg, strFlds, null), Cls(GeomType.Reg, strFlds, null), Cls(GeomType.Reg, "", null),
+                Cls(GeomType.Lin, "扣除图斑座落代码1:s,扣除图斑编号1:s", null), Cls(GeomType.Pnt, "座落单位代码:s,座落图斑编号:s", null) };
+            DataCls dataCls = new DataCls
+            {
+                strSecondDltbUrl = sfclsSecond.URL,
+                strThirdDltbUrl = sfclsThird.URL,
+                strSecondXzdwUrl = sfclsXzdw.URL,
+                strSecondLxdwUrl = sfclsLxdw.URL,
+                strRelationXmlPath = strXml,
+                strDltbHisUrl = arrDes[0].URL,
+                strDltbGxUrl = arrDes[1].URL,
+                strDltbGxgcUrl = arrDes[2].URL,
+                strXzdwHisUrl = arrDes[3].URL,
+                strLxdwHisUrl = arrDes[4].URL,
+            };
+            Assert.True(CompNdChge.GetDltbHis(dataCls));
+            Assert.True(CompNdChge.GetDltbGx(dataCls));
+            Func<string, SFeatureCls> open = strUrl =>
+            {
+                SFeatureCls sfcls = new SFeatureCls();
+                Assert.True(sfcls.Open(strUrl));
+                return sfcls;
+            };
+            SFeatureCls sfclsHis = open(dataCls.strDltbHisUrl);
+            Assert.Equal(new[] { "2" }, BaseClsOper.bridadorGetOidsByExp(sfclsHis, "").Select(l => sfclsHis.GetAtt(l).GetFldToStr("图斑编号")));
+            Assert.Equal(2, open(dataCls.strDltbGxUrl).Count);
+
+            Assert.True(CompNdChge.GetXwLwHis(dataCls));
+            SFeatureCls sfclsXzdwHis = open(dataCls.strXzdwHisUrl);
+            Assert.Equal(new[] { "2" }, BaseClsOper.bridadorGetOidsByExp(sfclsXzdwHis, "").Select(l => sfclsXzdwHis.GetAtt(l).GetFldToStr("扣除图斑编号1")));
+            Assert.Equal(1, open(dataCls.strLxdwHisUrl).Count);
+
+            Assert.True(CompNdChge.GetDltbGxgc(dataCls));
+            Assert.True(CompNdChge.BridadorBalanceDltb(dataCls));
+            SFeatureCls sfclsGxgc = open(dataCls.strDltbGxgcUrl);
+            List<long> lstGxgc = BaseClsOper.bridadorGetOidsByExp(sfclsGxgc, "");
+            Assert.Equal(2, lstGxgc.Count);
+            Assert.Equal(10000.4, Math.Round(lstGxgc.Sum(l => Val(sfclsGxgc, l, "图斑面积")), 2));
+            Assert.Equal(new[] { 4000.3, 6000.2 }, lstGxgc.Select(l => Val(sfclsGxgc, l, "图斑面积0")).OrderBy(d => d));
+
+            // 本次与前一次图形相同、地类按对照表相同：没有变化的图斑，分析失败
+            SFeatureCls sfclsSame = Cls(GeomType.Reg, strFlds, null,
+                new object[] { Box(0, 0, 100, 100), "0101", 10000.0, "D1", "1" },
+                new object[] { Box(100, 0, 200, 100), "0301", 10000.4, "D1", "2" });
+            dataCls.strThirdDltbUrl = sfclsSame.URL;
+            Assert.False(CompNdChge.GetDltbHis(dataCls));
+            GC.KeepAlive(arrDes);
         }
     }
 }

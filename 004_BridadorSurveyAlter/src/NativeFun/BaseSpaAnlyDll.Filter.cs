@@ -72,7 +72,7 @@ namespace Bridador.SurveyAlter.NativeFun
             return CopyObj(sfclsFrom, sfclsTo, lstID, HandleTable.Get(newOids) as ObjectIDs, strOldOID);
         }
 
-        private static bool CopyObj(SFeatureCls sfclsFrom, SFeatureCls sfclsTo, List<long> lstID, ObjectIDs oidsNew, string strOldOID)
+        internal static bool CopyObj(SFeatureCls sfclsFrom, SFeatureCls sfclsTo, List<long> lstID, ObjectIDs oidsNew, string strOldOID)
         {
             bool bOld = !string.IsNullOrEmpty(strOldOID) && sfclsTo.Fields.FindField(strOldOID) >= 0;
             foreach (long lOid in lstID)
@@ -113,7 +113,7 @@ namespace Bridador.SurveyAlter.NativeFun
         /// <summary>
         /// 满足属性条件的图元：ID与图形
         /// </summary>
-        private static List<KeyValuePair<long, Geometry>> Select(SFeatureCls sfcls, string strCond)
+        internal static List<KeyValuePair<long, Geometry>> Select(SFeatureCls sfcls, string strCond)
         {
             List<KeyValuePair<long, Geometry>> lst = new List<KeyValuePair<long, Geometry>>();
             QueryDef def = new QueryDef();

@@ -145,9 +145,10 @@ namespace MapGIS.GeoDataBase
             return true;
         }
 
+        /// <summary>在第一条之前（空集 MoveFirst 之后不在，调用方的“MoveFirst 的结果不等于 IsBOF 与 IsEOF”循环据此结束）</summary>
         public bool IsBOF
         {
-            get { return m_iPos < 0 || m_lstOid.Count == 0; }
+            get { return m_iPos < 0; }
         }
 
         public bool IsEmpty
