@@ -70,31 +70,31 @@ namespace Bridador.Tests.Survey
 
         /// <summary>
         /// 图斑面积调平：中国2000坐标系的类（高斯投影，39带）经 AlterCPlusOper.BalanceEllipseArea 走 Balance2000EllipseAreaN；
-        /// 同一图斑切分出的两块（带同一原面积）分得原面积，按椭球面积的比例；另一组两个图斑保持组的总面积；分组值为空的得椭球面积
+        /// 组内同一图斑切分出的两块（同一OLDOID、带同一原面积）分得原面积，按椭球面积的比例；另一组两个面积相同的图斑保持组的总面积；
+        /// 分组值为空的得椭球面积；其他参照系名不调平
         /// </summary>
         [Fact]
         public void BalanceEllipseAreaSharesTheControlTotal()
         {
             SRefData sref = new SRefData { SRSName = "高斯39", GCSName = "中国2000坐标系", ProjName = "Gauss", Lon = 1170000, Zone = 39, ZoneType = 3, X = 39000000 };
-            SFeatureCls sfcls = Cls(GeomType.Reg, "图斑面积:d,OLDOID:s", sref,
-                new object[] { Box(39500000, 4000000, 39500060, 4000100), 10000.0, "7" },
-                new object[] { Box(39500060, 4000000, 39500100, 4000100), 10000.0, "7" },
-                new object[] { Box(39500200, 4000000, 39500300, 4000100), 9000.0, "8" },
-                new object[] { Box(39500300, 4000000, 39500400, 4000100), 9100.0, "8" },
-                new object[] { Box(39500400, 4000000, 39500500, 4000050), 1.0, "" });
+            SFeatureCls sfcls = Cls(GeomType.Reg, "图斑面积:d,座落单位代码:s,OLDOID:s", sref,
+                new object[] { Box(39500000, 4000000, 39500060, 4000100), 10000.0, "A", "7" },
+                new object[] { Box(39500060, 4000000, 39500100, 4000100), 10000.0, "A", "7" },
+                new object[] { Box(39500200, 4000000, 39500300, 4000100), 9000.0, "B", "8" },
+                new object[] { Box(39500300, 4000000, 39500400, 4000100), 9000.0, "B", "9" },
+                new object[] { Box(39500400, 4000000, 39500500, 4000050), 1.0, "", "" });
             double dEllipse = BaseGisFun.bridadorAreaCalcEllipseArea(sfcls, 5);
             Assert.True(Math.Abs(dEllipse - 5000) < 50);
 
-            Assert.Equal(5, AlterCPlusOper.BalanceEllipseArea(sfcls, "图斑面积", "OLDOID", "", false));
+            Assert.Equal(5, AlterCPlusOper.BalanceEllipseArea(sfcls, "图斑面积", "座落单位代码", "", false));
 
             Assert.Equal(10000.0, Math.Round(Val(sfcls, 1, "图斑面积") + Val(sfcls, 2, "图斑面积"), 2));
             Assert.InRange(Val(sfcls, 1, "图斑面积"), 5999, 6001);
-            Assert.Equal(18100.0, Math.Round(Val(sfcls, 3, "图斑面积") + Val(sfcls, 4, "图斑面积"), 2));
+            Assert.Equal(18000.0, Math.Round(Val(sfcls, 3, "图斑面积") + Val(sfcls, 4, "图斑面积"), 2));
             Assert.Equal(Math.Round(dEllipse, 2), Val(sfcls, 5, "图斑面积"));
-            // 公顷：组的控制面积以该单位计
-            Assert.Equal(5, AlterCPlusOper.BalanceEllipseArea(sfcls, "图斑面积", "OLDOID", "HM", false));
+            // 公顷
+            Assert.Equal(5, AlterCPlusOper.BalanceEllipseArea(sfcls, "图斑面积", "座落单位代码", "HM", false));
             Assert.Equal(Math.Round(dEllipse * 0.0001, 2), Val(sfcls, 5, "图斑面积"));
-            // 其他参照系名不调平
             sref.GCSName = "CGCS2000";
             Assert.Equal(0, AlterCPlusOper.BalanceEllipseArea(Cls(GeomType.Reg, "图斑面积:d,OLDOID:s", sref, new object[] { Box(0, 0, 1, 1), 5.0, "1" }), "图斑面积", "OLDOID", "", false));
         }

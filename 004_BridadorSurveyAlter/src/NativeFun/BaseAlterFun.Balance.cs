@@ -29,7 +29,7 @@ namespace Bridador.SurveyAlter.NativeFun
         }
 
         /// <summary>
-        /// 面积调平：区按分组字段分组，组的控制面积为组内面积字段的各个不同值之和（同一图斑切分出的各块带同一原面积），
+        /// 面积调平：区按分组字段分组，组的控制面积为组内面积字段之和（同一原图元即OLDOID相同的各块带同一原面积时只计一次），
         /// 组内各区按椭球面积（类的空间参照的椭球，单位 KM/千米、MU/亩、HM/公顷，其余平方米）分得控制面积，
         /// 差值按0.01逐块调到大块上（AlterCommonOper.BalanceArea）；分组值为空的区直接写椭球面积，控制面积为0的组不动。
         /// bSel为true时只调当前地图中选中的该类图元。返回写了面积的区个数
@@ -67,7 +67,13 @@ namespace Bridador.SurveyAlter.NativeFun
                 List<double> lstArea = g.Value.Select(l => dicArea[l]).ToList();
                 if (g.Key.Trim().Length > 0)
                 {
-                    double dCtrl = g.Value.Select(l => Math.Round(Convert.ToDouble(sfcls.GetAtt(l).GetFldValByName(strFldName) ?? 0.0), 2)).Distinct().Sum();
+                    // 同一原图元（OLDOID）切出的各块带同一原面积，只计一次
+                    double dCtrl = g.Value.Select(l =>
+                    {
+                        Record rcd = sfcls.GetAtt(l);
+                        string strOld = rcd.GetFldToStr(FN_COMM_MG.strOldOID) ?? "";
+                        return new KeyValuePair<string, double>(strOld.Length > 0 ? strOld : "#" + l, Math.Round(Convert.ToDouble(rcd.GetFldValByName(strFldName) ?? 0.0), 2));
+                    }).Distinct().Sum(p => p.Value);
                     if (Math.Abs(dCtrl) < 1e-7 || AlterCommonOper.BalanceArea(ref lstArea, dCtrl) == 0)
                     {
                         continue;
