@@ -99,11 +99,11 @@ namespace Bridador.Tests.Survey
             m_dicCheck["设置变更记录号和变更日期"] = c =>
                 Assert.Equal(DateTime.Now.Year.ToString(), Current("地类图斑", strTb1).Single().GetFldToStr("数据年份"));
 
-            // 图斑1、2如同一图斑分出的两块，都带原图斑面积80000：框选两者，按椭球面积（中国2000坐标系）分得80000，座落单位代码同组
+            // 图斑1、2（座落单位代码同组）面积之和80000而与椭球面积不符：框选两者，按椭球面积（中国2000坐标系）分得80000
             m_dicBefore["图斑面积调平"] = c =>
             {
-                SetAtt("地类图斑", 1, new Dictionary<string, string> { { "图斑面积", "80000" } });
-                SetAtt("地类图斑", 2, new Dictionary<string, string> { { "图斑面积", "80000" } });
+                SetAtt("地类图斑", 1, new Dictionary<string, string> { { "图斑面积", "39000" } });
+                SetAtt("地类图斑", 2, new Dictionary<string, string> { { "图斑面积", "41000" } });
             };
             m_dicInteract["图斑面积调平"] = c => Drag(c.App.ActiveMapControl, 500100, 3300050, 500300, 3300150);
             m_dicCheck["图斑面积调平"] = c =>
