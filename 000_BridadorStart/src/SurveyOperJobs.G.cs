@@ -149,6 +149,42 @@ namespace Bridador.Start
                 EvaAttOper.UpdateFldValAuto(sfclsDltb, new List<EvaAttOper.EvalTaget> { new EvaAttOper.EvalTaget("耕地坡度级别", "", "坡度图", "坡度级别", new List<string>()) });
                 return "地类图斑 " + ReadFlds(sfclsDltb, "图斑编号", "耕地坡度级别");
             };
+            // 写保护图斑编号：编号分析单元图层为永久基本农田保护片块，网格高度等取窗口的默认值
+            Wrap(lstJobs, "SurveyToolOper.WriteBHTBBHOper", c => OnForm("写保护图斑编号", f =>
+            {
+                FindTextBox(f).Text = "永久基本农田保护片块";
+                Press(f, "确定");
+            }), c => "永久基本农田图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("永久基本农田图斑"), "图斑编号", "保护图斑编号"));
+            // 生成图斑地名：地类图斑的图斑地名取与之相交的地名
+            Wrap(lstJobs, "SurveyToolOper.CreateTbdmOper", c => OnForm("生成图斑地名", f => Press(f, "生成")),
+                c => "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "图斑编号", "图斑地名"));
+            // 自动连接线：选等高线图层（连接字段按配置为高程），对“数据不可恢复”答“是”
+            Wrap(lstJobs, "SurveyToolOper.AutoLinkLinesOper", c =>
+            {
+                Answer("提示", DialogResult.Yes);
+                OnForm("自动连接线", f =>
+                {
+                    DevExpress.XtraEditors.ComboBoxEdit cmb = (DevExpress.XtraEditors.ComboBoxEdit)f.Controls.Find("comboBoxEditLyr", true)[0];
+                    cmb.SelectedIndex = cmb.Properties.Items.IndexOf("等高线");
+                    Press(f, "连接");
+                });
+            }, c => ReadLines("等高线", "高程"));
+        }
+
+        /// <summary>
+        /// 窗口中的第一个文本框
+        /// </summary>
+        private static TextBox FindTextBox(Control ctrl)
+        {
+            foreach (Control child in ctrl.Controls)
+            {
+                TextBox txt = child as TextBox ?? FindTextBox(child);
+                if (txt != null)
+                {
+                    return txt;
+                }
+            }
+            return null;
         }
 
         /// <summary>

@@ -296,8 +296,8 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void LinearParcelWidthIsComputedFromShape()
         {
-            // 地类图斑带线状地物宽度字段，劳动路社区的图斑为农村道路（400×200）
-            string strDir = EditedSample((s, l) => !s.StartsWith("类|地类图斑|") ? l : l == s ? l + ",线状地物宽度:Float" : l.Replace("|0702|农村宅基地|", "|1006|农村道路|") + "|");
+            // 地类图斑带线状地物宽度字段（样例中为浮点型），劳动路社区的图斑为农村道路（400×200）
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|地类图斑|") || l == s ? l : l.Replace("|0702|农村宅基地|", "|1006|农村道路|"));
             StartContext c;
             Form_XXTBWidthSet frm = OpenScreen<Form_XXTBWidthSet>(out c, strDir);
             Control edtExp = Member<Control>(frm, "btEdit_Exp");

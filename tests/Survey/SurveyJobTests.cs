@@ -102,6 +102,9 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.DltbSingleAreaOper", new[] { "所选图斑相关字段值更新完毕!", "图斑面积=40000,扣除地类面积=3200,图斑地类面积=36800" } },
             { "EvaAttOper.UpdateFldValAuto", new[] { "图斑编号=3,耕地坡度级别=2 | 图斑编号=4,耕地坡度级别=4" } },
             { "LinePickOper.StartOper", new[] { "请选择栅格图像并设置其为正在编辑状态!" } },
+            { "SurveyToolOper.WriteBHTBBHOper", new[] { "生成保护图斑编号完成!", "图斑编号=1,保护图斑编号=10001" } },
+            { "SurveyToolOper.AutoLinkLinesOper", new[] { "线自动连接完成", "等高线 1条，长度 800：高程=12.5" } },
+            { "SurveyToolOper.CreateTbdmOper", new[] { "已写入2个图斑的地名", "图斑编号=1,图斑地名=柳翠井 | 图斑编号=2,图斑地名= | 图斑编号=3,图斑地名= | 图斑编号=4,图斑地名=东坡" } },
         };
 
         public static IEnumerable<object[]> Jobs(string strPart)
