@@ -169,6 +169,9 @@ namespace Bridador.Start
                     Press(f, "连接");
                 });
             }, c => ReadLines("等高线", "高程"));
+            // 关联图斑标识码赋值：按随主程序的配置统赋临时用地的关联图斑标识码
+            Wrap(lstJobs, "SurveyToolOper.UpdateGLBsmOper", c => OnForm("关联图斑标识码赋值", f => Press(f, "统赋")),
+                c => "临时用地 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("临时用地"), "标识码", "关联图斑标识码"));
         }
 
         /// <summary>
@@ -226,8 +229,9 @@ namespace Bridador.Start
                 if (frm != null)
                 {
                     timer.Dispose();
-                    Program.Answering.Remove(strCaption);
+                    // 窗口在回答中（按钮引出的工作进行时）不由试运行关闭
                     act(frm);
+                    Program.Answering.Remove(strCaption);
                 }
             };
             timer.Start();
