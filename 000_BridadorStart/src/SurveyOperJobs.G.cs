@@ -172,6 +172,22 @@ namespace Bridador.Start
             // 关联图斑标识码赋值：按随主程序的配置统赋临时用地的关联图斑标识码
             Wrap(lstJobs, "SurveyToolOper.UpdateGLBsmOper", c => OnForm("关联图斑标识码赋值", f => Press(f, "统赋")),
                 c => "临时用地 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("临时用地"), "标识码", "关联图斑标识码"));
+            // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
+            string strViewed = "";
+            Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>
+            {
+                OnForm("按条件查询扩展属性", f =>
+                {
+                    ((Control)f.GetType().GetField("m_txtFilter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)).Text = "地类编码='0103'";
+                    Press(f, "查询");
+                });
+                OnForm("图斑扩展属性扩展属性浏览", f =>
+                {
+                    Dictionary<long, long> dicOidBsm = (Dictionary<long, long>)f.GetType().GetField("_dicOidBsm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
+                    strViewed = string.Join(",", dicOidBsm.Select(kv => kv.Key + ":" + kv.Value));
+                    f.Close();
+                });
+            }, c => "扩展属性查看窗口列出的图斑（实体号:标识码）：" + strViewed);
         }
 
         /// <summary>
