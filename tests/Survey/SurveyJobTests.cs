@@ -248,6 +248,16 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void LandRightsBoundariesStopWithoutTheZoneLayer()
+        {
+            // 工作空间中没有土地权属区：提示缺少该图层，不生成界线
+            string strOutput;
+            Assert.Equal(0, TryEdited("调查操作:TdqscOper.GenTdqsqjxByTdqsq", (s, l) => s.StartsWith("类|土地权属区|") ? null : l, out strOutput));
+            Assert.Contains("缺少【土地权属区】图层！", strOutput);
+            Assert.Contains("土地权属区界线 0条", strOutput);
+        }
+
+        [Fact]
         public void MissingParcelNumberFollowsTheHighestOfItsVillage()
         {
             // 2号图斑没有图斑编号：补赋为同一村（座落单位代码前12位）中最大编号加1
