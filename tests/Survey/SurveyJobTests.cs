@@ -102,6 +102,11 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.DltbSingleAreaOper", new[] { "所选图斑相关字段值更新完毕!", "图斑面积=40000,扣除地类面积=3200,图斑地类面积=36800" } },
             { "EvaAttOper.UpdateFldValAuto", new[] { "图斑编号=3,耕地坡度级别=2 | 图斑编号=4,耕地坡度级别=4" } },
             { "LinePickOper.StartOper", new[] { "请选择栅格图像并设置其为正在编辑状态!" } },
+            { "SurveyToolOper.WriteBHTBBHOper", new[] { "生成保护图斑编号完成!", "图斑编号=1,保护图斑编号=10001" } },
+            { "SurveyToolOper.AutoLinkLinesOper", new[] { "线自动连接完成", "等高线 1条，长度 800：高程=12.5" } },
+            { "SurveyToolOper.UpdateGLBsmOper", new[] { "属性统赋完成", "标识码=330102001300001,关联图斑标识码=330102002000004，330102001000003" } },
+            { "SurveyToolOper.ExtendAttByCondition", new[] { "扩展属性查看窗口列出的图斑（实体号:标识码）：2:330102001000002" } },
+            { "SurveyToolOper.CreateTbdmOper", new[] { "已写入2个图斑的地名", "图斑编号=1,图斑地名=柳翠井 | 图斑编号=2,图斑地名= | 图斑编号=3,图斑地名= | 图斑编号=4,图斑地名=东坡" } },
         };
 
         public static IEnumerable<object[]> Jobs(string strPart)
@@ -240,6 +245,16 @@ namespace Bridador.Tests.Survey
             string strOutput;
             Assert.Equal(0, TryEdited("调查操作:AnnOper.CreateDltbAnnotation", (s, l) => l.StartsWith("类|地类图斑注记|") ? null : l, out strOutput));
             Assert.Contains("地类图斑注记不存在！", strOutput);
+        }
+
+        [Fact]
+        public void LandRightsBoundariesStopWithoutTheZoneLayer()
+        {
+            // 工作空间中没有土地权属区：提示缺少该图层，不生成界线
+            string strOutput;
+            Assert.Equal(0, TryEdited("调查操作:TdqscOper.GenTdqsqjxByTdqsq", (s, l) => s.StartsWith("类|土地权属区|") ? null : l, out strOutput));
+            Assert.Contains("缺少【土地权属区】图层！", strOutput);
+            Assert.Contains("土地权属区界线 0条", strOutput);
         }
 
         [Fact]
