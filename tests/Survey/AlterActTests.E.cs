@@ -6,6 +6,8 @@ using Bridador.BaseAlter;
 using Bridador.BaseGisOper;
 using Bridador.BaseOper;
 using Bridador.Start;
+using Bridador.SurveyAlter;
+using MapGIS.GeoDataBase;
 using Record = MapGIS.GeoObjects.Att.Record;
 using Xunit;
 
@@ -16,10 +18,19 @@ namespace Bridador.Tests.Survey
         static partial void AddE()
         {
             m_dicNotHere.Add("重置地类图斑属性值", "动作不改数据：AO_MG_ResetDltbValue.Oper 只在批中遍历临时层，不读不写任何记录，提交时无改动，MG_AlterEngine.Commit 不记动作");
-            m_dicNotHere.Add("图例统改参数", "只改临时层图元的图形参数（按 Legend\\地类图斑.xml 的图例项，样例配置中没有项；无图例文件时抄现状层第一个图元的参数），提交的比较（GetAppendDelectID，图形与属性）看不出，MG_AlterEngine.Commit 不记动作");
 
             // 不改图层的动作，检查各自改的别处或给的回答
-            m_setNoCommit.UnionWith(new[] { "清空界址点线编辑专题", "关闭变更", "变更乡镇范围检查" });
+            m_setNoCommit.UnionWith(new[] { "清空界址点线编辑专题", "关闭变更", "变更乡镇范围检查", "图例统改参数" });
+            // 点选的图斑1（水田0101）在临时层中按图例（Legend\地类图斑.xml）取填充色2；提交只比图形与属性，不记动作
+            m_dicCheck["图例统改参数"] = c =>
+            {
+                MG_AlterEngine engine = (MG_AlterEngine)GApp.g_driverobj.m_EngineObj;
+                MG_AlterOper oper = (MG_AlterOper)engine.GetAlterObj("地类图斑", typeof(AO_MG_LEGMODPARINFO_subject).FullName, "Bridador.SurveyAlter.dll");
+                RecordSet rs = oper.mg_contextObj.GetTmpLayerInfo("地类图斑").TmpSFCls.Select(new QueryDef());
+                rs.MoveFirst();
+                Assert.Equal("0101", rs.Att.GetFldToStr("地类编码"));
+                Assert.Equal(2, ((MapGIS.GeoObjects.Info.RegInfo)rs.Info).FillClr);
+            };
             // 界址点1在界址编辑专题中（编辑窗口开着）：动作清空专题并关窗
             m_dicBefore["清空界址点线编辑专题"] = c => Bridador.JxEdit.JxEditTool.Show(true, BaseGlobalOper.bridadorMapCurGetSfcls("界址点"), new List<long> { 1 }, false);
             m_dicCheck["清空界址点线编辑专题"] = c => Assert.Equal(0, Bridador.JxEdit.JxEditTool.PntSFCls.Count);
