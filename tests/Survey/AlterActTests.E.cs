@@ -35,16 +35,18 @@ namespace Bridador.Tests.Survey
             m_dicBefore["清空界址点线编辑专题"] = c => Bridador.JxEdit.JxEditTool.Show(true, BaseGlobalOper.bridadorMapCurGetSfcls("界址点"), new List<long> { 1 }, false);
             m_dicCheck["清空界址点线编辑专题"] = c => Assert.Equal(0, Bridador.JxEdit.JxEditTool.PntSFCls.Count);
             // 多专题变更开着（Flag.ini 状态为开）：动作把状态改为关，专题与名称不变
+            // 检查后写回随程序发布的 Flag.ini（别的测试读它）
             string strFlag = Path.Combine(BaseOperate.GetMainConfigPath(), "template", "Flag.ini");
+            string strShipped = "";
             m_dicBefore["关闭变更"] = c =>
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(strFlag));
+                strShipped = File.ReadAllText(strFlag);
                 File.WriteAllText(strFlag, "[多专题变更]\r\n专题=土地利用\r\n名称=地类图斑\r\n状态=开\r\n");
             };
             m_dicCheck["关闭变更"] = c =>
             {
                 string strText = File.ReadAllText(strFlag);
-                File.Delete(strFlag);
+                File.WriteAllText(strFlag, strShipped);
                 Assert.Contains("状态=关", strText);
                 Assert.Contains("专题=土地利用", strText);
                 Assert.Contains("名称=地类图斑", strText);
