@@ -26,7 +26,8 @@ namespace Bridador.Tests.Survey
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
             "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
             "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
-            "调查界面:FormExportVCT", "调查界面:FormXZQHFill" };
+            "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
+            "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -557,6 +558,53 @@ namespace Bridador.Tests.Survey
             // 行政区划补零配置中的图层与字段补足19位
             Assert.Equal("权属单位代码=3301020010010000000,座落单位代码=3301020010010000000", Flds("地类图斑", "权属单位代码", "座落单位代码").Split('|')[0].Trim());
             Assert.Equal("座落单位代码=3301020020010000000", Flds("村级调查区", "座落单位代码").Split('|')[2].Trim());
+        }
+
+        [Fact]
+        public void GradeUnitsAreNumberedPerVillage()
+        {
+            // 样例加一个耕地等别图层：柳翠井社区两个单元、劳动路社区一个
+            string strDir = EditedSample((s, l) => !l.StartsWith("类|乡级图斑|") ? l : string.Join("\n", "类|耕地等别|Reg|单元编号:Str,利用等:Str",
+                "POLYGON((500000 3300000,500200 3300000,500200 3300200,500000 3300200,500000 3300000))||5",
+                "POLYGON((500200 3300000,500400 3300000,500400 3300200,500200 3300200,500200 3300000))||6",
+                "POLYGON((500000 3300200,500400 3300200,500400 3300400,500000 3300400,500000 3300200))||6", l));
+            StartContext c;
+            FrmAssignUnitCode frm = OpenScreen<FrmAssignUnitCode>(out c, strDir);
+            Control cboFld = Member<Control>(frm, "cmboxSetFld");
+            cboFld.Text = "";
+            Assert.Equal(new[] { "提示：赋值字段不能为空,请重新选择！" }, Press(frm, "btnSetAll_Click"));
+            cboFld.Text = "单元编号";
+            Assert.Equal(new[] { "：统赋单元编号成功" }, Press(frm, "btnSetAll_Click"));
+            Assert.Equal("单元编号=3301020010010000001 | 单元编号=3301020010010000002 | 单元编号=3301020010020000001", Flds("耕地等别", "单元编号"));
+        }
+
+        [Fact]
+        public void DeductionCodeIsAssignedByFilter()
+        {
+            StartContext c;
+            FrmAssignKCDLBM frm = OpenScreen<FrmAssignKCDLBM>(out c);
+            Control txtValue = Member<Control>(frm, "txtSetValue");
+            txtValue.Text = "";
+            Assert.Equal(new[] { "提示：请输入赋值的数值！" }, Press(frm, "btnOK_Click"));
+            txtValue.Text = "1203";
+            // 坡度级别2以上的耕地（旱地）赋扣除地类编码
+            Assert.Equal(new[] { "：赋值完毕！" }, Press(frm, "btnOK_Click"));
+            Assert.Equal("扣除地类编码= | 扣除地类编码=1203 | 扣除地类编码= | 扣除地类编码=", Flds("地类图斑", "扣除地类编码"));
+        }
+
+        [Fact]
+        public void LinesWithEqualFieldsAreLinked()
+        {
+            // 线状地物加一段与农村道路首尾相接、地类编码相同的线
+            string strDir = EditedSample((s, l) => s.StartsWith("类|线状地物|") && l.StartsWith("LINESTRING") ? l + "\nLINESTRING(500400 3300380,500400 3300400)|330102002100002|1006|农村道路|4|20|80|4|1|4|0|0|100000000" : l);
+            StartContext c;
+            FrmAutoLinkLines frm = OpenScreen<FrmAutoLinkLines>(out c, strDir);
+            Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comboBoxEditLyr").SelectedItem = "线状地物";
+            // 在字段树中勾选连接字段地类编码
+            TreeView tv = Member<TreeView>(Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListAttType"), "m_tv");
+            tv.Nodes.Cast<TreeNode>().Single(n => ((DevExpress.XtraTreeList.Nodes.TreeListNode)n.Tag).GetDisplayText(0) == "地类编码").Checked = true;
+            Assert.Equal(new[] { "提示：连接后，数据不可恢复，是否继续连接", "：线自动连接完成" }, Press(frm, "btnLink_Click", f => DialogResult.Yes));
+            Assert.Equal("地类编码=1006,mpLength=380", Flds("线状地物", "地类编码", "mpLength"));
         }
     }
 }

@@ -32,10 +32,28 @@ namespace MapGIS.Desktop.UI.Controls
         private Document m_doc;
         private Map m_map;
 
+        private string m_strLastText;
+
         public LayerSelectComboBox()
         {
             DropDownStyle = ComboBoxStyle.DropDownList;
             SelectedIndexChanged += (s, e) => { if (EditValueChanged != null) EditValueChanged(this, EventArgs.Empty); };
+        }
+
+        /// <summary>选中项改变了文字时发TextChanged（如WinForms的下拉框；Mono的下拉列表不发）</summary>
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            if (Text != m_strLastText)
+            {
+                OnTextChanged(e);
+            }
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            m_strLastText = Text;
+            base.OnTextChanged(e);
         }
 
         public event PreAddLayerHandler PreAddLayerEvent;
