@@ -27,7 +27,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
             "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
             "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
-            "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines" };
+            "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -605,6 +605,41 @@ namespace Bridador.Tests.Survey
             tv.Nodes.Cast<TreeNode>().Single(n => ((DevExpress.XtraTreeList.Nodes.TreeListNode)n.Tag).GetDisplayText(0) == "地类编码").Checked = true;
             Assert.Equal(new[] { "提示：连接后，数据不可恢复，是否继续连接", "：线自动连接完成" }, Press(frm, "btnLink_Click", f => DialogResult.Yes));
             Assert.Equal("地类编码=1006,mpLength=380", Flds("线状地物", "地类编码", "mpLength"));
+        }
+
+        [Fact]
+        public void AttributesAreTakenFromTheLayerAtEachParcelsLabel()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "根据空间位置属性赋值.xml");
+            string strOld = File.Exists(strCfg) ? File.ReadAllText(strCfg) : null;
+            try
+            {
+                StartContext c;
+                FormLayerBetweenAttEva frm = OpenScreen<FormLayerBetweenAttEva>(out c);
+                AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "座落单位名称", "劳动路社区" } });
+                Press(frm, "btnAdd_Click");
+                DataRow dr = Member<DataTable>(frm, "m_dtItems").Rows.Cast<DataRow>().Last();
+                dr["是否赋值"] = true;
+                dr["赋值图层"] = "地类图斑";
+                dr["提取图层"] = "村级调查区";
+                dr["提取规则(字段或表达式)"] = "座落单位名称";
+                Assert.Equal(new[] { "提示：请输入赋值字段！" }, Press(frm, "btnExecute_Click"));
+                dr["赋值字段"] = "座落单位名称";
+                // Label提取：图斑标注点所在的村级调查区的座落单位名称
+                Assert.Equal(new[] { "：赋值完毕！" }, Press(frm, "btnExecute_Click"));
+                Assert.Equal("座落单位名称=柳翠井社区 | 座落单位名称=柳翠井社区 | 座落单位名称=劳动路社区 | 座落单位名称=东坡路社区", Flds("地类图斑", "座落单位名称"));
+            }
+            finally
+            {
+                if (strOld == null)
+                {
+                    File.Delete(strCfg);
+                }
+                else
+                {
+                    File.WriteAllText(strCfg, strOld);
+                }
+            }
         }
     }
 }

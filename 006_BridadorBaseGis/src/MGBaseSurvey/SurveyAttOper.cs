@@ -291,6 +291,12 @@ namespace Bridador.MGBaseSurvey
             def.Filter = strSqlSrc;
             if (shMethod == 2)
             {
+                // Label提取：按图元的标注点（区内一点）找，而非整个图形（相邻的区与图形的距离都是0）
+                GeoPolygon poly = geom is GeoPolygons && ((GeoPolygons)geom).Count > 0 ? ((GeoPolygons)geom)[0] : geom as GeoPolygon;
+                if (poly != null)
+                {
+                    geom = new GeoPoint(poly.CaculateLabel());
+                }
                 def.SetNear(geom, dRadius);
             }
             else
