@@ -27,19 +27,28 @@ namespace Bridador.Tests.Survey
             "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
             "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
             "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
-            "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva" };
+            "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
+            "调查界面:FrmCmdSearchMutliPoly" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
         /// </summary>
         public static T OpenScreen<T>(out StartContext c, string strGdbDir = null) where T : Form
         {
-            // 地理数据库文件夹留在进程环境中：替身按它找服务器上的库（启动程序的试运行各自另设）；
-            // strGdbDir为改出的工作空间（EditedSample）
-            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir ?? Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
-            c = new StartContext();
-            Program.OpenHost(c);
+            c = NewSample(strGdbDir);
             return OpenScreen<T>(c);
+        }
+
+        /// <summary>
+        /// 如启动程序建宿主应用并打开样例工作空间（strGdbDir为改出的工作空间，见EditedSample）
+        /// </summary>
+        public static StartContext NewSample(string strGdbDir = null)
+        {
+            // 地理数据库文件夹留在进程环境中：替身按它找服务器上的库（启动程序的试运行各自另设）
+            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir ?? Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
+            StartContext c = new StartContext();
+            Program.OpenHost(c);
+            return c;
         }
 
         /// <summary>
@@ -640,6 +649,24 @@ namespace Bridador.Tests.Survey
                     File.WriteAllText(strCfg, strOld);
                 }
             }
+        }
+
+        [Fact]
+        public void MultiPartParcelsAreListed()
+        {
+            // 东坡路社区的图斑为两块
+            StartContext c = NewSample(EditedSample((s, l) => s.StartsWith("类|地类图斑|") && l.StartsWith("POLYGON((500400 3300000,")
+                ? "MULTIPOLYGON(((500400 3300000,500800 3300000,500800 3300100,500400 3300100,500400 3300000)),((500400 3300300,500800 3300300,500800 3300400,500400 3300400,500400 3300300)))" + l.Substring(l.IndexOf('|')) : l));
+            // 没有激活的区图层：提示
+            FrmCmdSearchMutliPoly frm = null;
+            Assert.Equal(new[] { "：没有当前激活图层！" }, Answer(() => { frm = (FrmCmdSearchMutliPoly)SurveyJobs.Create(typeof(FrmCmdSearchMutliPoly), c); frm.Show(); }));
+            frm.Close();
+            // 用户激活地类图斑图层
+            BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Active;
+            frm = OpenScreen<FrmCmdSearchMutliPoly>(c);
+            DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeList1");
+            Assert.Equal("图元(1个)", tree.Columns[0].Caption);
+            Assert.Equal(new object[] { 4L }, tree.Nodes[0].Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.Tag).ToArray());
         }
     }
 }
