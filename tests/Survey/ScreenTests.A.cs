@@ -28,7 +28,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
             "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
             "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
-            "调查界面:FrmCmdSearchMutliPoly" };
+            "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -667,6 +667,31 @@ namespace Bridador.Tests.Survey
             DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeList1");
             Assert.Equal("图元(1个)", tree.Columns[0].Caption);
             Assert.Equal(new object[] { 4L }, tree.Nodes[0].Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.Tag).ToArray());
+        }
+
+        [Fact]
+        public void ExtendedAttributeQueryListsTheParcelsFound()
+        {
+            StartContext c;
+            FormExtendAttByCondition frm = OpenScreen<FormExtendAttByCondition>(out c);
+            MethodInfo query = typeof(FormExtendAttByCondition).GetMethod("ShowExtendAtt", BindingFlags.NonPublic | BindingFlags.Instance);
+            Control txtFilter = Member<Control>(frm, "m_txtFilter");
+            txtFilter.Text = "地类编码='9999'";
+            Assert.Equal(new[] { "：没有满足条件的图元" }, Answer(() => query.Invoke(frm, null)));
+            // 查询耕地：扩展属性浏览窗口列出各图斑的实体号与标识码
+            txtFilter.Text = "地类编码 like '01%'";
+            string strListed = null;
+            Answer(() => query.Invoke(frm, null), f =>
+            {
+                FormExtendAttView view = f as FormExtendAttView;
+                if (view != null)
+                {
+                    strListed = string.Join(" | ", Member<DevExpress.XtraTreeList.TreeList>(view, "treeListAttType").Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>()
+                        .Select(n => n.GetDisplayText(0) + "," + n.GetDisplayText(1)));
+                }
+                return null;
+            });
+            Assert.Equal("1,330102001000001 | 2,330102001000002", strListed);
         }
     }
 }
