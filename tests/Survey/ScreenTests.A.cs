@@ -28,7 +28,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
             "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
             "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
-            "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition" };
+            "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -692,6 +692,50 @@ namespace Bridador.Tests.Survey
                 return null;
             });
             Assert.Equal("1,330102001000001 | 2,330102001000002", strListed);
+        }
+
+        [Fact]
+        public void LandClassPriorityDecidesTheMergeTarget()
+        {
+            StartContext c = NewSample();
+            // 业务库的数据字典中的地类代码（用户的业务库所有，样例中没有）
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db")))
+            {
+                conn.Open();
+                new SQLiteCommand("CREATE TABLE BRIDADOR_DATADICTIONARY (代码类型 TEXT, 代码 TEXT, 代码名称 TEXT, 备注 TEXT)", conn).ExecuteNonQuery();
+                new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY VALUES ('地类代码', '01', '耕地', ''), ('地类代码', '0101', '水田', ''), ('地类代码', '0103', '旱地', '')", conn).ExecuteNonQuery();
+            }
+            FormRegUnion frm = OpenScreen<FormRegUnion>(c);
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
+            Press(frm, "btnSelectLayer_Click", ChooseData(strUrl));
+            Press(frm, "btnSaveAs_Click", ChooseData(strUrl.Replace("/地类图斑", "/合并结果")));
+            foreach (DataRow dr in frm.m_DataTable.Rows)
+            {
+                dr[0] = (string)dr[1] == "座落单位代码";
+            }
+            // 地类优先级窗口：把旱地移到右边（优先）后确定
+            string strPriority = null;
+            Press(frm, "btnDLPriority_Click", f =>
+            {
+                FormDLPriority dlg = f as FormDLPriority;
+                if (dlg == null)
+                {
+                    return null;
+                }
+                TreeView tvLeft = Member<TreeView>(Member<DevExpress.XtraTreeList.TreeList>(dlg, "treeLeft"), "m_tv");
+                tvLeft.SelectedNode = tvLeft.Nodes.Cast<TreeNode>().Single(n => ((DevExpress.XtraTreeList.Nodes.TreeListNode)n.Tag).Tag.ToString() == "0103");
+                Press(dlg, "btnRight_Click");
+                Press(dlg, "btnOk_Click");
+                strPriority = string.Join(">", dlg.m_arrDLPriority);
+                return DialogResult.OK;
+            });
+            Assert.Equal("0103", strPriority);
+            Assert.Equal("0103", Member<Control>(frm, "memDL").Text);
+            Assert.Equal(new[] { "提示：合并后，数据不可恢复，是否继续合并？", "：合并成功" }, Press(frm, "btnUnion_Click", f => DialogResult.Yes));
+            SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl.Replace("/地类图斑", "/合并结果"));
+            // 水田并入优先的旱地，合并后的图斑取旱地的属性
+            Assert.Equal("标识码=330102001000003,地类编码=0702,mpArea=80000 | 标识码=330102002000004,地类编码=0301,mpArea=160000 | 标识码=330102001000002,地类编码=0103,mpArea=80000",
+                SurveyOperJobs.ReadFlds(sfcls, "标识码", "地类编码", "mpArea"));
         }
     }
 }

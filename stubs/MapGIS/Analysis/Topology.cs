@@ -321,7 +321,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
             {
                 return false;
             }
-            List<SpatialAnalysis.Feature> lstReg = SpatialAnalysis.Features(sfclsReg).Where(f => inOids.m_lstID.Contains(f.Oid)).ToList();
+            // 按给出的次序：属性取第一个
+            List<SpatialAnalysis.Feature> lstReg = SpatialAnalysis.Features(sfclsReg).Where(f => inOids.m_lstID.Contains(f.Oid)).OrderBy(f => inOids.m_lstID.IndexOf(f.Oid)).ToList();
             if (lstReg.Count == 0)
             {
                 return false;
