@@ -26,19 +26,29 @@ namespace Bridador.Tests.Survey
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",
             "调查界面:FormBalanceArea", "调查界面:FormBalanceArea_DLTB", "调查界面:FormClipForCrossRegion", "调查界面:FormCreateGDDB",
             "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
-            "调查界面:FormExportVCT", "调查界面:FormXZQHFill" };
+            "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
+            "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
+            "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
         /// </summary>
         public static T OpenScreen<T>(out StartContext c, string strGdbDir = null) where T : Form
         {
-            // 地理数据库文件夹留在进程环境中：替身按它找服务器上的库（启动程序的试运行各自另设）；
-            // strGdbDir为改出的工作空间（EditedSample）
-            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir ?? Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
-            c = new StartContext();
-            Program.OpenHost(c);
+            c = NewSample(strGdbDir);
             return OpenScreen<T>(c);
+        }
+
+        /// <summary>
+        /// 如启动程序建宿主应用并打开样例工作空间（strGdbDir为改出的工作空间，见EditedSample）
+        /// </summary>
+        public static StartContext NewSample(string strGdbDir = null)
+        {
+            // 地理数据库文件夹留在进程环境中：替身按它找服务器上的库（启动程序的试运行各自另设）
+            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir ?? Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
+            StartContext c = new StartContext();
+            Program.OpenHost(c);
+            return c;
         }
 
         /// <summary>
@@ -557,6 +567,175 @@ namespace Bridador.Tests.Survey
             // 行政区划补零配置中的图层与字段补足19位
             Assert.Equal("权属单位代码=3301020010010000000,座落单位代码=3301020010010000000", Flds("地类图斑", "权属单位代码", "座落单位代码").Split('|')[0].Trim());
             Assert.Equal("座落单位代码=3301020020010000000", Flds("村级调查区", "座落单位代码").Split('|')[2].Trim());
+        }
+
+        [Fact]
+        public void GradeUnitsAreNumberedPerVillage()
+        {
+            // 样例加一个耕地等别图层：柳翠井社区两个单元、劳动路社区一个
+            string strDir = EditedSample((s, l) => !l.StartsWith("类|乡级图斑|") ? l : string.Join("\n", "类|耕地等别|Reg|单元编号:Str,利用等:Str",
+                "POLYGON((500000 3300000,500200 3300000,500200 3300200,500000 3300200,500000 3300000))||5",
+                "POLYGON((500200 3300000,500400 3300000,500400 3300200,500200 3300200,500200 3300000))||6",
+                "POLYGON((500000 3300200,500400 3300200,500400 3300400,500000 3300400,500000 3300200))||6", l));
+            StartContext c;
+            FrmAssignUnitCode frm = OpenScreen<FrmAssignUnitCode>(out c, strDir);
+            Control cboFld = Member<Control>(frm, "cmboxSetFld");
+            cboFld.Text = "";
+            Assert.Equal(new[] { "提示：赋值字段不能为空,请重新选择！" }, Press(frm, "btnSetAll_Click"));
+            cboFld.Text = "单元编号";
+            Assert.Equal(new[] { "：统赋单元编号成功" }, Press(frm, "btnSetAll_Click"));
+            Assert.Equal("单元编号=3301020010010000001 | 单元编号=3301020010010000002 | 单元编号=3301020010020000001", Flds("耕地等别", "单元编号"));
+        }
+
+        [Fact]
+        public void DeductionCodeIsAssignedByFilter()
+        {
+            StartContext c;
+            FrmAssignKCDLBM frm = OpenScreen<FrmAssignKCDLBM>(out c);
+            Control txtValue = Member<Control>(frm, "txtSetValue");
+            txtValue.Text = "";
+            Assert.Equal(new[] { "提示：请输入赋值的数值！" }, Press(frm, "btnOK_Click"));
+            txtValue.Text = "1203";
+            // 坡度级别2以上的耕地（旱地）赋扣除地类编码
+            Assert.Equal(new[] { "：赋值完毕！" }, Press(frm, "btnOK_Click"));
+            Assert.Equal("扣除地类编码= | 扣除地类编码=1203 | 扣除地类编码= | 扣除地类编码=", Flds("地类图斑", "扣除地类编码"));
+        }
+
+        [Fact]
+        public void LinesWithEqualFieldsAreLinked()
+        {
+            // 线状地物加一段与农村道路首尾相接、地类编码相同的线
+            string strDir = EditedSample((s, l) => s.StartsWith("类|线状地物|") && l.StartsWith("LINESTRING") ? l + "\nLINESTRING(500400 3300380,500400 3300400)|330102002100002|1006|农村道路|4|20|80|4|1|4|0|0|100000000" : l);
+            StartContext c;
+            FrmAutoLinkLines frm = OpenScreen<FrmAutoLinkLines>(out c, strDir);
+            Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comboBoxEditLyr").SelectedItem = "线状地物";
+            // 在字段树中勾选连接字段地类编码
+            TreeView tv = Member<TreeView>(Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListAttType"), "m_tv");
+            tv.Nodes.Cast<TreeNode>().Single(n => ((DevExpress.XtraTreeList.Nodes.TreeListNode)n.Tag).GetDisplayText(0) == "地类编码").Checked = true;
+            Assert.Equal(new[] { "提示：连接后，数据不可恢复，是否继续连接", "：线自动连接完成" }, Press(frm, "btnLink_Click", f => DialogResult.Yes));
+            Assert.Equal("地类编码=1006,mpLength=380", Flds("线状地物", "地类编码", "mpLength"));
+        }
+
+        [Fact]
+        public void AttributesAreTakenFromTheLayerAtEachParcelsLabel()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "根据空间位置属性赋值.xml");
+            string strOld = File.Exists(strCfg) ? File.ReadAllText(strCfg) : null;
+            try
+            {
+                StartContext c;
+                FormLayerBetweenAttEva frm = OpenScreen<FormLayerBetweenAttEva>(out c);
+                AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "座落单位名称", "劳动路社区" } });
+                Press(frm, "btnAdd_Click");
+                DataRow dr = Member<DataTable>(frm, "m_dtItems").Rows.Cast<DataRow>().Last();
+                dr["是否赋值"] = true;
+                dr["赋值图层"] = "地类图斑";
+                dr["提取图层"] = "村级调查区";
+                dr["提取规则(字段或表达式)"] = "座落单位名称";
+                Assert.Equal(new[] { "提示：请输入赋值字段！" }, Press(frm, "btnExecute_Click"));
+                dr["赋值字段"] = "座落单位名称";
+                // Label提取：图斑标注点所在的村级调查区的座落单位名称
+                Assert.Equal(new[] { "：赋值完毕！" }, Press(frm, "btnExecute_Click"));
+                Assert.Equal("座落单位名称=柳翠井社区 | 座落单位名称=柳翠井社区 | 座落单位名称=劳动路社区 | 座落单位名称=东坡路社区", Flds("地类图斑", "座落单位名称"));
+            }
+            finally
+            {
+                if (strOld == null)
+                {
+                    File.Delete(strCfg);
+                }
+                else
+                {
+                    File.WriteAllText(strCfg, strOld);
+                }
+            }
+        }
+
+        [Fact]
+        public void MultiPartParcelsAreListed()
+        {
+            // 东坡路社区的图斑为两块
+            StartContext c = NewSample(EditedSample((s, l) => s.StartsWith("类|地类图斑|") && l.StartsWith("POLYGON((500400 3300000,")
+                ? "MULTIPOLYGON(((500400 3300000,500800 3300000,500800 3300100,500400 3300100,500400 3300000)),((500400 3300300,500800 3300300,500800 3300400,500400 3300400,500400 3300300)))" + l.Substring(l.IndexOf('|')) : l));
+            // 没有激活的区图层：提示
+            FrmCmdSearchMutliPoly frm = null;
+            Assert.Equal(new[] { "：没有当前激活图层！" }, Answer(() => { frm = (FrmCmdSearchMutliPoly)SurveyJobs.Create(typeof(FrmCmdSearchMutliPoly), c); frm.Show(); }));
+            frm.Close();
+            // 用户激活地类图斑图层
+            BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Active;
+            frm = OpenScreen<FrmCmdSearchMutliPoly>(c);
+            DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeList1");
+            Assert.Equal("图元(1个)", tree.Columns[0].Caption);
+            Assert.Equal(new object[] { 4L }, tree.Nodes[0].Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.Tag).ToArray());
+        }
+
+        [Fact]
+        public void ExtendedAttributeQueryListsTheParcelsFound()
+        {
+            StartContext c;
+            FormExtendAttByCondition frm = OpenScreen<FormExtendAttByCondition>(out c);
+            MethodInfo query = typeof(FormExtendAttByCondition).GetMethod("ShowExtendAtt", BindingFlags.NonPublic | BindingFlags.Instance);
+            Control txtFilter = Member<Control>(frm, "m_txtFilter");
+            txtFilter.Text = "地类编码='9999'";
+            Assert.Equal(new[] { "：没有满足条件的图元" }, Answer(() => query.Invoke(frm, null)));
+            // 查询耕地：扩展属性浏览窗口列出各图斑的实体号与标识码
+            txtFilter.Text = "地类编码 like '01%'";
+            string strListed = null;
+            Answer(() => query.Invoke(frm, null), f =>
+            {
+                FormExtendAttView view = f as FormExtendAttView;
+                if (view != null)
+                {
+                    strListed = string.Join(" | ", Member<DevExpress.XtraTreeList.TreeList>(view, "treeListAttType").Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>()
+                        .Select(n => n.GetDisplayText(0) + "," + n.GetDisplayText(1)));
+                }
+                return null;
+            });
+            Assert.Equal("1,330102001000001 | 2,330102001000002", strListed);
+        }
+
+        [Fact]
+        public void LandClassPriorityDecidesTheMergeTarget()
+        {
+            StartContext c = NewSample();
+            // 业务库的数据字典中的地类代码（用户的业务库所有，样例中没有）
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db")))
+            {
+                conn.Open();
+                new SQLiteCommand("CREATE TABLE BRIDADOR_DATADICTIONARY (代码类型 TEXT, 代码 TEXT, 代码名称 TEXT, 备注 TEXT)", conn).ExecuteNonQuery();
+                new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY VALUES ('地类代码', '01', '耕地', ''), ('地类代码', '0101', '水田', ''), ('地类代码', '0103', '旱地', '')", conn).ExecuteNonQuery();
+            }
+            FormRegUnion frm = OpenScreen<FormRegUnion>(c);
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
+            Press(frm, "btnSelectLayer_Click", ChooseData(strUrl));
+            Press(frm, "btnSaveAs_Click", ChooseData(strUrl.Replace("/地类图斑", "/合并结果")));
+            foreach (DataRow dr in frm.m_DataTable.Rows)
+            {
+                dr[0] = (string)dr[1] == "座落单位代码";
+            }
+            // 地类优先级窗口：把旱地移到右边（优先）后确定
+            string strPriority = null;
+            Press(frm, "btnDLPriority_Click", f =>
+            {
+                FormDLPriority dlg = f as FormDLPriority;
+                if (dlg == null)
+                {
+                    return null;
+                }
+                TreeView tvLeft = Member<TreeView>(Member<DevExpress.XtraTreeList.TreeList>(dlg, "treeLeft"), "m_tv");
+                tvLeft.SelectedNode = tvLeft.Nodes.Cast<TreeNode>().Single(n => ((DevExpress.XtraTreeList.Nodes.TreeListNode)n.Tag).Tag.ToString() == "0103");
+                Press(dlg, "btnRight_Click");
+                Press(dlg, "btnOk_Click");
+                strPriority = string.Join(">", dlg.m_arrDLPriority);
+                return DialogResult.OK;
+            });
+            Assert.Equal("0103", strPriority);
+            Assert.Equal("0103", Member<Control>(frm, "memDL").Text);
+            Assert.Equal(new[] { "提示：合并后，数据不可恢复，是否继续合并？", "：合并成功" }, Press(frm, "btnUnion_Click", f => DialogResult.Yes));
+            SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl.Replace("/地类图斑", "/合并结果"));
+            // 水田并入优先的旱地，合并后的图斑取旱地的属性
+            Assert.Equal("标识码=330102001000003,地类编码=0702,mpArea=80000 | 标识码=330102002000004,地类编码=0301,mpArea=160000 | 标识码=330102001000002,地类编码=0103,mpArea=80000",
+                SurveyOperJobs.ReadFlds(sfcls, "标识码", "地类编码", "mpArea"));
         }
     }
 }
