@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
             "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
-            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl",
+            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit",
         };
 
         #region 帮助方法
@@ -473,6 +473,28 @@ namespace Bridador.Tests.Survey
             doc.Load(strXml);
             System.Xml.XmlNode item = doc.SelectSingleNode("root/item[@sfcls='" + strLayer + "']");
             Assert.Equal(strSaved, item["position"].InnerText + "|" + item["length"].InnerText + "|" + item["step"].InnerText);
+        }
+
+        [Fact]
+        public void PropertyPanelSavesTheEditedField()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:UcPropertyEdit", out c);
+            Bridador.Survey.UcPropertyEdit ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.UcPropertyEdit>().Single();
+            // 如判绘查询面板交给它地类图斑1的属性行
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            System.Data.DataTable dtAtt = Bridador.BaseGisOper.BaseClsOper.bridadorClsToDataTable(sfcls, new[] { "标识码", "地类名称", "描述说明" });
+            ctrl.SetGridCtrl(dtAtt.Rows[0], 1, sfcls);
+            Button btnSave = Ctl<Button>(ctrl, "simpleBtnSave");
+            // 没有改值：提示不需要保存
+            Assert.Contains("当前数据未做修改，不需要保存!", Answered(btnSave.PerformClick));
+            // 改描述说明（配置中可编辑）与地类名称（不可编辑），保存：只写描述说明
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "gridCtrlProperty").DataSource;
+            dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性"].ToString() == "描述说明")["值"] = "面板中改";
+            dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性"].ToString() == "地类名称")["值"] = "旱地";
+            Assert.Empty(Answered(btnSave.PerformClick));
+            Assert.Equal("面板中改", sfcls.GetAtt(1).GetFldToStr("描述说明"));
+            Assert.Equal("水田", sfcls.GetAtt(1).GetFldToStr("地类名称"));
         }
 
         #endregion
