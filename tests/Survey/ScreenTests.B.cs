@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
             "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
-            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit",
+            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl", "调查控件:UCAttCtrl_DLTB",
         };
 
         #region 帮助方法
@@ -495,6 +495,25 @@ namespace Bridador.Tests.Survey
             Assert.Empty(Answered(btnSave.PerformClick));
             Assert.Equal("面板中改", sfcls.GetAtt(1).GetFldToStr("描述说明"));
             Assert.Equal("水田", sfcls.GetAtt(1).GetFldToStr("地类名称"));
+        }
+
+        [Theory]
+        [InlineData("EntityProUserCtrl")]
+        [InlineData("UCAttCtrl_DLTB")]
+        public void AttControlWritesTheEditedValue(string strCtrl)
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:" + strCtrl, out c);
+            UserControl ctrl = (UserControl)frm.Controls[0];
+            // 如用户在属性表格中改图斑1的描述说明，宿主窗口按“确定”时提交（ModifyAtt）
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
+            DevExpress.XtraGrid.Views.Grid.GridView view = Ctl<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
+            int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
+            view.FocusedRowHandle = n;
+            view.SetRowCellValue(n, "属性值", "控件中改");
+            view.FocusedRowHandle = 0;
+            Assert.True((bool)ctrl.GetType().GetMethod("ModifyAtt").Invoke(ctrl, null));
+            Assert.Equal("控件中改", Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
         }
 
         #endregion

@@ -115,7 +115,8 @@ namespace MapGIS.GeoObjects.Att
         dbRecnum = Long,
         dbFloat = Float,
         dbSingle = Float,
-        USData = Str,
+        /// <summary>用户自定义数据：排在各种存储类型之后（调用者不写此类型起的字段）</summary>
+        USData = 100,
         ftInt = Long,
         ftFloat = Float,
         FieldTypeFlt = Float,
