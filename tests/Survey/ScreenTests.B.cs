@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
             "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
-            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl", "调查控件:UCAttCtrl_DLTB",
+            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl", "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults",
         };
 
         #region 帮助方法
@@ -514,6 +514,29 @@ namespace Bridador.Tests.Survey
             view.FocusedRowHandle = 0;
             Assert.True((bool)ctrl.GetType().GetMethod("ModifyAtt").Invoke(ctrl, null));
             Assert.Equal("控件中改", Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
+        }
+
+        [Fact]
+        public void TopoErrorPanelMergesTheOverlapIntoTheFirstParcel()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:TopoErrorResults", out c);
+            Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
+            // 图斑1伸进图斑2五十米（重叠），本层面不重叠检查的结果交给面板
+            MapGIS.GeoMap.MapLayer lyr = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
+            MapGIS.GeoDataBase.SFeatureCls sfcls = (MapGIS.GeoDataBase.SFeatureCls)lyr.GetData();
+            Assert.True(sfcls.UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
+            ctrl.ListTopoErrors(Bridador.ToolOper.MapGisTopoChecker.GetTopoError(new MapGIS.Analysis.SpatialAnalysis.SPTopologyChecker(), new MapGIS.Analysis.SpatialAnalysis.SPTopologyCheckParameter { Tolerance = 0.0001 },
+                (MapGIS.Analysis.SpatialAnalysis.SPTopologyRuleType)8, sfcls, null), lyr);
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource;
+            Assert.Equal(1, dt.Rows.Count);
+            // 选中这个错误，按“合并到要素1”：重叠部分留给图斑1，从图斑2去掉；错误从列表中移除
+            Ctl<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "gridView1").FocusedRowHandle = 0;
+            Answered(() => ctrl.GetType().GetMethod("barButtonItem_Merge1_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }));
+            Assert.Empty(dt.Rows);
+            Dictionary<string, double> dicArea = AreasB("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
+            Assert.Equal(50000, dicArea["330102001000001"], 3);
+            Assert.Equal(30000, dicArea["330102001000002"], 3);
         }
 
         #endregion
