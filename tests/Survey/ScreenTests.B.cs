@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
             "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
-            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl", "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults",
+            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl", "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
         };
 
         #region 帮助方法
@@ -473,6 +473,33 @@ namespace Bridador.Tests.Survey
             doc.Load(strXml);
             System.Xml.XmlNode item = doc.SelectSingleNode("root/item[@sfcls='" + strLayer + "']");
             Assert.Equal(strSaved, item["position"].InnerText + "|" + item["length"].InnerText + "|" + item["step"].InnerText);
+        }
+
+        [Fact]
+        public void ParcelLabelControlSavesTheAddedFixedText()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:AnnDltbControl", out c);
+            Bridador.Survey.AnnDltbControl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.AnnDltbControl>().Single();
+            // 在“上”下加一个固定值“县”（如用户在输入固定值窗口中填写后按“确定”）
+            DevExpress.XtraTreeList.TreeList tree = Ctl<DevExpress.XtraTreeList.TreeList>(ctrl, "treeList_annText");
+            tree.FocusedNode = tree.Nodes[0];
+            Answered(() => ctrl.GetType().GetMethod("barCheckItem_addVal_CheckedChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }), f =>
+            {
+                AlterActTests.AllControls(f).OfType<TextBox>().First().Text = "县";
+                AlterActTests.AllControls(f).OfType<Button>().First(b => b.Text == "确定").PerformClick();
+                return true;
+            });
+            // 如注记窗口保存设置：地类图斑项下按位置写出各注记成员
+            string strXml = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(strXml, "<root><item name=\"地类图斑\"/></root>");
+            Assert.Contains("设置成功！", Answered(() => ctrl.SaveCfgInfo(strXml, true)));
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(strXml);
+            System.Xml.XmlNodeList lstPos = doc.SelectNodes("root/item[@name='地类图斑']/*");
+            Assert.Equal(4, lstPos.Count);
+            Assert.Equal("县", lstPos[0].SelectSingleNode("member/name").InnerText);
+            Assert.Null(lstPos[1].SelectSingleNode("member"));
         }
 
         [Fact]
