@@ -21,6 +21,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
             "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
+            "调查界面:FrmZDHC",
             "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl", "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
         };
 
@@ -564,6 +565,35 @@ namespace Bridador.Tests.Survey
             Dictionary<string, double> dicArea = AreasB("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
             Assert.Equal(50000, dicArea["330102001000001"], 3);
             Assert.Equal(30000, dicArea["330102001000002"], 3);
+        }
+
+        #endregion
+
+        #region 调查界面
+
+        [Fact]
+        public void KeyParcelWindowCopiesTheTickedLandClasses()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmZDHC", out c);
+            // 没有选路径：提示选择路径
+            Assert.Contains("请选择路径", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
+            // 源为地类图斑，结果存到样例库中的新类；默认勾选的“耕地”类（水田、水浇地、旱地），按“生成”
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            Ctl<Control>(frm, "buttonEdit1").Text = sfcls.URL;
+            string strUrl = sfcls.URL.Substring(0, sfcls.URL.LastIndexOf('/') + 1) + "重点核查图斑";
+            Ctl<Control>(frm, "buttonEdit2").Text = strUrl;
+            Assert.Contains("生成完成", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
+            MapGIS.GeoDataBase.SFeatureCls sfclsResult = new MapGIS.GeoDataBase.SFeatureCls();
+            Assert.True(sfclsResult.Open(strUrl));
+            MapGIS.GeoDataBase.RecordSet rs = sfclsResult.Select(new MapGIS.GeoDataBase.QueryDef());
+            List<string> lst = new List<string>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lst.Add(rs.Att.GetFldToStr("地类编码"));
+            }
+            // 样例四个图斑中的水田与旱地
+            Assert.Equal(new[] { "0101", "0103" }, lst.OrderBy(x => x));
         }
 
         #endregion
