@@ -134,7 +134,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 改图层中图元lOid的属性
         /// </summary>
-        private static void SetAtt(string strLyr, long lOid, Dictionary<string, string> dicVal)
+        internal static void SetAtt(string strLyr, long lOid, Dictionary<string, string> dicVal)
         {
             SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr);
             Record rcd = sfcls.GetAtt(lOid);
@@ -145,7 +145,7 @@ namespace Bridador.Tests.Survey
             Assert.True(sfcls.UpdateAtt(lOid, rcd));
         }
 
-        private static List<Record> Records(string strLyr, string strFilter)
+        internal static List<Record> Records(string strLyr, string strFilter)
         {
             RecordSet rs = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new QueryDef { Filter = strFilter });
             List<Record> lst = new List<Record>();

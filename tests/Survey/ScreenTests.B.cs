@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
             "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
             "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
             "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
-            "调查界面:FrmZDHC",
+            "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm",
             "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl", "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
         };
 
@@ -594,6 +594,47 @@ namespace Bridador.Tests.Survey
             }
             // 样例四个图斑中的水田与旱地
             Assert.Equal(new[] { "0101", "0103" }, lst.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void ParcelNumberWindowRenumbersWithinEachLocatedUnit()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmCreateTbbh", out c);
+            // 图斑编号乱了（2号改成9）；按“生成”：按座落单位代码分组重编，各组从1起
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "图斑编号", "9" } });
+            Answered(() => AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "生成").PerformClick());
+            List<string> lst = AttsB("地类图斑", "座落单位代码", "图斑编号");
+            Assert.Equal(new[] { "330102001001:1", "330102001001:2", "330102001002:1", "330102002001:1" }, lst.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void PlaceNameWindowWritesTheNameOfThePointInsideEachParcel()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmCreateTbdm", out c);
+            Button btn = AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "生成");
+            // 样例没有缺省的地名图层：提示缺少图层
+            Assert.Contains("当前地图中没有'地类图斑'或'地名'图层！", Answered(btn.PerformClick));
+            // 以界址点的界址点号为地名写入描述说明：界址点J1在图斑2、4的角上，J2在图斑3、4的角上，图斑1上没有界址点
+            List<TextBox> lstTxt = AlterActTests.AllControls(frm).OfType<TextBox>().ToList();
+            lstTxt[1].Text = "描述说明";
+            lstTxt[2].Text = "界址点";
+            lstTxt[3].Text = "界址点号";
+            Assert.Contains("已写入3个图斑的地名", Answered(btn.PerformClick));
+            Dictionary<string, string> dic = AttsB("地类图斑", "图斑编号", "描述说明").ToDictionary(x => x.Split(':')[0], x => x.Split(':')[1]);
+            Assert.Equal("", dic["1"]);
+            Assert.Equal("J1", dic["2"]);
+            Assert.Equal("J2", dic["3"]);
+            Assert.NotEqual("", dic["4"]);
+        }
+
+        /// <summary>
+        /// 图层各图元两个字段的值（“值1:值2”）
+        /// </summary>
+        private static List<string> AttsB(string strLyr, string strFld1, string strFld2)
+        {
+            return AlterActTests.Records(strLyr, "").Select(r => r.GetFldToStr(strFld1) + ":" + r.GetFldToStr(strFld2)).ToList();
         }
 
         #endregion
