@@ -17,12 +17,14 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static readonly string[] m_arrScreensB =
         {
-            "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
-            "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
-            "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
-            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
-            "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm",
-            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl", "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
+            "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD",
+            "变更窗口:AttForm_ZD", "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt",
+            "变更窗口:FormGeoUnitFilter", "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
+            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck",
+            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl",
+            "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
+            "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
+            "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea",
         };
 
         #region 帮助方法
@@ -627,6 +629,19 @@ namespace Bridador.Tests.Survey
             Assert.Equal("J1", dic["2"]);
             Assert.Equal("J2", dic["3"]);
             Assert.NotEqual("", dic["4"]);
+        }
+
+        [Fact]
+        public void ParcelAreaWindowRecomputesTheDeductedArea()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmDltbArea", out c);
+            // 图斑2的扣除地类系数为8（百分数）、图斑3为0.05；按“执行”：扣除地类面积=图斑面积×系数，图斑地类面积为其余
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "扣除地类系数", "8" } });
+            AlterActTests.SetAtt("地类图斑", 3, new Dictionary<string, string> { { "扣除地类系数", "0.05" } });
+            Assert.Contains("土地利用面积重算完毕!", Answered(() => Ctl<Button>(frm, "simpleButton_Execute").PerformClick()));
+            Assert.Equal(new[] { "1:0:40000", "2:3200:36800", "3:4000:76000", "4:0:160000" },
+                AlterActTests.Records("地类图斑", "").Select(r => r.GetFldToStr("图斑编号") + ":" + r.GetFldToStr("扣除地类面积") + ":" + r.GetFldToStr("图斑地类面积")).OrderBy(x => x));
         }
 
         /// <summary>
