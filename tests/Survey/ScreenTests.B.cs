@@ -24,7 +24,7 @@ namespace Bridador.Tests.Survey
             "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl",
             "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
             "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
-            "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea",
+            "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
         };
 
         #region 帮助方法
@@ -642,6 +642,28 @@ namespace Bridador.Tests.Survey
             Assert.Contains("土地利用面积重算完毕!", Answered(() => Ctl<Button>(frm, "simpleButton_Execute").PerformClick()));
             Assert.Equal(new[] { "1:0:40000", "2:3200:36800", "3:4000:76000", "4:0:160000" },
                 AlterActTests.Records("地类图斑", "").Select(r => r.GetFldToStr("图斑编号") + ":" + r.GetFldToStr("扣除地类面积") + ":" + r.GetFldToStr("图斑地类面积")).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void SlitWidthWindowSetsTheSnapWidth()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmSetSlitWidth", out c);
+            Control txt = Ctl<Control>(frm, "textEdit1");
+            Button btnOk = Ctl<Button>(frm, "btnOK");
+            // 空的与不大于0的宽度：提示，不改
+            double dOld = Bridador.Survey.FHDMOper.dSlitWidth;
+            txt.Text = "";
+            Assert.Contains("请填写吸附宽度！", Answered(btnOk.PerformClick));
+            txt.Text = "-1";
+            Assert.Contains("请设置正确吸附宽度！", Answered(btnOk.PerformClick));
+            Assert.Equal(dOld, Bridador.Survey.FHDMOper.dSlitWidth);
+            // 填0.5，按“确定”：复合地物的吸附宽度为0.5，窗口关闭
+            txt.Text = "0.5";
+            btnOk.PerformClick();
+            Assert.Equal(0.5, Bridador.Survey.FHDMOper.dSlitWidth);
+            Assert.False(frm.Visible);
+            Bridador.Survey.FHDMOper.dSlitWidth = dOld;
         }
 
         /// <summary>
