@@ -25,6 +25,7 @@ namespace Bridador.Tests.Survey
             "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
             "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
+            "调查界面:FrmUpdateDlmcDlbm",
         };
 
         #region 帮助方法
@@ -50,6 +51,11 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 最近打开的窗口在加载时弹出的提示
+        /// </summary>
+        private static List<string> m_lstOpenShown = new List<string>();
+
+        /// <summary>
         /// 在宿主c中如启动程序打开功能strJob，返回它打开的窗口
         /// </summary>
         private static Form OpenB(string strJob, StartContext c)
@@ -58,8 +64,8 @@ namespace Bridador.Tests.Survey
             object obj = job.Run(c);
             Assert.True(obj is Form, strJob + "：" + obj);
             Form frm = (Form)obj;
-            frm.Show();
-            Application.DoEvents();
+            // 窗口加载时弹出的提示框也按“确定”
+            m_lstOpenShown = Answered(frm.Show);
             return frm;
         }
 
@@ -664,6 +670,43 @@ namespace Bridador.Tests.Survey
             Assert.Equal(0.5, Bridador.Survey.FHDMOper.dSlitWidth);
             Assert.False(frm.Visible);
             Bridador.Survey.FHDMOper.dSlitWidth = dOld;
+        }
+
+        [Fact]
+        public void LandNameWindowFillsNamesFromCodes()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmUpdateDlmcDlbm", out c);
+            Assert.Empty(m_lstOpenShown);
+            Button btnOk = Ctl<Button>(frm, "btnOK");
+            // 没有选要赋值的字段：提示
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLBM").Checked = false;
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = false;
+            Assert.Contains("请选择需要赋值的字段！", Answered(btnOk.PerformClick));
+            // 图斑1的地类名称丢了；选“按编码赋名称”，在数据选择窗口中选地类图斑，按“确定”：名称按数据字典由编码补上
+            AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "地类名称", "" } });
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = true;
+            Answered(() => Ctl<DevExpress.XtraEditors.ButtonEdit>(frm, "buttonEdit1").PerformClick(null), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
+            Assert.Contains("赋值完成！", Answered(btnOk.PerformClick));
+            Assert.Equal(new[] { "0101:水田", "0103:旱地", "0301:乔木林地", "0702:农村宅基地" }, AttsB("地类图斑", "地类编码", "地类名称").OrderBy(x => x));
+        }
+
+        /// <summary>
+        /// 回答数据选择窗口（地理数据库中的类）：如用户填入strUrl，按“确定”；不是数据选择窗口时返回false
+        /// </summary>
+        private static Func<Form, bool> PickGdb(string strUrl)
+        {
+            return frm =>
+            {
+                List<Control> lstCtl = AlterActTests.AllControls(frm).ToList();
+                if (!lstCtl.OfType<ListBox>().Any())
+                {
+                    return false;
+                }
+                lstCtl.OfType<TextBox>().First().Text = strUrl;
+                lstCtl.OfType<Button>().First(b => b.Text == "确定").PerformClick();
+                return true;
+            };
         }
 
         /// <summary>
