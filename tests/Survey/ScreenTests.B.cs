@@ -206,9 +206,14 @@ namespace Bridador.Tests.Survey
         {
             Answered(() => Assert.True(Bridador.DcMainUI.DcPublicUIInvoker.EditRegionTree()), frm =>
             {
-                System.Data.DataTable dt = (System.Data.DataTable)AlterActTests.AllControls(frm).OfType<DataGridView>().First().DataSource;
+                DataGridView grid = AlterActTests.AllControls(frm).OfType<DataGridView>().FirstOrDefault();
+                if (grid == null)
+                {
+                    return false;
+                }
+                System.Data.DataTable dt = (System.Data.DataTable)grid.DataSource;
                 dt.Rows.Clear();
-                foreach (string strLine in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt")).SkipWhile(l => !l.StartsWith("表|BRIDADOR_REGIONINDEX|")).Skip(1).TakeWhile(l => !l.StartsWith("类|")))
+                foreach (string strLine in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt")).SkipWhile(l => !l.StartsWith("表|BRIDADOR_REGIONINDEX|")).Skip(1).TakeWhile(l => !l.StartsWith("类|") && !l.StartsWith("表|")))
                 {
                     dt.Rows.Add(strLine.Split('|')[0], strLine.Split('|')[1], "2023");
                 }
@@ -495,6 +500,10 @@ namespace Bridador.Tests.Survey
             tree.FocusedNode = tree.Nodes[0];
             Answered(() => ctrl.GetType().GetMethod("barCheckItem_addVal_CheckedChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }), f =>
             {
+                if (!(f is Bridador.GisOper.FrmAppendFixedValue))
+                {
+                    return false;
+                }
                 AlterActTests.AllControls(f).OfType<TextBox>().First().Text = "县";
                 AlterActTests.AllControls(f).OfType<Button>().First(b => b.Text == "确定").PerformClick();
                 return true;
