@@ -24,6 +24,7 @@ namespace Bridador.Tests.Survey
             "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl",
             "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
             "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
+            "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
             "调查界面:FrmUpdateDlmcDlbm",
         };
@@ -701,6 +702,20 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 回答窗口：如用户按窗口的“确定”按钮（没有时按默认回答）
+        /// </summary>
+        private static bool PressOk(Form frm)
+        {
+            Button btn = AlterActTests.AllControls(frm).OfType<Button>().FirstOrDefault(b => b.Text == "确定");
+            if (btn == null)
+            {
+                return false;
+            }
+            btn.PerformClick();
+            return true;
+        }
+
+        /// <summary>
         /// 回答数据选择窗口（地理数据库中的类）：如用户填入strUrl，按“确定”；不是数据选择窗口时返回false
         /// </summary>
         private static Func<Form, bool> PickGdb(string strUrl)
@@ -862,6 +877,44 @@ namespace Bridador.Tests.Survey
             Assert.InRange(dicArea["330102001000001"] - 40000, 1700, 1900);
             Assert.Equal(80000, dicArea["330102001000001"] + dicArea["330102001000002"], 3);
             Assert.Equal(80000, dicArea["330102001000003"], 3);
+        }
+
+        [Theory]
+        [InlineData("Lines2RegsTool")]
+        [InlineData("DrawLin2RegTool")]
+        public void LineToRegionToolsBuildRegionsAlongTheDrawnLine(string strTool)
+        {
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = InstallB(strTool, "地类图斑", out c);
+            // 画一条400米长的东西向中线（多线构面在样例图斑以外，双线构面横穿图斑），右键结束（地图控件随右键弹出菜单）
+            List<string> lst = Answered(() =>
+            {
+                double dX0 = strTool == "DrawLin2RegTool" ? 500100 : 501000, dX1 = dX0 + 400;
+                AlterActTests.Click(ctrl, dX0, 3300100, MouseButtons.Left);
+                AlterActTests.Click(ctrl, dX1, 3300100, MouseButtons.Left);
+                AlterActTests.Click(ctrl, dX1, 3300100, MouseButtons.Right);
+                double dx = 0, dy = 0;
+                ctrl.Transformation.LpToDp(dX1, 3300100, ref dx, ref dy);
+                ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
+            }, PressOk);
+            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            List<double> lstNew = lstArea.Where(kv => kv.Key == "").Select(kv => kv.Value).ToList();
+            if (strTool == "Lines2RegsTool")
+            {
+                // 三个面（各宽200米）沿400米的中线，原有图斑不动（屏幕上有像素误差）
+                Assert.Equal(3, lstNew.Count);
+                Assert.All(lstNew, d => Assert.InRange(d, 78000, 82000));
+                Assert.Equal(320000, lstArea.Where(kv => kv.Key != "").Sum(kv => kv.Value), 3);
+            }
+            else
+            {
+                // 宽5米的双线面横穿图斑1、2、4（按“确定”覆盖所列各块）：从图斑中切出，图斑2被切成南北两块，总面积不变
+                Assert.Contains("选择覆盖的图斑", lst);
+                Assert.InRange(lstNew.Sum(), 1900, 2100);
+                Assert.Equal(2, lstArea.Count(kv => kv.Key == "330102001000002"));
+                Assert.Equal(80000, lstArea.Single(kv => kv.Key == "330102001000003").Value, 3);
+                Assert.Equal(320000, lstArea.Sum(kv => kv.Value), 3);
+            }
         }
 
         /// <summary>
