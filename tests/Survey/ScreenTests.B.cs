@@ -26,7 +26,7 @@ namespace Bridador.Tests.Survey
             "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
             "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
-            "调查界面:FrmUpdateDlmcDlbm",
+            "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly",
         };
 
         #region 帮助方法
@@ -699,6 +699,25 @@ namespace Bridador.Tests.Survey
             Answered(() => Ctl<DevExpress.XtraEditors.ButtonEdit>(frm, "buttonEdit1").PerformClick(null), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
             Assert.Contains("赋值完成！", Answered(btnOk.PerformClick));
             Assert.Equal(new[] { "0101:水田", "0103:旱地", "0301:乔木林地", "0702:农村宅基地" }, AttsB("地类图斑", "地类编码", "地类名称").OrderBy(x => x));
+        }
+
+        [Fact]
+        public void MultiPolygonWindowSplitsTheParcelIntoItsParts()
+        {
+            // 没有可编辑的区图层：提示没有激活图层
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmResolveMutliPoly", out c);
+            Assert.Contains("没有当前激活图层！", Answered(() => Ctl<Button>(frm, "btnResolve").PerformClick()));
+            // 图斑4由两块组成，地类图斑可编辑；按“分解”：两块各成一个图斑，属性同原图斑
+            c = FreshHost();
+            Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Editable;
+            Assert.True(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").UpdateGeometry(4, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt(
+                "MULTIPOLYGON(((500400 3300000,500800 3300000,500800 3300100,500400 3300100,500400 3300000)),((500400 3300300,500800 3300300,500800 3300400,500400 3300400,500400 3300300)))")));
+            frm = OpenB("调查界面:FrmResolveMutliPoly", c);
+            Assert.Contains("分解完成！", Answered(() => Ctl<Button>(frm, "btnResolve").PerformClick()));
+            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            Assert.Equal(5, lstArea.Count);
+            Assert.Equal(new[] { 40000.0, 40000.0 }, lstArea.Where(kv => kv.Key == "330102002000004").Select(kv => Math.Round(kv.Value, 3)));
         }
 
         /// <summary>
