@@ -26,7 +26,7 @@ namespace Bridador.Tests.Survey
             "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
             "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
-            "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly",
+            "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea",
         };
 
         #region 帮助方法
@@ -657,6 +657,24 @@ namespace Bridador.Tests.Survey
             AlterActTests.SetAtt("地类图斑", 3, new Dictionary<string, string> { { "扣除地类系数", "0.05" } });
             Assert.Contains("土地利用面积重算完毕!", Answered(() => Ctl<Button>(frm, "simpleButton_Execute").PerformClick()));
             Assert.Equal(new[] { "1:0:40000", "2:3200:36800", "3:4000:76000", "4:0:160000" },
+                AlterActTests.Records("地类图斑", "").Select(r => r.GetFldToStr("图斑编号") + ":" + r.GetFldToStr("扣除地类面积") + ":" + r.GetFldToStr("图斑地类面积")).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void SingleParcelAreaWindowRecomputesOnlyThePickedParcel()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmSingleDltbArea", out c);
+            MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
+            ctrl.Size = new System.Drawing.Size(800, 600);
+            ctrl.Restore();
+            // 图斑2、3都有扣除地类系数；按“执行”后在地图上点选图斑2：只重算图斑2
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "扣除地类系数", "8" } });
+            AlterActTests.SetAtt("地类图斑", 3, new Dictionary<string, string> { { "扣除地类系数", "0.05" } });
+            Ctl<Button>(frm, "simpleButton_Execute").PerformClick();
+            Assert.IsType<Bridador.JxEdit.SelectDataEx>(ctrl.ActiveTool);
+            Assert.Contains("所选图斑相关字段值更新完毕!", Answered(() => AlterActTests.Click(ctrl, 500300, 3300100, MouseButtons.Left)));
+            Assert.Equal(new[] { "1:0:40000", "2:3200:36800", "3:0:80000", "4:0:160000" },
                 AlterActTests.Records("地类图斑", "").Select(r => r.GetFldToStr("图斑编号") + ":" + r.GetFldToStr("扣除地类面积") + ":" + r.GetFldToStr("图斑地类面积")).OrderBy(x => x));
         }
 
