@@ -26,7 +26,7 @@ namespace Bridador.Tests.Survey
             "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
             "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
-            "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea",
+            "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute",
         };
 
         #region 帮助方法
@@ -676,6 +676,25 @@ namespace Bridador.Tests.Survey
             Assert.Contains("所选图斑相关字段值更新完毕!", Answered(() => AlterActTests.Click(ctrl, 500300, 3300100, MouseButtons.Left)));
             Assert.Equal(new[] { "1:0:40000", "2:3200:36800", "3:0:80000", "4:0:160000" },
                 AlterActTests.Records("地类图斑", "").Select(r => r.GetFldToStr("图斑编号") + ":" + r.GetFldToStr("扣除地类面积") + ":" + r.GetFldToStr("图斑地类面积")).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void LayerAttributeWindowAddsPrefixAndSuffix()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:LayerInnerAttribute", out c);
+            // 地类图斑的权属单位名称，“属性值增加前后缀”
+            DevExpress.XtraEditors.ComboBoxEdit cmbLyr = Ctl<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cmb_SelLyr");
+            cmbLyr.SelectedIndex = cmbLyr.Properties.Items.IndexOf("地类图斑");
+            Ctl<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cmb_SelMode").SelectedIndex = 2;
+            Ctl<Control>(frm, "textEdit_Fld").Text = "权属单位名称";
+            Button btnOk = Ctl<Button>(frm, "btn_OK");
+            // 前后缀都没填：提示先设置
+            Assert.Contains("先设置待增加的前缀或后缀的值!", Answered(btnOk.PerformClick));
+            Ctl<Control>(frm, "textEdit_Prefix").Text = "杭州市";
+            Ctl<Control>(frm, "textEdit_Suffix").Text = "居委";
+            Assert.Contains("属性值增加前后缀完毕!", Answered(btnOk.PerformClick));
+            Assert.Equal(new[] { "1:杭州市柳翠井社区居委", "2:杭州市柳翠井社区居委", "3:杭州市劳动路社区居委", "4:杭州市东坡路社区居委" }, AttsB("地类图斑", "图斑编号", "权属单位名称").OrderBy(x => x));
         }
 
         [Fact]
