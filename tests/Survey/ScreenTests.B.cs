@@ -26,7 +26,7 @@ namespace Bridador.Tests.Survey
             "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
             "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
-            "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute",
+            "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
         };
 
         #region 帮助方法
@@ -695,6 +695,35 @@ namespace Bridador.Tests.Survey
             Ctl<Control>(frm, "textEdit_Suffix").Text = "居委";
             Assert.Contains("属性值增加前后缀完毕!", Answered(btnOk.PerformClick));
             Assert.Equal(new[] { "1:杭州市柳翠井社区居委", "2:杭州市柳翠井社区居委", "3:杭州市劳动路社区居委", "4:杭州市东坡路社区居委" }, AttsB("地类图斑", "图斑编号", "权属单位名称").OrderBy(x => x));
+        }
+
+        [Fact]
+        public void RegionUnionWindowMergesNeighboursWithEqualFields()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:RegUnion", out c);
+            Button btnUnion = Ctl<Button>(frm, "sBt_Union");
+            // 没有选数据：提示
+            Assert.Contains("请选择需要合并的数据", Answered(btnUnion.PerformClick));
+            // 在数据选择窗口中选地类图斑，以座落单位代码为相等条件，结果存到样例库中的新类，按“合并”
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            Answered(() => Ctl<Button>(frm, "btonSelectLayer").PerformClick(), PickGdb(sfcls.URL));
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridControl1").DataSource;
+            dt.Rows.Cast<System.Data.DataRow>().Single(r => r["字段名称"].ToString() == "座落单位代码")["设置为相等条件"] = true;
+            string strUrl = sfcls.URL.Substring(0, sfcls.URL.LastIndexOf('/') + 1) + "座落单位合并";
+            Ctl<Control>(frm, "textEdit_SaveSaPath").Text = strUrl;
+            List<string> lst = Answered(btnUnion.PerformClick);
+            MapGIS.GeoDataBase.SFeatureCls sfclsResult = new MapGIS.GeoDataBase.SFeatureCls();
+            Assert.True(sfclsResult.Open(strUrl), string.Join("|", lst));
+            Assert.Contains("合并成功", lst);
+            // 图斑1、2同属柳翠井社区且相邻，合为一块
+            MapGIS.GeoDataBase.RecordSet rs = sfclsResult.Select(new MapGIS.GeoDataBase.QueryDef());
+            List<string> lstReg = new List<string>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lstReg.Add(rs.Att.GetFldToStr("座落单位代码") + ":" + Math.Round(((MapGIS.GeoObjects.Geometry.GeomBase)rs.Geometry).CalArea()));
+            }
+            Assert.Equal(new[] { "330102001001:80000", "330102001002:80000", "330102002001:160000" }, lstReg.OrderBy(x => x));
         }
 
         [Fact]

@@ -104,7 +104,8 @@ namespace MapGIS.GeoMap
             return true;
         }
 
-        public bool IsValid { get { return m_data != null; } }
+        /// <summary>图层有数据；只设了URL时按URL打开（如设URL后即查有效的调用者所期待）</summary>
+        public bool IsValid { get { return m_data != null || ConnectData(); } }
 
         public XClsType ClsType
         {
