@@ -27,6 +27,7 @@ namespace Bridador.Tests.Survey
             "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
             "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
+            "调查界面:FrmStatMpLyrSRef",
         };
 
         #region 帮助方法
@@ -724,6 +725,18 @@ namespace Bridador.Tests.Survey
                 lstReg.Add(rs.Att.GetFldToStr("座落单位代码") + ":" + Math.Round(((MapGIS.GeoObjects.Geometry.GeomBase)rs.Geometry).CalArea()));
             }
             Assert.Equal(new[] { "330102001001:80000", "330102001002:80000", "330102002001:160000" }, lstReg.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void LayerReferenceWindowListsEachLayersReference()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmStatMpLyrSRef", out c);
+            // 按“刷新”：当前地图各图层一行，列出数据范围与空间参考
+            Answered(() => Ctl<Button>(frm, "simpleButtonReflashMap").PerformClick());
+            List<string> lst = ((System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridControlMpLyrSRef").DataSource).Rows.Cast<System.Data.DataRow>().Select(r => string.Join(";", r.ItemArray)).ToList();
+            Assert.Equal(c.App.ActiveMapControl.ActiveMap.LayerCount, lst.Count);
+            Assert.Contains("地类图斑;500000,3300000,500800,3300400;CGCS2000 3度带 120E;", lst);
         }
 
         [Fact]
