@@ -27,7 +27,7 @@ namespace Bridador.Tests.Survey
             "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
             "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
-            "调查界面:FrmStatMpLyrSRef",
+            "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding",
         };
 
         #region 帮助方法
@@ -737,6 +737,32 @@ namespace Bridador.Tests.Survey
             List<string> lst = ((System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridControlMpLyrSRef").DataSource).Rows.Cast<System.Data.DataRow>().Select(r => string.Join(";", r.ItemArray)).ToList();
             Assert.Equal(c.App.ActiveMapControl.ActiveMap.LayerCount, lst.Count);
             Assert.Contains("地类图斑;500000,3300000,500800,3300400;CGCS2000 3度带 120E;", lst);
+        }
+
+        [Fact]
+        public void BuildingMergeWindowTakesTheLayersAndTolerances()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmMergeBuilding", out c);
+            Bridador.Survey.FrmMergeBuilding frmMerge = (Bridador.Survey.FrmMergeBuilding)frm;
+            // 源为地类图斑、结果存居民点合并（在图层下拉框中选）
+            foreach (string strCmb in new[] { "layerSelectComboBoxSrc", "layerSelectComboBoxSave" })
+            {
+                ComboBox cmb = Ctl<ComboBox>(frm, strCmb);
+                cmb.SelectedIndex = cmb.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == (strCmb.EndsWith("Src") ? "地类图斑" : "居民点合并"));
+            }
+            Button btnOk = Ctl<Button>(frm, "btnOK");
+            // 距离容差不是数：提示
+            Ctl<Control>(frm, "textEditDis").Text = "十米";
+            Assert.Contains("请填写距离容差", Answered(btnOk.PerformClick));
+            Ctl<Control>(frm, "textEditDis").Text = "5";
+            Ctl<Control>(frm, "textEditHoleArea").Text = "100";
+            btnOk.PerformClick();
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL, frmMerge.strSrcUrl, true);
+            Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("居民点合并").URL, frmMerge.strSaveUrl, true);
+            Assert.Equal(5, frmMerge.dis);
+            Assert.Equal(100, frmMerge.dHoleArea);
         }
 
         [Fact]
