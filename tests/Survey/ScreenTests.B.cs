@@ -27,7 +27,7 @@ namespace Bridador.Tests.Survey
             "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
             "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
-            "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding",
+            "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding", "调查界面:FrmSetCalAreaPara",
         };
 
         #region 帮助方法
@@ -763,6 +763,38 @@ namespace Bridador.Tests.Survey
             Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("居民点合并").URL, frmMerge.strSaveUrl, true);
             Assert.Equal(5, frmMerge.dis);
             Assert.Equal(100, frmMerge.dHoleArea);
+        }
+
+        [Fact]
+        public void EllipsoidAreaSettingsWindowSavesTheSettings()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmSetCalAreaPara", out c);
+            string strXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "椭球面积计算参数设置.xml");
+            byte[] arrOld = File.Exists(strXml) ? File.ReadAllBytes(strXml) : null;
+            try
+            {
+                // 加密点、最大边长50米，按“确定”：写入椭球面积计算参数设置
+                Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditIsAddDots").Checked = true;
+                Ctl<Control>(frm, "txtMaxLen").Text = "50";
+                Assert.Contains("设置成功！", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(strXml);
+                Assert.Equal("true", doc.DocumentElement.GetAttribute("bIsAddDots"));
+                Assert.Equal("50", doc.DocumentElement.GetAttribute("dMaxLen"));
+            }
+            finally
+            {
+                // 配置文件夹为各测试共用：还原
+                if (arrOld == null)
+                {
+                    File.Delete(strXml);
+                }
+                else
+                {
+                    File.WriteAllBytes(strXml, arrOld);
+                }
+            }
         }
 
         [Fact]
