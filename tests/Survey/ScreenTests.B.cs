@@ -27,7 +27,7 @@ namespace Bridador.Tests.Survey
             "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
             "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
-            "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding", "调查界面:FrmSetCalAreaPara",
+            "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding", "调查界面:FrmSetCalAreaPara", "调查界面:FrmCreateJHTB",
         };
 
         #region 帮助方法
@@ -795,6 +795,31 @@ namespace Bridador.Tests.Survey
                     File.WriteAllBytes(strXml, arrOld);
                 }
             }
+        }
+
+        [Fact]
+        public void SheetIndexWindowTakesTheRangeTargetAndScale()
+        {
+            StartContext c;
+            Bridador.Survey.FrmCreateJHTB frm = (Bridador.Survey.FrmCreateJHTB)OpenB("调查界面:FrmCreateJHTB", out c);
+            Button btnOk = Ctl<Button>(frm, "stbOK");
+            // 范围数据选空：提示
+            Ctl<ComboBox>(frm, "layerSelectComboBoxFirstLayer").Text = "";
+            Assert.Contains("请选择空间数据", Answered(btnOk.PerformClick));
+            Assert.NotEqual(DialogResult.OK, frm.DialogResult);
+            // 范围为县域，存到接合图表，比例尺1:10000（G），按“确定”
+            foreach (string strCmb in new[] { "layerSelectComboBoxFirstLayer", "layerSelectComboBoxDesLayer" })
+            {
+                ComboBox cmb = Ctl<ComboBox>(frm, strCmb);
+                cmb.SelectedIndex = cmb.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == (strCmb.EndsWith("FirstLayer") ? "县域" : "接合图表"));
+            }
+            DevExpress.XtraEditors.ComboBoxEdit cmbScale = Ctl<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comboBoxEdit1");
+            cmbScale.SelectedIndex = cmbScale.Properties.Items.IndexOf("G(1:10000)");
+            btnOk.PerformClick();
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.EndsWith("/县域", frm.m_strUrlRange);
+            Assert.EndsWith("/接合图表", frm.m_strUrlJhtb);
+            Assert.Equal("G", frm.m_strScale);
         }
 
         [Fact]
