@@ -27,7 +27,7 @@ namespace Bridador.Tests.Survey
             "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
             "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
-            "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding", "调查界面:FrmSetCalAreaPara", "调查界面:FrmCreateJHTB",
+            "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding", "调查界面:FrmSetCalAreaPara", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
         };
 
         #region 帮助方法
@@ -820,6 +820,23 @@ namespace Bridador.Tests.Survey
             Assert.EndsWith("/县域", frm.m_strUrlRange);
             Assert.EndsWith("/接合图表", frm.m_strUrlJhtb);
             Assert.Equal("G", frm.m_strScale);
+        }
+
+        [Fact]
+        public void CoalExtractWindowTakesTheRangeAndSavesIntoTheSubsidenceLayer()
+        {
+            StartContext c;
+            Bridador.Survey.FrmExtractCoal frm = (Bridador.Survey.FrmExtractCoal)OpenB("调查界面:FrmExtractCoal", out c);
+            Button btnOk = Ctl<Button>(frm, "smbtnConfrim");
+            // 没有选提取范围：提示
+            Assert.Contains("请选择提范围", Answered(btnOk.PerformClick));
+            // 以开发园区为范围，从地类图斑按缺省的“裁剪”提取，存到同库的采煤塌陷地
+            ComboBox cmbRange = Ctl<ComboBox>(frm, "layerSelectComboBoxRange");
+            cmbRange.SelectedIndex = cmbRange.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "开发园区");
+            btnOk.PerformClick();
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.Equal("裁剪|开发园区|地类图斑", frm.m_strMode + "|" + frm.m_strRange + "|" + frm.m_strLayer);
+            Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.URL + "/sfcls/采煤塌陷地", frm.m_strUrl);
         }
 
         [Fact]
