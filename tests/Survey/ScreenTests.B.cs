@@ -28,6 +28,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
             "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
             "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding", "调查界面:FrmSetCalAreaPara", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
+            "调查界面:FrmExportDb", "调查界面:FrmDltbKzArea",
         };
 
         #region 帮助方法
@@ -837,6 +838,56 @@ namespace Bridador.Tests.Survey
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             Assert.Equal("裁剪|开发园区|地类图斑", frm.m_strMode + "|" + frm.m_strRange + "|" + frm.m_strLayer);
             Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.URL + "/sfcls/采煤塌陷地", frm.m_strUrl);
+        }
+
+        [Fact]
+        public void ControlAreaWindowBalancesTheParcelsToTheControlArea()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmDltbKzArea", out c);
+            Assert.Equal("320000", Ctl<Control>(frm, "lblTbmj").Text);
+            Button btnOk = Ctl<Button>(frm, "btnOK");
+            Control txt = Ctl<Control>(frm, "txtGjKzmj");
+            // 控制面积没填与已平：提示，不调
+            txt.Text = "";
+            Assert.Contains("您输入的国家下发控制面积可能存在错误！", Answered(btnOk.PerformClick));
+            txt.Text = "320000";
+            Assert.Contains("输入的控制面积与地类图斑的图斑面积已平！", Answered(btnOk.PerformClick));
+            // 国家下发控制面积比图斑面积之和多50平方米：按“确定”，各图斑分摊，图斑面积之和等于控制面积
+            txt.Text = "320050";
+            Assert.Contains("调平完成！", Answered(btnOk.PerformClick));
+            Assert.Equal(320050, AlterActTests.Records("地类图斑", "").Sum(r => Convert.ToDouble(r.get_FldVal("图斑面积"))), 2);
+        }
+
+        [Fact]
+        public void DbExportWindowWritesThePickedClassIntoTheDbFile()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmExportDb", out c);
+            Button btnSave = Ctl<Button>(frm, "simpleBtnSave");
+            // 没有选要导出的类：提示
+            Assert.Contains("当前未选择任何待导出的简单要素类!", Answered(btnSave.PerformClick));
+            // 在数据选择窗口中选地类图斑，指定db文件，按“确定”
+            Answered(() => Raise(Ctl<Control>(frm, "btnSelectSfcls"), "Click", EventArgs.Empty), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
+            string strDb = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
+            Ctl<Control>(frm, "btnEditSelectSavePath").Text = strDb;
+            List<string> lst = Answered(btnSave.PerformClick);
+            Assert.True(File.Exists(strDb), string.Join("|", lst));
+            // db中有地类图斑表，每个图斑一行，属性照抄，图形为WKT（TBFW）
+            List<string> lstRow = new List<string>();
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection("Data Source=" + strDb))
+            {
+                conn.Open();
+                using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand("SELECT 标识码, TBFW FROM 地类图斑", conn))
+                using (System.Data.SQLite.SQLiteDataReader reader = cmd.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        lstRow.Add(reader.GetString(0) + ":" + reader.GetString(1).Substring(0, 7));
+                    }
+                }
+            }
+            Assert.Equal(new[] { "330102001000001:POLYGON", "330102001000002:POLYGON", "330102001000003:POLYGON", "330102002000004:POLYGON" }, lstRow.OrderBy(x => x));
         }
 
         [Fact]
