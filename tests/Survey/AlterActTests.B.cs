@@ -147,7 +147,7 @@ namespace Bridador.Tests.Survey
             Assert.True(sfcls.UpdateAtt(lOid, rcd));
         }
 
-        private static List<Record> Records(string strLyr, string strFilter)
+        internal static List<Record> Records(string strLyr, string strFilter)
         {
             RecordSet rs = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new QueryDef { Filter = strFilter });
             List<Record> lst = new List<Record>();

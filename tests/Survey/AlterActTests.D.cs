@@ -41,7 +41,7 @@ namespace Bridador.Tests.Survey
                 using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(BaseGlobalOper.bridadorGetCurConnectionStr(null)))
                 {
                     conn.Open();
-                    new System.Data.SQLite.SQLiteCommand("create table BRIDADOR_DATADICTIONARY (代码类型 text, 代码 text, 代码名称 text); insert into BRIDADOR_DATADICTIONARY values ('地类代码', '0101', '水田'), ('行政代码', '330102001001', '柳翠井社区')", conn).ExecuteNonQuery();
+                    new System.Data.SQLite.SQLiteCommand("insert into BRIDADOR_DATADICTIONARY values ('行政代码', '330102001001', '柳翠井社区')", conn).ExecuteNonQuery();
                 }
             };
             // 如用户：在选择文件的窗口中填入要导入的类

@@ -326,11 +326,11 @@ namespace Bridador.Tests.Survey
             StartContext c;
             FormAssignKCDLInfo frm = OpenScreen<FormAssignKCDLInfo>(out c);
             frm.Close();
-            // 业务库的数据字典中坡度级别的备注为“梯田系数,坡地系数”（用户的业务库所有，样例中没有）
+            // 业务库的数据字典中坡度级别的备注为“梯田系数,坡地系数”（用户的业务库所有，样例中只有地类代码）
             using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db")))
             {
                 conn.Open();
-                new SQLiteCommand("CREATE TABLE BRIDADOR_DATADICTIONARY (代码类型 TEXT, 代码 TEXT, 代码名称 TEXT, 备注 TEXT)", conn).ExecuteNonQuery();
+                new SQLiteCommand("ALTER TABLE BRIDADOR_DATADICTIONARY ADD COLUMN 备注 TEXT", conn).ExecuteNonQuery();
                 new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY VALUES ('坡度级别', '1', '≤2°', '0,0'), ('坡度级别', '2', '2°～6°', '0.05,0.12')", conn).ExecuteNonQuery();
             }
             AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "PD" } });
@@ -698,12 +698,12 @@ namespace Bridador.Tests.Survey
         public void LandClassPriorityDecidesTheMergeTarget()
         {
             StartContext c = NewSample();
-            // 业务库的数据字典中的地类代码（用户的业务库所有，样例中没有）
+            // 业务库的数据字典中的一级地类代码（用户的业务库所有，样例中只有二级）
             using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db")))
             {
                 conn.Open();
-                new SQLiteCommand("CREATE TABLE BRIDADOR_DATADICTIONARY (代码类型 TEXT, 代码 TEXT, 代码名称 TEXT, 备注 TEXT)", conn).ExecuteNonQuery();
-                new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY VALUES ('地类代码', '01', '耕地', ''), ('地类代码', '0101', '水田', ''), ('地类代码', '0103', '旱地', '')", conn).ExecuteNonQuery();
+                new SQLiteCommand("ALTER TABLE BRIDADOR_DATADICTIONARY ADD COLUMN 备注 TEXT", conn).ExecuteNonQuery();
+                new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY VALUES ('地类代码', '01', '耕地', '')", conn).ExecuteNonQuery();
             }
             FormRegUnion frm = OpenScreen<FormRegUnion>(c);
             string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;

@@ -17,11 +17,18 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static readonly string[] m_arrScreensB =
         {
-            "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
-            "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
-            "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
-            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
-            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl",
+            "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD",
+            "变更窗口:AttForm_ZD", "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt",
+            "变更窗口:FormGeoUnitFilter", "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
+            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck",
+            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl",
+            "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
+            "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
+            "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
+            "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
+            "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
+            "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding", "调查界面:FrmSetCalAreaPara", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
+            "调查界面:FrmExportDb", "调查界面:FrmDltbKzArea",
         };
 
         #region 帮助方法
@@ -47,6 +54,11 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 最近打开的窗口在加载时弹出的提示
+        /// </summary>
+        private static List<string> m_lstOpenShown = new List<string>();
+
+        /// <summary>
         /// 在宿主c中如启动程序打开功能strJob，返回它打开的窗口
         /// </summary>
         private static Form OpenB(string strJob, StartContext c)
@@ -55,8 +67,8 @@ namespace Bridador.Tests.Survey
             object obj = job.Run(c);
             Assert.True(obj is Form, strJob + "：" + obj);
             Form frm = (Form)obj;
-            frm.Show();
-            Application.DoEvents();
+            // 窗口加载时弹出的提示框也按“确定”
+            m_lstOpenShown = Answered(frm.Show);
             return frm;
         }
 
@@ -197,9 +209,14 @@ namespace Bridador.Tests.Survey
         {
             Answered(() => Assert.True(Bridador.DcMainUI.DcPublicUIInvoker.EditRegionTree()), frm =>
             {
-                System.Data.DataTable dt = (System.Data.DataTable)AlterActTests.AllControls(frm).OfType<DataGridView>().First().DataSource;
+                DataGridView grid = AlterActTests.AllControls(frm).OfType<DataGridView>().FirstOrDefault();
+                if (grid == null)
+                {
+                    return false;
+                }
+                System.Data.DataTable dt = (System.Data.DataTable)grid.DataSource;
                 dt.Rows.Clear();
-                foreach (string strLine in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt")).SkipWhile(l => !l.StartsWith("表|BRIDADOR_REGIONINDEX|")).Skip(1).TakeWhile(l => !l.StartsWith("类|")))
+                foreach (string strLine in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt")).SkipWhile(l => !l.StartsWith("表|BRIDADOR_REGIONINDEX|")).Skip(1).TakeWhile(l => !l.StartsWith("类|") && !l.StartsWith("表|")))
                 {
                     dt.Rows.Add(strLine.Split('|')[0], strLine.Split('|')[1], "2023");
                 }
@@ -475,6 +492,504 @@ namespace Bridador.Tests.Survey
             Assert.Equal(strSaved, item["position"].InnerText + "|" + item["length"].InnerText + "|" + item["step"].InnerText);
         }
 
+        [Fact]
+        public void ParcelLabelControlSavesTheAddedFixedText()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:AnnDltbControl", out c);
+            Bridador.Survey.AnnDltbControl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.AnnDltbControl>().Single();
+            // 在“上”下加一个固定值“县”（如用户在输入固定值窗口中填写后按“确定”）
+            DevExpress.XtraTreeList.TreeList tree = Ctl<DevExpress.XtraTreeList.TreeList>(ctrl, "treeList_annText");
+            tree.FocusedNode = tree.Nodes[0];
+            Answered(() => ctrl.GetType().GetMethod("barCheckItem_addVal_CheckedChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }), f =>
+            {
+                if (!(f is Bridador.GisOper.FrmAppendFixedValue))
+                {
+                    return false;
+                }
+                AlterActTests.AllControls(f).OfType<TextBox>().First().Text = "县";
+                AlterActTests.AllControls(f).OfType<Button>().First(b => b.Text == "确定").PerformClick();
+                return true;
+            });
+            // 如注记窗口保存设置：地类图斑项下按位置写出各注记成员
+            string strXml = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(strXml, "<root><item name=\"地类图斑\"/></root>");
+            Assert.Contains("设置成功！", Answered(() => ctrl.SaveCfgInfo(strXml, true)));
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(strXml);
+            System.Xml.XmlNodeList lstPos = doc.SelectNodes("root/item[@name='地类图斑']/*");
+            Assert.Equal(4, lstPos.Count);
+            Assert.Equal("县", lstPos[0].SelectSingleNode("member/name").InnerText);
+            Assert.Null(lstPos[1].SelectSingleNode("member"));
+        }
+
+        [Fact]
+        public void PropertyPanelSavesTheEditedField()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:UcPropertyEdit", out c);
+            Bridador.Survey.UcPropertyEdit ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.UcPropertyEdit>().Single();
+            // 如判绘查询面板交给它地类图斑1的属性行
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            System.Data.DataTable dtAtt = Bridador.BaseGisOper.BaseClsOper.bridadorClsToDataTable(sfcls, new[] { "标识码", "地类名称", "描述说明" });
+            ctrl.SetGridCtrl(dtAtt.Rows[0], 1, sfcls);
+            Button btnSave = Ctl<Button>(ctrl, "simpleBtnSave");
+            // 没有改值：提示不需要保存
+            Assert.Contains("当前数据未做修改，不需要保存!", Answered(btnSave.PerformClick));
+            // 改描述说明（配置中可编辑）与地类名称（不可编辑），保存：只写描述说明
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "gridCtrlProperty").DataSource;
+            dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性"].ToString() == "描述说明")["值"] = "面板中改";
+            dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性"].ToString() == "地类名称")["值"] = "旱地";
+            Assert.Empty(Answered(btnSave.PerformClick));
+            Assert.Equal("面板中改", sfcls.GetAtt(1).GetFldToStr("描述说明"));
+            Assert.Equal("水田", sfcls.GetAtt(1).GetFldToStr("地类名称"));
+        }
+
+        [Theory]
+        [InlineData("EntityProUserCtrl")]
+        [InlineData("UCAttCtrl_DLTB")]
+        public void AttControlWritesTheEditedValue(string strCtrl)
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:" + strCtrl, out c);
+            UserControl ctrl = (UserControl)frm.Controls[0];
+            // 如用户在属性表格中改图斑1的描述说明，宿主窗口按“确定”时提交（ModifyAtt）
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
+            DevExpress.XtraGrid.Views.Grid.GridView view = Ctl<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
+            int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
+            view.FocusedRowHandle = n;
+            view.SetRowCellValue(n, "属性值", "控件中改");
+            view.FocusedRowHandle = 0;
+            Assert.True((bool)ctrl.GetType().GetMethod("ModifyAtt").Invoke(ctrl, null));
+            Assert.Equal("控件中改", Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
+        }
+
+        [Fact]
+        public void TopoErrorPanelMergesTheOverlapIntoTheFirstParcel()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:TopoErrorResults", out c);
+            Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
+            // 图斑1伸进图斑2五十米（重叠），本层面不重叠检查的结果交给面板
+            MapGIS.GeoMap.MapLayer lyr = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
+            MapGIS.GeoDataBase.SFeatureCls sfcls = (MapGIS.GeoDataBase.SFeatureCls)lyr.GetData();
+            Assert.True(sfcls.UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
+            ctrl.ListTopoErrors(Bridador.ToolOper.MapGisTopoChecker.GetTopoError(new MapGIS.Analysis.SpatialAnalysis.SPTopologyChecker(), new MapGIS.Analysis.SpatialAnalysis.SPTopologyCheckParameter { Tolerance = 0.0001 },
+                (MapGIS.Analysis.SpatialAnalysis.SPTopologyRuleType)8, sfcls, null), lyr);
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource;
+            Assert.Equal(1, dt.Rows.Count);
+            // 选中这个错误，按“合并到要素1”：重叠部分留给图斑1，从图斑2去掉；错误从列表中移除
+            Ctl<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "gridView1").FocusedRowHandle = 0;
+            Answered(() => ctrl.GetType().GetMethod("barButtonItem_Merge1_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }));
+            Assert.Empty(dt.Rows);
+            Dictionary<string, double> dicArea = AreasB("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
+            Assert.Equal(50000, dicArea["330102001000001"], 3);
+            Assert.Equal(30000, dicArea["330102001000002"], 3);
+        }
+
+        #endregion
+
+        #region 调查界面
+
+        [Fact]
+        public void KeyParcelWindowCopiesTheTickedLandClasses()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmZDHC", out c);
+            // 没有选路径：提示选择路径
+            Assert.Contains("请选择路径", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
+            // 源为地类图斑，结果存到样例库中的新类；默认勾选的“耕地”类（水田、水浇地、旱地），按“生成”
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            Ctl<Control>(frm, "buttonEdit1").Text = sfcls.URL;
+            string strUrl = sfcls.URL.Substring(0, sfcls.URL.LastIndexOf('/') + 1) + "重点核查图斑";
+            Ctl<Control>(frm, "buttonEdit2").Text = strUrl;
+            Assert.Contains("生成完成", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
+            MapGIS.GeoDataBase.SFeatureCls sfclsResult = new MapGIS.GeoDataBase.SFeatureCls();
+            Assert.True(sfclsResult.Open(strUrl));
+            MapGIS.GeoDataBase.RecordSet rs = sfclsResult.Select(new MapGIS.GeoDataBase.QueryDef());
+            List<string> lst = new List<string>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lst.Add(rs.Att.GetFldToStr("地类编码"));
+            }
+            // 样例四个图斑中的水田与旱地
+            Assert.Equal(new[] { "0101", "0103" }, lst.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void ParcelNumberWindowRenumbersWithinEachLocatedUnit()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmCreateTbbh", out c);
+            // 图斑编号乱了（2号改成9）；按“生成”：按座落单位代码分组重编，各组从1起
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "图斑编号", "9" } });
+            Answered(() => AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "生成").PerformClick());
+            List<string> lst = AttsB("地类图斑", "座落单位代码", "图斑编号");
+            Assert.Equal(new[] { "330102001001:1", "330102001001:2", "330102001002:1", "330102002001:1" }, lst.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void PlaceNameWindowWritesTheNameOfThePointInsideEachParcel()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmCreateTbdm", out c);
+            Button btn = AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "生成");
+            // 样例没有缺省的地名图层：提示缺少图层
+            Assert.Contains("当前地图中没有'地类图斑'或'地名'图层！", Answered(btn.PerformClick));
+            // 以界址点的界址点号为地名写入描述说明：界址点J1在图斑2、4的角上，J2在图斑3、4的角上，图斑1上没有界址点
+            List<TextBox> lstTxt = AlterActTests.AllControls(frm).OfType<TextBox>().ToList();
+            lstTxt[1].Text = "描述说明";
+            lstTxt[2].Text = "界址点";
+            lstTxt[3].Text = "界址点号";
+            Assert.Contains("已写入3个图斑的地名", Answered(btn.PerformClick));
+            Dictionary<string, string> dic = AttsB("地类图斑", "图斑编号", "描述说明").ToDictionary(x => x.Split(':')[0], x => x.Split(':')[1]);
+            Assert.Equal("", dic["1"]);
+            Assert.Equal("J1", dic["2"]);
+            Assert.Equal("J2", dic["3"]);
+            Assert.NotEqual("", dic["4"]);
+        }
+
+        [Fact]
+        public void ParcelAreaWindowRecomputesTheDeductedArea()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmDltbArea", out c);
+            // 图斑2的扣除地类系数为8（百分数）、图斑3为0.05；按“执行”：扣除地类面积=图斑面积×系数，图斑地类面积为其余
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "扣除地类系数", "8" } });
+            AlterActTests.SetAtt("地类图斑", 3, new Dictionary<string, string> { { "扣除地类系数", "0.05" } });
+            Assert.Contains("土地利用面积重算完毕!", Answered(() => Ctl<Button>(frm, "simpleButton_Execute").PerformClick()));
+            Assert.Equal(new[] { "1:0:40000", "2:3200:36800", "3:4000:76000", "4:0:160000" },
+                AlterActTests.Records("地类图斑", "").Select(r => r.GetFldToStr("图斑编号") + ":" + r.GetFldToStr("扣除地类面积") + ":" + r.GetFldToStr("图斑地类面积")).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void SingleParcelAreaWindowRecomputesOnlyThePickedParcel()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmSingleDltbArea", out c);
+            MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
+            ctrl.Size = new System.Drawing.Size(800, 600);
+            ctrl.Restore();
+            // 图斑2、3都有扣除地类系数；按“执行”后在地图上点选图斑2：只重算图斑2
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "扣除地类系数", "8" } });
+            AlterActTests.SetAtt("地类图斑", 3, new Dictionary<string, string> { { "扣除地类系数", "0.05" } });
+            Ctl<Button>(frm, "simpleButton_Execute").PerformClick();
+            Assert.IsType<Bridador.JxEdit.SelectDataEx>(ctrl.ActiveTool);
+            Assert.Contains("所选图斑相关字段值更新完毕!", Answered(() => AlterActTests.Click(ctrl, 500300, 3300100, MouseButtons.Left)));
+            Assert.Equal(new[] { "1:0:40000", "2:3200:36800", "3:0:80000", "4:0:160000" },
+                AlterActTests.Records("地类图斑", "").Select(r => r.GetFldToStr("图斑编号") + ":" + r.GetFldToStr("扣除地类面积") + ":" + r.GetFldToStr("图斑地类面积")).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void LayerAttributeWindowAddsPrefixAndSuffix()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:LayerInnerAttribute", out c);
+            // 地类图斑的权属单位名称，“属性值增加前后缀”
+            DevExpress.XtraEditors.ComboBoxEdit cmbLyr = Ctl<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cmb_SelLyr");
+            cmbLyr.SelectedIndex = cmbLyr.Properties.Items.IndexOf("地类图斑");
+            Ctl<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cmb_SelMode").SelectedIndex = 2;
+            Ctl<Control>(frm, "textEdit_Fld").Text = "权属单位名称";
+            Button btnOk = Ctl<Button>(frm, "btn_OK");
+            // 前后缀都没填：提示先设置
+            Assert.Contains("先设置待增加的前缀或后缀的值!", Answered(btnOk.PerformClick));
+            Ctl<Control>(frm, "textEdit_Prefix").Text = "杭州市";
+            Ctl<Control>(frm, "textEdit_Suffix").Text = "居委";
+            Assert.Contains("属性值增加前后缀完毕!", Answered(btnOk.PerformClick));
+            Assert.Equal(new[] { "1:杭州市柳翠井社区居委", "2:杭州市柳翠井社区居委", "3:杭州市劳动路社区居委", "4:杭州市东坡路社区居委" }, AttsB("地类图斑", "图斑编号", "权属单位名称").OrderBy(x => x));
+        }
+
+        [Fact]
+        public void RegionUnionWindowMergesNeighboursWithEqualFields()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:RegUnion", out c);
+            Button btnUnion = Ctl<Button>(frm, "sBt_Union");
+            // 没有选数据：提示
+            Assert.Contains("请选择需要合并的数据", Answered(btnUnion.PerformClick));
+            // 在数据选择窗口中选地类图斑，以座落单位代码为相等条件，结果存到样例库中的新类，按“合并”
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            Answered(() => Ctl<Button>(frm, "btonSelectLayer").PerformClick(), PickGdb(sfcls.URL));
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridControl1").DataSource;
+            dt.Rows.Cast<System.Data.DataRow>().Single(r => r["字段名称"].ToString() == "座落单位代码")["设置为相等条件"] = true;
+            string strUrl = sfcls.URL.Substring(0, sfcls.URL.LastIndexOf('/') + 1) + "座落单位合并";
+            Ctl<Control>(frm, "textEdit_SaveSaPath").Text = strUrl;
+            List<string> lst = Answered(btnUnion.PerformClick);
+            MapGIS.GeoDataBase.SFeatureCls sfclsResult = new MapGIS.GeoDataBase.SFeatureCls();
+            Assert.True(sfclsResult.Open(strUrl), string.Join("|", lst));
+            Assert.Contains("合并成功", lst);
+            // 图斑1、2同属柳翠井社区且相邻，合为一块
+            MapGIS.GeoDataBase.RecordSet rs = sfclsResult.Select(new MapGIS.GeoDataBase.QueryDef());
+            List<string> lstReg = new List<string>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lstReg.Add(rs.Att.GetFldToStr("座落单位代码") + ":" + Math.Round(((MapGIS.GeoObjects.Geometry.GeomBase)rs.Geometry).CalArea()));
+            }
+            Assert.Equal(new[] { "330102001001:80000", "330102001002:80000", "330102002001:160000" }, lstReg.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void LayerReferenceWindowListsEachLayersReference()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmStatMpLyrSRef", out c);
+            // 按“刷新”：当前地图各图层一行，列出数据范围与空间参考
+            Answered(() => Ctl<Button>(frm, "simpleButtonReflashMap").PerformClick());
+            List<string> lst = ((System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridControlMpLyrSRef").DataSource).Rows.Cast<System.Data.DataRow>().Select(r => string.Join(";", r.ItemArray)).ToList();
+            Assert.Equal(c.App.ActiveMapControl.ActiveMap.LayerCount, lst.Count);
+            Assert.Contains("地类图斑;500000,3300000,500800,3300400;CGCS2000 3度带 120E;", lst);
+        }
+
+        [Fact]
+        public void BuildingMergeWindowTakesTheLayersAndTolerances()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmMergeBuilding", out c);
+            Bridador.Survey.FrmMergeBuilding frmMerge = (Bridador.Survey.FrmMergeBuilding)frm;
+            // 源为地类图斑、结果存居民点合并（在图层下拉框中选）
+            foreach (string strCmb in new[] { "layerSelectComboBoxSrc", "layerSelectComboBoxSave" })
+            {
+                ComboBox cmb = Ctl<ComboBox>(frm, strCmb);
+                cmb.SelectedIndex = cmb.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == (strCmb.EndsWith("Src") ? "地类图斑" : "居民点合并"));
+            }
+            Button btnOk = Ctl<Button>(frm, "btnOK");
+            // 距离容差不是数：提示
+            Ctl<Control>(frm, "textEditDis").Text = "十米";
+            Assert.Contains("请填写距离容差", Answered(btnOk.PerformClick));
+            Ctl<Control>(frm, "textEditDis").Text = "5";
+            Ctl<Control>(frm, "textEditHoleArea").Text = "100";
+            btnOk.PerformClick();
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL, frmMerge.strSrcUrl, true);
+            Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("居民点合并").URL, frmMerge.strSaveUrl, true);
+            Assert.Equal(5, frmMerge.dis);
+            Assert.Equal(100, frmMerge.dHoleArea);
+        }
+
+        [Fact]
+        public void EllipsoidAreaSettingsWindowSavesTheSettings()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmSetCalAreaPara", out c);
+            string strXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "椭球面积计算参数设置.xml");
+            byte[] arrOld = File.Exists(strXml) ? File.ReadAllBytes(strXml) : null;
+            try
+            {
+                // 加密点、最大边长50米，按“确定”：写入椭球面积计算参数设置
+                Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditIsAddDots").Checked = true;
+                Ctl<Control>(frm, "txtMaxLen").Text = "50";
+                Assert.Contains("设置成功！", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(strXml);
+                Assert.Equal("true", doc.DocumentElement.GetAttribute("bIsAddDots"));
+                Assert.Equal("50", doc.DocumentElement.GetAttribute("dMaxLen"));
+            }
+            finally
+            {
+                // 配置文件夹为各测试共用：还原
+                if (arrOld == null)
+                {
+                    File.Delete(strXml);
+                }
+                else
+                {
+                    File.WriteAllBytes(strXml, arrOld);
+                }
+            }
+        }
+
+        [Fact]
+        public void SheetIndexWindowTakesTheRangeTargetAndScale()
+        {
+            StartContext c;
+            Bridador.Survey.FrmCreateJHTB frm = (Bridador.Survey.FrmCreateJHTB)OpenB("调查界面:FrmCreateJHTB", out c);
+            Button btnOk = Ctl<Button>(frm, "stbOK");
+            // 范围数据选空：提示
+            Ctl<ComboBox>(frm, "layerSelectComboBoxFirstLayer").Text = "";
+            Assert.Contains("请选择空间数据", Answered(btnOk.PerformClick));
+            Assert.NotEqual(DialogResult.OK, frm.DialogResult);
+            // 范围为县域，存到接合图表，比例尺1:10000（G），按“确定”
+            foreach (string strCmb in new[] { "layerSelectComboBoxFirstLayer", "layerSelectComboBoxDesLayer" })
+            {
+                ComboBox cmb = Ctl<ComboBox>(frm, strCmb);
+                cmb.SelectedIndex = cmb.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == (strCmb.EndsWith("FirstLayer") ? "县域" : "接合图表"));
+            }
+            DevExpress.XtraEditors.ComboBoxEdit cmbScale = Ctl<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comboBoxEdit1");
+            cmbScale.SelectedIndex = cmbScale.Properties.Items.IndexOf("G(1:10000)");
+            btnOk.PerformClick();
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.EndsWith("/县域", frm.m_strUrlRange);
+            Assert.EndsWith("/接合图表", frm.m_strUrlJhtb);
+            Assert.Equal("G", frm.m_strScale);
+        }
+
+        [Fact]
+        public void CoalExtractWindowTakesTheRangeAndSavesIntoTheSubsidenceLayer()
+        {
+            StartContext c;
+            Bridador.Survey.FrmExtractCoal frm = (Bridador.Survey.FrmExtractCoal)OpenB("调查界面:FrmExtractCoal", out c);
+            Button btnOk = Ctl<Button>(frm, "smbtnConfrim");
+            // 没有选提取范围：提示
+            Assert.Contains("请选择提范围", Answered(btnOk.PerformClick));
+            // 以开发园区为范围，从地类图斑按缺省的“裁剪”提取，存到同库的采煤塌陷地
+            ComboBox cmbRange = Ctl<ComboBox>(frm, "layerSelectComboBoxRange");
+            cmbRange.SelectedIndex = cmbRange.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "开发园区");
+            btnOk.PerformClick();
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.Equal("裁剪|开发园区|地类图斑", frm.m_strMode + "|" + frm.m_strRange + "|" + frm.m_strLayer);
+            Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.URL + "/sfcls/采煤塌陷地", frm.m_strUrl);
+        }
+
+        [Fact]
+        public void ControlAreaWindowBalancesTheParcelsToTheControlArea()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmDltbKzArea", out c);
+            Assert.Equal("320000", Ctl<Control>(frm, "lblTbmj").Text);
+            Button btnOk = Ctl<Button>(frm, "btnOK");
+            Control txt = Ctl<Control>(frm, "txtGjKzmj");
+            // 控制面积没填与已平：提示，不调
+            txt.Text = "";
+            Assert.Contains("您输入的国家下发控制面积可能存在错误！", Answered(btnOk.PerformClick));
+            txt.Text = "320000";
+            Assert.Contains("输入的控制面积与地类图斑的图斑面积已平！", Answered(btnOk.PerformClick));
+            // 国家下发控制面积比图斑面积之和多50平方米：按“确定”，各图斑分摊，图斑面积之和等于控制面积
+            txt.Text = "320050";
+            Assert.Contains("调平完成！", Answered(btnOk.PerformClick));
+            Assert.Equal(320050, AlterActTests.Records("地类图斑", "").Sum(r => Convert.ToDouble(r.get_FldVal("图斑面积"))), 2);
+        }
+
+        [Fact]
+        public void DbExportWindowWritesThePickedClassIntoTheDbFile()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmExportDb", out c);
+            Button btnSave = Ctl<Button>(frm, "simpleBtnSave");
+            // 没有选要导出的类：提示
+            Assert.Contains("当前未选择任何待导出的简单要素类!", Answered(btnSave.PerformClick));
+            // 在数据选择窗口中选地类图斑，指定db文件，按“确定”
+            Answered(() => Raise(Ctl<Control>(frm, "btnSelectSfcls"), "Click", EventArgs.Empty), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
+            string strDb = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
+            Ctl<Control>(frm, "btnEditSelectSavePath").Text = strDb;
+            List<string> lst = Answered(btnSave.PerformClick);
+            Assert.True(File.Exists(strDb), string.Join("|", lst));
+            // db中有地类图斑表，每个图斑一行，属性照抄，图形为WKT（TBFW）
+            List<string> lstRow = new List<string>();
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection("Data Source=" + strDb))
+            {
+                conn.Open();
+                using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand("SELECT 标识码, TBFW FROM 地类图斑", conn))
+                using (System.Data.SQLite.SQLiteDataReader reader = cmd.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        lstRow.Add(reader.GetString(0) + ":" + reader.GetString(1).Substring(0, 7));
+                    }
+                }
+            }
+            Assert.Equal(new[] { "330102001000001:POLYGON", "330102001000002:POLYGON", "330102001000003:POLYGON", "330102002000004:POLYGON" }, lstRow.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void SlitWidthWindowSetsTheSnapWidth()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmSetSlitWidth", out c);
+            Control txt = Ctl<Control>(frm, "textEdit1");
+            Button btnOk = Ctl<Button>(frm, "btnOK");
+            // 空的与不大于0的宽度：提示，不改
+            double dOld = Bridador.Survey.FHDMOper.dSlitWidth;
+            txt.Text = "";
+            Assert.Contains("请填写吸附宽度！", Answered(btnOk.PerformClick));
+            txt.Text = "-1";
+            Assert.Contains("请设置正确吸附宽度！", Answered(btnOk.PerformClick));
+            Assert.Equal(dOld, Bridador.Survey.FHDMOper.dSlitWidth);
+            // 填0.5，按“确定”：复合地物的吸附宽度为0.5，窗口关闭
+            txt.Text = "0.5";
+            btnOk.PerformClick();
+            Assert.Equal(0.5, Bridador.Survey.FHDMOper.dSlitWidth);
+            Assert.False(frm.Visible);
+            Bridador.Survey.FHDMOper.dSlitWidth = dOld;
+        }
+
+        [Fact]
+        public void LandNameWindowFillsNamesFromCodes()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmUpdateDlmcDlbm", out c);
+            Assert.Empty(m_lstOpenShown);
+            Button btnOk = Ctl<Button>(frm, "btnOK");
+            // 没有选要赋值的字段：提示
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLBM").Checked = false;
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = false;
+            Assert.Contains("请选择需要赋值的字段！", Answered(btnOk.PerformClick));
+            // 图斑1的地类名称丢了；选“按编码赋名称”，在数据选择窗口中选地类图斑，按“确定”：名称按数据字典由编码补上
+            AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "地类名称", "" } });
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = true;
+            Answered(() => Ctl<DevExpress.XtraEditors.ButtonEdit>(frm, "buttonEdit1").PerformClick(null), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
+            Assert.Contains("赋值完成！", Answered(btnOk.PerformClick));
+            Assert.Equal(new[] { "0101:水田", "0103:旱地", "0301:乔木林地", "0702:农村宅基地" }, AttsB("地类图斑", "地类编码", "地类名称").OrderBy(x => x));
+        }
+
+        [Fact]
+        public void MultiPolygonWindowSplitsTheParcelIntoItsParts()
+        {
+            // 没有可编辑的区图层：提示没有激活图层
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmResolveMutliPoly", out c);
+            Assert.Contains("没有当前激活图层！", Answered(() => Ctl<Button>(frm, "btnResolve").PerformClick()));
+            // 图斑4由两块组成，地类图斑可编辑；按“分解”：两块各成一个图斑，属性同原图斑
+            c = FreshHost();
+            Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Editable;
+            Assert.True(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").UpdateGeometry(4, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt(
+                "MULTIPOLYGON(((500400 3300000,500800 3300000,500800 3300100,500400 3300100,500400 3300000)),((500400 3300300,500800 3300300,500800 3300400,500400 3300400,500400 3300300)))")));
+            frm = OpenB("调查界面:FrmResolveMutliPoly", c);
+            Assert.Contains("分解完成！", Answered(() => Ctl<Button>(frm, "btnResolve").PerformClick()));
+            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            Assert.Equal(5, lstArea.Count);
+            Assert.Equal(new[] { 40000.0, 40000.0 }, lstArea.Where(kv => kv.Key == "330102002000004").Select(kv => Math.Round(kv.Value, 3)));
+        }
+
+        /// <summary>
+        /// 回答窗口：如用户按窗口的“确定”按钮（没有时按默认回答）
+        /// </summary>
+        private static bool PressOk(Form frm)
+        {
+            Button btn = AlterActTests.AllControls(frm).OfType<Button>().FirstOrDefault(b => b.Text == "确定");
+            if (btn == null)
+            {
+                return false;
+            }
+            btn.PerformClick();
+            return true;
+        }
+
+        /// <summary>
+        /// 回答数据选择窗口（地理数据库中的类）：如用户填入strUrl，按“确定”；不是数据选择窗口时返回false
+        /// </summary>
+        private static Func<Form, bool> PickGdb(string strUrl)
+        {
+            return frm =>
+            {
+                List<Control> lstCtl = AlterActTests.AllControls(frm).ToList();
+                if (!lstCtl.OfType<ListBox>().Any())
+                {
+                    return false;
+                }
+                lstCtl.OfType<TextBox>().First().Text = strUrl;
+                lstCtl.OfType<Button>().First(b => b.Text == "确定").PerformClick();
+                return true;
+            };
+        }
+
+        /// <summary>
+        /// 图层各图元两个字段的值（“值1:值2”）
+        /// </summary>
+        private static List<string> AttsB(string strLyr, string strFld1, string strFld2)
+        {
+            return AlterActTests.Records(strLyr, "").Select(r => r.GetFldToStr(strFld1) + ":" + r.GetFldToStr(strFld2)).ToList();
+        }
+
         #endregion
 
         #region 地图工具
@@ -611,6 +1126,44 @@ namespace Bridador.Tests.Survey
             Assert.InRange(dicArea["330102001000001"] - 40000, 1700, 1900);
             Assert.Equal(80000, dicArea["330102001000001"] + dicArea["330102001000002"], 3);
             Assert.Equal(80000, dicArea["330102001000003"], 3);
+        }
+
+        [Theory]
+        [InlineData("Lines2RegsTool")]
+        [InlineData("DrawLin2RegTool")]
+        public void LineToRegionToolsBuildRegionsAlongTheDrawnLine(string strTool)
+        {
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = InstallB(strTool, "地类图斑", out c);
+            // 画一条400米长的东西向中线（多线构面在样例图斑以外，双线构面横穿图斑），右键结束（地图控件随右键弹出菜单）
+            List<string> lst = Answered(() =>
+            {
+                double dX0 = strTool == "DrawLin2RegTool" ? 500100 : 501000, dX1 = dX0 + 400;
+                AlterActTests.Click(ctrl, dX0, 3300100, MouseButtons.Left);
+                AlterActTests.Click(ctrl, dX1, 3300100, MouseButtons.Left);
+                AlterActTests.Click(ctrl, dX1, 3300100, MouseButtons.Right);
+                double dx = 0, dy = 0;
+                ctrl.Transformation.LpToDp(dX1, 3300100, ref dx, ref dy);
+                ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
+            }, PressOk);
+            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            List<double> lstNew = lstArea.Where(kv => kv.Key == "").Select(kv => kv.Value).ToList();
+            if (strTool == "Lines2RegsTool")
+            {
+                // 三个面（各宽200米）沿400米的中线，原有图斑不动（屏幕上有像素误差）
+                Assert.Equal(3, lstNew.Count);
+                Assert.All(lstNew, d => Assert.InRange(d, 78000, 82000));
+                Assert.Equal(320000, lstArea.Where(kv => kv.Key != "").Sum(kv => kv.Value), 3);
+            }
+            else
+            {
+                // 宽5米的双线面横穿图斑1、2、4（按“确定”覆盖所列各块）：从图斑中切出，图斑2被切成南北两块，总面积不变
+                Assert.Contains("选择覆盖的图斑", lst);
+                Assert.InRange(lstNew.Sum(), 1900, 2100);
+                Assert.Equal(2, lstArea.Count(kv => kv.Key == "330102001000002"));
+                Assert.Equal(80000, lstArea.Single(kv => kv.Key == "330102001000003").Value, 3);
+                Assert.Equal(320000, lstArea.Sum(kv => kv.Value), 3);
+            }
         }
 
         /// <summary>
