@@ -17,11 +17,15 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static readonly string[] m_arrScreensB =
         {
-            "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD", "变更窗口:AttForm_ZD",
-            "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt", "变更窗口:FormGeoUnitFilter",
-            "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
-            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck", "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
-            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl",
+            "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD",
+            "变更窗口:AttForm_ZD", "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt",
+            "变更窗口:FormGeoUnitFilter", "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
+            "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck",
+            "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl",
+            "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
+            "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
+            "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
+            "调查界面:FrmUpdateDlmcDlbm",
         };
 
         #region 帮助方法
@@ -47,6 +51,11 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 最近打开的窗口在加载时弹出的提示
+        /// </summary>
+        private static List<string> m_lstOpenShown = new List<string>();
+
+        /// <summary>
         /// 在宿主c中如启动程序打开功能strJob，返回它打开的窗口
         /// </summary>
         private static Form OpenB(string strJob, StartContext c)
@@ -55,8 +64,8 @@ namespace Bridador.Tests.Survey
             object obj = job.Run(c);
             Assert.True(obj is Form, strJob + "：" + obj);
             Form frm = (Form)obj;
-            frm.Show();
-            Application.DoEvents();
+            // 窗口加载时弹出的提示框也按“确定”
+            m_lstOpenShown = Answered(frm.Show);
             return frm;
         }
 
@@ -473,6 +482,239 @@ namespace Bridador.Tests.Survey
             doc.Load(strXml);
             System.Xml.XmlNode item = doc.SelectSingleNode("root/item[@sfcls='" + strLayer + "']");
             Assert.Equal(strSaved, item["position"].InnerText + "|" + item["length"].InnerText + "|" + item["step"].InnerText);
+        }
+
+        [Fact]
+        public void ParcelLabelControlSavesTheAddedFixedText()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:AnnDltbControl", out c);
+            Bridador.Survey.AnnDltbControl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.AnnDltbControl>().Single();
+            // 在“上”下加一个固定值“县”（如用户在输入固定值窗口中填写后按“确定”）
+            DevExpress.XtraTreeList.TreeList tree = Ctl<DevExpress.XtraTreeList.TreeList>(ctrl, "treeList_annText");
+            tree.FocusedNode = tree.Nodes[0];
+            Answered(() => ctrl.GetType().GetMethod("barCheckItem_addVal_CheckedChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }), f =>
+            {
+                AlterActTests.AllControls(f).OfType<TextBox>().First().Text = "县";
+                AlterActTests.AllControls(f).OfType<Button>().First(b => b.Text == "确定").PerformClick();
+                return true;
+            });
+            // 如注记窗口保存设置：地类图斑项下按位置写出各注记成员
+            string strXml = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(strXml, "<root><item name=\"地类图斑\"/></root>");
+            Assert.Contains("设置成功！", Answered(() => ctrl.SaveCfgInfo(strXml, true)));
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(strXml);
+            System.Xml.XmlNodeList lstPos = doc.SelectNodes("root/item[@name='地类图斑']/*");
+            Assert.Equal(4, lstPos.Count);
+            Assert.Equal("县", lstPos[0].SelectSingleNode("member/name").InnerText);
+            Assert.Null(lstPos[1].SelectSingleNode("member"));
+        }
+
+        [Fact]
+        public void PropertyPanelSavesTheEditedField()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:UcPropertyEdit", out c);
+            Bridador.Survey.UcPropertyEdit ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.UcPropertyEdit>().Single();
+            // 如判绘查询面板交给它地类图斑1的属性行
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            System.Data.DataTable dtAtt = Bridador.BaseGisOper.BaseClsOper.bridadorClsToDataTable(sfcls, new[] { "标识码", "地类名称", "描述说明" });
+            ctrl.SetGridCtrl(dtAtt.Rows[0], 1, sfcls);
+            Button btnSave = Ctl<Button>(ctrl, "simpleBtnSave");
+            // 没有改值：提示不需要保存
+            Assert.Contains("当前数据未做修改，不需要保存!", Answered(btnSave.PerformClick));
+            // 改描述说明（配置中可编辑）与地类名称（不可编辑），保存：只写描述说明
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "gridCtrlProperty").DataSource;
+            dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性"].ToString() == "描述说明")["值"] = "面板中改";
+            dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性"].ToString() == "地类名称")["值"] = "旱地";
+            Assert.Empty(Answered(btnSave.PerformClick));
+            Assert.Equal("面板中改", sfcls.GetAtt(1).GetFldToStr("描述说明"));
+            Assert.Equal("水田", sfcls.GetAtt(1).GetFldToStr("地类名称"));
+        }
+
+        [Theory]
+        [InlineData("EntityProUserCtrl")]
+        [InlineData("UCAttCtrl_DLTB")]
+        public void AttControlWritesTheEditedValue(string strCtrl)
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:" + strCtrl, out c);
+            UserControl ctrl = (UserControl)frm.Controls[0];
+            // 如用户在属性表格中改图斑1的描述说明，宿主窗口按“确定”时提交（ModifyAtt）
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
+            DevExpress.XtraGrid.Views.Grid.GridView view = Ctl<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
+            int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
+            view.FocusedRowHandle = n;
+            view.SetRowCellValue(n, "属性值", "控件中改");
+            view.FocusedRowHandle = 0;
+            Assert.True((bool)ctrl.GetType().GetMethod("ModifyAtt").Invoke(ctrl, null));
+            Assert.Equal("控件中改", Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
+        }
+
+        [Fact]
+        public void TopoErrorPanelMergesTheOverlapIntoTheFirstParcel()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:TopoErrorResults", out c);
+            Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
+            // 图斑1伸进图斑2五十米（重叠），本层面不重叠检查的结果交给面板
+            MapGIS.GeoMap.MapLayer lyr = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
+            MapGIS.GeoDataBase.SFeatureCls sfcls = (MapGIS.GeoDataBase.SFeatureCls)lyr.GetData();
+            Assert.True(sfcls.UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
+            ctrl.ListTopoErrors(Bridador.ToolOper.MapGisTopoChecker.GetTopoError(new MapGIS.Analysis.SpatialAnalysis.SPTopologyChecker(), new MapGIS.Analysis.SpatialAnalysis.SPTopologyCheckParameter { Tolerance = 0.0001 },
+                (MapGIS.Analysis.SpatialAnalysis.SPTopologyRuleType)8, sfcls, null), lyr);
+            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource;
+            Assert.Equal(1, dt.Rows.Count);
+            // 选中这个错误，按“合并到要素1”：重叠部分留给图斑1，从图斑2去掉；错误从列表中移除
+            Ctl<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "gridView1").FocusedRowHandle = 0;
+            Answered(() => ctrl.GetType().GetMethod("barButtonItem_Merge1_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }));
+            Assert.Empty(dt.Rows);
+            Dictionary<string, double> dicArea = AreasB("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
+            Assert.Equal(50000, dicArea["330102001000001"], 3);
+            Assert.Equal(30000, dicArea["330102001000002"], 3);
+        }
+
+        #endregion
+
+        #region 调查界面
+
+        [Fact]
+        public void KeyParcelWindowCopiesTheTickedLandClasses()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmZDHC", out c);
+            // 没有选路径：提示选择路径
+            Assert.Contains("请选择路径", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
+            // 源为地类图斑，结果存到样例库中的新类；默认勾选的“耕地”类（水田、水浇地、旱地），按“生成”
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            Ctl<Control>(frm, "buttonEdit1").Text = sfcls.URL;
+            string strUrl = sfcls.URL.Substring(0, sfcls.URL.LastIndexOf('/') + 1) + "重点核查图斑";
+            Ctl<Control>(frm, "buttonEdit2").Text = strUrl;
+            Assert.Contains("生成完成", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
+            MapGIS.GeoDataBase.SFeatureCls sfclsResult = new MapGIS.GeoDataBase.SFeatureCls();
+            Assert.True(sfclsResult.Open(strUrl));
+            MapGIS.GeoDataBase.RecordSet rs = sfclsResult.Select(new MapGIS.GeoDataBase.QueryDef());
+            List<string> lst = new List<string>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lst.Add(rs.Att.GetFldToStr("地类编码"));
+            }
+            // 样例四个图斑中的水田与旱地
+            Assert.Equal(new[] { "0101", "0103" }, lst.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void ParcelNumberWindowRenumbersWithinEachLocatedUnit()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmCreateTbbh", out c);
+            // 图斑编号乱了（2号改成9）；按“生成”：按座落单位代码分组重编，各组从1起
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "图斑编号", "9" } });
+            Answered(() => AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "生成").PerformClick());
+            List<string> lst = AttsB("地类图斑", "座落单位代码", "图斑编号");
+            Assert.Equal(new[] { "330102001001:1", "330102001001:2", "330102001002:1", "330102002001:1" }, lst.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void PlaceNameWindowWritesTheNameOfThePointInsideEachParcel()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmCreateTbdm", out c);
+            Button btn = AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "生成");
+            // 样例没有缺省的地名图层：提示缺少图层
+            Assert.Contains("当前地图中没有'地类图斑'或'地名'图层！", Answered(btn.PerformClick));
+            // 以界址点的界址点号为地名写入描述说明：界址点J1在图斑2、4的角上，J2在图斑3、4的角上，图斑1上没有界址点
+            List<TextBox> lstTxt = AlterActTests.AllControls(frm).OfType<TextBox>().ToList();
+            lstTxt[1].Text = "描述说明";
+            lstTxt[2].Text = "界址点";
+            lstTxt[3].Text = "界址点号";
+            Assert.Contains("已写入3个图斑的地名", Answered(btn.PerformClick));
+            Dictionary<string, string> dic = AttsB("地类图斑", "图斑编号", "描述说明").ToDictionary(x => x.Split(':')[0], x => x.Split(':')[1]);
+            Assert.Equal("", dic["1"]);
+            Assert.Equal("J1", dic["2"]);
+            Assert.Equal("J2", dic["3"]);
+            Assert.NotEqual("", dic["4"]);
+        }
+
+        [Fact]
+        public void ParcelAreaWindowRecomputesTheDeductedArea()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmDltbArea", out c);
+            // 图斑2的扣除地类系数为8（百分数）、图斑3为0.05；按“执行”：扣除地类面积=图斑面积×系数，图斑地类面积为其余
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "扣除地类系数", "8" } });
+            AlterActTests.SetAtt("地类图斑", 3, new Dictionary<string, string> { { "扣除地类系数", "0.05" } });
+            Assert.Contains("土地利用面积重算完毕!", Answered(() => Ctl<Button>(frm, "simpleButton_Execute").PerformClick()));
+            Assert.Equal(new[] { "1:0:40000", "2:3200:36800", "3:4000:76000", "4:0:160000" },
+                AlterActTests.Records("地类图斑", "").Select(r => r.GetFldToStr("图斑编号") + ":" + r.GetFldToStr("扣除地类面积") + ":" + r.GetFldToStr("图斑地类面积")).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void SlitWidthWindowSetsTheSnapWidth()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmSetSlitWidth", out c);
+            Control txt = Ctl<Control>(frm, "textEdit1");
+            Button btnOk = Ctl<Button>(frm, "btnOK");
+            // 空的与不大于0的宽度：提示，不改
+            double dOld = Bridador.Survey.FHDMOper.dSlitWidth;
+            txt.Text = "";
+            Assert.Contains("请填写吸附宽度！", Answered(btnOk.PerformClick));
+            txt.Text = "-1";
+            Assert.Contains("请设置正确吸附宽度！", Answered(btnOk.PerformClick));
+            Assert.Equal(dOld, Bridador.Survey.FHDMOper.dSlitWidth);
+            // 填0.5，按“确定”：复合地物的吸附宽度为0.5，窗口关闭
+            txt.Text = "0.5";
+            btnOk.PerformClick();
+            Assert.Equal(0.5, Bridador.Survey.FHDMOper.dSlitWidth);
+            Assert.False(frm.Visible);
+            Bridador.Survey.FHDMOper.dSlitWidth = dOld;
+        }
+
+        [Fact]
+        public void LandNameWindowFillsNamesFromCodes()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmUpdateDlmcDlbm", out c);
+            Assert.Empty(m_lstOpenShown);
+            Button btnOk = Ctl<Button>(frm, "btnOK");
+            // 没有选要赋值的字段：提示
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLBM").Checked = false;
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = false;
+            Assert.Contains("请选择需要赋值的字段！", Answered(btnOk.PerformClick));
+            // 图斑1的地类名称丢了；选“按编码赋名称”，在数据选择窗口中选地类图斑，按“确定”：名称按数据字典由编码补上
+            AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "地类名称", "" } });
+            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = true;
+            Answered(() => Ctl<DevExpress.XtraEditors.ButtonEdit>(frm, "buttonEdit1").PerformClick(null), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
+            Assert.Contains("赋值完成！", Answered(btnOk.PerformClick));
+            Assert.Equal(new[] { "0101:水田", "0103:旱地", "0301:乔木林地", "0702:农村宅基地" }, AttsB("地类图斑", "地类编码", "地类名称").OrderBy(x => x));
+        }
+
+        /// <summary>
+        /// 回答数据选择窗口（地理数据库中的类）：如用户填入strUrl，按“确定”；不是数据选择窗口时返回false
+        /// </summary>
+        private static Func<Form, bool> PickGdb(string strUrl)
+        {
+            return frm =>
+            {
+                List<Control> lstCtl = AlterActTests.AllControls(frm).ToList();
+                if (!lstCtl.OfType<ListBox>().Any())
+                {
+                    return false;
+                }
+                lstCtl.OfType<TextBox>().First().Text = strUrl;
+                lstCtl.OfType<Button>().First(b => b.Text == "确定").PerformClick();
+                return true;
+            };
+        }
+
+        /// <summary>
+        /// 图层各图元两个字段的值（“值1:值2”）
+        /// </summary>
+        private static List<string> AttsB(string strLyr, string strFld1, string strFld2)
+        {
+            return AlterActTests.Records(strLyr, "").Select(r => r.GetFldToStr(strFld1) + ":" + r.GetFldToStr(strFld2)).ToList();
         }
 
         #endregion
