@@ -1,4 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Bridador.BaseGisOper;
+using Bridador.Start;
+using Bridador.Survey;
+using MapGIS.GeoDataBase;
+using Xunit;
 
 namespace Bridador.Tests.Survey
 {
@@ -7,6 +15,43 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensC = { };
+        private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj" };
+
+        [Fact]
+        public void ManagedParcelsAreCutByApprovedLand()
+        {
+            StartContext c;
+            FrmCreateDltbByP frm = OpenScreen<FrmCreateDltbByP>(out c);
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL.Replace("/地类图斑", "/管理层图斑");
+            Assert.Equal(new[] { "：请输入保存路径！" }, Press(frm, "btnCreate_Click"));
+            Member<Control>(frm, "cmbEditSave").Text = strUrl;
+            Assert.Equal(new[] { "：生成完成！" }, Press(frm, "btnCreate_Click"));
+            SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl);
+            // 批准范围内的部分留原属性；其外的部分权属性质为20，按座落单位接着最大图斑编号编号
+            Assert.Equal("图斑编号=1,地类编码=0101,权属性质=10,mpArea=2500 | 图斑编号=2,地类编码=0103,权属性质=30,mpArea=2500 | 图斑编号=3,地类编码=0702,权属性质=30,mpArea=5000 | "
+                + "图斑编号=3,地类编码=,权属性质=20,mpArea=37500 | 图斑编号=4,地类编码=,权属性质=20,mpArea=37500 | 图斑编号=4,地类编码=,权属性质=20,mpArea=75000 | 图斑编号=5,地类编码=,权属性质=20,mpArea=160000",
+                SurveyOperJobs.ReadFlds(sfcls, "图斑编号", "地类编码", "权属性质", "mpArea"));
+        }
+
+        [Fact]
+        public void LandClassSymbolNotesAreCreatedForTheTickedCodes()
+        {
+            // 专题模板库如安装所做
+            StartContext c = FreshHost();
+            SurveyOperJobs.EnsureSurveyTable();
+            FrmCreateDltbFhzj frm = OpenScreen<FrmCreateDltbFhzj>(c);
+            System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dtDlbm");
+            foreach (System.Data.DataRow dr in dt.Rows)
+            {
+                dr["选择"] = false;
+            }
+            Assert.Equal(new[] { "：请选择需要生成符号注记的地类！" }, Press(frm, "btnUpdate_Click"));
+            dt.Select("地类编码 in ('0101','0301')").ToList().ForEach(dr => dr["选择"] = true);
+            // 前一次已建（空的）注记类DLTBFHZJ：问是否重新生成，答“是”
+            Assert.Equal(new[] { "提示：地类图斑符号注记已经存在,是否重新生成？", "：生成完成" }, Press(frm, "btnUpdate_Click", f => DialogResult.Yes));
+            // 所选地类的图斑各在其注记点上得一个注记，加入地图
+            Assert.Equal("要素代码=0101,注记内容=0101,左下角X坐标=500100,左下角Y坐标=3300100 | 要素代码=0301,注记内容=0301,左下角X坐标=500600,左下角Y坐标=3300200",
+                Flds("地类图斑符号注记", "要素代码", "注记内容", "左下角X坐标", "左下角Y坐标"));
+        }
     }
 }

@@ -68,7 +68,8 @@ namespace MapGIS.GeoObjects
         GEOM_REGION = Reg,
         GEOM_LINE = Lin,
         cFeatureBase = Unknown,
-        GEOMARC = Lin,
+        // 其唯一的调用者（生成管理层图斑）用它建存放地类图斑裁剪结果的区类
+        GEOMARC = Reg,
         Polygon = Reg,
         TextAnnotation = Ann,
         enmDot = Pnt,
