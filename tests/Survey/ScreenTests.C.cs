@@ -15,7 +15,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj" };
+        private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -52,6 +52,33 @@ namespace Bridador.Tests.Survey
             // 所选地类的图斑各在其注记点上得一个注记，加入地图
             Assert.Equal("要素代码=0101,注记内容=0101,左下角X坐标=500100,左下角Y坐标=3300100 | 要素代码=0301,注记内容=0301,左下角X坐标=500600,左下角Y坐标=3300200",
                 Flds("地类图斑符号注记", "要素代码", "注记内容", "左下角X坐标", "左下角Y坐标"));
+        }
+
+        [Fact]
+        public void InputDialogsHandOnTheirChoices()
+        {
+            // 接合图表生成的输入：范围图层行政区、存放图层接合图表（按名预选），比例尺取首字母
+            StartContext c;
+            FrmCreateJHTB frmJhtb = OpenScreen<FrmCreateJHTB>(out c);
+            Control cboDes = Member<Control>(frmJhtb, "layerSelectComboBoxDesLayer");
+            cboDes.Text = "";
+            Assert.Equal(new[] { "：请选择存放位置" }, Press(frmJhtb, "stbOK_Click"));
+            Member<MapGIS.Desktop.UI.Controls.LayerSelectComboBox>(frmJhtb, "layerSelectComboBoxDesLayer").SelectItemByHandle(BaseGlobalOper.bridadorMapCurGetLayer("接合图表").Handle);
+            Assert.Empty(Press(frmJhtb, "stbOK_Click"));
+            Assert.Equal(DialogResult.OK, frmJhtb.DialogResult);
+            Assert.Equal("H " + BaseGlobalOper.bridadorMapCurGetLayer("行政区").URL + " " + BaseGlobalOper.bridadorMapCurGetLayer("接合图表").URL,
+                frmJhtb.m_strScale + " " + frmJhtb.m_strUrlRange + " " + frmJhtb.m_strUrlJhtb);
+            // 范围与中央经线取自范围图层
+            Assert.Equal("500000 3300000 500800 3300400 1200000", string.Join(" ", new[] { "txt_x1", "txt_y1", "txt_x2", "txt_y2", "textEdit1" }.Select(s => Member<Control>(frmJhtb, s).Text)));
+
+            // 采煤塌陷地提取的输入：默认存到地类图斑所在库的采煤塌陷地
+            FrmExtractCoal frmCoal = OpenScreen<FrmExtractCoal>(c);
+            Assert.Equal(new[] { "：请选择提范围" }, Press(frmCoal, "smbtnConfrim_Click"));
+            Member<Control>(frmCoal, "layerSelectComboBoxRange").Text = "行政区";
+            Assert.Empty(Press(frmCoal, "smbtnConfrim_Click"));
+            Assert.Equal(DialogResult.OK, frmCoal.DialogResult);
+            Assert.Equal("裁剪 地类图斑 行政区 " + BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.URL + "/sfcls/采煤塌陷地",
+                frmCoal.m_strMode + " " + frmCoal.m_strLayer + " " + frmCoal.m_strRange + " " + frmCoal.m_strUrl);
         }
     }
 }
