@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Bridador.BaseGisOper;
@@ -15,7 +16,8 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal" };
+        private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
+            "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -79,6 +81,36 @@ namespace Bridador.Tests.Survey
             Assert.Equal(DialogResult.OK, frmCoal.DialogResult);
             Assert.Equal("裁剪 地类图斑 行政区 " + BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.URL + "/sfcls/采煤塌陷地",
                 frmCoal.m_strMode + " " + frmCoal.m_strLayer + " " + frmCoal.m_strRange + " " + frmCoal.m_strUrl);
+        }
+
+        [Fact]
+        public void ParcelAreasAreBalancedToTheControlArea()
+        {
+            StartContext c;
+            FrmDltbKzArea frm = OpenScreen<FrmDltbKzArea>(out c);
+            Assert.Equal("320000", Member<Control>(frm, "lblTbmj").Text);
+            Assert.Equal(new[] { "提示：您输入的国家下发控制面积可能存在错误！" }, Press(frm, "btnOK_Click"));
+            Member<Control>(frm, "txtGjKzmj").Text = "320050";
+            Assert.Equal(new[] { "：调平完成！" }, Press(frm, "btnOK_Click"));
+            Assert.Equal("320050", Member<Control>(frm, "lblTbmj").Text);
+            // 差额按0.01步长均分到各村，村内再分到图斑
+            Assert.Equal("图斑面积=40008.33 | 图斑面积=40008.33 | 图斑面积=80016.67 | 图斑面积=160016.67", Flds("地类图斑", "图斑面积"));
+        }
+
+        [Fact]
+        public void RegionControlAreasAreBalancedToTheParcels()
+        {
+            // 行政区为村级（12位代码，带调查面积与描述说明），柳翠井社区的调查面积比其图斑多30
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|行政区|") ? l : l == s ? "类|行政区|Reg|行政区代码:Str,行政区名称:Str,描述说明:Str,调查面积:Double"
+                : l.Contains("|330102002|") ? null : string.Join("\n", File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt"))
+                    .SkipWhile(r => !r.StartsWith("类|村级行政区|")).Skip(1).Take(3)).Replace("柳翠井社区||80000", "柳翠井社区||80030"));
+            StartContext c;
+            FrmDltbToXzq frm = OpenScreen<FrmDltbToXzq>(out c, strDir);
+            Assert.Equal("320030 320000", Member<Control>(frm, "lblKzmj").Text + " " + Member<Control>(frm, "lblTbmj").Text);
+            Assert.Equal(new[] { "：调平完成！" }, Press(frm, "btnOK_Click"));
+            // 行政区的调查面积改为其图斑面积之和
+            Assert.Equal("调查面积=80000 | 调查面积=80000 | 调查面积=160000", Flds("行政区", "调查面积"));
+            Assert.Equal("320000", Member<Control>(frm, "lblKzmj").Text);
         }
     }
 }
