@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Bridador.BaseGisOper;
 using Bridador.Start;
@@ -17,7 +18,7 @@ namespace Bridador.Tests.Survey
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
-            "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq" };
+            "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -111,6 +112,35 @@ namespace Bridador.Tests.Survey
             // 行政区的调查面积改为其图斑面积之和
             Assert.Equal("调查面积=80000 | 调查面积=80000 | 调查面积=160000", Flds("行政区", "调查面积"));
             Assert.Equal("320000", Member<Control>(frm, "lblKzmj").Text);
+        }
+
+        [Fact]
+        public void RegionClassesAreExportedToAnSqliteDbAndBack()
+        {
+            StartContext c;
+            FrmExportDb frm = OpenScreen<FrmExportDb>(out c);
+            Press(frm, "btnSelect_Click", ChooseData(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
+            Assert.Equal(new[] { "：当前未指定保存的Db文件的路径!" }, Press(frm, "simpleBtnSave_Click"));
+            string strDb = Path.Combine(Path.GetDirectoryName(c.Workspace), "导出.db");
+            Member<Control>(frm, "btnEditSelectSavePath").Text = strDb;
+            // 表名改为图斑备份，几何以WKT写入TBFW
+            Member<DevExpress.XtraTreeList.TreeList>(frm, "trlSfclsShow").Nodes[0].SetValue("DbTblName", "图斑备份");
+            Assert.Empty(Press(frm, "simpleBtnSave_Click"));
+            Assert.Equal("1,0101,POLYGON Z ((500000 3300000 0, 500200 3300000 0, 500200 3300200 0, 500000 3300200 0, 500000 3300000 0))",
+                ReadDb(strDb, "select 图斑编号, 地类编码, TBFW from 图斑备份 where 图斑编号='1'"));
+
+            // 再由Db导入工作空间的库：表成为同名区类
+            FrmImportDb frmImp = OpenScreen<FrmImportDb>(c);
+            Assert.Equal(new[] { "：当前未选择任何待导入为简单要素类的表!" }, Press(frmImp, "simpleBtnImport_Click"));
+            // 如选了Db文件（选择文件对话框之后的处理）
+            MethodInfo fill = typeof(FrmImportDb).GetMethod("FillTrlByTblNames", BindingFlags.NonPublic | BindingFlags.Instance);
+            fill.Invoke(frmImp, new object[] { new List<string> { "图斑备份" } });
+            Member<Control>(frmImp, "btnSelectDbPath").Text = strDb;
+            string strGdb = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.URL;
+            Member<Control>(frmImp, "btnEditSelectSaveHdfPath").Text = strGdb;
+            Assert.Empty(Press(frmImp, "simpleBtnImport_Click"));
+            Assert.Equal("图斑编号=1,地类编码=0101,mpArea=40000 | 图斑编号=2,地类编码=0103,mpArea=40000 | 图斑编号=3,地类编码=0702,mpArea=80000 | 图斑编号=4,地类编码=0301,mpArea=160000",
+                SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strGdb + "/sfcls/图斑备份"), "图斑编号", "地类编码", "mpArea"));
         }
     }
 }
