@@ -18,7 +18,8 @@ namespace Bridador.Tests.Survey
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
-            "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb" };
+            "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
+            "调查界面:FrmImportData2", "调查界面:FrmNewPrj" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -141,6 +142,35 @@ namespace Bridador.Tests.Survey
             Assert.Empty(Press(frmImp, "simpleBtnImport_Click"));
             Assert.Equal("图斑编号=1,地类编码=0101,mpArea=40000 | 图斑编号=2,地类编码=0103,mpArea=40000 | 图斑编号=3,地类编码=0702,mpArea=80000 | 图斑编号=4,地类编码=0301,mpArea=160000",
                 SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strGdb + "/sfcls/图斑备份"), "图斑编号", "地类编码", "mpArea"));
+        }
+
+        [Fact]
+        public void NewProjectImportsDataThenUpgradesIt()
+        {
+            StartContext c;
+            FrmNewPrj frm = OpenScreen<FrmNewPrj>(out c);
+            Assert.Equal(new[] { "提示：请先选择需要导入的数据！" }, Press(frm, "btnUpdate_Click"));
+            // 另一个库中的地类图斑（追加到同名图层）与地图中没有的类（建在工作空间的库中并加入地图）
+            string strText = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllLines(strText, new[] { "参照系|CGCS2000 3度带 120E|1200000|40", "类|地类图斑|Reg|地类编码:Str,地类名称:Str,座落单位代码:Str",
+                "POLYGON((500800 3300000,500900 3300000,500900 3300100,500800 3300100,500800 3300000))|0601|工业用地|330102002001", "类|外来图斑|Reg|地类编码:Str",
+                "POLYGON((500800 3300100,500900 3300100,500900 3300200,500800 3300200,500800 3300100))|1101" });
+            SampleWorkspace.Build(strText, Path.Combine(MapGIS.GeoDataBase.Server.GdbDir, "外来.hdf"));
+            // 导入窗口：没有选数据时提示
+            FrmImportData2 frmImp = Member<FrmImportData2>(frm, "_frmImportData");
+            Assert.Equal(new[] { "：请选择需要导入的数据！" }, Answer(() => Raise(frmImp.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single(b => b.Text == "确定"), "Click", EventArgs.Empty)));
+            Press(frm, "simpleButton1_Click", f =>
+            {
+                Member<ListBox>(f, "m_lstBoxUrl").Items.AddRange(new object[] { "gdbp://MapGisLocal/外来/sfcls/地类图斑", "gdbp://MapGisLocal/外来/sfcls/外来图斑" });
+                return null;
+            });
+            // 第一步导入，第二步的结构升级窗口按“确定”，其后各步依次做完（第三步的地类编码升级配置属于其窗口FrmUpdateDlbm）
+            List<string> lstShown = Press(frm, "btnUpdate_Click");
+            Assert.Equal("结构升级：", lstShown.First());
+            Assert.Equal("：数据导入完成！", lstShown.Last());
+            Assert.Equal("地类编码=0601,座落单位代码=330102002001", Flds("地类图斑", "地类编码", "座落单位代码").Split('|').Last().Trim());
+            Assert.Equal("地类编码=1101", Flds("外来图斑", "地类编码"));
+            Assert.Equal("完成", Member<System.Data.DataTable>(frm, "m_dtStep").Rows[0]["状态"]);
         }
     }
 }
