@@ -19,7 +19,7 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
-            "调查界面:FrmImportData2", "调查界面:FrmNewPrj" };
+            "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -171,6 +171,24 @@ namespace Bridador.Tests.Survey
             Assert.Equal("地类编码=0601,座落单位代码=330102002001", Flds("地类图斑", "地类编码", "座落单位代码").Split('|').Last().Trim());
             Assert.Equal("地类编码=1101", Flds("外来图斑", "地类编码"));
             Assert.Equal("完成", Member<System.Data.DataTable>(frm, "m_dtStep").Rows[0]["状态"]);
+        }
+
+        [Fact]
+        public void LandLotsAreMergedFromParcelsWithEqualFields()
+        {
+            // 专题模板库（宗地的标准结构ZD）如安装所做
+            StartContext c = FreshHost();
+            SurveyOperJobs.EnsureSurveyTable();
+            FrmGetZDByDltb frm = OpenScreen<FrmGetZDByDltb>(c);
+            Assert.Equal(new[] { "提示：请选择保存路径！" }, Press(frm, "btnOutPut_Click"));
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL.Replace("/地类图斑", "/提取宗地");
+            Member<Control>(frm, "btnSave").Text = strUrl;
+            // 权属性质、座落单位代码、权属单位代码相等的相邻图斑合为一宗：柳翠井社区的两个图斑同为集体（30）
+            AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "权属性质", "30" } });
+            Assert.Equal(new[] { "：合并成功" }, Press(frm, "btnOutPut_Click"));
+            Assert.Equal("座落单位代码=330102001001,mpArea=80000 | 座落单位代码=330102001002,mpArea=80000 | 座落单位代码=330102002001,mpArea=160000",
+                SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl), "座落单位代码", "mpArea"));
+            Assert.NotNull(BaseGlobalOper.bridadorMapCurGetLayer("提取宗地"));
         }
     }
 }
