@@ -19,7 +19,8 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
-            "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb" };
+            "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
+            "调查界面:FrmGenJztbxxb" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -189,6 +190,24 @@ namespace Bridador.Tests.Survey
             Assert.Equal("座落单位代码=330102001001,mpArea=80000 | 座落单位代码=330102001002,mpArea=80000 | 座落单位代码=330102002001,mpArea=160000",
                 SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl), "座落单位代码", "mpArea"));
             Assert.NotNull(BaseGlobalOper.bridadorMapCurGetLayer("提取宗地"));
+        }
+
+        [Fact]
+        public void EvidenceParcelTableIsPrepared()
+        {
+            // 举证图斑（带图斑预编号TBYBH）压盖旱地与宅基地
+            string strDir = EditedSample((s, l) => l.StartsWith("类|监测图斑|") ? "类|举证图斑|Reg|TBYBH:Str\nPOLYGON((500250 3300150,500350 3300150,500350 3300250,500250 3300250,500250 3300150))|JZ001\n" + l : l);
+            StartContext c;
+            FrmGenJztbxxb frm = OpenScreen<FrmGenJztbxxb>(out c, strDir);
+            Assert.Equal(new[] { "提示：[举证图斑] [举证图斑预编号] [保存路径]不能为空！" }, Press(frm, "btnGen_Click"));
+            ComboBox cbo = Member<ComboBox>(frm, "layerSelectCbo");
+            cbo.SelectedIndex = cbo.FindStringExact("举证图斑");
+            Assert.Equal("TBYBH", Member<Control>(frm, "cboJztbybhFld").Text);
+            Assert.Empty(Press(frm, "btnGen_Click"));
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            // 初始化（检查两层的属性与空间范围）通过，结果表的路径按区县代码与名称；其后写表要用 OLE DB（README）
+            Assert.True(frm.oper.BIsInit);
+            Assert.Equal(Path.Combine(strDir, "(330102)上城区举证图斑信息表.mdb"), frm.oper.SaveFilePath);
         }
     }
 }
