@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
-            "调查界面:FrmGenJztbxxb" };
+            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -208,6 +208,20 @@ namespace Bridador.Tests.Survey
             // 初始化（检查两层的属性与空间范围）通过，结果表的路径按区县代码与名称；其后写表要用 OLE DB（README）
             Assert.True(frm.oper.BIsInit);
             Assert.Equal(Path.Combine(strDir, "(330102)上城区举证图斑信息表.mdb"), frm.oper.SaveFilePath);
+        }
+
+        [Fact]
+        public void WetlandParcelsAreExtractedByLandClass()
+        {
+            StartContext c;
+            FrmGetAtt_SD frm = OpenScreen<FrmGetAtt_SD>(out c);
+            Assert.Equal(new[] { "：请选择存放路径" }, Press(frm, "btnCreate_Click"));
+            // 东坡路社区的图斑改为内陆滩涂（湿地）
+            AlterActTests.SetAtt("地类图斑", 4, new Dictionary<string, string> { { "地类编码", "1106" }, { "地类名称", "内陆滩涂" } });
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL.Replace("/地类图斑", "/湿地图斑");
+            Member<Control>(frm, "buttonEdit2").Text = strUrl;
+            Assert.Equal(new[] { "：生成完成" }, Press(frm, "btnCreate_Click"));
+            Assert.Equal("地类编码=1106,座落单位代码=330102002001,mpArea=160000", SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl), "地类编码", "座落单位代码", "mpArea"));
         }
     }
 }
