@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
-            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD" };
+            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -222,6 +222,22 @@ namespace Bridador.Tests.Survey
             Member<Control>(frm, "buttonEdit2").Text = strUrl;
             Assert.Equal(new[] { "：生成完成" }, Press(frm, "btnCreate_Click"));
             Assert.Equal("地类编码=1106,座落单位代码=330102002001,mpArea=160000", SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl), "地类编码", "座落单位代码", "mpArea"));
+        }
+
+        [Fact]
+        public void YearlyChangeParametersAreShownFromItsIniFile()
+        {
+            // 年度变更流量对比写下的参数文件（工程文档旁的流量对比结果\Ndchange.ini）
+            StartContext c = FreshHost();
+            string strDir = Path.Combine(Path.GetDirectoryName(c.Workspace), "流量对比结果");
+            Directory.CreateDirectory(strDir);
+            File.WriteAllLines(Path.Combine(strDir, "Ndchange.ini"), new[] { "[汇总信息]", "DLTB2=gdbp://MapGisLocal/二调/sfcls/DLTB", "DLTB3=gdbp://MapGisLocal/样例/sfcls/地类图斑", "PRE=N2026" });
+            FrmParmView frm = OpenScreen<FrmParmView>(c);
+            // 各结果类的URL由三调地类图斑所在库与前缀得出
+            System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dt");
+            Assert.Equal("二调地类图斑=gdbp://MapGisLocal/二调/sfcls/DLTB | 三调地类图斑=gdbp://MapGisLocal/样例/sfcls/地类图斑 | 地类图斑历史=gdbp://MapGisLocal/样例/sfcls/N2026DltbHis | "
+                + "地类图斑更新=gdbp://MapGisLocal/样例/sfcls/N2026DltbGx | 地类图斑更新过程=gdbp://MapGisLocal/样例/sfcls/N2026DltbGxgc | 流量表=gdbp://MapGisLocal/样例/ocls/N2026Ndchange",
+                string.Join(" | ", dt.Rows.Cast<System.Data.DataRow>().Where(r => r[1].ToString() != "").Select(r => r[0] + "=" + r[1])));
         }
     }
 }
