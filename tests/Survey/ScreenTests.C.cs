@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
-            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView" };
+            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -84,6 +84,18 @@ namespace Bridador.Tests.Survey
             Assert.Equal(DialogResult.OK, frmCoal.DialogResult);
             Assert.Equal("裁剪 地类图斑 行政区 " + BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.URL + "/sfcls/采煤塌陷地",
                 frmCoal.m_strMode + " " + frmCoal.m_strLayer + " " + frmCoal.m_strRange + " " + frmCoal.m_strUrl);
+
+            // 居民点聚合的输入：源与存放图层、距离与空洞面积容差
+            FrmMergeBuilding frmMerge = OpenScreen<FrmMergeBuilding>(c);
+            Member<Control>(frmMerge, "layerSelectComboBoxSrc").Text = "地类图斑";
+            Member<Control>(frmMerge, "layerSelectComboBoxSave").Text = "居民点合并";
+            Member<Control>(frmMerge, "textEditDis").Text = "";
+            Assert.Equal(new[] { "：请填写距离容差" }, Press(frmMerge, "btnOK_Click"));
+            Member<Control>(frmMerge, "textEditDis").Text = "5";
+            Assert.Empty(Press(frmMerge, "btnOK_Click"));
+            Assert.Equal(DialogResult.OK, frmMerge.DialogResult);
+            Assert.Equal(BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").URL + " " + BaseGlobalOper.bridadorMapCurGetLayer("居民点合并").URL + " 5 400 True",
+                frmMerge.strSrcUrl + " " + frmMerge.strSaveUrl + " " + frmMerge.dis + " " + frmMerge.dHoleArea + " " + frmMerge.bUnionPre);
         }
 
         [Fact]
