@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
-            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding" };
+            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -250,6 +250,26 @@ namespace Bridador.Tests.Survey
             Assert.Equal("二调地类图斑=gdbp://MapGisLocal/二调/sfcls/DLTB | 三调地类图斑=gdbp://MapGisLocal/样例/sfcls/地类图斑 | 地类图斑历史=gdbp://MapGisLocal/样例/sfcls/N2026DltbHis | "
                 + "地类图斑更新=gdbp://MapGisLocal/样例/sfcls/N2026DltbGx | 地类图斑更新过程=gdbp://MapGisLocal/样例/sfcls/N2026DltbGxgc | 流量表=gdbp://MapGisLocal/样例/ocls/N2026Ndchange",
                 string.Join(" | ", dt.Rows.Cast<System.Data.DataRow>().Where(r => r[1].ToString() != "").Select(r => r[0] + "=" + r[1])));
+        }
+
+        [Fact]
+        public void WorkspacesAreMergedIntoANewDocument()
+        {
+            StartContext c;
+            FrmMergeGdb frm = OpenScreen<FrmMergeGdb>(out c);
+            System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dt");
+            Member<Control>(frm, "btneSavePath").Text = Path.Combine(Path.GetDirectoryName(c.Workspace), "合并.mapx");
+            Assert.Equal(new[] { "提示：请先添加需要合并的mapx文件！" }, Press(frm, "btnMarge_Click"));
+            // 如“添加”选了工作空间的地图文档（mapx与hdf同名同目录）
+            dt.Rows.Add(true, "样例", Path.ChangeExtension(c.Workspace, ".mapx"));
+            Assert.Empty(Press(frm, "btnMarge_Click"));
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            // 窗口交出的合并操作（初始化已检查各图层的参考系）：按第一个文档建合并.mapx与同名库，图层数据抄入
+            string strMsg;
+            Assert.True(frm.Oper.Merge(out strMsg), strMsg);
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(c.Workspace), "合并.mapx")));
+            Assert.Equal("地类编码=0101 | 地类编码=0103 | 地类编码=0702 | 地类编码=0301",
+                SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls("gdbp://MapGisLocal/合并/sfcls/地类图斑"), "地类编码"));
         }
     }
 }

@@ -348,7 +348,11 @@ namespace MapGIS.GeoMap
                 Map map = new Map { Name = (string)xMap.Attribute("name") };
                 foreach (System.Xml.Linq.XElement xLayer in xMap.Elements("Layer"))
                 {
-                    VectorLayer layer = new VectorLayer { Name = (string)xLayer.Attribute("name"), URL = (string)xLayer.Attribute("url") };
+                    // 对象类（表）的图层为对象图层，如打开工作空间时所建
+                    string strUrl = (string)xLayer.Attribute("url");
+                    MapLayer layer = strUrl != null && strUrl.Contains("/ocls/") ? (MapLayer)new ObjectLayer() : new VectorLayer();
+                    layer.Name = (string)xLayer.Attribute("name");
+                    layer.URL = strUrl;
                     LayerState state;
                     if (Enum.TryParse((string)xLayer.Attribute("state"), out state))
                     {
