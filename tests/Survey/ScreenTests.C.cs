@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
-            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb" };
+            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -270,6 +270,28 @@ namespace Bridador.Tests.Survey
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(c.Workspace), "合并.mapx")));
             Assert.Equal("地类编码=0101 | 地类编码=0103 | 地类编码=0702 | 地类编码=0301",
                 SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls("gdbp://MapGisLocal/合并/sfcls/地类图斑"), "地类编码"));
+        }
+
+        [Fact]
+        public void ParcelsAreProjectedIntoAnotherZone()
+        {
+            StartContext c;
+            FrmProjTrans frm = OpenScreen<FrmProjTrans>(out c);
+            Assert.Equal(new[] { "：[源数据][目的数据目录][目的数据名称][目的参考系]不能为空！" }, Press(frm, "btnProjTrans_Click"));
+            ComboBox cbo = Member<ComboBox>(frm, "srcLayerSelectCbo");
+            cbo.SelectedIndex = cbo.FindStringExact("地类图斑");
+            Member<MapGIS.Desktop.UI.Controls.LayerSelectComboBox>(frm, "desLayerSelectCbo").AddItemByUrl("gdbp://MapGisLocal/样例");
+            Member<Control>(frm, "txtDesName").Text = "地类图斑39";
+            // 如在参照系对话框中选了39带（中央经线117度）
+            MapGIS.GeoObjects.SpatialRef.SRefData sref = new MapGIS.GeoObjects.SpatialRef.SRefData { SRSName = "CGCS2000 3度带 117E", GCSName = "中国2000坐标系", ProjName = "Gauss", Lon = 1170000, Zone = 39, ZoneType = 3 };
+            typeof(FrmProjTrans).GetField("m_DesSref", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(frm, sref);
+            Member<Control>(frm, "btnDesSres").Text = sref.SRSName;
+            Assert.Equal(new[] { "提示：转换成功！" }, Press(frm, "btnProjTrans_Click"));
+            // 向西换带3度：东坐标约增29万米，离中央经线远了，高斯投影的面积略增
+            SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(frm.m_strDesUrl);
+            Assert.Equal("790041 3303778", Math.Round(sfcls.Range.XMin) + " " + Math.Round(sfcls.Range.YMin));
+            Assert.Equal("图斑编号=1,mpArea=40083 | 图斑编号=2,mpArea=40083 | 图斑编号=3,mpArea=80166 | 图斑编号=4,mpArea=160334",
+                string.Join(" | ", SurveyOperJobs.ReadFlds(sfcls, "图斑编号", "mpArea").Split('|').Select(r => r.Trim()).Select(r => r.Substring(0, r.IndexOf("mpArea=") + 7) + Math.Round(double.Parse(r.Substring(r.IndexOf("mpArea=") + 7))))));
         }
     }
 }
