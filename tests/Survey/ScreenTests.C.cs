@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
-            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans" };
+            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans", "调查界面:FrmProduceAnnotation" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -292,6 +292,29 @@ namespace Bridador.Tests.Survey
             Assert.Equal("790041 3303778", Math.Round(sfcls.Range.XMin) + " " + Math.Round(sfcls.Range.YMin));
             Assert.Equal("图斑编号=1,mpArea=40083 | 图斑编号=2,mpArea=40083 | 图斑编号=3,mpArea=80166 | 图斑编号=4,mpArea=160334",
                 string.Join(" | ", SurveyOperJobs.ReadFlds(sfcls, "图斑编号", "mpArea").Split('|').Select(r => r.Trim()).Select(r => r.Substring(0, r.IndexOf("mpArea=") + 7) + Math.Round(double.Parse(r.Substring(r.IndexOf("mpArea=") + 7))))));
+        }
+
+        [Fact]
+        public void AnnotationSettingsAreSavedBackToTheirFile()
+        {
+            string strXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "XmlConfig", "注记设置.xml");
+            string strOld = File.ReadAllText(strXml);
+            try
+            {
+                StartContext c;
+                FrmProduceAnnotation frm = OpenScreen<FrmProduceAnnotation>(out c);
+                // 打开后文件被改动：保存写回窗口的地类图斑注记控件中各段的注记成员
+                File.WriteAllText(strXml, strOld.Replace("{图斑编号}", "{标识码}"));
+                Assert.Equal(new[] { "：设置成功！" }, Press(frm, "simpleButton2_Click"));
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(strXml);
+                Assert.Equal("{图斑编号} {地类编码} {座落单位代码} 'R'", string.Join(" ", new[] { "top", "bottom", "left", "right" }.Select(
+                    s => doc.SelectSingleNode("root/item[@name='地类图斑']/" + s + "/member/name").InnerText)));
+            }
+            finally
+            {
+                File.WriteAllText(strXml, strOld);
+            }
         }
     }
 }
