@@ -20,7 +20,8 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
-            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans", "调查界面:FrmProduceAnnotation" };
+            "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans", "调查界面:FrmProduceAnnotation",
+            "调查界面:FrmPickLinAndSetAtt" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -315,6 +316,20 @@ namespace Bridador.Tests.Survey
             {
                 File.WriteAllText(strXml, strOld);
             }
+        }
+
+        [Fact]
+        public void BoundaryLinesArePickedFromRegions()
+        {
+            StartContext c;
+            FrmPickLinAndSetAtt frm = OpenScreen<FrmPickLinAndSetAtt>(out c);
+            System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dtItems");
+            // 样例有行政区与行政区界线：只列行政区界线一项；先清空界线层，再由行政区的边线提取并赋界线类型、性质
+            Assert.Equal("行政区界线", string.Join(",", dt.Rows.Cast<System.Data.DataRow>().Select(r => r[1])));
+            dt.Rows[0]["是否清空线图层"] = true;
+            Assert.Equal(new[] { "提示：提取完毕！" }, Press(frm, "Btn_OK_Click"));
+            Assert.Equal("界线类型=650200,界线性质=600001,mpLength=400 | 界线类型=650200,界线性质=600001,mpLength=400 | 界线类型=650200,界线性质=600001,mpLength=800 | "
+                + "界线类型=650200,界线性质=600001,mpLength=400 | 界线类型=650200,界线性质=600001,mpLength=1200", Flds("行政区界线", "界线类型", "界线性质", "mpLength"));
         }
     }
 }
