@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
             "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans", "调查界面:FrmProduceAnnotation",
-            "调查界面:FrmPickLinAndSetAtt" };
+            "调查界面:FrmPickLinAndSetAtt", "调查界面:FrmKzArea2" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -330,6 +330,30 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "提示：提取完毕！" }, Press(frm, "Btn_OK_Click"));
             Assert.Equal("界线类型=650200,界线性质=600001,mpLength=400 | 界线类型=650200,界线性质=600001,mpLength=400 | 界线类型=650200,界线性质=600001,mpLength=800 | "
                 + "界线类型=650200,界线性质=600001,mpLength=400 | 界线类型=650200,界线性质=600001,mpLength=1200", Flds("行政区界线", "界线类型", "界线性质", "mpLength"));
+        }
+
+        [Fact]
+        public void LandControlAreaIsBalancedThroughAllLevels()
+        {
+            // 图斑、村级调查区、行政区均为陆地（描述说明00），行政区带调查面积，村级调查区的座落单位代码为19位
+            Func<string, int, string> mark = (l, n) => { string[] arr = l.Split('|'); arr[n] = "00"; arr[1] = n == 3 ? arr[1].PadRight(19, '0') : arr[1]; return string.Join("|", arr); };
+            string strDir = EditedSample((s, l) => s.StartsWith("类|地类图斑|") && s != l ? mark(l, 23) : s.StartsWith("类|村级调查区|") && s != l ? mark(l, 3)
+                : !s.StartsWith("类|行政区|") ? l : l == s ? l + ",描述说明:Str,调查面积:Double" : l + "|00|160000");
+            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strDir);
+            StartContext c = new StartContext();
+            Program.OpenHost(c);
+            // 窗口的调用者先Init（取三个图层并检查字段）再显示（代码中没有调用者，这里如调用者所做）
+            FrmKzArea2 frm = null;
+            Answer(() => { frm = (FrmKzArea2)SurveyJobs.Create(typeof(FrmKzArea2), c); Assert.True(frm.Init()); frm.Show(); Application.DoEvents(); });
+            Member<Control>(frm, "txtEditGjxfLdKzmj").Text = "0";
+            Member<Control>(frm, "txtEditGjxfHdKzmj").Text = "0";
+            Assert.Equal(new[] { "：国家下发的陆地或海岛的控制面积都为0,无法完成调平!" }, Press(frm, "simpleBtnGjxfLdArea_Click"));
+            // 陆地多30：按面积分到图斑，再由图斑汇到村级调查区、由村汇到行政区
+            Member<Control>(frm, "txtEditGjxfLdKzmj").Text = "320030";
+            Assert.Equal(new[] { "：完成调平" }, Press(frm, "simpleBtnGjxfLdArea_Click"));
+            Assert.Equal("图斑面积=40005 | 图斑面积=40005 | 图斑面积=80010 | 图斑面积=160010", Flds("地类图斑", "图斑面积"));
+            Assert.Equal("调查面积=80010 | 调查面积=80010 | 调查面积=160010", Flds("村级调查区", "调查面积"));
+            Assert.Equal("调查面积=160020 | 调查面积=160010", Flds("行政区", "调查面积"));
         }
     }
 }
