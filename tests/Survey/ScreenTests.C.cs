@@ -18,7 +18,7 @@ namespace Bridador.Tests.Survey
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
         private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
-            "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
+            "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmKzArea", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
             "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans", "调查界面:FrmProduceAnnotation",
             "调查界面:FrmPickLinAndSetAtt", "调查界面:FrmKzArea2" };
@@ -127,6 +127,15 @@ namespace Bridador.Tests.Survey
             // 行政区的调查面积改为其图斑面积之和
             Assert.Equal("调查面积=80000 | 调查面积=80000 | 调查面积=160000", Flds("行政区", "调查面积"));
             Assert.Equal("320000", Member<Control>(frm, "lblKzmj").Text);
+
+            // 再按国家下发的控制面积调平（图斑与行政区）
+            FrmKzArea frmKz = OpenScreen<FrmKzArea>(c);
+            Assert.Equal(new[] { "提示：您输入的国家下发控制面积可能存在错误" }, Press(frmKz, "btnOK_Click"));
+            Member<Control>(frmKz, "txtGjKzmj").Text = "320050";
+            Assert.Equal(new[] { "：调平完成！" }, Press(frmKz, "btnOK_Click"));
+            // 差额按0.01步长分到图斑，各行政区取其范围内图斑面积之和
+            Assert.Equal("图斑面积=40008.33 | 图斑面积=40008.33 | 图斑面积=80008.34 | 图斑面积=160025", Flds("地类图斑", "图斑面积"));
+            Assert.Equal("调查面积=80016.66 | 调查面积=80008.34 | 调查面积=160025", Flds("行政区", "调查面积"));
         }
 
         [Fact]

@@ -268,7 +268,8 @@ namespace MapGIS.GeoDataBase
         GeoSpaContain = Contain,
         SpaQuery_GreenPolyInPoly = Within,
         catIntersection = Intersect,
-        cSQR_WINDOW = MBRIntersect,
+        // 窗口查询：落在窗口内的对象（其调用者以外扩0.001的行政区作窗口，取区内的图斑）
+        cSQR_WINDOW = Within,
         maIntersects = Intersect,
         Overlaps = Overlap,
         cSPATIALITEM = Intersect,
