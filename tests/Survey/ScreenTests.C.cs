@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmKzArea", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
             "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans", "调查界面:FrmProduceAnnotation",
-            "调查界面:FrmPickLinAndSetAtt", "调查界面:FrmKzArea2" };
+            "调查界面:FrmPickLinAndSetAtt", "调查界面:FrmKzArea2", "调查界面:FrmFrmBgbTblByStep" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -363,6 +363,29 @@ namespace Bridador.Tests.Survey
             Assert.Equal("图斑面积=40005 | 图斑面积=40005 | 图斑面积=80010 | 图斑面积=160010", Flds("地类图斑", "图斑面积"));
             Assert.Equal("调查面积=80010 | 调查面积=80010 | 调查面积=160010", Flds("村级调查区", "调查面积"));
             Assert.Equal("调查面积=160020 | 调查面积=160010", Flds("行政区", "调查面积"));
+        }
+
+        [Fact]
+        public void ChangeTableStepsAreChosenOverTheYearlyChangeResults()
+        {
+            // 年度变更流量对比的结果类（前缀N2026）与其参数文件
+            string strDir = EditedSample((s, l) => l.StartsWith("类|监测图斑|") ? string.Join("\n", new[] { "DltbHis", "DltbGx", "DltbGxgc" }.Select(n => "类|N2026" + n + "|Reg|地类编码:Str"))
+                + "\n类|N2026Ndchange|Tab|地类编码:Str\n" + l : l);
+            FrmFrmBgbTblByStep frm = OpenScreen<FrmFrmBgbTblByStep>(out _, strDir);
+            Assert.Equal(new[] { "：汇总参数为空！" }, Press(frm, "btnUpdate_Click"));
+            frm.Close();
+            Directory.CreateDirectory(Path.Combine(strDir, "流量对比结果"));
+            File.WriteAllLines(Path.Combine(strDir, "流量对比结果", "Ndchange.ini"), new[] { "[汇总信息]", "DLTB2=gdbp://MapGisLocal/样例/sfcls/地类图斑", "DLTB3=gdbp://MapGisLocal/样例/sfcls/地类图斑", "PRE=N2026" });
+            StartContext c;
+            frm = OpenScreen<FrmFrmBgbTblByStep>(out c, strDir);
+            // 参数文件所指的各类都打开了：取第二步不做，交出各步的选择与参数
+            System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dtStep");
+            dt.Rows[1]["选择"] = false;
+            Assert.Empty(Press(frm, "btnUpdate_Click"));
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.Equal(dt.Rows.Count, frm.DicStep.Count);
+            Assert.False(frm.DicStep[2]);
+            Assert.Equal("gdbp://MapGisLocal/样例/sfcls/N2026DltbGx", frm.BgbDataCls.strDltbGxUrl);
         }
     }
 }
