@@ -28,7 +28,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
             "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
             "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding", "调查界面:FrmSetCalAreaPara", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
-            "调查界面:FrmExportDb", "调查界面:FrmDltbKzArea",
+            "调查界面:FrmExportDb", "调查界面:FrmDltbKzArea", "调查界面:FrmGetAtt_SD",
         };
 
         #region 帮助方法
@@ -614,6 +614,26 @@ namespace Bridador.Tests.Survey
             }
             // 样例四个图斑中的水田与旱地
             Assert.Equal(new[] { "0101", "0103" }, lst.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void WetlandWindowCopiesTheWetlandParcels()
+        {
+            StartContext c;
+            Form frm = OpenB("调查界面:FrmGetAtt_SD", out c);
+            Assert.Empty(m_lstOpenShown);
+            // 没有选存放路径：提示
+            Assert.Contains("请选择存放路径", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
+            // 图斑4为内陆滩涂；结果存到样例库中的新类，按“生成”：只取出湿地地类的图斑
+            AlterActTests.SetAtt("地类图斑", 4, new Dictionary<string, string> { { "地类编码", "1106" }, { "地类名称", "内陆滩涂" } });
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            string strUrl = sfcls.URL.Substring(0, sfcls.URL.LastIndexOf('/') + 1) + "湿地图斑";
+            Ctl<Control>(frm, "buttonEdit2").Text = strUrl;
+            Assert.Contains("生成完成", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
+            MapGIS.GeoDataBase.SFeatureCls sfclsResult = new MapGIS.GeoDataBase.SFeatureCls();
+            Assert.True(sfclsResult.Open(strUrl));
+            Assert.Equal(1, sfclsResult.Count);
+            Assert.Equal("330102002000004", sfclsResult.GetAtt(1).GetFldToStr("标识码"));
         }
 
         [Fact]
