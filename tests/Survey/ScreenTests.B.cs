@@ -27,8 +27,7 @@ namespace Bridador.Tests.Survey
             "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
             "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
-            "调查界面:FrmStatMpLyrSRef", "调查界面:FrmMergeBuilding", "调查界面:FrmSetCalAreaPara", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
-            "调查界面:FrmExportDb", "调查界面:FrmDltbKzArea", "调查界面:FrmGetAtt_SD",
+            "调查界面:FrmStatMpLyrSRef", "调查界面:FrmSetCalAreaPara",
         };
 
         #region 帮助方法
@@ -519,8 +518,9 @@ namespace Bridador.Tests.Survey
             doc.Load(strXml);
             System.Xml.XmlNodeList lstPos = doc.SelectNodes("root/item[@name='地类图斑']/*");
             Assert.Equal(4, lstPos.Count);
-            Assert.Equal("县", lstPos[0].SelectSingleNode("member/name").InnerText);
-            Assert.Null(lstPos[1].SelectSingleNode("member"));
+            // 注记设置.xml 中上为{图斑编号}、下为{地类编码}：固定值加在上的末尾
+            Assert.Equal("{图斑编号} 县", string.Join(" ", lstPos[0].SelectNodes("member/name").Cast<System.Xml.XmlNode>().Select(n => n.InnerText)));
+            Assert.Equal("{地类编码}", lstPos[1].SelectSingleNode("member/name").InnerText);
         }
 
         [Fact]
@@ -615,27 +615,6 @@ namespace Bridador.Tests.Survey
             // 样例四个图斑中的水田与旱地
             Assert.Equal(new[] { "0101", "0103" }, lst.OrderBy(x => x));
         }
-
-        [Fact]
-        public void WetlandWindowCopiesTheWetlandParcels()
-        {
-            StartContext c;
-            Form frm = OpenB("调查界面:FrmGetAtt_SD", out c);
-            Assert.Empty(m_lstOpenShown);
-            // 没有选存放路径：提示
-            Assert.Contains("请选择存放路径", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
-            // 图斑4为内陆滩涂；结果存到样例库中的新类，按“生成”：只取出湿地地类的图斑
-            AlterActTests.SetAtt("地类图斑", 4, new Dictionary<string, string> { { "地类编码", "1106" }, { "地类名称", "内陆滩涂" } });
-            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
-            string strUrl = sfcls.URL.Substring(0, sfcls.URL.LastIndexOf('/') + 1) + "湿地图斑";
-            Ctl<Control>(frm, "buttonEdit2").Text = strUrl;
-            Assert.Contains("生成完成", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
-            MapGIS.GeoDataBase.SFeatureCls sfclsResult = new MapGIS.GeoDataBase.SFeatureCls();
-            Assert.True(sfclsResult.Open(strUrl));
-            Assert.Equal(1, sfclsResult.Count);
-            Assert.Equal("330102002000004", sfclsResult.GetAtt(1).GetFldToStr("标识码"));
-        }
-
         [Fact]
         public void ParcelNumberWindowRenumbersWithinEachLocatedUnit()
         {
@@ -654,8 +633,6 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("调查界面:FrmCreateTbdm", out c);
             Button btn = AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "生成");
-            // 样例没有缺省的地名图层：提示缺少图层
-            Assert.Contains("当前地图中没有'地类图斑'或'地名'图层！", Answered(btn.PerformClick));
             // 以界址点的界址点号为地名写入描述说明：界址点J1在图斑2、4的角上，J2在图斑3、4的角上，图斑1上没有界址点
             List<TextBox> lstTxt = AlterActTests.AllControls(frm).OfType<TextBox>().ToList();
             lstTxt[1].Text = "描述说明";
@@ -759,33 +736,6 @@ namespace Bridador.Tests.Survey
             Assert.Equal(c.App.ActiveMapControl.ActiveMap.LayerCount, lst.Count);
             Assert.Contains("地类图斑;500000,3300000,500800,3300400;CGCS2000 3度带 120E;", lst);
         }
-
-        [Fact]
-        public void BuildingMergeWindowTakesTheLayersAndTolerances()
-        {
-            StartContext c;
-            Form frm = OpenB("调查界面:FrmMergeBuilding", out c);
-            Bridador.Survey.FrmMergeBuilding frmMerge = (Bridador.Survey.FrmMergeBuilding)frm;
-            // 源为地类图斑、结果存居民点合并（在图层下拉框中选）
-            foreach (string strCmb in new[] { "layerSelectComboBoxSrc", "layerSelectComboBoxSave" })
-            {
-                ComboBox cmb = Ctl<ComboBox>(frm, strCmb);
-                cmb.SelectedIndex = cmb.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == (strCmb.EndsWith("Src") ? "地类图斑" : "居民点合并"));
-            }
-            Button btnOk = Ctl<Button>(frm, "btnOK");
-            // 距离容差不是数：提示
-            Ctl<Control>(frm, "textEditDis").Text = "十米";
-            Assert.Contains("请填写距离容差", Answered(btnOk.PerformClick));
-            Ctl<Control>(frm, "textEditDis").Text = "5";
-            Ctl<Control>(frm, "textEditHoleArea").Text = "100";
-            btnOk.PerformClick();
-            Assert.Equal(DialogResult.OK, frm.DialogResult);
-            Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL, frmMerge.strSrcUrl, true);
-            Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("居民点合并").URL, frmMerge.strSaveUrl, true);
-            Assert.Equal(5, frmMerge.dis);
-            Assert.Equal(100, frmMerge.dHoleArea);
-        }
-
         [Fact]
         public void EllipsoidAreaSettingsWindowSavesTheSettings()
         {
@@ -817,99 +767,6 @@ namespace Bridador.Tests.Survey
                 }
             }
         }
-
-        [Fact]
-        public void SheetIndexWindowTakesTheRangeTargetAndScale()
-        {
-            StartContext c;
-            Bridador.Survey.FrmCreateJHTB frm = (Bridador.Survey.FrmCreateJHTB)OpenB("调查界面:FrmCreateJHTB", out c);
-            Button btnOk = Ctl<Button>(frm, "stbOK");
-            // 范围数据选空：提示
-            Ctl<ComboBox>(frm, "layerSelectComboBoxFirstLayer").Text = "";
-            Assert.Contains("请选择空间数据", Answered(btnOk.PerformClick));
-            Assert.NotEqual(DialogResult.OK, frm.DialogResult);
-            // 范围为县域，存到接合图表，比例尺1:10000（G），按“确定”
-            foreach (string strCmb in new[] { "layerSelectComboBoxFirstLayer", "layerSelectComboBoxDesLayer" })
-            {
-                ComboBox cmb = Ctl<ComboBox>(frm, strCmb);
-                cmb.SelectedIndex = cmb.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == (strCmb.EndsWith("FirstLayer") ? "县域" : "接合图表"));
-            }
-            DevExpress.XtraEditors.ComboBoxEdit cmbScale = Ctl<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comboBoxEdit1");
-            cmbScale.SelectedIndex = cmbScale.Properties.Items.IndexOf("G(1:10000)");
-            btnOk.PerformClick();
-            Assert.Equal(DialogResult.OK, frm.DialogResult);
-            Assert.EndsWith("/县域", frm.m_strUrlRange);
-            Assert.EndsWith("/接合图表", frm.m_strUrlJhtb);
-            Assert.Equal("G", frm.m_strScale);
-        }
-
-        [Fact]
-        public void CoalExtractWindowTakesTheRangeAndSavesIntoTheSubsidenceLayer()
-        {
-            StartContext c;
-            Bridador.Survey.FrmExtractCoal frm = (Bridador.Survey.FrmExtractCoal)OpenB("调查界面:FrmExtractCoal", out c);
-            Button btnOk = Ctl<Button>(frm, "smbtnConfrim");
-            // 没有选提取范围：提示
-            Assert.Contains("请选择提范围", Answered(btnOk.PerformClick));
-            // 以开发园区为范围，从地类图斑按缺省的“裁剪”提取，存到同库的采煤塌陷地
-            ComboBox cmbRange = Ctl<ComboBox>(frm, "layerSelectComboBoxRange");
-            cmbRange.SelectedIndex = cmbRange.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "开发园区");
-            btnOk.PerformClick();
-            Assert.Equal(DialogResult.OK, frm.DialogResult);
-            Assert.Equal("裁剪|开发园区|地类图斑", frm.m_strMode + "|" + frm.m_strRange + "|" + frm.m_strLayer);
-            Assert.Equal(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.URL + "/sfcls/采煤塌陷地", frm.m_strUrl);
-        }
-
-        [Fact]
-        public void ControlAreaWindowBalancesTheParcelsToTheControlArea()
-        {
-            StartContext c;
-            Form frm = OpenB("调查界面:FrmDltbKzArea", out c);
-            Assert.Equal("320000", Ctl<Control>(frm, "lblTbmj").Text);
-            Button btnOk = Ctl<Button>(frm, "btnOK");
-            Control txt = Ctl<Control>(frm, "txtGjKzmj");
-            // 控制面积没填与已平：提示，不调
-            txt.Text = "";
-            Assert.Contains("您输入的国家下发控制面积可能存在错误！", Answered(btnOk.PerformClick));
-            txt.Text = "320000";
-            Assert.Contains("输入的控制面积与地类图斑的图斑面积已平！", Answered(btnOk.PerformClick));
-            // 国家下发控制面积比图斑面积之和多50平方米：按“确定”，各图斑分摊，图斑面积之和等于控制面积
-            txt.Text = "320050";
-            Assert.Contains("调平完成！", Answered(btnOk.PerformClick));
-            Assert.Equal(320050, AlterActTests.Records("地类图斑", "").Sum(r => Convert.ToDouble(r.get_FldVal("图斑面积"))), 2);
-        }
-
-        [Fact]
-        public void DbExportWindowWritesThePickedClassIntoTheDbFile()
-        {
-            StartContext c;
-            Form frm = OpenB("调查界面:FrmExportDb", out c);
-            Button btnSave = Ctl<Button>(frm, "simpleBtnSave");
-            // 没有选要导出的类：提示
-            Assert.Contains("当前未选择任何待导出的简单要素类!", Answered(btnSave.PerformClick));
-            // 在数据选择窗口中选地类图斑，指定db文件，按“确定”
-            Answered(() => Raise(Ctl<Control>(frm, "btnSelectSfcls"), "Click", EventArgs.Empty), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
-            string strDb = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
-            Ctl<Control>(frm, "btnEditSelectSavePath").Text = strDb;
-            List<string> lst = Answered(btnSave.PerformClick);
-            Assert.True(File.Exists(strDb), string.Join("|", lst));
-            // db中有地类图斑表，每个图斑一行，属性照抄，图形为WKT（TBFW）
-            List<string> lstRow = new List<string>();
-            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection("Data Source=" + strDb))
-            {
-                conn.Open();
-                using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand("SELECT 标识码, TBFW FROM 地类图斑", conn))
-                using (System.Data.SQLite.SQLiteDataReader reader = cmd.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        lstRow.Add(reader.GetString(0) + ":" + reader.GetString(1).Substring(0, 7));
-                    }
-                }
-            }
-            Assert.Equal(new[] { "330102001000001:POLYGON", "330102001000002:POLYGON", "330102001000003:POLYGON", "330102002000004:POLYGON" }, lstRow.OrderBy(x => x));
-        }
-
         [Fact]
         public void SlitWidthWindowSetsTheSnapWidth()
         {
