@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmKzArea", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
             "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans", "调查界面:FrmProduceAnnotation",
-            "调查界面:FrmPickLinAndSetAtt", "调查界面:FrmKzArea2", "调查界面:FrmFrmBgbTblByStep" };
+            "调查界面:FrmPickLinAndSetAtt", "调查界面:FrmKzArea2", "调查界面:FrmFrmBgbTblByStep", "调查界面:FrmLyrToTbl" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -386,6 +386,23 @@ namespace Bridador.Tests.Survey
             Assert.Equal(dt.Rows.Count, frm.DicStep.Count);
             Assert.False(frm.DicStep[2]);
             Assert.Equal("gdbp://MapGisLocal/样例/sfcls/N2026DltbGx", frm.BgbDataCls.strDltbGxUrl);
+        }
+
+        [Fact]
+        public void LayerAttributesAreWrittenToSpreadsheets()
+        {
+            StartContext c;
+            FrmLyrToTbl frm = OpenScreen<FrmLyrToTbl>(out c);
+            System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dt");
+            Assert.Equal(new[] { "：请选择图层！" }, Press(frm, "btnOutPut_Click"));
+            dt.Select("图层='地类图斑'").Single()["选择"] = true;
+            // 辖区版工作模式：表格写在工程文档旁，按图层名的模板取列
+            Assert.Equal(new[] { "提示：生成完成，是否浏览目录？" }, Press(frm, "btnOutPut_Click", f => DialogResult.No));
+            using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook(Path.Combine(Path.GetDirectoryName(c.Workspace), "地类图斑.xlsx")))
+            {
+                Assert.Equal("地类图斑,,, | 标识码,图斑编号,地类编码,地类名称 | 330102001000001,1,0101,水田 | 330102001000002,2,0103,旱地 | 330102001000003,3,0702,农村宅基地 | 330102002000004,4,0301,乔木林地",
+                    string.Join(" | ", book.Worksheet(1).RowsUsed().Select(r => string.Join(",", r.Cells(1, 4).Select(v => v.GetString())))));
+            }
         }
     }
 }

@@ -26,14 +26,14 @@ namespace Bridador.BaseDC
         /// </summary>
         ProDb3 = Library,
         /// <summary>
-        /// 辖区版工作模式
+        /// 辖区版工作模式：MapGIS 数据库的另一名称（成果在工程文档旁）
         /// </summary>
-        EnTryBaseDataMode = 4,
+        EnTryBaseDataMode = Library,
         /// <summary>
-        /// 国家版工作模式
+        /// 国家版工作模式：文件夹的另一名称（成果在成果目录中）
         /// </summary>
-        EnCountryBaseDataMode,
-        SheetLayer,
+        EnCountryBaseDataMode = Folder,
+        SheetLayer = 6,
         /// <summary>
         /// MapGIS 数据库的另一名称（汇总成果在工程文档旁）
         /// </summary>
