@@ -172,6 +172,12 @@ namespace Bridador.Start
             // 关联图斑标识码赋值：按随主程序的配置统赋临时用地的关联图斑标识码
             Wrap(lstJobs, "SurveyToolOper.UpdateGLBsmOper", c => OnForm("关联图斑标识码赋值", f => Press(f, "统赋")),
                 c => "临时用地 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("临时用地"), "标识码", "关联图斑标识码"));
+            // 地类图斑属性赋值：按随主程序的配置由森林资源统赋地类图斑的自然资源类型与标识码
+            Wrap(lstJobs, "SurveyToolOper.UpdateDltbAttOper", c => OnForm("地类图斑属性赋值", f => Press(f, "统赋")),
+                c => "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "图斑编号", "自然资源类型", "自然资源标识码"));
+            // 土地监管相关图层数据更新：按随主程序的对照表升级土地供应的地类编码与名称
+            Wrap(lstJobs, "SurveyToolOper.UpdateDlbmOper3", c => OnForm("土地监管相关图层数据更新", f => Press(f, "赋值")),
+                c => "土地供应 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地供应"), "项目名称", "地类编码", "地类名称"));
             // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
             string strViewed = "";
             Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>
