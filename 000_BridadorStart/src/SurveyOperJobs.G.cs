@@ -178,6 +178,24 @@ namespace Bridador.Start
             // 土地监管相关图层数据更新：按随主程序的对照表升级土地供应的地类编码与名称
             Wrap(lstJobs, "SurveyToolOper.UpdateDlbmOper3", c => OnForm("土地监管相关图层数据更新", f => Press(f, "赋值")),
                 c => "土地供应 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地供应"), "项目名称", "地类编码", "地类名称"));
+            // 地类编码升级（按配置的图层、按自定义的图层字段）：如用户，业务库与数据中心的数据字典中录有地类代码的历史代码（天然草地041升为天然牧草地0401），按随主程序的配置升级土地供应
+            foreach (string strName in new[] { "SurveyToolOper.UpdateDlbmOper", "SurveyToolOper.UpdateDlbmOper2" })
+            {
+                string strCaption = strName.EndsWith("2") ? "地类编码自定义升级" : "地类编码升级";
+                Wrap(lstJobs, strName, c =>
+                {
+                    ExecDic(true, "CREATE TABLE IF NOT EXISTS BRIDADOR_DATADICTIONARY (代码类型 TEXT, 代码 TEXT, 代码名称 TEXT, 历史代码 TEXT, 历史代码名称 TEXT)");
+                    const string strDic = "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 历史代码, 历史代码名称) VALUES (@type, @code, @name, @old, @oldname)";
+                    ExecDic(true, strDic);
+                    ExecDic(false, strDic);
+                    OnForm(strCaption, f => Press(f, "赋值"));
+                }, c =>
+                {
+                    // 数据中心库随主程序：录入的字典行用后删去
+                    ExecDic(false, "DELETE FROM BRIDADOR_DATADICTIONARY WHERE 代码类型=@type AND 代码=@code AND 代码名称=@name AND 历史代码=@old AND 历史代码名称=@oldname");
+                    return "土地供应 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地供应"), "项目名称", "地类编码", "地类名称");
+                });
+            }
             // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
             string strViewed = "";
             Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>
@@ -194,6 +212,27 @@ namespace Bridador.Start
                     f.Close();
                 });
             }, c => "扩展属性查看窗口列出的图斑（实体号:标识码）：" + strViewed);
+        }
+
+        /// <summary>
+        /// 在业务库（bBusiness）或数据中心库中以地类代码天然牧草地0401（历史代码天然草地041）为参数执行数据字典的SQL
+        /// </summary>
+        private static void ExecDic(bool bBusiness, string strSql)
+        {
+            using (System.Data.SQLite.SQLiteConnection conn = bBusiness ? new System.Data.SQLite.SQLiteConnection(BaseGlobalOper.bridadorGetCurConnectionStr(null)) : Bridador.BaseDC.DC.DcDataBase.Open())
+            using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(strSql, conn))
+            {
+                if (bBusiness)
+                {
+                    conn.Open();
+                }
+                cmd.Parameters.AddWithValue("@type", "地类代码");
+                cmd.Parameters.AddWithValue("@code", "0401");
+                cmd.Parameters.AddWithValue("@name", "天然牧草地");
+                cmd.Parameters.AddWithValue("@old", "041");
+                cmd.Parameters.AddWithValue("@oldname", "天然草地");
+                cmd.ExecuteNonQuery();
+            }
         }
 
         /// <summary>

@@ -107,6 +107,8 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.UpdateGLBsmOper", new[] { "属性统赋完成", "标识码=330102001300001,关联图斑标识码=330102002000004，330102001000003" } },
             { "SurveyToolOper.UpdateDltbAttOper", new[] { "属性统赋完成", "图斑编号=3,自然资源类型=,自然资源标识码= | 图斑编号=4,自然资源类型=SE,自然资源标识码=330102002500001" } },
             { "SurveyToolOper.UpdateDlbmOper3", new[] { "更新完成", "土地供应 项目名称=东坡牧场,地类编码=0401,地类名称=天然牧草地" } },
+            { "SurveyToolOper.UpdateDlbmOper", new[] { "土地供应 项目名称=东坡牧场,地类编码=0401,地类名称=天然牧草地" } },
+            { "SurveyToolOper.UpdateDlbmOper2", new[] { "土地供应 项目名称=东坡牧场,地类编码=0401,地类名称=天然牧草地" } },
             { "SurveyToolOper.ExtendAttByCondition", new[] { "扩展属性查看窗口列出的图斑（实体号:标识码）：2:330102001000002" } },
             { "SurveyToolOper.CreateTbdmOper", new[] { "已写入2个图斑的地名", "图斑编号=1,图斑地名=柳翠井 | 图斑编号=2,图斑地名= | 图斑编号=3,图斑地名= | 图斑编号=4,图斑地名=东坡" } },
         };
