@@ -179,23 +179,29 @@ namespace Bridador.Start
             Wrap(lstJobs, "SurveyToolOper.UpdateDlbmOper3", c => OnForm("土地监管相关图层数据更新", f => Press(f, "赋值")),
                 c => "土地供应 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地供应"), "项目名称", "地类编码", "地类名称"));
             // 地类编码升级（按配置的图层、按自定义的图层字段）：如用户，业务库与数据中心的数据字典中录有地类代码的历史代码（天然草地041升为天然牧草地0401），按随主程序的配置升级土地供应
+            string[] arrDlbm = { "地类代码", "0401", "天然牧草地", "041", "天然草地" };
             foreach (string strName in new[] { "SurveyToolOper.UpdateDlbmOper", "SurveyToolOper.UpdateDlbmOper2" })
             {
                 string strCaption = strName.EndsWith("2") ? "地类编码自定义升级" : "地类编码升级";
                 Wrap(lstJobs, strName, c =>
                 {
-                    ExecDic(true, "CREATE TABLE IF NOT EXISTS BRIDADOR_DATADICTIONARY (代码类型 TEXT, 代码 TEXT, 代码名称 TEXT, 历史代码 TEXT, 历史代码名称 TEXT)");
-                    const string strDic = "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 历史代码, 历史代码名称) VALUES (@type, @code, @name, @old, @oldname)";
-                    ExecDic(true, strDic);
-                    ExecDic(false, strDic);
+                    const string strDic = "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 历史代码, 历史代码名称) VALUES (@p0, @p1, @p2, @p3, @p4)";
+                    ExecDic(true, strDic, arrDlbm);
+                    ExecDic(false, strDic, arrDlbm);
                     OnForm(strCaption, f => Press(f, "赋值"));
                 }, c =>
                 {
                     // 数据中心库随主程序：录入的字典行用后删去
-                    ExecDic(false, "DELETE FROM BRIDADOR_DATADICTIONARY WHERE 代码类型=@type AND 代码=@code AND 代码名称=@name AND 历史代码=@old AND 历史代码名称=@oldname");
+                    ExecDic(false, "DELETE FROM BRIDADOR_DATADICTIONARY WHERE 代码类型=@p0 AND 代码=@p1 AND 代码名称=@p2 AND 历史代码=@p3 AND 历史代码名称=@p4", arrDlbm);
                     return "土地供应 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地供应"), "项目名称", "地类编码", "地类名称");
                 });
             }
+            // 标识码赋值：如用户，业务库的数据字典中录有临时用地的要素层代码，统赋为县代码+层代码+顺序号
+            Wrap(lstJobs, "SurveyToolOper.SetSignCodeOper", c =>
+            {
+                ExecDic(true, "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称) VALUES (@p0, @p1, @p2)", "要素层代码", "3000", "临时用地");
+                OnForm("标识码赋值", f => Press(f, "统赋标识码"));
+            }, c => "临时用地 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("临时用地"), "标识码", "项目名称"));
             // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
             string strViewed = "";
             Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>
@@ -215,9 +221,9 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 在业务库（bBusiness）或数据中心库中以地类代码天然牧草地0401（历史代码天然草地041）为参数执行数据字典的SQL
+        /// 在业务库（bBusiness，数据字典表不在时建上）或数据中心库中以arrVals为参数@p0、@p1…执行数据字典的SQL
         /// </summary>
-        private static void ExecDic(bool bBusiness, string strSql)
+        private static void ExecDic(bool bBusiness, string strSql, params string[] arrVals)
         {
             using (System.Data.SQLite.SQLiteConnection conn = bBusiness ? new System.Data.SQLite.SQLiteConnection(BaseGlobalOper.bridadorGetCurConnectionStr(null)) : Bridador.BaseDC.DC.DcDataBase.Open())
             using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(strSql, conn))
@@ -225,12 +231,12 @@ namespace Bridador.Start
                 if (bBusiness)
                 {
                     conn.Open();
+                    new System.Data.SQLite.SQLiteCommand("CREATE TABLE IF NOT EXISTS BRIDADOR_DATADICTIONARY (代码类型 TEXT, 代码 TEXT, 代码名称 TEXT, 历史代码 TEXT, 历史代码名称 TEXT)", conn).ExecuteNonQuery();
                 }
-                cmd.Parameters.AddWithValue("@type", "地类代码");
-                cmd.Parameters.AddWithValue("@code", "0401");
-                cmd.Parameters.AddWithValue("@name", "天然牧草地");
-                cmd.Parameters.AddWithValue("@old", "041");
-                cmd.Parameters.AddWithValue("@oldname", "天然草地");
+                for (int i = 0; i < arrVals.Length; i++)
+                {
+                    cmd.Parameters.AddWithValue("@p" + i, arrVals[i]);
+                }
                 cmd.ExecuteNonQuery();
             }
         }
