@@ -202,6 +202,27 @@ namespace Bridador.Start
                 ExecDic(true, "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称) VALUES (@p0, @p1, @p2)", "要素层代码", "3000", "临时用地");
                 OnForm("标识码赋值", f => Press(f, "统赋标识码"));
             }, c => "临时用地 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("临时用地"), "标识码", "项目名称"));
+            // 提取扩展属性表：按随主程序的配置由有细化地类编码的地类图斑生成扩展表（结构取专题模板库），读回表中各行
+            Wrap(lstJobs, "SurveyToolOper.GetExAttOper", c =>
+            {
+                EnsureSurveyTable();
+                OnForm("提取扩展属性", f => Press(f, "提取"));
+            }, c =>
+            {
+                ObjectCls ocls = new ObjectCls(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase);
+                if (!ocls.Open("XHDLKZB", 0))
+                {
+                    return "未生成扩展表";
+                }
+                List<string> lstRows = new List<string>();
+                RecordSet rs = ocls.Select(new QueryDef());
+                for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                {
+                    lstRows.Add(string.Join(",", new[] { "标识码", "XHDLBM", "XHDLMC", "XHDLMJ" }.Select(f => f + "=" + rs.Att.GetFldToStr(BaseFldOper.bridadorGetFieldNo(ocls, f)))));
+                }
+                ocls.Close();
+                return "扩展表XHDLKZB " + string.Join(" | ", lstRows);
+            });
             // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
             string strViewed = "";
             Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>
