@@ -223,6 +223,19 @@ namespace Bridador.Start
                 ocls.Close();
                 return "扩展表XHDLKZB " + string.Join(" | ", lstRows);
             });
+            // 狭缝区分割：如地图上选中的狭长图斑（狭缝区图斑中地类编码为1006的），按与之相邻的图斑在其边上的交点切分
+            lstJobs.First(j => j.Part == "调查操作" && j.Name == "XcRegSplitUnitOper.XcRegSplit").Run = c =>
+            {
+                SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("狭缝区图斑");
+                XcRegSplitUnitOper.XcRegSplit(sfcls, BaseClsOper.bridadorGetOidsByExp(sfcls, "地类编码='1006'").First(), BaseGlobalOper.bridadorMapCurGetLayer("狭缝区图斑"));
+                List<string> lstArea = new List<string>();
+                RecordSet rs = sfcls.Select(new QueryDef());
+                for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                {
+                    lstArea.Add(Math.Round(rs.Geometry.CalArea(), 1).ToString());
+                }
+                return string.Format("狭缝区图斑 {0}个，面积 {1}", lstArea.Count, string.Join(",", lstArea));
+            };
             // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
             string strViewed = "";
             Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>

@@ -111,6 +111,7 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.UpdateDlbmOper2", new[] { "土地供应 项目名称=东坡牧场,地类编码=0401,地类名称=天然牧草地" } },
             { "SurveyToolOper.SetSignCodeOper", new[] { "提示：统赋标识码完毕!", "临时用地 标识码=330102300000000001,项目名称=湖滨施工便道" } },
             { "SurveyToolOper.GetExAttOper", new[] { "提取完成", "标识码=330102001000002,XHDLBM=013,XHDLMC=旱地,XHDLMJ=36800 | 标识码=330102001000003,XHDLBM=203,XHDLMC=村庄,XHDLMJ=80000" } },
+            { "XcRegSplitUnitOper.XcRegSplit", new[] { "狭缝区图斑 4个，面积 19600,19600,400,400" } },
             { "SurveyToolOper.ExtendAttByCondition", new[] { "扩展属性查看窗口列出的图斑（实体号:标识码）：2:330102001000002" } },
             { "SurveyToolOper.CreateTbdmOper", new[] { "已写入2个图斑的地名", "图斑编号=1,图斑地名=柳翠井 | 图斑编号=2,图斑地名= | 图斑编号=3,图斑地名= | 图斑编号=4,图斑地名=东坡" } },
         };
