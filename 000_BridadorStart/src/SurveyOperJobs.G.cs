@@ -236,6 +236,38 @@ namespace Bridador.Start
                 }
                 return string.Format("狭缝区图斑 {0}个，面积 {1}", lstArea.Count, string.Join(",", lstArea));
             };
+            // 复合断面排序：宿主交出地图控件与复合断面线图层；分组的结果见其调试输出，平行化的结果为各线的坐标
+            foreach (string strName in new[] { "FHDMOper.SortFHDM(1)", "FHDMOper.SortFHDM(2)" })
+            {
+                bool bParallel = strName.EndsWith("(2)");
+                lstJobs.First(j => j.Part == "调查操作" && j.Name == strName).Run = c =>
+                {
+                    SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("复合断面线");
+                    FHDMOper oper = new FHDMOper { m_mapCtrl = c.App.ActiveMapControl, m_mapLyrLin = BaseGlobalOper.bridadorMapCurGetLayer("复合断面线") };
+                    System.IO.StringWriter sw = new System.IO.StringWriter();
+                    System.Diagnostics.TextWriterTraceListener listener = new System.Diagnostics.TextWriterTraceListener(sw);
+                    System.Diagnostics.Trace.Listeners.Add(listener);
+                    if (bParallel)
+                    {
+                        oper.SortFHDM(sfcls, BaseClsOper.bridadorGetOidsByExp(sfcls));
+                    }
+                    else
+                    {
+                        oper.SortFHDM(sfcls);
+                    }
+                    listener.Flush();
+                    System.Diagnostics.Trace.Listeners.Remove(listener);
+                    List<string> lstLines = new List<string>();
+                    RecordSet rs = sfcls.Select(new QueryDef());
+                    for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                    {
+                        Dots dots = ((GeoVarLine)rs.Geometry).Get2Dots();
+                        lstLines.Add(string.Join(" ", Enumerable.Range(0, dots.Count).Select(i => Math.Round(dots.GetItem(i).X, 2) + "," + Math.Round(dots.GetItem(i).Y, 2))));
+                    }
+                    return string.Join("\n", sw.ToString().Split('\n').Where(l => l.Contains("复合断面") || l.Contains("平行化")).Select(l => l.Trim()))
+                        + "\n复合断面线：" + string.Join(" | ", lstLines);
+                };
+            }
             // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
             string strViewed = "";
             Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>

@@ -112,6 +112,8 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.SetSignCodeOper", new[] { "提示：统赋标识码完毕!", "临时用地 标识码=330102300000000001,项目名称=湖滨施工便道" } },
             { "SurveyToolOper.GetExAttOper", new[] { "提取完成", "标识码=330102001000002,XHDLBM=013,XHDLMC=旱地,XHDLMJ=36800 | 标识码=330102001000003,XHDLBM=203,XHDLMC=村庄,XHDLMJ=80000" } },
             { "XcRegSplitUnitOper.XcRegSplit", new[] { "狭缝区图斑 4个，面积 19600,19600,400,400" } },
+            { "FHDMOper.SortFHDM(1)", new[] { "建立复合断面【1】组" } },
+            { "FHDMOper.SortFHDM(2)", new[] { "2根据1平行化", "复合断面线：500000,3300350 500400,3300350 | 500000,3300353 500400,3300353" } },
             { "SurveyToolOper.ExtendAttByCondition", new[] { "扩展属性查看窗口列出的图斑（实体号:标识码）：2:330102001000002" } },
             { "SurveyToolOper.CreateTbdmOper", new[] { "已写入2个图斑的地名", "图斑编号=1,图斑地名=柳翠井 | 图斑编号=2,图斑地名= | 图斑编号=3,图斑地名= | 图斑编号=4,图斑地名=东坡" } },
         };
