@@ -268,6 +268,31 @@ namespace Bridador.Start
                         + "\n复合断面线：" + string.Join(" | ", lstLines);
                 };
             }
+            // 导出矢量数据成果：窗口按所选图层改写VCT配置中的导出标记后交回；试运行在配置文件夹的副本上进行（主程序的配置不改），用户取消界址点后按“输出”
+            string strCfgCopy = null;
+            Wrap(lstJobs, "SurveyToolOper.OutPutVectorOper", c =>
+            {
+                strCfgCopy = System.IO.Path.Combine(Server.GdbDir, "Config");
+                string strCfgSrc = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
+                foreach (string strFile in System.IO.Directory.GetFiles(strCfgSrc, "*", System.IO.SearchOption.AllDirectories))
+                {
+                    string strDest = System.IO.Path.Combine(strCfgCopy, strFile.Substring(strCfgSrc.Length + 1));
+                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(strDest));
+                    System.IO.File.Copy(strFile, strDest, true);
+                }
+                Environment.SetEnvironmentVariable("BRIDADOR_CONFIG", strCfgCopy);
+                OnForm("", f =>
+                {
+                    System.Data.DataTable dt = (System.Data.DataTable)((DevExpress.XtraGrid.GridControl)f.Controls.Find("gridControl1", true)[0]).DataSource;
+                    dt.Select("图层名称='界址点'")[0]["选择"] = false;
+                    Press(f, "btnOutPut");
+                });
+            }, c =>
+            {
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(System.IO.Path.Combine(strCfgCopy, "VctConfig", "VCTCONV_DEFAULT.xml"));
+                return "VCT配置的导出标记：" + string.Join(",", doc.SelectNodes("GisDoc/VctConv/*").Cast<System.Xml.XmlElement>().Select(e => e.GetAttribute("feature") + "=" + e.GetAttribute("export")));
+            });
             // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
             string strViewed = "";
             Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>
