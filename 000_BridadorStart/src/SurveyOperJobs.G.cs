@@ -293,6 +293,29 @@ namespace Bridador.Start
                 doc.Load(System.IO.Path.Combine(strCfgCopy, "VctConfig", "VCTCONV_DEFAULT.xml"));
                 return "VCT配置的导出标记：" + string.Join(",", doc.SelectNodes("GisDoc/VctConv/*").Cast<System.Xml.XmlElement>().Select(e => e.GetAttribute("feature") + "=" + e.GetAttribute("export")));
             });
+            // 一键数据导入：在导入窗口中选要导入的类（外业变更范围，导入地图中的同名图层），确定后按“导入”，结构升级窗口中按“升级”，
+            // 地类编码升级一步如地类编码升级入口，按配置与数据字典升级土地供应
+            Wrap(lstJobs, "SurveyToolOper.SurveyNewPrj", c =>
+            {
+                const string strDic = "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 历史代码, 历史代码名称) VALUES (@p0, @p1, @p2, @p3, @p4)";
+                ExecDic(true, strDic, arrDlbm);
+                ExecDic(false, strDic, arrDlbm);
+                OnForm("一键数据导入", f =>
+                {
+                    OnForm("数据导入", g =>
+                    {
+                        g.Controls.OfType<ListBox>().First().Items.Add(BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围").URL);
+                        Press(g, "确定");
+                    });
+                    Press(f, "导入数据");
+                    OnForm("结构升级", g => Press(g, "btnOk"));
+                    Press(f, "btnUpdate");
+                });
+            }, c =>
+            {
+                ExecDic(false, "DELETE FROM BRIDADOR_DATADICTIONARY WHERE 代码类型=@p0 AND 代码=@p1 AND 代码名称=@p2 AND 历史代码=@p3 AND 历史代码名称=@p4", arrDlbm);
+                return "外业变更范围 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围"), "项目名称", "地类编码") + "\n土地供应 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地供应"), "项目名称", "地类编码", "地类名称");
+            });
             // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
             string strViewed = "";
             Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>
