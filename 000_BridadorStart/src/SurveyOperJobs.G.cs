@@ -172,6 +172,150 @@ namespace Bridador.Start
             // 关联图斑标识码赋值：按随主程序的配置统赋临时用地的关联图斑标识码
             Wrap(lstJobs, "SurveyToolOper.UpdateGLBsmOper", c => OnForm("关联图斑标识码赋值", f => Press(f, "统赋")),
                 c => "临时用地 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("临时用地"), "标识码", "关联图斑标识码"));
+            // 地类图斑属性赋值：按随主程序的配置由森林资源统赋地类图斑的自然资源类型与标识码
+            Wrap(lstJobs, "SurveyToolOper.UpdateDltbAttOper", c => OnForm("地类图斑属性赋值", f => Press(f, "统赋")),
+                c => "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "图斑编号", "自然资源类型", "自然资源标识码"));
+            // 土地监管相关图层数据更新：按随主程序的对照表升级土地供应的地类编码与名称
+            Wrap(lstJobs, "SurveyToolOper.UpdateDlbmOper3", c => OnForm("土地监管相关图层数据更新", f => Press(f, "赋值")),
+                c => "土地供应 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地供应"), "项目名称", "地类编码", "地类名称"));
+            // 地类编码升级（按配置的图层、按自定义的图层字段）：如用户，业务库与数据中心的数据字典中录有地类代码的历史代码（天然草地041升为天然牧草地0401），按随主程序的配置升级土地供应
+            string[] arrDlbm = { "地类代码", "0401", "天然牧草地", "041", "天然草地" };
+            foreach (string strName in new[] { "SurveyToolOper.UpdateDlbmOper", "SurveyToolOper.UpdateDlbmOper2" })
+            {
+                string strCaption = strName.EndsWith("2") ? "地类编码自定义升级" : "地类编码升级";
+                Wrap(lstJobs, strName, c =>
+                {
+                    const string strDic = "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 历史代码, 历史代码名称) VALUES (@p0, @p1, @p2, @p3, @p4)";
+                    ExecDic(true, strDic, arrDlbm);
+                    ExecDic(false, strDic, arrDlbm);
+                    OnForm(strCaption, f => Press(f, "赋值"));
+                }, c =>
+                {
+                    // 数据中心库随主程序：录入的字典行用后删去
+                    ExecDic(false, "DELETE FROM BRIDADOR_DATADICTIONARY WHERE 代码类型=@p0 AND 代码=@p1 AND 代码名称=@p2 AND 历史代码=@p3 AND 历史代码名称=@p4", arrDlbm);
+                    return "土地供应 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地供应"), "项目名称", "地类编码", "地类名称");
+                });
+            }
+            // 标识码赋值：如用户，业务库的数据字典中录有临时用地的要素层代码，统赋为县代码+层代码+顺序号
+            Wrap(lstJobs, "SurveyToolOper.SetSignCodeOper", c =>
+            {
+                ExecDic(true, "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称) VALUES (@p0, @p1, @p2)", "要素层代码", "3000", "临时用地");
+                OnForm("标识码赋值", f => Press(f, "统赋标识码"));
+            }, c => "临时用地 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("临时用地"), "标识码", "项目名称"));
+            // 提取扩展属性表：按随主程序的配置由有细化地类编码的地类图斑生成扩展表（结构取专题模板库），读回表中各行
+            Wrap(lstJobs, "SurveyToolOper.GetExAttOper", c =>
+            {
+                EnsureSurveyTable();
+                OnForm("提取扩展属性", f => Press(f, "提取"));
+            }, c =>
+            {
+                ObjectCls ocls = new ObjectCls(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase);
+                if (!ocls.Open("XHDLKZB", 0))
+                {
+                    return "未生成扩展表";
+                }
+                List<string> lstRows = new List<string>();
+                RecordSet rs = ocls.Select(new QueryDef());
+                for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                {
+                    lstRows.Add(string.Join(",", new[] { "标识码", "XHDLBM", "XHDLMC", "XHDLMJ" }.Select(f => f + "=" + rs.Att.GetFldToStr(BaseFldOper.bridadorGetFieldNo(ocls, f)))));
+                }
+                ocls.Close();
+                return "扩展表XHDLKZB " + string.Join(" | ", lstRows);
+            });
+            // 狭缝区分割：如地图上选中的狭长图斑（狭缝区图斑中地类编码为1006的），按与之相邻的图斑在其边上的交点切分
+            lstJobs.First(j => j.Part == "调查操作" && j.Name == "XcRegSplitUnitOper.XcRegSplit").Run = c =>
+            {
+                SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("狭缝区图斑");
+                XcRegSplitUnitOper.XcRegSplit(sfcls, BaseClsOper.bridadorGetOidsByExp(sfcls, "地类编码='1006'").First(), BaseGlobalOper.bridadorMapCurGetLayer("狭缝区图斑"));
+                List<string> lstArea = new List<string>();
+                RecordSet rs = sfcls.Select(new QueryDef());
+                for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                {
+                    lstArea.Add(Math.Round(rs.Geometry.CalArea(), 1).ToString());
+                }
+                return string.Format("狭缝区图斑 {0}个，面积 {1}", lstArea.Count, string.Join(",", lstArea));
+            };
+            // 复合断面排序：宿主交出地图控件与复合断面线图层；分组的结果见其调试输出，平行化的结果为各线的坐标
+            foreach (string strName in new[] { "FHDMOper.SortFHDM(1)", "FHDMOper.SortFHDM(2)" })
+            {
+                bool bParallel = strName.EndsWith("(2)");
+                lstJobs.First(j => j.Part == "调查操作" && j.Name == strName).Run = c =>
+                {
+                    SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("复合断面线");
+                    FHDMOper oper = new FHDMOper { m_mapCtrl = c.App.ActiveMapControl, m_mapLyrLin = BaseGlobalOper.bridadorMapCurGetLayer("复合断面线") };
+                    System.IO.StringWriter sw = new System.IO.StringWriter();
+                    System.Diagnostics.TextWriterTraceListener listener = new System.Diagnostics.TextWriterTraceListener(sw);
+                    System.Diagnostics.Trace.Listeners.Add(listener);
+                    if (bParallel)
+                    {
+                        oper.SortFHDM(sfcls, BaseClsOper.bridadorGetOidsByExp(sfcls));
+                    }
+                    else
+                    {
+                        oper.SortFHDM(sfcls);
+                    }
+                    listener.Flush();
+                    System.Diagnostics.Trace.Listeners.Remove(listener);
+                    List<string> lstLines = new List<string>();
+                    RecordSet rs = sfcls.Select(new QueryDef());
+                    for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                    {
+                        Dots dots = ((GeoVarLine)rs.Geometry).Get2Dots();
+                        lstLines.Add(string.Join(" ", Enumerable.Range(0, dots.Count).Select(i => Math.Round(dots.GetItem(i).X, 2) + "," + Math.Round(dots.GetItem(i).Y, 2))));
+                    }
+                    return string.Join("\n", sw.ToString().Split('\n').Where(l => l.Contains("复合断面") || l.Contains("平行化")).Select(l => l.Trim()))
+                        + "\n复合断面线：" + string.Join(" | ", lstLines);
+                };
+            }
+            // 导出矢量数据成果：窗口按所选图层改写VCT配置中的导出标记后交回；试运行在配置文件夹的副本上进行（主程序的配置不改），用户取消界址点后按“输出”
+            string strCfgCopy = null;
+            Wrap(lstJobs, "SurveyToolOper.OutPutVectorOper", c =>
+            {
+                strCfgCopy = System.IO.Path.Combine(Server.GdbDir, "Config");
+                string strCfgSrc = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
+                foreach (string strFile in System.IO.Directory.GetFiles(strCfgSrc, "*", System.IO.SearchOption.AllDirectories))
+                {
+                    string strDest = System.IO.Path.Combine(strCfgCopy, strFile.Substring(strCfgSrc.Length + 1));
+                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(strDest));
+                    System.IO.File.Copy(strFile, strDest, true);
+                }
+                Environment.SetEnvironmentVariable("BRIDADOR_CONFIG", strCfgCopy);
+                OnForm("", f =>
+                {
+                    System.Data.DataTable dt = (System.Data.DataTable)((DevExpress.XtraGrid.GridControl)f.Controls.Find("gridControl1", true)[0]).DataSource;
+                    dt.Select("图层名称='界址点'")[0]["选择"] = false;
+                    Press(f, "btnOutPut");
+                });
+            }, c =>
+            {
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(System.IO.Path.Combine(strCfgCopy, "VctConfig", "VCTCONV_DEFAULT.xml"));
+                return "VCT配置的导出标记：" + string.Join(",", doc.SelectNodes("GisDoc/VctConv/*").Cast<System.Xml.XmlElement>().Select(e => e.GetAttribute("feature") + "=" + e.GetAttribute("export")));
+            });
+            // 一键数据导入：在导入窗口中选要导入的类（外业变更范围，导入地图中的同名图层），确定后按“导入”，结构升级窗口中按“升级”，
+            // 地类编码升级一步如地类编码升级入口，按配置与数据字典升级土地供应
+            Wrap(lstJobs, "SurveyToolOper.SurveyNewPrj", c =>
+            {
+                const string strDic = "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 历史代码, 历史代码名称) VALUES (@p0, @p1, @p2, @p3, @p4)";
+                ExecDic(true, strDic, arrDlbm);
+                ExecDic(false, strDic, arrDlbm);
+                OnForm("一键数据导入", f =>
+                {
+                    OnForm("数据导入", g =>
+                    {
+                        g.Controls.OfType<ListBox>().First().Items.Add(BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围").URL);
+                        Press(g, "确定");
+                    });
+                    Press(f, "导入数据");
+                    OnForm("结构升级", g => Press(g, "btnOk"));
+                    Press(f, "btnUpdate");
+                });
+            }, c =>
+            {
+                ExecDic(false, "DELETE FROM BRIDADOR_DATADICTIONARY WHERE 代码类型=@p0 AND 代码=@p1 AND 代码名称=@p2 AND 历史代码=@p3 AND 历史代码名称=@p4", arrDlbm);
+                return "外业变更范围 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围"), "项目名称", "地类编码") + "\n土地供应 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地供应"), "项目名称", "地类编码", "地类名称");
+            });
             // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
             string strViewed = "";
             Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>
@@ -188,6 +332,27 @@ namespace Bridador.Start
                     f.Close();
                 });
             }, c => "扩展属性查看窗口列出的图斑（实体号:标识码）：" + strViewed);
+        }
+
+        /// <summary>
+        /// 在业务库（bBusiness，数据字典表不在时建上）或数据中心库中以arrVals为参数@p0、@p1…执行数据字典的SQL
+        /// </summary>
+        private static void ExecDic(bool bBusiness, string strSql, params string[] arrVals)
+        {
+            using (System.Data.SQLite.SQLiteConnection conn = bBusiness ? new System.Data.SQLite.SQLiteConnection(BaseGlobalOper.bridadorGetCurConnectionStr(null)) : Bridador.BaseDC.DC.DcDataBase.Open())
+            using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(strSql, conn))
+            {
+                if (bBusiness)
+                {
+                    conn.Open();
+                    new System.Data.SQLite.SQLiteCommand("CREATE TABLE IF NOT EXISTS BRIDADOR_DATADICTIONARY (代码类型 TEXT, 代码 TEXT, 代码名称 TEXT, 历史代码 TEXT, 历史代码名称 TEXT)", conn).ExecuteNonQuery();
+                }
+                for (int i = 0; i < arrVals.Length; i++)
+                {
+                    cmd.Parameters.AddWithValue("@p" + i, arrVals[i]);
+                }
+                cmd.ExecuteNonQuery();
+            }
         }
 
         /// <summary>
