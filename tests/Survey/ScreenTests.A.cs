@@ -28,7 +28,8 @@ namespace Bridador.Tests.Survey
             "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
             "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
             "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
-            "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority" };
+            "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority",
+            "调查界面:FrmBsmSet" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -736,6 +737,27 @@ namespace Bridador.Tests.Survey
             // 水田并入优先的旱地，合并后的图斑取旱地的属性
             Assert.Equal("标识码=330102001000003,地类编码=0702,mpArea=80000 | 标识码=330102002000004,地类编码=0301,mpArea=160000 | 标识码=330102001000002,地类编码=0103,mpArea=80000",
                 SurveyOperJobs.ReadFlds(sfcls, "标识码", "地类编码", "mpArea"));
+        }
+
+        [Fact]
+        public void BsmSetFillsThenRenumbersCodes()
+        {
+            // 业务库的数据字典中有地类图斑的要素层代码，没有线状地物的：线状地物不列出
+            string strDir = EditedSample((s, l) => s.StartsWith("表|BRIDADOR_DATADICTIONARY|") && l == s ? l + "\n要素层代码|1001|地类图斑" : l);
+            StartContext c;
+            FrmBsmSet frm = OpenScreen<FrmBsmSet>(out c, strDir);
+            DataTable dt = Member<DataTable>(frm, "m_dtItems");
+            Assert.Equal("True,地类图斑,4,1001,标识码不合法", string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray))));
+            // 补赋：空的标识码取县代码+层代码+顺序号
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "标识码", "" } });
+            Assert.Equal(new[] { "提示：补赋标识码完毕!" }, Press(frm, "Btn_SetParts_Click"));
+            Assert.Equal("标识码=330102001000001 | 标识码=330102100100000001 | 标识码=330102001000003 | 标识码=330102002000004", Flds("地类图斑", "标识码"));
+            // 统赋：全部重编，最大顺序号记入业务库
+            Assert.Equal(new[] { "提示：统赋标识码完毕!" }, Press(frm, "Btn_SetAll_Click"));
+            Assert.Equal("标识码=330102100100000001 | 标识码=330102100100000002 | 标识码=330102100100000003 | 标识码=330102100100000004", Flds("地类图斑", "标识码"));
+            Assert.Equal("00000004", dt.Rows[0]["标识码最大顺序号"]);
+            Assert.Equal("地类图斑,BSM,330102100100000004", ReadDb(Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db"), "select * from MaxNo_Distribute"));
+            frm.Close();
         }
     }
 }
