@@ -29,7 +29,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
             "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
             "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority",
-            "调查界面:FrmBsmSet" };
+            "调查界面:FrmBsmSet", "调查界面:FrmAttEdit" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -758,6 +758,31 @@ namespace Bridador.Tests.Survey
             Assert.Equal("00000004", dt.Rows[0]["标识码最大顺序号"]);
             Assert.Equal("地类图斑,BSM,330102100100000004", ReadDb(Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db"), "select * from MaxNo_Distribute"));
             frm.Close();
+        }
+
+        [Fact]
+        public void AttEditFillsUnitsThenSavesAfterTheCheck()
+        {
+            StartContext c = NewSample();
+            // 如地图工具交给它选中的图斑3（劳动路社区）：打开时座落与权属单位取标注点所在行政区
+            FrmAttEdit frm = null;
+            Answer(() => { frm = new FrmAttEdit(BaseGlobalOper.bridadorMapCurGetLayer("地类图斑"), new List<long> { 3 }, true); frm.Show(); });
+            Assert.Equal("座落单位代码=330102001,权属单位名称=清波街道", Flds("地类图斑", "座落单位代码", "权属单位名称").Split('|')[2].Trim());
+            // 改描述说明后保存：建设用地带扣除地类系数，检核提示；选“是”（重新编辑）不保存，选“否”照存并关闭
+            EntityProUserCtrl ctrl = Member<EntityProUserCtrl>(frm, "m_entityProUserCtrl");
+            DataTable dt = (DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
+            DevExpress.XtraGrid.Views.Grid.GridView view = Member<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
+            int n = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
+            view.FocusedRowHandle = n;
+            view.SetRowCellValue(n, "属性值", "窗口中改");
+            view.FocusedRowHandle = 0;
+            string strErr = null;
+            Press(frm, "btnSave_Click", f => { strErr = Member<Control>(f, "memoEdit1").Text; return DialogResult.Yes; });
+            Assert.Contains("变更建设用地时,【扣除地类系数】不可填写", strErr);
+            Assert.Equal("", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(3).GetFldToStr("描述说明"));
+            Press(frm, "btnSave_Click", f => DialogResult.No);
+            Assert.Equal("窗口中改", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(3).GetFldToStr("描述说明"));
+            Assert.False(frm.Visible);
         }
     }
 }
