@@ -29,7 +29,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
             "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
             "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority",
-            "调查界面:FrmBsmSet", "调查界面:FrmAttEdit" };
+            "调查界面:FrmBsmSet", "调查界面:FrmAttEdit", "调查界面:FormExtendAttView" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -783,6 +783,26 @@ namespace Bridador.Tests.Survey
             Press(frm, "btnSave_Click", f => DialogResult.No);
             Assert.Equal("窗口中改", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(3).GetFldToStr("描述说明"));
             Assert.False(frm.Visible);
+        }
+
+        [Fact]
+        public void ExtendAttViewShowsTheFocusedParcelsRecord()
+        {
+            // 样例加地类图斑的扩展属性表：图斑2有一条
+            string strDir = EditedSample((s, l) => l.StartsWith("类|权利人扩展表|") ? "类|地类图斑扩展属性|Tab|标识码:Str,种植属性名称:Str\n|330102001000002|旱作\n" + l : l);
+            StartContext c;
+            FormExtendAttView frm = OpenScreen<FormExtendAttView>(out c, strDir);
+            DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListAttType");
+            Assert.Equal("图斑扩展属性扩展属性浏览", frm.Text);
+            DevExpress.XtraTab.XtraTabControl tab = Member<DevExpress.XtraTab.XtraTabControl>(frm, "xtraTabCtrlEx");
+            Assert.Equal("图斑扩展属性", tab.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().Single().Text);
+            // 选中图斑2：表格显示其扩展属性；选中图斑3（没有记录）：只带其标识码的新记录
+            tree.FocusedNode = tree.Nodes[1];
+            ucExtendAttGridControl grid = (ucExtendAttGridControl)tab.TabPages[0].Controls[0];
+            Assert.Equal("旱作,330102001000002", grid.CurrentRecord.GetFldToStr("种植属性名称") + "," + grid.CurrentRecord.GetFldToStr("标识码"));
+            tree.FocusedNode = tree.Nodes[2];
+            Assert.Equal(",330102001000003", grid.CurrentRecord.GetFldToStr("种植属性名称") + "," + grid.CurrentRecord.GetFldToStr("标识码"));
+            frm.Close();
         }
     }
 }
