@@ -29,7 +29,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
             "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
             "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority",
-            "调查界面:FrmBsmSet", "调查界面:FrmAttEdit", "调查界面:FormExtendAttView" };
+            "调查界面:FrmBsmSet", "调查界面:FrmAttEdit", "调查界面:FormExtendAttView", "调查界面:FormMetaEdit" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -803,6 +803,35 @@ namespace Bridador.Tests.Survey
             tree.FocusedNode = tree.Nodes[2];
             Assert.Equal(",330102001000003", grid.CurrentRecord.GetFldToStr("种植属性名称") + "," + grid.CurrentRecord.GetFldToStr("标识码"));
             frm.Close();
+        }
+
+        [Fact]
+        public void MetaEditAddsAContentDescriptionAndSaves()
+        {
+            StartContext c = NewSample();
+            // 成果目录的元数据文件夹中用户的元数据文件（含必需的各节）
+            string strXml = Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("成果元数据.xml", null, "I", null, "");
+            File.WriteAllText(strXml, "<MD_Metadata><标识信息><名称>上城区</名称></标识信息><数据质量信息/><空间参照系统信息/><内容信息><MD_NMRS/></内容信息><分发信息/><MD_元数据/></MD_Metadata>");
+            try
+            {
+                FormMetaEdit frm = OpenScreen<FormMetaEdit>(c);
+                Assert.Equal(strXml, Member<Control>(frm, "btnEditMetaXmlPath").Text);
+                // 在“标识信息”上添加内容描述：失败；在“内容信息”上：添加，保存写入文件
+                DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListMetaInfo");
+                tree.FocusedNode = tree.Nodes[0].Nodes[0];
+                Assert.Equal(new[] { "：[添加内容描述节点]失败!" }, Press(frm, "toolStripMenuItemAddNrmsNode_Click"));
+                tree.FocusedNode = tree.Nodes[0].Nodes[3];
+                Assert.Equal(new[] { "：[添加内容描述节点]成功!" }, Press(frm, "toolStripMenuItemAddNrmsNode_Click"));
+                Assert.Equal(new[] { "：完成元数据编辑!" }, Press(frm, "simpleBtnSave_Click"));
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(strXml);
+                Assert.Equal("<MD_内容描述><图层名称 /><要素类型名称 /><属性列表><字段名称 /></属性列表></MD_内容描述><MD_NMRS />", doc.SelectSingleNode("MD_Metadata/内容信息").InnerXml);
+                frm.Close();
+            }
+            finally
+            {
+                File.Delete(strXml);
+            }
         }
     }
 }
