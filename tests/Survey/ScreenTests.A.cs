@@ -29,7 +29,8 @@ namespace Bridador.Tests.Survey
             "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
             "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
             "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority",
-            "调查界面:FrmBsmSet", "调查界面:FrmAttEdit", "调查界面:FormExtendAttView", "调查界面:FormMetaEdit" };
+            "调查界面:FrmBsmSet", "调查界面:FrmAttEdit", "调查界面:FormExtendAttView", "调查界面:FormMetaEdit",
+            "调查界面:FormPropertyConnection" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -831,6 +832,43 @@ namespace Bridador.Tests.Survey
             finally
             {
                 File.Delete(strXml);
+            }
+        }
+
+        [Fact]
+        public void PropertyConnectionUpgradesTheLayerToTheStandardStructure()
+        {
+            StartContext c = NewSample();
+            // 专题模板库中宗地的标准结构ZD，别名为图层名
+            SurveyOperJobs.EnsureSurveyTable();
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(MapGIS.GeoDataBase.Server.GdbDir, "SurveyTable.hdf")))
+            {
+                conn.Open();
+                new SQLiteCommand("UPDATE gdb_xcls SET alias='宗地' WHERE name='ZD'", conn).ExecuteNonQuery();
+            }
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "数据结构升级映射配置.xml");
+            try
+            {
+                // 如新建项目窗口：取当前地图的图层
+                FormPropertyConnection frm = null;
+                Answer(() => { frm = new FormPropertyConnection(null, true); frm.Show(); });
+                Assert.Equal("标识码>标识码,宗地代码>宗地代码,权利人名称>权利人名称,FROM_STATEID>FROM_STATEID,TO_STATEID>TO_STATEID,PRJ_LOCK>",
+                    string.Join(",", ((Dictionary<string, string>)Member<System.Collections.Hashtable>(frm, "m_hashtLayerAll")["宗地"]).Select(kv => kv.Key + ">" + kv.Value)));
+                // 升级宗地并清除标准中没有的字段
+                foreach (DevExpress.XtraTreeList.Nodes.TreeListNode n in Member<DevExpress.XtraTreeList.TreeList>(frm, "treeList3").Nodes)
+                {
+                    n.CheckState = n.GetDisplayText(0) == "宗地" ? CheckState.Checked : CheckState.Unchecked;
+                }
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkClear").Checked = true;
+                Assert.Equal(new[] { "：属性结构升级完毕!" }, Press(frm, "btnOk_Click"));
+                // 宗地取标准结构（加要素代码、座落单位代码、ID，去PRJ_LOCK），原值留下
+                MapGIS.GeoObjects.Att.Fields flds = BaseGlobalOper.bridadorMapCurGetSfcls("宗地").Fields;
+                Assert.Equal("标识码,要素代码,宗地代码,座落单位代码,权利人名称,ID,FROM_STATEID,TO_STATEID", string.Join(",", Enumerable.Range(3, flds.Count - 3).Select(k => flds.GetItem(k).FieldName)));
+                Assert.Equal("标识码=330102001000100001,要素代码=,宗地代码=330102001001JA00001", Flds("宗地", "标识码", "要素代码", "宗地代码"));
+            }
+            finally
+            {
+                File.Delete(strCfg);
             }
         }
     }

@@ -44,7 +44,8 @@ namespace MapGIS.GeoObjects.Att
             DefVal = Record.ToType(type, defVal);
         }
 
-        public string Alias { get; set; }
+        /// <summary>别名：没有时为空串</summary>
+        public string Alias { get; set; } = "";
         public object DefVal { get; set; }
         public bool IsNull { get; set; } = true;
         public FieldShape Shape { get; set; }
