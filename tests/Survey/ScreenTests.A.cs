@@ -30,7 +30,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
             "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority",
             "调查界面:FrmBsmSet", "调查界面:FrmAttEdit", "调查界面:FormExtendAttView", "调查界面:FormMetaEdit",
-            "调查界面:FormPropertyConnection" };
+            "调查界面:FormPropertyConnection", "调查界面:FormOutPutVector" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -869,6 +869,36 @@ namespace Bridador.Tests.Survey
             finally
             {
                 File.Delete(strCfg);
+            }
+        }
+
+        [Fact]
+        public void OutPutVectorHandsOnTheChosenLayersAndMarksThemInTheConfig()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
+            string strOld = File.ReadAllText(strCfg);
+            try
+            {
+                StartContext c;
+                FormOutPutVector frm = OpenScreen<FormOutPutVector>(out c);
+                DataTable dt = Member<DataTable>(frm, "m_dt");
+                foreach (DataRow dr in dt.Rows)
+                {
+                    dr["选择"] = false;
+                }
+                Assert.Equal(new[] { "：请选择汇交成果图层" }, Press(frm, "btnOutPut_Click"));
+                // 只汇交地类图斑：窗口取行政区图层的代码与名称，配置中只有它导出
+                dt.Rows.Cast<DataRow>().Single(r => (string)r["图层名称"] == "地类图斑")["选择"] = true;
+                Assert.Empty(Press(frm, "btnOutPut_Click"));
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                Assert.Equal("330102000000,上城区,地类图斑,VCT3", string.Join(",", frm.vecInfo.XzqCode, frm.vecInfo.XzqName, string.Join("|", frm.vecInfo.lstLyrName), frm.vecInfo.OutType));
+                Assert.EndsWith(Path.Combine("330102", frm.vecInfo.Year, "I", "矢量数据", "LANDUSE.vct"), frm.vecInfo.strOutputPath);
+                Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
+                    string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
+            }
+            finally
+            {
+                File.WriteAllText(strCfg, strOld);
             }
         }
     }
