@@ -30,7 +30,8 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
             "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority",
             "调查界面:FrmBsmSet", "调查界面:FrmAttEdit", "调查界面:FormExtendAttView", "调查界面:FormMetaEdit",
-            "调查界面:FormPropertyConnection", "调查界面:FormOutPutVector" };
+            "调查界面:FormPropertyConnection", "调查界面:FormOutPutVector",
+            "调查界面:FormOutPutVector2", "调查界面:FormOutPutVector2_XJ" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -893,6 +894,43 @@ namespace Bridador.Tests.Survey
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
                 Assert.Equal("330102000000,上城区,地类图斑,VCT3", string.Join(",", frm.vecInfo.XzqCode, frm.vecInfo.XzqName, string.Join("|", frm.vecInfo.lstLyrName), frm.vecInfo.OutType));
                 Assert.EndsWith(Path.Combine("330102", frm.vecInfo.Year, "I", "矢量数据", "LANDUSE.vct"), frm.vecInfo.strOutputPath);
+                Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
+                    string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
+            }
+            finally
+            {
+                File.WriteAllText(strCfg, strOld);
+            }
+        }
+
+        [Theory]
+        [InlineData("FormOutPutVector2", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:LANDUSE.mdb,FileGDB:坡度图:330102PDT.gdb")]
+        [InlineData("FormOutPutVector2_XJ", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:,SHAPE:地类图斑:")]
+        public void OutPutVector2HandsOnEachChosenFormat(string strForm, string strExpected)
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
+            string strOld = File.ReadAllText(strCfg);
+            try
+            {
+                StartContext c = NewSample();
+                Type type = typeof(FormOutPutVector2).Assembly.GetType("Bridador.Survey." + strForm);
+                Form frm = null;
+                Answer(() => { frm = (Form)SurveyJobs.Create(type, c); frm.Show(); });
+                foreach (DataRow dr in Member<DataTable>(frm, "m_dt").Rows)
+                {
+                    dr["选择"] = (string)dr["图层名称"] == "地类图斑";
+                }
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkVCT3").Checked = true;
+                // 还没有汇总库时要导出标准汇总表格：提示先汇总
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkBztjbb").Checked = true;
+                Assert.Equal(new[] { "：要导出权属单位代码表或标准汇总表格需要先进行汇总操作!" }, Press(frm, "btnOutPut_Click"));
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkBztjbb").Checked = false;
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkEditQsdwdmb").Checked = false;
+                Assert.Empty(Press(frm, "btnOutPut_Click"));
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                List<VectorInfo> lst = (List<VectorInfo>)type.GetProperty("LstVectorInfo").GetValue(frm);
+                Assert.Equal(strExpected, string.Join(",", lst.Select(v => v.OutType + ":" + string.Join("|", v.lstLyrName) + ":" + Path.GetFileName(v.strOutputPath.Replace('\\', '/')))));
+                Assert.All(lst, v => Assert.Equal("330102000000", v.XzqCode));
                 Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
                     string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
             }
