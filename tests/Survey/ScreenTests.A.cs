@@ -28,7 +28,10 @@ namespace Bridador.Tests.Survey
             "调查界面:FormCreatMapSheep", "调查界面:FormDisGlobalCal", "调查界面:FormDLGMerge", "调查界面:FormRegUnion",
             "调查界面:FormExportVCT", "调查界面:FormXZQHFill", "调查界面:FrmAssignUnitCode",
             "调查界面:FrmAssignKCDLBM", "调查界面:FrmAutoLinkLines", "调查界面:FormLayerBetweenAttEva",
-            "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority" };
+            "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority",
+            "调查界面:FrmBsmSet", "调查界面:FrmAttEdit", "调查界面:FormExtendAttView", "调查界面:FormMetaEdit",
+            "调查界面:FormPropertyConnection", "调查界面:FormOutPutVector",
+            "调查界面:FormOutPutVector2", "调查界面:FormOutPutVector2_XJ" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -736,6 +739,205 @@ namespace Bridador.Tests.Survey
             // 水田并入优先的旱地，合并后的图斑取旱地的属性
             Assert.Equal("标识码=330102001000003,地类编码=0702,mpArea=80000 | 标识码=330102002000004,地类编码=0301,mpArea=160000 | 标识码=330102001000002,地类编码=0103,mpArea=80000",
                 SurveyOperJobs.ReadFlds(sfcls, "标识码", "地类编码", "mpArea"));
+        }
+
+        [Fact]
+        public void BsmSetFillsThenRenumbersCodes()
+        {
+            // 业务库的数据字典中有地类图斑的要素层代码，没有线状地物的：线状地物不列出
+            string strDir = EditedSample((s, l) => s.StartsWith("表|BRIDADOR_DATADICTIONARY|") && l == s ? l + "\n要素层代码|1001|地类图斑" : l);
+            StartContext c;
+            FrmBsmSet frm = OpenScreen<FrmBsmSet>(out c, strDir);
+            DataTable dt = Member<DataTable>(frm, "m_dtItems");
+            Assert.Equal("True,地类图斑,4,1001,标识码不合法", string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray))));
+            // 补赋：空的标识码取县代码+层代码+顺序号
+            AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "标识码", "" } });
+            Assert.Equal(new[] { "提示：补赋标识码完毕!" }, Press(frm, "Btn_SetParts_Click"));
+            Assert.Equal("标识码=330102001000001 | 标识码=330102100100000001 | 标识码=330102001000003 | 标识码=330102002000004", Flds("地类图斑", "标识码"));
+            // 统赋：全部重编，最大顺序号记入业务库
+            Assert.Equal(new[] { "提示：统赋标识码完毕!" }, Press(frm, "Btn_SetAll_Click"));
+            Assert.Equal("标识码=330102100100000001 | 标识码=330102100100000002 | 标识码=330102100100000003 | 标识码=330102100100000004", Flds("地类图斑", "标识码"));
+            Assert.Equal("00000004", dt.Rows[0]["标识码最大顺序号"]);
+            Assert.Equal("地类图斑,BSM,330102100100000004", ReadDb(Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db"), "select * from MaxNo_Distribute"));
+            frm.Close();
+        }
+
+        [Fact]
+        public void AttEditFillsUnitsThenSavesAfterTheCheck()
+        {
+            StartContext c = NewSample();
+            // 如地图工具交给它选中的图斑3（劳动路社区）：打开时座落与权属单位取标注点所在行政区
+            FrmAttEdit frm = null;
+            Answer(() => { frm = new FrmAttEdit(BaseGlobalOper.bridadorMapCurGetLayer("地类图斑"), new List<long> { 3 }, true); frm.Show(); });
+            Assert.Equal("座落单位代码=330102001,权属单位名称=清波街道", Flds("地类图斑", "座落单位代码", "权属单位名称").Split('|')[2].Trim());
+            // 改描述说明后保存：建设用地带扣除地类系数，检核提示；选“是”（重新编辑）不保存，选“否”照存并关闭
+            EntityProUserCtrl ctrl = Member<EntityProUserCtrl>(frm, "m_entityProUserCtrl");
+            DataTable dt = (DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
+            DevExpress.XtraGrid.Views.Grid.GridView view = Member<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
+            int n = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
+            view.FocusedRowHandle = n;
+            view.SetRowCellValue(n, "属性值", "窗口中改");
+            view.FocusedRowHandle = 0;
+            string strErr = null;
+            Press(frm, "btnSave_Click", f => { strErr = Member<Control>(f, "memoEdit1").Text; return DialogResult.Yes; });
+            Assert.Contains("变更建设用地时,【扣除地类系数】不可填写", strErr);
+            Assert.Equal("", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(3).GetFldToStr("描述说明"));
+            Press(frm, "btnSave_Click", f => DialogResult.No);
+            Assert.Equal("窗口中改", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(3).GetFldToStr("描述说明"));
+            Assert.False(frm.Visible);
+        }
+
+        [Fact]
+        public void ExtendAttViewShowsTheFocusedParcelsRecord()
+        {
+            // 样例加地类图斑的扩展属性表：图斑2有一条
+            string strDir = EditedSample((s, l) => l.StartsWith("类|权利人扩展表|") ? "类|地类图斑扩展属性|Tab|标识码:Str,种植属性名称:Str\n|330102001000002|旱作\n" + l : l);
+            StartContext c;
+            FormExtendAttView frm = OpenScreen<FormExtendAttView>(out c, strDir);
+            DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListAttType");
+            Assert.Equal("图斑扩展属性扩展属性浏览", frm.Text);
+            DevExpress.XtraTab.XtraTabControl tab = Member<DevExpress.XtraTab.XtraTabControl>(frm, "xtraTabCtrlEx");
+            Assert.Equal("图斑扩展属性", tab.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().Single().Text);
+            // 选中图斑2：表格显示其扩展属性；选中图斑3（没有记录）：只带其标识码的新记录
+            tree.FocusedNode = tree.Nodes[1];
+            ucExtendAttGridControl grid = (ucExtendAttGridControl)tab.TabPages[0].Controls[0];
+            Assert.Equal("旱作,330102001000002", grid.CurrentRecord.GetFldToStr("种植属性名称") + "," + grid.CurrentRecord.GetFldToStr("标识码"));
+            tree.FocusedNode = tree.Nodes[2];
+            Assert.Equal(",330102001000003", grid.CurrentRecord.GetFldToStr("种植属性名称") + "," + grid.CurrentRecord.GetFldToStr("标识码"));
+            frm.Close();
+        }
+
+        [Fact]
+        public void MetaEditAddsAContentDescriptionAndSaves()
+        {
+            StartContext c = NewSample();
+            // 成果目录的元数据文件夹中用户的元数据文件（含必需的各节）
+            string strXml = Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("成果元数据.xml", null, "I", null, "");
+            File.WriteAllText(strXml, "<MD_Metadata><标识信息><名称>上城区</名称></标识信息><数据质量信息/><空间参照系统信息/><内容信息><MD_NMRS/></内容信息><分发信息/><MD_元数据/></MD_Metadata>");
+            try
+            {
+                FormMetaEdit frm = OpenScreen<FormMetaEdit>(c);
+                Assert.Equal(strXml, Member<Control>(frm, "btnEditMetaXmlPath").Text);
+                // 在“标识信息”上添加内容描述：失败；在“内容信息”上：添加，保存写入文件
+                DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListMetaInfo");
+                tree.FocusedNode = tree.Nodes[0].Nodes[0];
+                Assert.Equal(new[] { "：[添加内容描述节点]失败!" }, Press(frm, "toolStripMenuItemAddNrmsNode_Click"));
+                tree.FocusedNode = tree.Nodes[0].Nodes[3];
+                Assert.Equal(new[] { "：[添加内容描述节点]成功!" }, Press(frm, "toolStripMenuItemAddNrmsNode_Click"));
+                Assert.Equal(new[] { "：完成元数据编辑!" }, Press(frm, "simpleBtnSave_Click"));
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(strXml);
+                Assert.Equal("<MD_内容描述><图层名称 /><要素类型名称 /><属性列表><字段名称 /></属性列表></MD_内容描述><MD_NMRS />", doc.SelectSingleNode("MD_Metadata/内容信息").InnerXml);
+                frm.Close();
+            }
+            finally
+            {
+                File.Delete(strXml);
+            }
+        }
+
+        [Fact]
+        public void PropertyConnectionUpgradesTheLayerToTheStandardStructure()
+        {
+            StartContext c = NewSample();
+            // 专题模板库中宗地的标准结构ZD，别名为图层名
+            SurveyOperJobs.EnsureSurveyTable();
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(MapGIS.GeoDataBase.Server.GdbDir, "SurveyTable.hdf")))
+            {
+                conn.Open();
+                new SQLiteCommand("UPDATE gdb_xcls SET alias='宗地' WHERE name='ZD'", conn).ExecuteNonQuery();
+            }
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "数据结构升级映射配置.xml");
+            try
+            {
+                // 如新建项目窗口：取当前地图的图层
+                FormPropertyConnection frm = null;
+                Answer(() => { frm = new FormPropertyConnection(null, true); frm.Show(); });
+                Assert.Equal("标识码>标识码,宗地代码>宗地代码,权利人名称>权利人名称,FROM_STATEID>FROM_STATEID,TO_STATEID>TO_STATEID,PRJ_LOCK>",
+                    string.Join(",", ((Dictionary<string, string>)Member<System.Collections.Hashtable>(frm, "m_hashtLayerAll")["宗地"]).Select(kv => kv.Key + ">" + kv.Value)));
+                // 升级宗地并清除标准中没有的字段
+                foreach (DevExpress.XtraTreeList.Nodes.TreeListNode n in Member<DevExpress.XtraTreeList.TreeList>(frm, "treeList3").Nodes)
+                {
+                    n.CheckState = n.GetDisplayText(0) == "宗地" ? CheckState.Checked : CheckState.Unchecked;
+                }
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkClear").Checked = true;
+                Assert.Equal(new[] { "：属性结构升级完毕!" }, Press(frm, "btnOk_Click"));
+                // 宗地取标准结构（加要素代码、座落单位代码、ID，去PRJ_LOCK），原值留下
+                MapGIS.GeoObjects.Att.Fields flds = BaseGlobalOper.bridadorMapCurGetSfcls("宗地").Fields;
+                Assert.Equal("标识码,要素代码,宗地代码,座落单位代码,权利人名称,ID,FROM_STATEID,TO_STATEID", string.Join(",", Enumerable.Range(3, flds.Count - 3).Select(k => flds.GetItem(k).FieldName)));
+                Assert.Equal("标识码=330102001000100001,要素代码=,宗地代码=330102001001JA00001", Flds("宗地", "标识码", "要素代码", "宗地代码"));
+            }
+            finally
+            {
+                File.Delete(strCfg);
+            }
+        }
+
+        [Fact]
+        public void OutPutVectorHandsOnTheChosenLayersAndMarksThemInTheConfig()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
+            string strOld = File.ReadAllText(strCfg);
+            try
+            {
+                StartContext c;
+                FormOutPutVector frm = OpenScreen<FormOutPutVector>(out c);
+                DataTable dt = Member<DataTable>(frm, "m_dt");
+                foreach (DataRow dr in dt.Rows)
+                {
+                    dr["选择"] = false;
+                }
+                Assert.Equal(new[] { "：请选择汇交成果图层" }, Press(frm, "btnOutPut_Click"));
+                // 只汇交地类图斑：窗口取行政区图层的代码与名称，配置中只有它导出
+                dt.Rows.Cast<DataRow>().Single(r => (string)r["图层名称"] == "地类图斑")["选择"] = true;
+                Assert.Empty(Press(frm, "btnOutPut_Click"));
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                Assert.Equal("330102000000,上城区,地类图斑,VCT3", string.Join(",", frm.vecInfo.XzqCode, frm.vecInfo.XzqName, string.Join("|", frm.vecInfo.lstLyrName), frm.vecInfo.OutType));
+                Assert.EndsWith(Path.Combine("330102", frm.vecInfo.Year, "I", "矢量数据", "LANDUSE.vct"), frm.vecInfo.strOutputPath);
+                Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
+                    string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
+            }
+            finally
+            {
+                File.WriteAllText(strCfg, strOld);
+            }
+        }
+
+        [Theory]
+        [InlineData("FormOutPutVector2", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:LANDUSE.mdb,FileGDB:坡度图:330102PDT.gdb")]
+        [InlineData("FormOutPutVector2_XJ", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:,SHAPE:地类图斑:")]
+        public void OutPutVector2HandsOnEachChosenFormat(string strForm, string strExpected)
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
+            string strOld = File.ReadAllText(strCfg);
+            try
+            {
+                StartContext c = NewSample();
+                Type type = typeof(FormOutPutVector2).Assembly.GetType("Bridador.Survey." + strForm);
+                Form frm = null;
+                Answer(() => { frm = (Form)SurveyJobs.Create(type, c); frm.Show(); });
+                foreach (DataRow dr in Member<DataTable>(frm, "m_dt").Rows)
+                {
+                    dr["选择"] = (string)dr["图层名称"] == "地类图斑";
+                }
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkVCT3").Checked = true;
+                // 还没有汇总库时要导出标准汇总表格：提示先汇总
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkBztjbb").Checked = true;
+                Assert.Equal(new[] { "：要导出权属单位代码表或标准汇总表格需要先进行汇总操作!" }, Press(frm, "btnOutPut_Click"));
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkBztjbb").Checked = false;
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkEditQsdwdmb").Checked = false;
+                Assert.Empty(Press(frm, "btnOutPut_Click"));
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                List<VectorInfo> lst = (List<VectorInfo>)type.GetProperty("LstVectorInfo").GetValue(frm);
+                Assert.Equal(strExpected, string.Join(",", lst.Select(v => v.OutType + ":" + string.Join("|", v.lstLyrName) + ":" + Path.GetFileName(v.strOutputPath.Replace('\\', '/')))));
+                Assert.All(lst, v => Assert.Equal("330102000000", v.XzqCode));
+                Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
+                    string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
+            }
+            finally
+            {
+                File.WriteAllText(strCfg, strOld);
+            }
         }
     }
 }
