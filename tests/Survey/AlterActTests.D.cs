@@ -41,7 +41,7 @@ namespace Bridador.Tests.Survey
                 using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(BaseGlobalOper.bridadorGetCurConnectionStr(null)))
                 {
                     conn.Open();
-                    new System.Data.SQLite.SQLiteCommand("insert into BRIDADOR_DATADICTIONARY values ('行政代码', '330102001001', '柳翠井社区')", conn).ExecuteNonQuery();
+                    new System.Data.SQLite.SQLiteCommand("insert into BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称) values ('行政代码', '330102001001', '柳翠井社区')", conn).ExecuteNonQuery();
                 }
             };
             // 如用户：在选择文件的窗口中填入要导入的类

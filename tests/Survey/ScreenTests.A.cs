@@ -334,7 +334,7 @@ namespace Bridador.Tests.Survey
             {
                 conn.Open();
                 new SQLiteCommand("ALTER TABLE BRIDADOR_DATADICTIONARY ADD COLUMN 备注 TEXT", conn).ExecuteNonQuery();
-                new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY VALUES ('坡度级别', '1', '≤2°', '0,0'), ('坡度级别', '2', '2°～6°', '0.05,0.12')", conn).ExecuteNonQuery();
+                new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 备注) VALUES ('坡度级别', '1', '≤2°', '0,0'), ('坡度级别', '2', '2°～6°', '0.05,0.12')", conn).ExecuteNonQuery();
             }
             AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地类型", "PD" } });
             frm = OpenScreen<FormAssignKCDLInfo>(c);
@@ -706,7 +706,7 @@ namespace Bridador.Tests.Survey
             {
                 conn.Open();
                 new SQLiteCommand("ALTER TABLE BRIDADOR_DATADICTIONARY ADD COLUMN 备注 TEXT", conn).ExecuteNonQuery();
-                new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY VALUES ('地类代码', '01', '耕地', '')", conn).ExecuteNonQuery();
+                new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 备注) VALUES ('地类代码', '01', '耕地', '')", conn).ExecuteNonQuery();
             }
             FormRegUnion frm = OpenScreen<FormRegUnion>(c);
             string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
