@@ -31,7 +31,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmCmdSearchMutliPoly", "调查界面:FormExtendAttByCondition", "调查界面:FormDLPriority",
             "调查界面:FrmBsmSet", "调查界面:FrmAttEdit", "调查界面:FormExtendAttView", "调查界面:FormMetaEdit",
             "调查界面:FormPropertyConnection", "调查界面:FormOutPutVector",
-            "调查界面:FormOutPutVector2", "调查界面:FormOutPutVector2_XJ" };
+            "调查界面:FormOutPutVector2", "调查界面:FormOutPutVector2_XJ", "调查界面:FormMain" };
 
         /// <summary>
         /// 在本进程中如启动程序：新建样例工作空间，建宿主应用，按宿主能给出的参数创建界面typeof(T)并显示（执行其Load）
@@ -938,6 +938,35 @@ namespace Bridador.Tests.Survey
             {
                 File.WriteAllText(strCfg, strOld);
             }
+        }
+
+        [Fact]
+        public void FormMainChecksClassesAgainstTheStandard()
+        {
+            StartContext c;
+            FormMain frm = OpenScreen<FormMain>(out c);
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
+            Assert.Equal(new[] { "：先选择标准简单要素类" }, Press(frm, "btnSelectSfclses_Click"));
+            // 以地类图斑为标准，检查地类图斑与永久基本农田图斑
+            Press(frm, "btnSelectStandardSfcls_Click", ChooseData(strUrl));
+            Form frmProgress = null;
+            Press(frm, "btnSelectSfclses_Click", f =>
+            {
+                ListBox list = f.Controls.OfType<ListBox>().FirstOrDefault();
+                if (list != null)
+                {
+                    list.SetSelected(list.FindStringExact(strUrl), true);
+                    list.SetSelected(list.FindStringExact(strUrl.Replace("/地类图斑", "/永久基本农田图斑")), true);
+                }
+                frmProgress = frmProgress ?? (f is Bridador.ToolOper.ProgressControler ? f : null);
+                return null;
+            });
+            // 样例的坐标系不在规定之内（没有检查配置时为三个国家2000带），永久基本农田图斑缺少标准的字段
+            List<string[]> lstItem = Member<ListView>(frmProgress, "m_listView").Items.Cast<ListViewItem>().Select(item => item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(x => x.Text).ToArray()).ToList();
+            Assert.Equal("地类图斑,ExecuteWarning | 永久基本农田图斑,ExecuteWarning", string.Join(" | ", lstItem.Select(a => a[0] + "," + a[1])));
+            Assert.Contains("],不在规定的坐标系内; [mpLayer]字段符合标准", lstItem[0][2]);
+            Assert.DoesNotContain("缺少字段", lstItem[0][2]);
+            Assert.Contains("[永久基本农田图斑]缺少字段[标识码]; [图斑编号]字段符合标准", lstItem[1][2]);
         }
     }
 }
