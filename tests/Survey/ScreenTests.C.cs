@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmKzArea", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
             "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans", "调查界面:FrmProduceAnnotation",
-            "调查界面:FrmPickLinAndSetAtt", "调查界面:FrmKzArea2", "调查界面:FrmFrmBgbTblByStep", "调查界面:FrmLyrToTbl" };
+            "调查界面:FrmPickLinAndSetAtt", "调查界面:FrmKzArea2", "调查界面:FrmFrmBgbTblByStep", "调查界面:FrmLyrToTbl", "调查界面:FrmExTable" };
 
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
@@ -403,6 +403,27 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("地类图斑,,, | 标识码,图斑编号,地类编码,地类名称 | 330102001000001,1,0101,水田 | 330102001000002,2,0103,旱地 | 330102001000003,3,0702,农村宅基地 | 330102002000004,4,0301,乔木林地",
                     string.Join(" | ", book.Worksheet(1).RowsUsed().Select(r => string.Join(",", r.Cells(1, 4).Select(v => v.GetString())))));
             }
+        }
+
+        [Fact]
+        public void ExtendedAttributeTableIsExtractedFromParcels()
+        {
+            // 专题模板库（扩展表的结构）如安装所做；按配置的默认勾选由有细化地类编码的图斑生成扩展表
+            StartContext c = FreshHost();
+            SurveyOperJobs.EnsureSurveyTable();
+            FrmExTable frm = OpenScreen<FrmExTable>(c);
+            Assert.Equal(new[] { "：提取完成" }, Press(frm, "btnGetExAtt_Click"));
+            ObjectCls ocls = new ObjectCls(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase);
+            Assert.True(ocls.Open("XHDLKZB", 0));
+            List<string> lstRows = new List<string>();
+            RecordSet rs = ocls.Select(new QueryDef());
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lstRows.Add(string.Join(",", new[] { "标识码", "XHDLBM", "XHDLMC", "XHDLMJ" }.Select(f => f + "=" + rs.Att.GetFldToStr(BaseFldOper.bridadorGetFieldNo(ocls, f)))));
+            }
+            ocls.Close();
+            Assert.Equal("标识码=330102001000001,XHDLBM=011,XHDLMC=水田,XHDLMJ=40000 | 标识码=330102001000002,XHDLBM=013,XHDLMC=旱地,XHDLMJ=36800 | "
+                + "标识码=330102001000003,XHDLBM=203,XHDLMC=村庄,XHDLMJ=80000 | 标识码=330102002000004,XHDLBM=031,XHDLMC=有林地,XHDLMJ=160000", string.Join(" | ", lstRows));
         }
     }
 }
