@@ -745,7 +745,7 @@ namespace Bridador.Tests.Survey
         public void BsmSetFillsThenRenumbersCodes()
         {
             // 业务库的数据字典中有地类图斑的要素层代码，没有线状地物的：线状地物不列出
-            string strDir = EditedSample((s, l) => s.StartsWith("表|BRIDADOR_DATADICTIONARY|") && l == s ? l + "\n要素层代码|1001|地类图斑" : l);
+            string strDir = EditedSample((s, l) => s.StartsWith("表|BRIDADOR_DATADICTIONARY|") && l == s ? l + "\n要素层代码|1001|地类图斑||" : l);
             StartContext c;
             FrmBsmSet frm = OpenScreen<FrmBsmSet>(out c, strDir);
             DataTable dt = Member<DataTable>(frm, "m_dtItems");
