@@ -404,10 +404,14 @@ namespace Bridador.Start
         {
             Program.Answering.Add(strCaption);
             Timer timer = new Timer { Interval = 300 };
+            Form frmSeen = null;
             timer.Tick += (s, e) =>
             {
                 Form frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f.Text == strCaption);
-                if (frm != null)
+                // 如用户：窗口显示出来（加载完）之后的下一刻再操作
+                Form frmPrev = frmSeen;
+                frmSeen = frm;
+                if (frm != null && frm == frmPrev)
                 {
                     timer.Dispose();
                     // 窗口在回答中（按钮引出的工作进行时）不由试运行关闭
