@@ -37,19 +37,8 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static Form OpenB(string strJob, out StartContext c)
         {
-            c = FreshHost();
+            c = NewSample();
             return OpenB(strJob, c);
-        }
-
-        /// <summary>
-        /// 如启动程序建宿主，打开新建的样例工作空间
-        /// </summary>
-        private static StartContext FreshHost()
-        {
-            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N")));
-            StartContext c = new StartContext();
-            Program.OpenHost(c);
-            return c;
         }
 
         /// <summary>
@@ -105,14 +94,6 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
-        /// 窗口frm中名为strName的控件（字段）
-        /// </summary>
-        private static T Ctl<T>(object frm, string strName)
-        {
-            return (T)frm.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(frm);
-        }
-
-        /// <summary>
         /// 如用户按下控件：引发控件的事件（如 Click、MouseDown），由窗口自己的处理方法处理
         /// </summary>
         private static void Raise(Control ctl, string strEvent, EventArgs e)
@@ -130,20 +111,20 @@ namespace Bridador.Tests.Survey
             // 覆盖提示：按“是”记下覆盖，按“否”记下不覆盖
             StartContext c;
             Form frm = OpenB("变更窗口:FrmIfExist", out c);
-            Ctl<Button>(frm, "btYES").PerformClick();
+            Member<Button>(frm, "btYES").PerformClick();
             Assert.True(FrmIfExist.bCover);
             Assert.Equal(DialogResult.Yes, frm.DialogResult);
             frm = OpenB("变更窗口:FrmIfExist", out c);
-            Ctl<Button>(frm, "btNO").PerformClick();
+            Member<Button>(frm, "btNO").PerformClick();
             Assert.False(FrmIfExist.bCover);
             // 新增图斑的地类选择：按“建设用地”
             frm = OpenB("变更窗口:FormAlterDl", out c);
-            Ctl<Button>(frm, "simpleButton2").PerformClick();
+            Member<Button>(frm, "simpleButton2").PerformClick();
             Assert.Equal(Bridador.BaseSurvey.EnumAddDLTBType.JSYD, FormAlterDl.m_AlterType);
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             // 划归类型：点在第二组（村划归方式）的第二项“村—》村”上；点在项外不选
             frm = OpenB("变更窗口:FormHG_TypeChoose", out c);
-            Control gallery = Ctl<Control>(frm, "galleryTypeChoose");
+            Control gallery = Member<Control>(frm, "galleryTypeChoose");
             FormHG_TypeChoose.m_ChooseGHTyp = null;
             Raise(gallery, "MouseDown", new MouseEventArgs(MouseButtons.Left, 1, 500, 5, 0));
             Assert.Null(FormHG_TypeChoose.m_ChooseGHTyp);
@@ -167,7 +148,7 @@ namespace Bridador.Tests.Survey
             Bridador.SurveyAlter.EntityProUserCtrl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.SurveyAlter.EntityProUserCtrl>().First();
             // 如用户：改第一个图元的字段值，按“确定”保存并关闭
             AlterActTests.EditAtt(ctrl, strFld, "窗口中改");
-            List<string> lstShown = Answered(() => Ctl<Button>(frm, "btnSave").PerformClick());
+            List<string> lstShown = Answered(() => Member<Button>(frm, "btnSave").PerformClick());
             Assert.True(DialogResult.OK == frm.DialogResult, string.Join(" | ", lstShown));
             MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls(strLyr);
             Assert.Equal("窗口中改", sfcls.GetAtt(1).GetFldToStr(strFld));
@@ -268,7 +249,7 @@ namespace Bridador.Tests.Survey
             FillRegionIndex();
             StartContext c;
             FormModifyXZQName frm = (FormModifyXZQName)OpenB("变更窗口:FormModifyXZQName", out c);
-            DevExpress.XtraEditors.ButtonEdit editOld = Ctl<DevExpress.XtraEditors.ButtonEdit>(frm, "textEditOldOid");
+            DevExpress.XtraEditors.ButtonEdit editOld = Member<DevExpress.XtraEditors.ButtonEdit>(frm, "textEditOldOid");
             // 选县级区划：只能用于乡镇和村，提示且不取
             List<string> lstShown = Answered(() => editOld.PerformClick(null), PickRegion("330102"));
             Assert.Contains("行政区名称变更只能用于乡镇和村!", lstShown);
@@ -279,7 +260,7 @@ namespace Bridador.Tests.Survey
             Assert.Equal("330102001", frm.textEditNewOid.Text);
             frm.textEditNewOid.Text = "330102003";
             frm.textEditDesName.Text = "望江街道";
-            Ctl<Button>(frm, "simpleButton1").PerformClick();
+            Member<Button>(frm, "simpleButton1").PerformClick();
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             Assert.Equal("清波街道", frm.stuOriCode2Name.strName);
             Assert.Equal("330102001", frm.stuOriCode2Name.strCode);
@@ -294,8 +275,8 @@ namespace Bridador.Tests.Survey
             StartContext c;
             FormHG_XZQAtt frm = (FormHG_XZQAtt)OpenB("变更窗口:FormHG_XZQAtt", out c);
             // 统赋：座落单位全部并入湖滨街道（代码补足19位）；确定后记下新旧代码并把新区划写入行政区划索引
-            Answered(() => Ctl<Button>(frm, "simpleButton1").PerformClick(), PickRegion("330102002"));
-            Ctl<Button>(frm, "SBYes").PerformClick();
+            Answered(() => Member<Button>(frm, "simpleButton1").PerformClick(), PickRegion("330102002"));
+            Member<Button>(frm, "SBYes").PerformClick();
             Assert.Equal(new[] { "330102001001", "330102001002", "330102002001" }, frm.m_old2NewZlInfo.Keys.Select(k => k.strCode).OrderBy(s => s));
             Assert.All(frm.m_old2NewZlInfo.Values, v => Assert.Equal("3301020020000000000|湖滨街道", v.strCode + "|" + v.strName));
             Assert.Contains(new Bridador.BaseDC.CRegionIndex().GetDataRow("", false), r => r[0].ToString() == "3301020020000000000" && r[2].ToString() == DateTime.Today.Year.ToString());
@@ -310,13 +291,13 @@ namespace Bridador.Tests.Survey
         {
             StartContext c;
             FormGeoUnitFilter frm = (FormGeoUnitFilter)OpenB("变更窗口:FormGeoUnitFilter", out c);
-            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridctrlUnit").DataSource;
+            System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(frm, "gridctrlUnit").DataSource;
             // 全选后反选、再全选，按“合并”：勾选留在调用者给的图层参数的表中
-            Ctl<Button>(frm, "btnSelAll").PerformClick();
-            Ctl<Button>(frm, "btnRevSel").PerformClick();
+            Member<Button>(frm, "btnSelAll").PerformClick();
+            Member<Button>(frm, "btnRevSel").PerformClick();
             Assert.All(dt.Rows.Cast<System.Data.DataRow>(), r => Assert.False((bool)r["选择"]));
-            Ctl<Button>(frm, "btnSelAll").PerformClick();
-            Ctl<Button>(frm, "btnOK").PerformClick();
+            Member<Button>(frm, "btnSelAll").PerformClick();
+            Member<Button>(frm, "btnOK").PerformClick();
             Assert.False(frm.Visible);
             Assert.Equal(4, dt.Rows.Cast<System.Data.DataRow>().Count(r => (bool)r["选择"]));
         }
@@ -327,12 +308,12 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("变更窗口:FormDLTBAttOperation", out c);
             // 一项也没选：提示先选择，不执行
-            Ctl<Button>(frm, "btnCl").PerformClick();
-            Assert.Contains("请先选择要执行的操作", Answered(() => Ctl<Button>(frm, "simpleButton4").PerformClick()));
+            Member<Button>(frm, "btnCl").PerformClick();
+            Assert.Contains("请先选择要执行的操作", Answered(() => Member<Button>(frm, "simpleButton4").PerformClick()));
             // 选了0601属性维护：答过“是否自动更新”后经变更驱动执行，驱动先查授权，授权检查不通过（其后各步见变更动作的测试）
-            Ctl<Button>(frm, "btnSelAll").PerformClick();
+            Member<Button>(frm, "btnSelAll").PerformClick();
             UnauthorizedAccessException ex = null;
-            Answered(() => ex = Assert.Throws<UnauthorizedAccessException>(() => Ctl<Button>(frm, "simpleButton4").PerformClick()), f =>
+            Answered(() => ex = Assert.Throws<UnauthorizedAccessException>(() => Member<Button>(frm, "simpleButton4").PerformClick()), f =>
             {
                 f.DialogResult = DialogResult.Yes;
                 return true;
@@ -347,7 +328,7 @@ namespace Bridador.Tests.Survey
             // 确定时查同名项目用 OLE DB（Mono 没有），这里只试项目名称为空
             StartContext c;
             FrmNewPrj frm = (FrmNewPrj)OpenB("变更窗口:FrmNewPrj", out c);
-            Assert.Contains("项目名称不能为空！", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+            Assert.Contains("项目名称不能为空！", Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
             Assert.Null(frm.m_PrjInfo);
             Assert.True(frm.Visible);
         }
@@ -363,10 +344,10 @@ namespace Bridador.Tests.Survey
             Assert.Equal(1, Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "要素代码='2001010100' and FROM_STATEID=0").Count);
             // 历史窗口列出年初状态与该动作；选年初状态，按“选择还原”：动作删去，图斑回到变更前
             FormRecordAlterHis frm = (FormRecordAlterHis)OpenB("变更窗口:FormRecordAlterHis", c);
-            DevExpress.XtraEditors.ListBoxControl lst = Ctl<DevExpress.XtraEditors.ListBoxControl>(frm, "listBoxAct");
+            DevExpress.XtraEditors.ListBoxControl lst = Member<DevExpress.XtraEditors.ListBoxControl>(frm, "listBoxAct");
             Assert.Equal(2, lst.ItemCount);
             lst.SelectedIndex = 0;
-            Ctl<Button>(frm, "simpleButton2").PerformClick();
+            Member<Button>(frm, "simpleButton2").PerformClick();
             Assert.False(frm.Visible);
             Assert.Empty(GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID));
             Assert.Empty(Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "要素代码='2001010100'"));
@@ -382,15 +363,15 @@ namespace Bridador.Tests.Survey
             Assert.True(AlterActTests.RunBehindCheck("赋要素代码", out strMsg, out c) != null, strMsg);
             Form frm = OpenB("变更窗口:FormCheckAlter", c);
             // 没有选变更范围：提示先选择
-            Assert.Contains("请先选择要检查的变更范围", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+            Assert.Contains("请先选择要检查的变更范围", Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
             // 在下拉框中选外业变更范围（0601 工业用地，盖着图斑1的一部分），按“确定”
             ComboBox cmb = AlterActTests.AllControls(frm).OfType<MapGIS.Desktop.UI.Controls.LayerSelectComboBox>().First();
             cmb.SelectedIndex = cmb.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "外业变更范围");
-            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridControl1").DataSource;
+            System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(frm, "gridControl1").DataSource;
             Assert.Equal("外业变更范围", dt.Rows.Cast<System.Data.DataRow>().Single()["变更范围名称"]);
-            Assert.Contains("请在[变更后检查结果]停靠窗中查看结果", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+            Assert.Contains("请在[变更后检查结果]停靠窗中查看结果", Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
             // 变更后的图斑1与范围属性不同（只改了要素代码），范围伸到图斑1以外的部分没有变更的图斑
-            List<string> lstRes = Ctl<System.Data.DataTable>(frm, "m_checkResDt").Rows.Cast<System.Data.DataRow>().Select(r => r["地类图斑标识码"] + ":" + r["检查结果"]).ToList();
+            List<string> lstRes = Member<System.Data.DataTable>(frm, "m_checkResDt").Rows.Cast<System.Data.DataRow>().Select(r => r["地类图斑标识码"] + ":" + r["检查结果"]).ToList();
             Assert.Equal(2, lstRes.Count);
             Assert.Contains(":该变更范围图斑未变更!", lstRes);
             Assert.Contains("330102001000001:[外业变更范围]变更范围图元与地类图斑层存在以下属性不同:地类编码,地类名称,描述说明", lstRes);
@@ -400,7 +381,7 @@ namespace Bridador.Tests.Survey
         public void SubjectLayerWindowTurnsOnTheChosenSubjectLayer()
         {
             // 地图中有一个专题图层组（不动产专题，含区图层房屋）
-            StartContext c = FreshHost();
+            StartContext c = NewSample();
             MapGIS.GeoMap.GroupLayer grp = new MapGIS.GeoMap.GroupLayer { Name = "不动产专题" };
             MapGIS.GeoMap.VectorLayer lyr = new MapGIS.GeoMap.VectorLayer(MapGIS.GeoMap.VectorLayerType.SFclsLayer);
             lyr.AttachData(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("宗地"));
@@ -410,14 +391,14 @@ namespace Bridador.Tests.Survey
             try
             {
                 Form frm = OpenB("变更窗口:SubjectLayerSelForm", c);
-                DevExpress.XtraTreeList.TreeList tree = Ctl<DevExpress.XtraTreeList.TreeList>(frm, "treeList1");
+                DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeList1");
                 DevExpress.XtraTreeList.Nodes.TreeListNode nodeGroup = tree.Nodes[0].Nodes[0];
                 // 选的是图层组：提示未选择图层
                 tree.FocusedNode = nodeGroup;
-                Assert.Contains("未选择相关图层图层 !", Answered(() => Ctl<Button>(frm, "simpleButton2").PerformClick()));
+                Assert.Contains("未选择相关图层图层 !", Answered(() => Member<Button>(frm, "simpleButton2").PerformClick()));
                 // 选组中的房屋，按“确定”：多专题变更开启，记下专题与图层
                 tree.FocusedNode = nodeGroup.Nodes[0];
-                Ctl<Button>(frm, "simpleButton2").PerformClick();
+                Member<Button>(frm, "simpleButton2").PerformClick();
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
                 string strSubject, strLayer, strState;
                 AlterCommonOper.getInfoToConfig(out strSubject, out strLayer, out strState);
@@ -433,7 +414,7 @@ namespace Bridador.Tests.Survey
         public void OtherFeatureCheckWindowFiltersAndHandsTheFeatureToTheDelete()
         {
             // 其他要素检查的结果：临时用地1盖着图斑3（未归属）与图斑4（已归属）
-            StartContext c = FreshHost();
+            StartContext c = NewSample();
             Assert.Null(Bridador.Start.SurveyAlterJobs.Start(c));
             System.Data.DataTable dt = new System.Data.DataTable();
             dt.Columns.Add("OID", typeof(long));
@@ -447,7 +428,7 @@ namespace Bridador.Tests.Survey
             Application.DoEvents();
             // 只看未归属的
             Bridador.BaseDC.UCCheckResultView view = AlterActTests.AllControls(frm).OfType<Bridador.BaseDC.UCCheckResultView>().Single();
-            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit1").Checked = true;
+            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit1").Checked = true;
             Assert.Equal(1, ((System.Data.DataTable)view.MainGridControl.DataSource).Rows.Count);
             // 删除临时用地：窗口打开（没有时新建）临时用地变更项目，把临时用地1交给删除动作，经变更驱动执行，授权检查不通过（其后各步见变更动作的测试）
             view.MainDataCheckResView.FocusedRowHandle = 0;
@@ -474,10 +455,10 @@ namespace Bridador.Tests.Survey
             Form frm = OpenB("调查控件:" + strCtrl, out c);
             Bridador.Survey.BaseSortNumberControl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.BaseSortNumberControl>().Single();
             // 如编号窗口按“应用”：把控件中填的步长（地类图斑还有编号位数19位）存入编号设置
-            Ctl<Control>(ctrl, "textEdit_y").Text = "10";
+            Member<Control>(ctrl, "textEdit_y").Text = "10";
             if (strCtrl == "DltbSortControl")
             {
-                Ctl<DevExpress.XtraEditors.ComboBoxEdit>(ctrl, "cbe_lv").SelectedIndex = 1;
+                Member<DevExpress.XtraEditors.ComboBoxEdit>(ctrl, "cbe_lv").SelectedIndex = 1;
             }
             string strXml = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
             // 编号设置中没有该图层的项：提示配置文件错误
@@ -498,7 +479,7 @@ namespace Bridador.Tests.Survey
             Form frm = OpenB("调查控件:AnnDltbControl", out c);
             Bridador.Survey.AnnDltbControl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.AnnDltbControl>().Single();
             // 在“上”下加一个固定值“县”（如用户在输入固定值窗口中填写后按“确定”）
-            DevExpress.XtraTreeList.TreeList tree = Ctl<DevExpress.XtraTreeList.TreeList>(ctrl, "treeList_annText");
+            DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(ctrl, "treeList_annText");
             tree.FocusedNode = tree.Nodes[0];
             Answered(() => ctrl.GetType().GetMethod("barCheckItem_addVal_CheckedChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }), f =>
             {
@@ -533,11 +514,11 @@ namespace Bridador.Tests.Survey
             MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
             System.Data.DataTable dtAtt = Bridador.BaseGisOper.BaseClsOper.bridadorClsToDataTable(sfcls, new[] { "标识码", "地类名称", "描述说明" });
             ctrl.SetGridCtrl(dtAtt.Rows[0], 1, sfcls);
-            Button btnSave = Ctl<Button>(ctrl, "simpleBtnSave");
+            Button btnSave = Member<Button>(ctrl, "simpleBtnSave");
             // 没有改值：提示不需要保存
             Assert.Contains("当前数据未做修改，不需要保存!", Answered(btnSave.PerformClick));
             // 改描述说明（配置中可编辑）与地类名称（不可编辑），保存：只写描述说明
-            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "gridCtrlProperty").DataSource;
+            System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridCtrlProperty").DataSource;
             dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性"].ToString() == "描述说明")["值"] = "面板中改";
             dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性"].ToString() == "地类名称")["值"] = "旱地";
             Assert.Empty(Answered(btnSave.PerformClick));
@@ -554,8 +535,8 @@ namespace Bridador.Tests.Survey
             Form frm = OpenB("调查控件:" + strCtrl, out c);
             UserControl ctrl = (UserControl)frm.Controls[0];
             // 如用户在属性表格中改图斑1的描述说明，宿主窗口按“确定”时提交（ModifyAtt）
-            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
-            DevExpress.XtraGrid.Views.Grid.GridView view = Ctl<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
+            System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
+            DevExpress.XtraGrid.Views.Grid.GridView view = Member<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
             int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
             view.FocusedRowHandle = n;
             view.SetRowCellValue(n, "属性值", "控件中改");
@@ -576,10 +557,10 @@ namespace Bridador.Tests.Survey
             Assert.True(sfcls.UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
             ctrl.ListTopoErrors(Bridador.ToolOper.MapGisTopoChecker.GetTopoError(new MapGIS.Analysis.SpatialAnalysis.SPTopologyChecker(), new MapGIS.Analysis.SpatialAnalysis.SPTopologyCheckParameter { Tolerance = 0.0001 },
                 (MapGIS.Analysis.SpatialAnalysis.SPTopologyRuleType)8, sfcls, null), lyr);
-            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource;
+            System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource;
             Assert.Equal(1, dt.Rows.Count);
             // 选中这个错误，按“合并到要素1”：重叠部分留给图斑1，从图斑2去掉；错误从列表中移除
-            Ctl<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "gridView1").FocusedRowHandle = 0;
+            Member<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "gridView1").FocusedRowHandle = 0;
             Answered(() => ctrl.GetType().GetMethod("barButtonItem_Merge1_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }));
             Assert.Empty(dt.Rows);
             Dictionary<string, double> dicArea = AreasB("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
@@ -597,13 +578,13 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("调查界面:FrmZDHC", out c);
             // 没有选路径：提示选择路径
-            Assert.Contains("请选择路径", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
+            Assert.Contains("请选择路径", Answered(() => Member<Button>(frm, "btnCreate").PerformClick()));
             // 源为地类图斑，结果存到样例库中的新类；默认勾选的“耕地”类（水田、水浇地、旱地），按“生成”
             MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
-            Ctl<Control>(frm, "buttonEdit1").Text = sfcls.URL;
+            Member<Control>(frm, "buttonEdit1").Text = sfcls.URL;
             string strUrl = sfcls.URL.Substring(0, sfcls.URL.LastIndexOf('/') + 1) + "重点核查图斑";
-            Ctl<Control>(frm, "buttonEdit2").Text = strUrl;
-            Assert.Contains("生成完成", Answered(() => Ctl<Button>(frm, "btnCreate").PerformClick()));
+            Member<Control>(frm, "buttonEdit2").Text = strUrl;
+            Assert.Contains("生成完成", Answered(() => Member<Button>(frm, "btnCreate").PerformClick()));
             MapGIS.GeoDataBase.SFeatureCls sfclsResult = new MapGIS.GeoDataBase.SFeatureCls();
             Assert.True(sfclsResult.Open(strUrl));
             MapGIS.GeoDataBase.RecordSet rs = sfclsResult.Select(new MapGIS.GeoDataBase.QueryDef());
@@ -654,7 +635,7 @@ namespace Bridador.Tests.Survey
             // 图斑2的扣除地类系数为8（百分数）、图斑3为0.05；按“执行”：扣除地类面积=图斑面积×系数，图斑地类面积为其余
             AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "扣除地类系数", "8" } });
             AlterActTests.SetAtt("地类图斑", 3, new Dictionary<string, string> { { "扣除地类系数", "0.05" } });
-            Assert.Contains("土地利用面积重算完毕!", Answered(() => Ctl<Button>(frm, "simpleButton_Execute").PerformClick()));
+            Assert.Contains("土地利用面积重算完毕!", Answered(() => Member<Button>(frm, "simpleButton_Execute").PerformClick()));
             Assert.Equal(new[] { "1:0:40000", "2:3200:36800", "3:4000:76000", "4:0:160000" },
                 AlterActTests.Records("地类图斑", "").Select(r => r.GetFldToStr("图斑编号") + ":" + r.GetFldToStr("扣除地类面积") + ":" + r.GetFldToStr("图斑地类面积")).OrderBy(x => x));
         }
@@ -670,7 +651,7 @@ namespace Bridador.Tests.Survey
             // 图斑2、3都有扣除地类系数；按“执行”后在地图上点选图斑2：只重算图斑2
             AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "扣除地类系数", "8" } });
             AlterActTests.SetAtt("地类图斑", 3, new Dictionary<string, string> { { "扣除地类系数", "0.05" } });
-            Ctl<Button>(frm, "simpleButton_Execute").PerformClick();
+            Member<Button>(frm, "simpleButton_Execute").PerformClick();
             Assert.IsType<Bridador.JxEdit.SelectDataEx>(ctrl.ActiveTool);
             Assert.Contains("所选图斑相关字段值更新完毕!", Answered(() => AlterActTests.Click(ctrl, 500300, 3300100, MouseButtons.Left)));
             Assert.Equal(new[] { "1:0:40000", "2:3200:36800", "3:0:80000", "4:0:160000" },
@@ -683,15 +664,15 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("调查界面:LayerInnerAttribute", out c);
             // 地类图斑的权属单位名称，“属性值增加前后缀”
-            DevExpress.XtraEditors.ComboBoxEdit cmbLyr = Ctl<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cmb_SelLyr");
+            DevExpress.XtraEditors.ComboBoxEdit cmbLyr = Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cmb_SelLyr");
             cmbLyr.SelectedIndex = cmbLyr.Properties.Items.IndexOf("地类图斑");
-            Ctl<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cmb_SelMode").SelectedIndex = 2;
-            Ctl<Control>(frm, "textEdit_Fld").Text = "权属单位名称";
-            Button btnOk = Ctl<Button>(frm, "btn_OK");
+            Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cmb_SelMode").SelectedIndex = 2;
+            Member<Control>(frm, "textEdit_Fld").Text = "权属单位名称";
+            Button btnOk = Member<Button>(frm, "btn_OK");
             // 前后缀都没填：提示先设置
             Assert.Contains("先设置待增加的前缀或后缀的值!", Answered(btnOk.PerformClick));
-            Ctl<Control>(frm, "textEdit_Prefix").Text = "杭州市";
-            Ctl<Control>(frm, "textEdit_Suffix").Text = "居委";
+            Member<Control>(frm, "textEdit_Prefix").Text = "杭州市";
+            Member<Control>(frm, "textEdit_Suffix").Text = "居委";
             Assert.Contains("属性值增加前后缀完毕!", Answered(btnOk.PerformClick));
             Assert.Equal(new[] { "1:杭州市柳翠井社区居委", "2:杭州市柳翠井社区居委", "3:杭州市劳动路社区居委", "4:杭州市东坡路社区居委" }, AttsB("地类图斑", "图斑编号", "权属单位名称").OrderBy(x => x));
         }
@@ -701,16 +682,16 @@ namespace Bridador.Tests.Survey
         {
             StartContext c;
             Form frm = OpenB("调查界面:RegUnion", out c);
-            Button btnUnion = Ctl<Button>(frm, "sBt_Union");
+            Button btnUnion = Member<Button>(frm, "sBt_Union");
             // 没有选数据：提示
             Assert.Contains("请选择需要合并的数据", Answered(btnUnion.PerformClick));
             // 在数据选择窗口中选地类图斑，以座落单位代码为相等条件，结果存到样例库中的新类，按“合并”
             MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
-            Answered(() => Ctl<Button>(frm, "btonSelectLayer").PerformClick(), PickGdb(sfcls.URL));
-            System.Data.DataTable dt = (System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridControl1").DataSource;
+            Answered(() => Member<Button>(frm, "btonSelectLayer").PerformClick(), PickGdb(sfcls.URL));
+            System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(frm, "gridControl1").DataSource;
             dt.Rows.Cast<System.Data.DataRow>().Single(r => r["字段名称"].ToString() == "座落单位代码")["设置为相等条件"] = true;
             string strUrl = sfcls.URL.Substring(0, sfcls.URL.LastIndexOf('/') + 1) + "座落单位合并";
-            Ctl<Control>(frm, "textEdit_SaveSaPath").Text = strUrl;
+            Member<Control>(frm, "textEdit_SaveSaPath").Text = strUrl;
             List<string> lst = Answered(btnUnion.PerformClick);
             MapGIS.GeoDataBase.SFeatureCls sfclsResult = new MapGIS.GeoDataBase.SFeatureCls();
             Assert.True(sfclsResult.Open(strUrl), string.Join("|", lst));
@@ -731,8 +712,8 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("调查界面:FrmStatMpLyrSRef", out c);
             // 按“刷新”：当前地图各图层一行，列出数据范围与空间参考
-            Answered(() => Ctl<Button>(frm, "simpleButtonReflashMap").PerformClick());
-            List<string> lst = ((System.Data.DataTable)Ctl<DevExpress.XtraGrid.GridControl>(frm, "gridControlMpLyrSRef").DataSource).Rows.Cast<System.Data.DataRow>().Select(r => string.Join(";", r.ItemArray)).ToList();
+            Answered(() => Member<Button>(frm, "simpleButtonReflashMap").PerformClick());
+            List<string> lst = ((System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(frm, "gridControlMpLyrSRef").DataSource).Rows.Cast<System.Data.DataRow>().Select(r => string.Join(";", r.ItemArray)).ToList();
             Assert.Equal(c.App.ActiveMapControl.ActiveMap.LayerCount, lst.Count);
             Assert.Contains("地类图斑;500000,3300000,500800,3300400;CGCS2000 3度带 120E;", lst);
         }
@@ -746,9 +727,9 @@ namespace Bridador.Tests.Survey
             try
             {
                 // 加密点、最大边长50米，按“确定”：写入椭球面积计算参数设置
-                Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditIsAddDots").Checked = true;
-                Ctl<Control>(frm, "txtMaxLen").Text = "50";
-                Assert.Contains("设置成功！", Answered(() => Ctl<Button>(frm, "btnOK").PerformClick()));
+                Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditIsAddDots").Checked = true;
+                Member<Control>(frm, "txtMaxLen").Text = "50";
+                Assert.Contains("设置成功！", Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
                 doc.Load(strXml);
                 Assert.Equal("true", doc.DocumentElement.GetAttribute("bIsAddDots"));
@@ -772,8 +753,8 @@ namespace Bridador.Tests.Survey
         {
             StartContext c;
             Form frm = OpenB("调查界面:FrmSetSlitWidth", out c);
-            Control txt = Ctl<Control>(frm, "textEdit1");
-            Button btnOk = Ctl<Button>(frm, "btnOK");
+            Control txt = Member<Control>(frm, "textEdit1");
+            Button btnOk = Member<Button>(frm, "btnOK");
             // 空的与不大于0的宽度：提示，不改
             double dOld = Bridador.Survey.FHDMOper.dSlitWidth;
             txt.Text = "";
@@ -795,15 +776,15 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("调查界面:FrmUpdateDlmcDlbm", out c);
             Assert.Empty(m_lstOpenShown);
-            Button btnOk = Ctl<Button>(frm, "btnOK");
+            Button btnOk = Member<Button>(frm, "btnOK");
             // 没有选要赋值的字段：提示
-            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLBM").Checked = false;
-            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = false;
+            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLBM").Checked = false;
+            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = false;
             Assert.Contains("请选择需要赋值的字段！", Answered(btnOk.PerformClick));
             // 图斑1的地类名称丢了；选“按编码赋名称”，在数据选择窗口中选地类图斑，按“确定”：名称按数据字典由编码补上
             AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "地类名称", "" } });
-            Ctl<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = true;
-            Answered(() => Ctl<DevExpress.XtraEditors.ButtonEdit>(frm, "buttonEdit1").PerformClick(null), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
+            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = true;
+            Answered(() => Member<DevExpress.XtraEditors.ButtonEdit>(frm, "buttonEdit1").PerformClick(null), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
             Assert.Contains("赋值完成！", Answered(btnOk.PerformClick));
             Assert.Equal(new[] { "0101:水田", "0103:旱地", "0301:乔木林地", "0702:农村宅基地" }, AttsB("地类图斑", "地类编码", "地类名称").OrderBy(x => x));
         }
@@ -814,14 +795,14 @@ namespace Bridador.Tests.Survey
             // 没有可编辑的区图层：提示没有激活图层
             StartContext c;
             Form frm = OpenB("调查界面:FrmResolveMutliPoly", out c);
-            Assert.Contains("没有当前激活图层！", Answered(() => Ctl<Button>(frm, "btnResolve").PerformClick()));
+            Assert.Contains("没有当前激活图层！", Answered(() => Member<Button>(frm, "btnResolve").PerformClick()));
             // 图斑4由两块组成，地类图斑可编辑；按“分解”：两块各成一个图斑，属性同原图斑
-            c = FreshHost();
+            c = NewSample();
             Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Editable;
             Assert.True(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").UpdateGeometry(4, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt(
                 "MULTIPOLYGON(((500400 3300000,500800 3300000,500800 3300100,500400 3300100,500400 3300000)),((500400 3300300,500800 3300300,500800 3300400,500400 3300400,500400 3300300)))")));
             frm = OpenB("调查界面:FrmResolveMutliPoly", c);
-            Assert.Contains("分解完成！", Answered(() => Ctl<Button>(frm, "btnResolve").PerformClick()));
+            Assert.Contains("分解完成！", Answered(() => Member<Button>(frm, "btnResolve").PerformClick()));
             List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
             Assert.Equal(5, lstArea.Count);
             Assert.Equal(new[] { 40000.0, 40000.0 }, lstArea.Where(kv => kv.Key == "330102002000004").Select(kv => Math.Round(kv.Value, 3)));
@@ -887,7 +868,7 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static MapGIS.GISControl.MapControl MapHost(string strEditLayer, out StartContext c)
         {
-            c = FreshHost();
+            c = NewSample();
             Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer(strEditLayer).State = MapGIS.GeoMap.LayerState.Editable;
             MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
             ctrl.Size = new System.Drawing.Size(800, 600);

@@ -43,7 +43,7 @@ namespace Bridador.Tests.Survey
         public void LandClassSymbolNotesAreCreatedForTheTickedCodes()
         {
             // 专题模板库如安装所做
-            StartContext c = FreshHost();
+            StartContext c = NewSample();
             SurveyOperJobs.EnsureSurveyTable();
             FrmCreateDltbFhzj frm = OpenScreen<FrmCreateDltbFhzj>(c);
             System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dtDlbm");
@@ -200,7 +200,7 @@ namespace Bridador.Tests.Survey
         public void LandLotsAreMergedFromParcelsWithEqualFields()
         {
             // 专题模板库（宗地的标准结构ZD）如安装所做
-            StartContext c = FreshHost();
+            StartContext c = NewSample();
             SurveyOperJobs.EnsureSurveyTable();
             FrmGetZDByDltb frm = OpenScreen<FrmGetZDByDltb>(c);
             Assert.Equal(new[] { "提示：请选择保存路径！" }, Press(frm, "btnOutPut_Click"));
@@ -250,7 +250,7 @@ namespace Bridador.Tests.Survey
         public void YearlyChangeParametersAreShownFromItsIniFile()
         {
             // 年度变更流量对比写下的参数文件（工程文档旁的流量对比结果\Ndchange.ini）
-            StartContext c = FreshHost();
+            StartContext c = NewSample();
             string strDir = Path.Combine(Path.GetDirectoryName(c.Workspace), "流量对比结果");
             Directory.CreateDirectory(strDir);
             File.WriteAllLines(Path.Combine(strDir, "Ndchange.ini"), new[] { "[汇总信息]", "DLTB2=gdbp://MapGisLocal/二调/sfcls/DLTB", "DLTB3=gdbp://MapGisLocal/样例/sfcls/地类图斑", "PRE=N2026" });
@@ -409,7 +409,7 @@ namespace Bridador.Tests.Survey
         public void ExtendedAttributeTableIsExtractedFromParcels()
         {
             // 专题模板库（扩展表的结构）如安装所做；按配置的默认勾选由有细化地类编码的图斑生成扩展表
-            StartContext c = FreshHost();
+            StartContext c = NewSample();
             SurveyOperJobs.EnsureSurveyTable();
             FrmExTable frm = OpenScreen<FrmExTable>(c);
             Assert.Equal(new[] { "：提取完成" }, Press(frm, "btnGetExAtt_Click"));
