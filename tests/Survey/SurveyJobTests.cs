@@ -124,7 +124,7 @@ namespace Bridador.Tests.Survey
         {
             return JobList.GetAll().Where(j => j.Part == strPart).Select(j => j.Part + ":" + j.Name)
                 .Where(s => !m_arrNeedAccess.Contains(s) && !m_arrScreensA.Contains(s) && !m_arrScreensB.Contains(s) && !m_arrScreensC.Contains(s)
-                && !m_arrScreensD.Concat(m_arrScreensE).Concat(m_arrScreensF).Concat(m_arrScreensG).Concat(m_arrScreensH).Concat(m_arrScreensI).Concat(m_arrScreensJ).Contains(s)).Select(s => new object[] { s });
+                && !m_arrScreensD.Concat(m_arrScreensE).Concat(m_arrScreensF).Concat(m_arrScreensG).Concat(m_arrScreensH).Concat(m_arrScreensI).Concat(m_arrScreensJ).Concat(m_arrScreensK).Contains(s)).Select(s => new object[] { s });
         }
 
         /// <summary>
