@@ -65,32 +65,9 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static List<string> Answered(Action press, Func<Form, bool> answer = null)
         {
-            List<string> lstShown = new List<string>();
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form frm in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is Bridador.BaseOper.FormProgress)).ToList())
-                {
-                    // 提示框的文字在 Mono 提示框的 msgbox_text 中，其他窗口取标题
-                    FieldInfo fld = frm.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    lstShown.Add(fld == null ? frm.Text : (string)fld.GetValue(frm));
-                    if (answer == null || !answer(frm))
-                    {
-                        frm.DialogResult = DialogResult.OK;
-                    }
-                }
-            };
-            timer.Start();
-            try
-            {
-                press();
-                Application.DoEvents();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return lstShown;
+            // 由A的Answer回答；其“标题：内容”中，提示框取内容，其他窗口取标题
+            return Answer(() => { press(); Application.DoEvents(); }, f => answer != null && answer(f) ? f.DialogResult : (DialogResult?)null)
+                .Select(s => s.EndsWith("：") ? s.Substring(0, s.Length - 1) : s.Substring(s.IndexOf('：') + 1)).ToList();
         }
 
         /// <summary>
