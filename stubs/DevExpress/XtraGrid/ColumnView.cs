@@ -75,7 +75,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
         /// <summary>The rows: the grid's data source (and data member).</summary>
         internal BindingSource Rows { get { return m_bs; } }
-        public object DataSource { get { return GridControl == null ? null : GridControl.DataSource; } }
+        /// <summary>The list the view shows: a table's view (DataView) for a DataTable, else the grid's data source.</summary>
+        public object DataSource { get { object src = GridControl == null ? null : GridControl.DataSource; return src is IListSource ? ((IListSource)src).GetList() : src; } }
         public int DataRowCount { get { return m_bs == null ? 0 : m_bs.Count; } }
         public int RowCount { get { return DataRowCount; } }
 
