@@ -86,7 +86,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
             OverlayType type = option == null ? OverlayType.Intersect : option.OverlayType;
             if (type == OverlayType.Clip || type == OverlayType.Erase)
             {
-                return Clip(cls1, cls2, clsDes, type == OverlayType.Erase);
+                return Clip(cls1, cls2, clsDes, type == OverlayType.Erase, type == OverlayType.Clip);
             }
             List<Feature> lstA = ReadFeatures(cls1 as ClsStore, null);
             List<Feature> lstB = ReadFeatures(cls2 as ClsStore, null);
@@ -192,7 +192,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
             return SP_OverLay(cls1, cls2, clsDes, option);
         }
 
-        private bool Clip(IVectorCls cls1, IVectorCls cls2, IVectorCls clsDes, bool bOuter)
+        /// <summary>裁剪；bFid（叠加分析中的裁剪）时结果另带源对象ID字段（第二类取所在的第一个裁剪图元）</summary>
+        private bool Clip(IVectorCls cls1, IVectorCls cls2, IVectorCls clsDes, bool bOuter, bool bFid = false)
         {
             List<Feature> lstA = ReadFeatures(cls1 as ClsStore, null);
             List<Feature> lstB = ReadFeatures(cls2 as ClsStore, null);
@@ -202,7 +203,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
                 return false;
             }
             Dictionary<string, string> dicA, dicB;
-            Fields flds = JoinFields(cls1.Fields, null, out dicA, out dicB);
+            Fields flds = JoinFields(cls1.Fields, bFid ? new Fields() : null, out dicA, out dicB);
             // 裁剪结果取被裁类的属性结构
             if (!PrepareDes(sfDes, flds, cls1 as ClsStore, true))
             {
@@ -212,7 +213,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
             STRtree<Feature> treeB = Index(lstB);
             foreach (Feature a in lstA)
             {
-                List<NtsGeometry> lstHit = treeB.Query(a.Geom.EnvelopeInternal).Where(b => a.Geom.Intersects(b.Geom)).Select(b => b.Geom).ToList();
+                List<Feature> lstHit = treeB.Query(a.Geom.EnvelopeInternal).Where(b => a.Geom.Intersects(b.Geom)).ToList();
                 NtsGeometry g;
                 if (lstHit.Count == 0)
                 {
@@ -220,12 +221,12 @@ namespace MapGIS.Analysis.SpatialAnalysis
                 }
                 else
                 {
-                    NtsGeometry gB = UnaryUnionOp.Union(lstHit);
+                    NtsGeometry gB = UnaryUnionOp.Union(lstHit.Select(b => b.Geom).ToList());
                     g = Part(bOuter ? a.Geom.Difference(gB) : a.Geom.Intersection(gB), dim);
                 }
                 if (g != null)
                 {
-                    Write(sfDes, g, a, dicA, null, null);
+                    Write(sfDes, g, a, dicA, bFid && lstHit.Count > 0 ? lstHit[0] : null, dicB);
                 }
             }
             return true;
