@@ -17,6 +17,7 @@ namespace Bridador.Start
             AddF(lstJobs);
             AddR(lstJobs);
             AddG(lstJobs);
+            AddLX(lstJobs);
         }
 
         static partial void AddA(List<StartJob> lstJobs);
@@ -33,5 +34,7 @@ namespace Bridador.Start
 
         static partial void AddR(List<StartJob> lstJobs);
         static partial void AddG(List<StartJob> lstJobs);
+
+        static partial void AddLX(List<StartJob> lstJobs);
     }
 }

@@ -51,11 +51,11 @@ namespace Bridador.Survey
 
             sfClsDLTBDest = vecCls as SFeatureCls;
 
-            string sWhere = string.Format("{0} >{1}", "面积", para.dMinArea.ToString());                  
+            string sWhere = string.Format("{0} >{1}", BaseFldOper.bridadorGetFieldNo(sfclsLXDW, "MJ", false) < 0 ? "零星地物面积" : "MJ", para.dMinArea.ToString());                  
      
-            // Only features whose 面积 exceeds para.dMinArea are copied; with dMinArea 0.5 the
-            // filter reads "面积 >0.5". The value is formatted with the current culture, so a comma
-            // decimal separator would change the expression.
+            // Only features whose area (the field CalLxdwRadius reads) exceeds para.dMinArea are
+            // copied; with dMinArea 0.5 the filter reads "零星地物面积 >0.5". The value is formatted
+            // with the current culture, so a comma decimal separator would change the expression.
             if (!BaseClsOper.bridadorClsCopy(sfClsLXDWTemp, sfclsLXDW, sWhere, true, true))
             {
                 DebugTool.yDebugStr("零星地物拷贝临时简单要素类失败");

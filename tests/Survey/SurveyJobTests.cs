@@ -118,6 +118,7 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.SurveyNewPrj", new[] { "数据导入完成！", "外业变更范围 项目名称=样例变更,地类编码=0601 | 项目名称=样例变更,地类编码=0601\n土地供应 项目名称=东坡牧场,地类编码=0401,地类名称=天然牧草地" } },
             { "SurveyToolOper.ExtendAttByCondition", new[] { "扩展属性查看窗口列出的图斑（实体号:标识码）：2:330102001000002" } },
             { "SurveyToolOper.CreateTbdmOper", new[] { "已写入2个图斑的地名", "图斑编号=1,图斑地名=柳翠井 | 图斑编号=2,图斑地名= | 图斑编号=3,图斑地名= | 图斑编号=4,图斑地名=东坡" } },
+            { "SurveyToolOper.LXDW2DLTBOper", new[] { "拷贝1个图元:零星地物->" } },
         };
 
         public static IEnumerable<object[]> Jobs(string strPart)
