@@ -73,5 +73,50 @@ namespace Bridador.Tests.Survey
             Assert.Equal(string.Join(",", "地类图斑", "地类编码='1001' or 地类编码='1003'", BaseGlobalOper.bridadorMapCurGetLayer("道路缓冲面").URL, "路面范围", true, DialogResult.OK),
                 string.Join(",", frmLm.StrSrcLyrName, frmLm.StrFilter, frmLm.StrDesUrl, frmLm.StrDesLyrName, frmLm.bDesinLyr, frmLm.DialogResult));
         }
+
+        [Fact]
+        public void ConversionDialogsRefuseWhatTheyCannotUse()
+        {
+            StartContext c = NewSample();
+            // 线状地物转地类图斑：保存位置要设，最小面积要是数字；都给了才交回参数
+            FormXzdw2Dltb_Beta frmXw = OpenScreen<FormXzdw2Dltb_Beta>(c);
+            Assert.Equal(new[] { "：请设置结果保存路径" }, Press(frmXw, "btnOK_Click"));
+            Answer(() => Member<ButtonEdit>(frmXw, "buttonEditSaveURL").PerformClick(null), ChooseData(c.App.WorkSpace.URL + "/sfcls/线物图斑"));
+            Member<TextEdit>(frmXw, "textEditMinArea").Text = "五";
+            Assert.Equal(new[] { "：最小面积必须为数字" }, Press(frmXw, "btnOK_Click"));
+            Member<TextEdit>(frmXw, "textEditMinArea").Text = "5";
+            Assert.Empty(Press(frmXw, "btnOK_Click"));
+            Assert.Equal(c.App.WorkSpace.URL + "/sfcls/线物图斑,5,50,OK", string.Join(",", frmXw.strURL, frmXw.para.dMinArea, frmXw.para.dSorbEndAngle, frmXw.DialogResult));
+
+            // 提取永久基本农田图斑：所填的保护片块图层不在地图中，不选文件（答“否”）时不提取，窗口留着
+            FormPickUpJbntFromTb frmJbnt = OpenScreen<FormPickUpJbntFromTb>(c);
+            string strJbnt = Flds("永久基本农田图斑", "地类编码", "基本农田面积");
+            frmJbnt.Controls.OfType<TableLayoutPanel>().Single().Controls.OfType<ComboBox>().Single().Text = "红线";
+            Assert.Equal(new[] { "提示：当前工程中没有'红线'图层或实体,是否手动导入文件提取永久基本农田图斑?" },
+                Answer(() => frmJbnt.Controls.OfType<SimpleButton>().Single().PerformClick(), f => DialogResult.No));
+            Assert.Equal(DialogResult.None, frmJbnt.DialogResult);
+            Assert.Equal(strJbnt, Flds("永久基本农田图斑", "地类编码", "基本农田面积"));
+        }
+
+        [Fact]
+        public void ReserveResourceExtractionFillsItsLayerFromParcels()
+        {
+            // 湖滨街道的图斑4为裸土地（耕地后备资源的地类之一）；业务库的数据字典中有耕地后备资源的要素层代码
+            StartContext c = NewSample(EditedSample((s, l) => !s.StartsWith("类|地类图斑|") && !s.StartsWith("表|BRIDADOR_DATADICTIONARY|") ? l
+                : l == s && s.StartsWith("表|") ? l + "\n要素层代码|2100|耕地后备资源||" : l.Replace("|0301|乔木林地|", "|1206|裸土地|")));
+            SurveyOperJobs.EnsureSurveyTable();
+            FormExtractGDHBZY frm = OpenScreen<FormExtractGDHBZY>(c);
+            ButtonEdit btnFilter = Member<ButtonEdit>(frm, "btnFilter");
+            string strFilter = btnFilter.Text;
+            btnFilter.Text = "";
+            Assert.Equal(new[] { "：请选择属性过滤条件!" }, Press(frm, "btnOK_Click"));
+            // 存放图层按专题模板库中别名为耕地后备资源的结构新建；要素代码配置中没有该图层，提示后以零补位
+            btnFilter.Text = strFilter;
+            Assert.Equal(new[] { "：图层【耕地后备资源】获取要素代码失败，请检查配置“landtool\\ToolBox\\要素代码赋值.xml”中是否配置了该图层的要素代码", "：提取【耕地后备资源】图层成功" },
+                Press(frm, "btnOK_Click"));
+            Assert.NotNull(BaseGlobalOper.bridadorMapCurGetLayer("耕地后备资源"));
+            Assert.Equal("标识码=330102210000000001,要素代码=0000000000,地类编码=1206,耕地后备资源类型代码=HBK1206,耕地后备资源类型名称=可开垦裸地,座落单位代码=330102002001",
+                SurveyOperJobs.ReadFlds((MapGIS.GeoDataBase.SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL.Replace("/地类图斑", "/耕地后备资源")), "标识码", "要素代码", "地类编码", "耕地后备资源类型代码", "耕地后备资源类型名称", "座落单位代码"));
+        }
     }
 }

@@ -41,11 +41,19 @@ namespace MapGIS.Desktop.UI.Controls
             SelectedIndexChanged += (s, e) => { if (EditValueChanged != null) EditValueChanged(this, EventArgs.Empty); OnTextChanged(EventArgs.Empty); };
         }
 
-        /// <summary>文字设为空即不选任何项（Mono 的只选下拉框设空文字时不清选中项）</summary>
+        /// <summary>程序所设、不在列表中的文字（如编辑器的编辑值，显示着，没有选中项）</summary>
+        private string m_strFreeText;
+
+        /// <summary>文字设为空即不选任何项（Mono 的只选下拉框设空文字时不清选中项）；设为列表中没有的文字时不选项，文字留着</summary>
         public override string Text
         {
-            get { return base.Text; }
-            set { if (string.IsNullOrEmpty(value) && DropDownStyle == ComboBoxStyle.DropDownList) SelectedIndex = -1; else base.Text = value; }
+            get { return SelectedIndex < 0 && m_strFreeText != null ? m_strFreeText : base.Text; }
+            set
+            {
+                m_strFreeText = null;
+                if (string.IsNullOrEmpty(value) && DropDownStyle == ComboBoxStyle.DropDownList) SelectedIndex = -1; else base.Text = value;
+                if (!string.IsNullOrEmpty(value) && SelectedIndex < 0 && DropDownStyle == ComboBoxStyle.DropDownList) m_strFreeText = value;
+            }
         }
 
         /// <summary>选中项改变了文字时发TextChanged（如WinForms的下拉框；Mono的下拉列表不发）</summary>
