@@ -223,7 +223,7 @@ namespace Bridador.Survey
                     // GetItem still returns the first of them.
                     if (!oldDlbmlst.Contains(item.OldDlbm))
                         oldDlbmlst.Add(item.OldDlbm);
-                    dr["原始地类名称"] = item.NewDlmc;
+                    dr["原始地类名称"] = item.OldDlmc;
                     dr["新地类编码"] = item.NewDlbm;
                     dr["新地类名称"] = item.NewDlmc;
                     dt.Rows.Add(dr);

@@ -75,7 +75,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
         /// <summary>The rows: the grid's data source (and data member).</summary>
         internal BindingSource Rows { get { return m_bs; } }
-        public object DataSource { get { return GridControl == null ? null : GridControl.DataSource; } }
+        /// <summary>The view's data source: a table bound to the grid comes back as its default view.</summary>
+        public object DataSource { get { return GridControl == null ? null : GridControl.DataSource is DataTable ? ((DataTable)GridControl.DataSource).DefaultView : GridControl.DataSource; } }
         public int DataRowCount { get { return m_bs == null ? 0 : m_bs.Count; } }
         public int RowCount { get { return DataRowCount; } }
 
