@@ -14,6 +14,34 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensF = { };
+        private static readonly string[] m_arrScreensF = { "调查界面:FrmXzqToDltb", "调查界面:FrmXzqKzArea" };
+
+        [Fact]
+        public void RegionAreasAreBalancedIntoParcelsAndToTheControlArea()
+        {
+            // 行政区为村级（12位代码，带调查面积与描述说明），柳翠井社区的调查面积比其图斑多200
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|行政区|") ? l : l == s ? "类|行政区|Reg|行政区代码:Str,行政区名称:Str,描述说明:Str,调查面积:Double"
+                : l.Contains("|330102002|") ? null : string.Join("\n", File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt"))
+                    .SkipWhile(r => !r.StartsWith("类|村级行政区|")).Skip(1).Take(3)).Replace("柳翠井社区||80000", "柳翠井社区||80200"));
+            StartContext c;
+            FrmXzqToDltb frm = OpenScreen<FrmXzqToDltb>(out c, strDir);
+            Assert.Equal("320200 320000", Member<Control>(frm, "lblKzmj").Text + " " + Member<Control>(frm, "lblTbmj").Text);
+            // 相差超过100：不平差则不改
+            Assert.Equal(new[] { "提示：控制面积相差过大(超过100平米),是否进行平差?" }, Press(frm, "btnOK_Click", f => DialogResult.No));
+            Assert.Equal("图斑面积=40000 | 图斑面积=40000 | 图斑面积=80000 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
+            Assert.Equal(new[] { "提示：控制面积相差过大(超过100平米),是否进行平差?", "：调平完成！" }, Press(frm, "btnOK_Click", f => DialogResult.Yes));
+            // 差额分到该村的图斑
+            Assert.Equal("图斑面积=40100 | 图斑面积=40100 | 图斑面积=80000 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
+            Assert.Equal("320200", Member<Control>(frm, "lblTbmj").Text);
+            frm.Close();
+
+            // 行政区的调查面积按国家下发的控制面积调平：差额50按0.01步长均分到各行政区
+            FrmXzqKzArea frmKz = OpenScreen<FrmXzqKzArea>(c);
+            Assert.Equal(new[] { "提示：您输入的国家下发控制面积可能存在错误！" }, Press(frmKz, "btnOK_Click"));
+            Member<Control>(frmKz, "txtGjKzmj").Text = "320250";
+            Assert.Equal(new[] { "：调平完成！" }, Press(frmKz, "btnOK_Click"));
+            Assert.Equal("调查面积=80216.67 | 调查面积=80016.66 | 调查面积=160016.67", Flds("行政区", "调查面积"));
+            Assert.Equal("320250", Member<Control>(frmKz, "lblKzmj").Text);
+        }
     }
 }
