@@ -14,7 +14,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensF = { "调查界面:FrmXzqToDltb", "调查界面:FrmXzqKzArea" };
+        private static readonly string[] m_arrScreensF = { "调查界面:FrmXzqToDltb", "调查界面:FrmXzqKzArea", "调查界面:FormVillTownSelect" };
 
         [Fact]
         public void RegionAreasAreBalancedIntoParcelsAndToTheControlArea()
@@ -42,6 +42,26 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "：调平完成！" }, Press(frmKz, "btnOK_Click"));
             Assert.Equal("调查面积=80216.67 | 调查面积=80016.66 | 调查面积=160016.67", Flds("行政区", "调查面积"));
             Assert.Equal("320250", Member<Control>(frmKz, "lblKzmj").Text);
+        }
+
+        [Fact]
+        public void TerraceCoefficientRowsTakeTheRegionsPickedInTheTree()
+        {
+            FillRegionIndex();
+            StartContext c;
+            FormImportKcxsMultiXzq frm = OpenScreen<FormImportKcxsMultiXzq>(out c);
+            // 修改区域代码：区划树（县下两级）先勾上行中的区域（上城区），用户再勾清波街道，按“确定”；这一对行都取所选区域
+            List<string> lstTree = null;
+            Press(frm, "simpleButton1_Click", f =>
+            {
+                Bridador.BaseOneMap.BaseRegionTreeForm frmTree = f as Bridador.BaseOneMap.BaseRegionTreeForm;
+                lstTree = frmTree == null ? lstTree : RegionNodes(frmTree).Select(n => RegionCode(n) + (n.Checked ? "+" : "")).ToList();
+                return PickRegion("330102001")(f) ? f.DialogResult : (DialogResult?)null;
+            });
+            Assert.Equal(new[] { "330102+", "330102001", "330102001001", "330102001002", "330102002", "330102002001" }, lstTree.OrderBy(s => s));
+            System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "_dtSource");
+            Assert.Equal("上城区,清波街道:330102,330102001 | 上城区,清波街道:330102,330102001", string.Join(" | ", dt.Rows.Cast<System.Data.DataRow>().Select(r => r["区域名称"] + ":" + r["区域代码"])));
+            frm.Close();
         }
     }
 }
