@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Bridador.BaseGisOper;
 using Bridador.Start;
 using Bridador.Survey;
 using Xunit;
@@ -14,7 +15,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensF = { "调查界面:FrmXzqToDltb", "调查界面:FrmXzqKzArea", "调查界面:FormVillTownSelect" };
+        private static readonly string[] m_arrScreensF = { "调查界面:FrmXzqToDltb", "调查界面:FrmXzqKzArea", "调查界面:FormVillTownSelect", "调查界面:FormBuffOverlayXZQ" };
 
         [Fact]
         public void RegionAreasAreBalancedIntoParcelsAndToTheControlArea()
@@ -45,7 +46,7 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
-        public void TerraceCoefficientRowsTakeTheRegionsPickedInTheTree()
+        public void ChoiceDialogsHandOnTheirPicks()
         {
             FillRegionIndex();
             StartContext c;
@@ -62,6 +63,19 @@ namespace Bridador.Tests.Survey
             System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "_dtSource");
             Assert.Equal("上城区,清波街道:330102,330102001 | 上城区,清波街道:330102,330102001", string.Join(" | ", dt.Rows.Cast<System.Data.DataRow>().Select(r => r["区域名称"] + ":" + r["区域代码"])));
             frm.Close();
+
+            // 行政区裁剪线物缓冲结果的输入（代码中没有调用者）：两个路径都要填，交出路径与是否加入地图
+            FormBuffOverlayXZQ frmBuff = OpenScreen<FormBuffOverlayXZQ>(c);
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("道路缓冲面").URL;
+            Assert.Equal(new[] { "：请选择线转地物缓冲结果" }, Press(frmBuff, "btnOK_Click"));
+            Member<Control>(frmBuff, "buttonEditBuffURL").Text = strUrl;
+            Assert.Equal(new[] { "：请选择叠加结果保存路径" }, Press(frmBuff, "btnOK_Click"));
+            Assert.Null(frmBuff.strBuffUrl);
+            Member<Control>(frmBuff, "buttonEditResultUrl").Text = strUrl + "_行政区";
+            Member<DevExpress.XtraEditors.CheckEdit>(frmBuff, "checkEditAddToMap").Checked = false;
+            Assert.Empty(Press(frmBuff, "btnOK_Click"));
+            Assert.Equal(DialogResult.OK, frmBuff.DialogResult);
+            Assert.Equal(strUrl + " " + strUrl + "_行政区 False", frmBuff.strBuffUrl + " " + frmBuff.strSaveUrl + " " + frmBuff.bAdd2Map);
         }
     }
 }
