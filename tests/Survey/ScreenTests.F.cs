@@ -15,7 +15,8 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensF = { "调查界面:FrmXzqToDltb", "调查界面:FrmXzqKzArea", "调查界面:FormVillTownSelect", "调查界面:FormBuffOverlayXZQ" };
+        private static readonly string[] m_arrScreensF = { "调查界面:FrmXzqToDltb", "调查界面:FrmXzqKzArea", "调查界面:FormVillTownSelect", "调查界面:FormBuffOverlayXZQ",
+            "调查界面:FrmXcRegSplit", "调查界面:FrmXcRegUnion", "调查界面:FrmXcRegSplitUnion" };
 
         [Fact]
         public void RegionAreasAreBalancedIntoParcelsAndToTheControlArea()
@@ -76,6 +77,60 @@ namespace Bridador.Tests.Survey
             Assert.Empty(Press(frmBuff, "btnOK_Click"));
             Assert.Equal(DialogResult.OK, frmBuff.DialogResult);
             Assert.Equal(strUrl + " " + strUrl + "_行政区 False", frmBuff.strBuffUrl + " " + frmBuff.strSaveUrl + " " + frmBuff.bAdd2Map);
+        }
+
+        /// <summary>
+        /// 类strUrl各图元的字段值（启动程序读回结果的写法）
+        /// </summary>
+        private static string ClsFlds(string strUrl, params string[] arrFlds)
+        {
+            return SurveyOperJobs.ReadFlds((MapGIS.GeoDataBase.SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl), arrFlds);
+        }
+
+        [Fact]
+        public void SlitRegionIsSplitAtTheForkThenMergedIntoItsNeighbours()
+        {
+            // 狭缝区图斑只留狭长图斑，其两侧的两个图斑另为一类
+            string strDir = EditedSample((s, l) => s.StartsWith("类|狭缝区图斑|") && l.EndsWith("|1006") ? l + "\n类|狭缝区两侧|Reg|地类编码:Str" : l);
+            StartContext c;
+            FrmXcRegSplit frm = OpenScreen<FrmXcRegSplit>(out c, strDir);
+            string strXc = BaseGlobalOper.bridadorMapCurGetSfcls("狭缝区图斑").URL;
+            string strSrc = BaseGlobalOper.bridadorMapCurGetSfcls("狭缝区两侧").URL;
+            // 没有填保存路径：不做
+            Assert.Empty(Press(frm, "btnSplit_Click"));
+            Member<Control>(frm, "btnSrcReg").Text = strSrc;
+            Member<Control>(frm, "btnXcReg").Text = strXc;
+            Member<Control>(frm, "btnResult").Text = strXc + "分割";
+            // 狭长图斑在两侧图斑的相接点（三叉点）处切开
+            Assert.Equal(new[] { "：完成" }, Press(frm, "btnSplit_Click"));
+            Assert.Equal("mpArea=400 | mpArea=400", ClsFlds(strXc + "分割", "mpArea"));
+
+            // 切开的两块各并入与之相接的图斑
+            FrmXcRegUnion frmUnion = OpenScreen<FrmXcRegUnion>(c);
+            Member<Control>(frmUnion, "btnSrcReg").Text = strSrc;
+            Member<Control>(frmUnion, "btnXcReg").Text = strXc + "分割";
+            Member<Control>(frmUnion, "btnResult").Text = strXc + "合并";
+            Assert.Empty(Press(frmUnion, "btnUnion_Click"));
+            Assert.Equal("地类编码=0101,mpArea=20000 | 地类编码=0103,mpArea=20000", ClsFlds(strXc + "合并", "地类编码", "mpArea"));
+        }
+
+        [Fact]
+        public void SlitRegionsOfOneLayerAreSplitAndMergedByTheLandClassRule()
+        {
+            StartContext c = NewSample();
+            // 狭长图斑的地类编码为空（视为狭缝区）；两侧为水田与乔木林地
+            AlterActTests.SetAtt("狭缝区图斑", 1, new Dictionary<string, string> { { "地类编码", "" } });
+            AlterActTests.SetAtt("狭缝区图斑", 3, new Dictionary<string, string> { { "地类编码", "0301" } });
+            FrmXcRegSplitUnion frm = OpenScreen<FrmXcRegSplitUnion>(c);
+            Assert.Equal(new[] { "：请选择输入图斑！" }, Press(frm, "btnUnion_Click"));
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("狭缝区图斑").URL;
+            DevExpress.XtraEditors.ButtonEdit btn = Member<DevExpress.XtraEditors.ButtonEdit>(frm, "btnSrcReg");
+            Answer(() => btn.PerformClick(btn.Properties.Buttons[0]), ChooseData(strUrl));
+            Member<Control>(frm, "comboBoxEditFld").Text = "地类编码";
+            Member<Control>(frm, "btnResult").Text = strUrl + "分割合并";
+            Assert.Equal(new[] { "：合并完成！" }, Press(frm, "btnUnion_Click"));
+            // 按属性规则（默认）：切开的两块中，水田旁的一块不并入，乔木林地旁的一块并入乔木林地
+            Assert.Equal("地类编码=0101,mpArea=19600 | 地类编码=,mpArea=400 | 地类编码=0301,mpArea=20000", ClsFlds(strUrl + "分割合并", "地类编码", "mpArea"));
         }
     }
 }

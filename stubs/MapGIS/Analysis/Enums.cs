@@ -61,7 +61,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
         enumIntersect = Intersect,
         enumOVInterR = Intersect,
         enumOverlayClip = Clip,
-        enumOverlayLine = Intersect,
+        // 狭缝区合并的叠加：两类求并的全部面，其调用者在结果中取狭缝区的面（类2的ID大于0）与相邻图斑的面（类1的ID大于0）
+        enumOverlayLine = Union,
         enumOverlayTypeInter = Intersect,
         enumOverlayTypeUnion = Union,
         enumintersect = Intersect,

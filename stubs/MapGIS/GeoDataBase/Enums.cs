@@ -288,7 +288,8 @@ namespace MapGIS.GeoDataBase
         SpaBnd_RangeIntersects = MBRIntersect,
         SpaIsIntersects = Intersect,
         CROSS = Intersect,
-        SpaQueryMode_IN = Within,
+        // 狭缝区合并取与狭缝区相接的图斑
+        SpaQueryMode_IN = Intersect,
         sqmSpaIntersect = Intersect,
         SpaRelation = Intersect,
         sfContain = Contain,

@@ -94,7 +94,8 @@ namespace MapGIS.GeoDataBase
                 case SpaQueryMode.MBRIntersect:
                     return g.EnvelopeInternal.Intersects(gSpa.EnvelopeInternal);
                 case SpaQueryMode.Disjoint:
-                    return g.Disjoint(gSpa);
+                    // 相离：内部与查询范围不相交的对象（在其外，可与其相接；狭缝区分割以此取其两侧的图斑）
+                    return !g.Relate(gSpa, "T********");
                 case SpaQueryMode.Near:
                     return g.IsWithinDistance(gSpa, NearDis);
                 default:
