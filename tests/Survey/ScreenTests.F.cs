@@ -16,7 +16,7 @@ namespace Bridador.Tests.Survey
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
         private static readonly string[] m_arrScreensF = { "调查界面:FrmXzqToDltb", "调查界面:FrmXzqKzArea", "调查界面:FormVillTownSelect", "调查界面:FormBuffOverlayXZQ",
-            "调查界面:FrmXcRegSplit", "调查界面:FrmXcRegUnion", "调查界面:FrmXcRegSplitUnion" };
+            "调查界面:FrmXcRegSplit", "调查界面:FrmXcRegUnion", "调查界面:FrmXcRegSplitUnion", "调查界面:FrmXcRegCheck" };
 
         [Fact]
         public void RegionAreasAreBalancedIntoParcelsAndToTheControlArea()
@@ -131,6 +131,24 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "：合并完成！" }, Press(frm, "btnUnion_Click"));
             // 按属性规则（默认）：切开的两块中，水田旁的一块不并入，乔木林地旁的一块并入乔木林地
             Assert.Equal("地类编码=0101,mpArea=19600 | 地类编码=,mpArea=400 | 地类编码=0301,mpArea=20000", ClsFlds(strUrl + "分割合并", "地类编码", "mpArea"));
+        }
+
+        [Fact]
+        public void SlitRegionCheckTakesAFilledRegionLayer()
+        {
+            StartContext c;
+            FrmXcRegCheck frm = OpenScreen<FrmXcRegCheck>(out c);
+            DevExpress.XtraEditors.ComboBoxEdit cbo = Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comboBoxEditLyr");
+            Assert.Equal(new[] { "：请选择检查图层！" }, Press(frm, "btnXcRegCheck_Click"));
+            // 只列有图元的区图层
+            Assert.Contains("狭缝区图斑", cbo.Properties.Items.Cast<object>());
+            Assert.DoesNotContain("道路缓冲面", cbo.Properties.Items.Cast<object>());
+            Assert.DoesNotContain("线状地物", cbo.Properties.Items.Cast<object>());
+            // 检查方案中的狭缝区检查项由检查框架执行，其检查类写入错误库（OLE DB，README）；样例没有检查方案：不检查，图层的显示条件复原，窗口关闭
+            cbo.Text = "狭缝区图斑";
+            Assert.Empty(Press(frm, "btnXcRegCheck_Click"));
+            Assert.Equal("", ((MapGIS.GeoMap.VectorLayer)BaseGlobalOper.bridadorMapCurGetLayer("狭缝区图斑")).GetDispCondition().Filter ?? "");
+            Assert.False(frm.Visible);
         }
     }
 }
