@@ -63,8 +63,7 @@ namespace Bridador.Tests.Survey
                 string.Join(",", frmReg.strURLReg, frmReg.strURLLine, frmReg.bAdd2Map, frmReg.bClipArc, frmReg.DialogResult));
 
             // 从地类图斑提取路面范围：地图中没有路面范围，目标图层要选；选道路缓冲面，交回其URL与提取条件
-            Form_LMFWExtract frmLm = null;
-            Answer(() => { frmLm = new Form_LMFWExtract(); frmLm.Show(); });
+            Form_LMFWExtract frmLm = OpenScreen<Form_LMFWExtract>(c);
             Assert.Equal("从地类图斑提取路面范围", frmLm.Text);
             Assert.Equal(new[] { "：请选择目标图层!" }, Press(frmLm, "btnOk_Click"));
             ComboBox cmbDes = Member<ComboBox>(frmLm, "layerSelectComboBoxReg");
