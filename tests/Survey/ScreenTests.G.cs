@@ -2,9 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Bridador.BaseGisOper;
 using Bridador.Start;
 using Bridador.Survey;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoObjects.Geometry;
+using MapGIS.GISControl;
 using Xunit;
 
 namespace Bridador.Tests.Survey
@@ -14,6 +19,134 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensG = { };
+        private static readonly string[] m_arrScreensG = { "调查地图工具:ZoomTool", "调查界面:ChangeLineParamForm", "调查界面:FrmAppendNode",
+            "调查界面:Form_TDQSQ", "调查界面:Form_GDDBTip", "调查界面:FrmBroadenRoad", "调查界面:FrmCheckDimension" };
+
+        [Fact]
+        public void ZoomToolScalesTheSelectionByTheEnteredFactor()
+        {
+            // 缩放工具点选图斑1（及其下各图层的图元），按精确输入键（F5），在参数窗口中填放大200%（等比）后确定：选择集以其中心放大为2倍
+            JobList.LoadPlugins();
+            StartContext c;
+            MapControl ctrl = InstallB("ZoomTool", "地类图斑", out c);
+            AlterActTests.Click(ctrl, 500100, 3300100, MouseButtons.Left);
+            Rect rcSel = new MapGIS.GeoMap.EditUtility.DataEditOper(ctrl.ActiveMap.GetSelectSet(), ctrl.EditHistory).GetRect(false, null);
+            double dX = (rcSel.XMin + rcSel.XMax) / 2, dY = (rcSel.YMin + rcSel.YMax) / 2;
+            List<Form> lstShown = new List<Form>();
+            Answer(() => ctrl.ActiveTool.OnKeyDown(ctrl, new KeyEventArgs(Keys.F5)), f =>
+            {
+                lstShown.Add(f);
+                Member<Control>(f, "textEdit_ZoomX").Text = "2";
+                return DialogResult.OK;
+            });
+            Assert.IsType<ChangeLineParamForm>(lstShown.Single());
+            Rect rc = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetGeometry(1).CalRect();
+            Assert.Equal(new[] { 2 * 500000 - dX, 2 * 3300000 - dY, 2 * 500200 - dX, 2 * 3300200 - dY }.Select(d => Math.Round(d, 3)), new[] { rc.XMin, rc.YMin, rc.XMax, rc.YMax }.Select(d => Math.Round(d, 3)));
+        }
+
+        [Fact]
+        public void ParcelLabelControlAddsTheChosenFieldPart()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:AnnDltbControl", out c);
+            AnnDltbControl ctrl = AlterActTests.AllControls(frm).OfType<AnnDltbControl>().Single();
+            DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(ctrl, "treeList_annText");
+            tree.FocusedNode = tree.Nodes[1];
+            // 在“下”下加地类名称的第1位起2个字（如用户在添加字段窗口中选字段、填起始位置与长度后确定）
+            Answer(() => ctrl.GetType().GetMethod("barButtonItem_addFld_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }), f =>
+            {
+                Member<Control>(f, "comboBoxEdit_flds").Text = "地类名称";
+                Member<Control>(f, "textEdit_start").Text = "1";
+                Member<Control>(f, "textEdit_len").Text = "2";
+                Press(f, "simpleButton1_Click");
+                return f.DialogResult;
+            });
+            string strXml = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(strXml, "<root><item name=\"地类图斑\"/></root>");
+            Answer(() => ctrl.SaveCfgInfo(strXml, false));
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(strXml);
+            Assert.Equal("{地类编码} | {地类名称},1,2", string.Join(" | ", doc.SelectNodes("root/item[@name='地类图斑']/*")[1].SelectNodes("member")
+                .Cast<System.Xml.XmlNode>().Select(n => n["name"].InnerText + (n["position"].InnerText == "" ? "" : "," + n["position"].InnerText + "," + n["length"].InnerText))));
+            // 没有选字段或只填了起始位置：提示，不交出
+            FrmAppendNode frmNode = OpenScreen<FrmAppendNode>(c);
+            Assert.Equal(new[] { "：信息不完整！" }, Press(frmNode, "simpleButton1_Click"));
+            Member<Control>(frmNode, "comboBoxEdit_flds").Text = "地类名称";
+            Member<Control>(frmNode, "textEdit_start").Text = "1";
+            Assert.Equal(new[] { "：起始位置和长度信息不完整！" }, Press(frmNode, "simpleButton1_Click"));
+            Assert.Empty(frmNode.Vals);
+        }
+
+        [Fact]
+        public void LandRightZonesAreRebuiltUnlessCancelled()
+        {
+            StartContext c = NewSample();
+            AlterActTests.SetAtt("土地权属区", 1, new Dictionary<string, string> { { "权属区名称", "旧名" } });
+            // 生成窗口中取消：不生成
+            Assert.Equal(new[] { "生成土地权属区：" }, Answer(() => new TdqscOper().GenTdqscByDltb(), f => DialogResult.Cancel));
+            Assert.Equal("权属区名称=旧名 | 权属区名称=劳动路社区", Flds("土地权属区", "权属区名称"));
+            // 不保留原有属性：清空后由地类图斑重新生成
+            List<string> lstShown = Answer(() => new TdqscOper().GenTdqscByDltb(), f =>
+            {
+                if (f is Form_TDQSQ)
+                {
+                    Member<DevExpress.XtraEditors.CheckEdit>(f, "m_chkOldSave").Checked = false;
+                }
+                return DialogResult.OK;
+            });
+            Assert.Equal(new[] { "生成土地权属区：", "：生成成功" }, lstShown);
+            Assert.Equal("权属区代码=330102001001,权属区名称=柳翠井社区 | 权属区代码=330102001001,权属区名称=柳翠井社区 | 权属区代码=330102001002,权属区名称=劳动路社区 | 权属区代码=330102002001,权属区名称=东坡路社区",
+                Flds("土地权属区", "权属区代码", "权属区名称"));
+        }
+
+        [Fact]
+        public void FarmlandGradeTipKeepsTheChosenWay()
+        {
+            StartContext c;
+            Form_GDDBTip frm = OpenScreen<Form_GDDBTip>(out c);
+            Press(frm, "btn_Create_Click");
+            Assert.True(frm.bOldSave);
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            frm = OpenScreen<Form_GDDBTip>(c);
+            Press(frm, "simpleButton1_Click");
+            Assert.False(frm.bOldSave);
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+        }
+
+        [Fact]
+        public void BroadenRoadHandsOnTheCheckedRoadsAndRadius()
+        {
+            StartContext c = NewSample();
+            FrmBroadenRoad frm = new FrmBroadenRoad(BaseGlobalOper.bridadorMapCurGetLayer("线状地物"), new List<long> { 1, 2 });
+            Answer(() => { frm.Show(); Application.DoEvents(); });
+            Member<Control>(frm, "textEditBroadenRadius").Text = "5";
+            System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dtBroadenInfo");
+            dt.Rows[1]["Select"] = false;
+            Press(frm, "simpleBtnBroaden_Click");
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.Equal("1:5", string.Join(" | ", frm.lstBroadenRoadInfo.Select(i => i.OID + ":" + i.BroadenRadius)));
+        }
+
+        [Fact]
+        public void ThreeDimensionCheckRepairsOnlyWhatIsChosen()
+        {
+            StartContext c = NewSample();
+            // 不选图元就修复：提示，窗口不关；全选后修复：等高线的三维图元修复为二维
+            List<string> lstShown = Answer(() => CheckDimensionOper.CheckAll3Dimension("查看三维要素", "", ""), f =>
+            {
+                if (f is FrmCheckDimension && f.Tag == null)
+                {
+                    f.Tag = "";
+                    Press(f, "btnClear_Click");
+                    Assert.Contains("提示：请先选择需要处理的数据！", Press(f, "btnDeal_Click", g => g == f ? DialogResult.None : (DialogResult?)null));
+                    Assert.Equal(DialogResult.None, f.DialogResult);
+                    Press(f, "btnSelAll_Click");
+                    Press(f, "btnDeal_Click");
+                    return f.DialogResult;
+                }
+                return null;
+            });
+            Assert.Empty(CheckDimensionOper.CheckDimensionSingle(BaseGlobalOper.bridadorMapCurGetLayer("等高线")));
+        }
     }
 }
