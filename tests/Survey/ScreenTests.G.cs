@@ -20,7 +20,8 @@ namespace Bridador.Tests.Survey
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
         private static readonly string[] m_arrScreensG = { "调查地图工具:ZoomTool", "调查界面:ChangeLineParamForm", "调查界面:FrmAppendNode",
-            "调查界面:Form_TDQSQ", "调查界面:Form_GDDBTip", "调查界面:FrmBroadenRoad", "调查界面:FrmCheckDimension" };
+            "调查界面:Form_TDQSQ", "调查界面:Form_GDDBTip", "调查界面:FrmBroadenRoad", "调查界面:FrmCheckDimension",
+            "调查界面:FormEditNodeParam" };
 
         [Fact]
         public void ZoomToolScalesTheSelectionByTheEnteredFactor()
@@ -147,6 +148,25 @@ namespace Bridador.Tests.Survey
                 return null;
             });
             Assert.Empty(CheckDimensionOper.CheckDimensionSingle(BaseGlobalOper.bridadorMapCurGetLayer("等高线")));
+        }
+
+        [Fact]
+        public void FlowNodeIsBoundToTheCommandChosenFromTheToolBox()
+        {
+            // 工具箱（landtool/ToolBox.xml）的命令列入绑定列表，节点已绑定的外业成果附属属性检查已勾选；改选属性一致性检查后保存
+            StartContext c;
+            Form frm = OpenB("调查界面:FormEditNodeParam", out c);
+            DevExpress.XtraGrid.Views.Grid.GridView gv = Member<DevExpress.XtraGrid.Views.Grid.GridView>(frm, "gvBindCommands");
+            Assert.Equal("True:外业成果附属属性检查:MapAttCheck | :属性一致性检查:MapAttCoherenceCheck", string.Join(" | ", Member<System.Data.DataTable>(frm, "m_DtBindCommandGridControlDataSource").Rows
+                .Cast<System.Data.DataRow>().Select(r => r["选择"] + ":" + r["工具名称"] + ":" + r["类名"])));
+            DataGridView dgv = AlterActTests.AllControls(frm).OfType<DataGridView>().First();
+            System.Drawing.Rectangle rcCell = dgv.GetCellDisplayRectangle(dgv.Columns.Cast<DataGridViewColumn>().First(col => col.HeaderText == "选择").Index, 1, false);
+            Raise(dgv, "MouseDown", new MouseEventArgs(MouseButtons.Left, 1, rcCell.X + rcCell.Width / 2, rcCell.Y + rcCell.Height / 2, 0));
+            gv.SetRowCellValue(1, gv.Columns["选择"], true);
+            Assert.Equal(new[] { "询问：当前只设置了绑定的命令，未设置检查项，是否保存?" }, Press(frm, "simpleBtnSave_Click"));
+            NodeAttribute node = (NodeAttribute)frm.GetType().GetProperty("NodeAttribute").GetValue(frm);
+            Assert.Equal("Bridador.Survey.dll:MapAttCoherenceCheck:OnClick", node.LibName + ":" + node.ClassName + ":" + node.FunName);
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
         }
     }
 }
