@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static readonly string[] m_arrScreensG = { "调查地图工具:ZoomTool", "调查界面:ChangeLineParamForm", "调查界面:FrmAppendNode",
             "调查界面:Form_TDQSQ", "调查界面:Form_GDDBTip", "调查界面:FrmBroadenRoad", "调查界面:FrmCheckDimension",
-            "调查界面:FormEditNodeParam" };
+            "调查界面:FormEditNodeParam", "调查界面:FormSetLinWidth", "调查界面:FormSelOverlapReg" };
 
         [Fact]
         public void ZoomToolScalesTheSelectionByTheEnteredFactor()
@@ -167,6 +167,52 @@ namespace Bridador.Tests.Survey
             NodeAttribute node = (NodeAttribute)frm.GetType().GetProperty("NodeAttribute").GetValue(frm);
             Assert.Equal("Bridador.Survey.dll:MapAttCoherenceCheck:OnClick", node.LibName + ":" + node.ClassName + ":" + node.FunName);
             Assert.Equal(DialogResult.OK, frm.DialogResult);
+        }
+
+        [Fact]
+        public void DoubleLineToolTakesTheTypedWidthAndCoversOnlyTheTickedParcels()
+        {
+            StartContext c;
+            MapControl ctrl = InstallB("DrawLin2RegTool", "地类图斑", out c);
+            DrawLin2RegTool tool = DrawLin2RegTool.GetSingleInstance();
+            try
+            {
+                // 在宽度窗口中填10米，画一条东西向的线横穿图斑1、2、4，覆盖窗口中不勾图斑4
+                TextBox txtWidth = AlterActTests.AllControls(tool.formSetLinWidth.textEditWidth).OfType<TextBox>().First();
+                txtWidth.Text = "10";
+                List<string> lstRows = new List<string>();
+                Answered(() =>
+                {
+                    AlterActTests.Click(ctrl, 500100, 3300100, MouseButtons.Left);
+                    AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Left);
+                    AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Right);
+                    double dx = 0, dy = 0;
+                    ctrl.Transformation.LpToDp(500500, 3300100, ref dx, ref dy);
+                    ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
+                }, f =>
+                {
+                    if (f is FormSelOverlapReg)
+                    {
+                        foreach (DataGridViewRow row in Member<DataGridView>(f, "m_grid").Rows)
+                        {
+                            lstRows.Add(row.Cells[1].Value + ":" + row.Cells[0].Value);
+                            row.Cells[0].Value = !"4".Equals(row.Cells[1].Value);
+                        }
+                    }
+                    return PressOk(f);
+                });
+                Assert.Equal(10, DrawLin2RegTool.m_dWidth);
+                // 覆盖窗口列出相交的各块（默认都覆盖）；10米宽的面只从图斑1、2中切出（约300米长，屏幕上有像素误差），图斑4不动
+                Assert.Equal(new[] { "4:True", "2:True", "空白:True", "1:True" }, lstRows);
+                List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+                Assert.InRange(lstArea.Single(kv => kv.Key == "").Value, 2900, 3100);
+                Assert.Equal(80000, lstArea.Where(kv => kv.Key != "330102001000003" && kv.Key != "330102002000004").Sum(kv => kv.Value), 3);
+                Assert.Equal(160000, lstArea.Single(kv => kv.Key == "330102002000004").Value, 3);
+            }
+            finally
+            {
+                DrawLin2RegTool.m_dWidth = 5;
+            }
         }
     }
 }
