@@ -21,7 +21,8 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static readonly string[] m_arrScreensG = { "调查地图工具:ZoomTool", "调查界面:ChangeLineParamForm", "调查界面:FrmAppendNode",
             "调查界面:Form_TDQSQ", "调查界面:Form_GDDBTip", "调查界面:FrmBroadenRoad", "调查界面:FrmCheckDimension",
-            "调查界面:FormEditNodeParam", "调查界面:FormSetLinWidth", "调查界面:FormSelOverlapReg" };
+            "调查界面:FormEditNodeParam", "调查界面:FormSetLinWidth", "调查界面:FormSelOverlapReg",
+            "调查界面:Form_PickTip", "调查地图工具:InputLineExtract2" };
 
         [Fact]
         public void ZoomToolScalesTheSelectionByTheEnteredFactor()
@@ -213,6 +214,44 @@ namespace Bridador.Tests.Survey
             {
                 DrawLin2RegTool.m_dWidth = 5;
             }
+        }
+
+        [Fact]
+        public void RoadPickTakesTheWidthTypedInItsTip()
+        {
+            // 如用户：影像图层选中，地类图斑为当前编辑的区图层，开始拾取道路，画一条线段给出道路宽度（两点相距50米）
+            StartContext c;
+            MapControl ctrl = MapHost("地类图斑", out c);
+            string strImage = Path.Combine(Path.GetDirectoryName(c.Workspace), "影像.png");
+            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(80, 40))
+            {
+                bmp.Save(strImage, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            ctrl.ActiveMap.Append(new MapGIS.GeoMap.RasterLayer { Name = "影像", URL = strImage, State = MapGIS.GeoMap.LayerState.Selected });
+            new PickRoadReal().StartPick();
+            foreach (int[] pt in new[] { new[] { 500100, 3300100, 0 }, new[] { 500130, 3300140, 0 }, new[] { 500130, 3300140, 1 } })
+            {
+                AlterActTests.Click(ctrl, pt[0], pt[1], pt[2] == 0 ? MouseButtons.Left : MouseButtons.Right);
+            }
+            Assert.IsType<InputLineExtract2>(ctrl.ActiveTool);
+            Assert.Equal(50.2, Convert.ToDouble(PickRoadReal.form_Pick.textEdit_Width.EditValue));
+            // 在宽度提示窗口中改为20米，沿道路点出两点，右键结束：道路面按20米宽构成，切入地类图斑
+            AlterActTests.AllControls(PickRoadReal.form_Pick.textEdit_Width).OfType<TextBox>().First().Text = "20";
+            foreach (int[] pt in new[] { new[] { 500050, 3300300, 0 }, new[] { 500350, 3300300, 0 }, new[] { 500350, 3300300, 1 } })
+            {
+                AlterActTests.Click(ctrl, pt[0], pt[1], pt[2] == 0 ? MouseButtons.Left : MouseButtons.Right);
+            }
+            if (ctrl.ShowContextMenu)
+            {
+                double dx = 0, dy = 0;
+                ctrl.Transformation.LpToDp(500350, 3300300, ref dx, ref dy);
+                ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
+            }
+            // 图斑3（80000）分为道路面（300米长，屏幕上有像素误差）与其余部分
+            List<double> lstNew = AreasB("地类图斑").Where(kv => kv.Key == "").Select(kv => kv.Value).OrderBy(d => d).ToList();
+            Assert.Equal(2, lstNew.Count);
+            Assert.InRange(lstNew[0], 5900, 6100);
+            Assert.Equal(80000, lstNew.Sum(), 3);
         }
     }
 }
