@@ -705,7 +705,7 @@ namespace Bridador.Survey
                 SFeatureCls fc = mapLayer.GetData() as SFeatureCls;
                 if (fc != null)
                 {
-                    if (fc.GetGeometryType(oid) == GeometryType.GeoLines)
+                    if (fc.GetGeometryType(oid) == GeometryType.GeoVarLine)
                         line = fc.GetGeometry(oid) as GeoVarLine;
                 }
             }

@@ -22,7 +22,7 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensG = { "调查地图工具:ZoomTool", "调查界面:ChangeLineParamForm", "调查界面:FrmAppendNode",
             "调查界面:Form_TDQSQ", "调查界面:Form_GDDBTip", "调查界面:FrmBroadenRoad", "调查界面:FrmCheckDimension",
             "调查界面:FormEditNodeParam", "调查界面:FormSetLinWidth", "调查界面:FormSelOverlapReg",
-            "调查界面:Form_PickTip", "调查地图工具:InputLineExtract2" };
+            "调查界面:Form_PickTip", "调查地图工具:InputLineExtract2", "调查地图工具:InputLin2", "调查界面:CapPntForm" };
 
         [Fact]
         public void ZoomToolScalesTheSelectionByTheEnteredFactor()
@@ -252,6 +252,34 @@ namespace Bridador.Tests.Survey
             Assert.Equal(2, lstNew.Count);
             Assert.InRange(lstNew[0], 5900, 6100);
             Assert.Equal(80000, lstNew.Sum(), 3);
+        }
+
+        [Fact]
+        public void LineToolEndsOnThePointTakenFromTheSnappedLine()
+        {
+            // 线状地物可编辑，其中有一条南北向的沟渠（500250, 3300210—3300290）；画线工具从(500150, 3300250)起画，鼠标移到沟渠旁，按F12捕捉，
+            // 在取点窗口中选“长度比例”0.5（在母线上加点），确定；右键结束
+            StartContext c;
+            MapControl ctrl = InstallB("InputLin2", "线状地物", out c);
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("线状地物");
+            long lDitch = sfcls.Append(GeomUtil.FromWkt("LINESTRING(500250 3300210,500250 3300290)"));
+            AlterActTests.Click(ctrl, 500150, 3300250, MouseButtons.Left);
+            MoveTo(ctrl, 500251, 3300288);
+            List<Form> lstShown = new List<Form>();
+            Answer(() => ctrl.ActiveTool.OnKeyDown(ctrl, new KeyEventArgs(Keys.F12)), f =>
+            {
+                lstShown.Add(f);
+                Member<ComboBox>(f, "m_cmbMethod").SelectedIndex = 4;
+                Member<Control>(f, "m_txtRatio").Text = "0.5";
+                return DialogResult.OK;
+            });
+            Assert.IsType<CapPntForm>(lstShown.Single());
+            Answer(() => AlterActTests.Click(ctrl, 500250, 3300250, MouseButtons.Right));
+            // 新线止于沟渠的中点（按所取的点，不是屏幕上的像素），沟渠在该处加了一点
+            NetTopologySuite.Geometries.Coordinate[] arrNew = GeomUtil.ToNts(sfcls.GetGeometry(lDitch + 1)).Coordinates;
+            Assert.Equal(2, arrNew.Length);
+            Assert.Equal("500250,3300250", arrNew[1].X + "," + arrNew[1].Y);
+            Assert.Equal("500250,3300210 | 500250,3300250 | 500250,3300290", string.Join(" | ", GeomUtil.ToNts(sfcls.GetGeometry(lDitch)).Coordinates.Select(p => p.X + "," + p.Y)));
         }
     }
 }
