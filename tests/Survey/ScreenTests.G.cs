@@ -22,7 +22,8 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensG = { "调查地图工具:ZoomTool", "调查界面:ChangeLineParamForm", "调查界面:FrmAppendNode",
             "调查界面:Form_TDQSQ", "调查界面:Form_GDDBTip", "调查界面:FrmBroadenRoad", "调查界面:FrmCheckDimension",
             "调查界面:FormEditNodeParam", "调查界面:FormSetLinWidth", "调查界面:FormSelOverlapReg",
-            "调查界面:Form_PickTip", "调查地图工具:InputLineExtract2", "调查地图工具:InputLin2", "调查界面:CapPntForm" };
+            "调查界面:Form_PickTip", "调查地图工具:InputLineExtract2", "调查地图工具:InputLin2", "调查界面:CapPntForm",
+            "调查地图工具:InputRegByLin", "调查界面:FormDrawLinesSet" };
 
         [Fact]
         public void ZoomToolScalesTheSelectionByTheEnteredFactor()
@@ -102,7 +103,7 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
-        public void FarmlandGradeTipKeepsTheChosenWay()
+        public void ChoiceWindowsCloseWithTheChoice()
         {
             StartContext c;
             Form_GDDBTip frm = OpenScreen<Form_GDDBTip>(out c);
@@ -113,6 +114,13 @@ namespace Bridador.Tests.Survey
             Press(frm, "simpleButton1_Click");
             Assert.False(frm.bOldSave);
             Assert.Equal(DialogResult.OK, frm.DialogResult);
+            // 多线构面的设置窗口：填面数与各面宽度后按“应用”，以确定关闭，交出所填
+            FormDrawLinesSet frmLines = OpenScreen<FormDrawLinesSet>(c);
+            frmLines.textEdit_RegCount.Text = "2";
+            frmLines.textEdit_Widths.Text = "50;80";
+            Press(frmLines, "btn_Used_Click");
+            Assert.Equal(DialogResult.OK, frmLines.DialogResult);
+            Assert.Equal("2:50;80", frmLines.textEdit_RegCount.Text + ":" + frmLines.textEdit_Widths.Text);
         }
 
         [Fact]
@@ -280,6 +288,27 @@ namespace Bridador.Tests.Survey
             Assert.Equal(2, arrNew.Length);
             Assert.Equal("500250,3300250", arrNew[1].X + "," + arrNew[1].Y);
             Assert.Equal("500250,3300210 | 500250,3300250 | 500250,3300290", string.Join(" | ", GeomUtil.ToNts(sfcls.GetGeometry(lDitch)).Coordinates.Select(p => p.X + "," + p.Y)));
+        }
+
+        [Fact]
+        public void RegionByLineToolBuildsTheDrawnRegion()
+        {
+            // 湖滨街道尚无图斑（图斑4删去）；画一条线切过行政区的东北角，右键结束：角上的三角块成为新图斑，其余空白不动
+            StartContext c;
+            MapControl ctrl = InstallB("InputRegByLin", "地类图斑", out c);
+            Assert.True(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").Delete(4));
+            Answered(() =>
+            {
+                AlterActTests.Click(ctrl, 500700, 3300450, MouseButtons.Left);
+                AlterActTests.Click(ctrl, 500850, 3300300, MouseButtons.Left);
+                AlterActTests.Click(ctrl, 500850, 3300300, MouseButtons.Right);
+            });
+            // 三角块约 50×50/2（屏幕上有像素误差），以行政区的东北角为角
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            Assert.Equal(4, sfcls.Count);
+            Assert.InRange(AreasB("地类图斑").Single(kv => kv.Key == "").Value, 1100, 1450);
+            Rect rc = sfcls.GetGeometry(5).CalRect();
+            Assert.Equal("500800,3300400", Math.Round(rc.XMax, 3) + "," + Math.Round(rc.YMax, 3));
         }
     }
 }
