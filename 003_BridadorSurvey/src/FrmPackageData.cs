@@ -489,7 +489,7 @@ namespace Bridador.Survey
                 // The target is looked up by a normalized file name: parentheses, the district
                 // name and the code are removed. E.g. "报告(123456).docx" becomes "报告.docx" when the
                 // district name does not occur in it.
-                string strName = strPath.Substring(childNode.Tag.ToString().LastIndexOf('\\') + 1);
+                string strName = strPath.Substring(childNode.Tag.ToString().LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 strName = strName.Replace("(", "").Replace(")","").Replace(m_strName, "").Replace(m_strCode, "");
                 string strDirTargetPath = OutPutDirManager.GetFilePathbyFileName(strName, null, "I", null, "");
                 // Files with no known target path are skipped silently.
@@ -530,7 +530,7 @@ namespace Bridador.Survey
                     continue;
 
                 string strPath = childNode.Tag.ToString();
-                string strName = strPath.Substring(strPath.LastIndexOf('\\') + 1);
+                string strName = strPath.Substring(strPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 strName = strName.Replace("(", "").Replace(")", "").Replace(m_strName, "").Replace(m_strCode,"");
                 string strDirTargetPath = OutPutDirManager.GetFilePathbyFileName(strName, null, "I", null, "");
                 if (string.IsNullOrWhiteSpace(strDirTargetPath))
@@ -574,7 +574,7 @@ namespace Bridador.Survey
                 {
                     // The substring keeps its leading backslash, so this gives
                     // "<target>\<name>.jpg".
-                    string strbyName = strMap + strPath.Substring(strPath.LastIndexOf('\\'));
+                    string strbyName = strMap + strPath.Substring(strPath.LastIndexOf(Path.DirectorySeparatorChar));
 
                     File.Copy(strPath, strbyName, true);
                 }
@@ -600,7 +600,7 @@ namespace Bridador.Survey
                             if (null != lay)
                             {
                                 lay.GetLayoutSize(ref dLayWidth, ref dLayHeigh);
-                                string strbyName = strMap + strPath.Substring(strPath.LastIndexOf('\\'));
+                                string strbyName = strMap + strPath.Substring(strPath.LastIndexOf(Path.DirectorySeparatorChar));
                                 strbyName = strbyName.Replace(".mapx", ".jpg");
 
                                 // Any existing picture is removed before rendering it again.

@@ -352,7 +352,8 @@ namespace MapGIS.GeoDataBase
         DBXCLS_FEATURECLASS = SFCls,
         XCLS_SIMPLEFEATURECLASS = SFCls,
         XCCLS_OBJECTCLASS = OCls,
-        Complex = Other,
+        // 调用方（资料整理取行政区代码）以它指简单要素类
+        Complex = SFCls,
         ENTITYSFCLSTYPE = SFCls,
         ENTITYANNOTYPE = ACls,
         feature = SFCls,
