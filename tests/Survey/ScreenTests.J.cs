@@ -16,7 +16,8 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensJ = { "调查界面:FrmZDRelevanceQLR", "调查界面:FrmPackageData" };
+        private static readonly string[] m_arrScreensJ = { "调查界面:FrmZDRelevanceQLR", "调查界面:FrmPackageData",
+            "调查界面:FormExportIntersectRegionByXZQ", "调查界面:FormExportIntersectRegionByXZQ2" };
 
         [Fact]
         public void ZDRelevanceQLRAddsAHolderOfTheFocusedParcel()
@@ -56,6 +57,46 @@ namespace Bridador.Tests.Survey
             Assert.Equal("一级", File.ReadAllText(strOut));
             Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(strOut), "权属单位代码表.xls")));
             frm.Close();
+        }
+
+        [Fact]
+        public void ExportIntersectRegionByXZQClipsTheLayerByDistricts()
+        {
+            StartContext c = NewSample();
+            FormExportIntersectRegionByXZQ frm = OpenScreen<FormExportIntersectRegionByXZQ>(c);
+            Assert.True(frm.Init());
+            Assert.Equal(new[] { "：未选择提取的图层" }, Press(frm, "simpleBtnOk_Click"));
+            DevExpress.XtraEditors.ComboBoxEdit cbo = Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cboLayer");
+            cbo.SelectedIndex = cbo.Properties.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "地类图斑");
+            Member<Control>(frm, "btnEditExportDir").Text = Path.Combine(Path.GetDirectoryName(c.Workspace), "提取");
+            Assert.Empty(Press(frm, "simpleBtnOk_Click"));
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls("gdbp://MapGisLocal/IntersectResult/sfcls/IntersectResult");
+            // 各图斑在行政区内的部分，座落单位取所在行政区的代码与名称，行政区的字段删去
+            Assert.Equal("标识码=330102001000001,座落单位代码=330102001,座落单位名称=清波街道 | 标识码=330102001000002,座落单位代码=330102001,座落单位名称=清波街道 | "
+                + "标识码=330102001000003,座落单位代码=330102001,座落单位名称=清波街道 | 标识码=330102002000004,座落单位代码=330102002,座落单位名称=湖滨街道",
+                SurveyOperJobs.ReadFlds(sfcls, "标识码", "座落单位代码", "座落单位名称"));
+            Assert.Null(sfcls.Fields.GetItem("行政区代码"));
+        }
+
+        [Fact]
+        public void ExportIntersectRegionByXZQ2CutsTheLayerIntoANewClass()
+        {
+            StartContext c = NewSample();
+            FormExportIntersectRegionByXZQ2 frm = OpenScreen<FormExportIntersectRegionByXZQ2>(c);
+            Assert.True(frm.Init());
+            Assert.Equal(new[] { "：未选择待裁剪的图层" }, Press(frm, "simpleBtnOk_Click"));
+            ComboBox cbo = Member<ComboBox>(frm, "layerSelectComboBoxSrc");
+            cbo.SelectedIndex = cbo.FindStringExact("地类图斑");
+            Member<Control>(frm, "btnSave").Text = "gdbp://MapGisLocal/样例/sfcls/裁剪结果";
+            Assert.Equal(new[] { "：裁剪完成!" }, Press(frm, "simpleBtnOk_Click"));
+            // 图斑按行政区切分，座落单位取行政区的代码与名称；行政区的字段删去，图斑的同名字段复原其名
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.GetXClass(XClsType.SFCls) as SFeatureCls;
+            Assert.True(sfcls.Open("裁剪结果", 0));
+            Assert.Equal("标识码=330102001000001,座落单位代码=330102001,座落单位名称=清波街道,TO_STATEID=100000000 | 标识码=330102001000002,座落单位代码=330102001,座落单位名称=清波街道,TO_STATEID=100000000 | "
+                + "标识码=330102001000003,座落单位代码=330102001,座落单位名称=清波街道,TO_STATEID=100000000 | 标识码=330102002000004,座落单位代码=330102002,座落单位名称=湖滨街道,TO_STATEID=100000000",
+                SurveyOperJobs.ReadFlds(sfcls, "标识码", "座落单位代码", "座落单位名称", "TO_STATEID"));
+            Assert.Null(sfcls.Fields.GetItem("行政区代码"));
         }
     }
 }

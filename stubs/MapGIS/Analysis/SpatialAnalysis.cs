@@ -84,7 +84,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
         public bool SP_OverLay(IVectorCls cls1, IVectorCls cls2, IVectorCls clsDes, OverlayOption option)
         {
             OverlayType type = option == null ? OverlayType.Intersect : option.OverlayType;
-            if (type == OverlayType.Clip || type == OverlayType.Erase)
+            // 裁剪而属性取自两类（enumAttOptFromAny，如按行政区提取）时如相交：各块带两类的属性
+            if (type == OverlayType.Erase || type == OverlayType.Clip && option.AttOptType != OverlayAttOptType.enumAttOptFromAny)
             {
                 return Clip(cls1, cls2, clsDes, type == OverlayType.Erase);
             }
@@ -458,9 +459,13 @@ namespace MapGIS.Analysis.SpatialAnalysis
                 // 未设参照系的结果类取源类的参照系（按名称登记到结果类所在的库）
                 iSrId = db.SpatialRefMng.AppendEx(src.GDataBase.SpatialRefMng.Get(src.SrID));
             }
+            // 重建期间库不随本类的关闭而关闭
+            db.m_iOpenCls++;
             sfDes.Close();
             db.DeleteXCls(XClsType.SFCls, iClsId);
-            return sfDes.Create(strName, type, iDsId, iSrId, flds) > 0;
+            bool bCreated = sfDes.Create(strName, type, iDsId, iSrId, flds) > 0;
+            db.m_iOpenCls--;
+            return bCreated;
         }
 
         internal static void Write(SFeatureCls sfDes, NtsGeometry g, Feature a, Dictionary<string, string> dicA, Feature b, Dictionary<string, string> dicB)

@@ -305,9 +305,14 @@ namespace MapGIS.GeoDataBase
         public bool Close()
         {
             // 库已释放而等本类关闭的临时库，在其最后一个打开的类关闭时删除
-            bool bFree = ClsID > 0 && m_db != null && --m_db.m_iOpenCls == 0 && m_db.m_bFreePending;
+            bool bLast = ClsID > 0 && m_db != null && --m_db.m_iOpenCls == 0;
             ClsID = 0;
-            return !bFree || DataBase.FreeTempDB(m_db);
+            if (bLast && m_db.m_bClosePending && !m_db.m_bFreePending)
+            {
+                m_db.m_bClosePending = false;
+                m_db.Close();
+            }
+            return !(bLast && m_db.m_bFreePending) || DataBase.FreeTempDB(m_db);
         }
 
         public void Dispose()

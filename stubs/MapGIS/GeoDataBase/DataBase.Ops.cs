@@ -58,6 +58,7 @@ namespace MapGIS.GeoDataBase
         /// <summary>本库对象上打开着的类数；释放时还有打开的类则记下，待其都关闭(或程序退出)时再删</summary>
         internal int m_iOpenCls;
         internal bool m_bFreePending;
+        internal bool m_bClosePending;
 
         public static bool FreeTempDB(DataBase db)
         {

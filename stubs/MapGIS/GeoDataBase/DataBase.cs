@@ -86,6 +86,12 @@ namespace MapGIS.GeoDataBase
             {
                 return;
             }
+            // 如宿主：由本库打开的类仍开着时，库在其最后一个类关闭时才关闭
+            if (m_iOpenCls > 0)
+            {
+                m_bClosePending = true;
+                return;
+            }
             lock (s_dicConn)
             {
                 if (--m_shared.Refs == 0)
