@@ -17,7 +17,7 @@ namespace Bridador.Tests.Survey
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
         private static readonly string[] m_arrScreensJ = { "调查界面:FrmZDRelevanceQLR", "调查界面:FrmPackageData",
-            "调查界面:FormExportIntersectRegionByXZQ", "调查界面:FormExportIntersectRegionByXZQ2" };
+            "调查界面:FormExportIntersectRegionByXZQ", "调查界面:FormExportIntersectRegionByXZQ2", "调查界面:FrmOutTable" };
 
         [Fact]
         public void ZDRelevanceQLRAddsAHolderOfTheFocusedParcel()
@@ -97,6 +97,35 @@ namespace Bridador.Tests.Survey
                 + "标识码=330102001000003,座落单位代码=330102001,座落单位名称=清波街道,TO_STATEID=100000000 | 标识码=330102002000004,座落单位代码=330102002,座落单位名称=湖滨街道,TO_STATEID=100000000",
                 SurveyOperJobs.ReadFlds(sfcls, "标识码", "座落单位代码", "座落单位名称", "TO_STATEID"));
             Assert.Null(sfcls.Fields.GetItem("行政区代码"));
+        }
+
+        [Fact]
+        public void OutTableSumsTheFlowsBetweenTwoParcelLayers()
+        {
+            // 变更后的地类图斑：图斑2由旱地（扣除地类系数0.08）变为农村宅基地
+            List<string> lstCopy = new List<string>();
+            string strDir = EditedSample((s, l) =>
+            {
+                if (s.StartsWith("类|地类图斑|"))
+                {
+                    lstCopy.Add(l == s ? l.Replace("类|地类图斑|", "类|变更后地类图斑|") : l.Replace("|0103|旱地|", "|0702|农村宅基地|").Replace("|40000|0.08|", "|40000|0|"));
+                }
+                return s.StartsWith("类|线状地物|") && l == s ? string.Join("\n", lstCopy) + "\n" + l : l;
+            });
+            StartContext c;
+            FrmOutTable frm = OpenScreen<FrmOutTable>(out c, strDir);
+            Assert.Equal(new[] { "：选择的图层相同，请重新选择！" }, Press(frm, "btnOK_Click"));
+            Member<Control>(frm, "cmb_Layer1").Text = "地类图斑";
+            Member<Control>(frm, "cmb_Layer2").Text = "变更后地类图斑";
+            Member<Control>(frm, "cmb_unit").Text = "公顷";
+            // 叠加、按地类汇总流量、出表；随后以系统的关联程序打开表格（Windows外壳的一步，此处没有）
+            Assert.IsType<System.ComponentModel.Win32Exception>(Record.Exception(() => Press(frm, "btnOK_Click")));
+            using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook(Path.Combine(Path.GetDirectoryName(c.Workspace), "History", "统计出表", "土地利用现状变更表.xlsx")))
+            {
+                // 旱地的扣除部分（扣除地类编码空）也流向农村宅基地
+                Assert.Equal("AreaUnit,公顷, | 变更前地类编码,变更后地类编码,变更面积 | ,0702,0.32 | 0101,0101,4 | 0103,0702,3.68 | 0301,0301,16 | 0702,0702,8",
+                    string.Join(" | ", book.Worksheet(1).RowsUsed().Skip(2).Select(r => string.Join(",", r.Cells(1, 3).Select(v => v.GetString())))));
+            }
         }
     }
 }

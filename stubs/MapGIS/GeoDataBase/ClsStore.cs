@@ -99,10 +99,10 @@ namespace MapGIS.GeoDataBase
             get { return m_db != null && m_db.HasOpened && ClsID > 0; }
         }
 
-        /// <summary>字段结构；赋值时改表结构（按字段名保留已有值）</summary>
+        /// <summary>字段结构（如宿主，取得的是副本：改它不改本类，直到赋回）；赋值时改表结构（按字段名保留已有值）</summary>
         public Fields Fields
         {
-            get { return m_flds; }
+            get { return m_flds == null ? null : m_flds.Clone(); }
             set { UpdateFields(value); }
         }
 
