@@ -17,7 +17,7 @@ namespace Bridador.Tests.Survey
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
         private static readonly string[] m_arrScreensJ = { "调查界面:FrmZDRelevanceQLR", "调查界面:FrmPackageData",
-            "调查界面:FormExportIntersectRegionByXZQ", "调查界面:FormExportIntersectRegionByXZQ2", "调查界面:FrmOutTable" };
+            "调查界面:FormExportIntersectRegionByXZQ", "调查界面:FormExportIntersectRegionByXZQ2", "调查界面:FrmOutTable", "调查界面:FrmCreatePDT" };
 
         [Fact]
         public void ZDRelevanceQLRAddsAHolderOfTheFocusedParcel()
@@ -126,6 +126,30 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("AreaUnit,公顷, | 变更前地类编码,变更后地类编码,变更面积 | ,0702,0.32 | 0101,0101,4 | 0103,0702,3.68 | 0301,0301,16 | 0702,0702,8",
                     string.Join(" | ", book.Worksheet(1).RowsUsed().Skip(2).Select(r => string.Join(",", r.Cells(1, 3).Select(v => v.GetString())))));
             }
+        }
+
+        [Fact]
+        public void CreatePDTGradesTheSlopesBetweenContours()
+        {
+            // 等高线加0米与40米两条：其间12.5米一条，南坡约2.4度、北坡约15.4度
+            StartContext c = NewSample(EditedSample((s, l) => s.StartsWith("类|等高线|") && l == s
+                ? l + "\nLINESTRING Z(500000 3300000 0,500800 3300000 0)|0\nLINESTRING Z(500000 3300400 40,500800 3300400 40)|40" : l));
+            // 生成坡度图的程序集在程序文件夹中统计库旁（测试宿主的影子副本只带已加载的程序集）
+            string strBaseStatDir = Path.GetDirectoryName(typeof(Bridador.BaseStat.CommApi).Assembly.Location);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Bridador.RasterOper.dll"), Path.Combine(strBaseStatDir, "Bridador.RasterOper.dll"), true);
+            FrmCreatePDT frm = OpenScreen<FrmCreatePDT>(c);
+            SurveyOperJobs.EnsureSurveyTable();
+            Assert.Equal(new[] { "提示：请选择坡度图" }, Press(frm, "simpleButtonOK_Click"));
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("等高线").URL;
+            Member<DevExpress.XtraEditors.RadioGroup>(frm, "radioGroup").SelectedIndex = 1;
+            Member<Control>(frm, "buttonEditDGX").Text = strUrl;
+            Member<Control>(frm, "buttonEditGCFld").Text = "高程";
+            Member<Control>(frm, "buttonEditPDT").Text = strUrl.Replace("/等高线", "/新坡度图");
+            Assert.Equal(new[] { "提示：完成" }, Press(frm, "simpleButtonOK_Click"));
+            SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl.Replace("/等高线", "/新坡度图"));
+            // 南坡2级、北坡4级各一区；取专题模板库中坡度图的结构（去掉级别代码与坡度范围）
+            Assert.Equal("坡度级别=2,mpArea=240000 | 坡度级别=4,mpArea=80000", SurveyOperJobs.ReadFlds(sfcls, "坡度级别", "mpArea"));
+            Assert.Equal("坡度级别,标识码,要素代码", string.Join(",", Enumerable.Range(3, sfcls.Fields.Count - 3).Select(k => sfcls.Fields.GetItem(k).FieldName)));
         }
     }
 }

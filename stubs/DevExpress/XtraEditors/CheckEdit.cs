@@ -107,10 +107,23 @@ namespace DevExpress.XtraEditors
         public new RepositoryItemRadioGroup Properties { get { return (RepositoryItemRadioGroup)base.Properties; } }
         public event EventHandler SelectedIndexChanged;
 
+        /// <summary>选中项的序号：各项的值相同（如都未设值）时按选中的序号，不按值</summary>
+        private int m_iIndex = -1;
+
         public int SelectedIndex
         {
-            get { return Properties.Items.GetItemIndexByValue(EditValue); }
-            set { EditValue = value >= 0 && value < Properties.Items.Count ? Properties.Items[value].Value : null; }
+            get { return m_iIndex >= 0 && m_iIndex < Properties.Items.Count && Equals(Properties.Items[m_iIndex].Value, EditValue) ? m_iIndex : Properties.Items.GetItemIndexByValue(EditValue); }
+            set
+            {
+                int iOld = SelectedIndex;
+                m_iIndex = value;
+                EditValue = value >= 0 && value < Properties.Items.Count ? Properties.Items[value].Value : null;
+                if (SelectedIndex != iOld && Equals(EditValue, iOld >= 0 ? Properties.Items[iOld].Value : null))
+                {
+                    ShowValue();
+                    OnEditValueChanged();
+                }
+            }
         }
 
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemRadioGroup(); }
@@ -134,7 +147,7 @@ namespace DevExpress.XtraEditors
                     rb.Enabled = item.Enabled && !Properties.ReadOnly;
                     rb.AutoSize = true;
                     int iIndex = i;
-                    rb.CheckedChanged += delegate { if (!Syncing && rb.Checked) ChangeValueByUser(Properties.Items[iIndex].Value); };
+                    rb.CheckedChanged += delegate { if (!Syncing && rb.Checked) { m_iIndex = iIndex; ChangeValueByUser(Properties.Items[iIndex].Value); } };
                     m_pnl.Controls.Add(rb);
                 }
             }
