@@ -89,11 +89,12 @@ namespace Bridador.ToolOper
                 return false;
             }
             Fields flds = sfclsResult.Fields == null ? new Fields() : sfclsResult.Fields.Clone();
-            foreach (Fields fldsSrc in new Fields[] { sfcls1.Fields, sfcls2.Fields })
+            Fields flds1 = sfcls1.Fields;
+            foreach (Fields fldsSrc in new Fields[] { flds1, sfcls2.Fields })
             {
                 for (int i = 0; fldsSrc != null && i < fldsSrc.Count; i++)
                 {
-                    string strName = ResultFldName(sfcls1, fldsSrc == sfcls1.Fields ? null : sfcls2, fldsSrc[i].FieldName);
+                    string strName = ResultFldName(sfcls1, fldsSrc == flds1 ? null : sfcls2, fldsSrc[i].FieldName);
                     if (!strName.StartsWith("mp") && flds.FindField(strName) < 0)
                     {
                         Field fld = fldsSrc[i].Clone();
