@@ -25,7 +25,7 @@ namespace Bridador.Analysis
     public class XSpatialAnalysis
     {
         /// <summary>
-        /// 两区类求交写入结果类：每块带 GIS_FID_Class1、GIS_FID_Class2(两类的对象号)与 MPAREA(块面积)
+        /// 两区类求交写入结果类：每块带第一类的属性、GIS_FID_Class1、GIS_FID_Class2(两类的对象号)与 MPAREA(块面积)
         /// </summary>
         public bool SP_OverLay(SFeatureCls sfcls1, SFeatureCls sfcls2, SFeatureCls sfclsOut)
         {
@@ -34,6 +34,14 @@ namespace Bridador.Analysis
                 return false;
             }
             Fields flds = sfclsOut.Fields == null ? new Fields() : sfclsOut.Fields.Clone();
+            Fields flds1 = sfcls1.Fields;
+            for (int i = 0; i < flds1.Count; i++)
+            {
+                if (flds.FindField(flds1.GetItem(i).FieldName) < 0)
+                {
+                    flds.AppendField(flds1.GetItem(i).Clone());
+                }
+            }
             foreach (string strFld in new string[] { "GIS_FID_Class1", "GIS_FID_Class2" })
             {
                 if (flds.FindField(strFld) < 0)
@@ -70,6 +78,10 @@ namespace Bridador.Analysis
                     }
                     Record rcd = new Record();
                     rcd.Fields = sfclsOut.Fields;
+                    for (int i = 0; i < flds1.Count; i++)
+                    {
+                        rcd.SetFldValByName(flds1.GetItem(i).FieldName, rs1.Att.GetFldValByName(flds1.GetItem(i).FieldName));
+                    }
                     rcd.SetFldValByName("GIS_FID_Class1", rs1.CurrentID);
                     rcd.SetFldValByName("GIS_FID_Class2", rs2.CurrentID);
                     rcd.SetFldValByName("MPAREA", dArea);
