@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Bridador.BaseGisOper;
 using Bridador.Start;
 using Bridador.Survey;
 using Xunit;
@@ -15,7 +16,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensK = { "调查界面:FormLayerBetweenAtt" };
+        private static readonly string[] m_arrScreensK = { "调查界面:FormLayerBetweenAtt", "调查界面:FrmAnalysisOutTbl" };
 
         [Fact]
         public void AttributesAreTakenByTheShareOfOverlappingArea()
@@ -49,6 +50,31 @@ namespace Bridador.Tests.Survey
                     File.WriteAllText(strCfg, strOld);
                 }
             }
+        }
+
+        [Fact]
+        public void ClipAnalysisWritesTheAreaTablesOfTheRange()
+        {
+            StartContext c;
+            FrmAnalysisOutTbl frm = OpenScreen<FrmAnalysisOutTbl>(out c);
+            Assert.Equal(new[] { "：请选择裁剪范围图层！" }, Press(frm, "BtnOK_Click"));
+            // 地图中的地类图斑层名为LU；以变更范围（200×200，压着三块图斑）裁剪，按公顷两位小数出表
+            BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").Name = "LU";
+            Member<Control>(frm, "buttonEdit_Sfcls").Text = BaseGlobalOper.bridadorMapCurGetSfcls("变更范围").URL;
+            Assert.Equal(new[] { "提示：所选裁剪分析表格打印成功,是否查看出表目录？" }, Press(frm, "BtnOK_Click", f => DialogResult.No));
+            string strDir = Path.Combine(Path.GetDirectoryName(c.Workspace), "History", "裁剪分析");
+            Dictionary<string, string> dicTbl = new Dictionary<string, string>();
+            foreach (string strXls in Directory.GetFiles(strDir, "*.xlsx", SearchOption.AllDirectories))
+            {
+                using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook(strXls))
+                {
+                    dicTbl[Path.GetFileNameWithoutExtension(strXls)] = string.Join(" | ", book.Worksheet(1).RowsUsed().Select(r => string.Join(",", r.CellsUsed().Select(v => v.GetString()))));
+                }
+            }
+            Assert.Equal("坝区土地利用现状一级分类面积按权属性质汇总表,坝区土地利用现状一级分类面积汇总表,坝区土地利用现状分类面积汇总表,基本农田情况统计表", string.Join(",", dicTbl.Keys.OrderBy(k => k, StringComparer.Ordinal)));
+            // 范围内：水田1公顷、旱地0.92公顷（图斑地类面积按相交比例）、宅基地2公顷，县、乡、村各级
+            Assert.Equal("坝区土地利用现状一级分类面积汇总表 | AreaUnit,公顷 | XZQDM,土地总面积,DL01,DL07 | 330102,3.92,1.92,2 | 330102001,3.92,1.92,2 | 330102001001,1.92,1.92,0 | 330102001002,2,0,2",
+                dicTbl["坝区土地利用现状一级分类面积汇总表"]);
         }
     }
 }
