@@ -229,6 +229,7 @@ namespace Bridador.Survey
             // ThreadStatus and RtnValle are process environment variables used to pass progress
             // and the error text back to the UI thread. A non-empty RtnValle is read as failure
             // after the dialog closes.
+            Environment.SetEnvironmentVariable("RtnValle", null);
             Environment.SetEnvironmentVariable("ThreadStatus", string.Format("正在提取[{0}]..", textEdit_name.Text));
             
             SFeatureCls targetSfCls2 = BaseMapOper.bridadorMapGetsfcls(_map, textEdit_name.Text); //目标图层

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -16,7 +17,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensK = { "调查界面:FormLayerBetweenAtt", "调查界面:FrmAnalysisOutTbl" };
+        private static readonly string[] m_arrScreensK = { "调查界面:FormLayerBetweenAtt", "调查界面:FrmAnalysisOutTbl", "调查界面:SfclsCopyForm" };
 
         [Fact]
         public void AttributesAreTakenByTheShareOfOverlappingArea()
@@ -75,6 +76,39 @@ namespace Bridador.Tests.Survey
             // 范围内：水田1公顷、旱地0.92公顷（图斑地类面积按相交比例）、宅基地2公顷，县、乡、村各级
             Assert.Equal("坝区土地利用现状一级分类面积汇总表 | AreaUnit,公顷 | XZQDM,土地总面积,DL01,DL07 | 330102,3.92,1.92,2 | 330102001,3.92,1.92,2 | 330102001001,1.92,1.92,0 | 330102001002,2,0,2",
                 dicTbl["坝区土地利用现状一级分类面积汇总表"]);
+        }
+
+        [Fact]
+        public void TownAndVillageLandIsExtractedFromParcels()
+        {
+            // 城镇村等用地图层带标准字段；业务库有其要素层代码与单位代码表
+            string strDir = EditedSample((s, l) => s.StartsWith("类|城镇村等用地|") && l == s ? l + ",标识码:Str,要素代码:Str,城镇村名称:Str,城镇村面积:Double,备注:Str"
+                : s.StartsWith("表|BRIDADOR_DATADICTIONARY|") && l == s ? l + "\n要素层代码|1002|城镇村等用地||"
+                : l.StartsWith("表|BRIDADOR_REGIONINDEX|") ? "表|BRIDADOR_REGIONCODE|代码:Str,代码名称:Str\n" + l : l);
+            StartContext c = NewSample(strDir);
+            // 专题模板库中城镇村等用地的标准模板CZCDYD（别名为图层名）；图层在地图的组“城镇村”中
+            SurveyOperJobs.EnsureSurveyTable();
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(MapGIS.GeoDataBase.Server.GdbDir, "SurveyTable.hdf")))
+            {
+                conn.Open();
+                SQLiteCommand cmd = new SQLiteCommand("UPDATE gdb_xcls SET alias=@alias WHERE name='CZCDYD'", conn);
+                cmd.Parameters.AddWithValue("@alias", "城镇村等用地");
+                cmd.ExecuteNonQuery();
+            }
+            MapGIS.GeoMap.MapLayer lyr = BaseGlobalOper.bridadorMapCurGetLayer("城镇村等用地");
+            BaseGlobalOper.bridadorGetCurMap().Remove(lyr);
+            MapGIS.GeoMap.GroupLayer grp = new MapGIS.GeoMap.GroupLayer { Name = "城镇村" };
+            grp.Append(lyr);
+            BaseGlobalOper.bridadorGetCurMap().Append(grp);
+            SfclsCopyForm frm = OpenScreen<SfclsCopyForm>(c);
+            Assert.Equal("城镇村等用地,城镇村", frm.AliasName + "," + Member<Control>(frm, "comboBoxEdit3").Text);
+            // 村庄（203）的座落单位代码须为19位：样例的12位代码不能提取
+            Assert.Equal(new[] { "警告：当前城镇村等用地已存在，是否覆盖并继续？", "：座落单位代码结构填写不规范，无法生成城镇村等用地!" }, Press(frm, "simpleButton1_Click"));
+            AlterActTests.SetAtt("地类图斑", 3, new Dictionary<string, string> { { "座落单位代码", "3301020010020000000" } });
+            Assert.Equal(new[] { "警告：当前城镇村等用地已存在，是否覆盖并继续？", "：提取成功！" }, Press(frm, "simpleButton1_Click"));
+            // 宅基地图斑提取为村庄：代码取村级12位补足19位，名称取自单位代码，面积为图斑面积；标识码为县代码+要素层代码+顺序号
+            Assert.Equal("标识码=330102100200000001,要素代码=2005010300,城镇村等用地类型=203,城镇村代码=3301020010020000000,城镇村名称=劳动路社区,城镇村面积=80000,FROM_STATEID=0",
+                Flds("城镇村等用地", "标识码", "要素代码", "城镇村等用地类型", "城镇村代码", "城镇村名称", "城镇村面积", "FROM_STATEID"));
         }
     }
 }
