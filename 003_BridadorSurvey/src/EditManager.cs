@@ -53,7 +53,7 @@ namespace Bridador.Survey
                 btn_Save.Enabled = false;
             }
             m_strLyrName = strLyrName;
-            strXmlConfigFld = BaseOperate.GetFrameConfigPath() + "\\landtool\\toolbox\\AttFldAllowEdit.xml";
+            strXmlConfigFld = BaseOperate.GetFrameConfigPath() + "\\landtool\\ToolBox\\AttFldAllowEdit.xml";
         }
 
         public void setSfcls(SFeatureCls sfcls, string strLyrName)

@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Bridador.BaseGisOper;
 using Bridador.Start;
 using Bridador.Survey;
+using MapGIS.GeoDataBase;
 using Xunit;
 
 namespace Bridador.Tests.Survey
@@ -14,6 +19,305 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensH = { };
+        private static readonly string[] m_arrScreensH = { "调查控件:BaseSortNumberControl", "调查控件:EditProCtl", "调查控件:OidUserControl",
+            "调查控件:LegendTreeCtrl", "调查控件:ucExtendAttGridControl", "调查控件:UcXFSJCompareResult", "调查控件:UcRegionCompareResult",
+            "调查控件:UcClassifyArea", "调查界面:FormCompareGJXFJHTBData", "调查界面:FormRegionCompareSelYear", "调查界面:FormJHTBMapOut_HD_gauss" };
+
+        /// <summary>
+        /// 如用户在数据中心的调查成果目录中登记样例库的图层（每项：年度、图层简称标注、类名），做act后删去
+        /// </summary>
+        private static void WithCatalog(string[][] arrLyr, Action act)
+        {
+            using (SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
+            {
+                try
+                {
+                    foreach (string[] arr in arrLyr)
+                    {
+                        SQLiteCommand cmd = new SQLiteCommand("INSERT INTO DC_PRJLAYER (行政区划代码, 行政区划代码标注, 专题, 专题标注, 年度, 年度标注, 比例尺, 比例尺标注, 图层简称, 图层简称标注, 图层类型, URL) "
+                            + "VALUES ('330102', '上城区', 'H21', '年度对比', @y, @y, 'G', '1:50000', @n, @n, 0, @u)", conn);
+                        cmd.Parameters.AddWithValue("@y", arr[0]);
+                        cmd.Parameters.AddWithValue("@n", arr[1]);
+                        cmd.Parameters.AddWithValue("@u", "gdbp://MapGisLocal/样例/sfcls/" + arr[2]);
+                        cmd.ExecuteNonQuery();
+                    }
+                    act();
+                }
+                finally
+                {
+                    // 数据中心库为各测试共用：删去本测试登记的图层
+                    new SQLiteCommand("DELETE FROM DC_PRJLAYER WHERE 专题='H21'", conn).ExecuteNonQuery();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 回答导出对话框：如用户填入文件名strFile（按 Windows 的写法以反斜杠连接，代码按最后一个反斜杠分出文件夹），按“保存”
+        /// </summary>
+        private static Func<Form, DialogResult?> SaveTo(string strFile)
+        {
+            return f =>
+            {
+                FileDialog dlg = f.GetType().Name == "DialogForm" ? f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f) as FileDialog : null;
+                if (dlg != null)
+                {
+                    // 对话框先在后台列出文件夹的内容（列出中关闭对话框会中止该线程）
+                    System.Threading.Thread.Sleep(500);
+                    Func<string, object> fld = n => typeof(FileDialog).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg);
+                    ((ComboBox)fld("fileNameComboBox")).Text = strFile.Replace('/', '\\');
+                    ((Button)fld("openSaveButton")).PerformClick();
+                }
+                return null;
+            };
+        }
+
+        [Fact]
+        public void SheetsOfTwoYearsAreComparedAndShownInTheResultPanel()
+        {
+            StartContext c = NewSample();
+            WithCatalog(new[] { new[] { "2022", "国家下发陆地接合图表", "陆地接合图表2022" }, new[] { "2023", "国家下发陆地接合图表", "陆地接合图表2023" },
+                new[] { "2023", FormCompareGJXFJHTBData.STRJHTB_GJXFLUBG, "陆地接合图表变更图幅2023" } }, () =>
+            {
+                FormCompareGJXFJHTBData frm = OpenScreen<FormCompareGJXFJHTBData>(c);
+                // 两个年度都取2022：提示选不同年度
+                Assert.Equal(new[] { "：请选择两个不同年度" }, Press(frm, "simpleBtnOK_Click"));
+                // 成果中没有海岛接合图表：提示，清空海岛图层名称后只比较陆地接合图表
+                Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cboEditNewYear").SelectedItem = 2023;
+                Assert.Equal(new[] { "：【2022】年度和【2023】年度均不存在图层【国家下发海岛接合图表】" }, Press(frm, "simpleBtnOK_Click"));
+                Member<Control>(frm, "txtHDJHTB").Text = "";
+                Assert.Empty(Press(frm, "simpleBtnOK_Click"));
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                // 第一幅的理论面积不同；第二幅的破幅面积不同，但它是下发的变更图幅，不列出
+                Assert.Equal("1,【2023】年度【OID=1】【理论面积=159000】与【2022】年度【OID=1】的图斑【理论面积=160000】的不一致；理论面积不一致；,国家下发陆地接合图表,H51G053001",
+                    string.Join(" | ", frm.CheckResultDt.Rows.Cast<DataRow>().Select(r => string.Join(",", r[0], r[1], r[2], r[4]))));
+
+                // 结果面板显示两个年度与结果，导出表格
+                Form frmHost = OpenB("调查控件:UcXFSJCompareResult", c);
+                UcXFSJCompareResult ctrl = (UcXFSJCompareResult)frmHost.Controls[0];
+                ctrl.InitUc(frm.CheckResultDt, frm.OldYear, frm.NewYear);
+                Assert.Equal("2022-2023", Member<Control>(ctrl, "lblOldYear").Text + "-" + Member<Control>(ctrl, "lblNewYear").Text);
+                string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "接合图表对比.xls");
+                Assert.Equal(new[] { "Save As：", "：导出成功!" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
+                Assert.True(File.Exists(Path.ChangeExtension(strFile, ".xlsx")));
+            });
+        }
+
+        [Fact]
+        public void RegionsOfTwoYearsArePickedComparedAndShownInTheResultPanel()
+        {
+            StartContext c = NewSample();
+            WithCatalog(new[] { new[] { "2022", "行政区", "行政区" }, new[] { "2023", "行政区", "调整后行政区" } }, () =>
+            {
+                FormRegionCompareSelYear frm = OpenScreen<FormRegionCompareSelYear>(c);
+                Control cboOld = Member<Control>(frm, "comboBoxEditOldYear"), cboNew = Member<Control>(frm, "comboBoxEditNewYear");
+                cboOld.Text = "二〇二二";
+                Assert.Equal(new[] { "：年度必须为数字" }, Press(frm, "btnOK_Click"));
+                cboOld.Text = "2021";
+                cboNew.Text = "2023";
+                Assert.Equal(new[] { "：根据年度[2021]获取图件失败!" }, Press(frm, "btnOK_Click"));
+                cboOld.Text = "2022";
+                Assert.Empty(Press(frm, "btnOK_Click"));
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+
+                // 如调用者：比较两个年度成果中的行政区，交给结果面板，导出表格
+                Func<Bridador.BaseDC.PrjInfo, SFeatureCls> open = p => (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(p.LyrInfos().Single(l => l.StrLayerDescribe == "行政区").StrUrl);
+                CompareRegion compare = new CompareRegion { sfclsOld = open(frm.prjInfoOld), sfclsNew = open(frm.prjInfoNew) };
+                Assert.True(compare.Compare());
+                Form frmHost = OpenB("调查控件:UcRegionCompareResult", c);
+                UcRegionCompareResult ctrl = (UcRegionCompareResult)frmHost.Controls[0];
+                ctrl.SetOldYear(frm.iOldYear);
+                ctrl.SetNewYear(frm.iNewYear);
+                ctrl.SetDT(compare.GetResult());
+                Assert.Equal("清波街道→湖滨街道 40000", string.Join(" | ", ((DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource).Rows.Cast<DataRow>().Select(r => r[0] + "→" + r[1] + " " + r[2])));
+                string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "区划对比.xls");
+                Assert.Equal(new[] { "Save As：" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
+                Assert.True(File.Exists(Path.ChangeExtension(strFile, ".xlsx")));
+            });
+        }
+
+        [Fact]
+        public void SheetRegionWindowHandsOnTheTickedCountyOfTheLandLayer()
+        {
+            FillRegionIndex();
+            // 县级行政区带描述说明（01 陆地）
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|县级行政区|") ? l : l == s ? l + ",描述说明:Str" : l + "|01");
+            StartContext c = NewSample(strDir);
+            FormJHTBMapOut_HD_gauss frm = (FormJHTBMapOut_HD_gauss)OpenB("调查界面:FormJHTBMapOut_HD_gauss", c);
+            // 区划树只列出图层中的县：勾选上城区，不用高斯投影，按“确定”
+            DevExpress.XtraTreeList.TreeList tree = frm.regionTree.Tree;
+            Assert.Equal("330102", string.Join(",", tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(RegionCode)));
+            tree.Nodes[0].Checked = true;
+            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUseGauss").Checked = false;
+            Member<Button>(frm, "btnConfirm").PerformClick();
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.Equal("330102", string.Join(",", frm.LstRegionOut.Select(r => r.RegionCode)));
+            Assert.False(frm.bUseGauss);
+        }
+
+        [Fact]
+        public void AreaPanelsShowTheLevelsAndFeedTheBalanceCheck()
+        {
+            // 图斑、村级调查区、行政区均为陆地（描述说明00），行政区带调查面积
+            Func<string, int, string> mark = (l, n) => { string[] arr = l.Split('|'); arr[n] = "00"; arr[1] = n == 3 ? arr[1].PadRight(19, '0') : arr[1]; return string.Join("|", arr); };
+            string strDir = EditedSample((s, l) => s.StartsWith("类|地类图斑|") && s != l ? mark(l, 23) : s.StartsWith("类|村级调查区|") && s != l ? mark(l, 3)
+                : !s.StartsWith("类|行政区|") ? l : l == s ? l + ",描述说明:Str,调查面积:Double" : l + "|00|160000");
+            StartContext c = NewSample(strDir);
+            FrmKzArea2 frm = null;
+            Answer(() => { frm = (FrmKzArea2)SurveyJobs.Create(typeof(FrmKzArea2), c); Assert.True(frm.Init()); frm.Show(); Application.DoEvents(); });
+            // 三个面板各显示总面积、陆地面积、海岛面积
+            Func<string, string> show = s => string.Join(",", new[] { EnumAreaType.TotalArea, EnumAreaType.LdArea, EnumAreaType.HdArea }.Select(t => Member<UcClassifyArea>(frm, s).GetTextEditDoubleValue(t)));
+            Assert.Equal("320000,320000,0|320000,320000,0|320000,320000,0", string.Join("|", new[] { "uclClassifyAreaDltb", "uclClassifyAreaCjdcq", "uclClassifyAreaXzq" }.Select(show)));
+            // 下发的陆地控制面积与面板中的图斑陆地面积相差超过1000：询问，选“否”不调平
+            Member<Control>(frm, "txtEditGjxfLdKzmj").Text = "330000";
+            Member<Control>(frm, "txtEditGjxfHdKzmj").Text = "0";
+            Assert.Equal(new[] { "提示：国家下发的陆地控制面积与地类图斑图层中的陆地面积差值的绝对值大于1000，是否继续调平?" }, Press(frm, "simpleBtnGjxfLdArea_Click", f => DialogResult.No));
+            // 与面板相等：询问数据是平的，选“否”
+            Member<Control>(frm, "txtEditGjxfLdKzmj").Text = "320000";
+            Assert.Equal(new[] { "提示：地类图斑图层陆地面积数据是平的，是否继续?" }, Press(frm, "simpleBtnGjxfLdArea_Click", f => DialogResult.No));
+            Assert.Equal("图斑面积=40000 | 图斑面积=40000 | 图斑面积=80000 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
+        }
+
+        [Fact]
+        public void SortSchemeSwitchSavesTheOutgoingPanelQuietly()
+        {
+            string strXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "XmlConfig", "编号设置.xml");
+            string strOld = File.ReadAllText(strXml);
+            try
+            {
+                StartContext c;
+                FrmReSort frm = null;
+                Answer(() => frm = OpenScreen<FrmReSort>(out c));
+                // 在基本农田保护片块的面板中填步长50，按工具栏上的“地类图斑”（样例的配置中没有图标，这里如该按钮交给窗口）
+                Member<Control>(Member<BaseSortNumberControl>(frm, "_sortControl"), "textEdit_y").Text = "50";
+                List<string> lstShown = Answer(() => frm.GetType().GetMethod("toolStripBtn_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(frm, new object[] { new ToolStripButton("地类图斑"), EventArgs.Empty }));
+                // 离开的面板不提示地写入其设置，换上地类图斑的面板
+                Assert.Empty(lstShown);
+                Assert.IsType<DltbSortControl>(Member<BaseSortNumberControl>(frm, "_sortControl"));
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(strXml);
+                Assert.Equal("50", doc.SelectSingleNode("root/item[@sfcls='基本农田保护片块']/step").InnerText);
+                frm.Close();
+            }
+            finally
+            {
+                File.WriteAllText(strXml, strOld);
+            }
+        }
+
+        [Fact]
+        public void EditManagerWritesOnlyTheFieldsAllowedForTheLandClass()
+        {
+            StartContext c;
+            Form frmHost = OpenB("调查控件:EditProCtl", out c);
+            EditProCtl ctrl = (EditProCtl)frmHost.Controls[0];
+            // 如宿主 EditManager 显示图斑1（水田，耕地类可编辑耕地类型、扣除地类系数、描述说明）
+            EditManager mgr = new EditManager(ctrl, "地类图斑", 1);
+            mgr.setSfcls(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "地类图斑");
+            mgr.ReShowDetail("地类图斑", 1);
+            Assert.Equal("耕地类型|扣除地类系数|描述说明", string.Join("|", ctrl._listEditFld));
+            // 没有改值：不写
+            Assert.False(ctrl.ModifyAtt());
+            DataTable dt = ctrl.GetData();
+            foreach (string strFld in new[] { "描述说明", "地类名称" })
+            {
+                int n = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == strFld);
+                ctrl.entityProGridView.FocusedRowHandle = n;
+                ctrl.entityProGridView.SetRowCellValue(n, "属性值", "控件中改");
+            }
+            ctrl.entityProGridView.FocusedRowHandle = 0;
+            Assert.True(ctrl.ModifyAtt());
+            Assert.Equal("控件中改|水田", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明") + "|" + BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("地类名称"));
+        }
+
+        [Fact]
+        public void LegendTreeGroupsRenamesAndDeletesTheLegendItems()
+        {
+            StartContext c;
+            Form frmHost = OpenB("调查控件:LegendTreeCtrl", out c);
+            LegendTreeCtrl tree = (LegendTreeCtrl)frmHost.Controls[0];
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("图例板");
+            // 图例板按分类组织
+            tree.InitTree();
+            tree.SetLegendObj(new Bridador.DcMainUI.LandMapLegend(sfcls, 2));
+            tree.BuildTree();
+            Func<string> show = () => string.Join(" | ", tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0) + ":"
+                + string.Join(",", n.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(m => m.GetDisplayText(0)))));
+            Assert.Equal("交通(1):农村道路 | 耕地(2):水田,旱地", show());
+            Assert.IsType<System.Drawing.Bitmap>(tree.Nodes[1].Nodes[0].GetValue(1));
+            // 分类改名写入各项；删去旱地
+            tree.RenameNode(tree.Nodes[1], "农用地");
+            tree.ExcuteDeleteNode(tree.Nodes[1].Nodes[1]);
+            Assert.Equal("交通(1):农村道路 | 农用地(1):水田", show());
+            Assert.Equal("图例分类=农用地,图例名称=水田 | 图例分类=交通,图例名称=农村道路", Flds("图例板", "图例分类", "图例名称"));
+        }
+
+        [Fact]
+        public void ExtendAttGridEditIsKeptForUpdateOrAppend()
+        {
+            // 样例加地类图斑的扩展属性表：图斑2有一条
+            string strDir = EditedSample((s, l) => l.StartsWith("类|权利人扩展表|") ? "类|地类图斑扩展属性|Tab|标识码:Str,种植属性名称:Str\n|330102001000002|旱作\n" + l : l);
+            StartContext c = NewSample(strDir);
+            // 如按条件编辑扩展属性：可编辑的查看窗口
+            FormExtendAttView frm = null;
+            Answer(() =>
+            {
+                frm = new FormExtendAttView(BaseGlobalOper.bridadorMapCurGetLayer("地类图斑"), new Dictionary<long, long> { { 2, 330102001000002 }, { 3, 330102001000003 } },
+                    ExtendAttCfgCls.LoadFile().AttTypeClsInfo.AttTypeItemLst[0], new List<Bridador.MenuItem>(), true, new List<string> { "标识码" });
+                frm.Show();
+            });
+            DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListAttType");
+            ucExtendAttGridControl grid = AlterActTests.AllControls(frm).OfType<ucExtendAttGridControl>().Single();
+            DataGridView dgv = AlterActTests.AllControls(grid).OfType<DataGridView>().Single();
+            Dictionary<long, List<ExtendAttRecord>> dic = Member<Dictionary<long, List<ExtendAttRecord>>>(frm, "_dicOIDToObjRecord");
+            // 在表格中改图斑2、3的种植属性名称：图斑2的记录待更新，图斑3的新记录待追加
+            foreach (int i in new[] { 0, 1 })
+            {
+                tree.FocusedNode = tree.Nodes[i];
+                dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[0].Value.ToString() == "种植属性名称").Cells[1].Value = "水稻" + i;
+            }
+            Assert.Equal("Update:水稻0:330102001000002 | Append:水稻1:330102001000003",
+                string.Join(" | ", new long[] { 2, 3 }.Select(l => dic[l][0]).Select(r => r.enumAttAppendOrUpdate + ":" + r.record.GetFldToStr("种植属性名称") + ":" + r.record.GetFldToStr("标识码"))));
+            frm.Close();
+        }
+
+        [Fact]
+        public void JudgeListGroupsParcelsAndFollowsThePropertyPanelsSave()
+        {
+            StartContext c = NewSample();
+            // 宿主登记判绘查询与属性编辑两个停靠窗口，并显示其控件
+            AttChangeOidDockPanel dockOid = new AttChangeOidDockPanel();
+            PropEditDockWindow dockProp = new PropEditDockWindow();
+            c.App.PluginContainer.AddDockWindow("Bridador.Survey.AttChangeOidDockPanel", dockOid);
+            c.App.PluginContainer.AddDockWindow("Bridador.Survey.PropEditDockWindow", dockProp);
+            OidUserControl ctrl = (OidUserControl)dockOid.ChildHWND;
+            UcPropertyEdit prop = (UcPropertyEdit)dockProp.ChildHWND;
+            Form frmHost = new Form { Width = 800, Height = 600 };
+            frmHost.Controls.Add(prop);
+            frmHost.Controls.Add(ctrl);
+            frmHost.Show();
+            // 地类图斑按判别类型（地类名称）分类；选水田：列出已判绘、未判绘的图斑（标识码），选中第一个，属性面板显示它
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            Assert.Equal("", ctrl.Init(sfcls, "地类图斑"));
+            DevExpress.XtraEditors.ComboBoxEdit cbo = Member<DevExpress.XtraEditors.ComboBoxEdit>(ctrl, "cboEditDl");
+            Assert.Equal("乔木林地,农村宅基地,旱地,水田", string.Join(",", cbo.Properties.Items.Cast<object>()));
+            cbo.SelectedItem = "水田";
+            DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(ctrl, "treeLstResult");
+            Func<string> show = () => string.Join(" | ", tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0) + ":"
+                + string.Join(",", n.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(m => m.GetDisplayText(0)))));
+            Assert.Equal("已判绘(0个): | 未判绘(1个):330102001000001", show());
+            DataTable dtProp = (DataTable)Member<DevExpress.XtraGrid.GridControl>(prop, "gridCtrlProperty").DataSource;
+            Assert.Equal("否", dtProp.Rows.Cast<DataRow>().Single(r => r[0].ToString() == "是否判绘")[1]);
+            // 查询：没有输入提示；没有的标识码提示未查到
+            Control txt = Member<Control>(ctrl, "txtEditQueryContent");
+            Assert.Equal(new[] { "：请输入预查询的内容" }, Press(ctrl, "btn_Query_Click"));
+            txt.Text = "999";
+            Assert.Equal(new[] { "：未查询到结果!" }, Press(ctrl, "btn_Query_Click"));
+            // 属性面板保存：图斑1记为已判绘，判绘查询的列表随之重建
+            Assert.Empty(Press(prop, "simpleBtnSave_Click"));
+            Assert.Equal("Y", sfcls.GetAtt(1).GetFldToStr("是否判绘"));
+            Assert.Equal("已判绘(1个):330102001000001 | 未判绘(0个):", show());
+            frmHost.Close();
+        }
     }
 }

@@ -390,7 +390,8 @@ namespace MapGIS.Analysis.SpatialAnalysis
                 {
                     if (flds.FindField(strName) < 0)
                     {
-                        flds.AppendField(new Field { FieldName = strName, FieldType = FieldType.Long });
+                        // 源对象号为64位整型
+                        flds.AppendField(new Field { FieldName = strName, FieldType = FieldType.Int64 });
                     }
                 }
             }

@@ -57,7 +57,14 @@ namespace MapGIS.GeoDataBase
             get { return Kind; }
         }
 
-        public string ModelName { get; set; }
+        private string m_strModelName;
+
+        /// <summary>类所用系统库的标识；未设时为缺省系统库</summary>
+        public string ModelName
+        {
+            get { return m_strModelName ?? MapGIS.GeoMap.SystemLibrarys.GetSystemLibrarys().GetDefaultSystemLibrary().Guid.ToString(); }
+            set { m_strModelName = value; }
+        }
         public string SlaveName
         {
             get { return Name; }
@@ -260,7 +267,7 @@ namespace MapGIS.GeoDataBase
             return true;
         }
 
-        /// <summary>改字段结构：新表按字段名接过旧值；返回大于0为成功</summary>
+        /// <summary>改字段结构：新表按字段名接过旧值，新加的字段有缺省值时旧对象取缺省值；返回大于0为成功</summary>
         public int UpdateFields(Fields flds)
         {
             if (!HasOpened || flds == null)
@@ -289,6 +296,7 @@ namespace MapGIS.GeoDataBase
             StringBuilder sbSel = new StringBuilder(sbCols.ToString());
             // 原表的列（调用方可能已就地改了本类的字段集）
             HashSet<string> setOld = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            List<object> lstDefVal = new List<object>();
             using (SQLiteCommand cmd = m_db.Cmd("SELECT * FROM " + Quote(Name) + " LIMIT 0"))
             using (SQLiteDataReader reader = cmd.ExecuteReader())
             {
@@ -308,9 +316,15 @@ namespace MapGIS.GeoDataBase
                     sbCols.Append(", ").Append(Quote(fld.FieldName));
                     sbSel.Append(", ").Append(Quote(strOld));
                 }
+                else if (fld.HasExtField && fld.GetExtField().HasDefVal)
+                {
+                    sbCols.Append(", ").Append(Quote(fld.FieldName));
+                    sbSel.Append(", @p").Append(lstDefVal.Count);
+                    lstDefVal.Add(fld.GetExtField().DefVal);
+                }
             }
             m_db.Exec(sbCreate.Append(')').ToString());
-            m_db.Exec("INSERT INTO " + Quote(strTmp) + " (" + sbCols + ") SELECT " + sbSel + " FROM " + Quote(Name));
+            m_db.Exec("INSERT INTO " + Quote(strTmp) + " (" + sbCols + ") SELECT " + sbSel + " FROM " + Quote(Name), lstDefVal.ToArray());
             m_db.Exec("DROP TABLE " + Quote(Name));
             m_db.Exec("ALTER TABLE " + Quote(strTmp) + " RENAME TO " + Quote(Name));
             m_flds = fldsNew;
