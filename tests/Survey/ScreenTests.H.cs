@@ -71,6 +71,17 @@ namespace Bridador.Tests.Survey
             };
         }
 
+        /// <summary>
+        /// 导出的表格中各单元格的文字
+        /// </summary>
+        private static List<string> XlsxTexts(string strFile)
+        {
+            using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook(strFile))
+            {
+                return book.Worksheet(1).CellsUsed().Select(v => v.GetString()).ToList();
+            }
+        }
+
         [Fact]
         public void SheetsOfTwoYearsAreComparedAndShownInTheResultPanel()
         {
@@ -98,7 +109,7 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("2022-2023", Member<Control>(ctrl, "lblOldYear").Text + "-" + Member<Control>(ctrl, "lblNewYear").Text);
                 string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "接合图表对比.xls");
                 Assert.Equal(new[] { "Save As：", "：导出成功!" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
-                Assert.True(File.Exists(Path.ChangeExtension(strFile, ".xlsx")));
+                Assert.Contains("H51G053001", XlsxTexts(Path.ChangeExtension(strFile, ".xlsx")));
             });
         }
 
@@ -131,7 +142,7 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("清波街道→湖滨街道 40000", string.Join(" | ", ((DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource).Rows.Cast<DataRow>().Select(r => r[0] + "→" + r[1] + " " + r[2])));
                 string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "区划对比.xls");
                 Assert.Equal(new[] { "Save As：" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
-                Assert.True(File.Exists(Path.ChangeExtension(strFile, ".xlsx")));
+                Assert.Contains("湖滨街道", XlsxTexts(Path.ChangeExtension(strFile, ".xlsx")));
             });
         }
 
@@ -148,7 +159,7 @@ namespace Bridador.Tests.Survey
             Assert.Equal("330102", string.Join(",", tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(RegionCode)));
             tree.Nodes[0].Checked = true;
             Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUseGauss").Checked = false;
-            Member<Button>(frm, "btnConfirm").PerformClick();
+            Assert.Empty(Answer(Member<Button>(frm, "btnConfirm").PerformClick));
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             Assert.Equal("330102", string.Join(",", frm.LstRegionOut.Select(r => r.RegionCode)));
             Assert.False(frm.bUseGauss);
@@ -246,8 +257,7 @@ namespace Bridador.Tests.Survey
             Assert.Equal("交通(1):农村道路 | 耕地(2):水田,旱地", show());
             Assert.IsType<System.Drawing.Bitmap>(tree.Nodes[1].Nodes[0].GetValue(1));
             // 分类改名写入各项；删去旱地
-            tree.RenameNode(tree.Nodes[1], "农用地");
-            tree.ExcuteDeleteNode(tree.Nodes[1].Nodes[1]);
+            Assert.Empty(Answer(() => { tree.RenameNode(tree.Nodes[1], "农用地"); tree.ExcuteDeleteNode(tree.Nodes[1].Nodes[1]); }));
             Assert.Equal("交通(1):农村道路 | 农用地(1):水田", show());
             Assert.Equal("图例分类=农用地,图例名称=水田 | 图例分类=交通,图例名称=农村道路", Flds("图例板", "图例分类", "图例名称"));
         }
@@ -271,11 +281,14 @@ namespace Bridador.Tests.Survey
             DataGridView dgv = AlterActTests.AllControls(grid).OfType<DataGridView>().Single();
             Dictionary<long, List<ExtendAttRecord>> dic = Member<Dictionary<long, List<ExtendAttRecord>>>(frm, "_dicOIDToObjRecord");
             // 在表格中改图斑2、3的种植属性名称：图斑2的记录待更新，图斑3的新记录待追加
-            foreach (int i in new[] { 0, 1 })
+            Assert.Empty(Answer(() =>
             {
-                tree.FocusedNode = tree.Nodes[i];
-                dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[0].Value.ToString() == "种植属性名称").Cells[1].Value = "水稻" + i;
-            }
+                foreach (int i in new[] { 0, 1 })
+                {
+                    tree.FocusedNode = tree.Nodes[i];
+                    dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[0].Value.ToString() == "种植属性名称").Cells[1].Value = "水稻" + i;
+                }
+            }));
             Assert.Equal("Update:水稻0:330102001000002 | Append:水稻1:330102001000003",
                 string.Join(" | ", new long[] { 2, 3 }.Select(l => dic[l][0]).Select(r => r.enumAttAppendOrUpdate + ":" + r.record.GetFldToStr("种植属性名称") + ":" + r.record.GetFldToStr("标识码"))));
             frm.Close();
@@ -298,10 +311,12 @@ namespace Bridador.Tests.Survey
             frmHost.Show();
             // 地类图斑按判别类型（地类名称）分类；选水田：列出已判绘、未判绘的图斑（标识码），选中第一个，属性面板显示它
             SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
-            Assert.Equal("", ctrl.Init(sfcls, "地类图斑"));
+            string strErr = null;
+            Assert.Empty(Answer(() => strErr = ctrl.Init(sfcls, "地类图斑")));
+            Assert.Equal("", strErr);
             DevExpress.XtraEditors.ComboBoxEdit cbo = Member<DevExpress.XtraEditors.ComboBoxEdit>(ctrl, "cboEditDl");
             Assert.Equal("乔木林地,农村宅基地,旱地,水田", string.Join(",", cbo.Properties.Items.Cast<object>()));
-            cbo.SelectedItem = "水田";
+            Assert.Empty(Answer(() => cbo.SelectedItem = "水田"));
             DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(ctrl, "treeLstResult");
             Func<string> show = () => string.Join(" | ", tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0) + ":"
                 + string.Join(",", n.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(m => m.GetDisplayText(0)))));
