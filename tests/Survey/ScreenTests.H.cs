@@ -62,7 +62,7 @@ namespace Bridador.Tests.Survey
                 if (dlg != null)
                 {
                     // 对话框先在后台列出文件夹的内容（列出中关闭对话框会中止该线程）
-                    System.Threading.Thread.Sleep(500);
+                    System.Threading.Thread.Sleep(1000);
                     Func<string, object> fld = n => typeof(FileDialog).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg);
                     ((ComboBox)fld("fileNameComboBox")).Text = strFile.Replace('/', '\\');
                     ((Button)fld("openSaveButton")).PerformClick();
