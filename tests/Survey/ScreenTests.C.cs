@@ -23,6 +23,30 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans", "调查界面:FrmProduceAnnotation",
             "调查界面:FrmPickLinAndSetAtt", "调查界面:FrmKzArea2", "调查界面:FrmFrmBgbTblByStep", "调查界面:FrmLyrToTbl", "调查界面:FrmExTable" };
 
+        /// <summary>
+        /// 样例改为村级行政区：行政区为村级（12位代码，带调查面积与描述说明），柳翠井社区的调查面积为strArea
+        /// </summary>
+        public static string VillageRegionSample(string strArea)
+        {
+            return EditedSample((s, l) => !s.StartsWith("类|行政区|") ? l : l == s ? "类|行政区|Reg|行政区代码:Str,行政区名称:Str,描述说明:Str,调查面积:Double"
+                : l.Contains("|330102002|") ? null : string.Join("\n", File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt"))
+                    .SkipWhile(r => !r.StartsWith("类|村级行政区|")).Skip(1).Take(3)).Replace("柳翠井社区||80000", "柳翠井社区||" + strArea));
+        }
+
+        /// <summary>
+        /// 在陆地样例上打开面积调平窗口：图斑、村级调查区、行政区均为陆地（描述说明00），行政区带调查面积，村级调查区的座落单位代码为19位；
+        /// 窗口的调用者先Init（取三个图层并检查字段）再显示（代码中没有调用者，这里如调用者所做）
+        /// </summary>
+        public static FrmKzArea2 OpenLandKzArea2(out StartContext c)
+        {
+            Func<string, int, string> mark = (l, n) => { string[] arr = l.Split('|'); arr[n] = "00"; arr[1] = n == 3 ? arr[1].PadRight(19, '0') : arr[1]; return string.Join("|", arr); };
+            StartContext ctx = c = NewSample(EditedSample((s, l) => s.StartsWith("类|地类图斑|") && s != l ? mark(l, 23) : s.StartsWith("类|村级调查区|") && s != l ? mark(l, 3)
+                : !s.StartsWith("类|行政区|") ? l : l == s ? l + ",描述说明:Str,调查面积:Double" : l + "|00|160000"));
+            FrmKzArea2 frm = null;
+            Answer(() => { frm = (FrmKzArea2)SurveyJobs.Create(typeof(FrmKzArea2), ctx); Assert.True(frm.Init()); frm.Show(); Application.DoEvents(); });
+            return frm;
+        }
+
         [Fact]
         public void ManagedParcelsAreCutByApprovedLand()
         {
@@ -116,12 +140,9 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void RegionControlAreasAreBalancedToTheParcels()
         {
-            // 行政区为村级（12位代码，带调查面积与描述说明），柳翠井社区的调查面积比其图斑多30
-            string strDir = EditedSample((s, l) => !s.StartsWith("类|行政区|") ? l : l == s ? "类|行政区|Reg|行政区代码:Str,行政区名称:Str,描述说明:Str,调查面积:Double"
-                : l.Contains("|330102002|") ? null : string.Join("\n", File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt"))
-                    .SkipWhile(r => !r.StartsWith("类|村级行政区|")).Skip(1).Take(3)).Replace("柳翠井社区||80000", "柳翠井社区||80030"));
+            // 柳翠井社区的调查面积比其图斑多30
             StartContext c;
-            FrmDltbToXzq frm = OpenScreen<FrmDltbToXzq>(out c, strDir);
+            FrmDltbToXzq frm = OpenScreen<FrmDltbToXzq>(out c, VillageRegionSample("80030"));
             Assert.Equal("320030 320000", Member<Control>(frm, "lblKzmj").Text + " " + Member<Control>(frm, "lblTbmj").Text);
             Assert.Equal(new[] { "：调平完成！" }, Press(frm, "btnOK_Click"));
             // 行政区的调查面积改为其图斑面积之和
@@ -344,16 +365,8 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void LandControlAreaIsBalancedThroughAllLevels()
         {
-            // 图斑、村级调查区、行政区均为陆地（描述说明00），行政区带调查面积，村级调查区的座落单位代码为19位
-            Func<string, int, string> mark = (l, n) => { string[] arr = l.Split('|'); arr[n] = "00"; arr[1] = n == 3 ? arr[1].PadRight(19, '0') : arr[1]; return string.Join("|", arr); };
-            string strDir = EditedSample((s, l) => s.StartsWith("类|地类图斑|") && s != l ? mark(l, 23) : s.StartsWith("类|村级调查区|") && s != l ? mark(l, 3)
-                : !s.StartsWith("类|行政区|") ? l : l == s ? l + ",描述说明:Str,调查面积:Double" : l + "|00|160000");
-            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strDir);
-            StartContext c = new StartContext();
-            Program.OpenHost(c);
-            // 窗口的调用者先Init（取三个图层并检查字段）再显示（代码中没有调用者，这里如调用者所做）
-            FrmKzArea2 frm = null;
-            Answer(() => { frm = (FrmKzArea2)SurveyJobs.Create(typeof(FrmKzArea2), c); Assert.True(frm.Init()); frm.Show(); Application.DoEvents(); });
+            StartContext c;
+            FrmKzArea2 frm = OpenLandKzArea2(out c);
             Member<Control>(frm, "txtEditGjxfLdKzmj").Text = "0";
             Member<Control>(frm, "txtEditGjxfHdKzmj").Text = "0";
             Assert.Equal(new[] { "：国家下发的陆地或海岛的控制面积都为0,无法完成调平!" }, Press(frm, "simpleBtnGjxfLdArea_Click"));

@@ -21,12 +21,9 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void RegionAreasAreBalancedIntoParcelsAndToTheControlArea()
         {
-            // 行政区为村级（12位代码，带调查面积与描述说明），柳翠井社区的调查面积比其图斑多200
-            string strDir = EditedSample((s, l) => !s.StartsWith("类|行政区|") ? l : l == s ? "类|行政区|Reg|行政区代码:Str,行政区名称:Str,描述说明:Str,调查面积:Double"
-                : l.Contains("|330102002|") ? null : string.Join("\n", File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt"))
-                    .SkipWhile(r => !r.StartsWith("类|村级行政区|")).Skip(1).Take(3)).Replace("柳翠井社区||80000", "柳翠井社区||80200"));
+            // 行政区为村级，柳翠井社区的调查面积比其图斑多200
             StartContext c;
-            FrmXzqToDltb frm = OpenScreen<FrmXzqToDltb>(out c, strDir);
+            FrmXzqToDltb frm = OpenScreen<FrmXzqToDltb>(out c, VillageRegionSample("80200"));
             Assert.Equal("320200 320000", Member<Control>(frm, "lblKzmj").Text + " " + Member<Control>(frm, "lblTbmj").Text);
             // 相差超过100：不平差则不改
             Assert.Equal(new[] { "提示：控制面积相差过大(超过100平米),是否进行平差?" }, Press(frm, "btnOK_Click", f => DialogResult.No));

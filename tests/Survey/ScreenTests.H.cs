@@ -168,13 +168,8 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void AreaPanelsShowTheLevelsAndFeedTheBalanceCheck()
         {
-            // 图斑、村级调查区、行政区均为陆地（描述说明00），行政区带调查面积
-            Func<string, int, string> mark = (l, n) => { string[] arr = l.Split('|'); arr[n] = "00"; arr[1] = n == 3 ? arr[1].PadRight(19, '0') : arr[1]; return string.Join("|", arr); };
-            string strDir = EditedSample((s, l) => s.StartsWith("类|地类图斑|") && s != l ? mark(l, 23) : s.StartsWith("类|村级调查区|") && s != l ? mark(l, 3)
-                : !s.StartsWith("类|行政区|") ? l : l == s ? l + ",描述说明:Str,调查面积:Double" : l + "|00|160000");
-            StartContext c = NewSample(strDir);
-            FrmKzArea2 frm = null;
-            Answer(() => { frm = (FrmKzArea2)SurveyJobs.Create(typeof(FrmKzArea2), c); Assert.True(frm.Init()); frm.Show(); Application.DoEvents(); });
+            StartContext c;
+            FrmKzArea2 frm = OpenLandKzArea2(out c);
             // 三个面板各显示总面积、陆地面积、海岛面积
             Func<string, string> show = s => string.Join(",", new[] { EnumAreaType.TotalArea, EnumAreaType.LdArea, EnumAreaType.HdArea }.Select(t => Member<UcClassifyArea>(frm, s).GetTextEditDoubleValue(t)));
             Assert.Equal("320000,320000,0|320000,320000,0|320000,320000,0", string.Join("|", new[] { "uclClassifyAreaDltb", "uclClassifyAreaCjdcq", "uclClassifyAreaXzq" }.Select(show)));
