@@ -24,7 +24,7 @@ namespace Bridador.Tests.Survey
             "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl",
             "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
             "调查地图工具:MoveItemTool", "调查地图工具:InputRegByGap", "调查地图工具:InputRegByLine", "调查地图工具:FormatBrushTool", "调查地图工具:AdjustArcByDrawLineEx",
-            "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool",
+            "调查地图工具:Lines2RegsTool", "调查地图工具:DrawLin2RegTool", "调查地图工具:InputLines" /* 多线构面所画的线由它输入 */,
             "调查界面:FrmZDHC", "调查界面:FrmCreateTbbh", "调查界面:FrmCreateTbdm", "调查界面:FrmDltbArea", "调查界面:FrmSetSlitWidth",
             "调查界面:FrmUpdateDlmcDlbm", "调查界面:FrmResolveMutliPoly", "调查界面:FrmSingleDltbArea", "调查界面:LayerInnerAttribute", "调查界面:RegUnion",
             "调查界面:FrmStatMpLyrSRef", "调查界面:FrmSetCalAreaPara",
