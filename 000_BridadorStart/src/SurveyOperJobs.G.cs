@@ -337,7 +337,7 @@ namespace Bridador.Start
         /// <summary>
         /// 在业务库（bBusiness，数据字典表不在时建上）或数据中心库中以arrVals为参数@p0、@p1…执行数据字典的SQL
         /// </summary>
-        private static void ExecDic(bool bBusiness, string strSql, params string[] arrVals)
+        public static void ExecDic(bool bBusiness, string strSql, params string[] arrVals)
         {
             using (System.Data.SQLite.SQLiteConnection conn = bBusiness ? new System.Data.SQLite.SQLiteConnection(BaseGlobalOper.bridadorGetCurConnectionStr(null)) : Bridador.BaseDC.DC.DcDataBase.Open())
             using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(strSql, conn))

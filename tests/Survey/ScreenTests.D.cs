@@ -31,24 +31,15 @@ namespace Bridador.Tests.Survey
 
         private static void WithDcDlbmHistory(Action act)
         {
-            using (SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
+            SurveyOperJobs.ExecDic(false, "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 历史代码, 历史代码名称) VALUES (@p0, @p1, @p2, @p3, @p4)", m_arrDlbmHistory);
+            try
             {
-                SQLiteCommand cmd = new SQLiteCommand("INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 历史代码, 历史代码名称) VALUES (@p0, @p1, @p2, @p3, @p4)", conn);
-                for (int i = 0; i < m_arrDlbmHistory.Length; i++)
-                {
-                    cmd.Parameters.AddWithValue("@p" + i, m_arrDlbmHistory[i]);
-                }
-                cmd.ExecuteNonQuery();
-                try
-                {
-                    act();
-                }
-                finally
-                {
-                    // 数据中心库为各测试共用：删去录入的行
-                    cmd.CommandText = "DELETE FROM BRIDADOR_DATADICTIONARY WHERE 代码类型=@p0 AND 代码=@p1 AND 代码名称=@p2 AND 历史代码=@p3 AND 历史代码名称=@p4";
-                    cmd.ExecuteNonQuery();
-                }
+                act();
+            }
+            finally
+            {
+                // 数据中心库为各测试共用：删去录入的行
+                SurveyOperJobs.ExecDic(false, "DELETE FROM BRIDADOR_DATADICTIONARY WHERE 代码类型=@p0 AND 代码=@p1 AND 代码名称=@p2 AND 历史代码=@p3 AND 历史代码名称=@p4", m_arrDlbmHistory);
             }
         }
 
