@@ -125,6 +125,29 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 做act，之后把文件strPath还原为做之前的样子（之前没有则删去）：程序文件夹中的配置文件为各测试共用
+        /// </summary>
+        public static void KeepFile(string strPath, Action act)
+        {
+            byte[] arrOld = File.Exists(strPath) ? File.ReadAllBytes(strPath) : null;
+            try
+            {
+                act();
+            }
+            finally
+            {
+                if (arrOld == null)
+                {
+                    File.Delete(strPath);
+                }
+                else
+                {
+                    File.WriteAllBytes(strPath, arrOld);
+                }
+            }
+        }
+
+        /// <summary>
         /// 回答地理数据库的选择数据对话框：选定（或新建的）类strUrl
         /// </summary>
         public static Func<Form, DialogResult?> ChooseData(string strUrl)
@@ -190,8 +213,7 @@ namespace Bridador.Tests.Survey
         {
             StartContext c;
             string strXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "XmlConfig", "编号设置.xml");
-            string strOld = File.ReadAllText(strXml);
-            try
+            KeepFile(strXml, () =>
             {
                 List<string> lstShown = null;
                 FrmReSort frm = null;
@@ -204,11 +226,7 @@ namespace Bridador.Tests.Survey
                 doc.Load(strXml);
                 Assert.Equal("50", doc.SelectSingleNode("root/item[@sfcls='基本农田保护片块']/step").InnerText);
                 frm.Close();
-            }
-            finally
-            {
-                File.WriteAllText(strXml, strOld);
-            }
+            });
         }
 
         /// <summary>
@@ -537,8 +555,7 @@ namespace Bridador.Tests.Survey
         public void VctFileIsExportedWithTheChosenLayers()
         {
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT3.0.xml");
-            string strOld = File.ReadAllText(strCfg);
-            try
+            KeepFile(strCfg, () =>
             {
                 StartContext c;
                 FormExportVCT frm = OpenScreen<FormExportVCT>(out c);
@@ -554,11 +571,7 @@ namespace Bridador.Tests.Survey
                 string strText = File.ReadAllText(strVct);
                 Assert.Contains("330102002000004", strText);
                 Assert.DoesNotContain("330102002100001", strText);
-            }
-            finally
-            {
-                File.WriteAllText(strCfg, strOld);
-            }
+            });
         }
 
         [Fact]
@@ -623,8 +636,7 @@ namespace Bridador.Tests.Survey
         public void AttributesAreTakenFromTheLayerAtEachParcelsLabel()
         {
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "根据空间位置属性赋值.xml");
-            string strOld = File.Exists(strCfg) ? File.ReadAllText(strCfg) : null;
-            try
+            KeepFile(strCfg, () =>
             {
                 StartContext c;
                 FormLayerBetweenAttEva frm = OpenScreen<FormLayerBetweenAttEva>(out c);
@@ -640,18 +652,7 @@ namespace Bridador.Tests.Survey
                 // Label提取：图斑标注点所在的村级调查区的座落单位名称
                 Assert.Equal(new[] { "：赋值完毕！" }, Press(frm, "btnExecute_Click"));
                 Assert.Equal("座落单位名称=柳翠井社区 | 座落单位名称=柳翠井社区 | 座落单位名称=劳动路社区 | 座落单位名称=东坡路社区", Flds("地类图斑", "座落单位名称"));
-            }
-            finally
-            {
-                if (strOld == null)
-                {
-                    File.Delete(strCfg);
-                }
-                else
-                {
-                    File.WriteAllText(strCfg, strOld);
-                }
-            }
+            });
         }
 
         [Fact]
@@ -877,8 +878,7 @@ namespace Bridador.Tests.Survey
         public void OutPutVectorHandsOnTheChosenLayersAndMarksThemInTheConfig()
         {
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
-            string strOld = File.ReadAllText(strCfg);
-            try
+            KeepFile(strCfg, () =>
             {
                 StartContext c;
                 FormOutPutVector frm = OpenScreen<FormOutPutVector>(out c);
@@ -896,11 +896,7 @@ namespace Bridador.Tests.Survey
                 Assert.EndsWith(Path.Combine("330102", frm.vecInfo.Year, "I", "矢量数据", "LANDUSE.vct"), frm.vecInfo.strOutputPath);
                 Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
                     string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
-            }
-            finally
-            {
-                File.WriteAllText(strCfg, strOld);
-            }
+            });
         }
 
         [Theory]
@@ -909,8 +905,7 @@ namespace Bridador.Tests.Survey
         public void OutPutVector2HandsOnEachChosenFormat(string strForm, string strExpected)
         {
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
-            string strOld = File.ReadAllText(strCfg);
-            try
+            KeepFile(strCfg, () =>
             {
                 StartContext c = NewSample();
                 Type type = typeof(FormOutPutVector2).Assembly.GetType("Bridador.Survey." + strForm);
@@ -933,11 +928,7 @@ namespace Bridador.Tests.Survey
                 Assert.All(lst, v => Assert.Equal("330102000000", v.XzqCode));
                 Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
                     string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
-            }
-            finally
-            {
-                File.WriteAllText(strCfg, strOld);
-            }
+            });
         }
 
         [Fact]

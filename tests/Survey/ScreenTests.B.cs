@@ -700,8 +700,8 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("调查界面:FrmSetCalAreaPara", out c);
             string strXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "椭球面积计算参数设置.xml");
-            byte[] arrOld = File.Exists(strXml) ? File.ReadAllBytes(strXml) : null;
-            try
+            // 配置文件夹为各测试共用：之后还原
+            KeepFile(strXml, () =>
             {
                 // 加密点、最大边长50米，按“确定”：写入椭球面积计算参数设置
                 Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditIsAddDots").Checked = true;
@@ -711,19 +711,7 @@ namespace Bridador.Tests.Survey
                 doc.Load(strXml);
                 Assert.Equal("true", doc.DocumentElement.GetAttribute("bIsAddDots"));
                 Assert.Equal("50", doc.DocumentElement.GetAttribute("dMaxLen"));
-            }
-            finally
-            {
-                // 配置文件夹为各测试共用：还原
-                if (arrOld == null)
-                {
-                    File.Delete(strXml);
-                }
-                else
-                {
-                    File.WriteAllBytes(strXml, arrOld);
-                }
-            }
+            });
         }
         [Fact]
         public void SlitWidthWindowSetsTheSnapWidth()

@@ -330,7 +330,7 @@ namespace Bridador.Tests.Survey
         {
             string strXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "XmlConfig", "注记设置.xml");
             string strOld = File.ReadAllText(strXml);
-            try
+            KeepFile(strXml, () =>
             {
                 StartContext c;
                 FrmProduceAnnotation frm = OpenScreen<FrmProduceAnnotation>(out c);
@@ -341,11 +341,7 @@ namespace Bridador.Tests.Survey
                 doc.Load(strXml);
                 Assert.Equal("{图斑编号} {地类编码} {座落单位代码} 'R'", string.Join(" ", new[] { "top", "bottom", "left", "right" }.Select(
                     s => doc.SelectSingleNode("root/item[@name='地类图斑']/" + s + "/member/name").InnerText)));
-            }
-            finally
-            {
-                File.WriteAllText(strXml, strOld);
-            }
+            });
         }
 
         [Fact]

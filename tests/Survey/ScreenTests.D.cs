@@ -97,8 +97,7 @@ namespace Bridador.Tests.Survey
             string strDir = DlbmHistorySample((s, l) => l.StartsWith("类|狭缝区图斑|")
                 ? "类|草地图斑|Reg|DLBM:Str,DLMC:Str,地类备注:Str\nPOLYGON((500600 3300100,500800 3300100,500800 3300200,500600 3300200,500600 3300100))|041|天然草地|k\n" + l : l);
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "_secondfun_", "二调至三调地类编码升级.xml");
-            string strOld = File.ReadAllText(strCfg);
-            try
+            KeepFile(strCfg, () =>
             {
                 StartContext c;
                 FrmUpdateDlbm2 frm = OpenScreen<FrmUpdateDlbm2>(out c, strDir);
@@ -118,11 +117,7 @@ namespace Bridador.Tests.Survey
                 System.Xml.XmlElement elem = (System.Xml.XmlElement)doc.SelectSingleNode("Root/layer[@tChName='草地图斑']");
                 Assert.Equal("草地图斑,True,DLBM,DLMC", string.Join(",", elem.GetAttribute("tEnName"), elem.GetAttribute("tUpdate"), elem.GetAttribute("tUpdateDlbmFieldName"), elem.GetAttribute("tUpdateDlmcFieldName")));
                 frm.Close();
-            }
-            finally
-            {
-                File.WriteAllText(strCfg, strOld);
-            }
+            });
         }
 
         [Fact]

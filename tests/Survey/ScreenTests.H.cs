@@ -187,8 +187,7 @@ namespace Bridador.Tests.Survey
         public void SortSchemeSwitchSavesTheOutgoingPanelQuietly()
         {
             string strXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "XmlConfig", "编号设置.xml");
-            string strOld = File.ReadAllText(strXml);
-            try
+            KeepFile(strXml, () =>
             {
                 StartContext c;
                 FrmReSort frm = null;
@@ -204,11 +203,7 @@ namespace Bridador.Tests.Survey
                 doc.Load(strXml);
                 Assert.Equal("50", doc.SelectSingleNode("root/item[@sfcls='基本农田保护片块']/step").InnerText);
                 frm.Close();
-            }
-            finally
-            {
-                File.WriteAllText(strXml, strOld);
-            }
+            });
         }
 
         [Fact]

@@ -23,10 +23,9 @@ namespace Bridador.Tests.Survey
         public void AttributesAreTakenByTheShareOfOverlappingArea()
         {
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "根据面积占比属性赋值.xml");
-            string strOld = File.Exists(strCfg) ? File.ReadAllText(strCfg) : null;
-            File.Delete(strCfg);
-            try
+            KeepFile(strCfg, () =>
             {
+                File.Delete(strCfg);
                 // 没有配置时窗口写出默认的一行：地类图斑的要素代码取自行政区的要素代码（行政区没有此字段）
                 StartContext c;
                 FormLayerBetweenAtt frm = OpenScreen<FormLayerBetweenAtt>(out c);
@@ -42,15 +41,7 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("座落单位名称=清波街道,座落单位名称_all=清波街道,MJBFB=100% | 座落单位名称=清波街道,座落单位名称_all=清波街道,MJBFB=100% | 座落单位名称=清波街道,座落单位名称_all=清波街道,MJBFB=100% | "
                     + "座落单位名称=湖滨街道,座落单位名称_all=湖滨街道;清波街道,MJBFB=75%;25%", Flds("地类图斑", "座落单位名称", "座落单位名称_all", "MJBFB"));
                 Assert.Contains("tCorName=\"调整后行政区\" tCorFld=\"行政区名称\"", File.ReadAllText(strCfg));
-            }
-            finally
-            {
-                File.Delete(strCfg);
-                if (strOld != null)
-                {
-                    File.WriteAllText(strCfg, strOld);
-                }
-            }
+            });
         }
 
         [Fact]
