@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
@@ -148,16 +149,38 @@ namespace DevExpress.XtraEditors
     public static class XtraMessageBox
     {
 
-        public static DialogResult Show(string strText) { return MessageBox.Show(strText); }
-        public static DialogResult Show(string strText, string strCaption) { return MessageBox.Show(strText, strCaption); }
-        public static DialogResult Show(string strText, string strCaption, MessageBoxButtons buttons) { return MessageBox.Show(strText, strCaption, buttons); }
-        public static DialogResult Show(string strText, string strCaption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(strText, strCaption, buttons, icon); }
-        public static DialogResult Show(string strText, string strCaption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defButton) { return MessageBox.Show(strText, strCaption, buttons, icon, defButton); }
-        public static DialogResult Show(IWin32Window owner, string strText) { return MessageBox.Show(owner, strText); }
-        public static DialogResult Show(IWin32Window owner, string strText, string strCaption) { return MessageBox.Show(owner, strText, strCaption); }
-        public static DialogResult Show(IWin32Window owner, string strText, string strCaption, MessageBoxButtons buttons) { return MessageBox.Show(owner, strText, strCaption, buttons); }
-        public static DialogResult Show(IWin32Window owner, string strText, string strCaption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(owner, strText, strCaption, buttons, icon); }
-        public static DialogResult Show(IWin32Window owner, string strText, string strCaption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defButton) { return MessageBox.Show(owner, strText, strCaption, buttons, icon, defButton); }
+        public static DialogResult Show(string strText) { return OnWindowThread(null, () => MessageBox.Show(strText)); }
+        public static DialogResult Show(string strText, string strCaption) { return OnWindowThread(null, () => MessageBox.Show(strText, strCaption)); }
+        public static DialogResult Show(string strText, string strCaption, MessageBoxButtons buttons) { return OnWindowThread(null, () => MessageBox.Show(strText, strCaption, buttons)); }
+        public static DialogResult Show(string strText, string strCaption, MessageBoxButtons buttons, MessageBoxIcon icon) { return OnWindowThread(null, () => MessageBox.Show(strText, strCaption, buttons, icon)); }
+        public static DialogResult Show(string strText, string strCaption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defButton) { return OnWindowThread(null, () => MessageBox.Show(strText, strCaption, buttons, icon, defButton)); }
+        public static DialogResult Show(IWin32Window owner, string strText) { return OnWindowThread(owner, () => MessageBox.Show(owner, strText)); }
+        public static DialogResult Show(IWin32Window owner, string strText, string strCaption) { return OnWindowThread(owner, () => MessageBox.Show(owner, strText, strCaption)); }
+        public static DialogResult Show(IWin32Window owner, string strText, string strCaption, MessageBoxButtons buttons) { return OnWindowThread(owner, () => MessageBox.Show(owner, strText, strCaption, buttons)); }
+        public static DialogResult Show(IWin32Window owner, string strText, string strCaption, MessageBoxButtons buttons, MessageBoxIcon icon) { return OnWindowThread(owner, () => MessageBox.Show(owner, strText, strCaption, buttons, icon)); }
+        public static DialogResult Show(IWin32Window owner, string strText, string strCaption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defButton) { return OnWindowThread(owner, () => MessageBox.Show(owner, strText, strCaption, buttons, icon, defButton)); }
+
+        /// <summary>
+        /// Under Mono, libgdiplus lays out text on one thread at a time (two threads drawing text corrupt its heap):
+        /// a box asked for by a worker thread is shown on the thread of its owner, or of the modal window (a progress
+        /// window) that waits for the worker; otherwise on the calling thread.
+        /// </summary>
+        private static DialogResult OnWindowThread(IWin32Window owner, Func<DialogResult> show)
+        {
+            Control ctrl = owner as Control;
+            if (ctrl == null)
+            {
+                try
+                {
+                    ctrl = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.IsHandleCreated);
+                }
+                catch (InvalidOperationException)
+                {
+                    // the window list changed while it was read: show on this thread
+                }
+            }
+            return ctrl != null && ctrl.IsHandleCreated && ctrl.InvokeRequired ? (DialogResult)ctrl.Invoke(show) : show();
+        }
     }
 
     /// <summary>Two panels with a splitter (a SplitContainer); Horizontal puts the panels side by side.</summary>
