@@ -135,6 +135,8 @@ namespace Bridador.Start
             {
                 context.Workspace = SampleWorkspace.Ensure();
             }
+            // 专题模板库如安装所做，在任何功能运行之前备好（样例工作空间之后：两者共用旁边的业务库）
+            SurveyOperJobs.EnsureSurveyTable();
             context.App.OpenWorkSpace(context.Workspace);
             // 地图文档存在工作空间旁（路径按 Windows 的习惯以反斜杠连接，调用方由它找旁边的文件夹）
             context.App.Document.SaveAs(Path.GetDirectoryName(context.Workspace) + "\\" + Path.GetFileNameWithoutExtension(context.Workspace) + ".mapx");

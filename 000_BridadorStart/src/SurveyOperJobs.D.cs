@@ -36,8 +36,6 @@ namespace Bridador.Start
             }));
             lstJobs.Add(new StartJob("调查操作", "PickUpJbntOper.PickUpJbntFromTb", c =>
             {
-                // 专题模板库中有永久基本农田图斑的模板类YJJBNTTB
-                EnsureSurveyTable();
                 // 对“将覆盖原永久基本农田图斑”答“是”
                 Answer("提示", DialogResult.Yes);
                 int iRslt = new PickUpJbntOper().PickUpJbntFromTb("永久基本农田保护片块");

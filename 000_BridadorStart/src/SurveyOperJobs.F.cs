@@ -33,7 +33,6 @@ namespace Bridador.Start
         {
             lstJobs.Add(new StartJob("调查操作", strName, c =>
             {
-                EnsureSurveyTable();
                 string strOut = SfclsB(c, "行政区").URL.Replace("/行政区", "/生成接合图表");
                 bool bOk = generate(c, strOut);
                 SFeatureCls sfcls = GDBURLHelp.OpenXCls(strOut) as SFeatureCls;
@@ -42,7 +41,7 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 专题模板库SurveyTable（各图层的标准结构）如安装所做：由文本建成，挂在数据源（地理数据库文件夹）中，并放在框架配置文件夹下
+        /// 专题模板库SurveyTable（各图层的标准结构）如安装所做（启动程序在任何功能运行之前做一次）：由文本建成，挂在数据源（地理数据库文件夹）中，并放在框架配置文件夹下
         /// </summary>
         public static void EnsureSurveyTable()
         {

@@ -86,7 +86,6 @@ namespace Bridador.Start
             // 提取永久基本农田图斑：窗口默认名称含“保护”的片块图层，对覆盖原图斑答“是”
             Wrap(lstJobs, "SurveyToolOper.PickUpJbntbhtbOper", c =>
             {
-                EnsureSurveyTable();
                 Answer("提示", DialogResult.Yes);
                 OnForm("提取永久基本农田图斑", f => Press(f, "提取"));
             }, c => "永久基本农田图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("永久基本农田图斑"), "要素代码", "地类编码", "座落单位代码", "基本农田图斑面积"));
@@ -205,7 +204,6 @@ namespace Bridador.Start
             // 提取扩展属性表：按随主程序的配置由有细化地类编码的地类图斑生成扩展表（结构取专题模板库），读回表中各行
             Wrap(lstJobs, "SurveyToolOper.GetExAttOper", c =>
             {
-                EnsureSurveyTable();
                 OnForm("提取扩展属性", f => Press(f, "提取"));
             }, c =>
             {

@@ -93,6 +93,28 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 如用户以鼠标左键点击ctrl的中央（给出strText时点击其中显示这段文字的部分，如单选组的一项）：
+        /// 按下与抬起的窗口消息交给该处最里层控件自己的鼠标处理
+        /// </summary>
+        public static void Click(Control ctrl, string strText = null)
+        {
+            while (strText != null && ctrl.Text != strText)
+            {
+                ctrl = ctrl.Controls.Cast<Control>().Single(k => k.Text == strText || k.Controls.Count > 0);
+            }
+            System.Drawing.Point pt = new System.Drawing.Point(ctrl.Width / 2, ctrl.Height / 2);
+            for (Control k = ctrl.GetChildAtPoint(pt); k != null; ctrl = k, k = ctrl.GetChildAtPoint(pt))
+            {
+                pt.Offset(-k.Left, -k.Top);
+            }
+            Assert.True(ctrl.Visible && ctrl.Enabled, ctrl.Text + "不可点击");
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            IntPtr lParam = (IntPtr)((pt.Y << 16) | pt.X);
+            wndProc.Invoke(ctrl, new object[] { Message.Create(ctrl.Handle, 0x0201, (IntPtr)1, lParam) });
+            wndProc.Invoke(ctrl, new object[] { Message.Create(ctrl.Handle, 0x0202, IntPtr.Zero, lParam) });
+        }
+
+        /// <summary>
         /// 做act，其间弹出的模态窗口（进度窗口除外，它在工作线程结束后自己关闭，或显示完成后由用户关闭）由answer回答，返回其“标题：内容”
         /// </summary>
         public static List<string> Answer(Action act, Func<Form, DialogResult?> answer = null)
@@ -436,8 +458,6 @@ namespace Bridador.Tests.Survey
             StartContext c;
             FormCreateGDDB frm = OpenScreen<FormCreateGDDB>(out c);
             Assert.Equal(new[] { "：请选择存放位置!" }, Press(frm, "simpleButton1_Click"));
-            // 专题模板库（耕地等别的标准结构GDDB）如安装所做
-            SurveyOperJobs.EnsureSurveyTable();
             string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL.Replace("/地类图斑", "/耕地等别");
             Member<Control>(frm, "buttonEdit_layer").Text = strUrl;
             Assert.Equal(new[] { "：提取完成!" }, Press(frm, "simpleButton1_Click"));
@@ -842,7 +862,6 @@ namespace Bridador.Tests.Survey
         {
             StartContext c = NewSample();
             // 专题模板库中宗地的标准结构ZD，别名为图层名
-            SurveyOperJobs.EnsureSurveyTable();
             using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(MapGIS.GeoDataBase.Server.GdbDir, "SurveyTable.hdf")))
             {
                 conn.Open();

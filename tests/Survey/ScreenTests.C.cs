@@ -66,9 +66,7 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void LandClassSymbolNotesAreCreatedForTheTickedCodes()
         {
-            // 专题模板库如安装所做
             StartContext c = NewSample();
-            SurveyOperJobs.EnsureSurveyTable();
             FrmCreateDltbFhzj frm = OpenScreen<FrmCreateDltbFhzj>(c);
             System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dtDlbm");
             foreach (System.Data.DataRow dr in dt.Rows)
@@ -220,9 +218,7 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void LandLotsAreMergedFromParcelsWithEqualFields()
         {
-            // 专题模板库（宗地的标准结构ZD）如安装所做
             StartContext c = NewSample();
-            SurveyOperJobs.EnsureSurveyTable();
             FrmGetZDByDltb frm = OpenScreen<FrmGetZDByDltb>(c);
             Assert.Equal(new[] { "提示：请选择保存路径！" }, Press(frm, "btnOutPut_Click"));
             string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL.Replace("/地类图斑", "/提取宗地");
@@ -417,9 +413,8 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void ExtendedAttributeTableIsExtractedFromParcels()
         {
-            // 专题模板库（扩展表的结构）如安装所做；按配置的默认勾选由有细化地类编码的图斑生成扩展表
+            // 按配置的默认勾选由有细化地类编码的图斑生成扩展表
             StartContext c = NewSample();
-            SurveyOperJobs.EnsureSurveyTable();
             FrmExTable frm = OpenScreen<FrmExTable>(c);
             Assert.Equal(new[] { "：提取完成" }, Press(frm, "btnGetExAtt_Click"));
             ObjectCls ocls = new ObjectCls(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase);

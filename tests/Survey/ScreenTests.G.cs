@@ -115,12 +115,33 @@ namespace Bridador.Tests.Survey
             Assert.False(frm.bOldSave);
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             // 多线构面的设置窗口：填面数与各面宽度后按“应用”，以确定关闭，交出所填
+            MapControl ctrl = MapHost("地类图斑", out c);
             FormDrawLinesSet frmLines = OpenScreen<FormDrawLinesSet>(c);
             frmLines.textEdit_RegCount.Text = "2";
             frmLines.textEdit_Widths.Text = "50;80";
             Press(frmLines, "btn_Used_Click");
             Assert.Equal(DialogResult.OK, frmLines.DialogResult);
-            Assert.Equal("2:50;80", frmLines.textEdit_RegCount.Text + ":" + frmLines.textEdit_Widths.Text);
+            // 多线构面（如启动程序所挂）按所填设好中线工具；沿样例图斑外400米的东西向中线构出宽50米、80米的两个面
+            Lines2RegsTool tool = Lines2RegsTool.GetSingleInstance();
+            tool.m_tool = new InputLines(ctrl, null, MapGIS.MapEditor.LinType.IALine);
+            tool.m_tool.SetLinesWidth(frmLines.textEdit_Widths.Text, frmLines.textEdit_RegCount.Text);
+            tool.m_tool.InputFinished += (MapGIS.MapEditor.InputFinishedEventHandler)Delegate.CreateDelegate(typeof(MapGIS.MapEditor.InputFinishedEventHandler), tool,
+                typeof(Lines2RegsTool).GetMethod("Tool_InputFinished", BindingFlags.NonPublic | BindingFlags.Instance));
+            ctrl.SetBasTool(tool.m_tool);
+            Answered(() =>
+            {
+                AlterActTests.Click(ctrl, 501000, 3300100, MouseButtons.Left);
+                AlterActTests.Click(ctrl, 501400, 3300100, MouseButtons.Left);
+                AlterActTests.Click(ctrl, 501400, 3300100, MouseButtons.Right);
+                double dx = 0, dy = 0;
+                ctrl.Transformation.LpToDp(501400, 3300100, ref dx, ref dy);
+                ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
+            }, PressOk);
+            // 屏幕上有像素误差
+            List<double> lstNew = AreasB("地类图斑").Where(kv => kv.Key == "").Select(kv => kv.Value).OrderBy(d => d).ToList();
+            Assert.Equal(2, lstNew.Count);
+            Assert.InRange(lstNew[0], 19000, 21000);
+            Assert.InRange(lstNew[1], 31000, 33000);
         }
 
         [Fact]

@@ -103,7 +103,6 @@ namespace Bridador.Tests.Survey
             // 湖滨街道的图斑4为裸土地（耕地后备资源的地类之一）；业务库的数据字典中有耕地后备资源的要素层代码
             StartContext c = NewSample(EditedSample((s, l) => !s.StartsWith("类|地类图斑|") && !s.StartsWith("表|BRIDADOR_DATADICTIONARY|") ? l
                 : l == s && s.StartsWith("表|") ? l + "\n要素层代码|2100|耕地后备资源||" : l.Replace("|0301|乔木林地|", "|1206|裸土地|")));
-            SurveyOperJobs.EnsureSurveyTable();
             FormExtractGDHBZY frm = OpenScreen<FormExtractGDHBZY>(c);
             ButtonEdit btnFilter = Member<ButtonEdit>(frm, "btnFilter");
             string strFilter = btnFilter.Text;

@@ -138,10 +138,11 @@ namespace Bridador.Tests.Survey
             string strBaseStatDir = Path.GetDirectoryName(typeof(Bridador.BaseStat.CommApi).Assembly.Location);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Bridador.RasterOper.dll"), Path.Combine(strBaseStatDir, "Bridador.RasterOper.dll"), true);
             FrmCreatePDT frm = OpenScreen<FrmCreatePDT>(c);
-            SurveyOperJobs.EnsureSurveyTable();
             Assert.Equal(new[] { "提示：请选择坡度图" }, Press(frm, "simpleButtonOK_Click"));
             string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("等高线").URL;
-            Member<DevExpress.XtraEditors.RadioGroup>(frm, "radioGroup").SelectedIndex = 1;
+            // 点选“等高线转坡度图”：等高线与高程字段可填
+            Click(Member<DevExpress.XtraEditors.RadioGroup>(frm, "radioGroup"), "等高线转坡度图");
+            Assert.True(Member<Control>(frm, "buttonEditDGX").Enabled && Member<Control>(frm, "buttonEditGCFld").Enabled);
             Member<Control>(frm, "buttonEditDGX").Text = strUrl;
             Member<Control>(frm, "buttonEditGCFld").Text = "高程";
             Member<Control>(frm, "buttonEditPDT").Text = strUrl.Replace("/等高线", "/新坡度图");

@@ -77,7 +77,6 @@ namespace Bridador.Tests.Survey
                 : s.StartsWith("表|BRIDADOR_DATADICTIONARY|") && l == s ? l + "\n要素层代码|1002|城镇村等用地||" : l);
             StartContext c = NewSample(strDir);
             // 专题模板库中城镇村等用地的标准模板CZCDYD（别名为图层名）；图层在地图的组“城镇村”中
-            SurveyOperJobs.EnsureSurveyTable();
             using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(MapGIS.GeoDataBase.Server.GdbDir, "SurveyTable.hdf")))
             {
                 conn.Open();

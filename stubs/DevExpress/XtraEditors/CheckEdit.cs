@@ -113,16 +113,21 @@ namespace DevExpress.XtraEditors
         public int SelectedIndex
         {
             get { return m_iIndex >= 0 && m_iIndex < Properties.Items.Count && Equals(Properties.Items[m_iIndex].Value, EditValue) ? m_iIndex : Properties.Items.GetItemIndexByValue(EditValue); }
-            set
+            set { SelectItem(value, false); }
+        }
+
+        /// <summary>选中第iIndex项（bUser：由用户点击或按键）；序号变了而值未变（各项值相同）时也报告选中项的变化</summary>
+        private void SelectItem(int iIndex, bool bUser)
+        {
+            int iOld = SelectedIndex;
+            m_iIndex = iIndex;
+            object value = iIndex >= 0 && iIndex < Properties.Items.Count ? Properties.Items[iIndex].Value : null;
+            if (bUser) ChangeValueByUser(value);
+            else EditValue = value;
+            if (SelectedIndex != iOld && Equals(EditValue, iOld >= 0 ? Properties.Items[iOld].Value : null))
             {
-                int iOld = SelectedIndex;
-                m_iIndex = value;
-                EditValue = value >= 0 && value < Properties.Items.Count ? Properties.Items[value].Value : null;
-                if (SelectedIndex != iOld && Equals(EditValue, iOld >= 0 ? Properties.Items[iOld].Value : null))
-                {
-                    ShowValue();
-                    OnEditValueChanged();
-                }
+                ShowValue();
+                OnEditValueChanged();
             }
         }
 
@@ -147,7 +152,7 @@ namespace DevExpress.XtraEditors
                     rb.Enabled = item.Enabled && !Properties.ReadOnly;
                     rb.AutoSize = true;
                     int iIndex = i;
-                    rb.CheckedChanged += delegate { if (!Syncing && rb.Checked) { m_iIndex = iIndex; ChangeValueByUser(Properties.Items[iIndex].Value); } };
+                    rb.CheckedChanged += delegate { if (!Syncing && rb.Checked) SelectItem(iIndex, true); };
                     m_pnl.Controls.Add(rb);
                 }
             }
