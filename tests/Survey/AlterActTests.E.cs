@@ -94,12 +94,21 @@ namespace Bridador.Tests.Survey
                 Assert.Equal(36000, Convert.ToDouble(rcd.get_FldVal("图斑地类面积")), 2);
             };
 
-            // 图斑面积过时（图形改过）：按椭球重算，约为平面面积40000，保留两位
-            m_dicBefore["计算椭球面积"] = c => SetAtt("地类图斑", 1, new Dictionary<string, string> { { "图斑面积", "1" } });
+            // 图斑面积过时（图形改过）：按椭球重算，保留两位；参照系的东偏移少300千米，图斑1在中央经线以东约300千米，椭球面积比平面面积40000小约89
+            m_dicBefore["计算椭球面积"] = c =>
+            {
+                SetAtt("地类图斑", 1, new Dictionary<string, string> { { "图斑面积", "1" } });
+                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection("Data Source=" + c.Workspace))
+                {
+                    conn.Open();
+                    new System.Data.SQLite.SQLiteCommand("UPDATE gdb_sref SET x = -300000", conn).ExecuteNonQuery();
+                }
+            };
             m_dicCheck["计算椭球面积"] = c =>
             {
+                // 另行手算：40000除以高斯投影的面积比k²，k = 1 + y²/2MN + y⁴/24(MN)²，y为离中央经线300100米，底点纬度29.82°
                 double dArea = Convert.ToDouble(Current("地类图斑", strTb1).Single().get_FldVal("图斑面积"));
-                Assert.InRange(dArea, 39600, 40400);
+                Assert.InRange(dArea, 39911.2, 39911.4);
                 Assert.Equal(Math.Round(dArea, 2), dArea);
             };
 

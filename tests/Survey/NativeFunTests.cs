@@ -70,28 +70,31 @@ namespace Bridador.Tests.Survey
 
         /// <summary>
         /// 图斑面积调平：中国2000坐标系的类（高斯投影，39带）经 AlterCPlusOper.BalanceEllipseArea 走 Balance2000EllipseAreaN；
-        /// 组内同一图斑切分出的两块（同一OLDOID、带同一原面积）分得原面积，按椭球面积的比例；另一组两个面积相同的图斑保持组的总面积；
-        /// 分组值为空的得椭球面积；其他参照系名不调平
+        /// 组内同一图斑切分出的两块（同一OLDOID、带同一原面积）分得原面积：各得椭球面积加组差的一半（按0.01逐块调）；另一组两个面积相同的图斑保持组的总面积；
+        /// 分组值为空的得椭球面积；其他参照系名不调平。各图斑在中央经线以东约300千米（东偏移少300千米），椭球面积比平面面积小约0.22%
         /// </summary>
         [Fact]
         public void BalanceEllipseAreaSharesTheControlTotal()
         {
-            SRefData sref = new SRefData { SRSName = "高斯39", GCSName = "中国2000坐标系", ProjName = "Gauss", Lon = 1170000, Zone = 39, ZoneType = 3, X = 39000000 };
+            SRefData sref = new SRefData { SRSName = "高斯39", GCSName = "中国2000坐标系", ProjName = "Gauss", Lon = 1170000, Zone = 39, ZoneType = 3, X = 38700000 };
             SFeatureCls sfcls = Cls(GeomType.Reg, "图斑面积:d,座落单位代码:s,OLDOID:s", sref,
                 new object[] { Box(39500000, 4000000, 39500060, 4000100), 10000.0, "A", "7" },
                 new object[] { Box(39500060, 4000000, 39500100, 4000100), 10000.0, "A", "7" },
                 new object[] { Box(39500200, 4000000, 39500300, 4000100), 9000.0, "B", "8" },
                 new object[] { Box(39500300, 4000000, 39500400, 4000100), 9000.0, "B", "9" },
                 new object[] { Box(39500400, 4000000, 39500500, 4000050), 1.0, "", "" });
+            // 另行手算：平面面积5000除以高斯投影的面积比k²，k = 1 + y²/2MN + y⁴/24(MN)²，y为离中央经线300450米，底点纬度36.13°
+            const double dExpect = 4988.90;
             double dEllipse = BaseGisFun.bridadorAreaCalcEllipseArea(sfcls, 5);
-            Assert.True(Math.Abs(dEllipse - 5000) < 50);
+            Assert.InRange(dEllipse, dExpect - 0.1, dExpect + 0.1);
 
             Assert.Equal(5, AlterCPlusOper.BalanceEllipseArea(sfcls, "图斑面积", "座落单位代码", "", false));
 
             Assert.Equal(10000.0, Math.Round(Val(sfcls, 1, "图斑面积") + Val(sfcls, 2, "图斑面积"), 2));
-            Assert.InRange(Val(sfcls, 1, "图斑面积"), 5999, 6001);
+            // 手算的椭球面积5986.72加上组差（10000-5986.72-3991.14）的一半
+            Assert.InRange(Val(sfcls, 1, "图斑面积"), 5997.7, 5997.9);
             Assert.Equal(18000.0, Math.Round(Val(sfcls, 3, "图斑面积") + Val(sfcls, 4, "图斑面积"), 2));
-            Assert.Equal(Math.Round(dEllipse, 2), Val(sfcls, 5, "图斑面积"));
+            Assert.InRange(Val(sfcls, 5, "图斑面积"), dExpect - 0.1, dExpect + 0.1);
             // 公顷
             Assert.Equal(5, AlterCPlusOper.BalanceEllipseArea(sfcls, "图斑面积", "座落单位代码", "HM", false));
             Assert.Equal(Math.Round(dEllipse * 0.0001, 2), Val(sfcls, 5, "图斑面积"));

@@ -40,7 +40,6 @@ namespace Bridador.Tests.Survey
             { "JBNTAreaManagerCls.CalArea", new[] { "计算完成", "基本农田图斑面积=80000,扣除地类面积=4000,基本农田面积=76000" } },
             { "LayerAttAssign.assign_dltb_frdbs", new[] { "权属单位代码=330102001001,飞入地标识=0" } },
             { "LayerAttAssign.assign_Czcdyddm_czcdm", new[] { "城镇村代码=3301020010020000000" } },
-            { "RepairOper.DealSelfOverlayLine", new[] { "修复自重叠0条" } },
             { "XZQJXOper.PickUpXzjx", new[] { "提取成功，行政区界线3条" } },
             { "RoadBufferOper.Buffer", new[] { "缓冲成功，道路缓冲面4个" } },
             { "MergeBuildingOper.Merge", new[] { "聚合完成：4个图斑合为1个" } },
@@ -218,6 +217,23 @@ namespace Bridador.Tests.Survey
             File.WriteAllLines(strText, lstLines, Encoding.UTF8);
             SampleWorkspace.Build(strText, Path.Combine(strDir, "样例.hdf"));
             return strDir;
+        }
+
+        [Fact]
+        public void SelfOverlapRepairDropsTheLineEndThatDoublesBack()
+        {
+            // 样例加一条线状地物：东行200米后折回100米，末段与前段重叠；修复删去折回的末点，直线不动
+            string strDir = EditedSample((s, l) => s.StartsWith("类|线状地物|") && l != s
+                ? l + "\nLINESTRING(500100 3300300,500200 3300300,500300 3300300,500200 3300300)" + l.Substring(l.IndexOf('|')).Replace("|330102002100001|", "|330102002100002|") : l);
+            string strOutput;
+            Assert.True(Try("调查操作:RepairOper.DealSelfOverlayLine", strDir, out strOutput) == 0, strOutput);
+            Assert.Contains("线状地物2条，修复自重叠1条", strOutput);
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection("Data Source=" + Path.Combine(strDir, "样例.hdf")))
+            {
+                conn.Open();
+                System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand("SELECT group_concat(mpGeom, ' | ') FROM (SELECT mpGeom FROM 线状地物 ORDER BY OID)", conn);
+                Assert.Equal("LINESTRING Z (500400 3300020 0, 500400 3300380 0) | LINESTRING Z (500100 3300300 0, 500200 3300300 0, 500300 3300300 0)", cmd.ExecuteScalar());
+            }
         }
 
         [Fact]
