@@ -115,6 +115,18 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 如用户点击复选框chk使其勾选状态为bChecked（已是时不点）
+        /// </summary>
+        public static void Check(DevExpress.XtraEditors.CheckEdit chk, bool bChecked)
+        {
+            if (chk.Checked != bChecked)
+            {
+                Click(chk);
+            }
+            Assert.Equal(bChecked, chk.Checked);
+        }
+
+        /// <summary>
         /// 做act，其间弹出的模态窗口（进度窗口除外，它在工作线程结束后自己关闭，或显示完成后由用户关闭）由answer回答，返回其“标题：内容”
         /// </summary>
         public static List<string> Answer(Action act, Func<Form, DialogResult?> answer = null)
@@ -322,7 +334,7 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "提示：请选择需要合并的图层" }, Press(frm, "simpleButtonUnion_Click"));
             Member<Control>(frm, "textEdit1").Text = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
             Member<Control>(frm, "textEdit2").Text = "50000";
-            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit3").Checked = true;
+            Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit3"), true);
             // 八字段都相同的相邻图斑没有；按权属、座落单位代码两字段，水田并入相邻的旱地
             Assert.Equal(new[] { "：合并成功,需要再次重算椭球面积和图斑地类面积!" }, Press(frm, "simpleButtonUnion_Click"));
             Assert.Equal("标识码=330102001000002,mpArea=80000 | 标识码=330102001000003,mpArea=80000 | 标识码=330102002000004,mpArea=160000", Flds("地类图斑", "标识码", "mpArea"));
@@ -880,7 +892,7 @@ namespace Bridador.Tests.Survey
                 {
                     n.CheckState = n.GetDisplayText(0) == "宗地" ? CheckState.Checked : CheckState.Unchecked;
                 }
-                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkClear").Checked = true;
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkClear"), true);
                 Assert.Equal(new[] { "：属性结构升级完毕!" }, Press(frm, "btnOk_Click"));
                 // 宗地取标准结构（加要素代码、座落单位代码、ID，去PRJ_LOCK），原值留下
                 MapGIS.GeoObjects.Att.Fields flds = BaseGlobalOper.bridadorMapCurGetSfcls("宗地").Fields;
@@ -920,7 +932,7 @@ namespace Bridador.Tests.Survey
 
         [Theory]
         [InlineData("FormOutPutVector2", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:LANDUSE.mdb,FileGDB:坡度图:330102PDT.gdb")]
-        [InlineData("FormOutPutVector2_XJ", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:,SHAPE:地类图斑:")]
+        [InlineData("FormOutPutVector2_XJ", "MDB:地类图斑:,SHAPE:地类图斑:")]
         public void OutPutVector2HandsOnEachChosenFormat(string strForm, string strExpected)
         {
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
@@ -934,12 +946,17 @@ namespace Bridador.Tests.Survey
                 {
                     dr["选择"] = (string)dr["图层名称"] == "地类图斑";
                 }
-                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkVCT3").Checked = true;
+                // 县级的窗口（_XJ）不显示VCT3.0
+                DevExpress.XtraEditors.CheckEdit chkVct3 = Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkVCT3");
+                if (chkVct3.Visible)
+                {
+                    Check(chkVct3, true);
+                }
                 // 还没有汇总库时要导出标准汇总表格：提示先汇总
-                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkBztjbb").Checked = true;
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkBztjbb"), true);
                 Assert.Equal(new[] { "：要导出权属单位代码表或标准汇总表格需要先进行汇总操作!" }, Press(frm, "btnOutPut_Click"));
-                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkBztjbb").Checked = false;
-                Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkEditQsdwdmb").Checked = false;
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkBztjbb"), false);
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkEditQsdwdmb"), false);
                 Assert.Empty(Press(frm, "btnOutPut_Click"));
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
                 List<VectorInfo> lst = (List<VectorInfo>)type.GetProperty("LstVectorInfo").GetValue(frm);

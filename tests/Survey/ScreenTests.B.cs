@@ -403,7 +403,7 @@ namespace Bridador.Tests.Survey
             frm.Init("临时用地", dt, new Dictionary<string, List<long>>());
             frm.Show();
             Application.DoEvents();
-            // 只看未归属的
+            // 只看未归属的（该复选框在窗口中隐藏，用户点不到，由代码勾选）
             Bridador.BaseDC.UCCheckResultView view = AlterActTests.AllControls(frm).OfType<Bridador.BaseDC.UCCheckResultView>().Single();
             Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit1").Checked = true;
             Assert.Equal(1, ((System.Data.DataTable)view.MainGridControl.DataSource).Rows.Count);
@@ -704,7 +704,7 @@ namespace Bridador.Tests.Survey
             KeepFile(strXml, () =>
             {
                 // 加密点、最大边长50米，按“确定”：写入椭球面积计算参数设置
-                Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditIsAddDots").Checked = true;
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditIsAddDots"), true);
                 Member<Control>(frm, "txtMaxLen").Text = "50";
                 Assert.Contains("设置成功！", Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
@@ -743,12 +743,12 @@ namespace Bridador.Tests.Survey
             Assert.Empty(m_lstOpenShown);
             Button btnOk = Member<Button>(frm, "btnOK");
             // 没有选要赋值的字段：提示
-            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLBM").Checked = false;
-            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = false;
+            Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLBM"), false);
+            Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC"), false);
             Assert.Contains("请选择需要赋值的字段！", Answered(btnOk.PerformClick));
             // 图斑1的地类名称丢了；选“按编码赋名称”，在数据选择窗口中选地类图斑，按“确定”：名称按数据字典由编码补上
             AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "地类名称", "" } });
-            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC").Checked = true;
+            Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC"), true);
             Answered(() => Member<DevExpress.XtraEditors.ButtonEdit>(frm, "buttonEdit1").PerformClick(null), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
             Assert.Contains("赋值完成！", Answered(btnOk.PerformClick));
             Assert.Equal(new[] { "0101:水田", "0103:旱地", "0301:乔木林地", "0702:农村宅基地" }, AttsB("地类图斑", "地类编码", "地类名称").OrderBy(x => x));

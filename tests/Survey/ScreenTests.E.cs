@@ -27,10 +27,10 @@ namespace Bridador.Tests.Survey
             FrmUpdateDltbAtt frm = OpenScreen<FrmUpdateDltbAtt>(c);
             // 不允许多个自然资源类型：已有类型的图斑留原值；允许时森林资源接在原值之后
             DevExpress.XtraEditors.CheckEdit chkMulti = Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditAllowMutiZRZY");
-            chkMulti.Checked = false;
+            Check(chkMulti, false);
             Assert.Equal(new[] { "：属性补赋完成" }, Press(frm, "btnUpdateSingle_Click"));
             Assert.Equal("图斑编号=4,自然资源类型=SL,自然资源标识码=X", Flds("地类图斑", "图斑编号", "自然资源类型", "自然资源标识码").Split('|')[3].Trim());
-            chkMulti.Checked = true;
+            Check(chkMulti, true);
             Assert.Equal(new[] { "：属性补赋完成" }, Press(frm, "btnUpdateSingle_Click"));
             Assert.Equal("图斑编号=1,自然资源类型=,自然资源标识码= | 图斑编号=2,自然资源类型=,自然资源标识码= | 图斑编号=3,自然资源类型=,自然资源标识码= | 图斑编号=4,自然资源类型=SL；SE,自然资源标识码=X；330102002500001",
                 Flds("地类图斑", "图斑编号", "自然资源类型", "自然资源标识码"));
@@ -76,7 +76,7 @@ namespace Bridador.Tests.Survey
             AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "耕地坡度级别", "" } });
             Assert.Equal(new[] { "：耕地坡度级别赋值完成。" }, Press(frm, "btnOK_Click"));
             Assert.Equal("耕地坡度级别=1 | 耕地坡度级别=2 | 耕地坡度级别= | 耕地坡度级别=", Flds("地类图斑", "耕地坡度级别"));
-            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditClear").Checked = true;
+            Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditClear"), true);
             Assert.Equal(new[] { "：耕地坡度级别赋值完成。" }, Press(frm, "btnOK_Click"));
             Assert.Equal("耕地坡度级别=2 | 耕地坡度级别=2 | 耕地坡度级别= | 耕地坡度级别=", Flds("地类图斑", "耕地坡度级别"));
             frm.Close();

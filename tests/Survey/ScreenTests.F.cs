@@ -70,7 +70,7 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "：请选择叠加结果保存路径" }, Press(frmBuff, "btnOK_Click"));
             Assert.Null(frmBuff.strBuffUrl);
             Member<Control>(frmBuff, "buttonEditResultUrl").Text = strUrl + "_行政区";
-            Member<DevExpress.XtraEditors.CheckEdit>(frmBuff, "checkEditAddToMap").Checked = false;
+            Check(Member<DevExpress.XtraEditors.CheckEdit>(frmBuff, "checkEditAddToMap"), false);
             Assert.Empty(Press(frmBuff, "btnOK_Click"));
             Assert.Equal(DialogResult.OK, frmBuff.DialogResult);
             Assert.Equal(strUrl + " " + strUrl + "_行政区 False", frmBuff.strBuffUrl + " " + frmBuff.strSaveUrl + " " + frmBuff.bAdd2Map);

@@ -93,7 +93,7 @@ namespace Bridador.Tests.Survey
             {
                 if (f is Form_TDQSQ)
                 {
-                    Member<DevExpress.XtraEditors.CheckEdit>(f, "m_chkOldSave").Checked = false;
+                    Check(Member<DevExpress.XtraEditors.CheckEdit>(f, "m_chkOldSave"), false);
                 }
                 return DialogResult.OK;
             });

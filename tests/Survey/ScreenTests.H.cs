@@ -158,7 +158,7 @@ namespace Bridador.Tests.Survey
             DevExpress.XtraTreeList.TreeList tree = frm.regionTree.Tree;
             Assert.Equal("330102", string.Join(",", tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(RegionCode)));
             tree.Nodes[0].Checked = true;
-            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUseGauss").Checked = false;
+            Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUseGauss"), false);
             Assert.Empty(Answer(Member<Button>(frm, "btnConfirm").PerformClick));
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             Assert.Equal("330102", string.Join(",", frm.LstRegionOut.Select(r => r.RegionCode)));

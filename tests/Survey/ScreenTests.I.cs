@@ -37,7 +37,7 @@ namespace Bridador.Tests.Survey
             FormBufLyr2DLTB frmBuf = OpenScreen<FormBufLyr2DLTB>(c);
             Assert.Equal(new[] { "提示：请选择要导入的缓冲结果!" }, Press(frmBuf, "btnOK_Click"));
             Answer(() => Member<ButtonEdit>(frmBuf, "buttonEditURL").PerformClick(null), ChooseData(url("道路缓冲面")));
-            Member<CheckEdit>(frmBuf, "checkEditModifyLegend").Checked = false;
+            Check(Member<CheckEdit>(frmBuf, "checkEditModifyLegend"), false);
             Assert.Empty(Press(frmBuf, "btnOK_Click"));
             Assert.Equal(url("道路缓冲面") + ",False,OK", frmBuf.strURL + "," + frmBuf.bModifyLegend + "," + frmBuf.DialogResult);
 
@@ -57,7 +57,7 @@ namespace Bridador.Tests.Survey
             Answer(() => Member<ButtonEdit>(frmReg, "buttonEditURLReg").PerformClick(null), ChooseData(url("村级调查区")));
             Assert.Equal(new[] { "：请选择线简单要素类" }, Press(frmReg, "btnOK_Click"));
             Answer(() => Member<ButtonEdit>(frmReg, "buttonEditURLine").PerformClick(null), ChooseData(url("村级调查区边界线")));
-            Member<CheckEdit>(frmReg, "checkEditClip").Checked = false;
+            Check(Member<CheckEdit>(frmReg, "checkEditClip"), false);
             Assert.Empty(Press(frmReg, "btnOK_Click"));
             Assert.Equal(string.Join(",", url("村级调查区"), url("村级调查区边界线"), true, false, DialogResult.OK),
                 string.Join(",", frmReg.strURLReg, frmReg.strURLLine, frmReg.bAdd2Map, frmReg.bClipArc, frmReg.DialogResult));
