@@ -126,6 +126,13 @@ namespace DevExpress.XtraEditors
             }
         }
 
+        /// <summary>Text of the chosen item: its description.</summary>
+        public override string Text
+        {
+            get { int i = SelectedIndex; return i >= 0 ? Properties.Items[i].Description : ""; }
+            set { base.Text = value; }
+        }
+
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemRadioGroup(); }
         protected override Control CreateInner() { return m_pnl; }
 
