@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Bridador.BaseGisOper;
 using Bridador.DataCheck;
@@ -71,13 +74,12 @@ namespace Bridador.Start
         /// </summary>
         private static void AddOleDbR(List<StartJob> lstJobs)
         {
-            AddCheckR(lstJobs, "MapAttCheck.CheckFieldIsStd", (c, p) => NewCheckR(p).CheckFieldIsStd(c.App.ActiveMapControl.ActiveMap, p.strCfgPath, "字段值标准性检查"));
-            AddCheckR(lstJobs, "MapAttCheck.CheckFieldIsStd2", (c, p) => NewCheckR(p).CheckFieldIsStd2(c.App.ActiveMapControl.ActiveMap, p.strCfgPath, "字段值标准性检查"));
-            AddCheckR(lstJobs, "MapAttCheck.CheckBsmLegality", (c, p) => NewCheckR(p).CheckBsmLegality(c.App.ActiveMapControl.ActiveMap, p.strCfgPath, "标识码合法性检查"));
-            AddCheckR(lstJobs, "MapAttCheck.DataCheckInnerLryPropertyConsistency", (c, p) => NewCheckR(p).DataCheckInnerLryPropertyConsistency(c.App.ActiveMapControl.ActiveMap, p.strCfgPath, "层内属性一致性检查"));
-            AddCheckR(lstJobs, "MapAttCheck.CheckGdpdjb", (c, p) => NewCheckR(p).CheckGdpdjb(c.App.ActiveMapControl.ActiveMap, p.strCfgPath, "耕地坡度级别检查"));
-            AddCheckR(lstJobs, "MapAttCoherenceCheck.CheckAttCoherence", (c, p) => new MapAttCoherenceCheck(MdbConnR(p), p.strLogPath, "", "")
-                .CheckAttCoherence(c.App.ActiveMapControl.ActiveMap, p.strCfgPath, "属性一致性检查"));
+            AddCheckR(lstJobs, "MapAttCheck.CheckFieldIsStd", "字段值标准性检查", (p, m, s, n) => NewCheckR(p).CheckFieldIsStd(m, s, n));
+            AddCheckR(lstJobs, "MapAttCheck.CheckFieldIsStd2", "字段值标准性检查", (p, m, s, n) => NewCheckR(p).CheckFieldIsStd2(m, s, n));
+            AddCheckR(lstJobs, "MapAttCheck.CheckBsmLegality", "标识码合法性检查", (p, m, s, n) => NewCheckR(p).CheckBsmLegality(m, s, n));
+            AddCheckR(lstJobs, "MapAttCheck.DataCheckInnerLryPropertyConsistency", "层内属性一致性检查", (p, m, s, n) => NewCheckR(p).DataCheckInnerLryPropertyConsistency(m, s, n));
+            AddCheckR(lstJobs, "MapAttCheck.CheckGdpdjb", "耕地坡度级别检查", (p, m, s, n) => NewCheckR(p).CheckGdpdjb(m, s, n));
+            AddCheckR(lstJobs, "MapAttCoherenceCheck.CheckAttCoherence", "属性一致性检查", (p, m, s, n) => new MapAttCoherenceCheck(MdbConnR(p), p.strLogPath, "", "").CheckAttCoherence(m, s, n));
             lstJobs.Add(new StartJob("调查操作", "CompNdChgeApi.NdChgeByStep", c =>
             {
                 // 如同年度变更的调用方：二调、三调地类图斑与二调线状地物取自样例，地类编码对应关系、流量库与两份分类面积汇总表放在工作空间旁的“流量对比结果”中
@@ -89,29 +91,59 @@ namespace Bridador.Start
                 dataCls.strThirdDltbUrl = SfclsB(c, "地类图斑").URL;
                 dataCls.strIniPath = Path.Combine(strDir, "Ndchange.ini");
                 dataCls.dbPath = Path.Combine(strDir, "流量对比结果.db");
-                System.Data.SQLite.SQLiteConnection.CreateFile(dataCls.dbPath);
+                // 流量对比结果库由模板建成（如流量表界面的“确定”）
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "_secondfun_", "Template", "2to3.db"), dataCls.dbPath);
                 dataCls.strRelationXmlPath = Path.Combine(strDir, "二调至三调地类编码对应表.xml");
                 File.WriteAllText(dataCls.strRelationXmlPath, "<Root><items><item secDLBM=\"011\" thdDLBM=\"0101\" thdName=\"水田\"/><item secDLBM=\"013\" thdDLBM=\"0103\" thdName=\"旱地\"/>"
                     + "<item secDLBM=\"203\" thdDLBM=\"0702\" thdName=\"农村宅基地\"/><item secDLBM=\"031\" thdDLBM=\"0301\" thdName=\"乔木林地\"/></items></Root>");
-                // 分类面积汇总表由用户给出，其内容经 OLE DB 读取（这里只放文件）
-                dataCls.strEjflPath = Path.Combine(strDir, "二调二级分类面积汇总表.xls");
-                dataCls.strXzflPath = Path.Combine(strDir, "三调现状分类面积汇总表.xls");
-                File.WriteAllBytes(dataCls.strEjflPath, new byte[0]);
-                File.WriteAllBytes(dataCls.strXzflPath, new byte[0]);
-                return "NdChgeByStep=" + CompNdChgeApi.NdChgeByStep(ref dataCls);
+                // 两份分类面积汇总表由用户给出（经 OLE DB 读其一行）：二调的 C6:AV6 为 01,011,...,127 共46列，三调的 C5:BS5 为合计,00,...,1207 共69列，面积同样例
+                dataCls.strEjflPath = Path.Combine(strDir, "二调二级分类面积汇总表.xlsx");
+                dataCls.strXzflPath = Path.Combine(strDir, "三调现状分类面积汇总表.xlsx");
+                WriteRowR(dataCls.strEjflPath, "农村土地利用现状二级分类面积汇总表", 6, 46, new Dictionary<int, double> { { 0, 80000 }, { 1, 40000 }, { 3, 40000 }, { 8, 160000 }, { 9, 160000 }, { 16, 80000 }, { 19, 80000 } });
+                WriteRowR(dataCls.strXzflPath, "Page1", 5, 69, new Dictionary<int, double> { { 0, 320000 }, { 10, 80000 }, { 11, 40000 }, { 13, 40000 }, { 19, 160000 }, { 20, 160000 }, { 34, 80000 }, { 36, 80000 } });
+                bool bRet = CompNdChgeApi.NdChgeByStep(ref dataCls);
+                DataTable dt = new DataTable();
+                using (SQLiteDataAdapter adapter = new SQLiteDataAdapter("SELECT 类型, HJ, D0101, D0103, D0301, D0702 FROM BGNCLY_BALANCE_GQ_TBL WHERE HJ <> 0", "Data Source=" + dataCls.dbPath))
+                {
+                    adapter.Fill(dt);
+                }
+                return "NdChgeByStep=" + bRet + "，地类图斑历史层 " + dataCls.strDltbHisUrl + "：" + string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
             }));
         }
 
         /// <summary>
-        /// 如同检查工程：工作目录为工作空间所在的文件夹，给出方案配置、错误库与日志
+        /// 如同检查工程：工作目录为工作空间所在的文件夹，给出方案配置、错误库（由模板建成）与日志，检查项strItem的参数配置为方案同名文件夹下的 项名.xml；
+        /// 检查后读回错误库中的记录
         /// </summary>
-        private static void AddCheckR(List<StartJob> lstJobs, string strName, Action<StartContext, CheckPara> check)
+        private static void AddCheckR(List<StartJob> lstJobs, string strName, string strItem, Action<CheckPara, Map, string, string> check)
         {
             lstJobs.Add(new StartJob("调查操作", strName, c =>
             {
-                check(c, new CheckProject(Path.GetDirectoryName(c.Workspace), null, null, null).m_chkPara);
-                return strName + " 已运行";
+                CheckPara para = new CheckProject(Path.GetDirectoryName(c.Workspace), null, null, null).m_chkPara;
+                check(para, c.App.ActiveMapControl.ActiveMap, Path.Combine(Path.ChangeExtension(para.strCfgPath, null), strItem + ".xml"), strItem);
+                DataTable dt = new DataTable();
+                using (SQLiteDataAdapter adapter = new SQLiteDataAdapter("SELECT tname, oid, bsm, tdemo FROM 数据检查结果", "Data Source=" + para.strErrDbPath))
+                {
+                    adapter.Fill(dt);
+                }
+                return strName + " 错误记录" + dt.Rows.Count + "条：" + string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
             }));
+        }
+
+        /// <summary>
+        /// 工作簿：表strSheet第nRow行自C列起nCols格，dicValue给出其中的面积（其余为0）
+        /// </summary>
+        private static void WriteRowR(string strPath, string strSheet, int nRow, int nCols, Dictionary<int, double> dicValue)
+        {
+            using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook())
+            {
+                ClosedXML.Excel.IXLWorksheet sheet = book.AddWorksheet(strSheet);
+                for (int i = 0; i < nCols; i++)
+                {
+                    sheet.Cell(nRow, 3 + i).Value = dicValue.ContainsKey(i) ? dicValue[i] : 0;
+                }
+                book.SaveAs(strPath);
+            }
         }
 
         private static MapAttCheck NewCheckR(CheckPara para)

@@ -18,10 +18,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 要用 Access 数据库（OLE DB）的功能：Mono 没有 OLE DB，连接对象回收时进程即退出，这里不试（README 列出）
         /// </summary>
-        private static readonly string[] m_arrNeedAccess = { "调查界面:FormProvincialLevelKZMJ_GJXF", "变更窗口:ChkAlterFldForm",
-            "调查操作:MapAttCheck.CheckFieldIsStd", "调查操作:MapAttCheck.CheckFieldIsStd2", "调查操作:MapAttCheck.CheckBsmLegality",
-            "调查操作:MapAttCheck.DataCheckInnerLryPropertyConsistency", "调查操作:MapAttCheck.CheckGdpdjb", "调查操作:MapAttCoherenceCheck.CheckAttCoherence",
-            "调查操作:CompNdChgeApi.NdChgeByStep" };
+        private static readonly string[] m_arrNeedAccess = { "调查界面:FormProvincialLevelKZMJ_GJXF", "变更窗口:ChkAlterFldForm" };
 
         /// <summary>
         /// 调查操作各项在样例工作空间上算出并打印的结果：操作写入的字段值、个数与成败（不是样例中原有的值）
@@ -119,6 +116,11 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.ExtendAttByCondition", new[] { "扩展属性查看窗口列出的图斑（实体号:标识码）：2:330102001000002" } },
             { "SurveyToolOper.CreateTbdmOper", new[] { "已写入2个图斑的地名", "图斑编号=1,图斑地名=柳翠井 | 图斑编号=2,图斑地名= | 图斑编号=3,图斑地名= | 图斑编号=4,图斑地名=东坡" } },
             { "SurveyToolOper.LXDW2DLTBOper", new[] { "拷贝1个图元:零星地物->" } },
+            { "MapAttCheck.CheckFieldIsStd", new[] { "错误记录1条：地类图斑,2,330102001000002,有扣除地类系数的图斑缺扣除地类编码" } },
+            { "MapAttCheck.CheckFieldIsStd2", new[] { "错误记录1条：地类图斑,2,,有扣除地类系数的图斑缺扣除地类编码" } },
+            { "MapAttCheck.DataCheckInnerLryPropertyConsistency", new[] { "错误记录1条：地类图斑,,330102001000001|330102001000002,【权属单位代码】字段集（以|分割）的值【330102001001】（以|分割）对应的字段【权属性质】出现了【2】个值【10|30】" } },
+            { "MapAttCheck.CheckGdpdjb", new[] { "错误记录1条：地类图斑,1,330102001000001,OID=[1]的图元的坡度级别应该为[2],而当前的坡度级别为[1]" } },
+            { "CompNdChgeApi.NdChgeByStep", new[] { "提示框：：数据不规范！", "NdChgeByStep=False，地类图斑历史层 ：二调总面积,320000,40000,40000,160000,80000 | D01,80000" } },
         };
 
         public static IEnumerable<object[]> Jobs(string strPart)

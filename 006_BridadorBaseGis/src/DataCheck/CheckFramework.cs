@@ -95,6 +95,17 @@ namespace Bridador.DataCheck
                 ? BaseOperate.GetFrameConfigPath() + "\\_datacheck_\\专题\\" + BridadorSysSubject.GetCurZtmc() + ".xml" : strCfgPath;
             m_chkPara.strErrDbPath = string.IsNullOrEmpty(strErrDbPath) ? Path.Combine(StrWorkPath, "检查结果.mdb") : strErrDbPath;
             m_chkPara.strLogPath = string.IsNullOrEmpty(strLogPath) ? Path.Combine(StrWorkPath, "检查日志.txt") : strLogPath;
+            // 错误库尚无时由配置中的模板（空的“数据检查结果”表）建成
+            string strTemplate = BaseOperate.GetFrameConfigPath() + "\\_datacheck_\\检查结果.mdb";
+            if (!File.Exists(m_chkPara.strErrDbPath) && File.Exists(strTemplate))
+            {
+                string strDir = Path.GetDirectoryName(m_chkPara.strErrDbPath);
+                if (!string.IsNullOrEmpty(strDir))
+                {
+                    Directory.CreateDirectory(strDir);
+                }
+                File.Copy(strTemplate, m_chkPara.strErrDbPath);
+            }
         }
 
         public string StrWorkPath { get; private set; }
