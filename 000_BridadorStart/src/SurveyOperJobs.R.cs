@@ -70,7 +70,7 @@ namespace Bridador.Start
 
         /// <summary>
         /// 要用 Access 与 Excel（OLE DB）的操作：外业成果附属属性检查（错误记录写入检查工程的错误库 检查结果.mdb）与年度变更接口
-        /// （读入二调二级分类、三调现状分类面积汇总表）；Mono 没有 OLE DB，它们运行到 OLE DB 一步为止
+        /// （读入二调二级分类、三调现状分类面积汇总表）
         /// </summary>
         private static void AddOleDbR(List<StartJob> lstJobs)
         {

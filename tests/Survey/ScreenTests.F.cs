@@ -141,7 +141,7 @@ namespace Bridador.Tests.Survey
             Assert.Contains("狭缝区图斑", cbo.Properties.Items.Cast<object>());
             Assert.DoesNotContain("道路缓冲面", cbo.Properties.Items.Cast<object>());
             Assert.DoesNotContain("线状地物", cbo.Properties.Items.Cast<object>());
-            // 检查方案中的狭缝区检查项由检查框架执行，其检查类写入错误库（OLE DB，README）；样例没有检查方案：不检查，图层的显示条件复原，窗口关闭
+            // 检查方案中的狭缝区检查项由检查框架执行（其写入错误库的记录由Q中的测试读回），图层的显示条件复原，窗口关闭
             cbo.Text = "狭缝区图斑";
             Assert.Empty(Press(frm, "btnXcRegCheck_Click"));
             Assert.Equal("", ((MapGIS.GeoMap.VectorLayer)BaseGlobalOper.bridadorMapCurGetLayer("狭缝区图斑")).GetDispCondition().Filter ?? "");
