@@ -18,7 +18,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 要用 Access 数据库（OLE DB）的功能：Mono 没有 OLE DB，连接对象回收时进程即退出，这里不试（README 列出）
         /// </summary>
-        private static readonly string[] m_arrNeedAccess = { "调查界面:FormProvincialLevelKZMJ_GJXF", "变更窗口:ChkAlterFldForm",
+        private static readonly string[] m_arrNeedAccess = { "变更窗口:ChkAlterFldForm",
             "调查操作:MapAttCheck.CheckFieldIsStd", "调查操作:MapAttCheck.CheckFieldIsStd2", "调查操作:MapAttCheck.CheckBsmLegality",
             "调查操作:MapAttCheck.DataCheckInnerLryPropertyConsistency", "调查操作:MapAttCheck.CheckGdpdjb", "调查操作:MapAttCoherenceCheck.CheckAttCoherence",
             "调查操作:CompNdChgeApi.NdChgeByStep" };
@@ -125,7 +125,7 @@ namespace Bridador.Tests.Survey
         {
             return JobList.GetAll().Where(j => j.Part == strPart).Select(j => j.Part + ":" + j.Name)
                 .Where(s => !m_arrNeedAccess.Contains(s) && !m_arrScreensA.Contains(s) && !m_arrScreensB.Contains(s) && !m_arrScreensC.Contains(s)
-                && !m_arrScreensD.Concat(m_arrScreensE).Concat(m_arrScreensF).Concat(m_arrScreensG).Concat(m_arrScreensH).Concat(m_arrScreensI).Concat(m_arrScreensJ).Concat(m_arrScreensK).Contains(s)).Select(s => new object[] { s });
+                && !m_arrScreensD.Concat(m_arrScreensE).Concat(m_arrScreensF).Concat(m_arrScreensG).Concat(m_arrScreensH).Concat(m_arrScreensI).Concat(m_arrScreensJ).Concat(m_arrScreensK).Concat(m_arrScreensO).Contains(s)).Select(s => new object[] { s });
         }
 
         /// <summary>

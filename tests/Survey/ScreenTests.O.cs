@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Bridador.BaseGisOper;
+using Bridador.Start;
+using Bridador.Survey;
+using Xunit;
+
+namespace Bridador.Tests.Survey
+{
+    public partial class SurveyJobTests
+    {
+        /// <summary>
+        /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
+        /// </summary>
+        private static readonly string[] m_arrScreensO = { "调查界面:FormProvincialLevelKZMJ_GJXF", "调查界面:FormEvaByDldj" };
+
+        [Fact]
+        public void ProvincialControlAreaIsCheckedThenSaved()
+        {
+            // 系统库（程序配置文件夹中的SysData.db）为各测试共用
+            string strDb = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "SysData.db");
+            KeepFile(strDb, () =>
+            {
+                StartContext c;
+                FormProvincialLevelKZMJ_GJXF frm = OpenScreen<FormProvincialLevelKZMJ_GJXF>(out c);
+                Press(frm, "btnAdd_Click");
+                DataRow dr = Member<DataTable>(frm, "m_dtFormShow").Rows.Cast<DataRow>().Single();
+                dr["年度"] = "20231231";
+                dr["省级行政区代码"] = "33";
+                dr["省级行政区陆地总面积(平米)"] = 1200.5;
+                dr["省级行政区海岛总面积(平米)"] = 35.2;
+                dr["省级行政区总面积(平米)"] = 1235.8;
+                Assert.Equal(new[] { "：第1行省级行政区陆地总面积与海岛总面积之和与省级行政区总面积不等，请手工维护！" }, Press(frm, "btnConfirm_Click"));
+                dr["省级行政区总面积(平米)"] = 1235.7;
+                Assert.Empty(Press(frm, "btnConfirm_Click"));
+                Assert.False(frm.Visible);
+                Assert.Equal("20231231,33,1235.7,1200.5,35.2", ReadDb(strDb, "select * from KZMJ_GJXFSJXZQ"));
+            });
+        }
+
+        [Fact]
+        public void FirstLevelClassIsTakenWhereTheCodeDictionaryAgrees()
+        {
+            // 村级调查区带code（二调一级地类名称）与地类编码字段：东坡路社区为林地，劳动路社区为城镇村及工矿用地
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|村级调查区|") ? l : l == s ? l + ",code:Str,地类编码:Str"
+                : l + (l.Contains("|东坡路社区|") ? "|林地|" : "|城镇村及工矿用地|"));
+            StartContext c;
+            FormEvaByDldj frm = OpenScreen<FormEvaByDldj>(out c, strDir);
+            Member<Control>(frm, "m_cboEvaLayer").Text = "村级调查区";
+            Member<Control>(frm, "m_cboEvaField").Text = "地类编码";
+            Member<Control>(frm, "m_cboPickLayer").Text = "地类图斑";
+            Member<Control>(frm, "m_cboPickField").Text = "地类编码";
+            Member<Control>(frm, "txt_MJZB").Text = "0.8";
+            Assert.Equal(new[] { "：赋值完毕！" }, Press(frm, "Btn_StartEva_Click"));
+            // 乔木林地的一级地类（03）与代码字典中林地的相同，取之；农村宅基地（07）与城镇村及工矿用地（20）不同，不取
+            Assert.Equal("地类编码=,地类编码_all=0101;0103,MJBFB=50%;50% | 地类编码=,地类编码_all=0702,MJBFB=100% | 地类编码=0301,地类编码_all=0301,MJBFB=100%",
+                Flds("村级调查区", "地类编码", "地类编码_all", "MJBFB"));
+        }
+    }
+}
