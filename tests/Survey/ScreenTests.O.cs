@@ -60,5 +60,29 @@ namespace Bridador.Tests.Survey
             Assert.Equal("地类编码=,地类编码_all=0101;0103,MJBFB=50%;50% | 地类编码=,地类编码_all=0702,MJBFB=100% | 地类编码=0301,地类编码_all=0301,MJBFB=100%",
                 Flds("村级调查区", "地类编码", "地类编码_all", "MJBFB"));
         }
+
+        [Fact]
+        public void LayerAttributesCheckTheFirstLevelClassInTheCodeDictionary()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "根据面积占比属性赋值.xml");
+            KeepFile(strCfg, () =>
+            {
+                File.Delete(strCfg);
+                string strDir = EditedSample((s, l) => !s.StartsWith("类|村级调查区|") ? l : l == s ? l + ",code:Str,地类编码:Str"
+                    : l + (l.Contains("|东坡路社区|") ? "|林地|" : "|城镇村及工矿用地|"));
+                StartContext c;
+                FormLayerBetweenAtt frm = OpenScreen<FormLayerBetweenAtt>(out c, strDir);
+                DataRow dr = Member<DataTable>(frm, "m_dtItems").Rows.Cast<DataRow>().Single();
+                dr["赋值图层"] = "村级调查区";
+                dr["赋值字段"] = "地类编码";
+                dr["提取图层"] = "地类图斑";
+                dr["提取字段"] = "地类编码";
+                Assert.Equal("一级", dr["地类级别"]);
+                Assert.Equal(new[] { "：赋值完毕！" }, Press(frm, "btnExecute_Click"));
+                // 代码字典：林地的一级地类为03，取乔木林地；城镇村及工矿用地为20，不取过半的水田、旱地（01）与农村宅基地（07）
+                Assert.Equal("地类编码=,地类编码_all=0101;0103,MJBFB=50%;50% | 地类编码=,地类编码_all=0702,MJBFB=100% | 地类编码=0301,地类编码_all=0301,MJBFB=100%",
+                    Flds("村级调查区", "地类编码", "地类编码_all", "MJBFB"));
+            });
+        }
     }
 }
