@@ -16,7 +16,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensO = { "调查界面:FormProvincialLevelKZMJ_GJXF", "调查界面:FormEvaByDldj" };
+        private static readonly string[] m_arrScreensO = { "调查界面:FormProvincialLevelKZMJ_GJXF", "调查界面:FormEvaByDldj", "调查界面:FrmImportQLR" };
 
         [Fact]
         public void ProvincialControlAreaIsCheckedThenSaved()
@@ -83,6 +83,40 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("地类编码=,地类编码_all=0101;0103,MJBFB=50%;50% | 地类编码=,地类编码_all=0702,MJBFB=100% | 地类编码=0301,地类编码_all=0301,MJBFB=100%",
                     Flds("村级调查区", "地类编码", "地类编码_all", "MJBFB"));
             });
+        }
+            [Fact]
+        public void RightsHoldersAreImportedFromAWorkbookAndLinkedToTheirParcels()
+        {
+            // 权利人扩展表带宗地代码字段：导入时按它找宗地，取其标识码为宗地标识码
+            string strDir = EditedSample((s, l) => !s.StartsWith("类|权利人扩展表|") ? l : l == s ? l + ",宗地代码:Str" : l);
+            StartContext c;
+            FrmImportQLR frm = OpenScreen<FrmImportQLR>(out c, strDir);
+            string strXlsx = Path.Combine(strDir, "权利人.xlsx");
+            using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook())
+            {
+                ClosedXML.Excel.IXLWorksheet sheet = book.AddWorksheet("Sheet1");
+                sheet.Cell(1, 1).Value = "权利人名称";
+                sheet.Cell(2, 1).Value = "李四";
+                book.SaveAs(strXlsx);
+                Member<Control>(frm, "btnEditSelFile").Text = strXlsx;
+                Assert.Equal(new[] { "提示：Excel文件中缺少宗地代码字段" }, Press(frm, "simpleButtonOK_Click"));
+                sheet.Cell(1, 2).Value = "宗地代码";
+                sheet.Cell(2, 2).Value = "330102001001JA 00001";
+                sheet.Cell(3, 1).Value = "王五";
+                sheet.Cell(3, 2).Value = "330102001001JA00009";
+                book.Save();
+            }
+            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditClear").Checked = true;
+            Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit_removeBlank").Checked = true;
+            Assert.Equal(new[] { "提示：导入完成" }, Press(frm, "simpleButtonOK_Click"));
+            MapGIS.GeoDataBase.RecordSet rs = BaseGlobalOper.bridadorMapCurGetObjcls("权利人扩展表").Select(new MapGIS.GeoDataBase.QueryDef());
+            List<string> lstRows = new List<string>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lstRows.Add(string.Join(",", new[] { "宗地标识码", "权利人名称", "宗地代码", "TO_STATEID" }.Select(f => rs.Att.GetFldToStr(f))));
+            }
+            // 原有的张三已清除；王五的宗地代码没有宗地
+            Assert.Equal("330102001000100001,李四,330102001001JA00001,100000000 | ,王五,330102001001JA00009,100000000", string.Join(" | ", lstRows));
         }
     }
 }
