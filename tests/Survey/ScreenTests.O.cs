@@ -16,7 +16,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensO = { "调查界面:FormProvincialLevelKZMJ_GJXF", "调查界面:FormEvaByDldj", "调查界面:FrmImportQLR" };
+        private static readonly string[] m_arrScreensO = { "调查界面:FormProvincialLevelKZMJ_GJXF", "调查界面:FormEvaByDldj", "调查界面:FrmImportQLR", "变更窗口:ChkAlterFldForm" };
 
         [Fact]
         public void ProvincialControlAreaIsCheckedThenSaved()
@@ -117,6 +117,20 @@ namespace Bridador.Tests.Survey
             }
             // 原有的张三已清除；王五的宗地代码没有宗地
             Assert.Equal("330102001000100001,李四,330102001001JA00001,100000000 | ,王五,330102001001JA00009,100000000", string.Join(" | ", lstRows));
+        }
+            [Fact]
+        public void ChangeLayerFieldCheckRepairsTheStateRange()
+        {
+            // 地类图斑4的TO_STATEID为0（不在值域内）：检查写入业务库的ChkTable，打开检查结果窗口
+            StartContext c = NewSample();
+            AlterActTests.SetAtt("地类图斑", 4, new Dictionary<string, string> { { "TO_STATEID", "0" } });
+            Form frm = OpenB("变更窗口:ChkAlterFldForm", c);
+            string strDb = Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db");
+            Assert.Equal("地类图斑,错误,TO_STATEID字段值不在值域范围之内;", ReadDb(strDb, "select 图层名称,检查结果,错误描述 from ChkTable"));
+            // 修改：TO_STATEID改为100000000，重新检查后记为正确
+            Assert.Equal(new[] { "：修改完成，所有字段已满足变更要求" }, Press(frm, "SelXiuGbtn_Click"));
+            Assert.Equal("TO_STATEID=100000000 | TO_STATEID=100000000 | TO_STATEID=100000000 | TO_STATEID=100000000", Flds("地类图斑", "TO_STATEID"));
+            Assert.Equal("地类图斑,正确,", ReadDb(strDb, "select 图层名称,检查结果,错误描述 from ChkTable"));
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 要用 Access 数据库（OLE DB）的功能：Mono 没有 OLE DB，连接对象回收时进程即退出，这里不试（README 列出）
         /// </summary>
-        private static readonly string[] m_arrNeedAccess = { "变更窗口:ChkAlterFldForm",
+        private static readonly string[] m_arrNeedAccess = {
             "调查操作:MapAttCheck.CheckFieldIsStd", "调查操作:MapAttCheck.CheckFieldIsStd2", "调查操作:MapAttCheck.CheckBsmLegality",
             "调查操作:MapAttCheck.DataCheckInnerLryPropertyConsistency", "调查操作:MapAttCheck.CheckGdpdjb", "调查操作:MapAttCoherenceCheck.CheckAttCoherence",
             "调查操作:CompNdChgeApi.NdChgeByStep" };
