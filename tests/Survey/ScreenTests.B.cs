@@ -300,14 +300,21 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
-        public void NewProjectWindowRefusesAnEmptyName()
+        public void NewProjectWindowRefusesAnEmptyOrExistingName()
         {
-            // 确定时查同名项目用 OLE DB（Mono 没有），这里只试项目名称为空
             StartContext c;
             FrmNewPrj frm = (FrmNewPrj)OpenB("变更窗口:FrmNewPrj", out c);
             Assert.Contains("项目名称不能为空！", Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
             Assert.Null(frm.m_PrjInfo);
             Assert.True(frm.Visible);
+            // 确定时在业务库的变更项目表中查同名项目：样例变更已有
+            Member<Control>(frm, "txtPrjName").Text = SurveyAlterJobs.SamplePrjName;
+            Assert.Equal(new[] { "已经存在同名的项目" }, Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
+            Assert.True(frm.Visible);
+            Member<Control>(frm, "txtPrjName").Text = "二次变更";
+            Assert.Empty(Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
+            Assert.False(frm.Visible);
+            Assert.Equal("二次变更", frm.m_PrjInfo.strName);
         }
 
         [Fact]
