@@ -188,6 +188,18 @@ namespace System.Data.OleDb
             return dt;
         }
 
+        /// <summary>
+        /// 架构集合：只有 Tables（同 GetOleDbSchemaTable 的 OleDbSchemaGuid.Tables）
+        /// </summary>
+        public override DataTable GetSchema(string collectionName, string[] restrictionValues)
+        {
+            if (!string.Equals(collectionName, "Tables", StringComparison.OrdinalIgnoreCase))
+            {
+                throw new ArgumentException("collection " + collectionName + " is not supported");
+            }
+            return GetOleDbSchemaTable(OleDbSchemaGuid.Tables, restrictionValues);
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)
