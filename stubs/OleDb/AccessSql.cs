@@ -4,13 +4,14 @@
 using System;
 using System.Data.SQLite;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace System.Data.OleDb
 {
     internal static class AccessSql
     {
         /// <summary>
-        /// 译Access语句：字符串与[名称]之外的参数标记改为?
+        /// 译Access语句：字符串与[名称]之外的参数标记改为?，DELETE * FROM 去掉*
         /// </summary>
         public static string Translate(string strSql)
         {
@@ -39,7 +40,8 @@ namespace System.Data.OleDb
                     sb.Append(c);
                 }
             }
-            return sb.ToString();
+            // Access的 DELETE * FROM 表：SQLite不写*
+            return Regex.Replace(sb.ToString(), @"^\s*delete\s+\*\s*from\b", "delete from", RegexOptions.IgnoreCase);
         }
 
         /// <summary>
