@@ -16,7 +16,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensO = { "调查界面:FormProvincialLevelKZMJ_GJXF", "调查界面:FormEvaByDldj", "调查界面:FrmImportQLR", "变更窗口:ChkAlterFldForm" };
+        private static readonly string[] m_arrScreensO = { "调查界面:FormProvincialLevelKZMJ_GJXF", "调查界面:FormEvaByDldj", "调查界面:FrmImportQLR", "变更窗口:ChkAlterFldForm", "调查界面:FormRegionZone" };
 
         [Fact]
         public void ProvincialControlAreaIsCheckedThenSaved()
@@ -131,6 +131,27 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "：修改完成，所有字段已满足变更要求" }, Press(frm, "SelXiuGbtn_Click"));
             Assert.Equal("TO_STATEID=100000000 | TO_STATEID=100000000 | TO_STATEID=100000000 | TO_STATEID=100000000", Flds("地类图斑", "TO_STATEID"));
             Assert.Equal("地类图斑,正确,", ReadDb(strDb, "select 图层名称,检查结果,错误描述 from ChkTable"));
+        }
+            [Fact]
+        public void RegionZonesAreKeptInTheWorkspaceSystemLibrary()
+        {
+            // 宿主交给窗口工作空间的系统库（样例中即业务库data.db），没有行政区与带号表时由窗口建
+            StartContext c;
+            FormRegionZone frm = OpenScreen<FormRegionZone>(out c);
+            Press(frm, "btnAdd_Click");
+            Press(frm, "btnAdd_Click");
+            DataTable dt = Member<DataTable>(frm, "m_rz_dt");
+            dt.Rows[0].ItemArray = new object[] { "330102001", "清波街道", "40" };
+            dt.Rows[1].ItemArray = new object[] { "330102002", "湖滨街道", "40" };
+            Press(frm, "btnConfirm_Click");
+            Assert.False(frm.Visible);
+            // 再打开时读出保存的两行；删去一行后确定，表中只留一行
+            frm = OpenScreen<FormRegionZone>(c);
+            dt = Member<DataTable>(frm, "m_rz_dt");
+            Assert.Equal("330102001,清波街道,40 | 330102002,湖滨街道,40", string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray))));
+            dt.Rows.RemoveAt(0);
+            Press(frm, "btnConfirm_Click");
+            Assert.Equal("330102002,湖滨街道,40", ReadDb(Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db"), "select * from BRIDADOR_RegionZoneCfg"));
         }
     }
 }
