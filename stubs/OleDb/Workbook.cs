@@ -1,5 +1,5 @@
 // Stand-in for Windows' OLE DB providers (Jet 4.0 / ACE 12.0) on workbooks: an .xlsx (through ClosedXML)
-// is read into an SQLite database in memory, each sheet a table [Name$] over its used range; with HDR=Yes
+// or an .xls (its cell values through NPOI) is read into an SQLite database in memory, each sheet a table [Name$] over its used range; with HDR=Yes
 // (the default) the first row names the columns, else they are F1, F2, ...; a column whose cells are all
 // numbers, dates or yes/no takes that type, any other column is text. Jet 4.0 reads no .xlsx, as on Windows.
 using System;
@@ -17,11 +17,11 @@ namespace System.Data.OleDb
         public static SQLiteConnection Load(string strPath, bool bJet, string strExtProps)
         {
             string strExt = Path.GetExtension(strPath).ToLowerInvariant();
-            if (strExt != ".xlsx" && strExt != ".xlsm")
+            if (strExt != ".xlsx" && strExt != ".xlsm" && strExt != ".xls")
             {
-                throw new OleDbException(string.Format("the OLE DB stand-in reads .xlsx workbooks only: '{0}'", strPath));
+                throw new OleDbException(string.Format("the OLE DB stand-in reads .xlsx and .xls workbooks only: '{0}'", strPath));
             }
-            if (bJet)
+            if (bJet && strExt != ".xls")
             {
                 throw new OleDbException("External table is not in the expected format.");
             }
@@ -31,7 +31,7 @@ namespace System.Data.OleDb
             try
             {
                 using (FileStream stream = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                using (XLWorkbook book = new XLWorkbook(stream))
+                using (XLWorkbook book = strExt == ".xls" ? FromXls(stream) : new XLWorkbook(stream))
                 using (SQLiteTransaction trans = conn.BeginTransaction())
                 {
                     foreach (IXLWorksheet sheet in book.Worksheets)
@@ -47,6 +47,42 @@ namespace System.Data.OleDb
                 throw;
             }
             return conn;
+        }
+
+        /// <summary>
+        /// .xls（Excel 97-2003）：由 NPOI 读出各表的单元格值，放入内存中的工作簿
+        /// </summary>
+        private static XLWorkbook FromXls(Stream stream)
+        {
+            XLWorkbook book = new XLWorkbook();
+            NPOI.HSSF.UserModel.HSSFWorkbook xls = new NPOI.HSSF.UserModel.HSSFWorkbook(stream);
+            for (int i = 0; i < xls.NumberOfSheets; i++)
+            {
+                NPOI.SS.UserModel.ISheet src = xls.GetSheetAt(i);
+                IXLWorksheet sheet = book.AddWorksheet(src.SheetName);
+                for (int r = src.FirstRowNum; r <= src.LastRowNum; r++)
+                {
+                    NPOI.SS.UserModel.IRow row = src.GetRow(r);
+                    foreach (NPOI.SS.UserModel.ICell cell in row == null ? new List<NPOI.SS.UserModel.ICell>() : row.Cells)
+                    {
+                        IXLCell dst = sheet.Cell(r + 1, cell.ColumnIndex + 1);
+                        NPOI.SS.UserModel.CellType type = cell.CellType == NPOI.SS.UserModel.CellType.Formula ? cell.CachedFormulaResultType : cell.CellType;
+                        if (type == NPOI.SS.UserModel.CellType.Numeric)
+                        {
+                            dst.Value = NPOI.SS.UserModel.DateUtil.IsCellDateFormatted(cell) ? (XLCellValue)cell.DateCellValue.Value : cell.NumericCellValue;
+                        }
+                        else if (type == NPOI.SS.UserModel.CellType.Boolean)
+                        {
+                            dst.Value = cell.BooleanCellValue;
+                        }
+                        else if (type == NPOI.SS.UserModel.CellType.String)
+                        {
+                            dst.Value = cell.StringCellValue;
+                        }
+                    }
+                }
+            }
+            return book;
         }
 
         private static string Quote(string strName)
