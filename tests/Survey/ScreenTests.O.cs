@@ -133,21 +133,41 @@ namespace Bridador.Tests.Survey
             Assert.Equal("地类图斑,正确,", ReadDb(strDb, "select 图层名称,检查结果,错误描述 from ChkTable"));
         }
             [Fact]
-        public void RegionZonesAreKeptInTheWorkspaceSystemLibrary()
+        public void RegionZonesAreImportedFromAWorkbookAndKeptInTheWorkspaceSystemLibrary()
         {
             // 宿主交给窗口工作空间的系统库（样例中即业务库data.db），没有行政区与带号表时由窗口建
             StartContext c;
             FormRegionZone frm = OpenScreen<FormRegionZone>(out c);
-            Press(frm, "btnAdd_Click");
-            Press(frm, "btnAdd_Click");
-            DataTable dt = Member<DataTable>(frm, "m_rz_dt");
-            dt.Rows[0].ItemArray = new object[] { "330102001", "清波街道", "40" };
-            dt.Rows[1].ItemArray = new object[] { "330102002", "湖滨街道", "40" };
+            // 导入Excel 97-2003工作簿的Sheet1（首行为列名）
+            string strXls = Path.Combine(Path.GetDirectoryName(c.Workspace), "带号.xls");
+            NPOI.HSSF.UserModel.HSSFWorkbook xls = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            NPOI.SS.UserModel.ISheet sheet = xls.CreateSheet("Sheet1");
+            object[][] arrRows = { new object[] { "行政区代码", "行政区名", "带号" }, new object[] { "330102001", "清波街道", 40 }, new object[] { "330102002", "湖滨街道", 40 } };
+            for (int i = 0; i < arrRows.Length; i++)
+            {
+                NPOI.SS.UserModel.IRow row = sheet.CreateRow(i);
+                for (int j = 0; j < 3; j++)
+                {
+                    if (arrRows[i][j] is int)
+                    {
+                        row.CreateCell(j).SetCellValue((int)arrRows[i][j]);
+                    }
+                    else
+                    {
+                        row.CreateCell(j).SetCellValue((string)arrRows[i][j]);
+                    }
+                }
+            }
+            using (FileStream stream = File.Create(strXls))
+            {
+                xls.Write(stream);
+            }
+            Assert.Equal(new[] { "请选择行政区代码与带号映射关系表：" }, Press(frm, "btnImport_Click", SaveTo(strXls)));
             Press(frm, "btnConfirm_Click");
             Assert.False(frm.Visible);
             // 再打开时读出保存的两行；删去一行后确定，表中只留一行
             frm = OpenScreen<FormRegionZone>(c);
-            dt = Member<DataTable>(frm, "m_rz_dt");
+            DataTable dt = Member<DataTable>(frm, "m_rz_dt");
             Assert.Equal("330102001,清波街道,40 | 330102002,湖滨街道,40", string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray))));
             dt.Rows.RemoveAt(0);
             Press(frm, "btnConfirm_Click");
