@@ -62,6 +62,10 @@ namespace DevExpress.XtraGrid.Views.Base
         private int m_iPrevFocused = GridControl.InvalidRowHandle;
         private bool m_bAutoColumns;
         private bool m_bPopulating;
+        /// <summary>
+        /// 表格控件正在提交用户编辑的单元格（其 CellValueChanged 中）
+        /// </summary>
+        internal bool m_bGridCommit;
 
         public ColumnView() { Columns = new GridColumnCollection(this); }
 
@@ -189,7 +193,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public override void RefreshData()
         {
-            if (m_bs != null) m_bs.ResetBindings(false);
+            // 提交编辑中途重读数据源会使表格控件再次提交并错乱其行：这时行中的值已是数据源的，只重画
+            if (m_bs != null && !m_bGridCommit) m_bs.ResetBindings(false);
             Invalidate();
         }
 

@@ -197,7 +197,16 @@ namespace DevExpress.XtraGrid
             };
             m_dgv.CellValueChanged += delegate (object s, DataGridViewCellEventArgs e)
             {
-                if (View != null && e.RowIndex >= 0) View.RaiseCellValueChanged(new CellValueChangedEventArgs(e.RowIndex, View.ColumnOf(m_dgv.Columns[e.ColumnIndex]), View.GetRowCellValue(e.RowIndex, View.ColumnOf(m_dgv.Columns[e.ColumnIndex]))));
+                if (View == null || e.RowIndex < 0) return;
+                View.m_bGridCommit = true;
+                try
+                {
+                    View.RaiseCellValueChanged(new CellValueChangedEventArgs(e.RowIndex, View.ColumnOf(m_dgv.Columns[e.ColumnIndex]), View.GetRowCellValue(e.RowIndex, View.ColumnOf(m_dgv.Columns[e.ColumnIndex]))));
+                }
+                finally
+                {
+                    View.m_bGridCommit = false;
+                }
             };
             m_dgv.CurrentCellDirtyStateChanged += delegate
             {
