@@ -14,7 +14,7 @@ namespace Bridador.Start
         private readonly ListBox m_lstJobs = new ListBox();
         private readonly TextBox m_txtResult = new TextBox();
 
-        public MainForm(StartContext context)
+        public MainForm(StartContext context, string strResult = "")
         {
             m_context = context;
             Text = "Bridador";
@@ -30,6 +30,7 @@ namespace Bridador.Start
             m_txtResult.ScrollBars = ScrollBars.Both;
             m_txtResult.Dock = DockStyle.Bottom;
             m_txtResult.Height = 160;
+            m_txtResult.Text = strResult;
             Controls.Add(context.App.ActiveMapControl);
             Controls.Add(m_txtResult);
             Controls.Add(m_lstJobs);

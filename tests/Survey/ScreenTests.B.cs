@@ -958,25 +958,33 @@ namespace Bridador.Tests.Survey
         {
             StartContext c;
             MapGIS.GISControl.MapControl ctrl = InstallB(strTool, "地类图斑", out c);
-            // 画一条400米长的东西向中线（多线构面在样例图斑以外，双线构面横穿图斑），右键结束（地图控件随右键弹出菜单）
+            // 画一条400米长的东西向中线（多线构面在样例图斑以外，双线构面横穿图斑），右键结束（地图控件随右键弹出菜单）；
+            // 多线构面在同一次使用中再画一条（北面900米）
             List<string> lst = Answered(() =>
             {
                 double dX0 = strTool == "DrawLin2RegTool" ? 500100 : 501000, dX1 = dX0 + 400;
-                AlterActTests.Click(ctrl, dX0, 3300100, MouseButtons.Left);
-                AlterActTests.Click(ctrl, dX1, 3300100, MouseButtons.Left);
-                AlterActTests.Click(ctrl, dX1, 3300100, MouseButtons.Right);
-                double dx = 0, dy = 0;
-                ctrl.Transformation.LpToDp(dX1, 3300100, ref dx, ref dy);
-                ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
+                foreach (double dY in strTool == "Lines2RegsTool" ? new[] { 3300100, 3301000 } : new[] { 3300100 })
+                {
+                    AlterActTests.Click(ctrl, dX0, dY, MouseButtons.Left);
+                    AlterActTests.Click(ctrl, dX1, dY, MouseButtons.Left);
+                    AlterActTests.Click(ctrl, dX1, dY, MouseButtons.Right);
+                    double dx = 0, dy = 0;
+                    ctrl.Transformation.LpToDp(dX1, dY, ref dx, ref dy);
+                    ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
+                }
             }, PressOk);
             List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
             List<double> lstNew = lstArea.Where(kv => kv.Key == "").Select(kv => kv.Value).ToList();
             if (strTool == "Lines2RegsTool")
             {
-                // 三个面（各宽200米）沿400米的中线，原有图斑不动（屏幕上有像素误差）
-                Assert.Equal(3, lstNew.Count);
+                // 每条400米的中线各有三个面（各宽200米）沿着它，原有图斑不动（屏幕上有像素误差）
+                Assert.Equal(6, lstNew.Count);
                 Assert.All(lstNew, d => Assert.InRange(d, 78000, 82000));
                 Assert.Equal(320000, lstArea.Where(kv => kv.Key != "").Sum(kv => kv.Value), 3);
+                MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+                List<MapGIS.GeoObjects.Geometry.Rect> lstRc = Enumerable.Range(5, 6).Select(i => sfcls.GetGeometry(i).CalRect()).ToList();
+                Assert.All(lstRc, rc => Assert.True(rc.XMin > 500990 && rc.XMax < 501410, rc.XMin + "—" + rc.XMax));
+                Assert.All(new[] { 3300100, 3301000 }, dY => Assert.Equal(3, lstRc.Count(rc => rc.YMin > dY - 310 && rc.YMax < dY + 310)));
             }
             else
             {

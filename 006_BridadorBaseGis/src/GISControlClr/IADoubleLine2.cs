@@ -47,6 +47,11 @@ namespace BridadorGISControlClr
             }
             if (e.Button == MouseButtons.Left)
             {
+                // 工具清空了草图（一条线输入完）：从新的一条线开始
+                if (m_nodeCenter.GetDots().Count == 0)
+                {
+                    m_lstCenter.Clear();
+                }
                 m_lstCenter.Add(ToMap(e));
                 UpdateSides();
             }

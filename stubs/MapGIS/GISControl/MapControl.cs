@@ -1,7 +1,11 @@
-// Stand-in for MapGIS: the map control; a WinForms control that holds its map, tool and focus data (it does not draw).
+// Stand-in for MapGIS: the map control; a WinForms control that holds its map, tool and focus data and draws the vector layers'
+// features as plain outlines and points, and the selection (no symbols, no labels).
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
+using MapGIS.GeoDataBase;
 using MapGIS.GeoMap;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GeoObjects.Info;
@@ -47,6 +51,8 @@ namespace MapGIS.GISControl
 
         private Map m_activeMap;
         private readonly List<FocusData> m_lstFocus = new List<FocusData>();
+        /// <summary>控件尚无大小时要显示的范围：控件有了大小再显示</summary>
+        private Rect m_rcPending;
 
         public MapControl()
         {
@@ -57,6 +63,9 @@ namespace MapGIS.GISControl
             Display = new GeoDisplay(this);
             SketchList = new SketchList();
             ShowContextMenu = true;
+            BackColor = Color.White;
+            DoubleBuffered = true;
+            ResizeRedraw = true;
         }
 
         public event BasToolChangedEventHandle BasToolChanged;
@@ -265,10 +274,86 @@ namespace MapGIS.GISControl
             {
                 return;
             }
+            m_rcPending = Width == 0 || Height == 0 ? rect : null;
             double w = Math.Max(rect.XMax - rect.XMin, 1e-9), h = Math.Max(rect.YMax - rect.YMin, 1e-9);
             Transformation.Scale = Math.Max(w / ViewWidth, h / ViewHeight);
             CenterOn((rect.XMin + rect.XMax) / 2, (rect.YMin + rect.YMax) / 2);
         }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (m_rcPending != null && Width > 0 && Height > 0)
+            {
+                JumpTo(m_rcPending);
+            }
+        }
+
+        #region 绘制
+
+        /// <summary>画各矢量图层的图元（区画边线，线画折线，点画小方块），再以红色画选择集</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (m_activeMap == null)
+            {
+                return;
+            }
+            Rect rcView = DispRect;
+            using (Pen pen = new Pen(Color.Black), penSel = new Pen(Color.Red, 2))
+            {
+                foreach (MapLayer layer in m_activeMap.GetAllLayers().Where(l => l is VectorLayer && l.IsValid))
+                {
+                    SFeatureCls cls = layer.GetData() as SFeatureCls;
+                    if (cls == null)
+                    {
+                        continue;
+                    }
+                    QueryDef def = new QueryDef();
+                    def.SetRect(rcView, SpaQueryMode.MBRIntersect);
+                    RecordSet rs = cls.Select(def);
+                    for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                    {
+                        Draw(e.Graphics, pen, rs.Geometry);
+                    }
+                }
+                foreach (SelectSetItem item in m_activeMap.GetSelectSet().Get())
+                {
+                    ClsStore cls = item.Layer == null ? null : item.Layer.GetData() as ClsStore;
+                    item.IDList.ForEach(id => Draw(e.Graphics, penSel, cls == null ? null : cls.GetGeometry(id)));
+                }
+            }
+        }
+
+        private void Draw(Graphics g, Pen pen, IGeometry geom)
+        {
+            NetTopologySuite.Geometries.Geometry gNts = geom is GeoAnno ? null : GeomUtil.ToNts(geom);
+            for (int i = 0; gNts != null && i < gNts.NumGeometries; i++)
+            {
+                NetTopologySuite.Geometries.Geometry part = gNts.GetGeometryN(i);
+                NetTopologySuite.Geometries.Polygon poly = part as NetTopologySuite.Geometries.Polygon;
+                IEnumerable<NetTopologySuite.Geometries.LineString> lines = poly != null ? new[] { poly.ExteriorRing }.Concat(poly.InteriorRings)
+                    : part is NetTopologySuite.Geometries.LineString ? new[] { (NetTopologySuite.Geometries.LineString)part } : new NetTopologySuite.Geometries.LineString[0];
+                foreach (NetTopologySuite.Geometries.LineString line in lines.Where(l => l.NumPoints > 1))
+                {
+                    g.DrawLines(pen, line.Coordinates.Select(ToView).ToArray());
+                }
+                if (part is NetTopologySuite.Geometries.Point)
+                {
+                    PointF pt = ToView(part.Coordinate);
+                    g.DrawRectangle(pen, pt.X - 2, pt.Y - 2, 4, 4);
+                }
+            }
+        }
+
+        private PointF ToView(NetTopologySuite.Geometries.Coordinate c)
+        {
+            double dx = 0, dy = 0;
+            Transformation.LpToDp(c.X, c.Y, ref dx, ref dy);
+            return new PointF((float)dx, (float)dy);
+        }
+
+        #endregion
 
         public void JumpTo(Dot dot)
         {
