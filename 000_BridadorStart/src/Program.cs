@@ -63,9 +63,9 @@ namespace Bridador.Start
         {
             object objResult = job.Run(context);
             Form frm = objResult as Form;
-            if (frm == null && job.Part.EndsWith("工具"))
+            if (frm == null && context.App.ActiveMapControl.ActiveTool != null)
             {
-                // 地图工具装在了地图控件上：如界面功能打开其窗口，打开主窗口，在它的地图上使用工具
+                // 功能把地图工具装在了地图控件上：如界面功能打开其窗口，打开主窗口，在它的地图上使用工具
                 frm = new MainForm(context, Convert.ToString(objResult));
             }
             if (frm != null)
