@@ -51,7 +51,7 @@ namespace MapGIS.GISControl
 
         private Map m_activeMap;
         private readonly List<FocusData> m_lstFocus = new List<FocusData>();
-        /// <summary>控件尚无大小时要显示的范围：控件有了大小再显示</summary>
+        /// <summary>控件尚无大小时要显示的范围：控件有了大小（窗口布局好）再显示</summary>
         private Rect m_rcPending;
 
         public MapControl()
@@ -283,9 +283,12 @@ namespace MapGIS.GISControl
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);
-            if (m_rcPending != null && Width > 0 && Height > 0)
+            // 窗口布局中控件的大小可再变：直到初次绘制都按最后的大小显示该范围
+            Rect rcPending = m_rcPending;
+            if (rcPending != null && Width > 0 && Height > 0)
             {
-                JumpTo(m_rcPending);
+                JumpTo(rcPending);
+                m_rcPending = rcPending;
             }
         }
 
@@ -295,6 +298,7 @@ namespace MapGIS.GISControl
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
+            m_rcPending = null;
             if (m_activeMap == null)
             {
                 return;
