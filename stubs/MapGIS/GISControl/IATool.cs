@@ -238,6 +238,8 @@ namespace MapGIS.GISControl.IATool
             if (map != null)
             {
                 map.SetSelectSet(selSet);
+                // 地图控件随即画出选择集
+                MapControl.Invalidate();
             }
             if (Selected != null)
             {
