@@ -9,6 +9,22 @@ namespace Bridador.Tests.Survey
     public partial class SurveyJobTests
     {
         [Fact]
+        public void RegionByLineToolFromTheStartBuildsTheDrawnRegion()
+        {
+            // 如用户由启动程序装上按线构面工具（不先设图层可编辑），在图斑4中画一个方块，右键结束：方块成为新图斑
+            StartContext c = NewSample();
+            MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
+            ctrl.Size = new System.Drawing.Size(800, 600);
+            JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查地图工具:InputRegByLine").Run(c);
+            foreach (double[] p in new[] { new double[] { 500500, 3300100 }, new double[] { 500600, 3300100 }, new double[] { 500600, 3300200 }, new double[] { 500500, 3300200 } })
+            {
+                AlterActTests.Click(ctrl, p[0], p[1], MouseButtons.Left);
+            }
+            AlterActTests.Click(ctrl, 500550, 3300150, MouseButtons.Right);
+            Assert.InRange(AreasB("地类图斑").Single(kv => kv.Key == "").Value, 9500, 10500);
+        }
+
+        [Fact]
         public void ZoomParamWindowLaysOutItsControlsApart()
         {
             // 缩放工具按F5打开的参数窗口：有标题，各控件在窗口（或其分组框）之内，互不重叠
