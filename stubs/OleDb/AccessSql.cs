@@ -1,5 +1,5 @@
 // Stand-in for Windows' OLE DB providers (Jet 4.0 / ACE 12.0): the Access SQL that the parts send, made
-// readable for SQLite as far as they need it. Parameter markers (? and @name) become SQLite's positional ?,
+// readable for SQLite as far as they need it (a column typed AUTOINCREMENT becomes SQLite's). Parameter markers (? and @name) become SQLite's positional ?,
 // keeping their order; Access's functions that SQLite lacks are bound on each connection.
 using System;
 using System.Data.SQLite;
@@ -34,12 +34,29 @@ namespace System.Data.OleDb
                     }
                     sb.Append('?');
                 }
+                else if (IsWord(strSql, i, "autoincrement") && !sb.ToString().TrimEnd().EndsWith("key", StringComparison.OrdinalIgnoreCase))
+                {
+                    // 列类型AUTOINCREMENT（自动编号）
+                    sb.Append("integer primary key autoincrement");
+                    i += "autoincrement".Length - 1;
+                }
                 else
                 {
                     sb.Append(c);
                 }
             }
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// strSql在nPos处是否为整词strWord（不分大小写）
+        /// </summary>
+        private static bool IsWord(string strSql, int nPos, string strWord)
+        {
+            int nEnd = nPos + strWord.Length;
+            return string.Compare(strSql, nPos, strWord, 0, strWord.Length, StringComparison.OrdinalIgnoreCase) == 0
+                && (nPos == 0 || !char.IsLetterOrDigit(strSql[nPos - 1]) && strSql[nPos - 1] != '_')
+                && (nEnd >= strSql.Length || !char.IsLetterOrDigit(strSql[nEnd]) && strSql[nEnd] != '_');
         }
 
         /// <summary>
