@@ -14,6 +14,7 @@ namespace Bridador.ToolOper
             { "(点)必须与(点)重合", SPTopologyRuleType.enumSPRULE_POINT_MUST_COINCIDENT_WITH_POINT },
             { "(区)不能有岛", SPTopologyRuleType.emPolygonIsland },
             { "(区)不能自重叠", SPTopologyRuleType.RingSelfOverlapping },
+            { "(区)不能相互重叠", SPTopologyRuleType.RingSelfOverlapping },
         };
 
         /// <summary>

@@ -158,6 +158,7 @@ namespace MapGIS.GeoDataBase
                 if (ClsID <= 0)
                 {
                     m_db.m_iOpenCls++;
+                    m_db.m_bHadCls = true;
                 }
                 ClsID = iClsId;
                 Name = reader.GetString(0);

@@ -55,10 +55,12 @@ namespace MapGIS.GeoDataBase
             return db;
         }
 
-        /// <summary>本库对象上打开着的类数；释放时还有打开的类则记下，待其都关闭(或程序退出)时再删</summary>
+        /// <summary>本库对象上打开着的类数；释放时还有打开的类(或还没打开过类)则记下，待其都关闭(或程序退出)时再删</summary>
         internal int m_iOpenCls;
         internal bool m_bFreePending;
         internal bool m_bClosePending;
+        /// <summary>本库对象上是否打开过类：刚新建就释放的临时库（如先释放、再以其句柄建工作类）待其类用完再删</summary>
+        internal bool m_bHadCls;
 
         public static bool FreeTempDB(DataBase db)
         {
@@ -66,7 +68,7 @@ namespace MapGIS.GeoDataBase
             {
                 return false;
             }
-            if (db.m_iOpenCls > 0)
+            if (db.m_iOpenCls > 0 || !db.m_bHadCls && db.m_shared.Temp)
             {
                 if (!db.m_bFreePending)
                 {

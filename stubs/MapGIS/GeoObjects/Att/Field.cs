@@ -213,7 +213,14 @@ namespace MapGIS.GeoObjects.Att
 
         public bool SetItem(string strName, Field fld)
         {
-            return SetItem(FindField(strName), fld);
+            int i = FindField(strName);
+            // 由GetItem取出、就地改了名的字段：仍是原名strName那一个
+            if (i < 0 && fld != null && m_lstFld.Contains(fld))
+            {
+                i = m_lstFld.IndexOf(fld);
+                fld.FromName = fld.FromName ?? strName;
+            }
+            return SetItem(i, fld);
         }
 
         /// <summary>把第iFrom个字段移到第iTo个位置</summary>
