@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -248,9 +248,13 @@ namespace Bridador.Tests.Survey
             Assert.Equal("TBYBH", Member<Control>(frm, "cboJztbybhFld").Text);
             Assert.Empty(Press(frm, "btnGen_Click"));
             Assert.Equal(DialogResult.OK, frm.DialogResult);
-            // 初始化（检查两层的属性与空间范围）通过，结果表的路径按区县代码与名称；其后写表要用 OLE DB（README）
+            // 初始化（检查两层的属性与空间范围）通过，结果表的路径按区县代码与名称
             Assert.True(frm.oper.BIsInit);
             Assert.Equal(Path.Combine(strDir, "(330102)上城区举证图斑信息表.mdb"), frm.oper.SaveFilePath);
+            // 窗口交出的生成操作：举证图斑与地类图斑叠加，压盖到的两个图斑（各5000平方米）连同预编号写入该 .mdb（OLE DB）
+            string strMsg;
+            Assert.True(frm.oper.GenJztbxxb(out strMsg), strMsg);
+            Assert.Equal("330102,上城区,330102001000002,JZ001 | 330102,上城区,330102001000003,JZ001", ReadDb(frm.oper.SaveFilePath, "select 行政区划代码, 县名, 对应三调图斑标识码, 举证图斑预编号 from 举证图斑信息表 order by 序号"));
         }
 
         [Fact]
