@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
@@ -89,7 +89,13 @@ namespace Bridador.Start
                         foreach (string strFld in arrParts[3].Split(','))
                         {
                             string[] arrFld = strFld.Split(':');
-                            flds.AppendField(new Field { FieldName = arrFld[0], FieldType = (FieldType)Enum.Parse(typeof(FieldType), arrFld[1]) });
+                            Field fld = new Field { FieldName = arrFld[0], FieldType = (FieldType)Enum.Parse(typeof(FieldType), arrFld[1]) };
+                            // 名称:类型:别名
+                            if (arrFld.Length > 2)
+                            {
+                                fld.SetExtField(new ExtField { Alias = arrFld[2] });
+                            }
+                            flds.AppendField(fld);
                         }
                         if (arrParts[2] == "Tab")
                         {

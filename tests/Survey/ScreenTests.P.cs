@@ -28,5 +28,63 @@ namespace Bridador.Tests.Survey
                 + "标识码=330102001000003,图斑编号=3,座落单位代码=330102001002,图斑面积=80000 | 标识码=330102100000000002,图斑编号=1,座落单位代码=330102002001,图斑面积=80000 | "
                 + "标识码=330102100000000003,图斑编号=2,座落单位代码=330102002001,图斑面积=80000", Flds("地类图斑", "标识码", "图斑编号", "座落单位代码", "图斑面积"));
         }
+
+        [Fact]
+        public void ParcelsAreExportedToAnArcGisMdb()
+        {
+            // 汇交矢量成果以MDB格式输出地类图斑：写成ArcGIS个人地理数据库（OLE DB），要素类登记为面
+            StartContext c = NewSample();
+            VectorInfo vecInfo = new VectorInfo { OutType = OutPutVecType.MDB, Category = "landuse", XzqCode = "330102", XzqName = "上城区", Year = "2026",
+                strOutputPath = Path.GetDirectoryName(c.Workspace) + "\\汇交\\LANDUSE.mdb", lstLyrName = new List<string> { "地类图斑" } };
+            OutPutVector oper = new OutPutVector(vecInfo);
+            oper.SetMap(c.App.ActiveMapControl.ActiveMap);
+            Assert.Equal(new[] { "：输出汇交矢量成果成功" }, Answer(() => oper.OutPut()));
+            oper.Free();
+            string strMdb = Directory.GetFiles(Path.GetDirectoryName(c.Workspace), "*.mdb", SearchOption.AllDirectories).Single();
+            Assert.Equal("LANDUSE.mdb", Path.GetFileName(strMdb));
+            Assert.Equal("DLTB,4", ReadDb(strMdb, "select TableName, ShapeType from GDB_GeomColumns"));
+            Assert.Equal("330102001000001,0101 | 330102001000002,0103 | 330102001000003,0702 | 330102002000004,0301", ReadDb(strMdb, "select 标识码, 地类编码 from DLTB"));
+            Assert.Equal("POLYGON Z((500400 3300000 0, 500800 3300000 0, 500800 3300400 0, 500400 3300400 0, 500400 3300000 0))", ReadDb(strMdb, "select SHAPE from DLTB where 标识码='330102002000004'"));
+        }
+
+        [Fact]
+        public void FlowTableImportsTheEarlierSurveyFromAnArcGisMdb()
+        {
+            // 二调成果为ArcGIS个人地理数据库（字段为二调的英文名，同样例的二调地类图斑与线状地物）；流量表窗口选“Access”数据，“确定”转入后自动汇总
+            StartContext c = NewSample();
+            SurveyOperJobs.EnsureSurveyTable();
+            string strDir = Path.GetDirectoryName(c.Workspace);
+            string strMdb = Path.Combine(strDir, "二调.mdb");
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection("Data Source=" + strMdb))
+            {
+                conn.Open();
+                new System.Data.SQLite.SQLiteCommand("create table GDB_GeomColumns (TableName text, FieldName text, ShapeType integer);"
+                    + "insert into GDB_GeomColumns values ('DLTB', 'SHAPE', 4), ('XZDW', 'SHAPE', 3);"
+                    + "create table DLTB (OBJECTID integer primary key autoincrement, SHAPE text, DLBM text, QSXZ text, QSDWDM text, ZLDWDM text, TKMJ double, TBDLMJ double);"
+                    + "insert into DLTB (SHAPE, DLBM, QSXZ, QSDWDM, ZLDWDM, TKMJ, TBDLMJ) values "
+                    + "('POLYGON((500000 3300000,500200 3300000,500200 3300200,500000 3300200,500000 3300000))', '011', '30', '330102001001', '330102001001', 2000, 38000),"
+                    + "('POLYGON((500000 3300200,500400 3300200,500400 3300400,500000 3300400,500000 3300200))', '203', '30', '330102001002', '330102001002', 0, 78560),"
+                    + "('POLYGON((500400 3300000,500800 3300000,500800 3300400,500400 3300400,500400 3300000))', '031', '20', '330102002001', '330102002001', 0, 160000);"
+                    + "create table XZDW (OBJECTID integer primary key autoincrement, SHAPE text, DLBM text, XZDWMJ double, KCBL double, QSXZ text, QSDWDM1 text, KCTBDWDM1 text, QSDWDM2 text, KCTBDWDM2 text);"
+                    + "insert into XZDW (SHAPE, DLBM, XZDWMJ, KCBL, QSXZ, QSDWDM1, KCTBDWDM1, QSDWDM2, KCTBDWDM2) values ('LINESTRING(500020 3300300,500380 3300300)', '104', 1440, 1, '30', '330102001002', '330102001002', '', '')", conn).ExecuteNonQuery();
+            }
+            string strXzfl = Path.Combine(strDir, "三调现状分类面积汇总表.xls");
+            File.WriteAllBytes(strXzfl, new byte[0]);
+            FrmBgbTbl2 frm = OpenScreen<FrmBgbTbl2>(c);
+            Assert.Equal(new[] { "选择数据：" }, Answer(Member<DevExpress.XtraBars.BarButtonItem>(frm, "barBtnItem_Mdb").PerformClick, f => { f.Controls.OfType<TextBox>().First().Text = strMdb; return null; }));
+            Member<Control>(frm, "bntXzfl").Text = strXzfl;
+            Assert.Empty(Press(frm, "Btn_OK_Click"));
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            // 转入的二调地类图斑（DLTB_2）按模板的别名升级为中文字段；自动汇总的县级行：土地总面积与田坎（公顷）
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL.Replace("/地类图斑", "/DLTB_2");
+            Assert.Equal("地类编码=011,扣除地类面积=2000,座落单位代码=330102001001 | 地类编码=203,扣除地类面积=0,座落单位代码=330102001002 | 地类编码=031,扣除地类面积=0,座落单位代码=330102002001",
+                SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl), "地类编码", "扣除地类面积", "座落单位代码"));
+            using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook(Member<Control>(frm, "bntEjfl").Text.Replace('\\', '/')))
+            {
+                ClosedXML.Excel.IXLCell cellHead = book.Worksheet(1).CellsUsed().First(x => x.GetString() == "XZQDM");
+                Func<string, string> value = strCol => cellHead.WorksheetRow().RowBelow().Cell(cellHead.WorksheetRow().CellsUsed().First(x => x.GetString() == strCol).Address.ColumnNumber).GetString();
+                Assert.Equal("330102,28,3.8,0.2,0.14", string.Join(",", new[] { "XZQDM", "土地总面积", "D011", "D123", "D104" }.Select(value)));
+            }
+        }
     }
 }
