@@ -104,6 +104,7 @@ namespace System.Data.OleDb
             {
                 strSql = "select * from [" + CommandText + "]";
             }
+            Workbook.AddRanges(m_conn.Inner, strSql);
             SQLiteCommand cmd = new SQLiteCommand(AccessSql.Translate(strSql), m_conn.Inner);
             if (m_trans != null)
             {
