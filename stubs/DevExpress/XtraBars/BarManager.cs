@@ -171,7 +171,8 @@ namespace DevExpress.XtraBars
                 if (l.Link.BeginGroup && items.Count > 0) items.Add(new ToolStripSeparator());
                 ToolStripItem ti = l.Item.CreateStripItem(bInMenu);
                 l.Link.StripItem = ti;
-                ti.Visible = ti.Visible && l.Link.Visible;
+                // an item's Visible reads false under Mono until its strip is shown: the item's own setting is asked
+                ti.Visible = l.Item.Visibility != BarItemVisibility.Never && l.Link.Visible;
                 items.Add(ti);
             }
         }

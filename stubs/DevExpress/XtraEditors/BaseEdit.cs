@@ -24,7 +24,7 @@ namespace DevExpress.XtraEditors
         public BaseEdit()
         {
             m_props = CreateRepositoryItem();
-            m_props.PropertiesChanged += delegate { ApplyProperties(); };
+            m_props.PropertiesChanged += OnPropertiesChanged;
             Inner = CreateInner();
             if (Inner != null)
             {
@@ -82,6 +82,23 @@ namespace DevExpress.XtraEditors
         public virtual void EndInit() { ApplyProperties(); }
         public virtual void SelectAll() { }
         public virtual void Reset() { EditValue = null; }
+
+        /// <summary>An editor in a cell of a tree or grid: shows with its column's settings and raises their events, in place of its own.</summary>
+        internal virtual void UseProperties(RepositoryItem props)
+        {
+            m_props.PropertiesChanged -= OnPropertiesChanged;
+            m_props = props;
+            m_props.PropertiesChanged += OnPropertiesChanged;
+            ApplyProperties();
+        }
+
+        private void OnPropertiesChanged(object sender, EventArgs e) { ApplyProperties(); }
+
+        protected override void Dispose(bool disposing)
+        {
+            m_props.PropertiesChanged -= OnPropertiesChanged;
+            base.Dispose(disposing);
+        }
 
         protected virtual RepositoryItem CreateRepositoryItem() { return new RepositoryItem(); }
         protected virtual Control CreateInner() { return null; }

@@ -89,6 +89,12 @@ namespace DevExpress.XtraEditors
             if (TextBox != null && Properties.TextEditStyle != TextEditStyles.Standard) TextBox.ReadOnly = true;
         }
 
+        internal override void UseProperties(RepositoryItem props)
+        {
+            base.UseProperties(props);
+            BuildButtons();
+        }
+
         /// <summary>Whether a button is shown by the inner control itself (the arrow of a combo box).</summary>
         protected virtual bool IsInnerButton(EditorButton button) { return false; }
 

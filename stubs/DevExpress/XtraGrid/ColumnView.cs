@@ -241,6 +241,14 @@ namespace DevExpress.XtraGrid.Views.Base
             if (GridControl != null && GridControl.MainView == this) GridControl.BuildColumns();
         }
 
+        /// <summary>A column's editor changed: its cells show it in place (a handler may set it while the grid is moving to a row), else the grid is laid out again.</summary>
+        internal void ColumnEditChanged(GridColumn column)
+        {
+            if (m_iLock != 0) return;
+            if (GridControl != null && GridControl.MainView == this && GridControl.ShowColumnEdit(column)) return;
+            LayoutChanged();
+        }
+
         /// <summary>Columns added by the caller are kept when the data source changes.</summary>
         internal void ColumnsChanged() { if (!m_bPopulating) m_bAutoColumns = false; }
 

@@ -49,7 +49,7 @@ namespace DevExpress.XtraGrid.Columns
         public int MinWidth { get; set; } = 20;
         public int MaxWidth { get; set; }
         public int Width { get { return m_iWidth; } set { m_iWidth = value; Changed(); } }
-        public RepositoryItem ColumnEdit { get { return m_edit; } set { m_edit = value; Changed(); } }
+        public RepositoryItem ColumnEdit { get { return m_edit; } set { m_edit = value; if (View != null) View.ColumnEditChanged(this); } }
         public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using DevExpress.Utils;
+using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
@@ -26,6 +27,9 @@ namespace DevExpress.XtraTreeList
         private object m_dataSource;
         private object m_stateImages;
         private object m_selectImages;
+        private BaseEdit m_edit;
+        private TreeListNode m_editNode;
+        private TreeListColumn m_editCol;
 
         public TreeList()
         {
@@ -36,17 +40,19 @@ namespace DevExpress.XtraTreeList
             Controls.Add(m_tv);
             m_tv.AfterSelect += delegate (object s, TreeViewEventArgs e) { if (!m_bSyncing) ChangeFocus(e.Node == null ? null : e.Node.Tag as TreeListNode); };
             m_tv.AfterCheck += OnAfterCheck;
-            m_tv.AfterExpand += delegate (object s, TreeViewEventArgs e) { if (AfterExpand != null) AfterExpand(this, new NodeEventArgs(e.Node.Tag as TreeListNode)); };
+            m_tv.AfterExpand += delegate (object s, TreeViewEventArgs e) { CloseEditor(); if (AfterExpand != null) AfterExpand(this, new NodeEventArgs(e.Node.Tag as TreeListNode)); };
+            m_tv.AfterCollapse += delegate { CloseEditor(); };
             m_tv.DrawNode += OnDrawNode;
             m_tv.MouseDown += delegate (object s, MouseEventArgs e)
             {
+                CloseEditor();
                 TreeNode tn = m_tv.GetNodeAt(e.Location);
                 if (tn != null && e.Button == MouseButtons.Right) FocusedNode = tn.Tag as TreeListNode;
                 OnMouseDown(e);
             };
             m_tv.MouseUp += delegate (object s, MouseEventArgs e) { OnMouseUp(e); };
             m_tv.MouseMove += delegate (object s, MouseEventArgs e) { OnMouseMove(e); };
-            m_tv.MouseClick += delegate (object s, MouseEventArgs e) { OnMouseClick(e); };
+            m_tv.MouseClick += delegate (object s, MouseEventArgs e) { OnMouseClick(e); if (e.Button == MouseButtons.Left) ShowCellEditor(e.Location); };
             m_tv.MouseDoubleClick += delegate (object s, MouseEventArgs e) { OnMouseDoubleClick(e); };
             m_tv.Click += delegate (object s, EventArgs e) { OnClick(e); };
             m_tv.DoubleClick += delegate (object s, EventArgs e) { OnDoubleClick(e); };
@@ -126,7 +132,17 @@ namespace DevExpress.XtraTreeList
         public void BeginUpdate() { m_tv.BeginUpdate(); }
         public void EndUpdate() { m_tv.EndUpdate(); ApplyOptions(); }
         public void BestFitColumns() { }
-        public void CloseEditor() { }
+
+        /// <summary>Closes the cell's editor (its value is already in the node).</summary>
+        public void CloseEditor()
+        {
+            BaseEdit ed = m_edit;
+            if (ed == null) return;
+            m_edit = null;
+            m_editNode = null;
+            Controls.Remove(ed);
+            ed.Dispose();
+        }
         public void ExpandAll() { foreach (TreeListNode n in Nodes) n.ExpandAll(); }
         public void CollapseAll() { foreach (TreeListNode n in Nodes) n.CollapseAll(); }
         public void RefreshDataSource() { LoadDataSource(); }
@@ -162,6 +178,7 @@ namespace DevExpress.XtraTreeList
 
         public void ClearNodes()
         {
+            CloseEditor();
             Nodes.Clear();
             m_iNextId = 0;
         }
@@ -222,6 +239,7 @@ namespace DevExpress.XtraTreeList
             if (tn.Text != sb.ToString()) tn.Text = sb.ToString();
             if (GetStateImage != null) GetStateImage(this, new GetStateImageEventArgs(node));
             ShowCheck(node);
+            if (m_edit != null && node == m_editNode) m_edit.EditValue = node.GetValue(m_editCol);
         }
 
         internal void ShowCheck(TreeListNode node)
@@ -236,6 +254,7 @@ namespace DevExpress.XtraTreeList
 
         internal void NodeRemoved(TreeListNode node)
         {
+            if (m_editNode != null && (m_editNode == node || m_editNode.HasAsParent(node))) CloseEditor();
             Selection.Remove(node);
             if (m_focused != null && (m_focused == node || m_focused.HasAsParent(node)))
             {
@@ -262,6 +281,7 @@ namespace DevExpress.XtraTreeList
         private void ChangeFocus(TreeListNode node)
         {
             if (node == m_focused) return;
+            CloseEditor();
             TreeListNode old = m_focused;
             m_focused = node;
             if (!OptionsSelection.MultiSelect || !ModifierKeys.HasFlag(Keys.Control)) Selection.Set(node);
@@ -269,6 +289,42 @@ namespace DevExpress.XtraTreeList
             if (FocusedNodeChanged != null) FocusedNodeChanged(this, new FocusedNodeChangedEventArgs(old, node));
             if (AfterFocusNode != null) AfterFocusNode(this, new NodeEventArgs(node));
             if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A click on a cell whose column has an editor (ColumnEdit) opens that editor over the cell; its changes go to the node.
+        /// The node's texts stand side by side, so the cell is the last visible column whose text begins left of the click.
+        /// </summary>
+        private void ShowCellEditor(Point pt)
+        {
+            TreeNode tn = m_tv.GetNodeAt(pt);
+            if (tn == null || pt.X < tn.Bounds.X) return;
+            TreeListNode node = tn.Tag as TreeListNode;
+            SetFocusedNode(node);
+            int iLeft = tn.Bounds.X, x = iLeft;
+            TreeListColumn col = null;
+            foreach (TreeListColumn c in VisibleColumns())
+            {
+                if (col != null && x > pt.X) break;
+                col = c;
+                iLeft = x;
+                x += TextRenderer.MeasureText(node.GetDisplayText(c) + "  ", m_tv.Font).Width;
+            }
+            RepositoryItem ri = col == null ? null : col.ColumnEdit;
+            if (ri == null || !OptionsBehavior.Editable || !col.OptionsColumn.AllowEdit || col.OptionsColumn.ReadOnly) return;
+            BaseEdit ed = ri is RepositoryItemComboBox ? new ComboBoxEdit() : ri is RepositoryItemButtonEdit ? new ButtonEdit() : ri is RepositoryItemTextEdit ? (BaseEdit)new TextEdit() : null;
+            if (ed == null) return;
+            ed.UseProperties(ri);
+            ed.EditValue = node.GetValue(col);
+            Point ptCell = PointToClient(m_tv.PointToScreen(new Point(iLeft, tn.Bounds.Y)));
+            ed.Bounds = new Rectangle(ptCell.X, ptCell.Y, Math.Max(ClientSize.Width - ptCell.X, 60), Math.Max(tn.Bounds.Height, ed.Height));
+            ed.EditValueChanged += delegate { if (m_edit == ed && !Equals(node.GetValue(col), ed.EditValue)) node.SetValue(col, ed.EditValue); };
+            m_edit = ed;
+            m_editNode = node;
+            m_editCol = col;
+            Controls.Add(ed);
+            ed.BringToFront();
+            ed.Focus();
         }
 
         /// <summary>The user checked a node: its state and AfterCheckNode.</summary>
