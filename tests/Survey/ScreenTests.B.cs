@@ -515,9 +515,14 @@ namespace Bridador.Tests.Survey
             System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
             DevExpress.XtraGrid.Views.Grid.GridView view = Member<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
             int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
-            view.FocusedRowHandle = n;
+            // 行由鼠标点选（换行时控件为“属性值”列换编辑器）
+            DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").Controls.OfType<DataGridView>().Single();
+            dgv.FirstDisplayedScrollingRowIndex = n;
+            Click(dgv, dgv.GetCellDisplayRectangle(1, n, false).Location + new System.Drawing.Size(5, 5));
+            Assert.Equal(n, view.FocusedRowHandle);
             view.SetRowCellValue(n, "属性值", "控件中改");
-            view.FocusedRowHandle = 0;
+            dgv.FirstDisplayedScrollingRowIndex = 0;
+            Click(dgv, dgv.GetCellDisplayRectangle(1, 0, false).Location + new System.Drawing.Size(5, 5));
             Assert.True((bool)ctrl.GetType().GetMethod("ModifyAtt").Invoke(ctrl, null));
             Assert.Equal("控件中改", Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
         }
@@ -560,7 +565,19 @@ namespace Bridador.Tests.Survey
             MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
             Member<Control>(frm, "buttonEdit1").Text = sfcls.URL;
             string strUrl = sfcls.URL.Substring(0, sfcls.URL.LastIndexOf('/') + 1) + "重点核查图斑";
-            Member<Control>(frm, "buttonEdit2").Text = strUrl;
+            // 存放路径由其按钮的保存对话框选：点选列表中的地类图斑，再把框中的名称改为新类名
+            DevExpress.XtraEditors.ButtonEdit btnEdit = Member<DevExpress.XtraEditors.ButtonEdit>(frm, "buttonEdit2");
+            Answered(() => Click(AlterActTests.AllControls(btnEdit).OfType<Button>().Single(), new System.Drawing.Point(5, 5)), f =>
+            {
+                ListBox list = f.Controls.OfType<ListBox>().Single();
+                int i = list.Items.Cast<string>().ToList().FindIndex(x => x.EndsWith("/地类图斑"));
+                Click(list, list.GetItemRectangle(i).Location + new System.Drawing.Size(5, 5));
+                TextBox txt = f.Controls.OfType<TextBox>().Single();
+                txt.SelectAll();
+                Type(txt, "重点核查图斑");
+                return false;
+            });
+            Assert.Equal(strUrl, btnEdit.Text, true);
             Assert.Contains("生成完成", Answered(() => Member<Button>(frm, "btnCreate").PerformClick()));
             MapGIS.GeoDataBase.SFeatureCls sfclsResult = new MapGIS.GeoDataBase.SFeatureCls();
             Assert.True(sfclsResult.Open(strUrl));

@@ -104,7 +104,10 @@ namespace MapGIS.UI.Controls
                 ListBox list = new ListBox { Dock = DockStyle.Fill, SelectionMode = Multiselect ? SelectionMode.MultiExtended : SelectionMode.One };
                 list.Items.AddRange(ListUrls().ToArray());
                 TextBox txt = new TextBox { Dock = DockStyle.Top, Text = FileName };
-                list.SelectedIndexChanged += (s, e) => txt.Text = list.SelectedItem as string ?? txt.Text;
+                // 选中一项时框中显示其URL；此后在框中键入的名称为所选（只键入类名时放在所选项的库中）
+                bool bTyped = false;
+                list.SelectedIndexChanged += (s, e) => { txt.Text = list.SelectedItem as string ?? txt.Text; bTyped = false; };
+                txt.TextChanged += (s, e) => bTyped = true;
                 Button btnOK = new Button { Text = "确定", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
                 form.Controls.Add(list);
                 form.Controls.Add(txt);
@@ -117,6 +120,12 @@ namespace MapGIS.UI.Controls
                     foreach (object item in list.SelectedItems)
                     {
                         lstSel.Add((string)item);
+                    }
+                    if (bTyped && txt.Text.Length > 0)
+                    {
+                        string strIn = (lstSel.Count > 0 ? lstSel[0] : FileName) ?? "";
+                        bool bName = !txt.Text.Contains("://") && strIn.Contains("://");
+                        lstSel = new List<string> { bName ? strIn.Substring(0, strIn.LastIndexOf('/') + 1) + txt.Text : txt.Text };
                     }
                     if (lstSel.Count == 0 && txt.Text.Length > 0)
                     {

@@ -1,0 +1,49 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Bridador.Tests.Survey
+{
+    public partial class SurveyJobTests
+    {
+        private const int WM_MOUSEMOVE = 0x200, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, WM_CHAR = 0x102;
+
+        /// <summary>
+        /// 如用户在控件ctrl的点pt处点鼠标左键（移到、按下、松开）：由控件自己的消息处理（WndProc）处理
+        /// </summary>
+        public static void Click(Control ctrl, Point pt)
+        {
+            IntPtr lParam = (IntPtr)((pt.Y << 16) | (pt.X & 0xFFFF));
+            Send(ctrl, WM_MOUSEMOVE, IntPtr.Zero, lParam);
+            Send(ctrl, WM_LBUTTONDOWN, (IntPtr)1, lParam);
+            Send(ctrl, WM_LBUTTONUP, IntPtr.Zero, lParam);
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// 如用户在控件ctrl中键入strText：逐字交给控件自己的消息处理
+        /// </summary>
+        public static void Type(Control ctrl, string strText)
+        {
+            foreach (char ch in strText)
+            {
+                Send(ctrl, WM_CHAR, (IntPtr)ch, IntPtr.Zero);
+            }
+            Application.DoEvents();
+        }
+
+        private static void Send(Control ctrl, int iMsg, IntPtr wParam, IntPtr lParam)
+        {
+            object[] args = { Message.Create(ctrl.Handle, iMsg, wParam, lParam) };
+            try
+            {
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, args);
+            }
+            catch (TargetInvocationException ex)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+            }
+        }
+    }
+}
