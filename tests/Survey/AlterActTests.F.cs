@@ -73,7 +73,7 @@ namespace Bridador.Tests.Survey
             DevExpress.XtraGrid.Views.Grid.GridView view = ctrl.entityProGridView;
             DataTable dt = (DataTable)ctrl.entityProGridCtrl.DataSource;
             int n = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == strFld);
-            view.FocusedRowHandle = n;
+            SurveyJobTests.ClickRow(ctrl.entityProGridCtrl, n);
             view.SetRowCellValue(n, "属性值", strVal);
         }
 

@@ -516,13 +516,10 @@ namespace Bridador.Tests.Survey
             DevExpress.XtraGrid.Views.Grid.GridView view = Member<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
             int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
             // 行由鼠标点选（换行时控件为“属性值”列换编辑器）
-            DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").Controls.OfType<DataGridView>().Single();
-            dgv.FirstDisplayedScrollingRowIndex = n;
-            Click(dgv, dgv.GetCellDisplayRectangle(1, n, false).Location + new System.Drawing.Size(5, 5));
+            ClickRow(Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl"), n);
             Assert.Equal(n, view.FocusedRowHandle);
             view.SetRowCellValue(n, "属性值", "控件中改");
-            dgv.FirstDisplayedScrollingRowIndex = 0;
-            Click(dgv, dgv.GetCellDisplayRectangle(1, 0, false).Location + new System.Drawing.Size(5, 5));
+            ClickRow(Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl"), 0);
             Assert.True((bool)ctrl.GetType().GetMethod("ModifyAtt").Invoke(ctrl, null));
             Assert.Equal("控件中改", Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -19,6 +20,16 @@ namespace Bridador.Tests.Survey
             Send(ctrl, WM_LBUTTONDOWN, (IntPtr)1, lParam);
             Send(ctrl, WM_LBUTTONUP, IntPtr.Zero, lParam);
             Application.DoEvents();
+        }
+
+        /// <summary>
+        /// 如用户在表格grid中点第iRow行（先滚动到该行）
+        /// </summary>
+        public static void ClickRow(DevExpress.XtraGrid.GridControl grid, int iRow)
+        {
+            DataGridView dgv = grid.Controls.OfType<DataGridView>().Single();
+            dgv.FirstDisplayedScrollingRowIndex = iRow;
+            Click(dgv, dgv.GetCellDisplayRectangle(0, iRow, false).Location + new Size(5, 5));
         }
 
         /// <summary>
