@@ -157,14 +157,14 @@ namespace DevExpress.XtraGrid
             }
         }
 
-        /// <summary>Shows a column's new editor in its cells without rebuilding the columns; false when the column isn't shown or needs another kind of cell.</summary>
+        /// <summary>Shows a column's new editor in its text cells without rebuilding the columns; false when the column isn't shown or has or needs check boxes.</summary>
         internal bool ShowColumnEdit(GridColumn c)
         {
             foreach (DataGridViewColumn dc in m_dgv.Columns)
             {
                 if (dc.Tag != c) continue;
-                if ((c.ColumnEdit is RepositoryItemCheckEdit) != (dc is DataGridViewCheckBoxColumn)) return false;
-                // the column's and view's own flags are asked when an edit begins (CellBeginEdit)
+                if (c.ColumnEdit is RepositoryItemCheckEdit || dc is DataGridViewCheckBoxColumn) return false;
+                // the column's and view's own flags are asked when a text edit begins (CellBeginEdit)
                 dc.ReadOnly = c.ColumnEdit != null && c.ColumnEdit.ReadOnly;
                 m_dgv.InvalidateColumn(dc.Index);
                 return true;
