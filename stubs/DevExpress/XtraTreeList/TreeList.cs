@@ -301,14 +301,18 @@ namespace DevExpress.XtraTreeList
             if (tn == null || pt.X < tn.Bounds.X) return;
             TreeListNode node = tn.Tag as TreeListNode;
             SetFocusedNode(node);
-            int iLeft = tn.Bounds.X, x = iLeft;
+            int iLeft = tn.Bounds.X;
+            string strBefore = "";
             TreeListColumn col = null;
             foreach (TreeListColumn c in VisibleColumns())
             {
+                // the width of the texts before the column (trailing blanks measured through a closing dot)
+                int x = tn.Bounds.X + TextRenderer.MeasureText(strBefore + ".", m_tv.Font, Size.Empty, TextFormatFlags.NoPadding).Width
+                    - TextRenderer.MeasureText(".", m_tv.Font, Size.Empty, TextFormatFlags.NoPadding).Width;
                 if (col != null && x > pt.X) break;
                 col = c;
                 iLeft = x;
-                x += TextRenderer.MeasureText(node.GetDisplayText(c) + "  ", m_tv.Font).Width;
+                strBefore += node.GetDisplayText(c) + "  ";
             }
             RepositoryItem ri = col == null ? null : col.ColumnEdit;
             if (ri == null || !OptionsBehavior.Editable || !col.OptionsColumn.AllowEdit || col.OptionsColumn.ReadOnly) return;
