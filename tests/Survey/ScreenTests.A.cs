@@ -108,10 +108,7 @@ namespace Bridador.Tests.Survey
                 pt.Offset(-k.Left, -k.Top);
             }
             Assert.True(ctrl.Visible && ctrl.Enabled, ctrl.Text + "不可点击");
-            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
-            IntPtr lParam = (IntPtr)((pt.Y << 16) | pt.X);
-            wndProc.Invoke(ctrl, new object[] { Message.Create(ctrl.Handle, 0x0201, (IntPtr)1, lParam) });
-            wndProc.Invoke(ctrl, new object[] { Message.Create(ctrl.Handle, 0x0202, IntPtr.Zero, lParam) });
+            Click(ctrl, pt);
         }
 
         /// <summary>
