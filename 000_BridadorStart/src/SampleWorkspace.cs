@@ -38,7 +38,7 @@ namespace Bridador.Start
 
         /// <summary>
         /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”（几何类型 Tab 为对象类，WKT 留空；Ann 为注记类）；
-        /// “参照系|名称|中央经线|带号”给其后的类设参照系；“表|表名|字段名:Str,...”其后每行“字段值|...”写入旁边业务库 data.db 的表
+        /// “参照系|名称|中央经线|带号”给其后的类设参照系；“表|表名|字段名:Str,...”其后每行“字段值|...”写入旁边业务库 data.db 的表（行末缺的字段为空）
         /// </summary>
         public static void Build(string strText, string strFile)
         {
@@ -75,7 +75,7 @@ namespace Bridador.Start
                     }
                     if (strTbl != null && arrParts[0] != "类")
                     {
-                        new InsertSqlite(conn).Insert(strTbl, lstTblFlds, new[] { arrParts.Cast<object>().ToArray() });
+                        new InsertSqlite(conn).Insert(strTbl, lstTblFlds, new[] { arrParts.Concat(new string[Math.Max(0, lstTblFlds.Count - arrParts.Length)]).Cast<object>().ToArray() });
                         continue;
                     }
                     if (arrParts[0] == "类")
