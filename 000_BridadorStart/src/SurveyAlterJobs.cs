@@ -35,6 +35,15 @@ namespace Bridador.Start
                     lstJobs.Add(new StartJob("变更", strAct, c => RunAct(c, strAct)));
                 }
             }
+            root = AO_Info_Active.LoadRoot(BaseOperate.GetMainConfigPath() + "\\Alter\\AlterOperOffLine.xml");
+            if (root != null)
+            {
+                foreach (XmlElement act in root.SelectNodes("Act"))
+                {
+                    string strAct = act.GetAttribute("Name");
+                    lstJobs.Add(new StartJob("离线变更", strAct, c => RunOffLineAct(c, strAct)));
+                }
+            }
             AddForm(lstJobs, "FormCheckAlter", c => new FormCheckAlter());
             AddForm(lstJobs, "FormDLTBAttOperation", c => new FormDLTBAttOperation());
             AddForm(lstJobs, "FormRecordAlterHis", c => new FormRecordAlterHis(GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID).Select(a => a.lActID).ToList()));
@@ -136,6 +145,43 @@ namespace Bridador.Start
             }
             MapControl ctrl = c.App.ActiveMapControl;
             return string.Format("{0}：已启动交互工具{1}（{2}），在地图上完成交互后执行变更", strAct, iaType, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name);
+        }
+
+        /// <summary>
+        /// 经离线变更驱动按名称开始导出（交互工具装到地图上，绘完范围后导出）。宿主中用户此前已调阅了成果（这里为样例库的
+        /// 地类图斑，行政区划上城区），导出的图层所在的、与变更项目同名的地理数据库已有（这里没有时新建）
+        /// </summary>
+        public static object RunOffLineAct(StartContext c, string strAct)
+        {
+            string strErr = Start(c);
+            if (strErr != null)
+            {
+                return strErr;
+            }
+            if (Bridador.BaseDC.BridadorDocOperator.CurSelectPrjInfo.LyrInfos().Count == 0)
+            {
+                DataTable dtPrj = new DataTable();
+                dtPrj.Columns.Add("行政区划代码");
+                dtPrj.Columns.Add("行政区划代码标注");
+                dtPrj.Rows.Add("330102", "上城区");
+                DataTable dtLyr = dtPrj.Clone();
+                dtLyr.Columns.Add("图层简称");
+                dtLyr.Columns.Add("URL");
+                dtLyr.Rows.Add("330102", "上城区", "DLTB", "gdbp://MapGisLocal/样例/sfcls/地类图斑");
+                Bridador.BaseDC.BridadorDocOperator.SetCurSelectPrj(new Bridador.BaseDC.PrjInfo(dtPrj.Rows[0], 1, dtLyr));
+            }
+            Server svr = new Server();
+            if (svr.OpenGDB(SamplePrjName) == null)
+            {
+                svr.CreateGDB(SamplePrjName);
+            }
+            int iRtn = GApp.g_offdriverobj.goOut(strAct);
+            if (iRtn <= 0)
+            {
+                return string.Format("{0}：{1}", strAct, AO_Driver.GetErrMsg(iRtn, enumErrType.ERR_MSG));
+            }
+            MapControl ctrl = c.App.ActiveMapControl;
+            return string.Format("{0}：已启动交互工具{1}（{2}），在地图上绘出范围后导出", strAct, GApp.g_offdriverobj.m_AoInfo.aoAiTool.IAType, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name);
         }
 
         #endregion

@@ -72,7 +72,7 @@ namespace Bridador.BaseAlter
 
         /// <summary>
         /// 导出一次（引擎环境已初始化）：查历史范围、取临时数据、执行步骤、导出到项目文件、记历史范围
-        /// 导出文件为配置根节点OutPath文件夹（相对配置文件）下的"项目名.mdb"，格式为OutType
+        /// 导出到配置根节点OutPath文件夹（相对配置文件）下以项目名命名的文件夹（引擎在其中写data.mdb与OutType格式的文件）
         /// </summary>
         public int RunOperOut()
         {
@@ -100,8 +100,8 @@ namespace Bridador.BaseAlter
             XmlElement root = AO_Info_Active.LoadRoot(m_xmlOffLinePath);
             string strDir = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(m_xmlOffLinePath)), root == null ? "" : root.GetAttribute("OutPath"));
             enumImportPrjType outType = root == null ? enumImportPrjType.EN_IMPTPRJ_NULL : (enumImportPrjType)AlterCommFun.GetEnumFromString(root.GetAttribute("OutType"), typeof(enumImportPrjType));
-            Directory.CreateDirectory(strDir);
-            string strPrjPath = Path.Combine(strDir, m_alterManangeObj.m_openPrjObj.strName + ".mdb");
+            string strPrjPath = Path.Combine(strDir, m_alterManangeObj.m_openPrjObj.strName);
+            Directory.CreateDirectory(strPrjPath);
             if (!m_EngineObj.LeadingOut(strPrjPath, outType))
             {
                 return (int)enumAlter_Err.Err_Commit;
