@@ -37,7 +37,7 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”（几何类型 Tab 为对象类，WKT 留空；Ann 为注记类）；
+        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型[:小数位],...”，其后每行“WKT|字段值|...”（几何类型 Tab 为对象类，WKT 留空；Ann 为注记类）；
         /// “参照系|名称|中央经线|带号”给其后的类设参照系；“表|表名|字段名:Str,...”其后每行“字段值|...”写入旁边业务库 data.db 的表
         /// </summary>
         public static void Build(string strText, string strFile)
@@ -89,7 +89,7 @@ namespace Bridador.Start
                         foreach (string strFld in arrParts[3].Split(','))
                         {
                             string[] arrFld = strFld.Split(':');
-                            flds.AppendField(new Field { FieldName = arrFld[0], FieldType = (FieldType)Enum.Parse(typeof(FieldType), arrFld[1]) });
+                            flds.AppendField(new Field { FieldName = arrFld[0], FieldType = (FieldType)Enum.Parse(typeof(FieldType), arrFld[1]), PointLength = arrFld.Length > 2 ? int.Parse(arrFld[2]) : 0 });
                         }
                         if (arrParts[2] == "Tab")
                         {

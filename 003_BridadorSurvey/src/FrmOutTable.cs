@@ -360,9 +360,9 @@ namespace Bridador.Survey
                     {
                         if (rcTemp.get_FldVal("扣除地类编码") == rcTemp.get_FldVal("扣除地类编码0"))
                         {
-                            // When the two coefficients are equal, neither inner branch runs, so
-                            // no rows are appended for this region.
-                            if (dQKXS > dHKZBLXS)
+                            // Equal coefficients take the first branch: the net flow, and no
+                            // deduction left over (its row has area 0).
+                            if (dQKXS >= dHKZBLXS)
                             {
                                 d2 = dChangeArea;
                                 Insert(ref record, strDLBM, strDLBM0, strDLMJ, strDLMJ0, d2);

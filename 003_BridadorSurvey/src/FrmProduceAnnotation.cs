@@ -89,8 +89,9 @@ namespace Bridador.Survey
             {
                 return;
             }
-            // FromFile keeps the image file open while the image is in use.
-            System.Drawing.Image image = System.Drawing.Image.FromFile(strImageFile);
+            // The stream stays open while the image is in use (Image.FromFile under Mono hands the
+            // backslash path to libgdiplus unmapped).
+            System.Drawing.Image image = System.Drawing.Image.FromStream(System.IO.File.OpenRead(strImageFile));
             if (image == null)
             {
                 return;

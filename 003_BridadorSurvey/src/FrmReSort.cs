@@ -71,7 +71,8 @@ namespace Bridador.Survey
         {
             if (!File.Exists(strImageFile)) return;
 
-            System.Drawing.Image imgIco = Image.FromFile(strImageFile);
+            // Read through a stream: under Mono Image.FromFile hands the backslash path to libgdiplus unmapped.
+            System.Drawing.Image imgIco = Image.FromStream(File.OpenRead(strImageFile));
             if (imgIco == null) return;
 
             ToolStripButton btnItem = new System.Windows.Forms.ToolStripButton();

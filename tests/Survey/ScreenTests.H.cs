@@ -192,10 +192,9 @@ namespace Bridador.Tests.Survey
                 StartContext c;
                 FrmReSort frm = null;
                 Answer(() => frm = OpenScreen<FrmReSort>(out c));
-                // 在基本农田保护片块的面板中填步长50，按工具栏上的“地类图斑”（样例的配置中没有图标，这里如该按钮交给窗口）
+                // 在基本农田保护片块的面板中填步长50，按工具栏上的“地类图斑”（其按钮随配置所读的图标而有）
                 Member<Control>(Member<BaseSortNumberControl>(frm, "_sortControl"), "textEdit_y").Text = "50";
-                List<string> lstShown = Answer(() => frm.GetType().GetMethod("toolStripBtn_Click", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(frm, new object[] { new ToolStripButton("地类图斑"), EventArgs.Empty }));
+                List<string> lstShown = Answer(() => Member<ToolStrip>(frm, "toolStrip_left").Items.OfType<ToolStripButton>().Single(b => b.Text == "地类图斑").PerformClick());
                 // 离开的面板不提示地写入其设置，换上地类图斑的面板
                 Assert.Empty(lstShown);
                 Assert.IsType<DltbSortControl>(Member<BaseSortNumberControl>(frm, "_sortControl"));

@@ -22,10 +22,9 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void ZDRelevanceQLRAddsAHolderOfTheFocusedParcel()
         {
-            NewSample();
-            // 如宗地属性查看：交给宗地及选中的宗地1，其权利人（宗地标识码相同）显示在第二页
-            FrmZDRelevanceQLR frm = null;
-            Answer(() => { frm = new FrmZDRelevanceQLR(BaseGlobalOper.bridadorMapCurGetSfcls("宗地"), new List<long> { 1 }, true); frm.Show(); });
+            StartContext c;
+            // 如启动程序所开（如宗地属性查看）：交给宗地及选中的宗地1、编辑状态，其权利人（宗地标识码相同）显示在第二页
+            FrmZDRelevanceQLR frm = OpenScreen<FrmZDRelevanceQLR>(out c);
             EntityProUserCtrl ctrl = Member<EntityProUserCtrl>(frm, "entityProUserCtrlQLR");
             Assert.Equal(1, ctrl.entityTree.Nodes[0].Nodes.Count);
             Press(frm, "simpleButtonAdd_Click");
@@ -102,13 +101,13 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void OutTableSumsTheFlowsBetweenTwoParcelLayers()
         {
-            // 变更后的地类图斑：图斑2由旱地（扣除地类系数0.08）变为农村宅基地
+            // 变更后的地类图斑：图斑1由水田变为农村宅基地；图斑2旱地（扣除地类系数0.08）前后相同
             List<string> lstCopy = new List<string>();
             string strDir = EditedSample((s, l) =>
             {
                 if (s.StartsWith("类|地类图斑|"))
                 {
-                    lstCopy.Add(l == s ? l.Replace("类|地类图斑|", "类|变更后地类图斑|") : l.Replace("|0103|旱地|", "|0702|农村宅基地|").Replace("|40000|0.08|", "|40000|0|"));
+                    lstCopy.Add(l == s ? l.Replace("类|地类图斑|", "类|变更后地类图斑|") : l.Replace("|0101|水田|", "|0702|农村宅基地|"));
                 }
                 return s.StartsWith("类|线状地物|") && l == s ? string.Join("\n", lstCopy) + "\n" + l : l;
             });
@@ -122,8 +121,8 @@ namespace Bridador.Tests.Survey
             Assert.IsType<System.ComponentModel.Win32Exception>(Record.Exception(() => Press(frm, "btnOK_Click")));
             using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook(Path.Combine(Path.GetDirectoryName(c.Workspace), "History", "统计出表", "土地利用现状变更表.xlsx")))
             {
-                // 旱地的扣除部分（扣除地类编码空）也流向农村宅基地
-                Assert.Equal("AreaUnit,公顷, | 变更前地类编码,变更后地类编码,变更面积 | ,0702,0.32 | 0101,0101,4 | 0103,0702,3.68 | 0301,0301,16 | 0702,0702,8",
+                // 前后相同的旱地列出其净面积（扣除部分不变，不是流量）
+                Assert.Equal("AreaUnit,公顷, | 变更前地类编码,变更后地类编码,变更面积 | ,0103,0 | 0101,0702,4 | 0103,0103,3.68 | 0301,0301,16 | 0702,0702,8",
                     string.Join(" | ", book.Worksheet(1).RowsUsed().Skip(2).Select(r => string.Join(",", r.Cells(1, 3).Select(v => v.GetString())))));
             }
         }
