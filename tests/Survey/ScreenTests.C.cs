@@ -130,7 +130,11 @@ namespace Bridador.Tests.Survey
             FrmDltbKzArea frm = OpenScreen<FrmDltbKzArea>(out c);
             Assert.Equal("320000", Member<Control>(frm, "lblTbmj").Text);
             Assert.Equal(new[] { "提示：您输入的国家下发控制面积可能存在错误！" }, Press(frm, "btnOK_Click"));
-            Member<Control>(frm, "txtGjKzmj").Text = "320050";
+            // 如用户逐字键入（每个字替换选中的文字，经过编辑框的掩码）
+            foreach (char ch in "320050")
+            {
+                Member<DevExpress.XtraEditors.TextEdit>(frm, "txtGjKzmj").SelectedText = ch.ToString();
+            }
             Assert.Equal(new[] { "：调平完成！" }, Press(frm, "btnOK_Click"));
             Assert.Equal("320050", Member<Control>(frm, "lblTbmj").Text);
             // 差额按0.01步长均分到各村，村内再分到图斑

@@ -1,6 +1,7 @@
 // Stand-in for DevExpress: input mask settings of a text editor.
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace DevExpress.XtraEditors.Mask
@@ -29,13 +30,20 @@ namespace DevExpress.XtraEditors.Mask
             {
                 case MaskType.RegEx:
                 case MaskType.Regular:
-                    return Regex.IsMatch(strText, "^(?:" + EditMask + ")$");
+                    // Typed text stands while it can still grow into a match (as the mask's own editor lets
+                    // the user type "3" towards "3.5"): tried with up to two more characters of the mask or digits.
+                    return CanGrow(strText, new Regex("^(?:" + EditMask + ")$"), (EditMask + "05a").Distinct().ToArray(), 2);
                 case MaskType.Numeric:
                     double d;
                     return strText == "-" || double.TryParse(strText, NumberStyles.Any, CultureInfo.CurrentCulture, out d);
                 default:
                     return true;
             }
+        }
+
+        private static bool CanGrow(string strText, Regex regex, char[] arrChars, int nMore)
+        {
+            return regex.IsMatch(strText) || nMore > 0 && arrChars.Any(ch => CanGrow(strText + ch, regex, arrChars, nMore - 1));
         }
     }
 }
