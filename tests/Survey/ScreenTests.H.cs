@@ -150,9 +150,8 @@ namespace Bridador.Tests.Survey
         public void SheetRegionWindowHandsOnTheTickedCountyOfTheLandLayer()
         {
             FillRegionIndex();
-            // 县级行政区带描述说明（01 陆地）
-            string strDir = EditedSample((s, l) => !s.StartsWith("类|县级行政区|") ? l : l == s ? l + ",描述说明:Str" : l + "|01");
-            StartContext c = NewSample(strDir);
+            // 样例的县级行政区带描述说明（01 陆地）
+            StartContext c = NewSample();
             FormJHTBMapOut_HD_gauss frm = (FormJHTBMapOut_HD_gauss)OpenB("调查界面:FormJHTBMapOut_HD_gauss", c);
             // 区划树只列出图层中的县：勾选上城区，不用高斯投影，按“确定”
             DevExpress.XtraTreeList.TreeList tree = frm.regionTree.Tree;
