@@ -37,7 +37,7 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型,...”，其后每行“WKT|字段值|...”（几何类型 Tab 为对象类，WKT 留空；Ann 为注记类）；
+        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型[:小数位或别名],...”，其后每行“WKT|字段值|...”（几何类型 Tab 为对象类，WKT 留空；Ann 为注记类）；
         /// “参照系|名称|中央经线|带号”给其后的类设参照系；“表|表名|字段名:Str,...”其后每行“字段值|...”写入旁边业务库 data.db 的表（行末缺的字段为空）
         /// </summary>
         public static void Build(string strText, string strFile)
@@ -90,8 +90,13 @@ namespace Bridador.Start
                         {
                             string[] arrFld = strFld.Split(':');
                             Field fld = new Field { FieldName = arrFld[0], FieldType = (FieldType)Enum.Parse(typeof(FieldType), arrFld[1]) };
-                            // 名称:类型:别名
-                            if (arrFld.Length > 2)
+                            // 名称:类型:小数位，或名称:类型:别名
+                            int iPoint;
+                            if (arrFld.Length > 2 && int.TryParse(arrFld[2], out iPoint))
+                            {
+                                fld.PointLength = iPoint;
+                            }
+                            else if (arrFld.Length > 2)
                             {
                                 fld.SetExtField(new ExtField { Alias = arrFld[2] });
                             }

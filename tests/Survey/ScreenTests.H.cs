@@ -150,9 +150,8 @@ namespace Bridador.Tests.Survey
         public void SheetRegionWindowHandsOnTheTickedCountyOfTheLandLayer()
         {
             FillRegionIndex();
-            // 县级行政区带描述说明（01 陆地）
-            string strDir = EditedSample((s, l) => !s.StartsWith("类|县级行政区|") ? l : l == s ? l + ",描述说明:Str" : l + "|01");
-            StartContext c = NewSample(strDir);
+            // 样例的县级行政区带描述说明（01 陆地）
+            StartContext c = NewSample();
             FormJHTBMapOut_HD_gauss frm = (FormJHTBMapOut_HD_gauss)OpenB("调查界面:FormJHTBMapOut_HD_gauss", c);
             // 区划树只列出图层中的县：勾选上城区，不用高斯投影，按“确定”
             DevExpress.XtraTreeList.TreeList tree = frm.regionTree.Tree;
@@ -192,10 +191,9 @@ namespace Bridador.Tests.Survey
                 StartContext c;
                 FrmReSort frm = null;
                 Answer(() => frm = OpenScreen<FrmReSort>(out c));
-                // 在基本农田保护片块的面板中填步长50，按工具栏上的“地类图斑”（样例的配置中没有图标，这里如该按钮交给窗口）
+                // 在基本农田保护片块的面板中填步长50，按工具栏上的“地类图斑”（其按钮随配置所读的图标而有）
                 Member<Control>(Member<BaseSortNumberControl>(frm, "_sortControl"), "textEdit_y").Text = "50";
-                List<string> lstShown = Answer(() => frm.GetType().GetMethod("toolStripBtn_Click", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(frm, new object[] { new ToolStripButton("地类图斑"), EventArgs.Empty }));
+                List<string> lstShown = Answer(() => Member<ToolStrip>(frm, "toolStrip_left").Items.OfType<ToolStripButton>().Single(b => b.Text == "地类图斑").PerformClick());
                 // 离开的面板不提示地写入其设置，换上地类图斑的面板
                 Assert.Empty(lstShown);
                 Assert.IsType<DltbSortControl>(Member<BaseSortNumberControl>(frm, "_sortControl"));
