@@ -1,9 +1,11 @@
 // Stand-in for Windows' OLE DB providers (Jet 4.0 / ACE 12.0): the Access SQL that the parts send, made
 // readable for SQLite as far as they need it. Parameter markers (? and @name) become SQLite's positional ?,
-// keeping their order; Access's functions that SQLite lacks are bound on each connection.
+// keeping their order; Access's counter columns become SQLite's autoincrement keys; Access's functions that
+// SQLite lacks are bound on each connection.
 using System;
 using System.Data.SQLite;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace System.Data.OleDb
 {
@@ -39,7 +41,13 @@ namespace System.Data.OleDb
                     sb.Append(c);
                 }
             }
-            return sb.ToString();
+            string strRtn = sb.ToString();
+            // 建表、改表时Access的自动编号类型COUNTER/AUTOINCREMENT为SQLite的自增主键
+            if (Regex.IsMatch(strRtn, @"^\s*(create|alter)\s+table\b", RegexOptions.IgnoreCase))
+            {
+                strRtn = Regex.Replace(strRtn, @"\b(counter|(?<!\bkey\s+)autoincrement)\b(\s+primary\s+key\b)?", "integer primary key autoincrement", RegexOptions.IgnoreCase);
+            }
+            return strRtn;
         }
 
         /// <summary>

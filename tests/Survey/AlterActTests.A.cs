@@ -13,21 +13,72 @@ namespace Bridador.Tests.Survey
     {
         static partial void AddA()
         {
-            // 按空间条件把图元取到临时层的 AlterCommonOper.bridadorFilterAndCopy，在本机过滤之后无条件 new OleDbConnection（查图元被哪个项目锁定）
-            const string strFilter = "临时层：AlterCommonOper.bridadorFilterAndCopy 无条件 new OleDbConnection 查锁定者，用 OLE DB（Mono 没有）";
-            m_dicNotHere.Add("分割区", "所绘线交到的地类图斑取到" + strFilter + "；分割后 SetRegInitVal 的 BaseDistributeNum 也用");
-            m_dicNotHere.Add("新增地类图斑", "所绘线交到的地类图斑取到" + strFilter);
-            m_dicNotHere.Add("新增界址点", "所绘点交到的界址线取到" + strFilter);
-            m_dicNotHere.Add("删除界址点", "与所选界址点相交的界址线取到" + strFilter);
-            m_dicNotHere.Add("赋关联标识码", "与所选线状地物相交的地类图斑取到" + strFilter);
-            // 编号分配 BaseDistributeNum 的构造函数以变更管理所用的业务库连接串 new OleDbConnection；连接串为空时变更管理初始化即失败，绕不开
-            const string strNum = "编号分配 BaseDistributeNum 以变更管理的业务库连接串 new OleDbConnection，用 OLE DB（Mono 没有）";
-            m_dicNotHere.Add("赋标识码", "AO_MG_EvaBSM 的" + strNum);
-            m_dicNotHere.Add("赋图斑编号", "AO_MG_EvaTBBH 的" + strNum);
-            m_dicNotHere.Add("地类图斑属性赋值", "AO_MG_DltbAttPro 的" + strNum);
-            m_dicNotHere.Add("行政区划改属性维护", "AO_MG_XZQHG_DltbAtt 的" + strNum);
-            m_dicNotHere.Add("修改行政区属性", "HG_CodeNameChange.Function 的" + strNum);
-            m_dicNotHere.Add("更改区划层属性", "AlterCommonOper.SetRegInitVal 的" + strNum);
+            // 编号分配 BaseDistributeNum 要18位的标识码（县代码6位、层代码4位、顺序号8位），样例的是15位：如用户此前已统赋标识码，业务库记着层的最大标识码
+            foreach (string strAct in new[] { "赋标识码", "地类图斑属性赋值", "行政区划改属性维护" })
+            {
+                m_dicBefore[strAct] = c => MaxBsm("地类图斑", "330102100100000004");
+            }
+            m_dicBefore["其他要素属性赋值"] = c => MaxBsm("临时用地", "330102300100000001");
+            // 所选的图斑1取业务库中最大标识码的下一个
+            m_dicCheck["赋标识码"] = c =>
+            {
+                Assert.Equal("1", Current("地类图斑", "标识码='330102100100000005'").Single().GetFldToStr("图斑编号"));
+                Assert.Empty(Current("地类图斑", "标识码='330102001000001'"));
+            };
+            // 图斑1另取标识码，图斑编号取其座落村（柳翠井社区，已有图斑1、2）的下一个
+            foreach (string strAct in new[] { "地类图斑属性赋值", "行政区划改属性维护" })
+            {
+                m_dicCheck[strAct] = c => Assert.Equal("3", Current("地类图斑", "标识码='330102100100000005'").Single().GetFldToStr("图斑编号"));
+            }
+            m_dicNotHere.Add("新增界址点", "新增的界址点要赋标识码（BaseDistributeNum.DistributeBSM 由层中最大的标识码起编），样例的界址点层没有标识码字段（Cannot find column 标识码）");
+            m_dicNotHere.Add("修改行政区属性", "FormModifyXZQName 要在另一窗口中选出原行政区并填新代码、名称，这里只按“确定”：没有原行政区，HG_MG_XZQMC.Oper 抛 NullReferenceException");
+            // 所绘线横穿图斑1：分为两块，合起来仍为40000平方米（其余图斑都不小于它）
+            m_dicCheck["分割区"] = c =>
+            {
+                Assert.Equal(2, Current("地类图斑", "标识码='330102001000001'").Count);
+                Assert.Equal(40000, Areas("地类图斑").Where(d => d < 39999).Sum(), 3);
+            };
+            // 所选的界址点J1删去（成为历史），J2照旧
+            m_dicCheck["删除界址点"] = c =>
+            {
+                Assert.Empty(Current("界址点", "界址点号='J1'"));
+                Assert.Single(Records("界址点", "界址点号='J1' and FROM_STATEID>0"));
+                Assert.Single(Current("界址点", "界址点号='J2'"));
+            };
+            // 所选的图斑1取层中最大图斑编号的下一个
+            m_dicCheck["赋图斑编号"] = c => Assert.Equal("5", Current("地类图斑", "标识码='330102001000001'").Single().GetFldToStr("图斑编号"));
+            // 所选的图斑1按参数赋要素代码
+            m_dicCheck["更改区划层属性"] = c => Assert.Equal("2001010100", Current("地类图斑", "标识码='330102001000001'").Single().GetFldToStr("要素代码"));
+            // 所选的宗地删去（成为历史），界址点、界址线照旧
+            m_dicCheck["删除宗地"] = c =>
+            {
+                Assert.Empty(Current("宗地", ""));
+                Assert.Single(Records("宗地", "FROM_STATEID>0"));
+                Assert.Equal(2, Current("界址点", "").Count);
+            };
+            // 所绘点处的宗地、所绘区所在的图斑1记为变更，属性不变（属性窗口按“确定”）
+            m_dicCheck["新增点显示属性"] = c => Assert.Equal("张三", Records("宗地", "FROM_STATEID=0 and TO_STATEID<100000000").Single().GetFldToStr("权利人名称"));
+            m_dicCheck["移除范围外图斑"] = c => Assert.Equal("0101", Records("地类图斑", "FROM_STATEID=0 and TO_STATEID<100000000").Single().GetFldToStr("地类编码"));
+            // 所绘区（图斑1中部的四分之一）从图斑1裁出一块10000平方米
+            m_dicCheck["裁剪图层"] = c => Assert.Contains(Areas("地类图斑"), d => Math.Abs(d - 10000) < 0.001);
+            m_dicNotHere.Add("赋关联标识码", "样例的线状地物层没有要写的字段“关联图斑标识码”：提交了动作而不改图层");
+            m_dicCheck["其他要素属性赋值"] = c => Assert.Single(Current("临时用地", "标识码='330102300100000002'"));
+        }
+
+        /// <summary>
+        /// 业务库的编号表 MaxNo_Distribute 记下层 strLyr 的最大标识码 strBsm（同统赋标识码之后）
+        /// </summary>
+        private static void MaxBsm(string strLyr, string strBsm)
+        {
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(BaseGlobalOper.bridadorGetCurConnectionStr(null)))
+            {
+                conn.Open();
+                new System.Data.SQLite.SQLiteCommand("create table if not exists MaxNo_Distribute (分组代码 VARCHAR(30), 类型 VARCHAR(30), 最大值 VARCHAR(30))", conn).ExecuteNonQuery();
+                System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand("insert into MaxNo_Distribute values (?, 'BSM', ?)", conn);
+                cmd.Parameters.AddWithValue(null, strLyr);
+                cmd.Parameters.AddWithValue(null, strBsm);
+                cmd.ExecuteNonQuery();
+            }
         }
 
         /// <summary>

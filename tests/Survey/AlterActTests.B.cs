@@ -6,6 +6,8 @@ using Bridador.BaseGisOper;
 using Bridador.Start;
 using Bridador.SurveyAlter;
 using MapGIS.GeoDataBase;
+using MapGIS.GeoObjects;
+using MapGIS.GeoObjects.Geometry;
 using Record = MapGIS.GeoObjects.Att.Record;
 using Xunit;
 
@@ -23,10 +25,6 @@ namespace Bridador.Tests.Survey
                 Assert.Contains("330102002000004", strBsm);
             };
             m_dicNotHere.Add("赋行政区", "动作不改数据（AO_MG_EvaRegion.Oper 只返回 true），提交时无增删，MG_AlterEngine.Commit 不记动作");
-            m_dicNotHere.Add("其他要素属性赋值", "标识码分配（BaseDistributeNum）用 OLE DB（Mono 没有）");
-            m_dicNotHere.Add("临时用地新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
-            m_dicNotHere.Add("推土区新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
-            m_dicNotHere.Add("拆除未尽区新增变更范围", "取范围内现有图元（AlterCommonOper.bridadorFilterAndCopy_OPT）用 OLE DB（Mono 没有）");
 
             // 宿主先问“是否自动更新”答“是”（FormDLTBAttOperation）；样例的地类图斑1改为标注203A、与宅基地（203）相邻且同座落的0601
             m_dicBefore["0601属性维护"] = c =>
@@ -61,6 +59,13 @@ namespace Bridador.Tests.Survey
                 Assert.Equal(10000, Convert.ToDouble(rcd.get_FldVal("面积")), 0);
                 Assert.Equal("330102001300001", rcd.GetFldToStr("标识码"));
             };
+
+            // 新增：宿主给的范围在地类图斑3（宅基地）之中，200米乘100米，成为新的推土区
+            m_dicBefore["推土区新增变更范围"] = c => SetOtherFea(-1, NewRange("POLYGON((500050 3300250,500250 3300250,500250 3300350,500050 3300350,500050 3300250))"));
+            m_dicCheck["推土区新增变更范围"] = c => Assert.Equal(20000, Convert.ToDouble(Current("推土区", "").Single().get_FldVal("面积")), 0);
+            const string strOverlay = "新增前检查（{0}）以所给范围与整个地类图斑层做 OverlayType.DefaultOR 叠加，范围以外的图斑也带 GIS_FID_Class2，样例有非建设用地，检查总不通过";
+            m_dicNotHere.Add("临时用地新增变更范围", string.Format(strOverlay, "AO_MG_LSYDCheck"));
+            m_dicNotHere.Add("拆除未尽区新增变更范围", string.Format(strOverlay, "AO_MG_CCWJQCheck"));
 
             // 撤销变更范围：先有一次变更（图层间属性赋值把地类图斑1的座落单位名称由劳动路社区改回柳翠井社区，变更前已备份面积），
             // 宿主再按变更范围层中的范围1（盖住图斑1的四分之一）撤销它
@@ -131,6 +136,18 @@ namespace Bridador.Tests.Survey
             OtherFeaAlterInfo.bShowBGResult = false;
             OtherFeaAlterInfo.lCurOid = lOid;
             OtherFeaAlterInfo.sfclsInputReg = sfclsReg;
+        }
+
+        /// <summary>
+        /// 样例库中新建的区类，只有范围strWkt一个区
+        /// </summary>
+        private static SFeatureCls NewRange(string strWkt)
+        {
+            SFeatureCls sfclsDltb = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            SFeatureCls sfcls = new SFeatureCls(sfclsDltb.GDataBase);
+            Assert.True(sfcls.Create("新增范围", GeomType.Reg, 0, sfclsDltb.SrID, null) > 0);
+            Assert.True(sfcls.Append(GeomUtil.FromWkt(strWkt), new Record { Fields = sfcls.Fields }, null) > 0);
+            return sfcls;
         }
 
         /// <summary>

@@ -16,19 +16,15 @@ namespace Bridador.Tests.Survey
     {
         static partial void AddC()
         {
-            // 按空间条件把图元取到临时层的 AlterCommonOper.bridadorFilterAndCopy，在本机过滤之后无条件 new OleDbConnection（查图元被哪个项目锁定）
-            const string strFilter = "临时层：AlterCommonOper.bridadorFilterAndCopy 无条件 new OleDbConnection 查锁定者，用 OLE DB（Mono 没有）";
-            const string strNum = "编号分配 BaseDistributeNum 以变更管理的业务库连接串 new OleDbConnection";
-            m_dicNotHere.Add("删除宗地", "与所选宗地相交的界址点、界址线取到" + strFilter);
-            m_dicNotHere.Add("显示宗地属性", "与所选宗地相交的界址点、界址线取到" + strFilter);
-            m_dicNotHere.Add("新增宗地", "所绘线交到的宗地取到" + strFilter + "；AO_MG_AddZDBase 分配宗地标识码的" + strNum + "也用");
-            m_dicNotHere.Add("新增宗地(区域)", "所绘区交到的宗地取到" + strFilter + "；AO_MG_AddZDBase 分配宗地标识码的" + strNum + "也用");
-            m_dicNotHere.Add("新增点显示属性", "所绘点处的宗地取到" + strFilter);
-            m_dicNotHere.Add("区域新增地类图斑", "所绘区交到的地类图斑取到" + strFilter);
-            m_dicNotHere.Add("地类图斑工作分类变更", "所绘区交到的地类图斑取到" + strFilter + "；HG_CodeNameChange.Function 的" + strNum + "也用");
-            m_dicNotHere.Add("范围划归", "所绘区交到的地类图斑取到" + strFilter + "；HG_CodeNameChange.Function 的" + strNum + "也用");
-            m_dicNotHere.Add("移除范围外图斑", "所绘区交到的地类图斑取到" + strFilter);
-            m_dicNotHere.Add("裁剪图层", "所绘区交到的地类图斑、变更范围取到" + strFilter);
+            const string strOldOid = "的界址点临时层没有 OLDOID 字段，AlterCommonOper.SetJzdDefaultValue 以 OLDOID 筛它即失败（no such column: OLDOID）";
+            m_dicNotHere.Add("新增宗地", "AO_MG_AddZDBase" + strOldOid);
+            m_dicNotHere.Add("新增宗地(区域)", "AO_MG_AddZDBase" + strOldOid);
+            m_dicNotHere.Add("显示宗地属性", "所选宗地" + strOldOid);
+            const string strHg = "窗口（FormHG_XZQAtt）要在代码对照表中对好新旧座落、权属代码，这里只按“确定”：变更操作取消";
+            m_dicNotHere.Add("地类图斑工作分类变更", "划归选择" + strHg);
+            m_dicNotHere.Add("范围划归", "所绘区要整个围住图斑（BaseSpaRegContainReg），之后的划归选择" + strHg);
+            m_dicNotHere.Add("新增地类图斑", "所绘线要围出图斑（BaseSpaRegContainReg），横穿图斑的一条线围不出，选过地类（变更地类选择）后不提交");
+            m_dicNotHere.Add("区域新增地类图斑", "所绘区在图斑1之中：选过地类（变更地类选择）后提交的只是图斑1的新版本（图斑面积记为80000，几何仍为40000平方米），不见新增的图斑，原因未查明");
 
             // 合并要选中两个相邻图斑：在图斑1、2之间拖框（同用户框选）；合成的图斑取先选中的图斑1的属性
             m_dicInteract["合并地类图斑"] = c => Drag(c.App.ActiveMapControl, 500100, 3300050, 500300, 3300150);

@@ -19,16 +19,11 @@ namespace Bridador.Tests.Survey
     {
         static partial void AddD()
         {
-            const string strOleDb = "，用 OLE DB（Mono 没有）";
-            m_dicNotHere.Add("行政区变更", "选好划出、划入的行政区并对好新旧代码后，HG_CodeNameChange.Function 建 BaseDistributeNum（图斑编号分配）" + strOleDb);
-            m_dicNotHere.Add("部分地区划改", "选好划归类型、行政区并对好新旧代码后，HG_CodeNameChange.Function 建 BaseDistributeNum（图斑编号分配）" + strOleDb);
-            m_dicNotHere.Add("城镇村等用地更新", "AO_MG_LuUpdateCZC 建 BaseDistributeNum（图斑编号分配）" + strOleDb);
-            m_dicNotHere.Add("按地类图斑更新行政区", "AO_MG_LuUpdateXZQ 建 BaseDistributeNum（图斑编号分配）" + strOleDb);
-            m_dicNotHere.Add("增量合并", "IncrementUnionOper 维护标识码与图斑编号时建 BaseDistributeNum" + strOleDb);
-            m_dicNotHere.Add("在线新增地类图斑", "MG_IA_FROM_OTHER 按外部给的区取临时数据经 AlterCommonOper.bridadorFilterAndCopy（锁图元）" + strOleDb);
-            m_dicNotHere.Add("批量修改地类图斑属性", "要当前变更范围（_curOid_6x）：逐个变更范围执行时 MG_IA_MULTIPLE 取数经 AlterCommonOper.bridadorFilterAndCopy_OPT" + strOleDb);
-            m_dicNotHere.Add("批量新增地类图斑变更", "要当前变更范围（_curOid_6x）：逐个变更范围执行时 MG_IA_MULTIPLE 取数经 AlterCommonOper.bridadorFilterAndCopy_OPT" + strOleDb);
-            m_dicNotHere.Add("变更范围变更", "要当前变更范围层（_sfcls_temp6x）：逐个变更范围执行时 MG_IA_MULTIPLE 取数经 AlterCommonOper.bridadorFilterAndCopy_OPT" + strOleDb);
+            const string strHgWin = "窗口要选划出、划入的行政区并在代码对照表中对好新旧代码，这里只按“确定”：变更操作取消";
+            m_dicNotHere.Add("行政区变更", "行政区划归" + strHgWin);
+            m_dicNotHere.Add("部分地区划改", "选择行政区划归类型" + strHgWin);
+            m_dicNotHere.Add("增量合并", "IncrementUnionOper 要增量合并窗口（IncrementUnionAlter）先选好的各乡镇增量数据，这里没有：获取各乡镇地类图斑增量数据失败");
+            m_dicNotHere.Add("在线新增地类图斑", "MG_IA_FROM_OTHER 按外部程序给出的区取临时数据，这里没有给（GetTmpSfclsByToolRes error）");
             m_dicNotHere.Add("导入新增地类图斑", "代码什么也不改：AO_MG_BatAddDltb 的批量属性对话框 ShowBatAlterAttDialog 为空，导入的图斑不进地类图斑临时层，提交时无增删，MG_AlterEngine.Commit 不记动作");
 
             // 导入的图斑（与地类图斑同结构的类“导入图斑”，一块水田带扣除系数与耕地类型）：按业务库的数据字典填地类名称、权属单位名称；
@@ -63,6 +58,18 @@ namespace Bridador.Tests.Survey
             };
 
             // 批量变更（IA_MULTIPLE）：同批量变更窗口开始变更，按变更范围层与项目名称批量执行动作
+            foreach (string strAct in new[] { "批量修改地类图斑属性", "批量新增地类图斑变更" })
+            {
+                m_dicBefore[strAct] = c => BackupArea();
+                m_dicInteract[strAct] = c => MultiGo(strAct, BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围").URL, true);
+            }
+            // 逐个变更范围（按各范围的项目名称，样例的即当前项目）：与范围相交的图斑1、2、3整块改为范围的地类（0601 工业用地），图斑4照旧
+            m_dicCheck["批量修改地类图斑属性"] = c => Assert.Equal("330102001000001,330102001000002,330102001000003",
+                string.Join(",", LiveRecords("地类图斑").Where(r => r.GetFldToStr("地类编码") == "0601" && r.GetFldToStr("地类名称") == "工业用地").Select(r => r.GetFldToStr("标识码")).OrderBy(s => s)));
+            // 范围内的部分打断为0601，图斑2的那部分并入相邻的图斑1的：新增两块各20000平方米
+            m_dicCheck["批量新增地类图斑变更"] = c => Assert.Equal(new[] { 20000.0, 20000.0 },
+                LiveRecords("地类图斑").Where(r => r.GetFldToStr("地类编码") == "0601").Select(r => Math.Round(Convert.ToDouble(r.get_FldVal("图斑面积")))));
+            m_dicNotHere.Add("变更范围变更", "逐个变更范围执行时 MG_IA_MULTIPLE 建的当前变更范围层（_sfcls_temp6x）只有几何没有字段，AO_MG_BGFWALTER 以地类编码的条件查它即失败（no such column: 地类编码）；按统一项目名称执行时没有这层");
             m_dicBefore["批量新增地类图斑"] = c => BackupArea();
             m_dicInteract["批量新增地类图斑"] = c => MultiGo("批量新增地类图斑", BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围").URL);
             m_dicCheck["批量新增地类图斑"] = c =>
@@ -87,6 +94,11 @@ namespace Bridador.Tests.Survey
                 Assert.NotEmpty(lstJx);
                 Assert.All(lstJx, r => Assert.Equal("660200", r.GetFldToStr("界线类型")));
             };
+
+            m_dicNotHere.Add("按地类图斑更新行政区", "AO_MG_LuUpdateXZQ 按合并面积字段“控制面积”合并，样例的行政区层没有这个字段，合并后前后无差别，MG_AlterEngine.Commit 不记动作");
+
+            // 城镇村等用地按地类图斑的城镇村属性码（图斑3为203）重建，新的一块记为本次变更
+            m_dicCheck["城镇村等用地更新"] = c => Assert.Equal("203", Records("城镇村等用地", "FROM_STATEID=0 and TO_STATEID<100000000").Single().GetFldToStr("城镇村等用地类型"));
 
             // 利用更新村级调查区：此前地类图斑已变更（2号图斑由柳翠井社区划入劳动路社区），调查面积与图斑面积不符的村级调查区按图斑重建
             m_dicBefore["利用更新村级调查区"] = c => MoveParcel2();
@@ -155,12 +167,13 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
-        /// 批量变更，同用户在批量变更窗口（AlterMuitiDltbForm）中选变更范围数据（strRangeUrl，样例为带新地类的外业变更范围层）、输入当前变更项目的名称为统一的项目名称、点“开始变更”；开始变更后同MultiAlterOperNew：设项目名称、错误记录表与失败图元层，检查动作并按变更范围批量执行。返回成功个数
+        /// 批量变更，同用户在批量变更窗口（AlterMuitiDltbForm）中选变更范围数据（strRangeUrl，样例为带新地类的外业变更范围层）、输入当前变更项目的名称为统一的项目名称、点“开始变更”；开始变更后同MultiAlterOperNew：设项目名称、错误记录表与失败图元层，检查动作并按变更范围批量执行。返回成功个数。
+        /// bEachRange为真时不输统一的项目名称，按各范围的项目名称逐个变更范围执行
         /// </summary>
-        private static int MultiGo(string strAct, string strRangeUrl)
+        private static int MultiGo(string strAct, string strRangeUrl, bool bEachRange = false)
         {
             int iRtn = -1;
-            AlterMuitiDltbForm frm = new AlterMuitiDltbForm(strAct, false, "");
+            AlterMuitiDltbForm frm = new AlterMuitiDltbForm(strAct, bEachRange, "");
             frm.OnBeginAlterClicked += f =>
             {
                 GApp._strPrjName = f._strPrjName;

@@ -18,7 +18,8 @@ namespace Bridador.BaseOper
         }
 
         /// <summary>
-        /// SysSet.ini中[系统库]的连接字符串：有“连接”时直接用，否则“数据库”是SQLite文件（相对路径相对ini所在文件夹）
+        /// SysSet.ini中[系统库]的连接字符串：有“连接”时直接用，否则“数据库”是SQLite文件（相对路径相对ini所在文件夹），
+        /// 同业务库以Access的OLE DB连接串给出
         /// </summary>
         public static string acGetSysDBConnectString(string strIniPath)
         {
@@ -38,7 +39,7 @@ namespace Bridador.BaseOper
             {
                 strDb = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(strIniPath)), strDb);
             }
-            return string.Format("Data Source={0};Version=3;", strDb);
+            return string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0}", strDb);
         }
 
         /// <summary>

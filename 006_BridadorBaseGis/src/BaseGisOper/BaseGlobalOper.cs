@@ -99,7 +99,9 @@ namespace Bridador.BaseGisOper
 
         #region 业务库
         /// <summary>
-        /// 当前业务库(文档旁的 data.db，可由设置 BusinessDbPath 指定)的连接字符串，无文档时为空
+        /// 当前业务库(文档旁的 data.db，可由设置 BusinessDbPath 指定)的连接字符串，无文档时为空。
+        /// 同原代码读的 Access 业务库以 OLE DB 连接串给出（变更管理按其中的 Provider 定库类型，原代码以它 new OleDbConnection），
+        /// 库文件是 SQLite 文件，由 OLE DB 替身打开
         /// </summary>
         public static string bridadorGetCurConnectionStr(IApplication app = null)
         {
@@ -113,7 +115,7 @@ namespace Bridador.BaseGisOper
                 }
                 strFile = Path.Combine(strDir, "data.db");
             }
-            return string.Format("Data Source={0};Version=3;", strFile);
+            return string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0}", strFile);
         }
 
         /// <summary>
