@@ -139,14 +139,19 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
-        /// 样例库中新建的区类，只有范围strWkt一个区
+        /// 样例库中新建的与地类图斑同结构的区类，只有范围strWkt一个区，属性为dicVal（可无）
         /// </summary>
-        private static SFeatureCls NewRange(string strWkt)
+        private static SFeatureCls NewRange(string strWkt, Dictionary<string, string> dicVal = null)
         {
             SFeatureCls sfclsDltb = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
             SFeatureCls sfcls = new SFeatureCls(sfclsDltb.GDataBase);
-            Assert.True(sfcls.Create("新增范围", GeomType.Reg, 0, sfclsDltb.SrID, null) > 0);
-            Assert.True(sfcls.Append(GeomUtil.FromWkt(strWkt), new Record { Fields = sfcls.Fields }, null) > 0);
+            Assert.True(sfcls.Create("新增范围", GeomType.Reg, 0, sfclsDltb.SrID, sfclsDltb.Fields) > 0);
+            Record rcd = new Record { Fields = sfcls.Fields };
+            foreach (KeyValuePair<string, string> kv in dicVal ?? new Dictionary<string, string>())
+            {
+                rcd.SetFldFromStr(kv.Key, kv.Value);
+            }
+            Assert.True(sfcls.Append(GeomUtil.FromWkt(strWkt), rcd, null) > 0);
             return sfcls;
         }
 

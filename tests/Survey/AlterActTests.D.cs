@@ -23,7 +23,28 @@ namespace Bridador.Tests.Survey
             m_dicNotHere.Add("行政区变更", "行政区划归" + strHgWin);
             m_dicNotHere.Add("部分地区划改", "选择行政区划归类型" + strHgWin);
             m_dicNotHere.Add("增量合并", "IncrementUnionOper 要增量合并窗口（IncrementUnionAlter）先选好的各乡镇增量数据，这里没有：获取各乡镇地类图斑增量数据失败");
-            m_dicNotHere.Add("在线新增地类图斑", "MG_IA_FROM_OTHER 按外部程序给出的区取临时数据，这里没有给（GetTmpSfclsByToolRes error）");
+            // 在线新增：外部程序给出图斑1中的一块区（100米见方）并在辅助库的批量变更图层中给出其属性（0601 工业用地）
+            m_dicBefore["在线新增地类图斑"] = c =>
+            {
+                MG_IA_FROM_OTHER.sfclsReg = NewRange("POLYGON((500050 3300050,500150 3300050,500150 3300150,500050 3300150,500050 3300050))",
+                    new Dictionary<string, string> { { "地类编码", "0601" } });
+                GApp.g_helpFullSqlite = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "bridador_online_" + Guid.NewGuid().ToString("N") + ".db");
+                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection("Data Source=" + GApp.g_helpFullSqlite))
+                {
+                    conn.Open();
+                    new System.Data.SQLite.SQLiteCommand("create table 批量变更图层 (OID integer, 地类编码 text, 地类名称 text); insert into 批量变更图层 values (1, '0601', '工业用地')", conn).ExecuteNonQuery();
+                }
+            };
+            m_dicCheck["在线新增地类图斑"] = c =>
+            {
+                // 外部给的区与辅助库只给这一次（批量新增也读辅助库）
+                MG_IA_FROM_OTHER.sfclsReg = null;
+                GApp.g_helpFullSqlite = null;
+                // 图斑1分出那块区，取给出的属性；余下30000平方米照旧
+                Assert.Equal("工业用地", Current("地类图斑", "地类编码='0601'").Single().GetFldToStr("地类名称"));
+                Assert.Contains(Areas("地类图斑"), d => Math.Abs(d - 10000) < 0.001);
+                Assert.Contains(Areas("地类图斑"), d => Math.Abs(d - 30000) < 0.001);
+            };
             m_dicNotHere.Add("导入新增地类图斑", "代码什么也不改：AO_MG_BatAddDltb 的批量属性对话框 ShowBatAlterAttDialog 为空，导入的图斑不进地类图斑临时层，提交时无增删，MG_AlterEngine.Commit 不记动作");
 
             // 导入的图斑（与地类图斑同结构的类“导入图斑”，一块水田带扣除系数与耕地类型）：按业务库的数据字典填地类名称、权属单位名称；
