@@ -23,8 +23,9 @@ namespace Bridador.Tests.Survey
             const string strHg = "窗口（FormHG_XZQAtt）要在代码对照表中对好新旧座落、权属代码，这里只按“确定”：变更操作取消";
             m_dicNotHere.Add("地类图斑工作分类变更", "划归选择" + strHg);
             m_dicNotHere.Add("范围划归", "所绘区要整个围住图斑（BaseSpaRegContainReg），之后的划归选择" + strHg);
-            m_dicNotHere.Add("新增地类图斑", "所绘线要围出图斑（BaseSpaRegContainReg），横穿图斑的一条线围不出，选过地类（变更地类选择）后不提交");
-            m_dicNotHere.Add("区域新增地类图斑", "所绘区在图斑1之中：选过地类（变更地类选择）后提交的只是图斑1的新版本（图斑面积记为80000，几何仍为40000平方米），不见新增的图斑，原因未查明");
+            const string strNoNew = "选过地类（变更地类选择）后提交的只是图斑1的新版本（图斑面积记为80000，几何仍为40000平方米），不见新增的图斑，原因未查明（分出的各块的图斑面积都未调平，同分割区）";
+            m_dicNotHere.Add("新增地类图斑", "所绘线要围出图斑（BaseSpaRegContainReg），横穿图斑的一条线围不出；绘闭合的线围出图斑1中的一块时，" + strNoNew);
+            m_dicNotHere.Add("区域新增地类图斑", "所绘区在图斑1之中：" + strNoNew);
 
             // 合并要选中两个相邻图斑：在图斑1、2之间拖框（同用户框选）；合成的图斑取先选中的图斑1的属性
             m_dicInteract["合并地类图斑"] = c => Drag(c.App.ActiveMapControl, 500100, 3300050, 500300, 3300150);
