@@ -1,6 +1,7 @@
 // Stand-in for Windows' OLE DB providers (Jet 4.0 / ACE 12.0): the Access SQL that the parts send, made
-// readable for SQLite as far as they need it (a column typed AUTOINCREMENT becomes SQLite's). Parameter markers (? and @name) become SQLite's positional ?,
-// keeping their order; Access's functions that SQLite lacks are bound on each connection.
+// readable for SQLite as far as they need it. Parameter markers (? and @name) become SQLite's positional ?,
+// keeping their order; Access's counter columns become SQLite's autoincrement keys; Access's functions that
+// SQLite lacks are bound on each connection.
 using System;
 using System.Data.SQLite;
 using System.Text;
@@ -35,30 +36,19 @@ namespace System.Data.OleDb
                     }
                     sb.Append('?');
                 }
-                else if (IsWord(strSql, i, "autoincrement") && !sb.ToString().TrimEnd().EndsWith("key", StringComparison.OrdinalIgnoreCase))
-                {
-                    // 列类型AUTOINCREMENT（自动编号）
-                    sb.Append("integer primary key autoincrement");
-                    i += "autoincrement".Length - 1;
-                }
                 else
                 {
                     sb.Append(c);
                 }
             }
+            string strRtn = sb.ToString();
+            // 建表、改表时Access的自动编号类型COUNTER/AUTOINCREMENT为SQLite的自增主键
+            if (Regex.IsMatch(strRtn, @"^\s*(create|alter)\s+table\b", RegexOptions.IgnoreCase))
+            {
+                strRtn = Regex.Replace(strRtn, @"\b(counter|(?<!\bkey\s+)autoincrement)\b(\s+primary\s+key\b)?", "integer primary key autoincrement", RegexOptions.IgnoreCase);
+            }
             // Access的 DELETE * FROM 表：SQLite不写*
-            return Regex.Replace(sb.ToString(), @"^\s*delete\s+\*\s*from\b", "delete from", RegexOptions.IgnoreCase);
-        }
-
-        /// <summary>
-        /// strSql在nPos处是否为整词strWord（不分大小写）
-        /// </summary>
-        private static bool IsWord(string strSql, int nPos, string strWord)
-        {
-            int nEnd = nPos + strWord.Length;
-            return string.Compare(strSql, nPos, strWord, 0, strWord.Length, StringComparison.OrdinalIgnoreCase) == 0
-                && (nPos == 0 || !char.IsLetterOrDigit(strSql[nPos - 1]) && strSql[nPos - 1] != '_')
-                && (nEnd >= strSql.Length || !char.IsLetterOrDigit(strSql[nEnd]) && strSql[nEnd] != '_');
+            return Regex.Replace(strRtn, @"^\s*delete\s+\*\s*from\b", "delete from", RegexOptions.IgnoreCase);
         }
 
         /// <summary>
