@@ -233,7 +233,7 @@ namespace Bridador.Tests.Survey
                 });
                 Assert.Equal(10, DrawLin2RegTool.m_dWidth);
                 // 覆盖窗口列出相交的各块（默认都覆盖）；10米宽的面只从图斑1、2中切出（约300米长，屏幕上有像素误差），图斑4不动
-                Assert.Equal(new[] { "4:True", "2:True", "空白:True", "1:True" }, lstRows);
+                Assert.Equal(new[] { "4:True", "2:True", "1:True" }, lstRows);
                 List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
                 Assert.InRange(lstArea.Single(kv => kv.Key == "").Value, 2900, 3100);
                 Assert.Equal(80000, lstArea.Where(kv => kv.Key != "330102001000003" && kv.Key != "330102002000004").Sum(kv => kv.Value), 3);

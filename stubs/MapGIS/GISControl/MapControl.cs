@@ -359,11 +359,13 @@ namespace MapGIS.GISControl
 
         #endregion
 
+        /// <summary>视图中心移到设备坐标（像素）dot 处（调用方先把地图点换成设备点，如 LpToDp、WpToDp）</summary>
         public void JumpTo(Dot dot)
         {
             if (dot != null)
             {
-                CenterOn(dot.X, dot.Y);
+                Dot lp = Transformation.DpToLp(dot.X, dot.Y);
+                CenterOn(lp.X, lp.Y);
             }
         }
 
