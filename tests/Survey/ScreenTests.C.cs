@@ -408,7 +408,10 @@ namespace Bridador.Tests.Survey
             FrmLyrToTbl frm = OpenScreen<FrmLyrToTbl>(out c);
             System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dt");
             Assert.Equal(new[] { "：请选择图层！" }, Press(frm, "btnOutPut_Click"));
-            dt.Select("图层='地类图斑'").Single()["选择"] = true;
+            // 如用户点击地类图斑一行的勾选框
+            DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(frm, "gridCtrlLyr").Controls.OfType<DataGridView>().Single();
+            System.Drawing.Rectangle rc = dgv.GetCellDisplayRectangle(0, dt.Rows.IndexOf(dt.Select("图层='地类图斑'").Single()), false);
+            Click(dgv, rc.Location + new System.Drawing.Size(rc.Width / 2, rc.Height / 2));
             // 辖区版工作模式：表格写在工程文档旁，按图层名的模板取列
             Assert.Equal(new[] { "提示：生成完成，是否浏览目录？" }, Press(frm, "btnOutPut_Click", f => DialogResult.No));
             using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook(Path.Combine(Path.GetDirectoryName(c.Workspace), "地类图斑.xlsx")))

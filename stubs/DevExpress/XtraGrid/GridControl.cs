@@ -123,7 +123,9 @@ namespace DevExpress.XtraGrid
             foreach (GridColumn c in cols)
             {
                 if (!c.Visible) continue;
-                DataGridViewColumn dc = c.ColumnEdit is RepositoryItemCheckEdit ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                // a bool field with no editor of its own shows check boxes, as a check editor does
+                PropertyDescriptor pd = view.Rows == null ? null : view.Rows.GetItemProperties(null).Find(c.FieldName, true);
+                DataGridViewColumn dc = c.ColumnEdit is RepositoryItemCheckEdit || c.ColumnEdit == null && pd != null && pd.PropertyType == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
                 dc.DataPropertyName = c.FieldName;
                 dc.Name = string.IsNullOrEmpty(c.Name) ? c.FieldName : c.Name;
                 dc.HeaderText = c.GetCaption();
@@ -209,6 +211,8 @@ namespace DevExpress.XtraGrid
             {
                 GridColumn col = View == null || e.ColumnIndex < 0 ? null : View.ColumnOf(m_dgv.Columns[e.ColumnIndex]);
                 if (col != null && col.ColumnEdit != null && e.RowIndex >= 0) col.ColumnEdit.RaiseClick(this, EventArgs.Empty);
+                // Mono's check box cell toggles its edited value on a click but tells of no change: the click commits it, as the grid ticks on a click
+                if (col != null && e.RowIndex >= 0 && m_dgv.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn) m_dgv.CommitEdit(DataGridViewDataErrorContexts.Commit);
             };
             m_dgv.CellValueChanged += delegate (object s, DataGridViewCellEventArgs e)
             {
