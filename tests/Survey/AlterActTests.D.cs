@@ -76,7 +76,13 @@ namespace Bridador.Tests.Survey
                 Assert.Equal(320000, lstLive.Sum(r => Convert.ToDouble(r.get_FldVal("图斑面积"))), 0);
             };
 
-            // 利用更新行政区：样例行政区没有调查面积，各行政区都按地类图斑（座落单位代码前9位）重建，界线按两侧代码重赋类型
+            // 利用更新行政区：调查面积与其图斑面积之和不符的行政区按地类图斑（座落单位代码前9位）重建，界线按两侧代码重赋类型；
+            // 样例的调查面积相符，这里两个行政区都记为0
+            m_dicBefore["利用更新行政区"] = c =>
+            {
+                SetAtt("行政区", 1, new Dictionary<string, string> { { "调查面积", "0" } });
+                SetAtt("行政区", 2, new Dictionary<string, string> { { "调查面积", "0" } });
+            };
             m_dicCheck["利用更新行政区"] = c =>
             {
                 List<Record> lstXzq = LiveRecords("行政区");

@@ -396,7 +396,7 @@ namespace Bridador.Tests.Survey
         public void RegionControlAreaIsBalancedOntoParcels()
         {
             // 行政区带调查面积（控制面积）：清波街道比其图斑面积之和多3（样例的面积字段不带小数位）
-            string strDir = EditedSample((s, l) => !s.StartsWith("类|行政区|") ? l : l == s ? l + ",调查面积:Double" : l + (l.Contains("|330102001|") ? "|160003" : "|160000"));
+            string strDir = EditedSample((s, l) => l.Replace("|清波街道|00|160000|", "|清波街道|00|160003|"));
             StartContext c;
             FormBalanceArea_DLTB frm = OpenScreen<FormBalanceArea_DLTB>(out c, strDir);
             DataTable dt = Member<DataTable>(frm, "m_dt");

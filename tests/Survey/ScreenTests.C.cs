@@ -24,24 +24,23 @@ namespace Bridador.Tests.Survey
             "调查界面:FrmPickLinAndSetAtt", "调查界面:FrmKzArea2", "调查界面:FrmFrmBgbTblByStep", "调查界面:FrmLyrToTbl", "调查界面:FrmExTable" };
 
         /// <summary>
-        /// 样例改为村级行政区：行政区为村级（12位代码，带调查面积与描述说明），柳翠井社区的调查面积为strArea
+        /// 样例改为村级行政区：行政区为村级（12位代码），柳翠井社区的调查面积为strArea
         /// </summary>
         public static string VillageRegionSample(string strArea)
         {
-            return EditedSample((s, l) => !s.StartsWith("类|行政区|") ? l : l == s ? "类|行政区|Reg|行政区代码:Str,行政区名称:Str,描述说明:Str,调查面积:Double"
+            return EditedSample((s, l) => !s.StartsWith("类|行政区|") || l == s ? l
                 : l.Contains("|330102002|") ? null : string.Join("\n", File.ReadLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt"))
-                    .SkipWhile(r => !r.StartsWith("类|村级行政区|")).Skip(1).Take(3)).Replace("柳翠井社区||80000", "柳翠井社区||" + strArea));
+                    .SkipWhile(r => !r.StartsWith("类|村级行政区|")).Skip(1).Take(3).Select(r => r + "|0|100000000")).Replace("柳翠井社区||80000", "柳翠井社区||" + strArea));
         }
 
         /// <summary>
-        /// 在陆地样例上打开面积调平窗口：图斑、村级调查区、行政区均为陆地（描述说明00），行政区带调查面积，村级调查区的座落单位代码为19位；
+        /// 在陆地样例上打开面积调平窗口：图斑、村级调查区、行政区均为陆地（描述说明00），村级调查区的座落单位代码为19位；
         /// 窗口的调用者先Init（取三个图层并检查字段）再显示（代码中没有调用者，这里如调用者所做）
         /// </summary>
         public static FrmKzArea2 OpenLandKzArea2(out StartContext c)
         {
             Func<string, int, string> mark = (l, n) => { string[] arr = l.Split('|'); arr[n] = "00"; arr[1] = n == 3 ? arr[1].PadRight(19, '0') : arr[1]; return string.Join("|", arr); };
-            StartContext ctx = c = NewSample(EditedSample((s, l) => s.StartsWith("类|地类图斑|") && s != l ? mark(l, 23) : s.StartsWith("类|村级调查区|") && s != l ? mark(l, 3)
-                : !s.StartsWith("类|行政区|") ? l : l == s ? l + ",描述说明:Str,调查面积:Double" : l + "|00|160000"));
+            StartContext ctx = c = NewSample(EditedSample((s, l) => s.StartsWith("类|地类图斑|") && s != l ? mark(l, 23) : s.StartsWith("类|村级调查区|") && s != l ? mark(l, 3) : l));
             FrmKzArea2 frm = null;
             Answer(() => { frm = (FrmKzArea2)SurveyJobs.Create(typeof(FrmKzArea2), ctx); Assert.True(frm.Init()); frm.Show(); Application.DoEvents(); });
             return frm;

@@ -83,13 +83,11 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
-        public void FarmlandMarkNeedsItsFieldThenFollowsTheFarmland()
+        public void FarmlandMarkFollowsTheFarmland()
         {
             StartContext c;
             FrmUpdateJbntbs frm = OpenScreen<FrmUpdateJbntbs>(out c);
-            Assert.Equal(new[] { "提示：是否对地类图斑的基本农田标识字段进行重新赋值？", "：地类图斑缺失[基本农田标识]字段！" }, Press(frm, "simpleButton1_Click"));
-            // 用户加上字段后：与永久基本农田图斑相交的图斑为1，其余为0
-            BaseFldOper.bridadorAppendFld(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "基本农田标识", MapGIS.GeoObjects.Att.FieldType.Str);
+            // 与永久基本农田图斑相交的图斑为1，其余为0
             Assert.Equal(new[] { "提示：是否对地类图斑的基本农田标识字段进行重新赋值？", "：赋值成功！" }, Press(frm, "simpleButton1_Click"));
             Assert.Equal("基本农田标识=1 | 基本农田标识=1 | 基本农田标识=0 | 基本农田标识=0", Flds("地类图斑", "基本农田标识"));
             frm.Close();
