@@ -50,7 +50,7 @@ namespace Bridador.Start
                 Form frm = objResult as Form;
                 if (frm != null)
                 {
-                    frm.Show(this);
+                    frm.ShowDialog(this);
                 }
                 else
                 {

@@ -70,7 +70,7 @@ namespace Bridador.Start
             }
             if (frm != null)
             {
-                Application.Run(frm);
+                frm.ShowDialog();
             }
             else
             {
