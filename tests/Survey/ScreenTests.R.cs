@@ -1,4 +1,7 @@
+using System;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Bridador.Start;
 using Bridador.SurveyAlter;
@@ -36,6 +39,37 @@ namespace Bridador.Tests.Survey
             Assert.False(frmShown.Visible);
             Assert.Empty(Application.OpenForms.OfType<FormAlterDl>());
             frmMain.Close();
+        }
+
+        [Fact]
+        public void DivisionTypeWindowTakesTheClickedItem()
+        {
+            // 划归类型：点在第二组（村划归方式）的第二项“村—》村”上，窗口记下它并以“确定”关闭
+            StartContext c;
+            Form frm = OpenB("变更窗口:FormHG_TypeChoose", out c);
+            FormHG_TypeChoose.m_ChooseGHTyp = null;
+            ClickAtR(frm, new Point(160, 200));
+            Assert.Equal("Village2Village", FormHG_TypeChoose.m_ChooseGHTyp);
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+        }
+
+        /// <summary>
+        /// 如用户以鼠标左键点击ctrl上的点pt：按下与抬起的窗口消息交给该处最里层的可见控件自己的鼠标处理
+        /// </summary>
+        private static void ClickAtR(Control ctrl, Point pt)
+        {
+            for (Control k = ctrl.GetChildAtPoint(pt, GetChildAtPointSkip.Invisible); k != null; ctrl = k, k = ctrl.GetChildAtPoint(pt, GetChildAtPointSkip.Invisible))
+            {
+                pt.Offset(-k.Left, -k.Top);
+            }
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            IntPtr lParam = (IntPtr)((pt.Y << 16) | pt.X);
+            wndProc.Invoke(ctrl, new object[] { Message.Create(ctrl.Handle, 0x0201, (IntPtr)1, lParam) });
+            // 按下时关闭了窗口的，抬起不再送到
+            if (!ctrl.IsDisposed)
+            {
+                wndProc.Invoke(ctrl, new object[] { Message.Create(ctrl.Handle, 0x0202, IntPtr.Zero, lParam) });
+            }
         }
     }
 }

@@ -50,9 +50,10 @@ namespace DevExpress.XtraBars.Ribbon
         protected override void ClearItems() { base.ClearItems(); m_gallery.Changed(); }
     }
 
-    /// <summary>Client area of a gallery control.</summary>
+    /// <summary>Client area of a gallery control: the gallery draws its items and takes the clicks itself, so the client stays hidden over it.</summary>
     public class GalleryControlClient : Control
     {
+        public GalleryControlClient() { Visible = false; }
         public GalleryControl GalleryControl { get; set; }
     }
 
