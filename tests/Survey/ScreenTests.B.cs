@@ -103,9 +103,9 @@ namespace Bridador.Tests.Survey
             frm = OpenB("变更窗口:FormHG_TypeChoose", out c);
             Control gallery = Member<Control>(frm, "galleryTypeChoose");
             FormHG_TypeChoose.m_ChooseGHTyp = null;
-            Raise(gallery, "MouseDown", new MouseEventArgs(MouseButtons.Left, 1, 500, 5, 0));
+            ClickAtR(gallery, new System.Drawing.Point(500, 5));
             Assert.Null(FormHG_TypeChoose.m_ChooseGHTyp);
-            Raise(gallery, "MouseDown", new MouseEventArgs(MouseButtons.Left, 1, 160, 200, 0));
+            ClickAtR(gallery, new System.Drawing.Point(160, 200));
             Assert.Equal("Village2Village", FormHG_TypeChoose.m_ChooseGHTyp);
             Assert.Equal("村—》村", FormHG_TypeChoose.m_ChooseTypeName);
         }

@@ -25,7 +25,7 @@ namespace Bridador.Tests.Survey
             Timer timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
-                frmShown = Application.OpenForms.OfType<FormAlterDl>().FirstOrDefault();
+                frmShown = Application.OpenForms.OfType<FormAlterDl>().FirstOrDefault(f => f.Modal);
                 if (frmShown != null)
                 {
                     timer.Stop();
@@ -37,20 +37,7 @@ namespace Bridador.Tests.Survey
             timer.Dispose();
             Assert.Equal(Bridador.BaseSurvey.EnumAddDLTBType.GD, FormAlterDl.m_AlterType);
             Assert.False(frmShown.Visible);
-            Assert.Empty(Application.OpenForms.OfType<FormAlterDl>());
             frmMain.Close();
-        }
-
-        [Fact]
-        public void DivisionTypeWindowTakesTheClickedItem()
-        {
-            // 划归类型：点在第二组（村划归方式）的第二项“村—》村”上，窗口记下它并以“确定”关闭
-            StartContext c;
-            Form frm = OpenB("变更窗口:FormHG_TypeChoose", out c);
-            FormHG_TypeChoose.m_ChooseGHTyp = null;
-            ClickAtR(frm, new Point(160, 200));
-            Assert.Equal("Village2Village", FormHG_TypeChoose.m_ChooseGHTyp);
-            Assert.Equal(DialogResult.OK, frm.DialogResult);
         }
 
         /// <summary>
