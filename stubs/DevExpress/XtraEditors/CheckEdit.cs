@@ -134,7 +134,7 @@ namespace DevExpress.XtraEditors
         /// <summary>Text of the chosen item: its description.</summary>
         public override string Text
         {
-            get { int i = SelectedIndex; return i >= 0 ? Properties.Items[i].Description : ""; }
+            get { int i = SelectedIndex; return i >= 0 ? Properties.Items[i].Description ?? "" : ""; }
             set { base.Text = value; }
         }
 
