@@ -183,7 +183,7 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void FlowNodeIsBoundToTheCommandChosenFromTheToolBox()
         {
-            // 工具箱（landtool/ToolBox.xml）的命令列入绑定列表，节点已绑定的外业成果附属属性检查已勾选；改选属性一致性检查后保存
+            // 工具箱（landtool/ToolBox.xml）的命令列入绑定列表，节点已绑定的外业成果附属属性检查已勾选；改选属性一致性检查、设定检查项后保存
             StartContext c;
             Form frm = OpenB("调查界面:FormEditNodeParam", out c);
             DevExpress.XtraGrid.Views.Grid.GridView gv = Member<DevExpress.XtraGrid.Views.Grid.GridView>(frm, "gvBindCommands");
@@ -193,8 +193,14 @@ namespace Bridador.Tests.Survey
             System.Drawing.Rectangle rcCell = dgv.GetCellDisplayRectangle(dgv.Columns.Cast<DataGridViewColumn>().First(col => col.HeaderText == "选择").Index, 1, false);
             Raise(dgv, "MouseDown", new MouseEventArgs(MouseButtons.Left, 1, rcCell.X + rcCell.Width / 2, rcCell.Y + rcCell.Height / 2, 0));
             gv.SetRowCellValue(1, gv.Columns["选择"], true);
-            Assert.Equal(new[] { "询问：当前只设置了绑定的命令，未设置检查项，是否保存?" }, Press(frm, "simpleBtnSave_Click"));
+            // 设定检查项页列出检查方案（_datacheck_\专题\国土调查.xml）的各项，及各项参数配置中的图层；勾碎片检查下的地类图斑
+            Member<DevExpress.XtraTab.XtraTabControl>(frm, "xtraTabControl1").SelectedTabPageIndex = 1;
+            TreeNode tnItem = AlterActTests.AllControls(frm).OfType<TreeView>().Single().Nodes[0].Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Text == "碎片检查");
+            Assert.Equal("国土调查/图形检查:地类图斑", tnItem.Parent.Parent.Text + "/" + tnItem.Parent.Text + ":" + string.Join(",", tnItem.Nodes.Cast<TreeNode>().Select(n => n.Text)));
+            tnItem.Nodes[0].Checked = true;
+            Assert.Empty(Press(frm, "simpleBtnSave_Click"));
             NodeAttribute node = (NodeAttribute)frm.GetType().GetProperty("NodeAttribute").GetValue(frm);
+            Assert.Equal("碎片检查=2001", string.Join(" | ", node.DicCheckItem.Select(kv => kv.Key + "=" + kv.Value)));
             Assert.Equal("Bridador.Survey.dll:MapAttCoherenceCheck:OnClick", node.LibName + ":" + node.ClassName + ":" + node.FunName);
             Assert.Equal(DialogResult.OK, frm.DialogResult);
         }

@@ -16,7 +16,7 @@ using Bridador.BaseGisOper;
 namespace Bridador.DataCheck
 {
     /// <summary>
-    /// 检查项控件：按检查方案执行检查项。方案 XML 为 Group(Name)/Item(Name, Assembly, Class, Method, Code, Level)，
+    /// 检查项控件：按检查方案执行检查项。方案 XML（调查界面 FormEditNodeParam 所读的格式）为 根(tName)/专题(tName)/组(tName)/项(tName, tcode, errLevel, Assembly, Class, Method)，
     /// 检查项的参数配置为方案同名文件夹下的 项名.xml；检查类的构造为(错误库连接, 日志, 检查代码, 错误等级)，方法为(Map, 配置, 项名)
     /// </summary>
     public class DataChkItemUCtrl : XtraUserControl
@@ -57,7 +57,7 @@ namespace Bridador.DataCheck
                 }
                 if (!string.IsNullOrEmpty(kv.Value))
                 {
-                    elem.SetAttribute("Code", kv.Value);
+                    elem.SetAttribute("tcode", kv.Value);
                 }
                 if (RunItem(elem))
                 {
@@ -76,10 +76,10 @@ namespace Bridador.DataCheck
             }
             XmlDocument doc = new XmlDocument();
             doc.Load(strCfg);
-            return doc.DocumentElement.SelectNodes("Group").OfType<XmlElement>()
-                .Where(g => string.IsNullOrEmpty(strGroup) || g.GetAttribute("Name") == strGroup)
-                .SelectMany(g => g.SelectNodes("Item").OfType<XmlElement>())
-                .FirstOrDefault(i => i.GetAttribute("Name") == strItem);
+            return doc.DocumentElement.SelectNodes("*/*").OfType<XmlElement>()
+                .Where(g => string.IsNullOrEmpty(strGroup) || g.GetAttribute("tName") == strGroup)
+                .SelectMany(g => g.SelectNodes("*").OfType<XmlElement>())
+                .FirstOrDefault(i => i.GetAttribute("tName") == strItem);
         }
 
         private bool RunItem(XmlElement elem)
@@ -99,9 +99,9 @@ namespace Bridador.DataCheck
             CheckPara para = CheckProject.m_chkPara;
             Directory.CreateDirectory(CheckProject.StrWorkPath);
             string strConn = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + para.strErrDbPath;
-            object objChecker = Activator.CreateInstance(type, strConn, para.strLogPath, elem.GetAttribute("Code"), elem.GetAttribute("Level"));
-            string strItemCfg = Path.Combine(Path.ChangeExtension(para.strCfgPath, null), elem.GetAttribute("Name") + ".xml");
-            method.Invoke(objChecker, new object[] { map, strItemCfg, elem.GetAttribute("Name") });
+            object objChecker = Activator.CreateInstance(type, strConn, para.strLogPath, elem.GetAttribute("tcode"), elem.GetAttribute("errLevel"));
+            string strItemCfg = Path.Combine(Path.ChangeExtension(para.strCfgPath, null), elem.GetAttribute("tName") + ".xml");
+            method.Invoke(objChecker, new object[] { map, strItemCfg, elem.GetAttribute("tName") });
             return true;
         }
     }

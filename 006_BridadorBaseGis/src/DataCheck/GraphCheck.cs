@@ -12,7 +12,7 @@ namespace Bridador.DataCheck
 {
     /// <summary>
     /// 图形检查：碎片（面积小于下限）、狭长（整个图斑窄于宽度下限）、狭缝（有窄于缝宽下限的部分或小于角度下限的尖角）。
-    /// 参数配置的各项给出图层(tname)、图层代码(tcode)与下限；检查代码不空时只查图层代码与之相同的项；图层有显示条件时只查其显示的图元
+    /// 参数配置的各项给出图层(tname)、图层代码(tcode)与下限；检查代码不空时只查图层代码与之相同或为空的项；图层有显示条件时只查其显示的图元
     /// </summary>
     public class GraphCheck : BaseCheckData
     {
@@ -85,7 +85,7 @@ namespace Bridador.DataCheck
             foreach (XmlElement item in nodeLst.OfType<XmlElement>())
             {
                 string strLyr = item.GetAttribute("tname");
-                if (item.GetAttribute("tcheck") == "False" || !string.IsNullOrEmpty(_strCheckCode) && item.HasAttribute("tcode") && item.GetAttribute("tcode") != _strCheckCode)
+                if (item.GetAttribute("tcheck") == "False" || !string.IsNullOrEmpty(_strCheckCode) && !string.IsNullOrEmpty(item.GetAttribute("tcode")) && item.GetAttribute("tcode") != _strCheckCode)
                 {
                     continue;
                 }
