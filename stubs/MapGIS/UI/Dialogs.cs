@@ -123,7 +123,8 @@ namespace MapGIS.UI.Controls
                     }
                     if (bTyped && txt.Text.Length > 0)
                     {
-                        string strIn = (lstSel.Count > 0 ? lstSel[0] : FileName) ?? "";
+                        // 未选项时如对话框所在的库：给定的文件名，或列出的第一项的库
+                        string strIn = lstSel.Count > 0 ? lstSel[0] : !string.IsNullOrEmpty(FileName) ? FileName : list.Items.Count > 0 ? (string)list.Items[0] : "";
                         bool bName = !txt.Text.Contains("://") && strIn.Contains("://");
                         lstSel = new List<string> { bName ? strIn.Substring(0, strIn.LastIndexOf('/') + 1) + txt.Text : txt.Text };
                     }
