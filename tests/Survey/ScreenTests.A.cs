@@ -49,6 +49,8 @@ namespace Bridador.Tests.Survey
         {
             // 地理数据库文件夹留在进程环境中：替身按它找服务器上的库（启动程序的试运行各自另设）
             Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir ?? Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
+            // 变更模块启动时记下其宿主的地图（GApp.g_map）：本测试如新起的程序，不沿用前一测试宿主的地图及其业务库
+            Bridador.SurveyAlter.GApp.g_map = null;
             StartContext c = new StartContext();
             Program.OpenHost(c);
             return c;

@@ -52,7 +52,6 @@ namespace Bridador.Tests.Survey
         {
             // 二调成果为ArcGIS个人地理数据库（字段为二调的英文名，同样例的二调地类图斑与线状地物）；流量表窗口选“Access”数据，“确定”转入后自动汇总
             StartContext c = NewSample();
-            SurveyOperJobs.EnsureSurveyTable();
             string strDir = Path.GetDirectoryName(c.Workspace);
             string strMdb = Path.Combine(strDir, "二调.mdb");
             using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection("Data Source=" + strMdb))
