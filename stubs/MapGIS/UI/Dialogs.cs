@@ -125,7 +125,7 @@ namespace MapGIS.UI.Controls
                     {
                         // 未选项时如对话框所在的库：给定的文件名，或列出的第一项的库
                         string strIn = lstSel.Count > 0 ? lstSel[0] : !string.IsNullOrEmpty(FileName) ? FileName : list.Items.Count > 0 ? (string)list.Items[0] : "";
-                        bool bName = !txt.Text.Contains("://") && strIn.Contains("://");
+                        bool bName = txt.Text.IndexOfAny(new[] { '/', '\\' }) < 0 && strIn.Contains("://");
                         lstSel = new List<string> { bName ? strIn.Substring(0, strIn.LastIndexOf('/') + 1) + txt.Text : txt.Text };
                     }
                     if (lstSel.Count == 0 && txt.Text.Length > 0)
