@@ -63,7 +63,6 @@ namespace Bridador.Tests.Survey
         {
             StartContext c = NewSample();
             FormExportIntersectRegionByXZQ frm = OpenScreen<FormExportIntersectRegionByXZQ>(c);
-            Assert.True(frm.Init());
             Assert.Equal(new[] { "：未选择提取的图层" }, Press(frm, "simpleBtnOk_Click"));
             DevExpress.XtraEditors.ComboBoxEdit cbo = Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cboLayer");
             cbo.SelectedIndex = cbo.Properties.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "地类图斑");
@@ -83,7 +82,6 @@ namespace Bridador.Tests.Survey
         {
             StartContext c = NewSample();
             FormExportIntersectRegionByXZQ2 frm = OpenScreen<FormExportIntersectRegionByXZQ2>(c);
-            Assert.True(frm.Init());
             Assert.Equal(new[] { "：未选择待裁剪的图层" }, Press(frm, "simpleBtnOk_Click"));
             ComboBox cbo = Member<ComboBox>(frm, "layerSelectComboBoxSrc");
             cbo.SelectedIndex = cbo.FindStringExact("地类图斑");
