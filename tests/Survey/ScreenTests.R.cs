@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Bridador.Start;
 using Bridador.SurveyAlter;
@@ -49,13 +48,12 @@ namespace Bridador.Tests.Survey
             {
                 pt.Offset(-k.Left, -k.Top);
             }
-            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
             IntPtr lParam = (IntPtr)((pt.Y << 16) | pt.X);
-            wndProc.Invoke(ctrl, new object[] { Message.Create(ctrl.Handle, 0x0201, (IntPtr)1, lParam) });
+            Send(ctrl, WM_LBUTTONDOWN, (IntPtr)1, lParam);
             // 按下时关闭了窗口的，抬起不再送到
             if (!ctrl.IsDisposed)
             {
-                wndProc.Invoke(ctrl, new object[] { Message.Create(ctrl.Handle, 0x0202, IntPtr.Zero, lParam) });
+                Send(ctrl, WM_LBUTTONUP, IntPtr.Zero, lParam);
             }
         }
     }
