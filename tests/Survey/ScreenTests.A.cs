@@ -579,6 +579,9 @@ namespace Bridador.Tests.Survey
             SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl.Replace("/地类图斑", "/合并结果"));
             Assert.Equal("座落单位代码=330102001002,mpArea=80000 | 座落单位代码=330102002001,mpArea=160000 | 座落单位代码=330102001001,mpArea=80000", SurveyOperJobs.ReadFlds(sfcls, "座落单位代码", "mpArea"));
             Assert.Equal(4, BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").Count);
+            // 再次合并：在另存的结果上合并，已无可并的图斑，结果中的图斑留着
+            Assert.Equal(new[] { "提示：合并后，数据不可恢复，是否继续合并？", "：合并失败" }, Press(frm, "btnUnion_Click", f => DialogResult.Yes));
+            Assert.Equal(3, ((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl.Replace("/地类图斑", "/合并结果"))).Count);
             frm.Close();
         }
 

@@ -516,6 +516,11 @@ namespace Bridador.BaseGisOper
         /// </summary>
         public static bool bridadorClsSaveAs(SFeatureCls sfcls, string strUrl, bool bOverwrite = true)
         {
+            // 另存到类自身(如再次合并到同一结果)：类已在该处，不删去后再从删去的类复制
+            if (sfcls != null && strUrl != null && string.Equals(sfcls.URL, strUrl.Replace('\\', '/'), StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
             SFeatureCls sfclsNew = null;
             if (bridadorNewCls(strUrl, sfcls, ref sfclsNew, bOverwrite) <= 0)
             {
