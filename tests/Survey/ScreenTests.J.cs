@@ -44,15 +44,16 @@ namespace Bridador.Tests.Survey
         public void PackageDataCopiesTheSummaryTablesIntoTheResultFolder()
         {
             StartContext c = NewSample();
-            // 统计出表中的汇总表格：去掉行政区代码与名称后复制到成果目录的汇总表格中；权属单位代码表不列出
+            // 统计出表中的汇总表格（样例中没有，本程序也不写到“公顷”之下：用户放入的表）：去掉行政区代码与名称后
+            // 复制到成果目录（样例的图层在库中：用户目录下的“成果”）的I\汇总表格中；权属单位代码表不列出
             string strTbl = Path.Combine(Path.GetDirectoryName(c.Workspace), "History", "统计出表", "330102", "公顷");
             Directory.CreateDirectory(strTbl);
             File.WriteAllText(Path.Combine(strTbl, "土地利用现状一级分类面积汇总表(330102上城区).xls"), "一级");
             File.WriteAllText(Path.Combine(strTbl, "权属单位代码表.xls"), "代码");
-            string strOut = Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("土地利用现状一级分类面积汇总表.xls", null, "I", null, "");
+            string strOut = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Bridador", Environment.UserName, "成果", "I", "汇总表格", "土地利用现状一级分类面积汇总表.xls");
             File.Delete(strOut);
             FrmPackageData frm = OpenScreen<FrmPackageData>(c);
-            Assert.Equal(new[] { "：生成完成！" }, Press(frm, "btnOutPut_Click"));
+            Assert.Equal(new[] { "：生成完成！" }, Answer(() => Click(Member<Control>(frm, "btnOutPut"))));
             Assert.Equal("一级", File.ReadAllText(strOut));
             Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(strOut), "权属单位代码表.xls")));
             frm.Close();
