@@ -881,9 +881,8 @@ namespace Bridador.Tests.Survey
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "数据结构升级映射配置.xml");
             try
             {
-                // 如新建项目窗口：取当前地图的图层
-                FormPropertyConnection frm = null;
-                Answer(() => { frm = new FormPropertyConnection(null, true); frm.Show(); });
+                // 如新建项目窗口所建：取当前地图的图层，按钮只记下所选，升级由其后的DataProImport做
+                FormPropertyConnection frm = OpenScreen<FormPropertyConnection>(c);
                 Assert.Equal("标识码>标识码,宗地代码>宗地代码,权利人名称>权利人名称,FROM_STATEID>FROM_STATEID,TO_STATEID>TO_STATEID,PRJ_LOCK>",
                     string.Join(",", ((Dictionary<string, string>)Member<System.Collections.Hashtable>(frm, "m_hashtLayerAll")["宗地"]).Select(kv => kv.Key + ">" + kv.Value)));
                 // 升级宗地并清除标准中没有的字段
@@ -892,7 +891,9 @@ namespace Bridador.Tests.Survey
                     n.CheckState = n.GetDisplayText(0) == "宗地" ? CheckState.Checked : CheckState.Unchecked;
                 }
                 Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkClear"), true);
-                Assert.Equal(new[] { "：属性结构升级完毕!" }, Press(frm, "btnOk_Click"));
+                Assert.Empty(Press(frm, "btnOk_Click"));
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                Answer(() => frm.DataProImport("第二步：数据结构升级"));
                 // 宗地取标准结构（加要素代码、座落单位代码、ID，去PRJ_LOCK），原值留下
                 MapGIS.GeoObjects.Att.Fields flds = BaseGlobalOper.bridadorMapCurGetSfcls("宗地").Fields;
                 Assert.Equal("标识码,要素代码,宗地代码,座落单位代码,权利人名称,ID,FROM_STATEID,TO_STATEID", string.Join(",", Enumerable.Range(3, flds.Count - 3).Select(k => flds.GetItem(k).FieldName)));

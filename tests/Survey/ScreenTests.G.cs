@@ -181,6 +181,19 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void ThreeDimensionWindowFromTheStartHandsOnTheThreeDimensionalLines()
+        {
+            // 启动程序如其调用者（CheckDimensionOper）查三维图元：全选后处理，交出等高线的三维图元
+            StartContext c;
+            FrmCheckDimension frm = OpenScreen<FrmCheckDimension>(out c);
+            Press(frm, "btnSelAll_Click");
+            Press(frm, "btnDeal_Click");
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            Assert.Equal("等高线:" + string.Join(",", CheckDimensionOper.CheckDimensionSingle(BaseGlobalOper.bridadorMapCurGetLayer("等高线"))),
+                string.Join(" | ", frm.lstDimensionPara.Select(p => p.MpLyr.Name + ":" + string.Join(",", p.LstOids))));
+        }
+
+        [Fact]
         public void FlowNodeIsBoundToTheCommandChosenFromTheToolBox()
         {
             // 工具箱（landtool/ToolBox.xml）的命令列入绑定列表，节点已绑定的外业成果附属属性检查已勾选；改选属性一致性检查、设定检查项后保存
