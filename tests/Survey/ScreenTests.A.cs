@@ -692,13 +692,8 @@ namespace Bridador.Tests.Survey
             // 东坡路社区的图斑为两块
             StartContext c = NewSample(EditedSample((s, l) => s.StartsWith("类|地类图斑|") && l.StartsWith("POLYGON((500400 3300000,")
                 ? "MULTIPOLYGON(((500400 3300000,500800 3300000,500800 3300100,500400 3300100,500400 3300000)),((500400 3300300,500800 3300300,500800 3300400,500400 3300400,500400 3300300)))" + l.Substring(l.IndexOf('|')) : l));
-            // 没有激活的区图层：提示
-            FrmCmdSearchMutliPoly frm = null;
-            Assert.Equal(new[] { "：没有当前激活图层！" }, Answer(() => { frm = (FrmCmdSearchMutliPoly)SurveyJobs.Create(typeof(FrmCmdSearchMutliPoly), c); frm.Show(); }));
-            frm.Close();
-            // 用户激活地类图斑图层
-            BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Active;
-            frm = OpenScreen<FrmCmdSearchMutliPoly>(c);
+            // 启动程序如用户先把地类图斑设为可编辑（激活）
+            FrmCmdSearchMutliPoly frm = OpenScreen<FrmCmdSearchMutliPoly>(c);
             DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeList1");
             Assert.Equal("图元(1个)", tree.Columns[0].Caption);
             Assert.Equal(new object[] { 4L }, tree.Nodes[0].Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.Tag).ToArray());

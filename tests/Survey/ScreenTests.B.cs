@@ -778,16 +778,11 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void MultiPolygonWindowSplitsTheParcelIntoItsParts()
         {
-            // 没有可编辑的区图层：提示没有激活图层
-            StartContext c;
-            Form frm = OpenB("调查界面:FrmResolveMutliPoly", out c);
-            Assert.Contains("没有当前激活图层！", Answered(() => Member<Button>(frm, "btnResolve").PerformClick()));
-            // 图斑4由两块组成，地类图斑可编辑；按“分解”：两块各成一个图斑，属性同原图斑
-            c = NewSample();
-            Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Editable;
+            // 图斑4由两块组成；启动程序如用户先把地类图斑设为可编辑；按“分解”：两块各成一个图斑，属性同原图斑
+            StartContext c = NewSample();
             Assert.True(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").UpdateGeometry(4, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt(
                 "MULTIPOLYGON(((500400 3300000,500800 3300000,500800 3300100,500400 3300100,500400 3300000)),((500400 3300300,500800 3300300,500800 3300400,500400 3300400,500400 3300300)))")));
-            frm = OpenB("调查界面:FrmResolveMutliPoly", c);
+            Form frm = OpenB("调查界面:FrmResolveMutliPoly", c);
             Assert.Contains("分解完成！", Answered(() => Member<Button>(frm, "btnResolve").PerformClick()));
             List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
             Assert.Equal(5, lstArea.Count);
