@@ -695,13 +695,8 @@ namespace Bridador.Tests.Survey
             // 东坡路社区的图斑为两块
             StartContext c = NewSample(EditedSample((s, l) => s.StartsWith("类|地类图斑|") && l.StartsWith("POLYGON((500400 3300000,")
                 ? "MULTIPOLYGON(((500400 3300000,500800 3300000,500800 3300100,500400 3300100,500400 3300000)),((500400 3300300,500800 3300300,500800 3300400,500400 3300400,500400 3300300)))" + l.Substring(l.IndexOf('|')) : l));
-            // 没有激活的区图层：提示
-            FrmCmdSearchMutliPoly frm = null;
-            Assert.Equal(new[] { "：没有当前激活图层！" }, Answer(() => { frm = (FrmCmdSearchMutliPoly)SurveyJobs.Create(typeof(FrmCmdSearchMutliPoly), c); frm.Show(); }));
-            frm.Close();
-            // 用户激活地类图斑图层
-            BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Active;
-            frm = OpenScreen<FrmCmdSearchMutliPoly>(c);
+            // 启动程序如用户先把地类图斑设为可编辑（激活）
+            FrmCmdSearchMutliPoly frm = OpenScreen<FrmCmdSearchMutliPoly>(c);
             DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeList1");
             Assert.Equal("图元(1个)", tree.Columns[0].Caption);
             Assert.Equal(new object[] { 4L }, tree.Nodes[0].Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.Tag).ToArray());
@@ -884,9 +879,8 @@ namespace Bridador.Tests.Survey
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "数据结构升级映射配置.xml");
             try
             {
-                // 如新建项目窗口：取当前地图的图层
-                FormPropertyConnection frm = null;
-                Answer(() => { frm = new FormPropertyConnection(null, true); frm.Show(); });
+                // 如新建项目窗口所建：取当前地图的图层，按钮只记下所选，升级由其后的DataProImport做
+                FormPropertyConnection frm = OpenScreen<FormPropertyConnection>(c);
                 Assert.Equal("标识码>标识码,宗地代码>宗地代码,权利人名称>权利人名称,FROM_STATEID>FROM_STATEID,TO_STATEID>TO_STATEID,PRJ_LOCK>",
                     string.Join(",", ((Dictionary<string, string>)Member<System.Collections.Hashtable>(frm, "m_hashtLayerAll")["宗地"]).Select(kv => kv.Key + ">" + kv.Value)));
                 // 升级宗地并清除标准中没有的字段
@@ -895,7 +889,9 @@ namespace Bridador.Tests.Survey
                     n.CheckState = n.GetDisplayText(0) == "宗地" ? CheckState.Checked : CheckState.Unchecked;
                 }
                 Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkClear"), true);
-                Assert.Equal(new[] { "：属性结构升级完毕!" }, Press(frm, "btnOk_Click"));
+                Assert.Empty(Press(frm, "btnOk_Click"));
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                Answer(() => frm.DataProImport("第二步：数据结构升级"));
                 // 宗地取标准结构（加要素代码、座落单位代码、ID，去PRJ_LOCK），原值留下
                 MapGIS.GeoObjects.Att.Fields flds = BaseGlobalOper.bridadorMapCurGetSfcls("宗地").Fields;
                 Assert.Equal("标识码,要素代码,宗地代码,座落单位代码,权利人名称,ID,FROM_STATEID,TO_STATEID", string.Join(",", Enumerable.Range(3, flds.Count - 3).Select(k => flds.GetItem(k).FieldName)));
