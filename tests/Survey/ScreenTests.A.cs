@@ -521,11 +521,15 @@ namespace Bridador.Tests.Survey
                 Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comBoxChose").SelectedItem = "地类图斑";
                 Press(frm, "simBtAdd_Click");
                 Assert.Equal(new[] { "：没有添加需计算椭球面积的字段！" }, Press(frm, "simBtCal_Click"));
-                // 在表格中选面积字段
-                Member<DevExpress.XtraGrid.Views.Grid.GridView>(frm, "gridView1").FocusedRowHandle = 0;
-                DevExpress.XtraEditors.Repository.RepositoryItemCheckedComboBoxEdit edtFld = Member<DevExpress.XtraEditors.Repository.RepositoryItemCheckedComboBoxEdit>(frm, "repositoryItemCheckedComboBoxEdit1");
-                edtFld.Items.Cast<DevExpress.XtraEditors.Controls.CheckedListBoxItem>().Single(item => item.Value.ToString() == "图斑面积").CheckState = CheckState.Checked;
-                Press(frm, "repositoryItemCheckedComboBoxEdit1_EditValueChanged");
+                // 如用户点表格中字段名称一格，在下拉的字段中勾面积字段，再点另一格（收起下拉）
+                DevExpress.XtraGrid.GridControl grid = Member<DevExpress.XtraGrid.GridControl>(frm, "gridConEdit");
+                DataGridView dgv = grid.Controls.OfType<DataGridView>().Single();
+                Click(dgv, dgv.GetCellDisplayRectangle(1, 0, false).Location + new System.Drawing.Size(5, 5));
+                ToolStripDropDown dd = Member<ToolStripDropDown>(grid.Controls.OfType<DevExpress.XtraEditors.CheckedComboBoxEdit>().Single(), "m_dd");
+                CheckedListBox lst = (CheckedListBox)((ToolStripControlHost)dd.Items[0]).Control;
+                Click(lst, lst.GetItemRectangle(lst.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "图斑面积")).Location + new System.Drawing.Size(5, 5));
+                Click(dgv, dgv.GetCellDisplayRectangle(0, 0, false).Location + new System.Drawing.Size(5, 5));
+                Assert.Equal("图斑面积", Member<DataTable>(frm, "m_dt").Rows[0]["字段名称"]);
                 Assert.Equal(new[] { "：椭球面积计算完毕！" }, Press(frm, "simBtCal_Click"));
                 Assert.InRange(Convert.ToDouble(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).get_FldVal("图斑面积")), 39600, 40400);
             }

@@ -306,6 +306,8 @@ namespace DevExpress.XtraEditors
     /// <summary>Combo box whose items are checked (a drop-down CheckedListBox); EditValue is the checked values joined.</summary>
     public class CheckedComboBoxEdit : PopupBaseEdit
     {
+        private ToolStripDropDown m_dd;
+
         public new RepositoryItemCheckedComboBoxEdit Properties { get { return (RepositoryItemCheckedComboBoxEdit)base.Properties; } }
 
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemCheckedComboBoxEdit(); }
@@ -327,9 +329,13 @@ namespace DevExpress.XtraEditors
             ToolStripDropDown dd = new ToolStripDropDown();
             lst.Size = new Size(Math.Max(Width, 120), 150);
             dd.Items.Add(new ToolStripControlHost(lst));
-            dd.Closed += delegate { ClosePopup(); ChangeValueByUser(Properties.GetCheckedItems().ToString()); ShowValue(); };
+            dd.Closed += delegate { m_dd = null; base.ClosePopup(); ChangeValueByUser(Properties.GetCheckedItems().ToString()); ShowValue(); };
+            m_dd = dd;
             dd.Show(this, new Point(0, Height));
         }
+
+        /// <summary>Closes the open drop-down (its ticks become the value).</summary>
+        public override void ClosePopup() { if (m_dd != null) m_dd.Close(); }
     }
 }
 

@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
+using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
@@ -34,6 +35,7 @@ namespace DevExpress.XtraGrid
         private BaseView m_mainView;
         private object m_dataSource;
         private int m_iLock;
+        private BaseEdit m_edit;
 
         public GridControl()
         {
@@ -105,6 +107,7 @@ namespace DevExpress.XtraGrid
         private void BindView()
         {
             if (m_iLock > 0 || View == null) return;
+            CloseCellEditor();
             View.Bind(m_dataSource);
             m_dgv.DataSource = View.Rows;
         }
@@ -115,6 +118,7 @@ namespace DevExpress.XtraGrid
             ColumnView view = View;
             if (view == null) return;
             GridView gv = GView;
+            CloseCellEditor();
             m_dgv.Columns.Clear();
             GridColumn[] cols = new GridColumn[view.Columns.Count];
             view.Columns.CopyTo(cols, 0);
@@ -199,7 +203,7 @@ namespace DevExpress.XtraGrid
 
         private void WireGrid()
         {
-            m_dgv.MouseDown += delegate (object s, MouseEventArgs e) { OnMouseDown(e); if (m_mainView != null) m_mainView.RaiseMouseDown(e); };
+            m_dgv.MouseDown += delegate (object s, MouseEventArgs e) { CloseCellEditor(); OnMouseDown(e); if (m_mainView != null) m_mainView.RaiseMouseDown(e); };
             m_dgv.MouseUp += delegate (object s, MouseEventArgs e) { OnMouseUp(e); if (m_mainView != null) m_mainView.RaiseMouseUp(e); };
             m_dgv.MouseMove += delegate (object s, MouseEventArgs e) { OnMouseMove(e); };
             m_dgv.Click += delegate (object s, EventArgs e) { OnClick(e); if (m_mainView != null) m_mainView.RaiseClick(e); };
@@ -212,7 +216,19 @@ namespace DevExpress.XtraGrid
                 GridColumn col = View == null || e.ColumnIndex < 0 ? null : View.ColumnOf(m_dgv.Columns[e.ColumnIndex]);
                 if (col != null && col.ColumnEdit != null && e.RowIndex >= 0) col.ColumnEdit.RaiseClick(this, EventArgs.Empty);
                 // Mono's check box cell toggles its edited value on a click but tells of no change: the click commits it, as the grid ticks on a click
-                if (col != null && e.RowIndex >= 0 && m_dgv.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn) m_dgv.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                if (col == null || e.RowIndex < 0 || !(m_dgv.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn)) return;
+                object oldValue = View.GetRowCellValue(e.RowIndex, col);
+                m_dgv.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                // a check editor of the column tells of the tick as the grid's in-place check editor does (CheckedChanged, sender that editor)
+                RepositoryItemCheckEdit ri = col.ColumnEdit as RepositoryItemCheckEdit;
+                object newValue = View.GetRowCellValue(e.RowIndex, col);
+                if (ri == null || Equals(oldValue, newValue)) return;
+                using (CheckEdit chk = new CheckEdit())
+                {
+                    chk.EditValue = oldValue;
+                    chk.UseProperties(ri);
+                    chk.EditValue = newValue;
+                }
             };
             m_dgv.CellValueChanged += delegate (object s, DataGridViewCellEventArgs e)
             {
@@ -271,7 +287,68 @@ namespace DevExpress.XtraGrid
             {
                 GridColumn col = GView.ColumnOf(m_dgv.Columns[e.ColumnIndex]);
                 GView.RaiseRowCellClick(new RowCellClickEventArgs(me, e.RowIndex, col));
+                if (e.Button == MouseButtons.Left) ShowCellEditor(e.RowIndex, e.ColumnIndex);
             }
+        }
+
+        /// <summary>
+        /// A click on a cell whose column's editor is a combo box, checked combo box or button editor opens that editor over the cell
+        /// (a drop-down at once); what the user chooses goes into the cell as an edit does (CellValueChanging, CellValueChanged).
+        /// </summary>
+        private void ShowCellEditor(int iRow, int iCol)
+        {
+            CloseCellEditor();
+            GridColumn col = View.ColumnOf(m_dgv.Columns[iCol]);
+            RepositoryItem ri = col == null ? null : col.ColumnEdit;
+            if (ri == null || !View.OptionsBehavior.Editable || View.OptionsBehavior.ReadOnly || !col.OptionsColumn.AllowEdit || col.OptionsColumn.ReadOnly) return;
+            BaseEdit ed = ri is RepositoryItemCheckedComboBoxEdit ? new CheckedComboBoxEdit() : ri is RepositoryItemComboBox ? new ComboBoxEdit() : ri.GetType() == typeof(RepositoryItemButtonEdit) ? (BaseEdit)new ButtonEdit() : null;
+            if (ed == null) return;
+            // the cell's value is given before the column's settings, so that their events tell only of the user's changes
+            object value = View.GetRowCellValue(iRow, col);
+            ed.EditValue = value;
+            RepositoryItemCheckedComboBoxEdit riChecked = ri as RepositoryItemCheckedComboBoxEdit;
+            if (riChecked != null)
+            {
+                // the ticks show the cell's values
+                string[] arrValues = Convert.ToString(value).Split(riChecked.SeparatorChar);
+                foreach (DevExpress.XtraEditors.Controls.CheckedListBoxItem item in riChecked.Items)
+                {
+                    item.CheckState = Array.Exists(arrValues, v => v.Trim() == Convert.ToString(item.Value)) ? CheckState.Checked : CheckState.Unchecked;
+                }
+            }
+            ed.UseProperties(ri);
+            Rectangle rc = m_dgv.GetCellDisplayRectangle(iCol, iRow, false);
+            ed.Bounds = new Rectangle(m_dgv.Left + rc.X, m_dgv.Top + rc.Y, rc.Width, Math.Max(rc.Height, ed.Height));
+            ed.EditValueChanged += delegate
+            {
+                if (m_edit != ed) return;
+                View.RaiseCellValueChanging(new CellValueChangedEventArgs(iRow, col, ed.EditValue));
+                try
+                {
+                    View.SetRowCellValue(iRow, col, ed.EditValue);
+                }
+                catch (ArgumentException)
+                {
+                    // a value the field can't hold stays out of the cell
+                }
+            };
+            m_edit = ed;
+            Controls.Add(ed);
+            ed.BringToFront();
+            ed.Focus();
+            if (ed is CheckedComboBoxEdit) ((PopupBaseEdit)ed).ShowPopup();
+            else if (ed is ComboBoxEdit) ((ComboBox)ed.Inner).DroppedDown = true;
+        }
+
+        /// <summary>Closes the cell's editor (a drop-down still open hands on its choice first).</summary>
+        private void CloseCellEditor()
+        {
+            BaseEdit ed = m_edit;
+            if (ed == null) return;
+            if (ed is CheckedComboBoxEdit) ((CheckedComboBoxEdit)ed).ClosePopup();
+            m_edit = null;
+            Controls.Remove(ed);
+            ed.Dispose();
         }
 
         private void OnCellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
