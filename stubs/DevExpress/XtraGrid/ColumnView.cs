@@ -169,6 +169,7 @@ namespace DevExpress.XtraGrid.Views.Base
             IEditableObject eo = row as IEditableObject;
             if (eo != null) eo.EndEdit();
             if (GridControl != null) GridControl.Grid.InvalidateRow(rowHandle);
+            if (GridControl != null) GridControl.CellValueSet(rowHandle, column, value);
             RaiseCellValueChanged(new CellValueChangedEventArgs(rowHandle, column, value));
         }
 

@@ -36,6 +36,8 @@ namespace DevExpress.XtraGrid
         private object m_dataSource;
         private int m_iLock;
         private BaseEdit m_edit;
+        private int m_iEditRow;
+        private GridColumn m_editCol;
 
         public GridControl()
         {
@@ -333,11 +335,21 @@ namespace DevExpress.XtraGrid
                 }
             };
             m_edit = ed;
+            m_iEditRow = iRow;
+            m_editCol = col;
             Controls.Add(ed);
             ed.BringToFront();
             ed.Focus();
             if (ed is CheckedComboBoxEdit) ((PopupBaseEdit)ed).ShowPopup();
             else if (ed is ComboBoxEdit) ((ComboBox)ed.Inner).DroppedDown = true;
+        }
+
+        /// <summary>A cell's value set by code (a handler of its editor's button may set it): the editor over it closes once the handler returns, so the cell shows the value.</summary>
+        internal void CellValueSet(int iRow, GridColumn col, object value)
+        {
+            BaseEdit ed = m_edit;
+            if (ed == null || iRow != m_iEditRow || col != m_editCol || Equals(ed.EditValue, value) || !IsHandleCreated) return;
+            BeginInvoke((Action)delegate { if (m_edit == ed) CloseCellEditor(); });
         }
 
         /// <summary>Closes the cell's editor (a drop-down still open hands on its choice first).</summary>
