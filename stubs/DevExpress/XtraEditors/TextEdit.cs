@@ -326,12 +326,28 @@ namespace DevExpress.XtraEditors
             int i = SelectedIndex;
             if (i == m_iLastIndex) return;
             m_iLastIndex = i;
-            Properties.RaiseSelectedIndexChanged(this);
-            if (SelectedIndexChanged != null) SelectedIndexChanged(this, EventArgs.Empty);
-            if (SelectedValueChanged != null) SelectedValueChanged(this, EventArgs.Empty);
+            // a handler that sets the value again (the attribute grid's code-only text) is told of no second choice
+            if (m_bRaising) return;
+            m_bRaising = true;
+            try
+            {
+                Properties.RaiseSelectedIndexChanged(this);
+                if (SelectedIndexChanged != null) SelectedIndexChanged(this, EventArgs.Empty);
+                if (SelectedValueChanged != null) SelectedValueChanged(this, EventArgs.Empty);
+            }
+            finally { m_bRaising = false; }
         }
 
         private int m_iLastIndex = -1;
+        private bool m_bRaising;
+
+        /// <summary>Opens the list: the item that Mono's combo box selects as it opens (the one its text begins with) is no choice of the user.</summary>
+        internal void DropDown()
+        {
+            Syncing = true;
+            try { ComboBox.DroppedDown = true; }
+            finally { Syncing = false; }
+        }
 
         private void OnComboSelected()
         {

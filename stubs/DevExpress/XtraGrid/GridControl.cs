@@ -341,7 +341,7 @@ namespace DevExpress.XtraGrid
             ed.BringToFront();
             ed.Focus();
             if (ed is CheckedComboBoxEdit) ((PopupBaseEdit)ed).ShowPopup();
-            else if (ed is ComboBoxEdit) ((ComboBox)ed.Inner).DroppedDown = true;
+            else if (ed is ComboBoxEdit) ((ComboBoxEdit)ed).DropDown();
         }
 
         /// <summary>A cell's value set by code (a handler of its editor's button may set it): the editor over it closes once the handler returns, so the cell shows the value.</summary>
