@@ -50,7 +50,7 @@ namespace Bridador.Start
             AddForm(lstJobs, "Form_OtherAltCheck", c => OtherAltCheck());
             AddForm(lstJobs, "AttForm_CZCDYD", c => Parm("城镇村等用地", p => new AttForm_CZCDYD(new List<LyrParm> { p })));
             AddForm(lstJobs, "AttForm_DLTB", c => Parm("地类图斑", p => new AttForm_DLTB(new List<LyrParm> { p })));
-            AddForm(lstJobs, "AttForm_ZD", c => Parm("宗地", p => new AttForm_ZD(new List<LyrParm> { p })));
+            AddForm(lstJobs, "AttForm_ZD", c => Parm("宗地", p => ZdForm(p)));
             AddForm(lstJobs, "FormGeoUnitFilter", c => Parm("地类图斑", p => new FormGeoUnitFilter(p)));
             AddForm(lstJobs, "ChkAlterFldForm", c => ChkFldForm());
             AddForm(lstJobs, "FormAlterDl", c => new FormAlterDl());
@@ -61,7 +61,7 @@ namespace Bridador.Start
             AddForm(lstJobs, "FormVillTownSetting", c => new FormVillTownSetting(RootRegionCode()));
             AddForm(lstJobs, "FrmIfExist", c => new FrmIfExist("变更项目已存在，是否覆盖？", false));
             AddForm(lstJobs, "FrmNewPrj", c => new FrmNewPrj());
-            AddForm(lstJobs, "SubjectLayerSelForm", c => new SubjectLayerSelForm());
+            AddForm(lstJobs, "SubjectLayerSelForm", c => SubjectForm());
             string D = "地类图斑";
             AddTool(lstJobs, "MG_IA_SELBase", enumIAType.IA_SEL, D, (i, m) => new MG_IA_SELBase(i, m));
             AddTool(lstJobs, "MG_IA_SEL", enumIAType.IA_SEL, D, (i, m) => new MG_IA_SEL(i, m));
@@ -266,6 +266,36 @@ namespace Bridador.Start
                 return "地图中没有图层：" + strLyrName;
             }
             return open(new LyrParm(strLyrName, sfcls, BaseClsOper.bridadorGetOidsByExp(sfcls), "标识码"));
+        }
+
+        /// <summary>
+        /// 宗地属性窗口：同其调用方显示宗地属性（AO_MG_ShowAttDlg_ZD），交给它权利人扩展表的图层信息（同宗地参数，为地图中的类）
+        /// </summary>
+        private static Form ZdForm(LyrParm parm)
+        {
+            AttForm_ZD frm = new AttForm_ZD(new List<LyrParm> { parm });
+            ObjectCls ocls = BaseGlobalOper.bridadorMapCurGetObjcls("权利人扩展表");
+            frm.SetQLRLyr(new MG_LayerInfo { strLayerName = "权利人扩展表", LayerType = XClsType.OCls, CurOCls = ocls, TmpOCls = ocls });
+            return frm;
+        }
+
+        /// <summary>
+        /// 专题图层选择窗口列出地图中的专题图层组。宿主的地图中各专题为组；样例的图层不在组中，这里如宿主载入了权属专题，把样例的宗地类作为图层
+        /// 加入权属专题组（没有该组时）
+        /// </summary>
+        private static object SubjectForm()
+        {
+            MapLayer lyr = BaseGlobalOper.bridadorMapCurGetLayer("宗地");
+            if (lyr == null)
+            {
+                return "地图中没有图层：宗地";
+            }
+            Map map = BaseGlobalOper.bridadorGetCurMap();
+            if (BaseMapOper.bridadorMapGetGroupLayer(map, "权属专题") == null)
+            {
+                BaseMapOper.bridadorAppendSFclsLyr(map, "权属专题", lyr.URL, "宗地");
+            }
+            return new SubjectLayerSelForm();
         }
 
         /// <summary>

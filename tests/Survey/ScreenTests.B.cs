@@ -131,6 +131,24 @@ namespace Bridador.Tests.Survey
             Assert.Equal("窗口中改", sfcls.GetAtt(1).GetFldToStr(strFld));
         }
 
+        [Fact]
+        public void ParcelWindowEditsTheOwnersOfTheParcel()
+        {
+            // 如显示宗地属性：宗地窗口有权利人扩展表；按“权利人扩展表”打开宗地1的权利人，改权利人名称，按“确定”
+            StartContext c;
+            Form frm = OpenB("变更窗口:AttForm_ZD", out c);
+            List<string> lstShown = Answer(() => Click(Member<Control>(frm, "btnQLR")), f =>
+            {
+                Bridador.SurveyAlter.EntityProUserCtrl ctrl = AlterActTests.AllControls(f).OfType<Bridador.SurveyAlter.EntityProUserCtrl>().First();
+                AlterActTests.EditAtt(ctrl, "权利人名称", "李四");
+                Click(AlterActTests.AllControls(f).Single(k => k.Text == "确定"));
+                return f.DialogResult;
+            });
+            Assert.Equal("宗地330102001001JA00001的权利人：", string.Join(" | ", lstShown));
+            MapGIS.GeoDataBase.ObjectCls ocls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetObjcls("权利人扩展表");
+            Assert.Equal("330102001000100001:李四", ocls.GetAtt(1).GetFldToStr("宗地标识码") + ":" + ocls.GetAtt(1).GetFldToStr("权利人名称"));
+        }
+
         #endregion
 
         #region 行政区划选择窗口
@@ -364,29 +382,25 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void SubjectLayerWindowTurnsOnTheChosenSubjectLayer()
         {
-            // 地图中有一个专题图层组（不动产专题，含区图层房屋）
-            StartContext c = NewSample();
-            MapGIS.GeoMap.GroupLayer grp = new MapGIS.GeoMap.GroupLayer { Name = "不动产专题" };
-            MapGIS.GeoMap.VectorLayer lyr = new MapGIS.GeoMap.VectorLayer(MapGIS.GeoMap.VectorLayerType.SFclsLayer);
-            lyr.AttachData(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("宗地"));
-            lyr.Name = "房屋";
-            grp.Append(lyr);
-            c.App.ActiveMapControl.ActiveMap.Append(grp);
+            // 启动程序的地图如宿主载入了权属专题：权属专题组中有区图层宗地
+            StartContext c;
             try
             {
-                Form frm = OpenB("变更窗口:SubjectLayerSelForm", c);
-                DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeList1");
-                DevExpress.XtraTreeList.Nodes.TreeListNode nodeGroup = tree.Nodes[0].Nodes[0];
-                // 选的是图层组：提示未选择图层
-                tree.FocusedNode = nodeGroup;
-                Assert.Contains("未选择相关图层图层 !", Answered(() => Member<Button>(frm, "simpleButton2").PerformClick()));
-                // 选组中的房屋，按“确定”：多专题变更开启，记下专题与图层
-                tree.FocusedNode = nodeGroup.Nodes[0];
-                Member<Button>(frm, "simpleButton2").PerformClick();
+                Form frm = OpenB("变更窗口:SubjectLayerSelForm", out c);
+                TreeView tv = AlterActTests.AllControls(frm).OfType<TreeView>().Single();
+                TreeNode tnGroup = tv.Nodes[0].Nodes.Cast<TreeNode>().Single();
+                Assert.Equal("权属专题:宗地", tnGroup.Text + ":" + string.Join(",", tnGroup.Nodes.Cast<TreeNode>().Select(n => n.Text)));
+                // 点的是图层组，按“确定”：提示未选择图层
+                Click(tv, new System.Drawing.Point(tnGroup.Bounds.X + 5, tnGroup.Bounds.Y + tnGroup.Bounds.Height / 2));
+                Assert.Contains("未选择相关图层图层 !", Answered(() => Click(Member<Control>(frm, "simpleButton2"))));
+                // 点组中的宗地，按“确定”：多专题变更开启，记下专题与图层
+                TreeNode tnLayer = tnGroup.Nodes[0];
+                Click(tv, new System.Drawing.Point(tnLayer.Bounds.X + 5, tnLayer.Bounds.Y + tnLayer.Bounds.Height / 2));
+                Click(Member<Control>(frm, "simpleButton2"));
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
                 string strSubject, strLayer, strState;
                 AlterCommonOper.getInfoToConfig(out strSubject, out strLayer, out strState);
-                Assert.Equal("不动产专题|房屋|开", strSubject + "|" + strLayer + "|" + strState);
+                Assert.Equal("权属专题|宗地|开", strSubject + "|" + strLayer + "|" + strState);
             }
             finally
             {
