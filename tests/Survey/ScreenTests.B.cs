@@ -554,6 +554,26 @@ namespace Bridador.Tests.Survey
             Assert.Equal(30000, dicArea["330102001000002"], 3);
         }
 
+        [Fact]
+        public void TopoErrorPanelRechecksByItsToolbarRefresh()
+        {
+            StartContext c;
+            Form frm = OpenB("调查控件:TopoErrorResults", out c);
+            Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
+            // 面板先列出地类图斑没有错误的检查结果；之后图斑1伸进图斑2
+            MapGIS.GeoMap.MapLayer lyr = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
+            MapGIS.GeoDataBase.SFeatureCls sfcls = (MapGIS.GeoDataBase.SFeatureCls)lyr.GetData();
+            ctrl.ListTopoErrors(new MapGIS.Analysis.SpatialAnalysis.SPTopologyErrorManager(), lyr);
+            Assert.True(sfcls.UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
+            // 用户在工具条上点“刷新”（由工具条自己的鼠标处理）：重新检查，列出这个重叠
+            DevExpress.XtraBars.BarItem itemRefresh = Member<DevExpress.XtraBars.BarItem>(ctrl, "barButtonItem_Refresh");
+            ToolStripItem item = (ToolStripItem)typeof(DevExpress.XtraBars.BarItemLink).GetProperty("StripItem", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(Member<DevExpress.XtraBars.Bar>(ctrl, "bar1").ItemLinks.Single(l => l.Item == itemRefresh));
+            Click(item.Owner, item.Bounds.Location + new System.Drawing.Size(5, 5));
+            Assert.Equal(1, ((System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource).Rows.Count);
+            Assert.Equal("1个错误", Member<DevExpress.XtraBars.BarItem>(ctrl, "barStaticItem_ErrorCount").Caption);
+        }
+
         #endregion
 
         #region 调查界面

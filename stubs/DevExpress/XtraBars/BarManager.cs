@@ -120,9 +120,27 @@ namespace DevExpress.XtraBars
 
     public class BarEditItem : BarItem
     {
+        private object m_editValue;
+        private readonly List<ToolStripItem> m_lstEditors = new List<ToolStripItem>();
+
         public RepositoryItem Edit { get; set; }
-        public object EditValue { get; set; }
+        public object EditValue { get { return m_editValue; } set { m_editValue = value; foreach (ToolStripItem ti in m_lstEditors) ti.Text = Convert.ToString(value); } }
         public int Width { get; set; }
+
+        /// <summary>The item's editor (a combo box for a combo box repository item) showing EditValue.</summary>
+        internal override ToolStripItem CreateStripItem(bool bInMenu)
+        {
+            RepositoryItemComboBox combo = Edit as RepositoryItemComboBox;
+            ToolStripControlHost ti = combo != null ? (ToolStripControlHost)new ToolStripComboBox() : new ToolStripTextBox();
+            if (combo != null) foreach (object o in combo.Items) ((ToolStripComboBox)ti).Items.Add(o);
+            if (Width > 0) ti.Width = Width;
+            ti.Text = Convert.ToString(EditValue);
+            ti.Enabled = Enabled;
+            ti.TextChanged += delegate { m_editValue = ti.Text; };
+            m_lstEditors.Add(ti);
+            ti.Disposed += delegate { m_lstEditors.Remove(ti); };
+            return ti;
+        }
     }
 
     public class BarSubItem : BarItem
