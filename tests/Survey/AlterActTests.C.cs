@@ -23,10 +23,35 @@ namespace Bridador.Tests.Survey
             const string strHg = "窗口（FormHG_XZQAtt）要在代码对照表中对好新旧座落、权属代码，这里只按“确定”：变更操作取消";
             m_dicNotHere.Add("地类图斑工作分类变更", "划归选择" + strHg);
             m_dicNotHere.Add("范围划归", "所绘区要整个围住图斑（BaseSpaRegContainReg），之后的划归选择" + strHg);
-            const string strNoNew = "选过地类（变更地类选择）后提交的只是图斑1的新版本（图斑面积记为80000，几何仍为40000平方米），不见新增的图斑，原因未查明（分出的各块的图斑面积都未调平，同分割区）";
-            m_dicNotHere.Add("新增地类图斑", "所绘线要围出图斑（BaseSpaRegContainReg），横穿图斑的一条线围不出；绘闭合的线围出图斑1中的一块时，" + strNoNew);
-            m_dicNotHere.Add("区域新增地类图斑", "所绘区在图斑1之中：" + strNoNew);
-
+            // 新增图斑：所绘区（新增地类图斑绘闭合的线，横穿的线围不出）在图斑1之中，图斑1切为两块，图斑面积按图形调平（合为40000）；
+            // 属性窗口中不改属性（按“确定”），两块属性相同而相邻，又合为一块，图斑面积为两块之和：40000（变更动作的步骤没有调平字段时各带40000，合为80000）
+            m_dicInteract["新增地类图斑"] = c =>
+            {
+                MapControl ctrl = c.App.ActiveMapControl;
+                foreach (double[] pt in new[] { new[] { 500050.0, 3300050 }, new[] { 500150.0, 3300050 }, new[] { 500150.0, 3300150 }, new[] { 500050.0, 3300150 }, new[] { 500050.0, 3300050 } })
+                {
+                    Click(ctrl, pt[0], pt[1], MouseButtons.Left);
+                }
+                Click(ctrl, 500100, 3300100, MouseButtons.Right);
+            };
+            foreach (string strAct in new[] { "新增地类图斑", "区域新增地类图斑" })
+            {
+                // 变更地类选择中点“其他”
+                m_dicDialog[strAct] = f =>
+                {
+                    if (f is FormAlterDl)
+                    {
+                        SurveyJobTests.Click(f, "其他");
+                        return true;
+                    }
+                    return false;
+                };
+                m_dicCheck[strAct] = c =>
+                {
+                    Assert.Equal(40000, Convert.ToDouble(Current("地类图斑", "标识码='330102001000001'").Single().get_FldVal("图斑面积")), 3);
+                    Assert.Equal(new[] { 40000.0, 40000, 80000, 160000 }, Areas("地类图斑").Select(d => Math.Round(d, 3)).OrderBy(d => d));
+                };
+            }
             // 合并要选中两个相邻图斑：在图斑1、2之间拖框（同用户框选）；合成的图斑取先选中的图斑1的属性
             m_dicInteract["合并地类图斑"] = c => Drag(c.App.ActiveMapControl, 500100, 3300050, 500300, 3300150);
             m_dicCheck["合并地类图斑"] = c =>
