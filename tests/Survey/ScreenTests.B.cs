@@ -1018,6 +1018,29 @@ namespace Bridador.Tests.Survey
             }
         }
 
+        [Fact]
+        public void DoubleLineToolAcrossTheDistrictBoundaryLeavesNoSliver()
+        {
+            StartContext c;
+            MapGIS.GISControl.MapControl ctrl = InstallB("DrawLin2RegTool", "地类图斑", out c);
+            // 斜线从图斑2画过行政区界（x=500400）到图斑4，右键结束，按“确定”覆盖所列各块
+            Answered(() =>
+            {
+                AlterActTests.Click(ctrl, 500300, 3300050, MouseButtons.Left);
+                AlterActTests.Click(ctrl, 500500, 3300150, MouseButtons.Left);
+                AlterActTests.Click(ctrl, 500500, 3300150, MouseButtons.Right);
+                double dx = 0, dy = 0;
+                ctrl.Transformation.LpToDp(500500, 3300150, ref dx, ref dy);
+                ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
+            }, PressOk);
+            // 双线面从图斑2、4中各切出一块；两块以外没有空白区（斜边上叠置的浮点误差曾留下面积为0的一块）
+            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            List<double> lstNew = lstArea.Where(kv => kv.Key == "").Select(kv => kv.Value).ToList();
+            Assert.Equal(2, lstNew.Count);
+            Assert.All(lstNew, d => Assert.InRange(d, 400, 700));
+            Assert.Equal(320000, lstArea.Sum(kv => kv.Value), 3);
+        }
+
         /// <summary>
         /// 图层各图元的标识码与面积
         /// </summary>

@@ -190,8 +190,27 @@ namespace MapGIS.GeoObjects.Geometry
                 return null;
             }
             // 结果为空（如不相交、差为空）时返回null，调用方以null判断
-            NtsGeometry g = fun(GeomUtil.Valid(a), GeomUtil.Valid(b));
+            NtsGeometry g = Sliverless(fun(GeomUtil.Valid(a), GeomUtil.Valid(b)));
             return g.IsEmpty ? null : GeomUtil.FromNts(g);
+        }
+
+        /// <summary>叠置结果中面积不到1e-6平方米的区（斜边上浮点运算留下的细缝）去掉，如 MapGIS 按容差叠置</summary>
+        private static NtsGeometry Sliverless(NtsGeometry g)
+        {
+            if (g.Dimension != NetTopologySuite.Geometries.Dimension.Surface)
+            {
+                return g;
+            }
+            var lstReg = NetTopologySuite.Geometries.Utilities.PolygonExtracter.GetPolygons(g);
+            var lstKeep = new List<NtsGeometry>();
+            foreach (NtsGeometry reg in lstReg)
+            {
+                if (reg.Area >= 1e-6)
+                {
+                    lstKeep.Add(reg);
+                }
+            }
+            return lstKeep.Count == lstReg.Count ? g : g.Factory.BuildGeometry(lstKeep);
         }
 
         /// <summary>缓冲区（左右半径取大者）</summary>
