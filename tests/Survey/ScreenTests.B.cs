@@ -277,6 +277,26 @@ namespace Bridador.Tests.Survey
             Assert.Contains(new Bridador.BaseDC.CRegionIndex().GetDataRow("", false), r => r[0].ToString() == "3301020020000000000" && r[2].ToString() == DateTime.Today.Year.ToString());
         }
 
+        [Fact]
+        public void RegionReassignRowMenuJoinsTheRowIntoThePickedTown()
+        {
+            FillRegionIndex();
+            StartContext c;
+            FormHG_XZQAtt frm = (FormHG_XZQAtt)OpenB("变更窗口:FormHG_XZQAtt", out c);
+            // 用户在第2行（劳动路社区）上点右键（由表格自己的鼠标处理），在弹出菜单中点“并入辖区”，选湖滨街道，确定：只这一行记下新代码
+            DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(frm, "zlGridControl").Controls.OfType<DataGridView>().Single();
+            System.Drawing.Point pt = dgv.GetCellDisplayRectangle(0, 1, false).Location + new System.Drawing.Size(5, 5);
+            Cursor.Position = dgv.PointToScreen(pt);
+            Send(dgv, 0x204, (IntPtr)2, (IntPtr)((pt.Y << 16) | pt.X));
+            Send(dgv, 0x205, IntPtr.Zero, (IntPtr)((pt.Y << 16) | pt.X));
+            DevExpress.XtraBars.BarItem itemJoin = Member<DevExpress.XtraBars.BarItem>(frm, "joinBarButtonItem");
+            ToolStripItem item = (ToolStripItem)typeof(DevExpress.XtraBars.BarItemLink).GetProperty("StripItem", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(Member<DevExpress.XtraBars.PopupMenu>(frm, "XQSPopupMenu").ItemLinks.Single(l => l.Item == itemJoin));
+            Answered(() => Click(item.Owner, item.Bounds.Location + new System.Drawing.Size(5, 5)), PickRegion("330102002"));
+            Member<Button>(frm, "SBYes").PerformClick();
+            Assert.Equal("330102001002|3301020020000000000", string.Join(",", frm.m_old2NewZlInfo.Select(p => p.Key.strCode + "|" + p.Value.strCode)));
+        }
+
         #endregion
 
         #region 变更项目与动作的窗口

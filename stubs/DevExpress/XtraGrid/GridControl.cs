@@ -211,6 +211,7 @@ namespace DevExpress.XtraGrid
             m_dgv.Click += delegate (object s, EventArgs e) { OnClick(e); if (m_mainView != null) m_mainView.RaiseClick(e); };
             m_dgv.DoubleClick += delegate (object s, EventArgs e) { OnDoubleClick(e); if (m_mainView != null) m_mainView.RaiseDoubleClick(e); };
             m_dgv.MouseDoubleClick += delegate (object s, MouseEventArgs e) { OnMouseDoubleClick(e); };
+            m_dgv.MouseClick += delegate (object s, MouseEventArgs e) { OnMouseClick(e); };
             m_dgv.KeyDown += delegate (object s, KeyEventArgs e) { OnKeyDown(e); if (m_mainView != null) m_mainView.RaiseKeyDown(e); };
             m_dgv.CellMouseClick += OnCellMouseClick;
             m_dgv.CellContentClick += delegate (object s, DataGridViewCellEventArgs e)
