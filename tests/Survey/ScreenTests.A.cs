@@ -484,19 +484,21 @@ namespace Bridador.Tests.Survey
             FormCreatMapSheep frm = OpenScreen<FormCreatMapSheep>(out c);
             DevExpress.XtraWizard.WizardControl wizard = Member<DevExpress.XtraWizard.WizardControl>(frm, "wizardControl1");
             Button btnNext = Member<Button>(wizard, "m_btnNext");
-            // 配置页（行政区、标准分幅）“下一步”算出行政区所涉的图幅，列表页“完成”写入图幅表
-            List<string> lstShown = Answer(() => btnNext.PerformClick());
+            // 配置页（行政区、标准分幅）“下一步”算出行政区所涉的图幅并列出，列表页“完成”写入图幅表：点在窗口上按钮所在处
+            System.Drawing.Point ptNext = frm.PointToClient(btnNext.PointToScreen(new System.Drawing.Point(btnNext.Width / 2, btnNext.Height / 2)));
+            List<string> lstShown = Answer(() => ClickAtR(frm, ptNext));
             Assert.Same(Member<Control>(frm, "wizardPageList"), wizard.SelectedPage);
             Assert.Empty(lstShown);
-            Bridador.BaseDC.MapSheetObjects sheets = (Bridador.BaseDC.MapSheetObjects)Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListMapSheet").DataSource;
-            Assert.Equal("H51G053001,G", string.Join(" | ", sheets.Select(s => s.sheetCode + "," + s.sheetScale)));
+            DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListMapSheet");
+            Assert.Equal("H51G053001,G", string.Join(" | ", ((Bridador.BaseDC.MapSheetObjects)tree.DataSource).Select(s => s.sheetCode + "," + s.sheetScale)));
+            Assert.StartsWith("H51G053001    G  120", tree.Controls.OfType<TreeView>().Single().Nodes[0].Text);
             using (SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
             {
                 SQLiteCommand cmd = new SQLiteCommand("SELECT COUNT(*) FROM DC_MAPSHEET WHERE 图幅编号='H51G053001'", conn);
                 long nOld = (long)cmd.ExecuteScalar();
                 try
                 {
-                    Assert.Equal(new[] { "：创建成功!" }, Answer(() => btnNext.PerformClick()));
+                    Assert.Equal(new[] { "：创建成功!" }, Answer(() => ClickAtR(frm, ptNext)));
                     Assert.Equal(nOld + 1, (long)cmd.ExecuteScalar());
                 }
                 finally

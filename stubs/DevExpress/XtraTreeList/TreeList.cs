@@ -399,6 +399,7 @@ namespace DevExpress.XtraTreeList
                 string strParent = kv.Value == null || kv.Value is DBNull ? null : kv.Value.ToString();
                 if (strParent == null || !dicByKey.TryGetValue(strParent, out parent) || parent == kv.Key) Nodes.AddNode(kv.Key);
                 else parent.Nodes.AddNode(kv.Key);
+                ShowNode(kv.Key);
             }
             EndUpdate();
         }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList.Columns;
@@ -172,7 +173,10 @@ namespace DevExpress.XtraTreeList.Nodes
             DataRow dr = DataRecord as DataRow;
             if (dr != null) return dr.Table.Columns.Contains(strField) ? dr[strField] : null;
             DataRowView drv = DataRecord as DataRowView;
-            return drv != null && drv.Row.Table.Columns.Contains(strField) ? drv[strField] : null;
+            if (drv != null) return drv.Row.Table.Columns.Contains(strField) ? drv[strField] : null;
+            // an object of a list: its property
+            PropertyDescriptor pd = TypeDescriptor.GetProperties(DataRecord).Find(strField, true);
+            return pd == null ? null : pd.GetValue(DataRecord);
         }
 
         private void WriteRecord(string strField, object value)

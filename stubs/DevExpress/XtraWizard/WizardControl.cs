@@ -61,11 +61,14 @@ namespace DevExpress.XtraWizard
 
         public WizardControl()
         {
+            // Title and button bar leave a page 113 pixels less high than the control, as the designer sizes it
             m_lblTitle.Dock = DockStyle.Top;
-            m_lblTitle.Height = 40;
+            m_lblTitle.Height = 64;
             m_pnlButtons.Dock = DockStyle.Bottom;
-            m_pnlButtons.Height = 36;
-            foreach (Button b in new[] { m_btnCancel, m_btnNext, m_btnBack })
+            m_pnlButtons.Height = 49;
+            m_pnlButtons.Padding = new Padding(8);
+            // Docked right in reverse: Back, Next, Cancel from left to right
+            foreach (Button b in new[] { m_btnBack, m_btnNext, m_btnCancel })
             {
                 b.Dock = DockStyle.Right;
                 b.Width = 80;
@@ -105,6 +108,9 @@ namespace DevExpress.XtraWizard
 
         public void BeginInit() { }
         public void EndInit() { ShowPages(); }
+
+        // A designer resumes layout without performing it: lay out the title, pages and buttons when shown
+        protected override void OnCreateControl() { base.OnCreateControl(); PerformLayout(); }
 
         private bool IsLastPage { get { return Pages.Count == 0 || SelectedPageIndex == Pages.Count - 1; } }
 
