@@ -975,8 +975,8 @@ namespace Bridador.Tests.Survey
             FormMain frm = OpenScreen<FormMain>(out c);
             string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
             Assert.Equal(new[] { "：先选择标准简单要素类" }, Press(frm, "btnSelectSfclses_Click"));
-            // 以地类图斑为标准，检查地类图斑与永久基本农田图斑
-            Press(frm, "btnSelectStandardSfcls_Click", ChooseData(strUrl));
+            // 以地类图斑为标准（点标准简单要素类的“...”按钮选），检查地类图斑与永久基本农田图斑
+            Answer(() => Click(Member<Control>(frm, "btnSelectStandardSfcls").Controls.OfType<Panel>().Single().Controls[0]), ChooseData(strUrl));
             Form frmProgress = null;
             Press(frm, "btnSelectSfclses_Click", f =>
             {

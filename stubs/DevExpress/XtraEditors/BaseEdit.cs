@@ -31,7 +31,7 @@ namespace DevExpress.XtraEditors
                 Inner.Dock = DockStyle.Fill;
                 Controls.Add(Inner);
                 Inner.TextChanged += delegate { if (!m_bSyncing) OnInnerTextChanged(); };
-                Inner.Click += delegate { m_props.RaiseClick(this, EventArgs.Empty); OnClick(EventArgs.Empty); };
+                Inner.Click += delegate { RaiseEditClick(); };
                 Inner.DoubleClick += delegate { OnDoubleClick(EventArgs.Empty); };
                 Inner.MouseDown += delegate (object s, MouseEventArgs e) { OnMouseDown(e); };
                 Inner.MouseUp += delegate (object s, MouseEventArgs e) { OnMouseUp(e); };
@@ -148,6 +148,13 @@ namespace DevExpress.XtraEditors
         {
             m_props.RaiseEditValueChanged(this, EventArgs.Empty);
             if (EditValueChanged != null) EditValueChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>A click on the editor (its text or, as the editor draws them, its buttons).</summary>
+        protected void RaiseEditClick()
+        {
+            m_props.RaiseClick(this, EventArgs.Empty);
+            OnClick(EventArgs.Empty);
         }
 
         protected bool Syncing { get { return m_bSyncing; } set { m_bSyncing = value; } }

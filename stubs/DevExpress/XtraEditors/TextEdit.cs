@@ -112,7 +112,8 @@ namespace DevExpress.XtraEditors
                 btn.Width = eb.Width > 0 ? eb.Width : 22;
                 btn.Dock = DockStyle.Left;
                 EditorButton ebThis = eb;
-                btn.Click += delegate { PerformClick(ebThis); };
+                // a click on a button is a click on the editor too
+                btn.Click += delegate { PerformClick(ebThis); RaiseEditClick(); };
                 m_pnlButtons.Controls.Add(btn);
                 btn.BringToFront();
                 iWidth += btn.Width;
@@ -141,12 +142,19 @@ namespace DevExpress.XtraEditors
     /// <summary>Multi-line text editor.</summary>
     public class MemoEdit : TextEdit
     {
-        public MemoEdit() { TextBox.Multiline = true; TextBox.ScrollBars = ScrollBars.Vertical; Size = new Size(100, 96); }
+        public MemoEdit() { TextBox.ScrollBars = ScrollBars.Vertical; Size = new Size(100, 96); }
 
         public new RepositoryItemMemoEdit Properties { get { return (RepositoryItemMemoEdit)base.Properties; } }
         public string[] Lines { get { return TextBox.Lines; } set { EditValue = string.Join(Environment.NewLine, value); } }
 
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemMemoEdit(); }
+        protected override Control CreateInner() { return new MemoTextBox { Multiline = true }; }
+
+        /// <summary>Mono gives a multi-line text box the height last set on it (not by docking) when its window is made: lay it out again then.</summary>
+        private class MemoTextBox : TextBox
+        {
+            protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); if (Parent != null) Parent.PerformLayout(); }
+        }
 
         protected override void ApplyProperties()
         {
