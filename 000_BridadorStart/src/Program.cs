@@ -44,6 +44,8 @@ namespace Bridador.Start
                 Application.Run(new MainForm(context));
                 return 0;
             }
+            // 直接打开功能时主窗口不显示：地图控件仍如桌面的地图视图有其大小（界面按它定位）
+            context.App.ActiveMapControl.Size = new System.Drawing.Size(800, 600);
             // 功能名可带部分：“部分:名称”
             StartJob job = JobList.GetAll().FirstOrDefault(j => j.Name == strJob || j.Part + ":" + j.Name == strJob);
             if (job == null)
