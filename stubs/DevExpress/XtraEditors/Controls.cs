@@ -55,6 +55,7 @@ namespace DevExpress.XtraEditors
     {
         private string m_strToolTip = "";
         private ToolTip m_tip;
+        private bool m_bPainting;
 
         public SimpleButton() { Appearance.Changed += delegate { Appearance.ApplyTo(this); }; }
 
@@ -73,6 +74,25 @@ namespace DevExpress.XtraEditors
                 if (m_tip == null) m_tip = new ToolTip();
                 m_tip.SetToolTip(this, m_strToolTip);
             }
+        }
+
+        public override string Text { get { return m_bPainting ? "" : base.Text; } set { base.Text = value; } }
+
+        /// <summary>
+        /// Mono's button draws no caption when it is lower than about 22 pixels (a form scaled down from its design, an editor's
+        /// button): the caption of a button without an image is drawn here, in the button's text alignment.
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            m_bPainting = Image == null;
+            try { base.OnPaint(e); }
+            finally { m_bPainting = false; }
+            if (Image != null) return;
+            int a = (int)TextAlign;
+            TextFormatFlags flags = TextFormatFlags.SingleLine
+                | ((a & 0x444) != 0 ? TextFormatFlags.Right : (a & 0x222) != 0 ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Left)
+                | ((a & 0x700) != 0 ? TextFormatFlags.Bottom : (a & 0x70) != 0 ? TextFormatFlags.VerticalCenter : TextFormatFlags.Top);
+            TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText, flags);
         }
     }
 

@@ -105,7 +105,7 @@ namespace DevExpress.XtraEditors
             foreach (EditorButton eb in Properties.Buttons)
             {
                 if (!eb.Visible || IsInnerButton(eb)) continue;
-                Button btn = new Button();
+                Button btn = new SimpleButton();
                 btn.Text = string.IsNullOrEmpty(eb.Caption) ? ButtonText(eb.Kind) : eb.Caption;
                 btn.Image = eb.Image;
                 btn.Enabled = eb.Enabled;
