@@ -183,7 +183,13 @@ namespace Bridador.Tests.Survey
             fill.Invoke(frmImp, new object[] { new List<string> { "图斑备份" } });
             Member<Control>(frmImp, "btnSelectDbPath").Text = strDb;
             string strGdb = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.URL;
-            Member<Control>(frmImp, "btnEditSelectSaveHdfPath").Text = strGdb;
+            // 点MapGIS数据库框，在本机地理数据库中选工作空间的库
+            Answer(() => Click(Member<Control>(frmImp, "btnEditSelectSaveHdfPath")), f =>
+            {
+                ListBox lst = f.Controls.OfType<ListBox>().Single();
+                lst.SelectedItem = lst.Items.Cast<string>().Single(u => string.Equals(u, strGdb, StringComparison.OrdinalIgnoreCase));
+                return null;
+            });
             Assert.Empty(Press(frmImp, "simpleBtnImport_Click"));
             Assert.Equal("图斑编号=1,地类编码=0101,mpArea=40000 | 图斑编号=2,地类编码=0103,mpArea=40000 | 图斑编号=3,地类编码=0702,mpArea=80000 | 图斑编号=4,地类编码=0301,mpArea=160000",
                 SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strGdb + "/sfcls/图斑备份"), "图斑编号", "地类编码", "mpArea"));

@@ -103,7 +103,7 @@ namespace Bridador.ToolOper
     public enum FolderType
     {
         /// <summary>
-        /// 放地理数据库文件的文件夹
+        /// 地理数据库（所选为其URL）
         /// </summary>
         FullGDBType = 0,
         Normal,
@@ -119,9 +119,13 @@ namespace Bridador.ToolOper
 
         public DialogResult ShowDialog()
         {
+            if (FolderType == FolderType.FullGDBType)
+            {
+                return ShowGdbDialog();
+            }
             using (FolderBrowserDialog dlg = new FolderBrowserDialog())
             {
-                dlg.Description = FolderType == FolderType.FullGDBType ? "选择地理数据库所在文件夹" : "选择文件夹";
+                dlg.Description = "选择文件夹";
                 dlg.SelectedPath = SelectedPath ?? "";
                 DialogResult res = dlg.ShowDialog();
                 if (res == DialogResult.OK)
@@ -129,6 +133,31 @@ namespace Bridador.ToolOper
                     SelectedPath = dlg.SelectedPath;
                 }
                 return res;
+            }
+        }
+
+        /// <summary>
+        /// 在本机的地理数据库中选一个，SelectedPath为其URL（调用方按URL打开库）
+        /// </summary>
+        private DialogResult ShowGdbDialog()
+        {
+            using (Form form = new Form { Text = "选择地理数据库", StartPosition = FormStartPosition.CenterParent })
+            {
+                ListBox list = new ListBox { Dock = DockStyle.Fill };
+                foreach (string strFile in System.IO.Directory.GetFiles(Server.GdbDir, "*" + Server.GdbExt))
+                {
+                    list.Items.Add("GDBP://MapGISLocal/" + System.IO.Path.GetFileNameWithoutExtension(strFile));
+                }
+                Button btnOK = new Button { Text = "确定", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+                form.Controls.Add(list);
+                form.Controls.Add(btnOK);
+                form.AcceptButton = btnOK;
+                DialogResult res = form.ShowDialog();
+                if (res == DialogResult.OK && list.SelectedItem != null)
+                {
+                    SelectedPath = (string)list.SelectedItem;
+                }
+                return list.SelectedItem != null ? res : DialogResult.Cancel;
             }
         }
     }
