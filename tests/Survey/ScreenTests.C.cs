@@ -35,15 +35,13 @@ namespace Bridador.Tests.Survey
 
         /// <summary>
         /// 在陆地样例上打开面积调平窗口：图斑、村级调查区、行政区均为陆地（描述说明00），村级调查区的座落单位代码为19位；
-        /// 窗口的调用者先Init（取三个图层并检查字段）再显示（代码中没有调用者，这里如调用者所做）
+        /// 窗口的调用者先Init（取三个图层并检查字段）再显示：启动程序如调用者所做
         /// </summary>
         public static FrmKzArea2 OpenLandKzArea2(out StartContext c)
         {
             Func<string, int, string> mark = (l, n) => { string[] arr = l.Split('|'); arr[n] = "00"; arr[1] = n == 3 ? arr[1].PadRight(19, '0') : arr[1]; return string.Join("|", arr); };
-            StartContext ctx = c = NewSample(EditedSample((s, l) => s.StartsWith("类|地类图斑|") && s != l ? mark(l, 23) : s.StartsWith("类|村级调查区|") && s != l ? mark(l, 3) : l));
-            FrmKzArea2 frm = null;
-            Answer(() => { frm = (FrmKzArea2)SurveyJobs.Create(typeof(FrmKzArea2), ctx); Assert.True(frm.Init()); frm.Show(); Application.DoEvents(); });
-            return frm;
+            c = NewSample(EditedSample((s, l) => s.StartsWith("类|地类图斑|") && s != l ? mark(l, 23) : s.StartsWith("类|村级调查区|") && s != l ? mark(l, 3) : l));
+            return OpenScreen<FrmKzArea2>(c);
         }
 
         [Fact]
