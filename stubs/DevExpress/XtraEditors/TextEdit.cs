@@ -106,7 +106,8 @@ namespace DevExpress.XtraEditors
             {
                 if (!eb.Visible || IsInnerButton(eb)) continue;
                 Button btn = new SimpleButton();
-                btn.Text = string.IsNullOrEmpty(eb.Caption) ? ButtonText(eb.Kind) : eb.Caption;
+                // a predefined kind draws its mark; only a Glyph button shows its caption
+                btn.Text = eb.Kind == ButtonPredefines.Glyph ? eb.Caption : ButtonText(eb.Kind);
                 btn.Image = eb.Image;
                 btn.Enabled = eb.Enabled;
                 btn.Width = eb.Width > 0 ? eb.Width : 22;

@@ -51,7 +51,8 @@ namespace MapGIS.Desktop.UI.Controls
             set
             {
                 m_strFreeText = null;
-                if (string.IsNullOrEmpty(value) && DropDownStyle == ComboBoxStyle.DropDownList) SelectedIndex = -1; else base.Text = value;
+                if (string.IsNullOrEmpty(value)) SelectedIndex = -1;
+                if (!string.IsNullOrEmpty(value) || DropDownStyle != ComboBoxStyle.DropDownList) base.Text = value;
                 if (!string.IsNullOrEmpty(value) && SelectedIndex < 0 && DropDownStyle == ComboBoxStyle.DropDownList) m_strFreeText = value;
             }
         }
@@ -79,7 +80,18 @@ namespace MapGIS.Desktop.UI.Controls
 
         public EditorProperties Properties { get; } = new EditorProperties();
         public string Filter { get; set; }
-        public bool CanEdit { get; set; }
+        /// <summary>可输入：文字可键入（列表中没有的图层名，如结果图层的新名），否则只能选列表中的项</summary>
+        public bool CanEdit
+        {
+            get { return DropDownStyle == ComboBoxStyle.DropDown; }
+            set
+            {
+                // 文字（如程序预设的图层名）在改变样式后留着
+                string strText = Text;
+                DropDownStyle = value ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+                Text = strText;
+            }
+        }
         public bool ShowTextEditImage { get; set; }
         public bool ShowOpenFileButton { get; set; }
         public bool CustomLayerStyle { get; set; }
