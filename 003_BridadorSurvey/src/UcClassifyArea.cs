@@ -5,7 +5,7 @@ using DevExpress.XtraEditors;
 namespace Bridador.Survey
 {
     /// <summary>
-    /// 面积展示面板：总面积、陆地面积、海岛面积
+    /// 面积展示面板：总面积、陆地面积、海岛面积（一行，如窗口给它的高度）
     /// </summary>
     public class UcClassifyArea : XtraUserControl, IClassifyArea
     {
@@ -13,13 +13,13 @@ namespace Bridador.Survey
 
         public UcClassifyArea()
         {
-            TableLayoutPanel panel = new TableLayoutPanel() { Dock = DockStyle.Fill, ColumnCount = 2 };
+            TableLayoutPanel panel = new TableLayoutPanel() { Dock = DockStyle.Fill, ColumnCount = 6 };
             string[] aryCaption = { "总面积", "陆地面积", "海岛面积" };
             for (int i = 0; i < aryCaption.Length; i++)
             {
                 m_aryTextEdit[i] = new TextEdit() { Dock = DockStyle.Fill, ReadOnly = true, EditValue = "0" };
-                panel.Controls.Add(new Label() { Text = aryCaption[i], AutoSize = true }, 0, i);
-                panel.Controls.Add(m_aryTextEdit[i], 1, i);
+                panel.Controls.Add(new Label() { Text = aryCaption[i], AutoSize = true }, 2 * i, 0);
+                panel.Controls.Add(m_aryTextEdit[i], 2 * i + 1, 0);
             }
             Controls.Add(panel);
         }
