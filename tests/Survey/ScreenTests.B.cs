@@ -287,12 +287,10 @@ namespace Bridador.Tests.Survey
             DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(frm, "zlGridControl").Controls.OfType<DataGridView>().Single();
             System.Drawing.Point pt = dgv.GetCellDisplayRectangle(0, 1, false).Location + new System.Drawing.Size(5, 5);
             Cursor.Position = dgv.PointToScreen(pt);
-            Send(dgv, 0x204, (IntPtr)2, (IntPtr)((pt.Y << 16) | pt.X));
-            Send(dgv, 0x205, IntPtr.Zero, (IntPtr)((pt.Y << 16) | pt.X));
+            Send(dgv, WM_RBUTTONDOWN, (IntPtr)2, (IntPtr)((pt.Y << 16) | pt.X));
+            Send(dgv, WM_RBUTTONUP, IntPtr.Zero, (IntPtr)((pt.Y << 16) | pt.X));
             DevExpress.XtraBars.BarItem itemJoin = Member<DevExpress.XtraBars.BarItem>(frm, "joinBarButtonItem");
-            ToolStripItem item = (ToolStripItem)typeof(DevExpress.XtraBars.BarItemLink).GetProperty("StripItem", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(Member<DevExpress.XtraBars.PopupMenu>(frm, "XQSPopupMenu").ItemLinks.Single(l => l.Item == itemJoin));
-            Answered(() => Click(item.Owner, item.Bounds.Location + new System.Drawing.Size(5, 5)), PickRegion("330102002"));
+            Answered(() => Click(Member<DevExpress.XtraBars.PopupMenu>(frm, "XQSPopupMenu").ItemLinks.Single(l => l.Item == itemJoin)), PickRegion("330102002"));
             Member<Button>(frm, "SBYes").PerformClick();
             Assert.Equal("330102001002|3301020020000000000", string.Join(",", frm.m_old2NewZlInfo.Select(p => p.Key.strCode + "|" + p.Value.strCode)));
         }
@@ -601,9 +599,7 @@ namespace Bridador.Tests.Survey
             Assert.True(sfcls.UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
             // 用户在工具条上点“刷新”（由工具条自己的鼠标处理）：重新检查，列出这个重叠
             DevExpress.XtraBars.BarItem itemRefresh = Member<DevExpress.XtraBars.BarItem>(ctrl, "barButtonItem_Refresh");
-            ToolStripItem item = (ToolStripItem)typeof(DevExpress.XtraBars.BarItemLink).GetProperty("StripItem", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(Member<DevExpress.XtraBars.Bar>(ctrl, "bar1").ItemLinks.Single(l => l.Item == itemRefresh));
-            Click(item.Owner, item.Bounds.Location + new System.Drawing.Size(5, 5));
+            Click(Member<DevExpress.XtraBars.Bar>(ctrl, "bar1").ItemLinks.Single(l => l.Item == itemRefresh));
             Assert.Equal(1, ((System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource).Rows.Count);
             Assert.Equal("1个错误", Member<DevExpress.XtraBars.BarItem>(ctrl, "barStaticItem_ErrorCount").Caption);
         }

@@ -8,7 +8,7 @@ namespace Bridador.Tests.Survey
 {
     public partial class SurveyJobTests
     {
-        private const int WM_MOUSEMOVE = 0x200, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, WM_CHAR = 0x102;
+        private const int WM_MOUSEMOVE = 0x200, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, WM_RBUTTONDOWN = 0x204, WM_RBUTTONUP = 0x205, WM_CHAR = 0x102;
 
         /// <summary>
         /// 如用户在控件ctrl的点pt处点鼠标左键（移到、按下、松开）：由控件自己的消息处理（WndProc）处理
@@ -20,6 +20,15 @@ namespace Bridador.Tests.Survey
             Send(ctrl, WM_LBUTTONDOWN, (IntPtr)1, lParam);
             Send(ctrl, WM_LBUTTONUP, IntPtr.Zero, lParam);
             Application.DoEvents();
+        }
+
+        /// <summary>
+        /// 如用户在工具条或弹出菜单上点项的链接link：由菜单条自己的鼠标处理
+        /// </summary>
+        public static void Click(DevExpress.XtraBars.BarItemLink link)
+        {
+            ToolStripItem item = (ToolStripItem)typeof(DevExpress.XtraBars.BarItemLink).GetProperty("StripItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(link);
+            Click(item.Owner, item.Bounds.Location + new Size(5, 5));
         }
 
         /// <summary>
