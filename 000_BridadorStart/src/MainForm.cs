@@ -46,20 +46,30 @@ namespace Bridador.Start
             }
             try
             {
-                object objResult = job.Run(m_context);
-                Form frm = objResult as Form;
-                if (frm != null)
-                {
-                    frm.ShowDialog(this);
-                }
-                else
-                {
-                    m_txtResult.Text = Convert.ToString(objResult);
-                }
+                Present(job.Run(m_context));
             }
             catch (Exception ex)
             {
                 m_txtResult.Text = ex.ToString();
+            }
+        }
+
+        /// <summary>
+        /// 显示功能的结果：窗体模态打开，以确定关闭后做其调用者的下一步，再显示其结果；文字写在结果框中
+        /// </summary>
+        private void Present(object objResult)
+        {
+            Form frm = objResult as Form;
+            if (frm == null)
+            {
+                m_txtResult.Text = Convert.ToString(objResult);
+                return;
+            }
+            frm.ShowDialog(this);
+            object objNext = SurveyJobs.AfterOk(frm, m_context);
+            if (objNext != null)
+            {
+                Present(objNext);
             }
         }
     }

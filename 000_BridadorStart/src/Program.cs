@@ -70,11 +70,14 @@ namespace Bridador.Start
                 // 功能把地图工具装在了地图控件上：如界面功能打开其窗口，打开主窗口，在它的地图上使用工具
                 frm = new MainForm(context, Convert.ToString(objResult));
             }
-            if (frm != null)
+            while (frm != null)
             {
                 frm.ShowDialog();
+                // 以确定关闭的窗口：做其调用者的下一步，其结果是窗体时再打开
+                objResult = SurveyJobs.AfterOk(frm, context);
+                frm = objResult as Form;
             }
-            else
+            if (objResult != null)
             {
                 Console.WriteLine(objResult);
             }
