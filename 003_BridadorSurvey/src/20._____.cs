@@ -138,9 +138,8 @@ namespace Bridador.Survey
         static DataTable FileRangeToDataTable(string pathName, string tableName,
             string strStart, string strEnd, int nType = 1)
         {
-            // The path and sheet name are lower-cased so the sheet match below is
-            // case-insensitive.
-            pathName = pathName.Trim().ToLower(); tableName = tableName.Trim().ToLower();
+            // The sheet name is lower-cased so the sheet match below is case-insensitive.
+            pathName = pathName.Trim(); tableName = tableName.Trim().ToLower();
             //名称不能为空
             if (string.IsNullOrWhiteSpace(pathName) || string.IsNullOrWhiteSpace(tableName)
                 || string.IsNullOrWhiteSpace(strStart) || string.IsNullOrWhiteSpace(strEnd))
