@@ -1,6 +1,6 @@
 // Stand-in for Windows' OLE DB providers (Jet 4.0 / ACE 12.0): the Access SQL that the parts send, made
 // readable for SQLite as far as they need it. Parameter markers (? and @name) become SQLite's positional ?,
-// keeping their order; Access's counter columns become SQLite's autoincrement keys; Access's functions that
+// keeping their order; Access's counter columns become SQLite's autoincrement keys and its text types text columns; Access's functions that
 // SQLite lacks are bound on each connection.
 using System;
 using System.Data.SQLite;
@@ -42,10 +42,12 @@ namespace System.Data.OleDb
                 }
             }
             string strRtn = sb.ToString();
-            // 建表、改表时Access的自动编号类型COUNTER/AUTOINCREMENT为SQLite的自增主键
+            // 建表、改表时Access的自动编号类型COUNTER/AUTOINCREMENT为SQLite的自增主键；Jet的文本类型STRING、ALPHANUMERIC、MEMO、NOTE
+            // 为text（SQLite按类型名定亲和性，这几个名称中没有CHAR/TEXT，会成数值亲和，代码丢了前导0）
             if (Regex.IsMatch(strRtn, @"^\s*(create|alter)\s+table\b", RegexOptions.IgnoreCase))
             {
                 strRtn = Regex.Replace(strRtn, @"\b(counter|(?<!\bkey\s+)autoincrement)\b(\s+primary\s+key\b)?", "integer primary key autoincrement", RegexOptions.IgnoreCase);
+                strRtn = Regex.Replace(strRtn, @"\b(string|alphanumeric|memo|note)\b(?=\s*(\(\s*\d+\s*\))?\s*([,)]|$|not\b|null\b|default\b|primary\b|unique\b))", "text", RegexOptions.IgnoreCase);
             }
             // Access的 DELETE * FROM 表：SQLite不写*
             return Regex.Replace(strRtn, @"^\s*delete\s+\*\s*from\b", "delete from", RegexOptions.IgnoreCase);

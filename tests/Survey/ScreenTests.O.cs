@@ -142,7 +142,7 @@ namespace Bridador.Tests.Survey
             string strXls = Path.Combine(Path.GetDirectoryName(c.Workspace), "带号.xls");
             NPOI.HSSF.UserModel.HSSFWorkbook xls = new NPOI.HSSF.UserModel.HSSFWorkbook();
             NPOI.SS.UserModel.ISheet sheet = xls.CreateSheet("Sheet1");
-            object[][] arrRows = { new object[] { "行政区代码", "行政区名", "带号" }, new object[] { "330102001", "清波街道", 40 }, new object[] { "330102002", "湖滨街道", 40 } };
+            object[][] arrRows = { new object[] { "行政区代码", "行政区名", "带号" }, new object[] { "330102001", "清波街道", 40 }, new object[] { "0330108", "湖滨街道", "07" } };
             for (int i = 0; i < arrRows.Length; i++)
             {
                 NPOI.SS.UserModel.IRow row = sheet.CreateRow(i);
@@ -165,13 +165,13 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "请选择行政区代码与带号映射关系表：" }, Press(frm, "btnImport_Click", SaveTo(strXls)));
             Press(frm, "btnConfirm_Click");
             Assert.False(frm.Visible);
-            // 再打开时读出保存的两行；删去一行后确定，表中只留一行
+            // 再打开时读出保存的两行（三列为文本：代码0330108、带号07留着前导0）；删去一行后确定，表中只留一行
             frm = OpenScreen<FormRegionZone>(c);
             DataTable dt = Member<DataTable>(frm, "m_rz_dt");
-            Assert.Equal("330102001,清波街道,40 | 330102002,湖滨街道,40", string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray))));
+            Assert.Equal("330102001,清波街道,40 | 0330108,湖滨街道,07", string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray))));
             dt.Rows.RemoveAt(0);
             Press(frm, "btnConfirm_Click");
-            Assert.Equal("330102002,湖滨街道,40", ReadDb(Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db"), "select * from BRIDADOR_RegionZoneCfg"));
+            Assert.Equal("0330108,湖滨街道,07", ReadDb(Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db"), "select * from BRIDADOR_RegionZoneCfg"));
         }
     }
 }
