@@ -417,6 +417,7 @@ namespace Bridador.Survey
                         _dicFldValue = new Dictionary<string, object>();
                         _dicFldValue.Add("checkfun", strCheckName);
                         _dicFldValue.Add("checkcode", _strCheckCode);
+                        _dicFldValue.Add("oid", lOid.ToString());
                         _dicFldValue.Add("tname", lyrName);
                         _dicFldValue.Add("bsm", dicError[lOid]);
                         _dicFldValue.Add("tdemo", string.Format("【OID={0}】的图元标识码【{1}】不符合标识码的构成规则", lOid, dicError[lOid]));

@@ -13,11 +13,10 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void BsmLegalityCheckFindsCodesNotBuiltFromCountyAndLayerCode()
         {
-            // 数据字典给出地类图斑的要素层代码2001：标识码须为县代码、要素层代码与非零序号（18位）；1号图斑改合规则，其余15位的标识码写入错误库
+            // 样例的数据字典给出地类图斑的要素层代码2001：标识码须为县代码、要素层代码与非零序号（18位）；1号图斑改合规则，其余15位的标识码连同其对象号写入错误库
             string strOutput;
-            Assert.Equal(0, TryEdited("调查操作:MapAttCheck.CheckBsmLegality", (s, l) => l.StartsWith("地类代码|0101|") ? l + "\n要素层代码|2001|地类图斑||"
-                : l.Replace("|330102001000001|1|", "|330102200100000001|1|"), out strOutput));
-            Assert.Contains("错误记录3条：地类图斑,,330102001000002,【OID=2】的图元标识码【330102001000002】不符合标识码的构成规则 | 地类图斑,,330102001000003,", strOutput);
+            Assert.Equal(0, TryEdited("调查操作:MapAttCheck.CheckBsmLegality", (s, l) => l.Replace("|330102001000001|1|", "|330102200100000001|1|"), out strOutput));
+            Assert.Contains("错误记录3条：地类图斑,2,330102001000002,【OID=2】的图元标识码【330102001000002】不符合标识码的构成规则 | 地类图斑,3,330102001000003,", strOutput);
         }
 
         [Fact]
