@@ -35,9 +35,9 @@ namespace Bridador.Tests.Survey
             List<string> lstRows = new List<string>();
             for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
             {
-                lstRows.Add(string.Join(",", new[] { "宗地标识码", "权利人名称" }.Select(f => rs.Att.GetFldToStr(f))));
+                lstRows.Add(string.Join(",", new[] { "宗地标识码", "宗地代码", "权利人名称" }.Select(f => rs.Att.GetFldToStr(f))));
             }
-            Assert.Equal("330102001000100001,张三 | 330102001000100001,李四", string.Join(" | ", lstRows));
+            Assert.Equal("330102001000100001,330102001001JA00001,张三 | 330102001000100001,330102001001JA00001,李四", string.Join(" | ", lstRows));
         }
 
         [Fact]

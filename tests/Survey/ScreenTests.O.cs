@@ -87,11 +87,10 @@ namespace Bridador.Tests.Survey
             [Fact]
         public void RightsHoldersAreImportedFromAWorkbookAndLinkedToTheirParcels()
         {
-            // 权利人扩展表带宗地代码字段：导入时按它找宗地，取其标识码为宗地标识码
-            string strDir = EditedSample((s, l) => !s.StartsWith("类|权利人扩展表|") ? l : l == s ? l + ",宗地代码:Str" : l);
+            // 样例的权利人扩展表带宗地代码字段：导入时按它找宗地，取其标识码为宗地标识码
             StartContext c;
-            FrmImportQLR frm = OpenScreen<FrmImportQLR>(out c, strDir);
-            string strXlsx = Path.Combine(strDir, "权利人.xlsx");
+            FrmImportQLR frm = OpenScreen<FrmImportQLR>(out c);
+            string strXlsx = Path.Combine(Path.GetDirectoryName(c.Workspace), "权利人.xlsx");
             using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook())
             {
                 ClosedXML.Excel.IXLWorksheet sheet = book.AddWorksheet("Sheet1");
