@@ -172,7 +172,8 @@ namespace Bridador.Tests.Survey
             Assert.True(AlterCPlusOper.bridadorFilterCommFun(sfclsLin.Handle, sfclsBase.Handle, "", "", 16, 0.00001, arrID));
             Assert.Equal(new long[] { 1, 1 }, arrID.Take(2));
 
-            SFeatureCls sfclsTmp = Cls(GeomType.Reg, "DLBM:s,OLDOID:l", null);
+            // 临时层（同当前层的字段）没有 OLDOID：拷贝时追加，记原ID
+            SFeatureCls sfclsTmp = Cls(GeomType.Reg, "DLBM:s", null);
             Assert.True(AlterCPlusOper.bridadorFilterAndCopy(sfclsCur.Handle, sfclsTmp.Handle, sfclsBase.Handle, "DLBM<>'011'", "", 0, 0.0001, arrID));
             Assert.Equal(new long[] { 1, 3 }, arrID.Take(2));
             Assert.Equal("031", sfclsTmp.GetAtt(1).GetFldToStr("DLBM"));

@@ -31,7 +31,7 @@ namespace Bridador.SurveyAlter.NativeFun
         }
 
         /// <summary>
-        /// 同 bridadorFilterCommFun 筛选，再把筛出的图元拷贝到ToCls（ToCls有OLDOID字段时记原ID），copyList得筛出的ID
+        /// 同 bridadorFilterCommFun 筛选，再把筛出的图元拷贝到ToCls（记原ID于OLDOID字段），copyList得筛出的ID
         /// </summary>
         public static bool bridadorFilterAndCopy(IntPtr FromCls, IntPtr ToCls, IntPtr BaseCls, string strAttCond1, string strAttCond2, int iSpaCond, double dEsp, IntPtr copyList)
         {
@@ -53,7 +53,7 @@ namespace Bridador.SurveyAlter.NativeFun
 
         /// <summary>
         /// 把FromCls中fromOids（ObjectIDs句柄）所列图元（图形、属性、图形信息）拷贝到BaseCls，
-        /// BaseCls有字段strOldOID时记原ID；newOids（ObjectIDs句柄，可为空）依次得新ID
+        /// 原ID记于字段strOldOID（BaseCls没有时先追加，没有拷贝的图元时也追加）；newOids（ObjectIDs句柄，可为空）依次得新ID
         /// </summary>
         public static bool bridadorAlterCopyObj(IntPtr FromCls, IntPtr BaseCls, IntPtr fromOids, IntPtr newOids, string strOldOID)
         {
@@ -74,7 +74,7 @@ namespace Bridador.SurveyAlter.NativeFun
 
         internal static bool CopyObj(SFeatureCls sfclsFrom, SFeatureCls sfclsTo, List<long> lstID, ObjectIDs oidsNew, string strOldOID)
         {
-            bool bOld = !string.IsNullOrEmpty(strOldOID) && sfclsTo.Fields.FindField(strOldOID) >= 0;
+            bool bOld = !string.IsNullOrEmpty(strOldOID) && Bridador.BaseGisOper.BaseFldOper.bridadorAppendFld(sfclsTo, strOldOID, FieldType.enumFldTypeL) >= 0;
             foreach (long lOid in lstID)
             {
                 IGeometry geom;
