@@ -30,7 +30,20 @@ namespace Bridador.Tests.Survey
             {
                 m_dicCheck[strAct] = c => Assert.Equal("3", Current("地类图斑", "标识码='330102100100000005'").Single().GetFldToStr("图斑编号"));
             }
-            m_dicNotHere.Add("新增界址点", "新增的界址点要赋标识码（BaseDistributeNum.DistributeBSM 由层中最大的标识码起编），样例的界址点层没有标识码字段（Cannot find column 标识码）");
+            // 新增界址点：放大到样例范围（一个像素一米），在界址线（x=500400）中点处绘点
+            m_dicInteract["新增界址点"] = c =>
+            {
+                c.App.ActiveMapControl.JumpTo(new MapGIS.GeoObjects.Geometry.Rect(500000, 3300000, 500800, 3300400));
+                Click(c.App.ActiveMapControl, 500400, 3300200, MouseButtons.Left);
+            };
+            // 新点由层中最大的标识码、界址点号起编；所在的界址线在新点处分为两条各200米，各取新标识码
+            m_dicCheck["新增界址点"] = c =>
+            {
+                Assert.Equal("1", Current("界址点", "标识码='330102001000500003'").Single().GetFldToStr("界址点号"));
+                Assert.Empty(Current("界址线", "标识码='330102001000600001'"));
+                Assert.Equal(new[] { "330102001000600002 200", "330102001000600003 200" },
+                    Current("界址线", "").Select(r => r.GetFldToStr("标识码") + " " + r.GetFldToStr("界址线长度")).OrderBy(x => x));
+            };
             m_dicNotHere.Add("修改行政区属性", "FormModifyXZQName 要在另一窗口中选出原行政区并填新代码、名称，这里只按“确定”：没有原行政区，HG_MG_XZQMC.Oper 抛 NullReferenceException");
             // 所绘线横穿图斑1：分为两块，合起来仍为40000平方米（其余图斑都不小于它）
             m_dicCheck["分割区"] = c =>
@@ -57,11 +70,29 @@ namespace Bridador.Tests.Survey
                 Assert.Equal(2, Current("界址点", "").Count);
             };
             // 所绘点处的宗地、所绘区所在的图斑1记为变更，属性不变（属性窗口按“确定”）
-            m_dicCheck["新增点显示属性"] = c => Assert.Equal("张三", Records("宗地", "FROM_STATEID=0 and TO_STATEID<100000000").Single().GetFldToStr("权利人名称"));
-            m_dicCheck["移除范围外图斑"] = c => Assert.Equal("0101", Records("地类图斑", "FROM_STATEID=0 and TO_STATEID<100000000").Single().GetFldToStr("地类编码"));
+            // 所绘点处的宗地在属性窗口中改权利人名称，原宗地成为历史
+            m_dicDialog["新增点显示属性"] = f => EditInAttWindow(f, "权利人名称", "王五");
+            m_dicCheck["新增点显示属性"] = c =>
+            {
+                Assert.Equal("330102001000100001", Current("宗地", "权利人名称='王五'").Single().GetFldToStr("标识码"));
+                Assert.Single(Records("宗地", "FROM_STATEID>0 and 权利人名称='张三'"));
+            };
+            // 所绘区在图斑1中：临时层只留图斑1（记着原ID），图斑照旧，提交时无增删，不记变更
+            m_setNoCommit.Add("移除范围外图斑");
+            m_dicCheck["移除范围外图斑"] = c =>
+            {
+                MG_AlterEngine engine = (MG_AlterEngine)GApp.g_driverobj.m_EngineObj;
+                MG_AlterOper oper = (MG_AlterOper)engine.GetAlterObj("地类图斑", typeof(HG_MG_RemoveXlDltb).FullName, "Bridador.SurveyAlter.dll");
+                MapGIS.GeoDataBase.RecordSet rs = oper.mg_contextObj.GetTmpLayerInfo("地类图斑").TmpSFCls.Select(new MapGIS.GeoDataBase.QueryDef());
+                rs.MoveFirst();
+                Assert.Equal("1 1", rs.Count + " " + rs.Att.GetFldToStr("OLDOID"));
+                Assert.Empty(Records("地类图斑", "FROM_STATEID>0"));
+            };
             // 所绘区（图斑1中部的四分之一）从图斑1裁出一块10000平方米
             m_dicCheck["裁剪图层"] = c => Assert.Contains(Areas("地类图斑"), d => Math.Abs(d - 10000) < 0.001);
-            m_dicNotHere.Add("赋关联标识码", "样例的线状地物层没有要写的字段“关联图斑标识码”：提交了动作而不改图层");
+            // 所选的农村道路（沿图斑2、3与图斑4的分界）记下与之相交的图斑的标识码
+            m_dicCheck["赋关联标识码"] = c => Assert.Equal("330102001000002,330102001000003,330102002000004",
+                Current("线状地物", "").Single().GetFldToStr("关联图斑标识码"));
             m_dicCheck["其他要素属性赋值"] = c => Assert.Single(Current("临时用地", "标识码='330102300100000002'"));
         }
 

@@ -189,11 +189,11 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
-        /// 图层各现状图元的面积
+        /// 图层各现状图元（可另加条件）的面积
         /// </summary>
-        private static List<double> Areas(string strLyr)
+        private static List<double> Areas(string strLyr, string strFilter = "")
         {
-            RecordSet rs = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new QueryDef { Filter = "FROM_STATEID=0" });
+            RecordSet rs = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new QueryDef { Filter = "FROM_STATEID=0" + (strFilter == "" ? "" : " and " + strFilter) });
             List<double> lst = new List<double>();
             for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
             {

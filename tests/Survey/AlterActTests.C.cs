@@ -16,10 +16,6 @@ namespace Bridador.Tests.Survey
     {
         static partial void AddC()
         {
-            const string strOldOid = "的界址点临时层没有 OLDOID 字段，AlterCommonOper.SetJzdDefaultValue 以 OLDOID 筛它即失败（no such column: OLDOID）";
-            m_dicNotHere.Add("新增宗地", "AO_MG_AddZDBase" + strOldOid);
-            m_dicNotHere.Add("新增宗地(区域)", "AO_MG_AddZDBase" + strOldOid);
-            m_dicNotHere.Add("显示宗地属性", "所选宗地" + strOldOid);
             const string strHg = "窗口（FormHG_XZQAtt）要在代码对照表中对好新旧座落、权属代码，这里只按“确定”：变更操作取消";
             m_dicNotHere.Add("地类图斑工作分类变更", "划归选择" + strHg);
             m_dicNotHere.Add("范围划归", "所绘区要整个围住图斑（BaseSpaRegContainReg），之后的划归选择" + strHg);
@@ -34,6 +30,23 @@ namespace Bridador.Tests.Survey
                 }
                 Click(ctrl, 500100, 3300100, MouseButtons.Right);
             };
+            // 新增宗地同样绘闭合的线（在宗地1中），新增宗地(区域)默认绘的区也在此处：宗地1切为所绘的一块与余下的一块，各取新标识码，
+            // 原宗地成为历史；所绘一块的界址点、界址线是新的（没有原ID），由层中最大的标识码、界址点号起编
+            m_dicInteract["新增宗地"] = m_dicInteract["新增地类图斑"];
+            foreach (string strAct in new[] { "新增宗地", "新增宗地(区域)" })
+            {
+                m_dicCheck[strAct] = c =>
+                {
+                    Assert.Equal(new[] { "330102001000100002", "330102001000100003" }, Current("宗地", "").Select(r => r.GetFldToStr("标识码")).OrderBy(x => x));
+                    Assert.Equal(40000, Areas("宗地").Sum(), 3);
+                    Assert.Equal(new[] { "330102001000500003 1", "330102001000500004 2", "330102001000500005 3" },
+                        Current("界址点", "TO_STATEID<100000000").Select(r => r.GetFldToStr("标识码") + " " + r.GetFldToStr("界址点号")).OrderBy(x => x));
+                    Assert.Equal(2, Current("界址线", "标识码>'330102001000600001'").Count);
+                };
+            }
+            // 显示宗地属性：在属性窗口中改所选宗地的权利人名称
+            m_dicDialog["显示宗地属性"] = f => EditInAttWindow(f, "权利人名称", "李四");
+            m_dicCheck["显示宗地属性"] = c => Assert.Equal("330102001000100001", Current("宗地", "权利人名称='李四'").Single().GetFldToStr("标识码"));
             foreach (string strAct in new[] { "新增地类图斑", "区域新增地类图斑" })
             {
                 // 变更地类选择中点“其他”

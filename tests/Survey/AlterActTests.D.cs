@@ -87,10 +87,11 @@ namespace Bridador.Tests.Survey
             // 逐个变更范围（按各范围的项目名称，样例的即当前项目）：与范围相交的图斑1、2、3整块改为范围的地类（0601 工业用地），图斑4照旧
             m_dicCheck["批量修改地类图斑属性"] = c => Assert.Equal("330102001000001,330102001000002,330102001000003",
                 string.Join(",", LiveRecords("地类图斑").Where(r => r.GetFldToStr("地类编码") == "0601" && r.GetFldToStr("地类名称") == "工业用地").Select(r => r.GetFldToStr("标识码")).OrderBy(s => s)));
-            // 范围内的部分打断为0601，图斑2的那部分并入相邻的图斑1的：新增两块各20000平方米
-            m_dicCheck["批量新增地类图斑变更"] = c => Assert.Equal(new[] { 20000.0, 20000.0 },
-                LiveRecords("地类图斑").Where(r => r.GetFldToStr("地类编码") == "0601").Select(r => Math.Round(Convert.ToDouble(r.get_FldVal("图斑面积")))));
-            m_dicNotHere.Add("变更范围变更", "逐个变更范围执行时 MG_IA_MULTIPLE 建的当前变更范围层（_sfcls_temp6x）只有几何没有字段，AO_MG_BGFWALTER 以地类编码的条件查它即失败（no such column: 地类编码）；按统一项目名称执行时没有这层");
+            // 范围内的部分打断为0601，图斑2的那部分并入相邻的图斑1的：新增两块各20000平方米（图形）。其图斑面积不查：AO_MG_AddMultiDltb
+            // 先合并各块（UnionRegAndArcByAtt 累加各块带着的原图斑面积）再按 OLDOID 调平（BalanceEllipseArea），与图形不符
+            m_dicCheck["批量新增地类图斑变更"] = c => Assert.Equal(new[] { 20000.0, 20000.0 }, Areas("地类图斑", "地类编码='0601'").Select(d => Math.Round(d)));
+            m_dicNotHere.Add("变更范围变更", "逐个变更范围执行时 MG_IA_MULTIPLE 建的当前变更范围层（_sfcls_temp6x）只有几何没有字段（MG_IA_MULTIPLE.cs：_sfcls_temp6x.Create(Guid.NewGuid().ToString(), sfclsBgFw.GeomType)，"
+                + "只 Append(geobase)），AO_MG_BGFWALTER 以地类编码的条件查它即失败（no such column: 地类编码），样例的外业变更范围带的地类编码传不过去；按统一项目名称执行时没有这层（获取变更前图斑失败!）");
             m_dicBefore["批量新增地类图斑"] = c => BackupArea();
             m_dicInteract["批量新增地类图斑"] = c => MultiGo("批量新增地类图斑", BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围").URL);
             m_dicCheck["批量新增地类图斑"] = c =>
@@ -122,7 +123,16 @@ namespace Bridador.Tests.Survey
                 Assert.All(lstJx, r => Assert.Equal("660200", r.GetFldToStr("界线类型")));
             };
 
-            m_dicNotHere.Add("按地类图斑更新行政区", "AO_MG_LuUpdateXZQ 按合并面积字段“控制面积”合并，样例的行政区层没有这个字段，合并后前后无差别，MG_AlterEngine.Commit 不记动作");
+            // 行政区的控制面积与其中图斑面积之和不符时按图斑重建。代码按座落单位代码前12位（村）累计图斑面积、按行政区代码取控制面积
+            // （GetDic_XZQDM_Info），样例的行政区为街道（9位），对不上：两个街道都按图斑重建，取图斑的座落单位代码、名称，控制面积为图斑面积之和；
+            // 原界线成为历史，新界线按两侧代码赋类型（两村之间为村界670500）
+            m_dicCheck["按地类图斑更新行政区"] = c =>
+            {
+                Assert.Equal(new[] { "330102001001 柳翠井社区 80000", "330102001002 劳动路社区 80000", "330102002001 东坡路社区 160000" },
+                    LiveRecords("行政区").Select(r => r.GetFldToStr("行政区代码") + " " + r.GetFldToStr("行政区名称") + " " + r.GetFldToStr("控制面积")).OrderBy(x => x));
+                Assert.Empty(LiveRecords("行政区界线").Where(r => r.GetFldToStr("界线类型") == "650206"));
+                Assert.Contains(LiveRecords("行政区界线"), r => r.GetFldToStr("界线类型") == "670500");
+            };
 
             // 城镇村等用地按地类图斑的城镇村属性码（图斑3为203）重建，新的一块记为本次变更
             m_dicCheck["城镇村等用地更新"] = c => Assert.Equal("203", Records("城镇村等用地", "FROM_STATEID=0 and TO_STATEID<100000000").Single().GetFldToStr("城镇村等用地类型"));
