@@ -526,20 +526,19 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("调查控件:UcPropertyEdit", out c);
             Bridador.Survey.UcPropertyEdit ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.UcPropertyEdit>().Single();
-            // 如判绘查询面板交给它地类图斑1的属性行
+            // 在一起显示的判绘查询中选水田：它把地类图斑1交给属性面板
+            Member<DevExpress.XtraEditors.ComboBoxEdit>(AlterActTests.AllControls(frm).OfType<Bridador.Survey.OidUserControl>().Single(), "cboEditDl").SelectedItem = "水田";
             MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
-            System.Data.DataTable dtAtt = Bridador.BaseGisOper.BaseClsOper.bridadorClsToDataTable(sfcls, new[] { "标识码", "地类名称", "描述说明" });
-            ctrl.SetGridCtrl(dtAtt.Rows[0], 1, sfcls);
             Button btnSave = Member<Button>(ctrl, "simpleBtnSave");
-            // 没有改值：提示不需要保存
-            Assert.Contains("当前数据未做修改，不需要保存!", Answered(btnSave.PerformClick));
-            // 改描述说明（配置中可编辑）与地类名称（不可编辑），保存：只写描述说明
+            // 改描述说明（配置中可编辑）与地类名称（不可编辑），按“保存”：只写描述说明
             System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridCtrlProperty").DataSource;
             dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性"].ToString() == "描述说明")["值"] = "面板中改";
             dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性"].ToString() == "地类名称")["值"] = "旱地";
-            Assert.Empty(Answered(btnSave.PerformClick));
+            Assert.Empty(Answered(() => Click(btnSave)));
             Assert.Equal("面板中改", sfcls.GetAtt(1).GetFldToStr("描述说明"));
             Assert.Equal("水田", sfcls.GetAtt(1).GetFldToStr("地类名称"));
+            // 再按“保存”：没有改值，提示不需要保存
+            Assert.Contains("当前数据未做修改，不需要保存!", Answered(() => Click(btnSave)));
         }
 
         [Theory]
@@ -550,7 +549,7 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("调查控件:" + strCtrl, out c);
             UserControl ctrl = (UserControl)frm.Controls[0];
-            // 如用户在属性表格中改图斑1的描述说明，宿主窗口按“确定”时提交（ModifyAtt）
+            // 如用户在属性表格中改图斑1的描述说明
             System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
             DevExpress.XtraGrid.Views.Grid.GridView view = Member<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
             int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
@@ -559,22 +558,20 @@ namespace Bridador.Tests.Survey
             Assert.Equal(n, view.FocusedRowHandle);
             view.SetRowCellValue(n, "属性值", "控件中改");
             ClickRow(Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl"), 0);
-            Assert.True((bool)ctrl.GetType().GetMethod("ModifyAtt").Invoke(ctrl, null));
+            // 宿主窗口的“确定”：写入并关闭
+            Click(frm.Controls.OfType<Button>().Single(b => b.Text == "确定"));
+            Assert.False(frm.Visible);
             Assert.Equal("控件中改", Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
         }
 
         [Fact]
         public void TopoErrorPanelMergesTheOverlapIntoTheFirstParcel()
         {
-            StartContext c;
-            Form frm = OpenB("调查控件:TopoErrorResults", out c);
+            // 图斑1伸进图斑2五十米（重叠）；启动程序把地类图斑本层面不重叠检查的结果交给面板
+            StartContext c = NewSample();
+            Assert.True(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
+            Form frm = OpenB("调查控件:TopoErrorResults", c);
             Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
-            // 图斑1伸进图斑2五十米（重叠），本层面不重叠检查的结果交给面板
-            MapGIS.GeoMap.MapLayer lyr = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
-            MapGIS.GeoDataBase.SFeatureCls sfcls = (MapGIS.GeoDataBase.SFeatureCls)lyr.GetData();
-            Assert.True(sfcls.UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
-            ctrl.ListTopoErrors(Bridador.ToolOper.MapGisTopoChecker.GetTopoError(new MapGIS.Analysis.SpatialAnalysis.SPTopologyChecker(), new MapGIS.Analysis.SpatialAnalysis.SPTopologyCheckParameter { Tolerance = 0.0001 },
-                (MapGIS.Analysis.SpatialAnalysis.SPTopologyRuleType)8, sfcls, null), lyr);
             System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource;
             Assert.Equal(1, dt.Rows.Count);
             // 选中这个错误，按“合并到要素1”：重叠部分留给图斑1，从图斑2去掉；错误从列表中移除
@@ -593,9 +590,8 @@ namespace Bridador.Tests.Survey
             Form frm = OpenB("调查控件:TopoErrorResults", out c);
             Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
             // 面板先列出地类图斑没有错误的检查结果；之后图斑1伸进图斑2
-            MapGIS.GeoMap.MapLayer lyr = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
-            MapGIS.GeoDataBase.SFeatureCls sfcls = (MapGIS.GeoDataBase.SFeatureCls)lyr.GetData();
-            ctrl.ListTopoErrors(new MapGIS.Analysis.SpatialAnalysis.SPTopologyErrorManager(), lyr);
+            Assert.Equal("0个错误", Member<DevExpress.XtraBars.BarItem>(ctrl, "barStaticItem_ErrorCount").Caption);
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
             Assert.True(sfcls.UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
             // 用户在工具条上点“刷新”（由工具条自己的鼠标处理）：重新检查，列出这个重叠
             DevExpress.XtraBars.BarItem itemRefresh = Member<DevExpress.XtraBars.BarItem>(ctrl, "barButtonItem_Refresh");

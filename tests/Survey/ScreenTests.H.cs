@@ -210,10 +210,7 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frmHost = OpenB("调查控件:EditProCtl", out c);
             EditProCtl ctrl = (EditProCtl)frmHost.Controls[0];
-            // 如宿主 EditManager 显示图斑1（水田，耕地类可编辑耕地类型、扣除地类系数、描述说明）
-            EditManager mgr = new EditManager(ctrl, "地类图斑", 1);
-            mgr.setSfcls(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "地类图斑");
-            mgr.ReShowDetail("地类图斑", 1);
+            // 启动程序如宿主以 EditManager 显示图斑1（水田，耕地类可编辑耕地类型、扣除地类系数、描述说明）
             Assert.Equal("耕地类型|扣除地类系数|描述说明", string.Join("|", ctrl._listEditFld));
             // 没有改值：不写
             Assert.False(ctrl.ModifyAtt());
@@ -225,7 +222,8 @@ namespace Bridador.Tests.Survey
                 ctrl.entityProGridView.SetRowCellValue(n, "属性值", "控件中改");
             }
             ctrl.entityProGridView.FocusedRowHandle = 0;
-            Assert.True(ctrl.ModifyAtt());
+            // 按“保存”：只写可编辑的描述说明
+            Click(ctrl.SaveBtn);
             Assert.Equal("控件中改|水田", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明") + "|" + BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("地类名称"));
         }
 
@@ -235,11 +233,7 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frmHost = OpenB("调查控件:LegendTreeCtrl", out c);
             LegendTreeCtrl tree = (LegendTreeCtrl)frmHost.Controls[0];
-            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("图例板");
-            // 图例板按分类组织
-            tree.InitTree();
-            tree.SetLegendObj(new Bridador.DcMainUI.LandMapLegend(sfcls, 2));
-            tree.BuildTree();
+            // 启动程序交给它按分类组织的图例板
             Func<string> show = () => string.Join(" | ", tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0) + ":"
                 + string.Join(",", n.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(m => m.GetDisplayText(0)))));
             Assert.Equal("交通(1):农村道路 | 耕地(2):水田,旱地", show());
@@ -285,23 +279,13 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void JudgeListGroupsParcelsAndFollowsThePropertyPanelsSave()
         {
-            StartContext c = NewSample();
-            // 宿主登记判绘查询与属性编辑两个停靠窗口，并显示其控件
-            AttChangeOidDockPanel dockOid = new AttChangeOidDockPanel();
-            PropEditDockWindow dockProp = new PropEditDockWindow();
-            c.App.PluginContainer.AddDockWindow("Bridador.Survey.AttChangeOidDockPanel", dockOid);
-            c.App.PluginContainer.AddDockWindow("Bridador.Survey.PropEditDockWindow", dockProp);
-            OidUserControl ctrl = (OidUserControl)dockOid.ChildHWND;
-            UcPropertyEdit prop = (UcPropertyEdit)dockProp.ChildHWND;
-            Form frmHost = new Form { Width = 800, Height = 600 };
-            frmHost.Controls.Add(prop);
-            frmHost.Controls.Add(ctrl);
-            frmHost.Show();
+            StartContext c;
+            // 启动程序如宿主登记判绘查询与属性编辑两个停靠窗口，一起显示，判绘查询加载地类图斑
+            Form frmHost = OpenB("调查控件:OidUserControl", out c);
+            OidUserControl ctrl = AlterActTests.AllControls(frmHost).OfType<OidUserControl>().Single();
+            UcPropertyEdit prop = AlterActTests.AllControls(frmHost).OfType<UcPropertyEdit>().Single();
             // 地类图斑按判别类型（地类名称）分类；选水田：列出已判绘、未判绘的图斑（标识码），选中第一个，属性面板显示它
             SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
-            string strErr = null;
-            Assert.Empty(Answer(() => strErr = ctrl.Init(sfcls, "地类图斑")));
-            Assert.Equal("", strErr);
             DevExpress.XtraEditors.ComboBoxEdit cbo = Member<DevExpress.XtraEditors.ComboBoxEdit>(ctrl, "cboEditDl");
             Assert.Equal("乔木林地,农村宅基地,旱地,水田", string.Join(",", cbo.Properties.Items.Cast<object>()));
             Assert.Empty(Answer(() => cbo.SelectedItem = "水田"));
@@ -310,14 +294,14 @@ namespace Bridador.Tests.Survey
                 + string.Join(",", n.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(m => m.GetDisplayText(0)))));
             Assert.Equal("已判绘(0个): | 未判绘(1个):330102001000001", show());
             DataTable dtProp = (DataTable)Member<DevExpress.XtraGrid.GridControl>(prop, "gridCtrlProperty").DataSource;
-            Assert.Equal("否", dtProp.Rows.Cast<DataRow>().Single(r => r[0].ToString() == "是否判绘")[1]);
+            Assert.Equal("330102001000001|否", string.Join("|", new[] { "标识码", "是否判绘" }.Select(f => dtProp.Rows.Cast<DataRow>().Single(r => r[0].ToString() == f)[1])));
             // 查询：没有输入提示；没有的标识码提示未查到
             Control txt = Member<Control>(ctrl, "txtEditQueryContent");
             Assert.Equal(new[] { "：请输入预查询的内容" }, Press(ctrl, "btn_Query_Click"));
             txt.Text = "999";
             Assert.Equal(new[] { "：未查询到结果!" }, Press(ctrl, "btn_Query_Click"));
-            // 属性面板保存：图斑1记为已判绘，判绘查询的列表随之重建
-            Assert.Empty(Press(prop, "simpleBtnSave_Click"));
+            // 属性面板按“保存”：图斑1记为已判绘，判绘查询的列表随之重建
+            Assert.Empty(Answer(() => Click(Member<Control>(prop, "simpleBtnSave"))));
             Assert.Equal("Y", sfcls.GetAtt(1).GetFldToStr("是否判绘"));
             Assert.Equal("已判绘(1个):330102001000001 | 未判绘(0个):", show());
             frmHost.Close();

@@ -14,9 +14,7 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("调查控件:UcPropertyEdit", out c);
             Bridador.Survey.UcPropertyEdit ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.UcPropertyEdit>().Single();
-            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
-            System.Data.DataTable dtAtt = Bridador.BaseGisOper.BaseClsOper.bridadorClsToDataTable(sfcls, new[] { "标识码", "地类编码", "描述说明" });
-            ctrl.SetGridCtrl(dtAtt.Rows[0], 1, sfcls);
+            // 属性面板显示一起打开的判绘查询所选的图斑
             // 业务库字典中另一专题的地类代码不列出
             Bridador.Start.SurveyOperJobs.ExecDic(true, "INSERT INTO BRIDADOR_DATADICTIONARY (代码类型, 代码, 代码名称, 专题描述, 排序) VALUES (@p0, @p1, @p2, @p3, @p4)", "地类代码", "0201", "果园", "Cns", "0");
             // 字典查询对象在程序中只建一次，连着其时的业务库：这里如新启动的程序，连到本测试的样例
