@@ -574,9 +574,12 @@ namespace Bridador.Tests.Survey
             Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
             System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource;
             Assert.Equal(1, dt.Rows.Count);
-            // 选中这个错误，按“合并到要素1”：重叠部分留给图斑1，从图斑2去掉；错误从列表中移除
-            Member<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "gridView1").FocusedRowHandle = 0;
-            Answered(() => ctrl.GetType().GetMethod("barButtonItem_Merge1_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { null, null }));
+            // 在这个错误上点右键（由表格自己的鼠标处理），在弹出菜单中点“合并到要素1”：重叠部分留给图斑1，从图斑2去掉；错误从列表中移除
+            DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").Controls.OfType<DataGridView>().Single();
+            System.Drawing.Point pt = dgv.GetCellDisplayRectangle(0, 0, false).Location + new System.Drawing.Size(5, 5);
+            Send(dgv, WM_RBUTTONDOWN, (IntPtr)2, (IntPtr)((pt.Y << 16) | pt.X));
+            Send(dgv, WM_RBUTTONUP, IntPtr.Zero, (IntPtr)((pt.Y << 16) | pt.X));
+            Answered(() => Click(Member<DevExpress.XtraBars.PopupMenu>(ctrl, "popupMenu1").ItemLinks.Single(l => l.Caption == "合并到要素1")));
             Assert.Empty(dt.Rows);
             Dictionary<string, double> dicArea = AreasB("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
             Assert.Equal(50000, dicArea["330102001000001"], 3);
