@@ -120,7 +120,7 @@ namespace Bridador.SurveyAlter
                     string sTemp = sCode.TrimEnd(new char[] { '0' });
                     if (sTemp.Length <= 12 && sTemp.Length > 9)
                     {
-                        sTemp = sCode.PadRight(12, '0');
+                        sTemp = sTemp.PadRight(12, '0');
                     }
                     else
                     {
@@ -160,7 +160,7 @@ namespace Bridador.SurveyAlter
                     // For example, "330102" becomes "330102000".
                     if (sTemp.Length >= 6 && sTemp.Length <= 9)
                     {
-                        sTemp = sCode.PadRight(9, '0');
+                        sTemp = sTemp.PadRight(9, '0');
                     }
                     else
                     {
