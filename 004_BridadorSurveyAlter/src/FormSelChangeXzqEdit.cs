@@ -109,8 +109,10 @@ namespace Bridador.SurveyAlter
             LabelControl labelDesName = new LabelControl() { Text = "划入行政区名称:", Location = new Point(12, 86) };
             buttonEditOri = new ButtonEdit() { Location = new Point(110, 15), Size = new Size(300, 21) };
             buttonEditOri.Properties.ReadOnly = true;
+            buttonEditOri.Properties.Buttons.Add(new EditorButton());
             buttonEditOri.ButtonClick += buttonEditOri_ButtonClick;
             buttonEditDesCode = new ButtonEdit() { Location = new Point(110, 49), Size = new Size(300, 21) };
+            buttonEditDesCode.Properties.Buttons.Add(new EditorButton());
             buttonEditDesCode.ButtonClick += buttonEditDesCode_ButtonClick;
             textEditDesName = new TextEdit() { Location = new Point(110, 83), Size = new Size(300, 21) };
             SimpleButton buttonOK = new SimpleButton() { Text = "确定", Location = new Point(230, 120), Size = new Size(80, 25) };
