@@ -31,7 +31,22 @@ namespace Bridador.Tests.Survey
                 m_dicCheck[strAct] = c => Assert.Equal("3", Current("地类图斑", "标识码='330102100100000005'").Single().GetFldToStr("图斑编号"));
             }
             m_dicNotHere.Add("新增界址点", "新增的界址点要赋标识码（BaseDistributeNum.DistributeBSM 由层中最大的标识码起编），样例的界址点层没有标识码字段（Cannot find column 标识码）");
-            m_dicNotHere.Add("修改行政区属性", "FormModifyXZQName 要在另一窗口中选出原行政区并填新代码、名称，这里只按“确定”：没有原行政区，HG_MG_XZQMC.Oper 抛 NullReferenceException");
+            // 行政区名称变更窗口：如用户按原行政区的按钮，在区划树中选清波街道（目的代码随之为原代码，代码框只读），键入新名称望江街道，按“变更”
+            m_dicBefore["修改行政区属性"] = c => RegionIndex();
+            m_dicDialog["修改行政区属性"] = UserFills(f => !(f is FormModifyXZQName) ? (Action)null : () =>
+            {
+                ClickButton(SurveyJobTests.Member<Control>(f, "textEditOldOid"), "330102001");
+                TypeIn(((FormModifyXZQName)f).textEditDesName, "望江街道");
+                ClickButton(SurveyJobTests.Member<Control>(f, "simpleButton1"));
+            });
+            // 清波街道的图斑1至3的座落、权属单位都改为望江街道（代码为街道代码补足19位），湖滨街道的图斑4照旧；行政区清波街道改名
+            m_dicCheck["修改行政区属性"] = c =>
+            {
+                DcExec("DELETE FROM XZQ_INDEX");
+                Assert.Equal(3, Current("地类图斑", "座落单位代码='3301020010000000000' and 座落单位名称='望江街道' and 权属单位代码='3301020010000000000' and 权属单位名称='望江街道'").Count);
+                Assert.Single(Current("地类图斑", "座落单位名称='东坡路社区'"));
+                Assert.Equal("望江街道", Current("行政区", "行政区代码='330102001'").Single().GetFldToStr("行政区名称"));
+            };
             // 所绘线横穿图斑1：分为两块，合起来仍为40000平方米（其余图斑都不小于它）
             m_dicCheck["分割区"] = c =>
             {

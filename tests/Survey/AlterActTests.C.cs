@@ -20,9 +20,29 @@ namespace Bridador.Tests.Survey
             m_dicNotHere.Add("新增宗地", "AO_MG_AddZDBase" + strOldOid);
             m_dicNotHere.Add("新增宗地(区域)", "AO_MG_AddZDBase" + strOldOid);
             m_dicNotHere.Add("显示宗地属性", "所选宗地" + strOldOid);
-            const string strHg = "窗口（FormHG_XZQAtt）要在代码对照表中对好新旧座落、权属代码，这里只按“确定”：变更操作取消";
-            m_dicNotHere.Add("地类图斑工作分类变更", "划归选择" + strHg);
-            m_dicNotHere.Add("范围划归", "所绘区要整个围住图斑（BaseSpaRegContainReg），之后的划归选择" + strHg);
+            // 所绘区在图斑1之中（默认交互）；划归选择窗口的代码对照表中统赋为劳动路社区（代码补足19位，座落联动到权属）：图斑1划入劳动路社区，其余照旧
+            m_dicBefore["地类图斑工作分类变更"] = c => RegionIndex();
+            m_dicDialog["地类图斑工作分类变更"] = UserFills(f => HgJoinAll(f, "330102001002"));
+            m_dicCheck["地类图斑工作分类变更"] = c =>
+            {
+                DcExec("DELETE FROM XZQ_INDEX");
+                Assert.Equal("3301020010020000000 劳动路社区 3301020010020000000 劳动路社区", string.Join(" ", new[] { "座落单位代码", "座落单位名称", "权属单位代码", "权属单位名称" }
+                    .Select(s => Current("地类图斑", "标识码='330102001000001'").Single().GetFldToStr(s))));
+                Assert.Equal(3, Current("地类图斑", "length(座落单位代码)=12").Count);
+            };
+            // 范围划归：所绘区整个围住图斑1（BaseSpaRegContainReg 只取围住的图斑），又盖着图斑2、3的边；划归同上，只图斑1划入劳动路社区
+            m_dicBefore["范围划归"] = m_dicBefore["地类图斑工作分类变更"];
+            m_dicDialog["范围划归"] = m_dicDialog["地类图斑工作分类变更"];
+            m_dicCheck["范围划归"] = m_dicCheck["地类图斑工作分类变更"];
+            m_dicInteract["范围划归"] = c =>
+            {
+                MapControl ctrl = c.App.ActiveMapControl;
+                foreach (double[] pt in new[] { new[] { 499980.0, 3299980 }, new[] { 500220.0, 3299980 }, new[] { 500220.0, 3300220 }, new[] { 499980.0, 3300220 } })
+                {
+                    Click(ctrl, pt[0], pt[1], MouseButtons.Left);
+                }
+                Click(ctrl, 500100, 3300100, MouseButtons.Right);
+            };
             // 新增图斑：所绘区（新增地类图斑绘闭合的线，横穿的线围不出）在图斑1之中，图斑1切为两块，图斑面积按图形调平（合为40000）；
             // 属性窗口中不改属性（按“确定”），两块属性相同而相邻，又合为一块，图斑面积为两块之和：40000（变更动作的步骤没有调平字段时各带40000，合为80000）
             m_dicInteract["新增地类图斑"] = c =>

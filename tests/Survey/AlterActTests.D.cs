@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Windows.Forms;
 using Bridador.BaseAlter;
 using Bridador.BaseGisOper;
 using Bridador.Start;
@@ -19,10 +20,41 @@ namespace Bridador.Tests.Survey
     {
         static partial void AddD()
         {
-            const string strHgWin = "窗口要选划出、划入的行政区并在代码对照表中对好新旧代码，这里只按“确定”：变更操作取消";
-            m_dicNotHere.Add("行政区变更", "行政区划归" + strHgWin);
-            m_dicNotHere.Add("部分地区划改", "选择行政区划归类型" + strHgWin);
-            m_dicNotHere.Add("增量合并", "IncrementUnionOper 要增量合并窗口（IncrementUnionAlter）先选好的各乡镇增量数据，这里没有：获取各乡镇地类图斑增量数据失败");
+            // 行政区划归窗口：如用户按划出行政区的按钮，在区划树中勾选清波街道，按划入行政区代码的按钮选湖滨街道，按“确定”；
+            // 划归选择窗口的代码对照表已填上划入的湖滨街道，按“确定”：清波街道的图斑1至3划入湖滨街道，图斑4照旧
+            m_dicBefore["行政区变更"] = c => RegionIndex();
+            m_dicDialog["行政区变更"] = UserFills(f => f is FormHG_XZQAtt ? () => ClickButton(SurveyJobTests.Member<Control>(f, "SBYes")) : MoveOut(f, "330102001", "330102002"));
+            m_dicCheck["行政区变更"] = c =>
+            {
+                DcExec("DELETE FROM XZQ_INDEX");
+                Assert.Equal(3, Current("地类图斑", "座落单位代码='330102002' and 座落单位名称='湖滨街道' and 权属单位代码='330102002' and 权属单位名称='湖滨街道'").Count);
+                Assert.Single(Current("地类图斑", "座落单位代码='330102002001'"));
+            };
+            // 部分地区划改：划归类型选“村—》村”（类型图库中第二组第二项），劳动路社区划入东坡路社区，代码对照表中统赋为东坡路社区：图斑3划入东坡路社区
+            m_dicBefore["部分地区划改"] = c => RegionIndex();
+            m_dicDialog["部分地区划改"] = UserFills(f => f is FormHG_TypeChoose ? () => SurveyJobTests.ClickAtR(SurveyJobTests.Member<Control>(f, "galleryTypeChoose"), new System.Drawing.Point(160, 200))
+                : HgJoinAll(f, "330102002001") ?? MoveOut(f, "330102001002", "330102002001"));
+            m_dicCheck["部分地区划改"] = c =>
+            {
+                DcExec("DELETE FROM XZQ_INDEX");
+                Assert.Equal("3301020020010000000 东坡路社区", string.Join(" ", new[] { "座落单位代码", "座落单位名称" }.Select(s => Current("地类图斑", "标识码='330102001000003'").Single().GetFldToStr(s))));
+                Assert.Equal(3, Current("地类图斑", "length(座落单位代码)=12").Count);
+            };
+            // 增量合并：先选好各乡镇的增量数据（同 IncrementUnionAlter 由乡镇增量成果包转换后打开的），业务库记着层的最大标识码
+            m_dicBefore["增量合并"] = c =>
+            {
+                MaxBsm("地类图斑", "330102100100000004");
+                IncrementUnionAlter._increDatalst = new List<IncreData> { TownIncrement() };
+            };
+            // 图斑2成为历史；两半按县里的最大标识码、座落单位（柳翠井社区，最大图斑编号2）重新编号
+            m_dicCheck["增量合并"] = c =>
+            {
+                IncrementUnionAlter._increDatalst = null;
+                Assert.Empty(Current("地类图斑", "标识码='330102001000002'"));
+                Assert.Equal("330102100100000005 3 0103|330102100100000006 4 0601", string.Join("|", Current("地类图斑", "标识码 like '3301021001%'")
+                    .Select(r => r.GetFldToStr("标识码") + " " + r.GetFldToStr("图斑编号") + " " + r.GetFldToStr("地类编码")).OrderBy(s => s)));
+                Assert.Equal(5, Current("地类图斑", "").Count);
+            };
             // 在线新增：外部程序给出图斑1中的一块区（100米见方）并在辅助库的批量变更图层中给出其属性（0601 工业用地）
             m_dicBefore["在线新增地类图斑"] = c =>
             {
@@ -304,5 +336,137 @@ namespace Bridador.Tests.Survey
         {
             return GApp.g_resultDataTable.Rows.Cast<DataRow>().Select(r => r["错误信息"].ToString()).ToArray();
         }
+
+        /// <summary>
+        /// 清波街道的增量数据：更新层DLTBGX中图斑2分成的西半（旱地）与东半（改为工业用地），乡镇给的标识码为…05、…06；
+        /// 更新过程层DLTBGXGC记两半由图斑2变更而来（变更行为2，图形变更）
+        /// </summary>
+        private static IncreData TownIncrement()
+        {
+            SFeatureCls sfclsDltb = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            IncreData incre = new IncreData { sfclsGx_dltb = new SFeatureCls(sfclsDltb.GDataBase), sfclsGxgc_dltb = new SFeatureCls(sfclsDltb.GDataBase) };
+            MapGIS.GeoObjects.Att.Fields flds = new MapGIS.GeoObjects.Att.Fields();
+            string[] arrGcFld = { "变更前标识码", "变更后标识码", "变更行为", "变更前座落单位代码", "变更后座落单位代码" };
+            foreach (string strFld in arrGcFld)
+            {
+                flds.AppendField(new MapGIS.GeoObjects.Att.Field { FieldName = strFld });
+            }
+            Assert.True(incre.sfclsGx_dltb.Create("DLTBGX", GeomType.Reg, 0, sfclsDltb.SrID, sfclsDltb.Fields) > 0);
+            Assert.True(incre.sfclsGxgc_dltb.Create("DLTBGXGC", GeomType.Reg, 0, sfclsDltb.SrID, flds) > 0);
+            for (int i = 0; i < 2; i++)
+            {
+                IGeometry geo = GeomUtil.FromWkt(string.Format("POLYGON(({0} 3300000,{1} 3300000,{1} 3300200,{0} 3300200,{0} 3300000))", 500200 + i * 100, 500300 + i * 100));
+                Record rcd = sfclsDltb.GetAtt(2);
+                rcd.SetFldFromStr("标识码", "33010200100000" + (5 + i));
+                rcd.SetFldFromStr("地类编码", i == 0 ? "0103" : "0601");
+                rcd.SetFldFromStr("地类名称", i == 0 ? "旱地" : "工业用地");
+                rcd.SetFldFromStr("图斑面积", "20000");
+                Assert.True(incre.sfclsGx_dltb.Append(geo, rcd, null) > 0);
+                Record rcdGc = new Record { Fields = incre.sfclsGxgc_dltb.Fields };
+                string[] arrVal = { "330102001000002", "33010200100000" + (5 + i), "2", "330102001001", "330102001001" };
+                for (int j = 0; j < arrGcFld.Length; j++)
+                {
+                    rcdGc.SetFldFromStr(arrGcFld[j], arrVal[j]);
+                }
+                Assert.True(incre.sfclsGxgc_dltb.Append(geo, rcdGc, null) > 0);
+            }
+            return incre;
+        }
+
+        #region 划归窗口
+
+        /// <summary>
+        /// 区划树窗口中要选的区划
+        /// </summary>
+        private static string m_strPick;
+
+        /// <summary>
+        /// 如用户回答窗口：区划树窗口中选m_strPick，按“确定”；fill给出做法的窗口在第一次弹出、计时器的处理返回后如用户点选、填写
+        /// （其间弹出的窗口仍由计时器回答）；其他窗口按默认回答
+        /// </summary>
+        private static Func<Form, bool> UserFills(Func<Form, Action> fill)
+        {
+            return frm =>
+            {
+                if (SurveyJobTests.PickRegion(m_strPick)(frm))
+                {
+                    return true;
+                }
+                Action act = fill(frm);
+                if (act != null && m_setEdited.Add(frm))
+                {
+                    // 做不成时关窗（变更取消），免得等着
+                    frm.BeginInvoke((Action)(() =>
+                    {
+                        try
+                        {
+                            act();
+                        }
+                        catch
+                        {
+                            frm.DialogResult = DialogResult.Cancel;
+                            throw;
+                        }
+                    }));
+                }
+                return act != null;
+            };
+        }
+
+        /// <summary>
+        /// 如用户点控件ctrl中的按钮（如按钮编辑框的按钮），其间弹出的区划树窗口中选strPick
+        /// </summary>
+        private static void ClickButton(Control ctrl, string strPick = null)
+        {
+            m_strPick = strPick;
+            SurveyJobTests.Click(ctrl is Button ? ctrl : AllControls(ctrl).OfType<Button>().First());
+        }
+
+        /// <summary>
+        /// 如用户在文字框ctrl中选中全文，键入strText
+        /// </summary>
+        private static void TypeIn(Control ctrl, string strText)
+        {
+            TextBox txt = AllControls(ctrl).OfType<TextBox>().First();
+            txt.SelectAll();
+            SurveyJobTests.Type(txt, strText);
+        }
+
+        /// <summary>
+        /// 如用户在划归选择窗口（FormHG_XZQAtt）的代码对照表中按“统赋”，在区划树中选strCode，再按“确定”；不是划归选择窗口时为null
+        /// </summary>
+        private static Action HgJoinAll(Form frm, string strCode)
+        {
+            return !(frm is FormHG_XZQAtt) ? (Action)null : () =>
+            {
+                ClickButton(SurveyJobTests.Member<Control>(frm, "simpleButton1"), strCode);
+                ClickButton(SurveyJobTests.Member<Control>(frm, "SBYes"));
+            };
+        }
+
+        /// <summary>
+        /// 如用户在行政区划归窗口（FormSelChangeXzqEdit）中按划出行政区的按钮，在区划树中勾选strOut，按划入行政区代码的按钮选strIn，按“确定”；不是这个窗口时为null
+        /// </summary>
+        private static Action MoveOut(Form frm, string strOut, string strIn)
+        {
+            return !(frm is FormSelChangeXzqEdit) ? (Action)null : () =>
+            {
+                List<ButtonEdit> lstEdit = AllControls(frm).OfType<ButtonEdit>().ToList();
+                ClickButton(lstEdit[0], strOut);
+                ClickButton(lstEdit[1], strIn);
+                ClickButton(AllControls(frm).OfType<Button>().First(b => b.Text == "确定"));
+            };
+        }
+
+        /// <summary>
+        /// 数据中心的行政区划索引：用户录入的样例区划（同业务库的行政区索引表，年度2023）
+        /// </summary>
+        private static void RegionIndex()
+        {
+            DcExec("DELETE FROM XZQ_INDEX", "INSERT INTO XZQ_INDEX VALUES ('330102', '上城区', '2023'), ('330102001', '清波街道', '2023'), ('330102002', '湖滨街道', '2023'), " +
+                "('330102001001', '柳翠井社区', '2023'), ('330102001002', '劳动路社区', '2023'), ('330102002001', '东坡路社区', '2023')");
+        }
+
+        #endregion
     }
 }

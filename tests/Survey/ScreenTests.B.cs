@@ -221,7 +221,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 回答区划选择窗口：如用户点选（多选时勾选）代码为strCode的区划，按“确定”；不是区划选择窗口时返回false
         /// </summary>
-        private static Func<Form, bool> PickRegion(string strCode)
+        internal static Func<Form, bool> PickRegion(string strCode)
         {
             return frm =>
             {
