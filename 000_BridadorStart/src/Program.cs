@@ -67,8 +67,9 @@ namespace Bridador.Start
             Form frm = objResult as Form;
             if (frm == null && context.App.ActiveMapControl.ActiveTool != null)
             {
-                // 功能把地图工具装在了地图控件上：如界面功能打开其窗口，打开主窗口，在它的地图上使用工具
-                frm = new MainForm(context, Convert.ToString(objResult));
+                // 功能把地图工具装在了地图控件上：打开主窗口，在它的地图上使用工具；主窗口非模态，工具已打开的窗口（如双线宽度）仍可输入
+                Application.Run(new MainForm(context, Convert.ToString(objResult)));
+                return 0;
             }
             while (frm != null)
             {

@@ -221,35 +221,62 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void DoubleLineToolTakesTheTypedWidthAndCoversOnlyTheTickedParcels()
         {
-            StartContext c;
-            MapControl ctrl = InstallB("DrawLin2RegTool", "地类图斑", out c);
-            DrawLin2RegTool tool = DrawLin2RegTool.GetSingleInstance();
+            // 如用户以 Bridador.exe DrawLin2RegTool 打开（新的样例工作空间）：主窗口打开后在宽度窗口中键入10米，在主窗口的地图上
+            // 画一条东西向的线横穿图斑1、2、4，覆盖窗口中不勾图斑4，关闭主窗口
+            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
+            List<string> lstRows = new List<string>();
+            Exception exFailed = null;
+            Timer timer = new Timer { Interval = 500 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                Form frmMain = Application.OpenForms.OfType<MainForm>().Single();
+                Form frmWidth = DrawLin2RegTool.GetSingleInstance().formSetLinWidth;
+                try
+                {
+                    // 宽度窗口收得到输入（主窗口模态打开时 Mono 禁用其他窗口）
+                    Assert.True((bool)typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("IsEnabled", BindingFlags.NonPublic | BindingFlags.Static)
+                        .Invoke(null, new object[] { frmWidth.Handle }), "宽度窗口不收输入");
+                    TextBox txtWidth = AlterActTests.AllControls(frmWidth).OfType<TextBox>().First();
+                    txtWidth.SelectAll();
+                    Type(txtWidth, "10");
+                    MapControl ctrl = frmMain.Controls.OfType<MapControl>().Single();
+                    Answered(() =>
+                    {
+                        AlterActTests.Click(ctrl, 500100, 3300100, MouseButtons.Left);
+                        AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Left);
+                        AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Right);
+                        double dx = 0, dy = 0;
+                        ctrl.Transformation.LpToDp(500500, 3300100, ref dx, ref dy);
+                        ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
+                    }, f =>
+                    {
+                        if (f is FormSelOverlapReg)
+                        {
+                            foreach (DataGridViewRow row in Member<DataGridView>(f, "m_grid").Rows)
+                            {
+                                lstRows.Add(row.Cells[1].Value + ":" + row.Cells[0].Value);
+                                row.Cells[0].Value = !"4".Equals(row.Cells[1].Value);
+                            }
+                        }
+                        return PressOk(f);
+                    });
+                }
+                catch (Exception ex)
+                {
+                    exFailed = ex;
+                }
+                frmWidth.Close();
+                frmMain.Close();
+            };
+            timer.Start();
             try
             {
-                // 在宽度窗口中填10米，画一条东西向的线横穿图斑1、2、4，覆盖窗口中不勾图斑4
-                TextBox txtWidth = AlterActTests.AllControls(tool.formSetLinWidth.textEditWidth).OfType<TextBox>().First();
-                txtWidth.Text = "10";
-                List<string> lstRows = new List<string>();
-                Answered(() =>
+                Assert.Equal(0, Program.Main(new[] { "DrawLin2RegTool" }));
+                if (exFailed != null)
                 {
-                    AlterActTests.Click(ctrl, 500100, 3300100, MouseButtons.Left);
-                    AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Left);
-                    AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Right);
-                    double dx = 0, dy = 0;
-                    ctrl.Transformation.LpToDp(500500, 3300100, ref dx, ref dy);
-                    ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
-                }, f =>
-                {
-                    if (f is FormSelOverlapReg)
-                    {
-                        foreach (DataGridViewRow row in Member<DataGridView>(f, "m_grid").Rows)
-                        {
-                            lstRows.Add(row.Cells[1].Value + ":" + row.Cells[0].Value);
-                            row.Cells[0].Value = !"4".Equals(row.Cells[1].Value);
-                        }
-                    }
-                    return PressOk(f);
-                });
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exFailed).Throw();
+                }
                 Assert.Equal(10, DrawLin2RegTool.m_dWidth);
                 // 覆盖窗口列出相交的各块（默认都覆盖）；10米宽的面只从图斑1、2中切出（约300米长，屏幕上有像素误差），图斑4不动
                 Assert.Equal(new[] { "4:True", "2:True", "1:True" }, lstRows);
@@ -260,6 +287,7 @@ namespace Bridador.Tests.Survey
             }
             finally
             {
+                timer.Dispose();
                 DrawLin2RegTool.m_dWidth = 5;
             }
         }
