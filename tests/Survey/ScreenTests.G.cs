@@ -222,9 +222,10 @@ namespace Bridador.Tests.Survey
         public void DoubleLineToolTakesTheTypedWidthAndCoversOnlyTheTickedParcels()
         {
             // 如用户以 Bridador.exe DrawLin2RegTool 打开（新的样例工作空间）：主窗口打开后在宽度窗口中键入10米，在主窗口的地图上
-            // 画一条东西向的线横穿图斑1、2、4，覆盖窗口中不勾图斑4，关闭主窗口
+            // 画一条东西向的线横穿图斑1、2、4（点了起点后按→→↑，宽度加为12.1米），覆盖窗口中不勾图斑4，关闭主窗口
             Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_screen_" + Guid.NewGuid().ToString("N")));
             List<string> lstRows = new List<string>();
+            string strWidth = null;
             Exception exFailed = null;
             Timer timer = new Timer { Interval = 500 };
             timer.Tick += (s, e) =>
@@ -244,6 +245,10 @@ namespace Bridador.Tests.Survey
                     Answered(() =>
                     {
                         AlterActTests.Click(ctrl, 500100, 3300100, MouseButtons.Left);
+                        foreach (Keys key in new[] { Keys.Right, Keys.Right, Keys.Up })
+                        {
+                            Key(ctrl, key);
+                        }
                         AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Left);
                         AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Right);
                         double dx = 0, dy = 0;
@@ -261,6 +266,7 @@ namespace Bridador.Tests.Survey
                         }
                         return PressOk(f);
                     });
+                    strWidth = txtWidth.Text;
                 }
                 catch (Exception ex)
                 {
@@ -277,11 +283,11 @@ namespace Bridador.Tests.Survey
                 {
                     System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exFailed).Throw();
                 }
-                Assert.Equal(10, DrawLin2RegTool.m_dWidth);
-                // 覆盖窗口列出相交的各块（默认都覆盖）；10米宽的面只从图斑1、2中切出（约300米长，屏幕上有像素误差），图斑4不动
+                Assert.Equal("12.1", strWidth);
+                // 覆盖窗口列出相交的各块（默认都覆盖）；12.1米宽的面只从图斑1、2中切出（约300米长，屏幕上有像素误差），图斑4不动
                 Assert.Equal(new[] { "4:True", "2:True", "1:True" }, lstRows);
                 List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
-                Assert.InRange(lstArea.Single(kv => kv.Key == "").Value, 2900, 3100);
+                Assert.InRange(lstArea.Single(kv => kv.Key == "").Value, 3500, 3760);
                 Assert.Equal(80000, lstArea.Where(kv => kv.Key != "330102001000003" && kv.Key != "330102002000004").Sum(kv => kv.Value), 3);
                 Assert.Equal(160000, lstArea.Single(kv => kv.Key == "330102002000004").Value, 3);
             }

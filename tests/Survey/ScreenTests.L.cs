@@ -8,7 +8,8 @@ namespace Bridador.Tests.Survey
 {
     public partial class SurveyJobTests
     {
-        private const int WM_MOUSEMOVE = 0x200, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, WM_RBUTTONDOWN = 0x204, WM_RBUTTONUP = 0x205, WM_CHAR = 0x102;
+        private const int WM_MOUSEMOVE = 0x200, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, WM_RBUTTONDOWN = 0x204, WM_RBUTTONUP = 0x205, WM_CHAR = 0x102,
+            WM_KEYDOWN = 0x100, WM_KEYUP = 0x101;
 
         /// <summary>
         /// 如用户在控件ctrl的点pt处点鼠标左键（移到、按下、松开）：由控件自己的消息处理（WndProc）处理
@@ -49,6 +50,22 @@ namespace Bridador.Tests.Survey
             foreach (char ch in strText)
             {
                 Send(ctrl, WM_CHAR, (IntPtr)ch, IntPtr.Zero);
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// 如用户在控件ctrl上按下并松开键key：如消息循环，先交给控件的预处理（对话框键在其中移动焦点），未处理时交给控件自己的消息处理
+        /// </summary>
+        public static void Key(Control ctrl, Keys key)
+        {
+            foreach (int iMsg in new[] { WM_KEYDOWN, WM_KEYUP })
+            {
+                Message msg = Message.Create(ctrl.Handle, iMsg, (IntPtr)key, IntPtr.Zero);
+                if (ctrl.PreProcessControlMessage(ref msg) != PreProcessControlState.MessageProcessed)
+                {
+                    Send(ctrl, iMsg, (IntPtr)key, IntPtr.Zero);
+                }
             }
             Application.DoEvents();
         }

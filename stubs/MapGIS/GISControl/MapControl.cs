@@ -235,6 +235,12 @@ namespace MapGIS.GISControl
             }
         }
 
+        /// <summary>方向键也交给当前工具（如双线宽度的调整），不用于把焦点移到别的控件</summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            return (keyData & Keys.KeyCode) >= Keys.Left && (keyData & Keys.KeyCode) <= Keys.Down || base.IsInputKey(keyData);
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
