@@ -561,6 +561,19 @@ namespace Bridador.Tests.Survey
             ClickRow(Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl"), 0);
             Assert.True((bool)ctrl.GetType().GetMethod("ModifyAtt").Invoke(ctrl, null));
             Assert.Equal("控件中改", Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
+            // 点选图斑2（旱地，扣除地类系数0.08），点地类编码的值，在下拉表中按↑选“0102|水浇地”，回车，提交：仍是耕地，扣除地类系数等照旧
+            TreeView tv = AlterActTests.AllControls(ctrl).OfType<TreeView>().Single();
+            Click(tv, tv.Nodes[0].Nodes[1].Bounds.Location + new System.Drawing.Size(5, 5));
+            dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
+            n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "地类编码");
+            DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").Controls.OfType<DataGridView>().Single();
+            Click(dgv, dgv.GetCellDisplayRectangle(dgv.Columns["属性值"].Index, n, false).Location + new System.Drawing.Size(5, 5));
+            ComboBox cbo = AlterActTests.AllControls(ctrl).OfType<ComboBox>().Single();
+            Key(cbo, Keys.Up);
+            Key(cbo, Keys.Enter);
+            Assert.True((bool)ctrl.GetType().GetMethod("ModifyAtt").Invoke(ctrl, null));
+            MapGIS.GeoObjects.Att.Record att = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(2);
+            Assert.Equal("0102,0.08,3200,36800,2", string.Join(",", new[] { "地类编码", "扣除地类系数", "扣除地类面积", "图斑地类面积", "耕地坡度级别" }.Select(f => att.GetFldToStr(f))));
         }
 
         [Fact]

@@ -20,6 +20,8 @@ namespace DevExpress.XtraEditors
         private object m_editValue;
         private bool m_bSyncing;
         private RepositoryItem m_props;
+        /// <summary>Depth of the user's changes whose events are being raised.</summary>
+        private int m_iUserChanging;
 
         public BaseEdit()
         {
@@ -51,6 +53,8 @@ namespace DevExpress.XtraEditors
         public RepositoryItem Properties { get { return m_props; } }
         public event ChangingEventHandler EditValueChanging;
         public event EventHandler EditValueChanged;
+        /// <summary>The value is settled: a user's change once the editor's handlers (which may set the value again) have run, a change by code at once.</summary>
+        internal event EventHandler ValueSettled;
         public object MenuManager { get; set; }
         public BorderStyles BorderStyle { get { return m_props.BorderStyle; } set { m_props.BorderStyle = value; } }
         public bool ReadOnly { get { return m_props.ReadOnly; } set { m_props.ReadOnly = value; } }
@@ -66,6 +70,7 @@ namespace DevExpress.XtraEditors
                 m_editValue = value;
                 ShowValue();
                 OnEditValueChanged();
+                if (m_iUserChanging == 0) RaiseValueSettled();
             }
         }
 
@@ -140,8 +145,16 @@ namespace DevExpress.XtraEditors
             }
             m_editValue = e.NewValue;
             if (!Equals(newValue, e.NewValue)) ShowValue();
-            OnEditValueChanged();
+            m_iUserChanging++;
+            try { OnEditValueChanged(); }
+            finally { m_iUserChanging--; }
+            if (m_iUserChanging == 0) RaiseValueSettled();
             return true;
+        }
+
+        private void RaiseValueSettled()
+        {
+            if (ValueSettled != null) ValueSettled(this, EventArgs.Empty);
         }
 
         protected virtual void OnEditValueChanged()

@@ -322,7 +322,8 @@ namespace DevExpress.XtraGrid
             ed.UseProperties(ri);
             Rectangle rc = m_dgv.GetCellDisplayRectangle(iCol, iRow, false);
             ed.Bounds = new Rectangle(m_dgv.Left + rc.X, m_dgv.Top + rc.Y, rc.Width, Math.Max(rc.Height, ed.Height));
-            ed.EditValueChanged += delegate
+            // the cell gets the value as the editor's handlers leave it (the attribute grid's combo handler leaves the code of the chosen item)
+            ed.ValueSettled += delegate
             {
                 if (m_edit != ed) return;
                 View.RaiseCellValueChanging(new CellValueChangedEventArgs(iRow, col, ed.EditValue));
