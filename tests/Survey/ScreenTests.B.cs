@@ -549,11 +549,19 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("调查控件:" + strCtrl, out c);
             UserControl ctrl = (UserControl)frm.Controls[0];
-            // 如用户在属性表格中改图斑1的描述说明
+            // 点选图斑2（旱地，扣除地类系数0.08），点地类编码的值，在下拉表中按↑选“0102|水浇地”，回车：仍是耕地，扣除地类系数等照旧
+            TreeView tv = AlterActTests.AllControls(ctrl).OfType<TreeView>().Single();
+            Click(tv, tv.Nodes[0].Nodes[1].Bounds.Location + new System.Drawing.Size(5, 5));
             System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
+            int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "地类编码");
+            DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").Controls.OfType<DataGridView>().Single();
+            Click(dgv, dgv.GetCellDisplayRectangle(dgv.Columns["属性值"].Index, n, false).Location + new System.Drawing.Size(5, 5));
+            ComboBox cbo = AlterActTests.AllControls(ctrl).OfType<ComboBox>().Single();
+            Key(cbo, Keys.Up);
+            Key(cbo, Keys.Enter);
+            // 再改其描述说明（行由鼠标点选：换行时控件为“属性值”列换编辑器）
             DevExpress.XtraGrid.Views.Grid.GridView view = Member<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
-            int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
-            // 行由鼠标点选（换行时控件为“属性值”列换编辑器）
+            n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
             ClickRow(Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl"), n);
             Assert.Equal(n, view.FocusedRowHandle);
             view.SetRowCellValue(n, "属性值", "控件中改");
@@ -561,20 +569,8 @@ namespace Bridador.Tests.Survey
             // 宿主窗口的“确定”：写入并关闭
             Click(frm.Controls.OfType<Button>().Single(b => b.Text == "确定"));
             Assert.False(frm.Visible);
-            Assert.Equal("控件中改", Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
-            // 点选图斑2（旱地，扣除地类系数0.08），点地类编码的值，在下拉表中按↑选“0102|水浇地”，回车，提交：仍是耕地，扣除地类系数等照旧
-            TreeView tv = AlterActTests.AllControls(ctrl).OfType<TreeView>().Single();
-            Click(tv, tv.Nodes[0].Nodes[1].Bounds.Location + new System.Drawing.Size(5, 5));
-            dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
-            n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "地类编码");
-            DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").Controls.OfType<DataGridView>().Single();
-            Click(dgv, dgv.GetCellDisplayRectangle(dgv.Columns["属性值"].Index, n, false).Location + new System.Drawing.Size(5, 5));
-            ComboBox cbo = AlterActTests.AllControls(ctrl).OfType<ComboBox>().Single();
-            Key(cbo, Keys.Up);
-            Key(cbo, Keys.Enter);
-            Assert.True((bool)ctrl.GetType().GetMethod("ModifyAtt").Invoke(ctrl, null));
             MapGIS.GeoObjects.Att.Record att = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(2);
-            Assert.Equal("0102,0.08,3200,36800,2", string.Join(",", new[] { "地类编码", "扣除地类系数", "扣除地类面积", "图斑地类面积", "耕地坡度级别" }.Select(f => att.GetFldToStr(f))));
+            Assert.Equal("0102,0.08,3200,36800,2,控件中改", string.Join(",", new[] { "地类编码", "扣除地类系数", "扣除地类面积", "图斑地类面积", "耕地坡度级别", "描述说明" }.Select(f => att.GetFldToStr(f))));
         }
 
         [Fact]
