@@ -322,10 +322,11 @@ namespace Bridador.SurveyAlter
                     return false;
                 }
             }
+            AlterCPlusOper.BalanceEllipseArea(layerInfo.TmpSFCls, strAttFld, FN_COMM_MG.strOldOID, "", false);
             //基于图斑进行合并（伴有属性的合并）
             long[] unionout = new long[oidsTemp.Length];
             // The merge only runs when at least one piece qualified; otherwise the operation
-            // reports an empty result below but still finishes the deletion and area balancing.
+            // reports an empty result below but still finishes the deletion.
             if (oidsTemp[0] > 0)
             {
                 AlterCPlusOper.UnionRegAndArcByAtt(layerInfo.TmpSFCls.Handle, oidsTemp, IntPtr.Zero, IntPtr.Zero, dTolerance, strUniFld, strAttFld, unionout);
@@ -342,7 +343,6 @@ namespace Bridador.SurveyAlter
                 }
             }
 
-            AlterCPlusOper.BalanceEllipseArea(layerInfo.TmpSFCls, strAttFld, FN_COMM_MG.strOldOID, "", false);
             if (oidsTemp[0] <= 0)
             {
                 strErrorContent = "合并结果个数为空!";

@@ -119,11 +119,11 @@ namespace Bridador.Tests.Survey
             // 逐个变更范围（按各范围的项目名称，样例的即当前项目）：与范围相交的图斑1、2、3整块改为范围的地类（0601 工业用地），图斑4照旧
             m_dicCheck["批量修改地类图斑属性"] = c => Assert.Equal("330102001000001,330102001000002,330102001000003",
                 string.Join(",", LiveRecords("地类图斑").Where(r => r.GetFldToStr("地类编码") == "0601" && r.GetFldToStr("地类名称") == "工业用地").Select(r => r.GetFldToStr("标识码")).OrderBy(s => s)));
-            // 范围内的部分打断为0601，图斑2的那部分并入相邻的图斑1的：新增两块各20000平方米；图斑3的两块分得其图斑面积
+            // 范围内的部分打断为0601，先按原图斑调平，图斑2的那部分再并入相邻的图斑1的：新增两块图斑面积各20000平方米，总面积不变
             m_dicCheck["批量新增地类图斑变更"] = c =>
             {
-                Assert.Equal(new[] { 20000.0, 20000.0 }, Areas("地类图斑", "地类编码='0601'").Select(d => Math.Round(d)));
-                Assert.Equal(new[] { 20000.0, 60000 }, Current("地类图斑", "标识码='330102001000003'").Select(r => Math.Round(Convert.ToDouble(r.get_FldVal("图斑面积")))).OrderBy(d => d));
+                Assert.Equal(new[] { 20000.0, 20000.0 }, Current("地类图斑", "地类编码='0601'").Select(r => Math.Round(Convert.ToDouble(r.get_FldVal("图斑面积")))));
+                Assert.Equal(320000, Math.Round(LiveRecords("地类图斑").Sum(r => Convert.ToDouble(r.get_FldVal("图斑面积")))));
             };
             m_dicNotHere.Add("变更范围变更", "逐个变更范围执行时 MG_IA_MULTIPLE 建的当前变更范围层（_sfcls_temp6x）只有几何没有字段（MG_IA_MULTIPLE.cs：_sfcls_temp6x.Create(Guid.NewGuid().ToString(), sfclsBgFw.GeomType)，"
                 + "只 Append(geobase)），AO_MG_BGFWALTER 以地类编码的条件查它即失败（no such column: 地类编码），样例的外业变更范围带的地类编码传不过去；按统一项目名称执行时没有这层（获取变更前图斑失败!）");
