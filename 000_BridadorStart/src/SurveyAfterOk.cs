@@ -1,6 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Linq;
 using System.Windows.Forms;
+using Bridador.BaseGisOper;
+using Bridador.Survey;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoMap;
+using MapGIS.UI.Controls;
 
 namespace Bridador.Start
 {
@@ -14,6 +21,16 @@ namespace Bridador.Start
         /// </summary>
         private static readonly Dictionary<Type, Func<Form, StartContext, object>> m_dicAfterOk = new Dictionary<Type, Func<Form, StartContext, object>>
         {
+            { typeof(FrmGenJztbxxb), (f, c) => GenJztbxxb(((FrmGenJztbxxb)f).oper) },
+            { typeof(FrmMergeGdb), (f, c) => MergeGdb(((FrmMergeGdb)f).Oper) },
+            { typeof(FormDLGMerge), (f, c) => DlgMerge((FormDLGMerge)f) },
+            { typeof(FormBalanceArea), (f, c) => BalanceArea() },
+            // 新建项目（FrmNewPrj）在这两个窗口之后所做的升级
+            { typeof(FormPropertyConnection), (f, c) => Upgraded(() => ((FormPropertyConnection)f).DataProImport("第二步：数据结构升级")) },
+            { typeof(FrmUpdateXhDlbm), (f, c) => Upgraded(() => ((FrmUpdateXhDlbm)f).UpdateDlbmByName("第三步：细化地类编码升级")) },
+            { typeof(FormCompareGJXFJHTBData), (f, c) => SheetCompareResult((FormCompareGJXFJHTBData)f) },
+            { typeof(FormRegionCompareSelYear), (f, c) => RegionCompareResult((FormRegionCompareSelYear)f) },
+            { typeof(FrmFrmBgbTblByStep), (f, c) => BgbTblByStep((FrmFrmBgbTblByStep)f) },
         };
 
         /// <summary>
@@ -23,6 +40,135 @@ namespace Bridador.Start
         {
             Func<Form, StartContext, object> step;
             return frm.DialogResult == DialogResult.OK && m_dicAfterOk.TryGetValue(frm.GetType(), out step) ? step(frm, context) : null;
+        }
+
+        /// <summary>
+        /// 生成举证图斑信息表（窗口已初始化）：叠加举证图斑与地类图斑，写入结果库，返回其记录数
+        /// </summary>
+        private static string GenJztbxxb(GenJztbxxbOper oper)
+        {
+            string strMsg;
+            if (!oper.GenJztbxxb(out strMsg))
+            {
+                return "生成举证图斑信息表失败：" + strMsg;
+            }
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + oper.SaveFilePath))
+            {
+                conn.Open();
+                return oper.SaveFilePath + "：" + GenJztbxxbOper.DataBaseDefine.Str_TABLE_NAME + " "
+                    + new SQLiteCommand("SELECT COUNT(*) FROM " + GenJztbxxbOper.DataBaseDefine.Str_TABLE_NAME, conn).ExecuteScalar() + " 条";
+            }
+        }
+
+        private static string MergeGdb(MergeGdbOper oper)
+        {
+            string strMsg;
+            return (oper.Merge(out strMsg) ? "合并完成" : "合并失败") + "：" + strMsg;
+        }
+
+        /// <summary>
+        /// 数字线划图融合：按窗口选定的地类图斑与行政区图层融合，返回融合后的图斑
+        /// </summary>
+        private static string DlgMerge(FormDLGMerge frm)
+        {
+            DLGMergeOper oper = new DLGMergeOper { strDLTBUrl = frm.strDLTBUrl, strXZQUrl = frm.strXZQUrl };
+            return "Merge=" + oper.Merge() + "：" + SurveyOperJobs.ReadFlds((SFeatureCls)GDBURLHelp.OpenXCls(frm.strDLTBUrl), "地类名称", "座落单位名称", "权属单位代码");
+        }
+
+        /// <summary>
+        /// 控制面积平差：按窗口存下的设置平差，返回各平差图层的面积
+        /// </summary>
+        private static string BalanceArea()
+        {
+            DotNetBalanceClass balance = new DotNetBalanceClass();
+            balance.InitConfig();
+            balance.BalanceRegion();
+            return "平差后：" + string.Join("；", balance.DicCompLayer.Select(l => l.LayerName + " " + SurveyOperJobs.ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls(l.LayerName), l.AreaField)));
+        }
+
+        /// <summary>
+        /// 做升级act，返回地图中由它改变的图层：结构改变的列出其字段，属性改变的给出改变的记录数
+        /// </summary>
+        private static string Upgraded(Action act)
+        {
+            Dictionary<string, List<string>> dicBefore = LayerTexts();
+            act();
+            return "已升级：" + string.Join("；", LayerTexts().Where(kv => !kv.Value.SequenceEqual(dicBefore[kv.Key])).Select(kv => kv.Key + (kv.Value[0] != dicBefore[kv.Key][0]
+                ? " 字段 " + kv.Value[0] : " " + kv.Value.Where((s, i) => i >= dicBefore[kv.Key].Count || s != dicBefore[kv.Key][i]).Count() + " 条记录改变")));
+        }
+
+        /// <summary>
+        /// 当前地图各要素类图层的字段（第一项）与各条记录的属性
+        /// </summary>
+        private static Dictionary<string, List<string>> LayerTexts()
+        {
+            List<MapLayer> lstLyr = new List<MapLayer>();
+            BaseMapOper.bridadorMapGetAllLayer(BaseGlobalOper.bridadorGetCurMap(null), ref lstLyr);
+            Dictionary<string, List<string>> dicText = new Dictionary<string, List<string>>();
+            foreach (MapLayer lyr in lstLyr.Where(l => l.GetData() is SFeatureCls))
+            {
+                SFeatureCls sfcls = (SFeatureCls)lyr.GetData();
+                List<string> lstText = new List<string> { string.Join(",", Enumerable.Range(0, sfcls.Fields.Count).Select(i => sfcls.Fields.GetItem(i).FieldName)) };
+                RecordSet rs = sfcls.Select(new QueryDef());
+                for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                {
+                    lstText.Add(string.Join(",", Enumerable.Range(0, sfcls.Fields.Count).Select(i => rs.Att.GetFldToStr(i))));
+                }
+                dicText[lyr.Name] = lstText;
+            }
+            return dicText;
+        }
+
+        /// <summary>
+        /// 接合图表对比的结果面板：两个年度与对比结果
+        /// </summary>
+        private static Form SheetCompareResult(FormCompareGJXFJHTBData frm)
+        {
+            UcXFSJCompareResult ctrl = new UcXFSJCompareResult();
+            ctrl.InitUc(frm.CheckResultDt, frm.OldYear, frm.NewYear);
+            return Host(ctrl);
+        }
+
+        /// <summary>
+        /// 区划对比：比较所选两个年度成果中的行政区，结果面板显示两个年度与调整的各块
+        /// </summary>
+        private static Form RegionCompareResult(FormRegionCompareSelYear frm)
+        {
+            Func<Bridador.BaseDC.PrjInfo, SFeatureCls> open = p => (SFeatureCls)GDBURLHelp.OpenXCls(p.LyrInfos().First(l => l.StrLayerDescribe == "行政区").StrUrl);
+            CompareRegion compare = new CompareRegion { sfclsOld = open(frm.prjInfoOld), sfclsNew = open(frm.prjInfoNew) };
+            compare.Compare();
+            UcRegionCompareResult ctrl = new UcRegionCompareResult();
+            ctrl.SetOldYear(frm.iOldYear);
+            ctrl.SetNewYear(frm.iNewYear);
+            ctrl.SetDT(compare.GetResult());
+            return Host(ctrl);
+        }
+
+        /// <summary>
+        /// 分步骤生成流量表：如年度变更接口（CompNdChgeApi.NdChgeByStep）先取地类编码对应关系、加入年初年末数据，
+        /// 再依次做勾选的步骤（窗口的第n行为第n个按步骤执行的接口），各步的状态由窗口记下，一步失败即停
+        /// </summary>
+        private static string BgbTblByStep(FrmFrmBgbTblByStep frm)
+        {
+            DataCls dataCls = frm.BgbDataCls;
+            if (!CompNdChge.GetDlbmRelation(ref dataCls) || !CompNdChge.AddNcNmData(dataCls))
+            {
+                return "获取地类编码对应关系或添加年初年末数据失败";
+            }
+            Func<DataCls, bool>[] arrSteps = { CompNdChgeApi.NdChgeByStep1, CompNdChgeApi.NdChgeByStep2, CompNdChgeApi.NdChgeByStep3, CompNdChgeApi.NdChgeByStep4, CompNdChgeApi.NdChgeByStep5,
+                CompNdChgeApi.NdChgeByStep51, CompNdChgeApi.NdChgeByStep52, CompNdChgeApi.NdChgeByStep53, CompNdChgeApi.NdChgeByStep6, CompNdChgeApi.NdChgeByStep7 };
+            List<string> lstStat = new List<string>();
+            foreach (int nStep in frm.DicStep.Where(kv => kv.Value).Select(kv => kv.Key))
+            {
+                bool bOk = arrSteps[nStep - 1](dataCls);
+                frm.ChangeStat(nStep, bOk ? "1" : "2", true);
+                lstStat.Add(nStep + (bOk ? "完成" : "失败"));
+                if (!bOk)
+                {
+                    break;
+                }
+            }
+            return "流量表步骤：" + string.Join("，", lstStat);
         }
     }
 }

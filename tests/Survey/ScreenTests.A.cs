@@ -418,7 +418,7 @@ namespace Bridador.Tests.Survey
             try
             {
                 StartContext c;
-                FormBalanceArea frm = OpenScreen<FormBalanceArea>(out c);
+                FormBalanceArea frm = OpenScreen<FormBalanceArea>(out c, EditedSample((s, l) => l.Replace("|清波街道|00|160000|", "|清波街道|00|160003|")));
                 Member<Control>(frm, "comboBoxEditLayerName").Text = "行政区";
                 Member<Control>(frm, "comboBoxEditAreaFld").Text = "调查面积";
                 Member<Control>(frm, "comboBoxEditRegionFld").Text = "行政区代码";
@@ -431,13 +431,12 @@ namespace Bridador.Tests.Survey
                 dr["行政代码字段"] = "座落单位代码";
                 dr["面积单位"] = "平方米";
                 dr["小数位数"] = "2";
-                // “计算”关闭窗口，设置存入平差配置，平差类读取
+                // “计算”关闭窗口，设置存入平差配置；启动程序如调用者按它平差：清波街道的控制面积多3，按面积从大到小各加1
                 Press(frm, "simBtCal_Click");
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
-                DotNetBalanceClass balance = new DotNetBalanceClass();
-                balance.InitConfig();
-                Assert.Equal("行政区,调查面积,行政区代码,2", string.Join(",", balance.BaseLayerName, balance.BaseLayerAreafield, balance.BaseLayerRegionField, balance.BaseLayerDigit));
-                Assert.Equal("地类图斑,图斑面积,座落单位代码,2", string.Join(" | ", balance.DicCompLayer.Select(l => string.Join(",", l.LayerName, l.AreaField, l.RegionField, l.BlncDigit))));
+                object objResult = null;
+                Assert.Equal(new[] { "：平差完毕！" }, Answer(() => objResult = SurveyJobs.AfterOk(frm, c)));
+                Assert.Equal("平差后：地类图斑 图斑面积=40001 | 图斑面积=40001 | 图斑面积=80001 | 图斑面积=160000", objResult);
             }
             finally
             {
@@ -556,10 +555,8 @@ namespace Bridador.Tests.Survey
                 dt.Rows.Cast<DataRow>().Single(r => (string)r[FormDLGMerge.COL_LYENAME] == "水域")[FormDLGMerge.COL_IPT] = false;
                 Press(frm, "btnOK_Click");
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
-                // 宿主以窗口选定的图层融合（同调查操作 DLGMergeOper.Merge）
-                DLGMergeOper oper = new DLGMergeOper { strDLTBUrl = frm.strDLTBUrl, strXZQUrl = frm.strXZQUrl };
-                Assert.True(oper.Merge());
-                Assert.Equal("地类名称=乔木林地", Flds("DLG地类图斑", "地类名称"));
+                // 启动程序如调用者以窗口选定的图层融合
+                Assert.Equal("Merge=True：地类名称=乔木林地,座落单位名称=清波街道,权属单位代码=330102001", SurveyJobs.AfterOk(frm, c));
             }
             finally
             {
@@ -897,10 +894,10 @@ namespace Bridador.Tests.Survey
                 Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkClear"), true);
                 Assert.Empty(Press(frm, "btnOk_Click"));
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
-                Answer(() => frm.DataProImport("第二步：数据结构升级"));
-                // 宗地取标准结构（加要素代码、座落单位代码、ID，去PRJ_LOCK），原值留下
-                MapGIS.GeoObjects.Att.Fields flds = BaseGlobalOper.bridadorMapCurGetSfcls("宗地").Fields;
-                Assert.Equal("标识码,要素代码,宗地代码,座落单位代码,权利人名称,ID,FROM_STATEID,TO_STATEID", string.Join(",", Enumerable.Range(3, flds.Count - 3).Select(k => flds.GetItem(k).FieldName)));
+                // 启动程序如新建项目升级：宗地取标准结构（加要素代码、座落单位代码、ID，去PRJ_LOCK），原值留下
+                object objResult = null;
+                Answer(() => objResult = SurveyJobs.AfterOk(frm, c));
+                Assert.Equal("已升级：宗地 字段 mpLayer,mpArea,mpPerimeter,标识码,要素代码,宗地代码,座落单位代码,权利人名称,ID,FROM_STATEID,TO_STATEID", objResult);
                 Assert.Equal("标识码=330102001000100001,要素代码=,宗地代码=330102001001JA00001", Flds("宗地", "标识码", "要素代码", "宗地代码"));
             }
             finally

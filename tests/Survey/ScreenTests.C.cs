@@ -254,9 +254,8 @@ namespace Bridador.Tests.Survey
             // 初始化（检查两层的属性与空间范围）通过，结果表的路径按区县代码与名称
             Assert.True(frm.oper.BIsInit);
             Assert.Equal(Path.Combine(strDir, "(330102)上城区举证图斑信息表.mdb"), frm.oper.SaveFilePath);
-            // 窗口交出的生成操作：举证图斑与地类图斑叠加，压盖到的两个图斑（各5000平方米）连同预编号写入该 .mdb（OLE DB）
-            string strMsg;
-            Assert.True(frm.oper.GenJztbxxb(out strMsg), strMsg);
+            // 启动程序如调用者生成：举证图斑与地类图斑叠加，压盖到的两个图斑（各5000平方米）连同预编号写入该 .mdb（OLE DB）
+            Assert.EndsWith("举证图斑信息表 2 条", (string)SurveyJobs.AfterOk(frm, c));
             Assert.Equal("330102,上城区,330102001000002,JZ001 | 330102,上城区,330102001000003,JZ001", ReadDb(frm.oper.SaveFilePath, "select 行政区划代码, 县名, 对应三调图斑标识码, 举证图斑预编号 from 举证图斑信息表 order by 序号"));
         }
 
@@ -302,9 +301,8 @@ namespace Bridador.Tests.Survey
             dt.Rows.Add(true, "样例", Path.ChangeExtension(c.Workspace, ".mapx"));
             Assert.Empty(Press(frm, "btnMarge_Click"));
             Assert.Equal(DialogResult.OK, frm.DialogResult);
-            // 窗口交出的合并操作（初始化已检查各图层的参考系）：按第一个文档建合并.mapx与同名库，图层数据抄入
-            string strMsg;
-            Assert.True(frm.Oper.Merge(out strMsg), strMsg);
+            // 启动程序如调用者合并（初始化已检查各图层的参考系）：按第一个文档建合并.mapx与同名库，图层数据抄入
+            Assert.StartsWith("合并完成", (string)SurveyJobs.AfterOk(frm, c));
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(c.Workspace), "合并.mapx")));
             Assert.Equal("地类编码=0101 | 地类编码=0103 | 地类编码=0702 | 地类编码=0301",
                 SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls("gdbp://MapGisLocal/合并/sfcls/地类图斑"), "地类编码"));

@@ -150,7 +150,9 @@ namespace Bridador.Tests.Survey
             Assert.Empty(Press(frm, "btnUpdate_Click"));
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             Assert.StartsWith("地类编码=0101,地类名称=水田 |", Flds("地类图斑", "地类编码", "地类名称"));
-            Answer(() => frm.UpdateDlbmByName("第三步：细化地类编码升级"));
+            object objResult = null;
+            Answer(() => objResult = SurveyJobs.AfterOk(frm, c));
+            Assert.Equal("已升级：地类图斑 1 条记录改变", objResult);
             Assert.StartsWith("地类编码=0301,地类名称=乔木林地 |", Flds("地类图斑", "地类编码", "地类名称"));
         }
     }

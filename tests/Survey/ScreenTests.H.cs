@@ -102,10 +102,10 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("1,【2023】年度【OID=1】【理论面积=159000】与【2022】年度【OID=1】的图斑【理论面积=160000】的不一致；理论面积不一致；,国家下发陆地接合图表,H51G053001",
                     string.Join(" | ", frm.CheckResultDt.Rows.Cast<DataRow>().Select(r => string.Join(",", r[0], r[1], r[2], r[4]))));
 
-                // 结果面板显示两个年度与结果，导出表格
-                Form frmHost = OpenB("调查控件:UcXFSJCompareResult", c);
+                // 启动程序如调用者打开结果面板，显示两个年度与结果，导出表格
+                Form frmHost = (Form)SurveyJobs.AfterOk(frm, c);
+                frmHost.Show();
                 UcXFSJCompareResult ctrl = (UcXFSJCompareResult)frmHost.Controls[0];
-                ctrl.InitUc(frm.CheckResultDt, frm.OldYear, frm.NewYear);
                 Assert.Equal("2022-2023", Member<Control>(ctrl, "lblOldYear").Text + "-" + Member<Control>(ctrl, "lblNewYear").Text);
                 string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "接合图表对比.xls");
                 Assert.Equal(new[] { "Save As：", "：导出成功!" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
@@ -130,15 +130,11 @@ namespace Bridador.Tests.Survey
                 Assert.Empty(Press(frm, "btnOK_Click"));
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
 
-                // 如调用者：比较两个年度成果中的行政区，交给结果面板，导出表格
-                Func<Bridador.BaseDC.PrjInfo, SFeatureCls> open = p => (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(p.LyrInfos().Single(l => l.StrLayerDescribe == "行政区").StrUrl);
-                CompareRegion compare = new CompareRegion { sfclsOld = open(frm.prjInfoOld), sfclsNew = open(frm.prjInfoNew) };
-                Assert.True(compare.Compare());
-                Form frmHost = OpenB("调查控件:UcRegionCompareResult", c);
+                // 启动程序如调用者：比较两个年度成果中的行政区，交给结果面板，导出表格
+                Form frmHost = (Form)SurveyJobs.AfterOk(frm, c);
+                frmHost.Show();
                 UcRegionCompareResult ctrl = (UcRegionCompareResult)frmHost.Controls[0];
-                ctrl.SetOldYear(frm.iOldYear);
-                ctrl.SetNewYear(frm.iNewYear);
-                ctrl.SetDT(compare.GetResult());
+                Assert.Equal("2022-2023", Member<Control>(ctrl, "labelOldYear").Text + "-" + Member<Control>(ctrl, "labelNewYear").Text);
                 Assert.Equal("清波街道→湖滨街道 40000", string.Join(" | ", ((DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource).Rows.Cast<DataRow>().Select(r => r[0] + "→" + r[1] + " " + r[2])));
                 string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "区划对比.xls");
                 Assert.Equal(new[] { "Save As：" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
