@@ -63,7 +63,7 @@ namespace Bridador.Start
         private static string MergeGdb(MergeGdbOper oper)
         {
             string strMsg;
-            return (oper.Merge(out strMsg) ? "合并完成" : "合并失败") + "：" + strMsg;
+            return oper.Merge(out strMsg) ? "合并完成" : strMsg;
         }
 
         /// <summary>

@@ -302,7 +302,7 @@ namespace Bridador.Tests.Survey
             Assert.Empty(Press(frm, "btnMarge_Click"));
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             // 启动程序如调用者合并（初始化已检查各图层的参考系）：按第一个文档建合并.mapx与同名库，图层数据抄入
-            Assert.StartsWith("合并完成", (string)SurveyJobs.AfterOk(frm, c));
+            Assert.Equal("合并完成", SurveyJobs.AfterOk(frm, c));
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(c.Workspace), "合并.mapx")));
             Assert.Equal("地类编码=0101 | 地类编码=0103 | 地类编码=0702 | 地类编码=0301",
                 SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls("gdbp://MapGisLocal/合并/sfcls/地类图斑"), "地类编码"));
