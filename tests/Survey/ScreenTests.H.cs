@@ -237,7 +237,9 @@ namespace Bridador.Tests.Survey
             Func<string> show = () => string.Join(" | ", tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0) + ":"
                 + string.Join(",", n.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(m => m.GetDisplayText(0)))));
             Assert.Equal("交通(1):农村道路 | 耕地(2):水田,旱地", show());
-            Assert.IsType<System.Drawing.Bitmap>(tree.Nodes[1].Nodes[0].GetValue(1));
+            // 图例列（图片）显示为节点的图，不作文字
+            TreeNode tn = tree.Controls.OfType<TreeView>().Single().Nodes[1].Nodes[0];
+            Assert.Equal("水田:True", tn.Text + ":" + (tn.TreeView.ImageList != null && tn.TreeView.ImageList.Images.ContainsKey(tn.ImageKey)));
             // 分类改名写入各项；删去旱地
             Assert.Empty(Answer(() => { tree.RenameNode(tree.Nodes[1], "农用地"); tree.ExcuteDeleteNode(tree.Nodes[1].Nodes[1]); }));
             Assert.Equal("交通(1):农村道路 | 农用地(1):水田", show());

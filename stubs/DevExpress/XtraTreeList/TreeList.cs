@@ -181,6 +181,7 @@ namespace DevExpress.XtraTreeList
             CloseEditor();
             Nodes.Clear();
             m_iNextId = 0;
+            if (m_selectImages == null && m_tv.ImageList != null) m_tv.ImageList.Images.Clear();
         }
 
         public void SetNodeIndex(TreeListNode node, int index)
@@ -233,6 +234,7 @@ namespace DevExpress.XtraTreeList
             }
             foreach (TreeListColumn c in lstCols)
             {
+                if (ShowImage(tn, node.GetValue(c) as Image)) continue;
                 if (sb.Length > 0) sb.Append("  ");
                 sb.Append(node.GetDisplayText(c));
             }
@@ -240,6 +242,19 @@ namespace DevExpress.XtraTreeList
             if (GetStateImage != null) GetStateImage(this, new GetStateImageEventArgs(node));
             ShowCheck(node);
             if (m_edit != null && node == m_editNode) m_edit.EditValue = node.GetValue(m_editCol);
+        }
+
+        /// <summary>An image value (a picture column's) is the node's image, not text; the image list grows to the largest image.</summary>
+        private bool ShowImage(TreeNode tn, Image img)
+        {
+            if (img == null || m_selectImages != null) return img != null;
+            if (m_tv.ImageList == null) m_tv.ImageList = new ImageList { ColorDepth = ColorDepth.Depth32Bit, ImageSize = img.Size };
+            m_tv.ImageList.ImageSize = new Size(Math.Max(m_tv.ImageList.ImageSize.Width, img.Width), Math.Max(m_tv.ImageList.ImageSize.Height, img.Height));
+            m_tv.ItemHeight = Math.Max(m_tv.ItemHeight, m_tv.ImageList.ImageSize.Height);
+            string strKey = img.GetHashCode().ToString();
+            if (!m_tv.ImageList.Images.ContainsKey(strKey)) m_tv.ImageList.Images.Add(strKey, img);
+            tn.ImageKey = tn.SelectedImageKey = strKey;
+            return true;
         }
 
         internal void ShowCheck(TreeListNode node)
@@ -306,6 +321,7 @@ namespace DevExpress.XtraTreeList
             TreeListColumn col = null;
             foreach (TreeListColumn c in VisibleColumns())
             {
+                if (node.GetValue(c) is Image) continue;
                 // the width of the texts before the column (trailing blanks measured through a closing dot)
                 int x = tn.Bounds.X + TextRenderer.MeasureText(strBefore + ".", m_tv.Font, Size.Empty, TextFormatFlags.NoPadding).Width
                     - TextRenderer.MeasureText(".", m_tv.Font, Size.Empty, TextFormatFlags.NoPadding).Width;
