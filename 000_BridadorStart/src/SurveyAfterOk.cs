@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
+using Bridador.BaseGisOper;
+using Bridador.Survey;
+using MapGIS.GeoDataBase;
+using MapGIS.UI.Controls;
 
 namespace Bridador.Start
 {
@@ -14,6 +19,13 @@ namespace Bridador.Start
         /// </summary>
         private static readonly Dictionary<Type, Func<Form, StartContext, object>> m_dicAfterOk = new Dictionary<Type, Func<Form, StartContext, object>>
         {
+            { typeof(FormClipForCrossRegion), (f, c) => ClipForCrossRegion((FormClipForCrossRegion)f) },
+            { typeof(FormOutPutVector2), OutPutVectors },
+            { typeof(FormOutPutVector2_XJ), OutPutVectors },
+            { typeof(FrmCreateJHTB), (f, c) => GenerateJhtb((FrmCreateJHTB)f) },
+            { typeof(FrmMergeBuilding), (f, c) => MergeBuilding((FrmMergeBuilding)f) },
+            { typeof(FormBuffOverlayXZQ), (f, c) => OverlayXZQ((FormBuffOverlayXZQ)f) },
+            { typeof(FormReg2Line), (f, c) => Reg2Line((FormReg2Line)f) }
         };
 
         /// <summary>
@@ -24,5 +36,102 @@ namespace Bridador.Start
             Func<Form, StartContext, object> step;
             return frm.DialogResult == DialogResult.OK && m_dicAfterOk.TryGetValue(frm.GetType(), out step) ? step(frm, context) : null;
         }
+
+
+        #region 各界面确定后的操作
+
+        /// <summary>
+        /// 跨区分割：按窗口给出的各项以区域图层分割被分割图层，由区域图层带入所配的字段
+        /// </summary>
+        private static string ClipForCrossRegion(FormClipForCrossRegion frm)
+        {
+            List<string> lstRslt = new List<string>();
+            foreach (ClipInfoCls info in frm.clipInfoLst)
+            {
+                SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls(info.strIsClipedLyr);
+                bool bOk = new ClipForCrossRegionOper().ClipForCrossRegion(BaseGlobalOper.bridadorMapCurGetSfcls(info.strRegion), sfcls, info.lstFormFld, info.lstToFld);
+                lstRslt.Add(string.Format("{0}分割{1}{2}：{3}", info.strRegion, info.strIsClipedLyr, bOk ? "成功" : "失败", SurveyOperJobs.ReadFlds(sfcls, info.lstToFld.Concat(new[] { "mpArea" }).ToArray())));
+            }
+            return string.Join("\n", lstRslt);
+        }
+
+        /// <summary>
+        /// 汇交矢量成果（FormOutPutVector2、FormOutPutVector2_XJ）：按窗口给出的各项成果、各图层的路径与其面板上的选择输出
+        /// </summary>
+        private static object OutPutVectors(Form frm, StartContext context)
+        {
+            Func<string, object> val = s => frm.GetType().GetProperty(s).GetValue(frm);
+            List<VectorInfo> lstVectorInfo = (List<VectorInfo>)val("LstVectorInfo");
+            OutPutVector oper = new OutPutVector(lstVectorInfo) { StrXzqdm = (string)val("m_StrXZQDm"), StrYear = (string)val("m_StrYear"), StrScale = (string)val("m_StrScale"),
+                IsExportMetadata = (bool)val("IsExportMetadata"), IsExportQsdwdmb = (bool)val("IsExportQsdwdmb"), IsExportBztjbb = (bool)val("IsExportBztjbb") };
+            oper.SetMap(context.App.ActiveMapControl.ActiveMap);
+            oper.SetDicSavePath((Dictionary<string, string>)frm.GetType().GetField("dicLyr_SavePath").GetValue(frm));
+            short nRslt = oper.OutPut2();
+            oper.Free();
+            return "OutPut2=" + nRslt + "：" + string.Join("，", lstVectorInfo.Select(v => v.OutType + " " + v.strOutputPath + (System.IO.File.Exists(v.strOutputPath) || System.IO.Directory.Exists(v.strOutputPath) ? " 已写" : " 未写")));
+        }
+
+        /// <summary>
+        /// 接合图表：按窗口的范围图层、比例尺、存放图层（与混合处理的各比例尺图层）生成
+        /// </summary>
+        private static string GenerateJhtb(FrmCreateJHTB frm)
+        {
+            bool bOk = new MapBreathOper { BolAddPoit = frm.m_bolAddPoint, BolNoUnion = frm.m_bolNoUnion }.GenerateJhtb(frm.m_strUrlRange, frm.m_strScale, frm.m_strUrlJhtb, frm.m_dicScaleAndLayer);
+            SFeatureCls sfcls = GDBURLHelp.OpenXCls(frm.m_strUrlJhtb) as SFeatureCls;
+            return "生成" + (bOk ? "成功：" : "失败：") + (sfcls == null ? "" : SurveyOperJobs.ReadFlds(sfcls, "图幅号", "比例尺", "图幅面积"));
+        }
+
+        /// <summary>
+        /// 居民点聚合：按窗口的源与存放图层、距离与空洞面积容差、是否先合并
+        /// </summary>
+        private static string MergeBuilding(FrmMergeBuilding frm)
+        {
+            MergeBuildingOper oper = new MergeBuildingOper { sfclsSrc = GDBURLHelp.OpenXCls(frm.strSrcUrl) as SFeatureCls, sfclsDes = GDBURLHelp.OpenXCls(frm.strSaveUrl) as SFeatureCls,
+                dMaxDis = frm.dis, dChipArea = frm.dHoleArea, bUnionPre = frm.bUnionPre };
+            bool bOk = oper.Merge();
+            return string.Format("聚合{0}：{1}个图斑合为{2}个，面积{3}", bOk ? "完成" : "失败", oper.sfclsSrc.Count, oper.sfclsDes.Count, SurveyOperJobs.ReadFlds(oper.sfclsDes, "mpArea"));
+        }
+
+        /// <summary>
+        /// 行政区裁剪线物缓冲结果：缓冲结果与当前地图的行政区叠加，存到（新建的）结果类，碎小面积容差取线物转图斑参数的默认值
+        /// </summary>
+        private static string OverlayXZQ(FormBuffOverlayXZQ frm)
+        {
+            SFeatureCls sfclsBuff = GDBURLHelp.OpenXCls(frm.strBuffUrl) as SFeatureCls;
+            SFeatureCls sfclsSave = null;
+            BaseClsOper.bridadorNewCls(frm.strSaveUrl, sfclsBuff, ref sfclsSave, true);
+            bool bOk = new CvtXwAndLwOper().OverlayXZQ(sfclsBuff, BaseGlobalOper.bridadorMapCurGetSfcls("行政区"), sfclsSave, new CvtXw2TbPara().dOverLayXZQAreaTolo);
+            AddToMap(frm.bAdd2Map, sfclsSave);
+            return "叠加" + (bOk ? "成功：" : "失败：") + SurveyOperJobs.ReadFlds(sfclsSave, "地类编码", "座落单位代码", "mpArea");
+        }
+
+        /// <summary>
+        /// 区边界转线：来源区图层的各圈边界写入（新建的）结果线类
+        /// </summary>
+        private static string Reg2Line(FormReg2Line frm)
+        {
+            SFeatureCls sfclsReg = GDBURLHelp.OpenXCls(frm.strURLReg) as SFeatureCls;
+            string strUrl = frm.strURLLine.Replace('\\', '/');
+            DataBase db = DataBase.OpenByURL(strUrl.Substring(0, strUrl.LastIndexOf("/sfcls/")));
+            SFeatureCls.Remove(db, strUrl.Substring(strUrl.LastIndexOf('/') + 1));
+            SFeatureCls sfclsLin = new SFeatureCls(db);
+            sfclsLin.Create(strUrl.Substring(strUrl.LastIndexOf('/') + 1), MapGIS.GeoObjects.GeomType.Lin, 0, sfclsReg.SrID);
+            new CvtXwAndLwOper().ConverRegSfcls2LinSfcls(sfclsReg, sfclsLin);
+            AddToMap(frm.bAdd2Map, sfclsLin);
+            return string.Format("{0}条边界线：{1}", sfclsLin.Count, SurveyOperJobs.ReadFlds(sfclsLin, "mpLength"));
+        }
+
+        /// <summary>
+        /// 窗口勾选“添加到地图”时把结果类加入当前地图
+        /// </summary>
+        private static void AddToMap(bool bAdd, SFeatureCls sfcls)
+        {
+            if (bAdd && BaseGlobalOper.bridadorMapCurGetSfcls(sfcls.Name) == null)
+            {
+                BaseMapOper.bridadorAppendSFclsLyr(BaseGlobalOper.bridadorGetCurMap(), null, sfcls.URL, sfcls.Name);
+            }
+        }
+
+        #endregion
     }
 }

@@ -33,13 +33,8 @@ namespace Bridador.Start
                 bool bOk = new RoadBufferOper().Buffer(SfclsB(c, "地类图斑"), sfclsSave);
                 return string.Format("缓冲{0}，道路缓冲面{1}个", bOk ? "成功" : "失败", sfclsSave.Count);
             }));
-            lstJobs.Add(new StartJob("调查操作", "MergeBuildingOper.Merge", c =>
-            {
-                // 窗体的默认值：聚合距离10，碎片面积400
-                MergeBuildingOper oper = new MergeBuildingOper { sfclsSrc = SfclsB(c, "地类图斑"), sfclsDes = SfclsB(c, "居民点合并"), dMaxDis = 10, dChipArea = 400 };
-                bool bOk = oper.Merge();
-                return string.Format("聚合{0}：{1}个图斑合为{2}个", bOk ? "完成" : "失败", oper.sfclsSrc.Count, oper.sfclsDes.Count);
-            }));
+            // 打开居民点聚合窗口，用户选源与存放图层、填容差，确定后聚合（SurveyJobs.AfterOk）
+            lstJobs.Add(new StartJob("调查操作", "MergeBuildingOper.Merge", c => SurveyJobs.Create(typeof(FrmMergeBuilding), c)));
             lstJobs.Add(new StartJob("调查操作", "PickUpJbntOper.CalJbntArea", c =>
             {
                 SFeatureCls sfclsJbnt = SfclsB(c, "永久基本农田图斑");

@@ -38,7 +38,7 @@ namespace Bridador.Start
             }));
             lstJobs.Add(new StartJob("调查地图工具", "Lines2RegsTool", c =>
             {
-                // 多线构面窗口给出构面个数与各面宽度（取类中的默认值），中线画完即由Lines2RegsTool逐条构面写入当前编辑的区图层
+                // 先显示多线构面窗口（填入类中的默认值），用户填构面个数与各面宽度后按“应用”；中线画完即由Lines2RegsTool逐条构面写入当前编辑的区图层
                 MapControl ctrl = c.App.ActiveMapControl;
                 MapLayer lyr = EditLayerE();
                 Lines2RegsTool tool = Lines2RegsTool.GetSingleInstance();
@@ -46,6 +46,10 @@ namespace Bridador.Start
                 tool.formDrawLinesSet = new FormDrawLinesSet();
                 tool.formDrawLinesSet.textEdit_Widths.Text = (string)StaticE(typeof(Lines2RegsTool), "lineWidths");
                 tool.formDrawLinesSet.textEdit_RegCount.Text = StaticE(typeof(Lines2RegsTool), "regCount").ToString();
+                if (tool.formDrawLinesSet.ShowDialog() != DialogResult.OK)
+                {
+                    return "多线构面已取消";
+                }
                 tool.m_tool = new InputLines(ctrl, null, LinType.IALine);
                 tool.m_tool.SetLinesWidth(tool.formDrawLinesSet.textEdit_Widths.Text, tool.formDrawLinesSet.textEdit_RegCount.Text);
                 WireE(tool.m_tool, "InputFinished", tool, "Tool_InputFinished");

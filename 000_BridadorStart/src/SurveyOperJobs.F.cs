@@ -13,11 +13,8 @@ namespace Bridador.Start
     {
         static partial void AddF(List<StartJob> lstJobs)
         {
-            // 图幅接合表：行政区范围内的1:10000（G）图幅生成到新类（结构取自专题模板库的JHTB），接口3另在村级调查区内按1:5000（H）细分
-            AddJhtb(lstJobs, "MapBreathOper.GenerateJhtb(1)", (c, strOut) => new MapBreathOper().GenerateJhtb(SfclsB(c, "行政区"), "G", strOut));
-            AddJhtb(lstJobs, "MapBreathOper.GenerateJhtb(2)", (c, strOut) => new MapBreathOper().GenerateJhtb(SfclsB(c, "行政区").URL, "G", strOut));
-            AddJhtb(lstJobs, "MapBreathOper.GenerateJhtb(3)", (c, strOut) => new MapBreathOper().GenerateJhtb(SfclsB(c, "行政区").URL, "G", strOut,
-                new Dictionary<string, string> { { "H", SfclsB(c, "村级调查区").URL } }));
+            // 图幅接合表：打开接合图表生成窗口，用户选范围图层、比例尺与存放图层，确定后生成（SurveyJobs.AfterOk）
+            lstJobs.Add(new StartJob("调查操作", "MapBreathOper.GenerateJhtb", c => SurveyJobs.Create(typeof(FrmCreateJHTB), c)));
             lstJobs.Add(new StartJob("调查操作", "SfclsOutput.Start", c =>
             {
                 // 地类图斑按座落单位代码分组导出为Shape文件，文件名取自命名规则，输出到工作空间旁的新文件夹
@@ -26,17 +23,6 @@ namespace Bridador.Start
                 string strErr = new SfclsOutput(sfcls, new List<string> { "座落单位代码" }, "DLTB_[座落单位代码]", strDir, "地类图斑").Start();
                 string[] arrFile = Directory.Exists(strDir) ? Directory.GetFiles(strDir, "*.shp").Select(Path.GetFileName).OrderBy(s => s).ToArray() : new string[0];
                 return (string.IsNullOrEmpty(strErr) ? "导出成功：" : strErr + "：") + string.Join(", ", arrFile);
-            }));
-        }
-
-        private static void AddJhtb(List<StartJob> lstJobs, string strName, Func<StartContext, string, bool> generate)
-        {
-            lstJobs.Add(new StartJob("调查操作", strName, c =>
-            {
-                string strOut = SfclsB(c, "行政区").URL.Replace("/行政区", "/生成接合图表");
-                bool bOk = generate(c, strOut);
-                SFeatureCls sfcls = GDBURLHelp.OpenXCls(strOut) as SFeatureCls;
-                return "生成" + (bOk ? "成功：" : "失败：") + (sfcls == null ? "" : ReadFlds(sfcls, "图幅号", "比例尺", "图幅面积"));
             }));
         }
 

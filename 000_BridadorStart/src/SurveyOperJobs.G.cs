@@ -40,7 +40,8 @@ namespace Bridador.Start
             {
                 Wrap(lstJobs, strName, null, c => "地图控件当前工具：" + c.App.ActiveMapControl.ActiveTool.GetType().Name);
             }
-            Wrap(lstJobs, "CvtXwAndLwOper.ConverRegSfcls2LinSfcls", null, c => ReadLines("界址线", "界线类型"));
+            // 区边界转线：打开区边界转线窗口，用户选区图层与结果线图层，确定后转换（SurveyJobs.AfterOk）
+            lstJobs.First(j => j.Part == "调查操作" && j.Name == "CvtXwAndLwOper.ConverRegSfcls2LinSfcls").Run = c => SurveyJobs.Create(typeof(FormReg2Line), c);
             // 三维要素：检查窗口列出三维图元，全选后修复为二维；当前编辑（激活）图层为等高线
             Wrap(lstJobs, "CheckDimensionOper.CheckAll3Dimension", c => OnForm("查看三维要素", f => { Press(f, "btnSelAll"); Press(f, "btnDeal"); }), Read3D);
             Wrap(lstJobs, "CheckDimensionOper.CheckActive3Dimension", c =>
@@ -266,10 +267,13 @@ namespace Bridador.Start
                         + "\n复合断面线：" + string.Join(" | ", lstLines);
                 };
             }
-            // 导出矢量数据成果：窗口按所选图层改写VCT配置中的导出标记后交回；试运行在配置文件夹的副本上进行（主程序的配置不改），用户取消界址点后按“输出”
-            string strCfgCopy = null;
+            // 导出矢量数据成果：窗口按所选图层改写VCT配置中的导出标记，确定后按所选输出VCT；试运行在配置文件夹的副本上进行（主程序的配置不改），用户取消界址点后按“输出”
+            string strCfgCopy = null, strVct = null;
             Wrap(lstJobs, "SurveyToolOper.OutPutVectorOper", c =>
             {
+                // 窗口确定后输出到成果目录（行政区代码、年度、比例尺I）的矢量数据中：先删去前次的输出
+                strVct = Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("LANDUSE.vct", DateTime.Now.Year.ToString(), "I", "330102", "");
+                System.IO.File.Delete(strVct);
                 strCfgCopy = System.IO.Path.Combine(Server.GdbDir, "Config");
                 string strCfgSrc = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
                 foreach (string strFile in System.IO.Directory.GetFiles(strCfgSrc, "*", System.IO.SearchOption.AllDirectories))
@@ -289,7 +293,8 @@ namespace Bridador.Start
             {
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
                 doc.Load(System.IO.Path.Combine(strCfgCopy, "VctConfig", "VCTCONV_DEFAULT.xml"));
-                return "VCT配置的导出标记：" + string.Join(",", doc.SelectNodes("GisDoc/VctConv/*").Cast<System.Xml.XmlElement>().Select(e => e.GetAttribute("feature") + "=" + e.GetAttribute("export")));
+                return "VCT配置的导出标记：" + string.Join(",", doc.SelectNodes("GisDoc/VctConv/*").Cast<System.Xml.XmlElement>().Select(e => e.GetAttribute("feature") + "=" + e.GetAttribute("export")))
+                    + "\n" + strVct + "：" + string.Join(",", System.IO.File.ReadLines(strVct).SkipWhile(l => l != "FeatureCodeBegin").Skip(1).TakeWhile(l => l != "FeatureCodeEnd").Select(l => l.Split(',')[1]));
             });
             // 一键数据导入：在导入窗口中选要导入的类（外业变更范围，导入地图中的同名图层），确定后按“导入”，结构升级窗口中按“升级”，
             // 地类编码升级一步如地类编码升级入口，按配置与数据字典升级土地供应

@@ -1488,7 +1488,8 @@ namespace Bridador.Survey
                 DevExpress.XtraEditors.XtraMessageBox.Show("从配置文件读取vct输出路径失败,导出失败");
                 return;
             }
-            string strDir = strOutPutPath.Substring(0, strOutPutPath.LastIndexOf('\\'));
+            // 成果目录的路径以系统的分隔符连接（Mono 下为“/”）
+            string strDir = strOutPutPath.Substring(0, strOutPutPath.LastIndexOfAny(new[] { '\\', '/' }));
             if (!Directory.Exists(strDir))
             {
                 Directory.CreateDirectory(strDir);

@@ -193,7 +193,15 @@ namespace Bridador.Survey
             //创建成果目录
             OutPutDirManager.CreateDataResultFolder(null, "I", null, "");
             FormOutPutVector frm = new FormOutPutVector();
-            frm.ShowDialog();
+            if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                // 按窗口给出的汇交信息与各图层路径输出
+                OutPutVector oper = new OutPutVector(frm.vecInfo);
+                oper.SetMap(curMap);
+                oper.SetDicSavePath(frm.dicLyr_SavePath);
+                oper.OutPut();
+                oper.Free();
+            }
         }
 
         /// <summary>

@@ -448,8 +448,9 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void CrossRegionClipGivesTheConfiguredFields()
         {
+            // 柳翠井社区北扩到3300300，劳动路社区缩到其北：图斑3跨两村
             StartContext c;
-            FormClipForCrossRegion frm = OpenScreen<FormClipForCrossRegion>(out c);
+            FormClipForCrossRegion frm = OpenScreen<FormClipForCrossRegion>(out c, EditedSample((s, l) => s.StartsWith("类|村级调查区|") ? l.Replace("3300200", "3300300") : l));
             CheckedListBox lstLyr = Member<CheckedListBox>(frm, "checkedListBox_Lyr");
             Assert.Equal("村级调查区", Member<Control>(frm, "cboRegionLyr").Text);
             lstLyr.SetItemChecked(0, false);
@@ -457,10 +458,10 @@ namespace Bridador.Tests.Survey
             lstLyr.SetItemChecked(0, true);
             Assert.Empty(Press(frm, "btnOk_Click"));
             Assert.Equal(DialogResult.OK, frm.DialogResult);
-            // 宿主按窗口给出的分割信息（区域图层、被分割图层、由区域图层带入的字段）调用 ClipForCrossRegionOper
-            ClipInfoCls info = frm.clipInfoLst.Single();
-            Assert.Equal("村级调查区>地类图斑:座落单位代码|座落单位名称>座落单位代码|座落单位名称",
-                info.strRegion + ">" + info.strIsClipedLyr + ":" + string.Join("|", info.lstFormFld) + ">" + string.Join("|", info.lstToFld));
+            // 启动程序按窗口给出的分割信息（区域图层、被分割图层、由区域图层带入的字段）调用 ClipForCrossRegionOper：图斑3分为两块，各取所在村
+            Answer(() => SurveyJobs.AfterOk(frm, c));
+            Assert.Equal("图斑编号=1,座落单位代码=330102001001,mpArea=40000 | 图斑编号=2,座落单位代码=330102001001,mpArea=40000 | 图斑编号=3,座落单位代码=330102001001,mpArea=40000 | "
+                + "图斑编号=3,座落单位代码=330102001002,mpArea=40000 | 图斑编号=4,座落单位代码=330102002001,mpArea=160000", Flds("地类图斑", "图斑编号", "座落单位代码", "mpArea"));
         }
 
         [Fact]

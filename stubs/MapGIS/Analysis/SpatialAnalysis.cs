@@ -179,6 +179,11 @@ namespace MapGIS.Analysis.SpatialAnalysis
         /// <summary>裁剪：cls1被cls2裁剪，保留内部（OverlayType为Erase类时保留外部）</summary>
         public bool SP_Clip(IVectorCls cls1, IVectorCls cls2, IVectorCls clsDes, OverlayOption option)
         {
+            // 内裁而属性取两类（All，如跨区分割）时如相交：各块按所在的裁剪区分开
+            if (option != null && option.OverlayType == OverlayType.ClipInner && option.AttOptType == OverlayAttOptType.All)
+            {
+                return SP_OverLay(cls1, cls2, clsDes, new OverlayOption { OverlayType = OverlayType.Intersect });
+            }
             // 裁剪时 Erase 与 Union 均为外裁(保留裁剪范围以外的部分)，其余为内裁
             return Clip(cls1, cls2, clsDes, option != null && (option.OverlayType == OverlayType.Erase || option.OverlayType == OverlayType.Union));
         }
