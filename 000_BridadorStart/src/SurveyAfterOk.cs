@@ -102,7 +102,7 @@ namespace Bridador.Start
             BaseClsOper.bridadorNewCls(frm.strSaveUrl, sfclsBuff, ref sfclsSave, true);
             bool bOk = new CvtXwAndLwOper().OverlayXZQ(sfclsBuff, BaseGlobalOper.bridadorMapCurGetSfcls("行政区"), sfclsSave, new CvtXw2TbPara().dOverLayXZQAreaTolo);
             AddToMap(frm.bAdd2Map, sfclsSave);
-            return "叠加" + (bOk ? "成功：" : "失败：") + SurveyOperJobs.ReadFlds(sfclsSave, "地类编码", "座落单位代码", "mpArea");
+            return "叠加" + (bOk ? "成功：" : "失败：") + SurveyOperJobs.ReadFlds(sfclsSave, "地类编码", "mpArea");
         }
 
         /// <summary>

@@ -271,7 +271,7 @@ namespace Bridador.Survey
                 {
                     // For MDB, the given output path names a file, so its parent folder is the
                     // directory to create.
-                    strOutPutPath = strOutPutPath.Substring(0, strOutPutPath.LastIndexOf('\\'));
+                    strOutPutPath = strOutPutPath.Substring(0, strOutPutPath.LastIndexOfAny(new[] { '\\', '/' }));
                 }
             }
             if (!Directory.Exists(strOutPutPath))
@@ -1080,8 +1080,8 @@ namespace Bridador.Survey
                     DebugTool.yDebugStr(string.Format("取读{0}的mdb输出路径失败", strLyrEnNm));
                     return -1;
                 }
-                // Everything before the last backslash is the folder that receives the MDB.
-                string strDir = strMdbPath.Substring(0, strMdbPath.LastIndexOf('\\'));
+                // Everything before the last separator is the folder that receives the MDB.
+                string strDir = strMdbPath.Substring(0, strMdbPath.LastIndexOfAny(new[] { '\\', '/' }));
                 if (!Directory.Exists(strDir))
                 {
                     Directory.CreateDirectory(strDir);
@@ -1597,7 +1597,7 @@ namespace Bridador.Survey
             }
 
 
-            string strDir = strOutPutPath.Substring(0, strOutPutPath.LastIndexOf('\\'));
+            string strDir = strOutPutPath.Substring(0, strOutPutPath.LastIndexOfAny(new[] { '\\', '/' }));
             if (!Directory.Exists(strDir))
             {
                 Directory.CreateDirectory(strDir);
@@ -2613,7 +2613,7 @@ namespace Bridador.Survey
                     {
                         if ((!string.IsNullOrEmpty(strOutPutPath)) && strOutPutPath.Length >= 2 && strOutPutPath.Contains("\\"))
                         {
-                            strOutPutPath = strOutPutPath.Substring(0, strOutPutPath.LastIndexOf('\\'));
+                            strOutPutPath = strOutPutPath.Substring(0, strOutPutPath.LastIndexOfAny(new[] { '\\', '/' }));
 
                         }
                         else
@@ -2899,7 +2899,7 @@ namespace Bridador.Survey
                     DebugTool.yDebugStr(string.Format("取读{0}的mdb输出路径失败", strLyrEnNm));
                     return 0;
                 }
-                string strDir = strMdbPath.Substring(0, strMdbPath.LastIndexOf('\\'));
+                string strDir = strMdbPath.Substring(0, strMdbPath.LastIndexOfAny(new[] { '\\', '/' }));
                 if (string.IsNullOrEmpty(strDir))
                 {
                     DebugTool.yDebugStrTime("文件目录为空!");

@@ -802,10 +802,10 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void AttEditFillsUnitsThenSavesAfterTheCheck()
         {
-            StartContext c = NewSample();
-            // 如地图工具交给它选中的图斑3（劳动路社区）：打开时座落与权属单位取标注点所在行政区
-            FrmAttEdit frm = null;
-            Answer(() => { frm = new FrmAttEdit(BaseGlobalOper.bridadorMapCurGetLayer("地类图斑"), new List<long> { 3 }, true); frm.Show(); });
+            // 图斑1改为建设用地（农村宅基地）
+            StartContext c = NewSample(EditedSample((s, l) => l.Replace("|1|0101|水田|", "|1|0702|农村宅基地|")));
+            // 如启动程序交给它地类图斑的图元、可编辑：打开时座落与权属单位取标注点所在行政区
+            FrmAttEdit frm = OpenScreen<FrmAttEdit>(c);
             Assert.Equal("座落单位代码=330102001,权属单位名称=清波街道", Flds("地类图斑", "座落单位代码", "权属单位名称").Split('|')[2].Trim());
             // 改描述说明后保存：建设用地带扣除地类系数，检核提示；选“是”（重新编辑）不保存，选“否”照存并关闭
             EntityProUserCtrl ctrl = Member<EntityProUserCtrl>(frm, "m_entityProUserCtrl");
@@ -818,9 +818,9 @@ namespace Bridador.Tests.Survey
             string strErr = null;
             Press(frm, "btnSave_Click", f => { strErr = Member<Control>(f, "memoEdit1").Text; return DialogResult.Yes; });
             Assert.Contains("变更建设用地时,【扣除地类系数】不可填写", strErr);
-            Assert.Equal("", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(3).GetFldToStr("描述说明"));
+            Assert.Equal("", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
             Press(frm, "btnSave_Click", f => DialogResult.No);
-            Assert.Equal("窗口中改", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(3).GetFldToStr("描述说明"));
+            Assert.Equal("窗口中改", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
             Assert.False(frm.Visible);
         }
 
@@ -924,21 +924,32 @@ namespace Bridador.Tests.Survey
                     dr["选择"] = false;
                 }
                 Assert.Equal(new[] { "：请选择汇交成果图层" }, Press(frm, "btnOutPut_Click"));
-                // 只汇交地类图斑：窗口取行政区图层的代码与名称，配置中只有它导出
-                dt.Rows.Cast<DataRow>().Single(r => (string)r["图层名称"] == "地类图斑")["选择"] = true;
-                Assert.Empty(Press(frm, "btnOutPut_Click"));
-                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                frm.Close();
+                // 如启动程序运行其调用者 SurveyToolOper.OutPutVectorOper：只汇交地类图斑，窗口取行政区图层的代码与名称，配置中只有它导出；确定后输出VCT
+                frm = null;
+                Assert.Equal(new[] { "：", "：输出汇交矢量成果成功" }, Answer(SurveyToolOper.OutPutVectorOper, f =>
+                {
+                    if (f is FormOutPutVector && frm == null)
+                    {
+                        frm = (FormOutPutVector)f;
+                        Member<DataTable>(frm, "m_dt").Rows.Cast<DataRow>().ToList().ForEach(r => r["选择"] = (string)r["图层名称"] == "地类图斑");
+                        File.Delete(Member<Control>(frm, "buttonEditSavePath").Text);
+                        frm.GetType().GetMethod("btnOutPut_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { null, null });
+                    }
+                    return null;
+                }));
                 Assert.Equal("330102000000,上城区,地类图斑,VCT3", string.Join(",", frm.vecInfo.XzqCode, frm.vecInfo.XzqName, string.Join("|", frm.vecInfo.lstLyrName), frm.vecInfo.OutType));
                 Assert.EndsWith(Path.Combine("330102", frm.vecInfo.Year, "I", "矢量数据", "LANDUSE.vct"), frm.vecInfo.strOutputPath);
                 Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
                     string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
+                Assert.Contains("\n2001010100,地类图斑,Polygon,0,DLTB\nFeatureCodeEnd", File.ReadAllText(frm.vecInfo.strOutputPath).Replace("\r", ""));
             });
         }
 
         [Theory]
-        [InlineData("FormOutPutVector2", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:LANDUSE.mdb,FileGDB:坡度图:330102PDT.gdb")]
-        [InlineData("FormOutPutVector2_XJ", "MDB:地类图斑:,SHAPE:地类图斑:")]
-        public void OutPutVector2HandsOnEachChosenFormat(string strForm, string strExpected)
+        [InlineData("FormOutPutVector2", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:LANDUSE.mdb,FileGDB:坡度图:330102PDT.gdb", "VCT3,MDB")]
+        [InlineData("FormOutPutVector2_XJ", "MDB:地类图斑:,SHAPE:地类图斑:", "")]
+        public void OutPutVector2HandsOnEachChosenFormat(string strForm, string strExpected, string strWritten)
         {
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
             KeepFile(strCfg, () =>
@@ -969,6 +980,13 @@ namespace Bridador.Tests.Survey
                 Assert.All(lst, v => Assert.Equal("330102000000", v.XzqCode));
                 Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
                     string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
+                // 启动程序按窗口给出的各项成果输出：VCT与MDB文件写到成果目录（坡度图不在VCT配置的图层中，县级窗口的导出文件夹未选，都不写）
+                foreach (VectorInfo v in lst.Where(v => File.Exists(v.strOutputPath)))
+                {
+                    File.Delete(v.strOutputPath);
+                }
+                Assert.Equal(new[] { "：输出汇交矢量成果成功" }, Answer(() => SurveyJobs.AfterOk(frm, c)));
+                Assert.Equal(strWritten, string.Join(",", lst.Where(v => File.Exists(v.strOutputPath)).Select(v => v.OutType)));
             });
         }
 

@@ -889,7 +889,9 @@ namespace Bridador.Tests.Survey
         private static MapGIS.GISControl.MapControl InstallB(string strTool, string strEditLayer, out StartContext c)
         {
             MapGIS.GISControl.MapControl ctrl = MapHost(strEditLayer, out c);
-            JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查地图工具:" + strTool).Run(c);
+            // 工具先显示的设置窗口（多线构面）按默认的确定
+            StartContext cHost = c;
+            Answer(() => JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查地图工具:" + strTool).Run(cHost));
             Assert.NotNull(ctrl.ActiveTool);
             return ctrl;
         }

@@ -62,9 +62,9 @@ namespace Bridador.Tests.Survey
             Assert.Equal("上城区,清波街道:330102,330102001 | 上城区,清波街道:330102,330102001", string.Join(" | ", dt.Rows.Cast<System.Data.DataRow>().Select(r => r["区域名称"] + ":" + r["区域代码"])));
             frm.Close();
 
-            // 行政区裁剪线物缓冲结果的输入（代码中没有调用者）：两个路径都要填，交出路径与是否加入地图
+            // 行政区裁剪线物缓冲结果的输入：两个路径都要填，交出路径与是否加入地图（以跨两个街道的水域为缓冲结果）
             FormBuffOverlayXZQ frmBuff = OpenScreen<FormBuffOverlayXZQ>(c);
-            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("道路缓冲面").URL;
+            string strUrl = BaseGlobalOper.bridadorMapCurGetSfcls("水域").URL;
             Assert.Equal(new[] { "：请选择线转地物缓冲结果" }, Press(frmBuff, "btnOK_Click"));
             Member<Control>(frmBuff, "buttonEditBuffURL").Text = strUrl;
             Assert.Equal(new[] { "：请选择叠加结果保存路径" }, Press(frmBuff, "btnOK_Click"));
@@ -74,6 +74,9 @@ namespace Bridador.Tests.Survey
             Assert.Empty(Press(frmBuff, "btnOK_Click"));
             Assert.Equal(DialogResult.OK, frmBuff.DialogResult);
             Assert.Equal(strUrl + " " + strUrl + "_行政区 False", frmBuff.strBuffUrl + " " + frmBuff.strSaveUrl + " " + frmBuff.bAdd2Map);
+            // 启动程序把缓冲结果与行政区叠加，存到所填的新类：水域在两个街道中各一块
+            Answer(() => SurveyJobs.AfterOk(frmBuff, c));
+            Assert.Equal("地类编码=1101,mpArea=40000 | 地类编码=1101,mpArea=80000", ClsFlds(strUrl + "_行政区", "地类编码", "mpArea"));
         }
 
         /// <summary>

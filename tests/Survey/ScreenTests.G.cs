@@ -114,20 +114,16 @@ namespace Bridador.Tests.Survey
             Press(frm, "simpleButton1_Click");
             Assert.False(frm.bOldSave);
             Assert.Equal(DialogResult.OK, frm.DialogResult);
-            // 多线构面的设置窗口：填面数与各面宽度后按“应用”，以确定关闭，交出所填
+            // 启动程序的多线构面先显示其设置窗口：填面数与各面宽度后按“应用”，以确定关闭，工具按所填装上；
+            // 沿样例图斑外400米的东西向中线构出宽50米、80米的两个面
             MapControl ctrl = MapHost("地类图斑", out c);
-            FormDrawLinesSet frmLines = OpenScreen<FormDrawLinesSet>(c);
-            frmLines.textEdit_RegCount.Text = "2";
-            frmLines.textEdit_Widths.Text = "50;80";
-            Press(frmLines, "btn_Used_Click");
-            Assert.Equal(DialogResult.OK, frmLines.DialogResult);
-            // 多线构面（如启动程序所挂）按所填设好中线工具；沿样例图斑外400米的东西向中线构出宽50米、80米的两个面
-            Lines2RegsTool tool = Lines2RegsTool.GetSingleInstance();
-            tool.m_tool = new InputLines(ctrl, null, MapGIS.MapEditor.LinType.IALine);
-            tool.m_tool.SetLinesWidth(frmLines.textEdit_Widths.Text, frmLines.textEdit_RegCount.Text);
-            tool.m_tool.InputFinished += (MapGIS.MapEditor.InputFinishedEventHandler)Delegate.CreateDelegate(typeof(MapGIS.MapEditor.InputFinishedEventHandler), tool,
-                typeof(Lines2RegsTool).GetMethod("Tool_InputFinished", BindingFlags.NonPublic | BindingFlags.Instance));
-            ctrl.SetBasTool(tool.m_tool);
+            Answer(() => JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查地图工具:Lines2RegsTool").Run(c), f =>
+            {
+                ((FormDrawLinesSet)f).textEdit_RegCount.Text = "2";
+                ((FormDrawLinesSet)f).textEdit_Widths.Text = "50;80";
+                Press(f, "btn_Used_Click");
+                return f.DialogResult;
+            });
             Answered(() =>
             {
                 AlterActTests.Click(ctrl, 501000, 3300100, MouseButtons.Left);
@@ -147,12 +143,11 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void BroadenRoadHandsOnTheCheckedRoadsAndRadius()
         {
-            StartContext c = NewSample();
-            FrmBroadenRoad frm = new FrmBroadenRoad(BaseGlobalOper.bridadorMapCurGetLayer("线状地物"), new List<long> { 1, 2 });
-            Answer(() => { frm.Show(); Application.DoEvents(); });
+            // 如启动程序交给它线状地物及其图元（样例中一条）；勾着的道路按所填的半径交出
+            StartContext c;
+            FrmBroadenRoad frm = OpenScreen<FrmBroadenRoad>(out c);
+            Assert.Equal("线状地物", Member<Control>(frm, "textEditLyrName").Text);
             Member<Control>(frm, "textEditBroadenRadius").Text = "5";
-            System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dtBroadenInfo");
-            dt.Rows[1]["Select"] = false;
             Press(frm, "simpleBtnBroaden_Click");
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             Assert.Equal("1:5", string.Join(" | ", frm.lstBroadenRoadInfo.Select(i => i.OID + ":" + i.BroadenRadius)));

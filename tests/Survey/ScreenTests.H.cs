@@ -256,14 +256,9 @@ namespace Bridador.Tests.Survey
             // 样例加地类图斑的扩展属性表：图斑2有一条
             string strDir = EditedSample((s, l) => l.StartsWith("类|权利人扩展表|") ? "类|地类图斑扩展属性|Tab|标识码:Str,种植属性名称:Str\n|330102001000002|旱作\n" + l : l);
             StartContext c = NewSample(strDir);
-            // 如按条件编辑扩展属性：可编辑的查看窗口
-            FormExtendAttView frm = null;
-            Answer(() =>
-            {
-                frm = new FormExtendAttView(BaseGlobalOper.bridadorMapCurGetLayer("地类图斑"), new Dictionary<long, long> { { 2, 330102001000002 }, { 3, 330102001000003 } },
-                    ExtendAttCfgCls.LoadFile().AttTypeClsInfo.AttTypeItemLst[0], new List<Bridador.MenuItem>(), true, new List<string> { "标识码" });
-                frm.Show();
-            });
+            // 启动程序以编辑方式打开的查看窗口（如按条件编辑扩展属性）：列出各图斑，标识码只读
+            Form frm = null;
+            Answer(() => { frm = (Form)JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查界面:FormExtendAttView(编辑)").Run(c); frm.Show(); });
             DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListAttType");
             ucExtendAttGridControl grid = AlterActTests.AllControls(frm).OfType<ucExtendAttGridControl>().Single();
             DataGridView dgv = AlterActTests.AllControls(grid).OfType<DataGridView>().Single();
@@ -271,13 +266,13 @@ namespace Bridador.Tests.Survey
             // 在表格中改图斑2、3的种植属性名称：图斑2的记录待更新，图斑3的新记录待追加
             Assert.Empty(Answer(() =>
             {
-                foreach (int i in new[] { 0, 1 })
+                foreach (int i in new[] { 1, 2 })
                 {
                     tree.FocusedNode = tree.Nodes[i];
                     dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[0].Value.ToString() == "种植属性名称").Cells[1].Value = "水稻" + i;
                 }
             }));
-            Assert.Equal("Update:水稻0:330102001000002 | Append:水稻1:330102001000003",
+            Assert.Equal("Update:水稻1:330102001000002 | Append:水稻2:330102001000003",
                 string.Join(" | ", new long[] { 2, 3 }.Select(l => dic[l][0]).Select(r => r.enumAttAppendOrUpdate + ":" + r.record.GetFldToStr("种植属性名称") + ":" + r.record.GetFldToStr("标识码"))));
             frm.Close();
         }
