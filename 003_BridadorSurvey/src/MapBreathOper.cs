@@ -617,7 +617,7 @@ namespace Bridador.Survey
               rec.set_FldVal("PRJ_LOCK", 0);
 
 				DebugTool.yDebugStr(drRow["左下角经度"].ToString() + "           " + drRow["左下角纬度"]);
-              MapSheetObject msoSheet = new MapSheetObject(drRow["图幅编号"].ToString(), "", drRow["比例尺"].ToString(), Convert.ToDouble(drRow["左下角经度"]), Convert.ToDouble(drRow["左下角纬度"]), Convert.ToDouble(drRow["经向跨度"]), Convert.ToDouble(drRow["纬向跨度"]), 0.0);
+              MapSheetObject msoSheet = new MapSheetObject(drRow["图幅编号"].ToString(), "", drRow["比例尺"].ToString(), Convert.ToDouble(drRow["左下角经度"]), Convert.ToDouble(drRow["左下角纬度"]) - Convert.ToDouble(drRow["纬向跨度"]), Convert.ToDouble(drRow["经向跨度"]), Convert.ToDouble(drRow["纬向跨度"]), 0.0);
               MapGIS.GeoObjects.Info.GeomInfo gmRect = null;
               // BolAddPoit builds the sheet outline through MapSheetTool from the sheet record;
               // otherwise a plain rectangle is built from XMIN..YMAX.

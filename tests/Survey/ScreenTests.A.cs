@@ -491,7 +491,7 @@ namespace Bridador.Tests.Survey
             Assert.Empty(lstShown);
             DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListMapSheet");
             Assert.Equal("H51G053001,G", string.Join(" | ", ((Bridador.BaseDC.MapSheetObjects)tree.DataSource).Select(s => s.sheetCode + "," + s.sheetScale)));
-            Assert.StartsWith("H51G053001    G  120", tree.Controls.OfType<TreeView>().Single().Nodes[0].Text);
+            Assert.StartsWith("H51G053001    G  432000  107250  225  150", tree.Controls.OfType<TreeView>().Single().Nodes[0].Text);
             using (SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
             {
                 SQLiteCommand cmd = new SQLiteCommand("SELECT COUNT(*) FROM DC_MAPSHEET WHERE 图幅编号='H51G053001'", conn);

@@ -89,14 +89,13 @@ namespace Bridador.Tests.Survey
             cboDes.Text = "";
             Assert.Equal(new[] { "：请选择存放位置" }, Press(frmJhtb, "stbOK_Click"));
             Member<MapGIS.Desktop.UI.Controls.LayerSelectComboBox>(frmJhtb, "layerSelectComboBoxDesLayer").SelectItemByHandle(BaseGlobalOper.bridadorMapCurGetLayer("接合图表").Handle);
-            Check(Member<DevExpress.XtraEditors.CheckEdit>(frmJhtb, "checkEditAddPoint"), false);
             Assert.Empty(Press(frmJhtb, "stbOK_Click"));
             Assert.Equal(DialogResult.OK, frmJhtb.DialogResult);
             Assert.Equal("H " + BaseGlobalOper.bridadorMapCurGetLayer("行政区").URL + " " + BaseGlobalOper.bridadorMapCurGetLayer("接合图表").URL,
                 frmJhtb.m_strScale + " " + frmJhtb.m_strUrlRange + " " + frmJhtb.m_strUrlJhtb);
             // 范围与中央经线取自范围图层
             Assert.Equal("500000 3300000 500800 3300400 1200000", string.Join(" ", new[] { "txt_x1", "txt_y1", "txt_x2", "txt_y2", "textEdit1" }.Select(s => Member<Control>(frmJhtb, s).Text)));
-            // 启动程序按所选生成：行政区范围内的1:5000图幅（不在整秒处打点）
+            // 启动程序按所选生成：行政区范围内的1:5000图幅（默认勾选整秒处打点：图廓由MapSheetTool按图幅的秒数得出）
             Answer(() => SurveyJobs.AfterOk(frmJhtb, c));
             Assert.Equal("图幅号=H51H105001,比例尺=H,图幅面积=6975515", ClsFlds(frmJhtb.m_strUrlJhtb, "图幅号", "比例尺", "图幅面积"));
 

@@ -18,7 +18,7 @@ namespace Bridador.BaseDC
     }
 
     /// <summary>
-    /// 一个图幅：编号、比例尺、左下角与跨度(标准分幅为度，矩形分幅为米)
+    /// 一个图幅：编号、比例尺、左下角与跨度(标准分幅为秒，矩形分幅为米)
     /// </summary>
     public class MapSheetObject
     {
@@ -136,7 +136,7 @@ namespace Bridador.BaseDC
         }
 
         /// <summary>
-        /// 图幅的图廓(区)；给参照系时由经纬度转到该参照系
+        /// 图幅的图廓(区，标准分幅为经纬度)；给参照系时由经纬度转到该参照系
         /// </summary>
         public static IGeometry GetGeomertyOfSheet(MapSheetObject sheet, SRefData sref)
         {
@@ -144,7 +144,8 @@ namespace Bridador.BaseDC
             {
                 return null;
             }
-            double x0 = sheet.XMin, y0 = sheet.YMin, x1 = sheet.XMin + sheet.XSpan, y1 = sheet.YMin + sheet.YSpan;
+            double d = sheet.sheetScale.StartsWith("1:") ? 1 : 3600;
+            double x0 = sheet.XMin / d, y0 = sheet.YMin / d, x1 = (sheet.XMin + sheet.XSpan) / d, y1 = (sheet.YMin + sheet.YSpan) / d;
             IGeometry geom = GeomUtil.FromWkt(string.Format(System.Globalization.CultureInfo.InvariantCulture,
                 "POLYGON(({0} {1},{2} {1},{2} {3},{0} {3},{0} {1}))", x0, y0, x1, y1));
             if (sref != null && !sref.IsGeographic)
@@ -171,7 +172,7 @@ namespace Bridador.BaseDC
             double dLat0 = (strCode[0] - 'A') * 4.0, dLon0 = (nCol1M - 31) * 6.0;
             if (strCode.Length == 3)
             {
-                return new MapSheetObject(strCode, "", "A", dLon0, dLat0, 6, 4, 0);
+                return new MapSheetObject(strCode, "", "A", dLon0 * 3600, dLat0 * 3600, 21600, 14400, 0);
             }
             char chScale = strCode[3];
             int nIdx = chScale - 'A', nDigit = (strCode.Length - 4) / 2, nRow, nCol;
@@ -179,8 +180,7 @@ namespace Bridador.BaseDC
             {
                 return null;
             }
-            double dx = s_arrSpan[nIdx, 0] / 3600, dy = s_arrSpan[nIdx, 1] / 3600;
-            return new MapSheetObject(strCode, "", chScale.ToString(), dLon0 + (nCol - 1) * dx, dLat0 + 4 - nRow * dy, dx, dy, 0);
+            return new MapSheetObject(strCode, "", chScale.ToString(), dLon0 * 3600 + (nCol - 1) * s_arrSpan[nIdx, 0], (dLat0 + 4) * 3600 - nRow * s_arrSpan[nIdx, 1], s_arrSpan[nIdx, 0], s_arrSpan[nIdx, 1], 0);
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace Bridador.BaseDC
             string strCode = string.Format("{0}{1:00}", (char)('A' + nRow1M), nCol1M);
             if (nScaleIndex == 0)
             {
-                return new MapSheetObject(strCode, "", "A", dLon0, dLat0, 6, 4, 0);
+                return new MapSheetObject(strCode, "", "A", dLon0 * 3600, dLat0 * 3600, 21600, 14400, 0);
             }
             double dx = s_arrSpan[nScaleIndex, 0] / 3600, dy = s_arrSpan[nScaleIndex, 1] / 3600;
             // 图幅含其西、南图廓(左下角)：行号自北向南、列号自西向东
@@ -245,7 +245,7 @@ namespace Bridador.BaseDC
             nRow = Math.Max(1, Math.Min(nRow, (int)Math.Round(4 / dy)));
             string strFmt = nScaleIndex >= 8 ? "{0:0000}{1:0000}" : "{0:000}{1:000}";
             strCode += chScale + string.Format(strFmt, nRow, nCol);
-            return new MapSheetObject(strCode, "", chScale.ToString(), dLon0 + (nCol - 1) * dx, dLat0 + 4 - nRow * dy, dx, dy, 0);
+            return new MapSheetObject(strCode, "", chScale.ToString(), dLon0 * 3600 + (nCol - 1) * s_arrSpan[nScaleIndex, 0], (dLat0 + 4) * 3600 - nRow * s_arrSpan[nScaleIndex, 1], s_arrSpan[nScaleIndex, 0], s_arrSpan[nScaleIndex, 1], 0);
         }
 
         protected override void Step(char chScale, out double dx, out double dy)

@@ -118,7 +118,7 @@ namespace Bridador.MapOut
             get
             {
                 MapSheetObject sheet = SheetOfScale();
-                return null == sheet ? 0 : sheet.XSpan;
+                return null == sheet ? 0 : sheet.XSpan / 3600;
             }
         }
 
@@ -130,7 +130,7 @@ namespace Bridador.MapOut
             get
             {
                 MapSheetObject sheet = SheetOfScale();
-                return null == sheet ? 0 : sheet.YSpan;
+                return null == sheet ? 0 : sheet.YSpan / 3600;
             }
         }
 
