@@ -66,28 +66,10 @@ namespace Bridador.Start
                 new AttUniqueRepair(new CheckErrorPar(strConn, SelectErrorRow(strConn)), "").Execute();
                 return "地类图斑 " + ReadFlds(sfcls, "座落单位代码", "图斑编号");
             }));
-            lstJobs.Add(new StartJob(PartA, "CompareRegion.Compare", c =>
-            {
-                // 行政区为调整前，调整后行政区为调整后：列出界线调整涉及的各块
-                Map map = c.App.ActiveMapControl.ActiveMap;
-                CompareRegion compare = new CompareRegion();
-                compare.sfclsOld = BaseMapOper.bridadorMapGetsfcls(map, "行政区");
-                compare.sfclsNew = BaseMapOper.bridadorMapGetsfcls(map, "调整后行政区");
-                bool bOk = compare.Compare();
-                return "Compare=" + bOk + ": " + string.Join(" | ", compare.GetResult().Rows.Cast<DataRow>().Select(r =>
-                    r[CompareRegion.COL_TCXZQ] + "→" + r[CompareRegion.COL_TRXZQ] + " " + r[CompareRegion.COL_TZMJ]));
-            }));
-            lstJobs.Add(new StartJob(PartA, "DLGMergeOper.Merge", c =>
-            {
-                // 按图斑融合设置把地图中的植被、水域等DLG面层融合进空的DLG地类图斑，并以行政区赋座落与权属
-                Map map = c.App.ActiveMapControl.ActiveMap;
-                SFeatureCls sfclsDltb = BaseMapOper.bridadorMapGetsfcls(map, "DLG地类图斑");
-                DLGMergeOper oper = new DLGMergeOper();
-                oper.strXZQUrl = BaseMapOper.bridadorMapGetsfcls(map, "行政区").URL;
-                oper.strDLTBUrl = sfclsDltb.URL;
-                bool bOk = oper.Merge();
-                return "Merge=" + bOk + ": DLG地类图斑 " + ReadFlds(sfclsDltb, "地类名称", "座落单位名称", "权属单位代码");
-            }));
+            // 区划对比：打开年度选择窗口，用户选两个年度的成果，确定后比较其行政区并在结果面板中显示（SurveyJobs.AfterOk）
+            lstJobs.Add(new StartJob(PartA, "CompareRegion.Compare", c => SurveyJobs.Create(typeof(FormRegionCompareSelYear), c)));
+            // 数字线划图融合：打开融合窗口，用户选地类图斑与行政区图层、勾选要融合的图层，确定后融合（SurveyJobs.AfterOk）
+            lstJobs.Add(new StartJob(PartA, "DLGMergeOper.Merge", c => SurveyJobs.Create(typeof(FormDLGMerge), c)));
             lstJobs.Add(new StartJob(PartA, "DealWithXfClass.DealWithLogicOfFrm", c =>
             {
                 // 处理行政区（县级界线）与地类图斑的不套合：界外图斑裁去、界内空隙并入相邻图斑

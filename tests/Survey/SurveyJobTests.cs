@@ -29,8 +29,9 @@ namespace Bridador.Tests.Survey
             { "Assigment_Pzwjstd_Progress.assigment", new[] { "新增建设用地面积=5000,占用耕地面积=4800" } },
             { "AttGLRepair.Execute", new[] { "扣除地类系数=0.08,扣除地类编码=1203", "余下错误记录：0" } },
             { "AttUniqueRepair.Execute", new[] { "座落单位代码=330102001001,图斑编号=3" } },
-            { "CompareRegion.Compare", new[] { "Compare=True: 清波街道→湖滨街道 40000" } },
-            { "DLGMergeOper.Merge", new[] { "Merge=True", "地类名称=乔木林地,座落单位名称=清波街道,权属单位代码=330102001", "地类名称=河流水面,座落单位名称=湖滨街道,权属单位代码=330102002" } },
+            // 打开其界面，确定后的比较与融合由界面的测试经启动程序的下一步（SurveyJobs.AfterOk）检查
+            { "CompareRegion.Compare", new[] { "已打开：相邻两次下发数据检测" } },
+            { "DLGMergeOper.Merge", new[] { "已打开：数字线划图融合" } },
             { "DealWithXfClass.DealWithLogicOfFrm", new[] { "DealWithLogicOfFrm=True: 待套合地类图斑 2 个，总面积 159999.9" } },
             { "DocProExOper.GetCurSrefName", new[] { "工程空间参考系：（当前文档未记）" } },
             { "DoubleLin2RegOper.StartCvt", new[] { "StartCvt=True: 双线道路边线 2 条", "CODE=4208014,mpLength=420" } },
