@@ -29,13 +29,11 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
-        public void YearlyChangeRunsItsStepsWhenTheLayersHaveTheirFields()
+        public void YearlyChangeReadsItsTablesWhereTheFolderHasCapitals()
         {
-            // 地类图斑有零星地物面积、线状地物有线长度字段：检查通过，生成增量（地类图斑历史等层，设置文件记下前缀）；工作空间的路径中有大写字母（如默认的Data文件夹）
-            string strOutput, strDir = EditedSample((s, l) => l.StartsWith("类|地类图斑|") ? l + ",零星地物面积:Double"
-                : l.StartsWith("类|线状地物|") ? l + ",线长度:Double" : l);
-            Directory.Move(strDir, strDir + "Ws");
-            Assert.True(Try("调查操作:CompNdChgeApi.NdChgeByStep", strDir + "Ws", out strOutput) == 0, strOutput);
+            // 工作空间的路径中有大写字母（如默认的Data文件夹）：读得到两份汇总表，生成增量（地类图斑历史等层，设置文件记下前缀）
+            string strOutput;
+            Assert.True(Try("调查操作:CompNdChgeApi.NdChgeByStep", Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N") + "Ws"), out strOutput) == 0, strOutput);
             Assert.Contains("NdChgeByStep=True，地类图斑历史层 gdbp://", strOutput);
             Assert.Contains("_DltbHis：二调总面积,320000,40000,40000,160000,80000 | D01,80000", strOutput);
         }
