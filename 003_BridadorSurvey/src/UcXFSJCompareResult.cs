@@ -119,10 +119,10 @@ namespace Bridador.Survey
                 return;
 
             string path = newDialog.FileName;
-            // Splits the chosen path at the last backslash into folder and file name, then drops
-            // the extension; for a path ending in report.xls the name becomes report.
-            string strPath = path.Substring(0, path.LastIndexOf('\\'));
-            string strName = path.Substring(path.LastIndexOf('\\') + 1);
+            // Splits the chosen path at the last separator ('/' from Mono's dialog) into folder and
+            // file name, then drops the extension; for a path ending in report.xls the name becomes report.
+            string strPath = path.Substring(0, path.LastIndexOfAny(new[] { '\\', '/' }));
+            string strName = path.Substring(path.LastIndexOfAny(new[] { '\\', '/' }) + 1);
             strName = strName.Substring(0, strName.LastIndexOf('.'));
 
             var fastReport = new FastReportOper(BaseOperate.GetMainConfigPath(), strPath);

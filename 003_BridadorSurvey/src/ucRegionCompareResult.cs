@@ -112,10 +112,10 @@ namespace Bridador.Survey
             }
 
             var strFilenamePath = saveDialog.FileName;
-            // Splits the chosen path into folder and bare name, e.g. "C:\out\result.xls" gives
-            // "C:\out" and "result".
-            var strPath = strFilenamePath.Substring(0, strFilenamePath.LastIndexOf('\\'));
-            var strFileName = strFilenamePath.Substring(strFilenamePath.LastIndexOf('\\') + 1);
+            // Splits the chosen path into folder and bare name ('/' from Mono's dialog), e.g.
+            // "C:\out\result.xls" gives "C:\out" and "result".
+            var strPath = strFilenamePath.Substring(0, strFilenamePath.LastIndexOfAny(new[] { '\\', '/' }));
+            var strFileName = strFilenamePath.Substring(strFilenamePath.LastIndexOfAny(new[] { '\\', '/' }) + 1);
             strFileName = strFileName.Substring(0, strFileName.LastIndexOf('.'));
 
             FastReportOper printhelper = new FastReportOper(BaseOperate.GetMainConfigPath(), strPath);
