@@ -52,7 +52,7 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
-        /// 回答导出对话框：如用户填入文件名strFile（按 Windows 的写法以反斜杠连接，代码按最后一个反斜杠分出文件夹），按“保存”
+        /// 回答导出对话框：如用户填入文件名strFile（以“/”连接，如 Mono 的对话框给出的路径），按“保存”
         /// </summary>
         private static Func<Form, DialogResult?> SaveTo(string strFile)
         {
@@ -64,7 +64,7 @@ namespace Bridador.Tests.Survey
                     // 对话框先在后台列出文件夹的内容（列出中关闭对话框会中止该线程）
                     System.Threading.Thread.Sleep(1000);
                     Func<string, object> fld = n => typeof(FileDialog).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg);
-                    ((ComboBox)fld("fileNameComboBox")).Text = strFile.Replace('/', '\\');
+                    ((ComboBox)fld("fileNameComboBox")).Text = strFile;
                     ((Button)fld("openSaveButton")).PerformClick();
                 }
                 return null;
