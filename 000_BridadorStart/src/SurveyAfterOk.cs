@@ -196,7 +196,8 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 汇交矢量成果（FormOutPutVector2、FormOutPutVector2_XJ）：按窗口给出的各项成果、各图层的路径与其面板上的选择输出
+        /// 汇交矢量成果（FormOutPutVector2、FormOutPutVector2_XJ）：按窗口给出的各项成果、各图层的路径与其面板上的选择输出；
+        /// 县级窗口只给出MDB、Shape与导出文件夹，走只输出这两种的 OutPut3（各图层按其名称写入成果目录的矢量数据，不取文件夹为文件）
         /// </summary>
         private static object OutPutVectors(Form frm, StartContext context)
         {
@@ -206,9 +207,11 @@ namespace Bridador.Start
                 IsExportMetadata = (bool)val("IsExportMetadata"), IsExportQsdwdmb = (bool)val("IsExportQsdwdmb"), IsExportBztjbb = (bool)val("IsExportBztjbb") };
             oper.SetMap(context.App.ActiveMapControl.ActiveMap);
             oper.SetDicSavePath((Dictionary<string, string>)frm.GetType().GetField("dicLyr_SavePath").GetValue(frm));
-            short nRslt = oper.OutPut2();
+            bool bXJ = frm is FormOutPutVector2_XJ;
+            short nRslt = bXJ ? oper.OutPut3() : oper.OutPut2();
             oper.Free();
-            return "OutPut2=" + nRslt + "：" + string.Join("，", lstVectorInfo.Select(v => v.OutType + " " + v.strOutputPath + (System.IO.File.Exists(v.strOutputPath) || System.IO.Directory.Exists(v.strOutputPath) ? " 已写" : " 未写")));
+            Func<VectorInfo, string> file = v => bXJ ? Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName(v.lstLyrName[0] + (v.OutType == OutPutVecType.MDB ? ".mdb" : ".shp"), null, "I", null, "") : v.strOutputPath;
+            return (bXJ ? "OutPut3=" : "OutPut2=") + nRslt + "：" + string.Join("，", lstVectorInfo.Select(v => v.OutType + " " + file(v) + (System.IO.File.Exists(file(v)) || System.IO.Directory.Exists(file(v)) ? " 已写" : " 未写")));
         }
 
         /// <summary>

@@ -270,7 +270,7 @@ namespace Bridador.Survey
                 if (objVecType == OutPutVecType.MDB)
                 {
                     // For MDB, the given output path names a file, so its parent folder is the
-                    // directory to create.
+                    // directory to create (a file chosen in Mono's save dialog is joined with '/').
                     strOutPutPath = strOutPutPath.Substring(0, strOutPutPath.LastIndexOfAny(new[] { '\\', '/' }));
                 }
             }
@@ -1488,7 +1488,7 @@ namespace Bridador.Survey
                 DevExpress.XtraEditors.XtraMessageBox.Show("从配置文件读取vct输出路径失败,导出失败");
                 return;
             }
-            // 成果目录的路径以系统的分隔符连接（Mono 下为“/”）
+            // 路径可来自 Mono 的保存对话框（FormOutPutVector 选的，以“/”连接）
             string strDir = strOutPutPath.Substring(0, strOutPutPath.LastIndexOfAny(new[] { '\\', '/' }));
             if (!Directory.Exists(strDir))
             {
@@ -1597,7 +1597,7 @@ namespace Bridador.Survey
             }
 
 
-            string strDir = strOutPutPath.Substring(0, strOutPutPath.LastIndexOfAny(new[] { '\\', '/' }));
+            string strDir = strOutPutPath.Substring(0, strOutPutPath.LastIndexOf('\\'));
             if (!Directory.Exists(strDir))
             {
                 Directory.CreateDirectory(strDir);
@@ -2613,7 +2613,7 @@ namespace Bridador.Survey
                     {
                         if ((!string.IsNullOrEmpty(strOutPutPath)) && strOutPutPath.Length >= 2 && strOutPutPath.Contains("\\"))
                         {
-                            strOutPutPath = strOutPutPath.Substring(0, strOutPutPath.LastIndexOfAny(new[] { '\\', '/' }));
+                            strOutPutPath = strOutPutPath.Substring(0, strOutPutPath.LastIndexOf('\\'));
 
                         }
                         else
@@ -2899,7 +2899,7 @@ namespace Bridador.Survey
                     DebugTool.yDebugStr(string.Format("取读{0}的mdb输出路径失败", strLyrEnNm));
                     return 0;
                 }
-                string strDir = strMdbPath.Substring(0, strMdbPath.LastIndexOfAny(new[] { '\\', '/' }));
+                string strDir = strMdbPath.Substring(0, strMdbPath.LastIndexOf('\\'));
                 if (string.IsNullOrEmpty(strDir))
                 {
                     DebugTool.yDebugStrTime("文件目录为空!");

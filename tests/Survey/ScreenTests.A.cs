@@ -851,7 +851,7 @@ namespace Bridador.Tests.Survey
             try
             {
                 FormMetaEdit frm = OpenScreen<FormMetaEdit>(c);
-                Assert.Equal(strXml, Member<Control>(frm, "btnEditMetaXmlPath").Text);
+                Assert.Equal(strXml.Replace('\\', '/'), Member<Control>(frm, "btnEditMetaXmlPath").Text);
                 // 在“标识信息”上添加内容描述：失败；在“内容信息”上：添加，保存写入文件
                 DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListMetaInfo");
                 tree.FocusedNode = tree.Nodes[0].Nodes[0];
@@ -936,7 +936,7 @@ namespace Bridador.Tests.Survey
                     return null;
                 }));
                 Assert.Equal("330102000000,上城区,地类图斑,VCT3", string.Join(",", frm.vecInfo.XzqCode, frm.vecInfo.XzqName, string.Join("|", frm.vecInfo.lstLyrName), frm.vecInfo.OutType));
-                Assert.EndsWith(Path.Combine("330102", frm.vecInfo.Year, "I", "矢量数据", "LANDUSE.vct"), frm.vecInfo.strOutputPath);
+                Assert.EndsWith(@"\330102\" + frm.vecInfo.Year + @"\I\矢量数据\LANDUSE.vct", frm.vecInfo.strOutputPath);
                 Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
                     string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
                 Assert.Contains("\n2001010100,地类图斑,Polygon,0,DLTB\nFeatureCodeEnd", File.ReadAllText(frm.vecInfo.strOutputPath).Replace("\r", ""));
@@ -944,9 +944,9 @@ namespace Bridador.Tests.Survey
         }
 
         [Theory]
-        [InlineData("FormOutPutVector2", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:LANDUSE.mdb,FileGDB:坡度图:330102PDT.gdb", "VCT3,MDB")]
-        [InlineData("FormOutPutVector2_XJ", "MDB:地类图斑:,SHAPE:地类图斑:", "")]
-        public void OutPutVector2HandsOnEachChosenFormat(string strForm, string strExpected, string strWritten)
+        [InlineData("FormOutPutVector2", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:LANDUSE.mdb,FileGDB:坡度图:330102PDT.gdb", "VCT3,MDB", "")]
+        [InlineData("FormOutPutVector2_XJ", "MDB:地类图斑:矢量数据,SHAPE:地类图斑:矢量数据", "", "地类图斑.mdb,地类图斑.shp,地类图斑.prj")]
+        public void OutPutVector2HandsOnEachChosenFormat(string strForm, string strExpected, string strWritten, string strLyrWritten)
         {
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
             KeepFile(strCfg, () =>
@@ -977,13 +977,17 @@ namespace Bridador.Tests.Survey
                 Assert.All(lst, v => Assert.Equal("330102000000", v.XzqCode));
                 Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
                     string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
-                // 启动程序按窗口给出的各项成果输出：VCT与MDB文件写到成果目录（坡度图不在VCT配置的图层中，县级窗口的导出文件夹未选，都不写）
-                foreach (VectorInfo v in lst.Where(v => File.Exists(v.strOutputPath)))
+                // 启动程序按窗口给出的各项成果输出：VCT与MDB文件写到成果目录（坡度图不在VCT配置的图层中，不写）；县级窗口给出成果目录中的
+                // 导出文件夹（以反斜杠连接），各图层按其名称写到成果目录（比例尺I）的矢量数据中（Shape带其参照系的投影文件）
+                string[] arrLyrFile = new[] { "地类图斑.mdb", "地类图斑.shp" }.Select(s => Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName(s, null, "I", null, "")).ToArray();
+                arrLyrFile = arrLyrFile.Concat(new[] { Path.ChangeExtension(arrLyrFile[1], ".prj") }).ToArray();
+                foreach (string strFile in lst.Select(v => v.strOutputPath).Concat(arrLyrFile).Where(File.Exists))
                 {
-                    File.Delete(v.strOutputPath);
+                    File.Delete(strFile);
                 }
                 Assert.Equal(new[] { "：输出汇交矢量成果成功" }, Answer(() => SurveyJobs.AfterOk(frm, c)));
                 Assert.Equal(strWritten, string.Join(",", lst.Where(v => File.Exists(v.strOutputPath)).Select(v => v.OutType)));
+                Assert.Equal(strLyrWritten, string.Join(",", arrLyrFile.Where(File.Exists).Select(Path.GetFileName)));
             });
         }
 

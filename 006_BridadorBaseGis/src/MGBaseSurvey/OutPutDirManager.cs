@@ -28,10 +28,18 @@ namespace Bridador.MGBaseSurvey
             {
                 if (!string.IsNullOrEmpty(strPart))
                 {
-                    strRoot = Path.Combine(strRoot, strPart);
+                    strRoot = Combine(strRoot, strPart);
                 }
             }
             return strRoot;
+        }
+
+        /// <summary>
+        /// 以反斜杠连接各段(如 Windows 的路径，调用者按最后一个反斜杠分出文件夹)，空段略去
+        /// </summary>
+        private static string Combine(params string[] arrPart)
+        {
+            return string.Join("\\", arrPart.Where(s => !string.IsNullOrEmpty(s)));
         }
 
         private static string Ensure(string strDir)
@@ -48,14 +56,14 @@ namespace Bridador.MGBaseSurvey
             string strRoot = Ensure(Root(strYear, strScale, strXzqdm, strRootDir));
             foreach (string strDir in s_arrDir)
             {
-                Ensure(Path.Combine(strRoot, strDir));
+                Ensure(Combine(strRoot, strDir));
             }
             return strRoot;
         }
 
         public static string GetFolderPath(string strDirName, string strYear, string strScale, string strXzqdm, string strRootDir)
         {
-            return Ensure(Path.Combine(Root(strYear, strScale, strXzqdm, strRootDir), strDirName ?? ""));
+            return Ensure(Combine(Root(strYear, strScale, strXzqdm, strRootDir), strDirName ?? ""));
         }
 
         /// <summary>
@@ -63,8 +71,8 @@ namespace Bridador.MGBaseSurvey
         /// </summary>
         public static string GetFolderpathByMark(string strMark, string strYear, string strScale, string strXzqdm, string strRootDir)
         {
-            string strDir = Path.Combine(Root(strYear, strScale, strXzqdm, strRootDir), s_arrDir[0], strMark ?? "");
-            return Ensure(string.IsNullOrEmpty(StrSheetCode) ? strDir : Path.Combine(strDir, StrSheetCode));
+            string strDir = Combine(Root(strYear, strScale, strXzqdm, strRootDir), s_arrDir[0], strMark ?? "");
+            return Ensure(string.IsNullOrEmpty(StrSheetCode) ? strDir : Combine(strDir, StrSheetCode));
         }
 
         /// <summary>
@@ -72,12 +80,12 @@ namespace Bridador.MGBaseSurvey
         /// </summary>
         public static string GetFilePathbyFileName(string strFileName, string strYear, string strScale, string strXzqdm, string strRootDir)
         {
-            string strDir = Path.Combine(Root(strYear, strScale, strXzqdm, strRootDir), DirOfFile(strFileName));
+            string strDir = Combine(Root(strYear, strScale, strXzqdm, strRootDir), DirOfFile(strFileName));
             if (!string.IsNullOrEmpty(StrSheetCode) && DirOfFile(strFileName) == s_arrDir[0])
             {
-                strDir = Path.Combine(strDir, StrSheetCode);
+                strDir = Combine(strDir, StrSheetCode);
             }
-            return Path.Combine(Ensure(strDir), strFileName ?? "");
+            return Combine(Ensure(strDir), strFileName ?? "");
         }
 
         public static string GetFilePathbyFileName(string strFileName, string strYear, string strScale, string strRootDir)
