@@ -804,20 +804,25 @@ namespace Bridador.Tests.Survey
             // 如启动程序交给它地类图斑的图元、可编辑：打开时座落与权属单位取标注点所在行政区
             FrmAttEdit frm = OpenScreen<FrmAttEdit>(c);
             Assert.Equal("座落单位代码=330102001,权属单位名称=清波街道", Flds("地类图斑", "座落单位代码", "权属单位名称").Split('|')[2].Trim());
-            // 改描述说明后保存：建设用地带扣除地类系数，检核提示；选“是”（重新编辑）不保存，选“否”照存并关闭
+            // 改描述说明，在记录树中点选图斑2（图斑1的改动留下）再改其描述说明后保存：建设用地带扣除地类系数，检核提示；选“是”（重新编辑）不保存，选“否”照存并关闭
             EntityProUserCtrl ctrl = Member<EntityProUserCtrl>(frm, "m_entityProUserCtrl");
             DataTable dt = (DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
             DevExpress.XtraGrid.Views.Grid.GridView view = Member<DevExpress.XtraGrid.Views.Grid.GridView>(ctrl, "entityProGridView");
             int n = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "描述说明");
+            TreeView tv = AlterActTests.AllControls(ctrl).OfType<TreeView>().Single();
             view.FocusedRowHandle = n;
             view.SetRowCellValue(n, "属性值", "窗口中改");
+            view.FocusedRowHandle = 0;
+            Click(tv, tv.Nodes[0].Nodes[1].Bounds.Location + new System.Drawing.Size(5, 5));
+            view.FocusedRowHandle = n;
+            view.SetRowCellValue(n, "属性值", "图斑2改");
             view.FocusedRowHandle = 0;
             string strErr = null;
             Press(frm, "btnSave_Click", f => { strErr = Member<Control>(f, "memoEdit1").Text; return DialogResult.Yes; });
             Assert.Contains("变更建设用地时,【扣除地类系数】不可填写", strErr);
             Assert.Equal("", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
             Press(frm, "btnSave_Click", f => DialogResult.No);
-            Assert.Equal("窗口中改", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
+            Assert.Equal("描述说明=窗口中改 | 描述说明=图斑2改 | 描述说明= | 描述说明=", Flds("地类图斑", "描述说明"));
             Assert.False(frm.Visible);
         }
 

@@ -42,6 +42,8 @@ namespace DevExpress.XtraTreeList
             m_tv.AfterCheck += OnAfterCheck;
             m_tv.AfterExpand += delegate (object s, TreeViewEventArgs e) { CloseEditor(); if (AfterExpand != null) AfterExpand(this, new NodeEventArgs(e.Node.Tag as TreeListNode)); };
             m_tv.AfterCollapse += delegate { CloseEditor(); };
+            // Mono's TreeView collapses every node when its check boxes go off (the selection moving up to the layer node): the tree list keeps its nodes open and its focus
+            m_tv.BeforeCollapse += delegate (object s, TreeViewCancelEventArgs e) { e.Cancel |= m_bSyncing; };
             m_tv.DrawNode += OnDrawNode;
             m_tv.MouseDown += delegate (object s, MouseEventArgs e)
             {
@@ -282,7 +284,9 @@ namespace DevExpress.XtraTreeList
         {
             if (m_tv.CheckBoxes != OptionsView.ShowCheckBoxes)
             {
-                m_tv.CheckBoxes = OptionsView.ShowCheckBoxes;
+                m_bSyncing = true;
+                try { m_tv.CheckBoxes = OptionsView.ShowCheckBoxes; }
+                finally { m_bSyncing = false; }
                 if (!OptionsView.ShowCheckBoxes) m_tv.StateImageList = ImageListHelper.ToImageList(m_stateImages);
             }
             m_tv.LabelEdit = false;
