@@ -461,6 +461,8 @@ namespace Bridador.Tests.Survey
             Answer(() => SurveyJobs.AfterOk(frm, c));
             Assert.Equal("图斑编号=1,座落单位代码=330102001001,mpArea=40000 | 图斑编号=2,座落单位代码=330102001001,mpArea=40000 | 图斑编号=3,座落单位代码=330102001001,mpArea=40000 | "
                 + "图斑编号=3,座落单位代码=330102001002,mpArea=40000 | 图斑编号=4,座落单位代码=330102002001,mpArea=160000", Flds("地类图斑", "图斑编号", "座落单位代码", "mpArea"));
+            // 分割前备份面积的临时字段 mpArea0 已删去
+            Assert.Equal(-1, BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").Fields.IndexOf("mpArea0"));
         }
 
         [Fact]

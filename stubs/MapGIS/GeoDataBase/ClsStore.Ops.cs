@@ -278,7 +278,7 @@ namespace MapGIS.GeoDataBase
             Fields fldsNew = new Fields();
             foreach (Field fld in fldsOld.m_lstFld)
             {
-                if (fld.FieldName.StartsWith("mp", StringComparison.Ordinal) && flds.FindField(fld.FieldName) < 0)
+                if (Array.IndexOf(new[] { "mpLayer", "mpArea", "mpPerimeter", "mpLength" }, fld.FieldName) >= 0 && flds.FindField(fld.FieldName) < 0)
                 {
                     fldsNew.AppendField(fld);
                 }
