@@ -91,8 +91,8 @@ namespace Bridador.Start
                 dataCls.strThirdDltbUrl = SfclsB(c, "地类图斑").URL;
                 dataCls.strIniPath = Path.Combine(strDir, "Ndchange.ini");
                 dataCls.dbPath = Path.Combine(strDir, "流量对比结果.db");
-                // 流量对比结果库由模板建成（如流量表界面的“确定”）
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "_secondfun_", "Template", "2to3.db"), dataCls.dbPath);
+                // 流量对比结果库由模板建成（如流量表界面的“确定”；再次运行时重建）
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "_secondfun_", "Template", "2to3.db"), dataCls.dbPath, true);
                 dataCls.strRelationXmlPath = Path.Combine(strDir, "二调至三调地类编码对应表.xml");
                 File.WriteAllText(dataCls.strRelationXmlPath, "<Root><items><item secDLBM=\"011\" thdDLBM=\"0101\" thdName=\"水田\"/><item secDLBM=\"013\" thdDLBM=\"0103\" thdName=\"旱地\"/>"
                     + "<item secDLBM=\"203\" thdDLBM=\"0702\" thdName=\"农村宅基地\"/><item secDLBM=\"031\" thdDLBM=\"0301\" thdName=\"乔木林地\"/></items></Root>");
