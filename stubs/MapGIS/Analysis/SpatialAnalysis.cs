@@ -63,9 +63,6 @@ namespace MapGIS.Analysis.SpatialAnalysis
         /// <summary>只留区的叠加结果中各块的面积字段</summary>
         public const string PolygonArea = "PolygonArea";
 
-        /// <summary>要素类自带的系统字段，不作为属性复制</summary>
-        private static readonly HashSet<string> s_setSysFld = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "mpLayer", "mpArea", "mpPerimeter", "mpLength" };
-
         public SpatialAnalysis()
         {
             Tolerance = 0.0001;
@@ -412,7 +409,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
             {
                 Field fld = src.GetItem(i).Clone();
                 string strSrc = fld.FieldName;
-                if (s_setSysFld.Contains(strSrc))
+                if (ClsStore.SysFields.Contains(strSrc))
                 {
                     continue;
                 }
@@ -438,7 +435,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
             bool bUserFld = false;
             for (int i = 0; i < sfDes.Fields.Count; i++)
             {
-                bUserFld |= !s_setSysFld.Contains(sfDes.Fields.GetItem(i).FieldName);
+                bUserFld |= !ClsStore.SysFields.Contains(sfDes.Fields.GetItem(i).FieldName);
             }
             if (bUserFld && !bSrcFlds || sfDes.Count > 0)
             {

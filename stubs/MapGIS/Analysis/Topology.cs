@@ -199,7 +199,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
             List<string> lst = new List<string>();
             for (int i = 0; rcd != null && i < rcd.Fields.Count; i++)
             {
-                if (!s_setSysFld.Contains(rcd.Fields.GetItem(i).FieldName))
+                if (!ClsStore.SysFields.Contains(rcd.Fields.GetItem(i).FieldName))
                 {
                     lst.Add(rcd.GetFldToStr(i));
                 }

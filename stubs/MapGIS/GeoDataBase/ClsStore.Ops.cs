@@ -267,6 +267,9 @@ namespace MapGIS.GeoDataBase
             return true;
         }
 
+        /// <summary>要素类自带的系统字段（不作为属性复制；改字段结构时留下）</summary>
+        internal static readonly HashSet<string> SysFields = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "mpLayer", "mpArea", "mpPerimeter", "mpLength" };
+
         /// <summary>改字段结构：新表按字段名接过旧值，新加的字段有缺省值时旧对象取缺省值；返回大于0为成功</summary>
         public int UpdateFields(Fields flds)
         {
@@ -278,7 +281,7 @@ namespace MapGIS.GeoDataBase
             Fields fldsNew = new Fields();
             foreach (Field fld in fldsOld.m_lstFld)
             {
-                if (Array.IndexOf(new[] { "mpLayer", "mpArea", "mpPerimeter", "mpLength" }, fld.FieldName) >= 0 && flds.FindField(fld.FieldName) < 0)
+                if (SysFields.Contains(fld.FieldName) && flds.FindField(fld.FieldName) < 0)
                 {
                     fldsNew.AppendField(fld);
                 }
