@@ -108,7 +108,14 @@ namespace Bridador.Start
             {
                 object objResult = job.Run(context);
                 Form frm = objResult as Form;
-                if (frm != null)
+                if (frm != null && job.TryAnswer != null)
+                {
+                    // 启动程序如用户回答窗口，以确定关闭后做其调用者的下一步
+                    job.TryAnswer(context);
+                    frm.ShowDialog();
+                    objResult = SurveyJobs.AfterOk(frm, context) ?? "已关闭：" + frm.Text;
+                }
+                else if (frm != null)
                 {
                     frm.Show();
                     Application.DoEvents();

@@ -17,6 +17,10 @@ namespace Bridador.Start
         public string Part;
         public string Name;
         public Func<StartContext, object> Run;
+        /// <summary>
+        /// 试运行时启动程序如用户回答功能打开的窗口（在窗口模态打开前安排）；没有时窗口打开后即关闭
+        /// </summary>
+        public Action<StartContext> TryAnswer;
 
         public StartJob(string strPart, string strName, Func<StartContext, object> run)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.SQLite;
 using System.Linq;
 using System.Windows.Forms;
@@ -30,6 +31,7 @@ namespace Bridador.Start
             { typeof(FrmUpdateXhDlbm), (f, c) => Upgraded(() => ((FrmUpdateXhDlbm)f).UpdateDlbmByName("第三步：细化地类编码升级")) },
             { typeof(FormCompareGJXFJHTBData), (f, c) => SheetCompareResult((FormCompareGJXFJHTBData)f) },
             { typeof(FormRegionCompareSelYear), (f, c) => RegionCompareResult((FormRegionCompareSelYear)f) },
+            { typeof(FrmBgbTbl2), (f, c) => NdChgeByStep(((FrmBgbTbl2)f).BgbDataCls) },
             { typeof(FrmFrmBgbTblByStep), (f, c) => BgbTblByStep((FrmFrmBgbTblByStep)f) },
             { typeof(FormClipForCrossRegion), (f, c) => ClipForCrossRegion((FormClipForCrossRegion)f) },
             { typeof(FormOutPutVector2), OutPutVectors },
@@ -149,6 +151,21 @@ namespace Bridador.Start
             ctrl.SetNewYear(frm.iNewYear);
             ctrl.SetDT(compare.GetResult());
             return Host(ctrl);
+        }
+
+        /// <summary>
+        /// 年度变更（CompNdChgeApi.NdChgeByStep）：以流量分析表的数据取地类编码对应关系、加入年初年末数据、检查字段并生成增量各类，
+        /// 其前缀（PRE）记入窗口的设置文件；返回地类图斑历史层与流量库中有面积的行
+        /// </summary>
+        private static string NdChgeByStep(DataCls dataCls)
+        {
+            bool bRet = CompNdChgeApi.NdChgeByStep(ref dataCls);
+            DataTable dt = new DataTable();
+            using (SQLiteDataAdapter adapter = new SQLiteDataAdapter("SELECT 类型, HJ, D0101, D0103, D0301, D0702 FROM BGNCLY_BALANCE_GQ_TBL WHERE HJ <> 0", "Data Source=" + dataCls.dbPath.Replace('\\', '/')))
+            {
+                adapter.Fill(dt);
+            }
+            return "NdChgeByStep=" + bRet + "，地类图斑历史层 " + dataCls.strDltbHisUrl + "：" + string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
         }
 
         /// <summary>

@@ -80,35 +80,31 @@ namespace Bridador.Start
             AddCheckR(lstJobs, "MapAttCheck.DataCheckInnerLryPropertyConsistency", "层内属性一致性检查", (p, m, s, n) => NewCheckR(p).DataCheckInnerLryPropertyConsistency(m, s, n));
             AddCheckR(lstJobs, "MapAttCheck.CheckGdpdjb", "耕地坡度级别检查", (p, m, s, n) => NewCheckR(p).CheckGdpdjb(m, s, n));
             AddCheckR(lstJobs, "MapAttCoherenceCheck.CheckAttCoherence", "属性一致性检查", (p, m, s, n) => new MapAttCoherenceCheck(MdbConnR(p), p.strLogPath, "", "").CheckAttCoherence(m, s, n));
-            lstJobs.Add(new StartJob("调查操作", "CompNdChgeApi.NdChgeByStep", c =>
+            // 年度变更接口：如其调用方打开二三调流量分析表，用户选二调、三调数据与汇总表，确定后做年度变更（SurveyJobs.AfterOk）
+            lstJobs.Add(new StartJob("调查操作", "CompNdChgeApi.NdChgeByStep", c => SurveyJobs.Create(typeof(FrmBgbTbl2), c)) { TryAnswer = AnswerBgbTblR });
+        }
+
+        /// <summary>
+        /// 试运行时如用户回答二三调流量分析表：二调地类图斑与线状地物取样例的二调图层，三调为地图上的地类图斑，
+        /// 三调现状分类面积汇总表放在工作空间旁（Page1 的 C5:BS5 为合计,00,...,1207 共69列，面积同样例的地类图斑，公顷，旱地的扣除地类面积为田坎），
+        /// 不选二级分类面积汇总表（确定时自动汇总），按“确定”
+        /// </summary>
+        private static void AnswerBgbTblR(StartContext c)
+        {
+            string strXzflPath = Path.Combine(Path.GetDirectoryName(c.Workspace), "三调现状分类面积汇总表.xlsx");
+            WriteRowR(strXzflPath, "Page1", 5, 69, new Dictionary<int, double> { { 0, 32 }, { 10, 7.68 }, { 11, 4 }, { 13, 3.68 }, { 19, 16 }, { 20, 16 }, { 34, 8 }, { 36, 8 }, { 61, 0.32 }, { 64, 0.32 } });
+            string strGdbUrl = SfclsB(c, "地类图斑").GDataBase.URL;
+            OnForm("二三调流量分析表", f =>
             {
-                // 如同年度变更的调用方：二调、三调地类图斑与二调线状地物取自样例，地类编码对应关系、流量库与两份分类面积汇总表放在工作空间旁的“流量对比结果”中
-                string strDir = Path.Combine(Path.GetDirectoryName(c.Workspace), "流量对比结果");
-                Directory.CreateDirectory(strDir);
-                DataCls dataCls = new DataCls();
-                dataCls.strSecondDltbUrl = SfclsB(c, "地类图斑").URL;
-                dataCls.strSecondXzdwUrl = SfclsB(c, "线状地物").URL;
-                dataCls.strThirdDltbUrl = SfclsB(c, "地类图斑").URL;
-                dataCls.strIniPath = Path.Combine(strDir, "Ndchange.ini");
-                dataCls.dbPath = Path.Combine(strDir, "流量对比结果.db");
-                // 流量对比结果库由模板建成（如流量表界面的“确定”；再次运行时重建）
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "_secondfun_", "Template", "2to3.db"), dataCls.dbPath, true);
-                dataCls.strRelationXmlPath = Path.Combine(strDir, "二调至三调地类编码对应表.xml");
-                File.WriteAllText(dataCls.strRelationXmlPath, "<Root><items><item secDLBM=\"011\" thdDLBM=\"0101\" thdName=\"水田\"/><item secDLBM=\"013\" thdDLBM=\"0103\" thdName=\"旱地\"/>"
-                    + "<item secDLBM=\"203\" thdDLBM=\"0702\" thdName=\"农村宅基地\"/><item secDLBM=\"031\" thdDLBM=\"0301\" thdName=\"乔木林地\"/></items></Root>");
-                // 两份分类面积汇总表由用户给出（经 OLE DB 读其一行）：二调的 C6:AV6 为 01,011,...,127 共46列，三调的 C5:BS5 为合计,00,...,1207 共69列，面积同样例
-                dataCls.strEjflPath = Path.Combine(strDir, "二调二级分类面积汇总表.xlsx");
-                dataCls.strXzflPath = Path.Combine(strDir, "三调现状分类面积汇总表.xlsx");
-                WriteRowR(dataCls.strEjflPath, "农村土地利用现状二级分类面积汇总表", 6, 46, new Dictionary<int, double> { { 0, 80000 }, { 1, 40000 }, { 3, 40000 }, { 8, 160000 }, { 9, 160000 }, { 16, 80000 }, { 19, 80000 } });
-                WriteRowR(dataCls.strXzflPath, "Page1", 5, 69, new Dictionary<int, double> { { 0, 320000 }, { 10, 80000 }, { 11, 40000 }, { 13, 40000 }, { 19, 160000 }, { 20, 160000 }, { 34, 80000 }, { 36, 80000 } });
-                bool bRet = CompNdChgeApi.NdChgeByStep(ref dataCls);
-                DataTable dt = new DataTable();
-                using (SQLiteDataAdapter adapter = new SQLiteDataAdapter("SELECT 类型, HJ, D0101, D0103, D0301, D0702 FROM BGNCLY_BALANCE_GQ_TBL WHERE HJ <> 0", "Data Source=" + dataCls.dbPath))
-                {
-                    adapter.Fill(dt);
-                }
-                return "NdChgeByStep=" + bRet + "，地类图斑历史层 " + dataCls.strDltbHisUrl + "：" + string.Join(" | ", dt.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
-            }));
+                Func<string, object> member = s => f.GetType().GetField(s, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
+                ((DevExpress.XtraTreeList.Nodes.TreeListNode)member("m_nodeDltb")).SetValue(1, strGdbUrl + "/sfcls/二调地类图斑");
+                ((DevExpress.XtraTreeList.Nodes.TreeListNode)member("m_nodeXzdw")).SetValue(1, strGdbUrl + "/sfcls/二调线状地物");
+                ((Control)member("bntXzfl")).Text = strXzflPath;
+                // 自动汇总的进度窗口由它自己关闭
+                Program.Answering.Add("汇总二调年初表格");
+                Press(f, "Btn_OK");
+                Program.Answering.Remove("汇总二调年初表格");
+            });
         }
 
         /// <summary>

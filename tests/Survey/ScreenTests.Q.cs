@@ -35,7 +35,7 @@ namespace Bridador.Tests.Survey
             string strOutput;
             Assert.True(Try("调查操作:CompNdChgeApi.NdChgeByStep", Path.Combine(Path.GetTempPath(), "bridador_gdb_" + Guid.NewGuid().ToString("N") + "Ws"), out strOutput) == 0, strOutput);
             Assert.Contains("NdChgeByStep=True，地类图斑历史层 gdbp://", strOutput);
-            Assert.Contains("_DltbHis：二调总面积,320000,40000,40000,160000,80000 | D01,80000", strOutput);
+            Assert.Contains("_DltbHis：二调总面积,28,3.8,0,16,0 | D01,3.8,", strOutput);
         }
 
         /// <summary>

@@ -115,7 +115,7 @@ namespace Bridador.Tests.Survey
             { "MapAttCheck.CheckFieldIsStd2", new[] { "错误记录1条：地类图斑,2,,有扣除地类系数的图斑缺扣除地类编码" } },
             { "MapAttCheck.DataCheckInnerLryPropertyConsistency", new[] { "错误记录1条：地类图斑,,330102001000001|330102001000002,【权属单位代码】字段集（以|分割）的值【330102001001】（以|分割）对应的字段【权属性质】出现了【2】个值【10|30】" } },
             { "MapAttCheck.CheckGdpdjb", new[] { "错误记录1条：地类图斑,1,330102001000001,OID=[1]的图元的坡度级别应该为[2],而当前的坡度级别为[1]" } },
-            { "CompNdChgeApi.NdChgeByStep", new[] { "NdChgeByStep=True，地类图斑历史层 gdbp://", "_DltbHis：二调总面积,320000,40000,40000,160000,80000 | D01,80000" } },
+            { "CompNdChgeApi.NdChgeByStep", new[] { "NdChgeByStep=True，地类图斑历史层 gdbp://", "_DltbHis：二调总面积,28,3.8,0,16,0 | D01,3.8,", "三调总面积,32,4,3.68,16,8" } },
         };
 
         public static IEnumerable<object[]> Jobs(string strPart)
