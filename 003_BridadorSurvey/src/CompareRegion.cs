@@ -85,10 +85,10 @@ namespace Bridador.Survey
             while (!rs.IsEOF)
             {
                 curAtt = rs.Att;
-                // The left (new) name goes to the 调出 column and the right (old) name to the 调入
-                // column.
-                string tcxzqName = curAtt.GetFldToStr(iField_XZQMC);
-                string trxzqName = curAtt.GetFldToStr(iField_XZQMC0);
+                // A piece leaves its old district and enters its new one: the right (old) name goes
+                // to the 调出 column and the left (new) name to the 调入 column.
+                string tcxzqName = curAtt.GetFldToStr(iField_XZQMC0);
+                string trxzqName = curAtt.GetFldToStr(iField_XZQMC);
 
                 double area = 0;
                 object ar = curAtt.get_FldVal(iField_JSMJ);

@@ -135,7 +135,7 @@ namespace Bridador.Tests.Survey
                 frmHost.Show();
                 UcRegionCompareResult ctrl = (UcRegionCompareResult)frmHost.Controls[0];
                 Assert.Equal("2022-2023", Member<Control>(ctrl, "labelOldYear").Text + "-" + Member<Control>(ctrl, "labelNewYear").Text);
-                Assert.Equal("清波街道→湖滨街道 40000", string.Join(" | ", ((DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource).Rows.Cast<DataRow>().Select(r => r[0] + "→" + r[1] + " " + r[2])));
+                Assert.Equal("湖滨街道→清波街道 40000", string.Join(" | ", ((DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource).Rows.Cast<DataRow>().Select(r => r[0] + "→" + r[1] + " " + r[2])));
                 string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "区划对比.xls");
                 Assert.Equal(new[] { "Save As：" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
                 Assert.Contains("湖滨街道", XlsxTexts(Path.ChangeExtension(strFile, ".xlsx")));
