@@ -249,7 +249,7 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 区边界转线：来源区图层的各圈边界写入（新建的）结果线类
+        /// 区边界转线：来源区图层的各圈边界写入（新建的）结果线类；勾选“相交线自动剪断”时如FrmPickLinAndSetAtt.AutoClipArc在交点处剪断
         /// </summary>
         private static string Reg2Line(FormReg2Line frm)
         {
@@ -260,6 +260,15 @@ namespace Bridador.Start
             SFeatureCls sfclsLin = new SFeatureCls(db);
             sfclsLin.Create(strUrl.Substring(strUrl.LastIndexOf('/') + 1), MapGIS.GeoObjects.GeomType.Lin, 0, sfclsReg.SrID);
             new CvtXwAndLwOper().ConverRegSfcls2LinSfcls(sfclsReg, sfclsLin);
+            if (frm.bClipArc)
+            {
+                MapGIS.Analysis.SpatialAnalysis.SpatialAnalysis objTool = new MapGIS.Analysis.SpatialAnalysis.SpatialAnalysis();
+                objTool.Tolerance = 0.0001;
+                objTool.ShowBar = false;
+                MapGIS.GeoObjects.Geometry.ObjectIDs newIDs, delIDs;
+                objTool.ClipArc(sfclsLin, null, out newIDs, out delIDs);
+                objTool.Dispose();
+            }
             AddToMap(frm.bAdd2Map, sfclsLin);
             return string.Format("{0}条边界线：{1}", sfclsLin.Count, SurveyOperJobs.ReadFlds(sfclsLin, "mpLength"));
         }

@@ -366,7 +366,7 @@ namespace Bridador.Tests.Survey
             dt.Rows[0]["是否清空线图层"] = true;
             Assert.Equal(new[] { "提示：提取完毕！" }, Press(frm, "Btn_OK_Click"));
             Assert.Equal("界线类型=650200,界线性质=600001,mpLength=400 | 界线类型=650200,界线性质=600001,mpLength=400 | 界线类型=650200,界线性质=600001,mpLength=800 | "
-                + "界线类型=650200,界线性质=600001,mpLength=400 | 界线类型=650200,界线性质=600001,mpLength=1200", Flds("行政区界线", "界线类型", "界线性质", "mpLength"));
+                + "界线类型=650200,界线性质=600001,mpLength=1200", Flds("行政区界线", "界线类型", "界线性质", "mpLength"));
         }
 
         [Fact]

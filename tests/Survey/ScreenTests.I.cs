@@ -57,13 +57,13 @@ namespace Bridador.Tests.Survey
             Answer(() => Member<ButtonEdit>(frmReg, "buttonEditURLReg").PerformClick(null), ChooseData(url("村级调查区")));
             Assert.Equal(new[] { "：请选择线简单要素类" }, Press(frmReg, "btnOK_Click"));
             Answer(() => Member<ButtonEdit>(frmReg, "buttonEditURLine").PerformClick(null), ChooseData(url("村级调查区边界线")));
-            Check(Member<CheckEdit>(frmReg, "checkEditClip"), false);
+            Check(Member<CheckEdit>(frmReg, "checkEditClip"), true);
             Assert.Empty(Press(frmReg, "btnOK_Click"));
-            Assert.Equal(string.Join(",", url("村级调查区"), url("村级调查区边界线"), true, false, DialogResult.OK),
+            Assert.Equal(string.Join(",", url("村级调查区"), url("村级调查区边界线"), true, true, DialogResult.OK),
                 string.Join(",", frmReg.strURLReg, frmReg.strURLLine, frmReg.bAdd2Map, frmReg.bClipArc, frmReg.DialogResult));
-            // 启动程序把三个村级调查区的边界写成新类中的线，加入地图
+            // 启动程序把三个村级调查区的边界写成新类中的线，在交点处剪断（公共边只留一条），加入地图
             Answer(() => SurveyJobs.AfterOk(frmReg, c));
-            Assert.Equal("mpLength=1200 | mpLength=1200 | mpLength=1600", SurveyOperJobs.ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("村级调查区边界线"), "mpLength"));
+            Assert.Equal("mpLength=400 | mpLength=200 | mpLength=400 | mpLength=200 | mpLength=200 | mpLength=600 | mpLength=1200", SurveyOperJobs.ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("村级调查区边界线"), "mpLength"));
 
             // 从地类图斑提取路面范围：地图中没有路面范围，目标图层要选；选道路缓冲面，交回其URL与提取条件
             Form_LMFWExtract frmLm = OpenScreen<Form_LMFWExtract>(c);

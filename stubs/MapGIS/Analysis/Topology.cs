@@ -115,7 +115,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
             return true;
         }
 
-        /// <summary>线类中的线在相互交点处打断（原线删除，分段继承其属性）</summary>
+        /// <summary>线类中的线在相互交点处打断（原线删除，分段继承其属性）；重合的分段只留一条（属先读到的线）</summary>
         public bool ClipArc(IVectorCls clsLin, ObjectIDs ids, out ObjectIDs newIDs, out ObjectIDs delIDs)
         {
             newIDs = new ObjectIDs();
@@ -133,16 +133,18 @@ namespace MapGIS.Analysis.SpatialAnalysis
                 lstPiece.Add(gNoded.GetGeometryN(i));
             }
             double dTol = Math.Max(Tolerance, 1e-9);
+            HashSet<NtsGeometry> setTaken = new HashSet<NtsGeometry>();
             foreach (Feature f in lstLin)
             {
                 NtsGeometry gBuf = f.Geom.Buffer(dTol);
                 List<NtsGeometry> lstMine = lstPiece.Where(p => p.Dimension == Dimension.Curve && gBuf.Covers(p)).ToList();
-                if (lstMine.Count <= 1)
+                List<NtsGeometry> lstFree = lstMine.Where(p => setTaken.Add(p)).ToList();
+                if (lstMine.Count <= 1 && lstFree.Count == lstMine.Count)
                 {
                     continue;
                 }
                 Record rcd = f.Att;
-                foreach (NtsGeometry p in lstMine)
+                foreach (NtsGeometry p in lstFree)
                 {
                     newIDs.Append(sfcls.Append(GeomUtil.FromNts(p), rcd, f.Info));
                 }
