@@ -301,17 +301,22 @@ namespace Bridador.Tests.Survey
             StartContext c;
             FrmMergeGdb frm = OpenScreen<FrmMergeGdb>(out c);
             System.Data.DataTable dt = Member<System.Data.DataTable>(frm, "m_dt");
-            Member<Control>(frm, "btneSavePath").Text = Path.Combine(Path.GetDirectoryName(c.Workspace), "合并.mapx");
+            // 合并结果存在另一个文件夹中
+            string strMapx = Path.Combine(Path.GetDirectoryName(c.Workspace), "合并结果", "合并.mapx");
+            Member<Control>(frm, "btneSavePath").Text = strMapx;
             Assert.Equal(new[] { "提示：请先添加需要合并的mapx文件！" }, Press(frm, "btnMarge_Click"));
             // 如“添加”选了工作空间的地图文档（mapx与hdf同名同目录）
             dt.Rows.Add(true, "样例", Path.ChangeExtension(c.Workspace, ".mapx"));
             Assert.Empty(Press(frm, "btnMarge_Click"));
             Assert.Equal(DialogResult.OK, frm.DialogResult);
-            // 启动程序如调用者合并（初始化已检查各图层的参考系）：按第一个文档建合并.mapx与同名库，图层数据抄入
+            // 启动程序如调用者合并（初始化已检查各图层的参考系）：按第一个文档建合并.mapx与其旁的同名库，图层数据抄入该库文件
             Assert.Equal("合并完成", SurveyJobs.AfterOk(frm, c));
-            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(c.Workspace), "合并.mapx")));
-            Assert.Equal("地类编码=0101 | 地类编码=0103 | 地类编码=0702 | 地类编码=0301",
-                SurveyOperJobs.ReadFlds((SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls("gdbp://MapGisLocal/合并/sfcls/地类图斑"), "地类编码"));
+            Assert.True(File.Exists(strMapx));
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection("Data Source=" + Path.ChangeExtension(strMapx, ".hdf")))
+            {
+                conn.Open();
+                Assert.Equal("0101,0103,0702,0301", string.Join(",", new System.Data.SQLite.SQLiteCommand("SELECT group_concat(地类编码) FROM 地类图斑", conn).ExecuteScalar()));
+            }
         }
 
         [Fact]

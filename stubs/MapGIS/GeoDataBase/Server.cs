@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace MapGIS.GeoDataBase
 {
@@ -47,23 +48,55 @@ namespace MapGIS.GeoDataBase
             m_bConnected = false;
         }
 
-        /// <summary>Path of a geodatabase: a bare name lies in the folder, a path stays as it is.</summary>
+        /// <summary>Path of a geodatabase: a bare name lies in the folder (or where it was attached from), a path stays as it is.</summary>
         internal static string GdbPath(string strName)
         {
             if (strName.IndexOfAny(new[] { '/', '\\' }) >= 0 || Path.HasExtension(strName))
             {
                 return Path.HasExtension(strName) ? strName : strName + GdbExt;
             }
-            return Path.Combine(GdbDir, strName + GdbExt);
+            string strAttached;
+            return Attached().TryGetValue(strName, out strAttached) ? strAttached : Path.Combine(GdbDir, strName + GdbExt);
         }
 
-        /// <summary>Names of the geodatabases in the folder (the id of one is its place in this list plus 1).</summary>
+        /// <summary>The server's list of the geodatabases attached from elsewhere (name, tab, file; one a line), kept in the folder.</summary>
+        private static string AttachedList
+        {
+            get { return Path.Combine(GdbDir, "Attached.txt"); }
+        }
+
+        /// <summary>Geodatabases attached from elsewhere whose file is there: name to file.</summary>
+        private static Dictionary<string, string> Attached()
+        {
+            Dictionary<string, string> dicAttached = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            if (File.Exists(AttachedList))
+            {
+                foreach (string[] arr in File.ReadAllLines(AttachedList).Select(s => s.Split('\t')))
+                {
+                    if (arr.Length == 2 && File.Exists(arr[1]))
+                    {
+                        dicAttached[arr[0]] = arr[1];
+                    }
+                }
+            }
+            return dicAttached;
+        }
+
+        private static void SaveAttached(Dictionary<string, string> dicAttached)
+        {
+            File.WriteAllLines(AttachedList, dicAttached.Select(p => p.Key + "\t" + p.Value));
+        }
+
+        /// <summary>Names of the geodatabases in the folder and of those attached (the id of one is its place in this list plus 1).</summary>
         internal static List<string> GdbNames()
         {
-            List<string> lstName = new List<string>();
+            List<string> lstName = Attached().Keys.ToList();
             foreach (string strFile in Directory.GetFiles(GdbDir, "*" + GdbExt))
             {
-                lstName.Add(Path.GetFileNameWithoutExtension(strFile));
+                if (!lstName.Contains(Path.GetFileNameWithoutExtension(strFile), StringComparer.OrdinalIgnoreCase))
+                {
+                    lstName.Add(Path.GetFileNameWithoutExtension(strFile));
+                }
             }
             lstName.Sort(StringComparer.OrdinalIgnoreCase);
             return lstName;
@@ -103,29 +136,43 @@ namespace MapGIS.GeoDataBase
             return GetDBID(strName);
         }
 
-        /// <summary>Makes a geodatabase file known under a name: copies it into the folder when it lies elsewhere.</summary>
+        /// <summary>Makes a geodatabase file known under a name where it lies: one elsewhere than the folder goes into the list of attached ones.</summary>
         public int AttachGDB(string strName, string strPath, string strLogPath = null)
         {
-            string strDes = GdbPath(strName);
             if (!File.Exists(strPath))
             {
                 return 0;
             }
-            if (!string.Equals(Path.GetFullPath(strPath), Path.GetFullPath(strDes), StringComparison.OrdinalIgnoreCase))
+            Dictionary<string, string> dicAttached = Attached();
+            dicAttached.Remove(strName);
+            string strFull = Path.GetFullPath(strPath);
+            if (!string.Equals(strFull, Path.GetFullPath(Path.Combine(GdbDir, strName + GdbExt)), StringComparison.OrdinalIgnoreCase))
             {
-                File.Copy(strPath, strDes, true);
+                dicAttached[strName] = strFull;
             }
+            SaveAttached(dicAttached);
             return GetDBID(strName);
         }
 
+        /// <summary>Forgets an attached geodatabase (its file stays); one in the folder stays known.</summary>
         public bool DetachGDB(string strName)
         {
-            return GetDBID(strName) > 0;
+            if (GetDBID(strName) <= 0)
+            {
+                return false;
+            }
+            Dictionary<string, string> dicAttached = Attached();
+            if (dicAttached.Remove(strName))
+            {
+                SaveAttached(dicAttached);
+            }
+            return true;
         }
 
         public bool DetachGDB(int iDbId)
         {
-            return iDbId > 0 && iDbId <= GdbNames().Count;
+            List<string> lstName = GdbNames();
+            return iDbId > 0 && iDbId <= lstName.Count && DetachGDB(lstName[iDbId - 1]);
         }
 
         public bool DeleteGDB(string strName)
