@@ -81,9 +81,12 @@ namespace Bridador.Start
                 Answer("提示", DialogResult.OK);
                 OnForm("生成图斑编号", f => Press(f, "生成"));
             }, c => "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "座落单位代码", "图斑编号"));
-            // 扩展属性的交互查询：地类图斑（扩展属性配置中的主图层）为当前编辑图层，工具装到地图控件上
-            Wrap(lstJobs, "SurveyToolOper.ExtendAttByIA", c => BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Active,
-                c => "地图控件当前工具：" + c.App.ActiveMapControl.ActiveTool.GetType().Name);
+            // 扩展属性的交互查询（只读与编辑）：地类图斑（扩展属性配置中的主图层）为当前编辑图层，工具装到地图控件上
+            foreach (string strName in new[] { "SurveyToolOper.ExtendAttByIA", "SurveyToolOper.ExtendAttByIA(编辑)" })
+            {
+                Wrap(lstJobs, strName, c => BaseGlobalOper.bridadorMapCurGetLayer("地类图斑").State = MapGIS.GeoMap.LayerState.Active,
+                    c => "地图控件当前工具：" + c.App.ActiveMapControl.ActiveTool.GetType().Name);
+            }
             // 提取永久基本农田图斑：窗口默认名称含“保护”的片块图层，对覆盖原图斑答“是”
             Wrap(lstJobs, "SurveyToolOper.PickUpJbntbhtbOper", c =>
             {

@@ -831,10 +831,9 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void ExtendAttViewShowsTheFocusedParcelsRecord()
         {
-            // 样例加地类图斑的扩展属性表：图斑2有一条
-            string strDir = EditedSample((s, l) => l.StartsWith("类|权利人扩展表|") ? "类|地类图斑扩展属性|Tab|标识码:Str,种植属性名称:Str\n|330102001000002|旱作\n" + l : l);
+            // 样例的地类图斑扩展属性表：图斑2有一条
             StartContext c;
-            FormExtendAttView frm = OpenScreen<FormExtendAttView>(out c, strDir);
+            FormExtendAttView frm = OpenScreen<FormExtendAttView>(out c);
             DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListAttType");
             Assert.Equal("图斑扩展属性扩展属性浏览", frm.Text);
             DevExpress.XtraTab.XtraTabControl tab = Member<DevExpress.XtraTab.XtraTabControl>(frm, "xtraTabCtrlEx");

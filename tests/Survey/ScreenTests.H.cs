@@ -245,9 +245,8 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void ExtendAttGridEditIsKeptForUpdateOrAppend()
         {
-            // 样例加地类图斑的扩展属性表：图斑2有一条
-            string strDir = EditedSample((s, l) => l.StartsWith("类|权利人扩展表|") ? "类|地类图斑扩展属性|Tab|标识码:Str,种植属性名称:Str\n|330102001000002|旱作\n" + l : l);
-            StartContext c = NewSample(strDir);
+            // 样例的地类图斑扩展属性表：图斑2有一条
+            StartContext c = NewSample();
             // 启动程序以编辑方式打开的查看窗口（如按条件编辑扩展属性）：列出各图斑，标识码只读
             Form frm = null;
             Answer(() => { frm = (Form)JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查界面:FormExtendAttView(编辑)").Run(c); frm.Show(); });
