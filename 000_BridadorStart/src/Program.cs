@@ -61,6 +61,11 @@ namespace Bridador.Start
         /// </summary>
         public static readonly HashSet<string> Answering = new HashSet<string>();
 
+        /// <summary>
+        /// 是否无人值守地试运行（--try）：只有这时启动程序才代用户回答功能的窗口与提示框；从主窗口或按名运行时由用户回答
+        /// </summary>
+        public static bool Unattended;
+
         private static int Open(StartJob job, StartContext context)
         {
             object objResult = job.Run(context);
@@ -91,6 +96,7 @@ namespace Bridador.Start
         /// </summary>
         private static int Try(StartJob job, StartContext context)
         {
+            Unattended = true;
             Timer timer = new Timer { Interval = 2000 };
             timer.Tick += (s, e) =>
             {

@@ -12,7 +12,8 @@ using MapGIS.UI.Controls;
 namespace Bridador.Start
 {
     /// <summary>
-    /// 界面以确定关闭后其调用者做的下一步：调用者不在仓库中，由启动程序代做
+    /// 界面以确定关闭后其调用者做的下一步：调用者不在仓库中，由启动程序代做；两个升级界面（FormPropertyConnection、FrmUpdateXhDlbm）的调用者
+    /// 新建项目（FrmNewPrj）在仓库中，界面单独打开时启动程序照它在界面之后所做的升级（DataProImport、UpdateDlbmByName）
     /// </summary>
     public static partial class SurveyJobs
     {
@@ -67,6 +68,9 @@ namespace Bridador.Start
             }
         }
 
+        /// <summary>
+        /// 合并数据库：按窗口初始化的合并操作把所选的各地图文档合并到目标库，返回完成或失败的原因
+        /// </summary>
         private static string MergeGdb(MergeGdbOper oper)
         {
             string strMsg;

@@ -66,10 +66,11 @@ namespace Bridador.Start
             }));
             lstJobs.Add(new StartJob("调查操作", "CountyDocOperator_LU.NewPrj", c =>
             {
-                // 如同用户在新建工程窗口中填写：临时文件夹中的工程文件、当前地图的几个成果图层、一条时间编码，统设当前地图的参考系
+                // 试运行时如同用户在新建工程窗口中填写：临时文件夹中的工程文件、当前地图的几个成果图层、一条时间编码，统设当前地图的参考系；
+                // 从主窗口或按名运行时由用户填写。读回窗口所给的工程文件
                 Map map = c.App.ActiveMapControl.ActiveMap;
                 string strPrj = Path.Combine(Path.GetTempPath(), "bridador_prj_" + Guid.NewGuid().ToString("N"), "县级工程.mapx");
-                Directory.CreateDirectory(Path.GetDirectoryName(strPrj));
+                FormCreateProject_LU frmPrj = null;
                 Timer timer = new Timer { Interval = 300 };
                 timer.Tick += (s, e) =>
                 {
@@ -79,6 +80,12 @@ namespace Bridador.Start
                         return;
                     }
                     timer.Dispose();
+                    frmPrj = frm;
+                    if (!Program.Unattended)
+                    {
+                        return;
+                    }
+                    Directory.CreateDirectory(Path.GetDirectoryName(strPrj));
                     frm.m_strPrjPath = strPrj;
                     frm.dicNameAndURL = new[] { "行政区", "地类图斑", "线状地物" }.ToDictionary(n => n, n => BaseMapOper.bridadorMapGetsfcls(map, n).URL);
                     frm.m_DataTable.Rows.Add("2026", "2026年度");
@@ -88,8 +95,12 @@ namespace Bridador.Start
                 };
                 timer.Start();
                 new CountyDocOperator_LU(c.App).NewPrj();
+                strPrj = frmPrj == null || frmPrj.DialogResult != DialogResult.OK ? null : frmPrj.m_strPrjPath;
                 Document doc = new Document();
-                doc.Open(strPrj);
+                if (doc.Open(strPrj) == 0)
+                {
+                    return "未新建工程";
+                }
                 Map mapPrj = doc.GetMaps().GetMap(0);
                 string strRslt = string.Format("{0}：地图{1}，图层 {2}，空间参考系 {3}；时间编码.xml {4}", strPrj, mapPrj.Name,
                     string.Join("、", Enumerable.Range(0, mapPrj.LayerCount).Select(i => mapPrj.get_Layer(i).Name)), doc.GetPropertyEx("空间参考系"),

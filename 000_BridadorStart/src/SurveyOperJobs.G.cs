@@ -10,7 +10,8 @@ using MapGIS.GeoObjects.Geometry;
 namespace Bridador.Start
 {
     /// <summary>
-    /// 由宿主列出的调查操作入口（SurveyJobs）：如同用户先做好入口所需的准备（答提示框、设当前编辑图层），运行后读回它算出的结果
+    /// 由宿主列出的调查操作入口（SurveyJobs）：如同用户先做好入口所需的准备（设当前编辑图层；提示框与窗口试运行时由启动程序回答，
+    /// 从主窗口或按名运行时由用户回答），运行后读回它按窗口中的选择算出的结果
     /// </summary>
     public static partial class SurveyOperJobs
     {
@@ -90,11 +91,19 @@ namespace Bridador.Start
                 Answer("提示", DialogResult.Yes);
                 OnForm("提取永久基本农田图斑", f => Press(f, "提取"));
             }, c => "永久基本农田图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("永久基本农田图斑"), "要素代码", "地类编码", "座落单位代码", "基本农田图斑面积"));
-            // 元数据：窗口取行政区的行政区代码与本年度，在成果目录写METADATA.xml
-            Wrap(lstJobs, "SurveyToolOper.GenerateMetaXMLOper", c => OnForm("输出元数据(行政区代码、年度)", f => Press(f, "确定")), c =>
+            // 元数据：窗口取行政区的行政区代码与本年度，确定后在成果目录写METADATA.xml；读回窗口中所填的行政区代码与年度的那份
+            Bridador.MGBaseSurvey.FormOutPutMedaData frmMeta = null;
+            Wrap(lstJobs, "SurveyToolOper.GenerateMetaXMLOper", c =>
             {
-                string strFile = Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("METADATA.xml", DateTime.Now.Year.ToString(), "I", "330102001", "");
-                if (!System.IO.File.Exists(strFile))
+                frmMeta = null;
+                Seen<Bridador.MGBaseSurvey.FormOutPutMedaData>(f => frmMeta = f);
+                OnForm("输出元数据(行政区代码、年度)", f => Press(f, "确定"));
+            }, c =>
+            {
+                Func<string, string> txt = s => ((Control)frmMeta.GetType().GetField(s, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmMeta)).Text.Trim();
+                string strFile = frmMeta == null || frmMeta.DialogResult != DialogResult.OK ? null
+                    : Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("METADATA.xml", txt("m_txtYear"), "I", txt("m_txtXzqdm"), "");
+                if (strFile == null || !System.IO.File.Exists(strFile))
                 {
                     return "未写元数据";
                 }
@@ -103,16 +112,22 @@ namespace Bridador.Start
                 return "METADATA.xml：" + string.Join(",", doc.DocumentElement.ChildNodes.Cast<System.Xml.XmlElement>().Where(e => e.GetAttribute("Name") != "生成时间")
                     .Take(8).Select(e => e.GetAttribute("Name") + "=" + (e.HasAttribute("Count") ? e.GetAttribute("Count") : e.InnerText)));
             });
-            // 线状地物转地类图斑：保存位置为工作空间中的新类，其余取窗口的默认值
-            Wrap(lstJobs, "SurveyToolOper.XZDW2DLTBOper", c => OnForm("线状地物转地类图斑(内测)", f =>
+            // 线状地物转地类图斑：保存位置为工作空间中的新类，其余取窗口的默认值；读回窗口中所填的保存位置
+            FormXzdw2Dltb_Beta frmXw = null;
+            Wrap(lstJobs, "SurveyToolOper.XZDW2DLTBOper", c =>
             {
-                f.Controls.Find("buttonEditSaveURL", true)[0].Text = c.App.WorkSpace.URL + "/sfcls/线物图斑";
-                ((DevExpress.XtraEditors.CheckEdit)f.Controls.Find("checkEditSorbEndAngle", true)[0]).Checked = false;
-                Press(f, "转换");
-            }), c =>
+                frmXw = null;
+                Seen<FormXzdw2Dltb_Beta>(f => frmXw = f);
+                OnForm("线状地物转地类图斑(内测)", f =>
+                {
+                    f.Controls.Find("buttonEditSaveURL", true)[0].Text = c.App.WorkSpace.URL + "/sfcls/线物图斑";
+                    ((DevExpress.XtraEditors.CheckEdit)f.Controls.Find("checkEditSorbEndAngle", true)[0]).Checked = false;
+                    Press(f, "转换");
+                });
+            }, c =>
             {
                 SFeatureCls sfcls = new SFeatureCls();
-                return sfcls.Open(c.App.WorkSpace.URL + "/sfcls/线物图斑") ? string.Format("线物图斑 {0}个：{1}", sfcls.Count, ReadFlds(sfcls, "地类编码", "座落单位代码", "线状地物宽度", "mpArea")) : "未生成线物图斑";
+                return frmXw != null && frmXw.DialogResult == DialogResult.OK && sfcls.Open(frmXw.strURL) ? string.Format("{0} {1}个：{2}", sfcls.ClsName, sfcls.Count, ReadFlds(sfcls, "地类编码", "座落单位代码", "线状地物宽度", "mpArea")) : "未生成线物图斑";
             });
             // 细化地类编码升级：按随主程序的对照表由细化地类编码赋地类编码与名称
             Wrap(lstJobs, "SurveyToolOper.UpdateXhDlbm", c => OnForm("细化地类编码升级", f => Press(f, "赋值")),
@@ -128,9 +143,13 @@ namespace Bridador.Start
                 SurveyToolOper.BuffLyr2DLTBOper(EnumImpTBType.XwConver);
                 return "地类图斑 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "地类编码", "座落单位代码", "mpArea");
             };
-            // 单个图斑面积重算：按“计算”装上选择工具，再在地图上点选2号图斑（旱地）
+            // 单个图斑面积重算：按“计算”装上选择工具，再在地图上点选2号图斑（旱地）；从主窗口或按名运行时由用户在地图上点选
             Wrap(lstJobs, "SurveyToolOper.DltbSingleAreaOper", c => OnForm("单个图斑面积重算", f => Press(f, "计算")), c =>
             {
+                if (!Program.Unattended)
+                {
+                    return "地图控件当前工具：" + (c.App.ActiveMapControl.ActiveTool == null ? "无" : c.App.ActiveMapControl.ActiveTool.GetType().Name);
+                }
                 // 地图窗口的大小，地图满窗显示
                 MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
                 ctrl.Size = new System.Drawing.Size(800, 600);
@@ -267,13 +286,16 @@ namespace Bridador.Start
                         + "\n复合断面线：" + string.Join(" | ", lstLines);
                 };
             }
-            // 导出矢量数据成果：窗口按所选图层改写VCT配置中的导出标记，确定后按所选输出VCT；试运行在配置文件夹的副本上进行（主程序的配置不改），用户取消界址点后按“输出”
-            string strCfgCopy = null, strVct = null;
+            // 导出矢量数据成果：窗口按所选图层改写VCT配置中的导出标记，确定后按所选输出VCT；在配置文件夹的副本上进行（主程序的配置不改），试运行时取消界址点后按“输出”
+            string strCfgCopy = null;
+            FormOutPutVector frmVct = null;
+            DateTime timeRun = DateTime.MinValue;
             Wrap(lstJobs, "SurveyToolOper.OutPutVectorOper", c =>
             {
-                // 窗口确定后输出到成果目录（行政区代码、年度、比例尺I）的矢量数据中：先删去前次的输出
-                strVct = Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("LANDUSE.vct", DateTime.Now.Year.ToString(), "I", "330102", "");
-                System.IO.File.Delete(strVct);
+                // 窗口确定后输出到其所选的成果目录（行政区代码、年度、比例尺）：读回这次写出的那份
+                frmVct = null;
+                timeRun = DateTime.UtcNow;
+                Seen<FormOutPutVector>(f => frmVct = f);
                 strCfgCopy = System.IO.Path.Combine(Server.GdbDir, "Config");
                 string strCfgSrc = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
                 foreach (string strFile in System.IO.Directory.GetFiles(strCfgSrc, "*", System.IO.SearchOption.AllDirectories))
@@ -293,8 +315,9 @@ namespace Bridador.Start
             {
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
                 doc.Load(System.IO.Path.Combine(strCfgCopy, "VctConfig", "VCTCONV_DEFAULT.xml"));
+                string strVct = frmVct == null || frmVct.vecInfo == null ? null : frmVct.vecInfo.strOutputPath;
                 return "VCT配置的导出标记：" + string.Join(",", doc.SelectNodes("GisDoc/VctConv/*").Cast<System.Xml.XmlElement>().Select(e => e.GetAttribute("feature") + "=" + e.GetAttribute("export")))
-                    + "\n" + strVct + "：" + string.Join(",", System.IO.File.ReadLines(strVct).SkipWhile(l => l != "FeatureCodeBegin").Skip(1).TakeWhile(l => l != "FeatureCodeEnd").Select(l => l.Split(',')[1]));
+                    + "\n" + (strVct == null || !System.IO.File.Exists(strVct) || System.IO.File.GetLastWriteTimeUtc(strVct) < timeRun ? "未输出VCT" : strVct + "：" + string.Join(",", System.IO.File.ReadLines(strVct).SkipWhile(l => l != "FeatureCodeBegin").Skip(1).TakeWhile(l => l != "FeatureCodeEnd").Select(l => l.Split(',')[1])));
             });
             // 一键数据导入：在导入窗口中选要导入的类（外业变更范围，导入地图中的同名图层），确定后按“导入”，结构升级窗口中按“升级”，
             // 地类编码升级一步如地类编码升级入口，按配置与数据字典升级土地供应
@@ -319,22 +342,23 @@ namespace Bridador.Start
                 ExecDic(false, "DELETE FROM BRIDADOR_DATADICTIONARY WHERE 代码类型=@p0 AND 代码=@p1 AND 代码名称=@p2 AND 历史代码=@p3 AND 历史代码名称=@p4", arrDlbm);
                 return "外业变更范围 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("外业变更范围"), "项目名称", "地类编码") + "\n土地供应 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地供应"), "项目名称", "地类编码", "地类名称");
             });
-            // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑
-            string strViewed = "";
+            // 按条件查询扩展属性：条件为旱地，查询后的查看窗口列出满足条件的图斑；读回查看窗口所列的
+            FormExtendAttView frmView = null;
             Wrap(lstJobs, "SurveyToolOper.ExtendAttByCondition", c =>
             {
+                frmView = null;
+                Seen<FormExtendAttView>(f => frmView = f);
                 OnForm("按条件查询扩展属性", f =>
                 {
                     ((Control)f.GetType().GetField("m_txtFilter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)).Text = "地类编码='0103'";
                     Press(f, "查询");
                 });
-                OnForm("图斑扩展属性扩展属性浏览", f =>
-                {
-                    Dictionary<long, long> dicOidBsm = (Dictionary<long, long>)f.GetType().GetField("_dicOidBsm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
-                    strViewed = string.Join(",", dicOidBsm.Select(kv => kv.Key + ":" + kv.Value));
-                    f.Close();
-                });
-            }, c => "扩展属性查看窗口列出的图斑（实体号:标识码）：" + strViewed);
+                OnForm("图斑扩展属性扩展属性浏览", f => f.Close());
+            }, c =>
+            {
+                Dictionary<long, long> dicOidBsm = frmView == null ? null : (Dictionary<long, long>)frmView.GetType().GetField("_dicOidBsm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmView);
+                return "扩展属性查看窗口列出的图斑（实体号:标识码）：" + (dicOidBsm == null ? "" : string.Join(",", dicOidBsm.Select(kv => kv.Key + ":" + kv.Value)));
+            });
         }
 
         /// <summary>
@@ -401,10 +425,14 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 如同用户，在随后弹出的标题为strCaption的模态窗口中做act（试运行不关闭它）
+        /// 如同用户，在随后弹出的标题为strCaption的模态窗口中做act（试运行不关闭它）：只在无人值守的试运行中；从主窗口或按名运行时窗口等用户回答
         /// </summary>
         private static void OnForm(string strCaption, Action<Form> act)
         {
+            if (!Program.Unattended)
+            {
+                return;
+            }
             Program.Answering.Add(strCaption);
             Timer timer = new Timer { Interval = 300 };
             Form frmSeen = null;
@@ -420,6 +448,24 @@ namespace Bridador.Start
                     // 窗口在回答中（按钮引出的工作进行时）不由试运行关闭
                     act(frm);
                     Program.Answering.Remove(strCaption);
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// 随后显示的T类窗口出现时做act（不论由用户还是试运行回答）：记下窗口，读回按它的选择算出的结果
+        /// </summary>
+        private static void Seen<T>(Action<T> act) where T : Form
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                T frm = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (frm != null)
+                {
+                    timer.Dispose();
+                    act(frm);
                 }
             };
             timer.Start();

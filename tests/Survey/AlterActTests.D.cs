@@ -40,11 +40,26 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("3301020020010000000 东坡路社区", string.Join(" ", new[] { "座落单位代码", "座落单位名称" }.Select(s => Current("地类图斑", "标识码='330102001000003'").Single().GetFldToStr(s))));
                 Assert.Equal(3, Current("地类图斑", "length(座落单位代码)=12").Count);
             };
-            // 增量合并：先选好各乡镇的增量数据（同 IncrementUnionAlter 由乡镇增量成果包转换后打开的），业务库记着层的最大标识码
+            // 增量合并：乡镇的增量数据在工作空间中（同 IncrementUnionAlter 由乡镇增量成果包转换后的），业务库记着层的最大标识码；
+            // 启动程序如调用者交出增量数据，用户在其选择窗口中选清波街道的更新层
             m_dicBefore["增量合并"] = c =>
             {
                 MaxBsm("地类图斑", "330102100100000004");
-                IncrementUnionAlter._increDatalst = new List<IncreData> { TownIncrement() };
+                TownIncrement();
+                IncrementUnionAlter._increDatalst = SurveyAlterJobs.PickIncrement();
+            };
+            m_dicDialog["增量合并"] = f =>
+            {
+                // 在列出的类中找到（滚到）清波街道的DLTBGX，点选后按“确定”
+                ListBox lst = f.Controls.OfType<ListBox>().SingleOrDefault();
+                if (lst != null)
+                {
+                    int nIndex = lst.Items.Cast<string>().ToList().FindIndex(s => s.EndsWith("/sfcls/DLTBGX"));
+                    lst.TopIndex = nIndex;
+                    System.Drawing.Rectangle rc = lst.GetItemRectangle(nIndex);
+                    SurveyJobTests.Click(lst, new System.Drawing.Point(rc.X + 5, rc.Y + rc.Height / 2));
+                }
+                return false;
             };
             // 图斑2成为历史；两半按县里的最大标识码、座落单位（柳翠井社区，最大图斑编号2）重新编号
             m_dicCheck["增量合并"] = c =>
@@ -354,7 +369,7 @@ namespace Bridador.Tests.Survey
         /// 清波街道的增量数据：更新层DLTBGX中图斑2分成的西半（旱地）与东半（改为工业用地），乡镇给的标识码为…05、…06；
         /// 更新过程层DLTBGXGC记两半由图斑2变更而来（变更行为2，图形变更）
         /// </summary>
-        private static IncreData TownIncrement()
+        private static void TownIncrement()
         {
             SFeatureCls sfclsDltb = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
             IncreData incre = new IncreData { sfclsGx_dltb = new SFeatureCls(sfclsDltb.GDataBase), sfclsGxgc_dltb = new SFeatureCls(sfclsDltb.GDataBase) };
@@ -383,7 +398,6 @@ namespace Bridador.Tests.Survey
                 }
                 Assert.True(incre.sfclsGxgc_dltb.Append(geo, rcdGc, null) > 0);
             }
-            return incre;
         }
 
         #region 划归窗口
@@ -476,8 +490,12 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static void RegionIndex()
         {
-            DcExec("DELETE FROM XZQ_INDEX", "INSERT INTO XZQ_INDEX VALUES ('330102', '上城区', '2023'), ('330102001', '清波街道', '2023'), ('330102002', '湖滨街道', '2023'), " +
-                "('330102001001', '柳翠井社区', '2023'), ('330102001002', '劳动路社区', '2023'), ('330102002001', '东坡路社区', '2023')");
+            DcExec("DELETE FROM XZQ_INDEX");
+            foreach (string[] arrRegion in new[] { new[] { "330102", "上城区" }, new[] { "330102001", "清波街道" }, new[] { "330102002", "湖滨街道" },
+                new[] { "330102001001", "柳翠井社区" }, new[] { "330102001002", "劳动路社区" }, new[] { "330102002001", "东坡路社区" } })
+            {
+                SurveyOperJobs.ExecDic(false, "INSERT INTO XZQ_INDEX VALUES (@p0, @p1, @p2)", arrRegion[0], arrRegion[1], "2023");
+            }
         }
 
         #endregion

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using Bridador.Start;
 using Xunit;
 
@@ -291,6 +292,47 @@ namespace Bridador.Tests.Survey
             string strOutput;
             Assert.Equal(0, TryEdited("调查操作:SortNumberOper.DltbbhSortBF", (s, l) => l.Replace("|330102001000002|2|", "|330102001000002||"), out strOutput));
             Assert.Contains("座落单位代码=330102001001,图斑编号=1 | 座落单位代码=330102001001,图斑编号=2 |", strOutput);
+        }
+
+        [Fact]
+        public void VectorOutputRunFromTheMainWindowWaitsForTheUserAndReadsTheChosenVct()
+        {
+            // 不试运行（如从主窗口运行）：输出窗口等用户回答。用户看了一会儿后改填行政区代码330105、年度2024，只汇交地类图斑，按“输出”；
+            // 启动程序读回按所填代码与年度写出的VCT
+            StartContext c = NewSample();
+            StartJob job = JobList.GetAll().Single(j => j.Part == "调查操作" && j.Name == "SurveyToolOper.OutPutVectorOper");
+            string strResult = null;
+            DateTime? timeShown = null;
+            try
+            {
+                Answer(() => strResult = Convert.ToString(job.Run(c)), f =>
+                {
+                    Bridador.Survey.FormOutPutVector frm = f as Bridador.Survey.FormOutPutVector;
+                    if (frm == null || frm.DialogResult == DialogResult.OK)
+                    {
+                        return null;
+                    }
+                    timeShown = timeShown ?? DateTime.Now;
+                    if (DateTime.Now - timeShown.Value < TimeSpan.FromSeconds(2))
+                    {
+                        return DialogResult.None;
+                    }
+                    foreach (string[] arrInput in new[] { new[] { "textEditXzqCode", "330105" }, new[] { "textEditYear", "2024" } })
+                    {
+                        TextBox txt = Member<Control>(frm, arrInput[0]).Controls.OfType<TextBox>().First();
+                        txt.SelectAll();
+                        Type(txt, arrInput[1]);
+                    }
+                    Member<System.Data.DataTable>(frm, "m_dt").Rows.Cast<System.Data.DataRow>().ToList().ForEach(r => r["选择"] = (string)r["图层名称"] == "地类图斑");
+                    Click(Member<Control>(frm, "btnOutPut"));
+                    return frm.DialogResult;
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BRIDADOR_CONFIG", null);
+            }
+            Assert.Contains(@"\330105\2024\I\矢量数据\LANDUSE.vct：地类图斑", strResult);
         }
 
         [Fact]
