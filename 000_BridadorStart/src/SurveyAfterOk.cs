@@ -32,6 +32,7 @@ namespace Bridador.Start
             { typeof(FormRegionCompareSelYear), (f, c) => RegionCompareResult((FormRegionCompareSelYear)f) },
             { typeof(FrmFrmBgbTblByStep), (f, c) => BgbTblByStep((FrmFrmBgbTblByStep)f) },
             { typeof(FormClipForCrossRegion), (f, c) => ClipForCrossRegion((FormClipForCrossRegion)f) },
+            { typeof(FormOutPutVector), (f, c) => OutPutVectorInfo((FormOutPutVector)f, c) },
             { typeof(FormOutPutVector2), OutPutVectors },
             { typeof(FormOutPutVector2_XJ), OutPutVectors },
             { typeof(FrmCreateJHTB), (f, c) => GenerateJhtb((FrmCreateJHTB)f) },
@@ -193,6 +194,20 @@ namespace Bridador.Start
                 lstRslt.Add(string.Format("{0}分割{1}{2}：{3}", info.strRegion, info.strIsClipedLyr, bOk ? "成功" : "失败", SurveyOperJobs.ReadFlds(sfcls, info.lstToFld.Concat(new[] { "mpArea" }).ToArray())));
             }
             return string.Join("\n", lstRslt);
+        }
+
+        /// <summary>
+        /// 导出矢量数据成果（FormOutPutVector，如其调用者 SurveyToolOper.OutPutVectorOper）：按窗口的汇交信息与各图层路径输出
+        /// </summary>
+        private static string OutPutVectorInfo(FormOutPutVector frm, StartContext context)
+        {
+            OutPutVector oper = new OutPutVector(frm.vecInfo);
+            oper.SetMap(context.App.ActiveMapControl.ActiveMap);
+            oper.SetDicSavePath(frm.dicLyr_SavePath);
+            short nRslt = oper.OutPut();
+            oper.Free();
+            string strPath = frm.vecInfo.strOutputPath;
+            return "OutPut=" + nRslt + "：" + frm.vecInfo.OutType + " " + strPath + (System.IO.File.Exists(strPath) || System.IO.Directory.Exists(strPath) ? " 已写" : " 未写");
         }
 
         /// <summary>

@@ -1496,6 +1496,7 @@ namespace Bridador.Survey
             this.comboBoxEditScale.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             this.comboBoxEditScale.Size = new System.Drawing.Size(100, 20);
             this.comboBoxEditScale.TabIndex = 38;
+            this.comboBoxEditScale.SelectedIndexChanged += new System.EventHandler(this.comboBoxEditScale_SelectedIndexChanged);
             // 
             // labelControl4
             // 
@@ -1549,6 +1550,7 @@ namespace Bridador.Survey
             this.textEditYear.Name = "textEditYear";
             this.textEditYear.Size = new System.Drawing.Size(91, 20);
             this.textEditYear.TabIndex = 31;
+            this.textEditYear.EditValueChanged += new System.EventHandler(this.textEditYear_EditValueChanged);
             // 
             // textEditXzqName
             // 
@@ -1565,6 +1567,7 @@ namespace Bridador.Survey
             this.textEditXzqCode.Name = "textEditXzqCode";
             this.textEditXzqCode.Size = new System.Drawing.Size(91, 20);
             this.textEditXzqCode.TabIndex = 28;
+            this.textEditXzqCode.EditValueChanged += new System.EventHandler(this.textEditXzqCode_EditValueChanged);
             // 
             // labelControl1
             // 

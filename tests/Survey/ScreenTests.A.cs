@@ -928,30 +928,25 @@ namespace Bridador.Tests.Survey
                     dr["选择"] = false;
                 }
                 Assert.Equal(new[] { "：请选择汇交成果图层" }, Press(frm, "btnOutPut_Click"));
-                frm.Close();
-                // 如启动程序运行其调用者 SurveyToolOper.OutPutVectorOper：只汇交地类图斑，窗口取行政区图层的代码与名称，配置中只有它导出；确定后输出VCT
-                frm = null;
-                Assert.Equal(new[] { "：", "：输出汇交矢量成果成功" }, Answer(SurveyToolOper.OutPutVectorOper, f =>
-                {
-                    if (f is FormOutPutVector && frm == null)
-                    {
-                        frm = (FormOutPutVector)f;
-                        Member<DataTable>(frm, "m_dt").Rows.Cast<DataRow>().ToList().ForEach(r => r["选择"] = (string)r["图层名称"] == "地类图斑");
-                        File.Delete(Member<Control>(frm, "buttonEditSavePath").Text);
-                        frm.GetType().GetMethod("btnOutPut_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { null, null });
-                    }
-                    return null;
-                }));
-                Assert.Equal("330102000000,上城区,地类图斑,VCT3", string.Join(",", frm.vecInfo.XzqCode, frm.vecInfo.XzqName, string.Join("|", frm.vecInfo.lstLyrName), frm.vecInfo.OutType));
-                Assert.EndsWith(@"\330102\" + frm.vecInfo.Year + @"\I\矢量数据\LANDUSE.vct", frm.vecInfo.strOutputPath);
-                Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
+                // 只汇交地类图斑与坡度图，成果年份改为2025（输出路径随之），窗口取行政区图层的代码与名称；确定后启动程序如其调用者
+                // SurveyToolOper.OutPutVectorOper 输出VCT，配置中只有这两层导出
+                dt.Rows.Cast<DataRow>().ToList().ForEach(r => r["选择"] = (string)r["图层名称"] == "地类图斑" || (string)r["图层名称"] == "坡度图");
+                Member<Control>(frm, "textEditYear").Text = "2025";
+                File.Delete(Member<Control>(frm, "buttonEditSavePath").Text);
+                Assert.Empty(Press(frm, "btnOutPut_Click"));
+                Assert.Equal(new[] { "：输出汇交矢量成果成功" }, Answer(() => SurveyJobs.AfterOk(frm, c)));
+                Assert.Equal("330102000000,上城区,2025,地类图斑|坡度图,VCT3", string.Join(",", frm.vecInfo.XzqCode, frm.vecInfo.XzqName, frm.vecInfo.Year, string.Join("|", frm.vecInfo.lstLyrName), frm.vecInfo.OutType));
+                Assert.EndsWith(@"\330102\2025\I\矢量数据\LANDUSE.vct", frm.vecInfo.strOutputPath);
+                Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0,坡度图=1",
                     string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
-                Assert.Contains("\n2001010100,地类图斑,Polygon,0,DLTB\nFeatureCodeEnd", File.ReadAllText(frm.vecInfo.strOutputPath).Replace("\r", ""));
+                string strVct = File.ReadAllText(frm.vecInfo.strOutputPath).Replace("\r", "");
+                Assert.Contains("\n2001010100,地类图斑,Polygon,0,DLTB\n1000780000,坡度图,Polygon,0,PDT\nFeatureCodeEnd", strVct);
+                Assert.Contains("\nPDT\n1,\"2\",0,100000000\n2,\"4\",0,100000000\nTableEnd", strVct);
             });
         }
 
         [Theory]
-        [InlineData("FormOutPutVector2", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:LANDUSE.mdb,FileGDB:坡度图:330102PDT.gdb", "VCT3,MDB", "")]
+        [InlineData("FormOutPutVector2", "VCT3:地类图斑:LANDUSE.vct,MDB:地类图斑:LANDUSE.mdb,FileGDB:坡度图:330102PDT.gdb", "VCT3,MDB,FileGDB", "")]
         [InlineData("FormOutPutVector2_XJ", "MDB:地类图斑:矢量数据,SHAPE:地类图斑:矢量数据", "", "地类图斑.mdb,地类图斑.shp,地类图斑.prj")]
         public void OutPutVector2HandsOnEachChosenFormat(string strForm, string strExpected, string strWritten, string strLyrWritten)
         {
@@ -982,9 +977,9 @@ namespace Bridador.Tests.Survey
                 List<VectorInfo> lst = (List<VectorInfo>)type.GetProperty("LstVectorInfo").GetValue(frm);
                 Assert.Equal(strExpected, string.Join(",", lst.Select(v => v.OutType + ":" + string.Join("|", v.lstLyrName) + ":" + Path.GetFileName(v.strOutputPath.Replace('\\', '/')))));
                 Assert.All(lst, v => Assert.Equal("330102000000", v.XzqCode));
-                Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0",
+                Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0,坡度图=0",
                     string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
-                // 启动程序按窗口给出的各项成果输出：VCT与MDB文件写到成果目录（坡度图不在VCT配置的图层中，不写）；县级窗口给出成果目录中的
+                // 启动程序按窗口给出的各项成果输出：VCT与MDB文件、坡度图的文件地理数据库（文件夹）写到成果目录；县级窗口给出成果目录中的
                 // 导出文件夹（以反斜杠连接），各图层按其名称写到成果目录（比例尺I）的矢量数据中（Shape带其参照系的投影文件）
                 string[] arrLyrFile = new[] { "地类图斑.mdb", "地类图斑.shp" }.Select(s => Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName(s, null, "I", null, "")).ToArray();
                 arrLyrFile = arrLyrFile.Concat(new[] { Path.ChangeExtension(arrLyrFile[1], ".prj") }).ToArray();
@@ -992,9 +987,40 @@ namespace Bridador.Tests.Survey
                 {
                     File.Delete(strFile);
                 }
+                // 文件地理数据库是文件夹
+                Func<VectorInfo, bool> written = v => File.Exists(v.strOutputPath) || v.OutType == OutPutVecType.FileGDB && Directory.Exists(v.strOutputPath);
+                lst.Where(v => v.OutType == OutPutVecType.FileGDB && written(v)).ToList().ForEach(v => Directory.Delete(v.strOutputPath.Replace('\\', '/'), true));
                 Assert.Equal(new[] { "：输出汇交矢量成果成功" }, Answer(() => SurveyJobs.AfterOk(frm, c)));
-                Assert.Equal(strWritten, string.Join(",", lst.Where(v => File.Exists(v.strOutputPath)).Select(v => v.OutType)));
+                Assert.Equal(strWritten, string.Join(",", lst.Where(written).Select(v => v.OutType)));
                 Assert.Equal(strLyrWritten, string.Join(",", arrLyrFile.Where(File.Exists).Select(Path.GetFileName)));
+            });
+        }
+
+        [Fact]
+        public void OutPutVector2WritesTheFileGdbAndTheSlopeMap()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
+            KeepFile(strCfg, () =>
+            {
+                StartContext c;
+                FormOutPutVector2 frm = OpenScreen<FormOutPutVector2>(out c);
+                // 成果目录（比例尺I）矢量数据中的GDB与坡度图的330102PDT.gdb：先删去前次的输出
+                string strDir = Path.GetDirectoryName(Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("LANDUSE.mdb", Member<Control>(frm, "textEditYear").Text, "I", "330102", "").Replace('\\', '/'));
+                string[] arrGdb = { strDir + "/GDB", strDir + "/330102PDT.gdb" };
+                arrGdb.Where(Directory.Exists).ToList().ForEach(s => Directory.Delete(s, true));
+                // 原格式数据选GDB（坡度图数据默认为GDB），全部图层，不输出VCT与要先汇总的表格
+                Click(Member<DevExpress.XtraEditors.RadioGroup>(frm, "radioGroupOtherDataTypes"), "GDB");
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkVCT3"), false);
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkBztjbb"), false);
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkEditQsdwdmb"), false);
+                Assert.Empty(Press(frm, "btnOutPut_Click"));
+                // 窗口给出的GDB还不存在：输出新建它为文件地理数据库（已有的文件夹按地理数据库打开）
+                Assert.False(Directory.Exists(arrGdb[0]));
+                Assert.Equal(new[] { "：输出汇交矢量成果成功" }, Answer(() => SurveyJobs.AfterOk(frm, c)));
+                Assert.Equal("CJDCQ,DLTB,JZD,JZX,PDT,XZDW,XZQ,XZQJX | PDT", string.Join(" | ", arrGdb.Select(g => string.Join(",", Bridador.BaseArcFileGDB.FileGDBTool.GetFileGDBAllClasses(g, "Feature Class")))));
+                // 各层的图元：地类图斑的地类编码，单独输出的坡度图的坡度级别
+                Func<string, string, string, string> read = (g, t, f) => string.Join(",", Esri.FileGDB.Geodatabase.Open(g).ExecuteSQL("select " + f + " from " + t + " order by OBJECTID").Select(r => r[f]));
+                Assert.Equal("0101,0103,0702,0301 | 2,4", read(arrGdb[0], "DLTB", "地类编码") + " | " + read(arrGdb[1], "PDT", "坡度级别"));
             });
         }
 

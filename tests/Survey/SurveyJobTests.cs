@@ -106,7 +106,7 @@ namespace Bridador.Tests.Survey
             { "XcRegSplitUnitOper.XcRegSplit", new[] { "狭缝区图斑 4个，面积 19600,19600,400,400" } },
             { "FHDMOper.SortFHDM(1)", new[] { "建立复合断面【1】组" } },
             { "FHDMOper.SortFHDM(2)", new[] { "2根据1平行化", "复合断面线：500000,3300350 500400,3300350 | 500000,3300353 500400,3300353" } },
-            { "SurveyToolOper.OutPutVectorOper", new[] { "VCT配置的导出标记：行政区=1,行政区界线=1,村级调查区=1,地类图斑=1,线状地物=1,界址线=1,界址点=0", "LANDUSE.vct：行政区,行政区界线,村级调查区,地类图斑,线状地物,界址线\n" } },
+            { "SurveyToolOper.OutPutVectorOper", new[] { "VCT配置的导出标记：行政区=1,行政区界线=1,村级调查区=1,地类图斑=1,线状地物=1,界址线=1,界址点=0,坡度图=1", "LANDUSE.vct：行政区,行政区界线,村级调查区,地类图斑,线状地物,界址线,坡度图\n" } },
             { "SurveyToolOper.SurveyNewPrj", new[] { "数据导入完成！", "外业变更范围 项目名称=样例变更,地类编码=0601 | 项目名称=样例变更,地类编码=0601\n土地供应 项目名称=东坡牧场,地类编码=0401,地类名称=天然牧草地" } },
             { "SurveyToolOper.ExtendAttByCondition", new[] { "扩展属性查看窗口列出的图斑（实体号:标识码）：2:330102001000002" } },
             { "SurveyToolOper.CreateTbdmOper", new[] { "已写入2个图斑的地名", "图斑编号=1,图斑地名=柳翠井 | 图斑编号=2,图斑地名= | 图斑编号=3,图斑地名= | 图斑编号=4,图斑地名=东坡" } },

@@ -67,12 +67,12 @@ namespace Bridador.MGBaseSurvey
         }
 
         /// <summary>
-        /// 矢量数据下按数据标识(如 SHP、GDB)分的文件夹，分幅时再分图幅号
+        /// 矢量数据下按数据标识(如 SHP、GDB)分的文件夹，分幅时再分图幅号；不建它：输出建之(GDB不存在时新建为文件地理数据库，已有时按它打开)
         /// </summary>
         public static string GetFolderpathByMark(string strMark, string strYear, string strScale, string strXzqdm, string strRootDir)
         {
             string strDir = Combine(Root(strYear, strScale, strXzqdm, strRootDir), s_arrDir[0], strMark ?? "");
-            return Ensure(string.IsNullOrEmpty(StrSheetCode) ? strDir : Combine(strDir, StrSheetCode));
+            return string.IsNullOrEmpty(StrSheetCode) ? strDir : Combine(strDir, StrSheetCode);
         }
 
         /// <summary>
