@@ -1496,6 +1496,7 @@ namespace Bridador.Survey
             this.comboBoxEditScale.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             this.comboBoxEditScale.Size = new System.Drawing.Size(100, 20);
             this.comboBoxEditScale.TabIndex = 38;
+            this.comboBoxEditScale.SelectedIndexChanged += new System.EventHandler(this.comboBoxEditScale_SelectedIndexChanged);
             // 
             // labelControl4
             // 
