@@ -17,7 +17,7 @@ namespace Bridador.Start
     /// <summary>
     /// 004变更部分的功能：变更配置中的每个动作、变更窗口与地图交互工具。每项功能先按宿主的方式启动变更模块
     /// </summary>
-    public static class SurveyAlterJobs
+    public static partial class SurveyAlterJobs
     {
         /// <summary>
         /// 启动程序打开或新建的变更项目
@@ -86,7 +86,28 @@ namespace Bridador.Start
             AddBasTool(lstJobs, "MoveItemIATool", m => new MoveItemIATool(m, D));
             AddBasTool(lstJobs, "MoveNodIATool", m => new MoveNodIATool(m, null, "界址线", "界址点"));
             AddBasTool(lstJobs, "DrawRectIATool", m => new DrawRectIATool(m));
+            AddCommandsA(lstJobs);
+            AddCommandsB(lstJobs);
+            AddCommandsC(lstJobs);
+            AddPanelA(lstJobs);
+            AddPanelB(lstJobs);
         }
+
+        /// <summary>
+        /// 变更插件菜单的命令（代码中无调用者，启动程序代插件的菜单运行）
+        /// </summary>
+        static partial void AddCommandsA(List<StartJob> lstJobs);
+
+        static partial void AddCommandsB(List<StartJob> lstJobs);
+
+        static partial void AddCommandsC(List<StartJob> lstJobs);
+
+        /// <summary>
+        /// 变更项目面板的功能（面板不在代码中，启动程序代它在打开的变更项目上运行）
+        /// </summary>
+        static partial void AddPanelA(List<StartJob> lstJobs);
+
+        static partial void AddPanelB(List<StartJob> lstJobs);
 
         #region 启动变更模块
 

@@ -18,6 +18,8 @@ namespace Bridador.Start
             AddR(lstJobs);
             AddG(lstJobs);
             AddLX(lstJobs);
+            AddH(lstJobs);
+            AddI(lstJobs);
         }
 
         static partial void AddA(List<StartJob> lstJobs);
@@ -36,5 +38,9 @@ namespace Bridador.Start
         static partial void AddG(List<StartJob> lstJobs);
 
         static partial void AddLX(List<StartJob> lstJobs);
+
+        static partial void AddH(List<StartJob> lstJobs);
+
+        static partial void AddI(List<StartJob> lstJobs);
     }
 }

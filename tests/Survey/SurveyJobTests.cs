@@ -170,6 +170,8 @@ namespace Bridador.Tests.Survey
         [MemberData(nameof(Jobs), "调查操作")]
         [MemberData(nameof(Jobs), "变更窗口")]
         [MemberData(nameof(Jobs), "变更工具")]
+        [MemberData(nameof(Jobs), "变更操作")]
+        [MemberData(nameof(Jobs), "变更项目")]
         public void JobRunsFromTheStart(string strJob)
         {
             string strOutput;
