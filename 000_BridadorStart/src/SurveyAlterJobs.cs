@@ -52,7 +52,7 @@ namespace Bridador.Start
             AddForm(lstJobs, "AttForm_DLTB", c => Parm("地类图斑", p => new AttForm_DLTB(new List<LyrParm> { p })));
             AddForm(lstJobs, "AttForm_ZD", c => Parm("宗地", p => ZdForm(p)));
             AddForm(lstJobs, "FormGeoUnitFilter", c => Parm("地类图斑", p => new FormGeoUnitFilter(p)));
-            AddForm(lstJobs, "ChkAlterFldForm", c => ChkFldForm());
+            AddForm(lstJobs, "ChkAlterFldForm", MapUnitInfoA);
             AddForm(lstJobs, "FormAlterDl", c => new FormAlterDl());
             AddForm(lstJobs, "FormHG_TypeChoose", c => new FormHG_TypeChoose());
             AddForm(lstJobs, "FormHG_XZQAtt", c => new FormHG_XZQAtt(CodeNames("座落单位代码", "座落单位名称"), CodeNames("权属单位代码", "权属单位名称"), null, HG_TYPE_SEL.strTown2Town));
@@ -358,21 +358,6 @@ namespace Bridador.Start
             dt.Columns.Add("图斑归属");
             frm.Init("临时用地", dt, new Dictionary<string, List<long>>());
             return frm;
-        }
-
-        /// <summary>
-        /// 检查地图中地类图斑图层的字段值域，同宿主只在有错误时打开检查结果窗口
-        /// </summary>
-        private static object ChkFldForm()
-        {
-            MapLayer lyr = BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
-            if (lyr == null)
-            {
-                return "地图中没有图层：地类图斑";
-            }
-            ChkAlterFld chk = new ChkAlterFld(new List<ChkAlterFldUnit> { new ChkAlterFldUnit(lyr.Name, lyr.GetData() as IVectorCls, lyr.URL) });
-            chk.ChkFld();
-            return chk.LErrCount > 0 ? (object)new ChkAlterFldForm(chk) : "字段值域检查：错误数为0，不打开检查结果窗口";
         }
 
         /// <summary>
