@@ -120,16 +120,14 @@ namespace Bridador.Tests.Survey
             [Fact]
         public void ChangeLayerFieldCheckRepairsTheStateRange()
         {
-            // 地类图斑4的TO_STATEID为0（不在值域内）：检查写入业务库的ChkTable，打开检查结果窗口
-            StartContext c = NewSample();
-            AlterActTests.SetAtt("地类图斑", 4, new Dictionary<string, string> { { "TO_STATEID", "0" } });
-            Form frm = OpenB("变更窗口:ChkAlterFldForm", c);
-            string strDb = Path.Combine(Path.GetDirectoryName(c.Workspace), "data.db");
-            Assert.Equal("地类图斑,错误,TO_STATEID字段值不在值域范围之内;", ReadDb(strDb, "select 图层名称,检查结果,错误描述 from ChkTable"));
+            // 地类图斑4的TO_STATEID为0（不在值域内）：检查（AlterCommonOper.MapUnitInfo）写入业务库的ChkTable，检查结果窗口列出地类图斑
+            string strDir = EditedSample((s, l) => s.StartsWith("类|地类图斑|") ? l.Replace("|1600||0|100000000||031|", "|1600||0|0||031|") : l);
+            string strOutput;
+            Assert.True(Try("变更窗口:ChkAlterFldForm", strDir, out strOutput) == 0, strOutput);
             // 修改：TO_STATEID改为100000000，重新检查后记为正确
-            Assert.Equal(new[] { "：修改完成，所有字段已满足变更要求" }, Press(frm, "SelXiuGbtn_Click"));
-            Assert.Equal("TO_STATEID=100000000 | TO_STATEID=100000000 | TO_STATEID=100000000 | TO_STATEID=100000000", Flds("地类图斑", "TO_STATEID"));
-            Assert.Equal("地类图斑,正确,", ReadDb(strDb, "select 图层名称,检查结果,错误描述 from ChkTable"));
+            Assert.Contains("提示框：：修改完成，所有字段已满足变更要求", strOutput);
+            Assert.Contains("地类图斑：错误（TO_STATEID字段值不在值域范围之内;）→ 0/100000000×4", strOutput);
+            Assert.Equal("地类图斑,正确,", ReadDb(Path.Combine(strDir, "data.db"), "select 图层名称,检查结果,错误描述 from ChkTable where 图层名称='地类图斑'"));
         }
             [Fact]
         public void RegionZonesAreImportedFromAWorkbookAndKeptInTheWorkspaceSystemLibrary()

@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Linq;
+using Bridador.Start;
+using Xunit;
+
+namespace Bridador.Tests.Survey
+{
+    /// <summary>
+    /// 变更插件菜单的命令（变更操作，一）：启动程序如插件的菜单运行它们（试运行时答其窗口），读回它们改了的数据
+    /// </summary>
+    public class AlterCommandTestsA
+    {
+        /// <summary>
+        /// 在新建的样例工作空间上试运行功能strJob，返回其地理数据库文件夹；strOutput为启动程序的输出
+        /// </summary>
+        private static string TryNew(string strJob, out string strOutput)
+        {
+            string strDir = Path.Combine(Path.GetTempPath(), "bridador_cmd_" + Guid.NewGuid().ToString("N"));
+            Assert.True(SurveyJobTests.Try(strJob, strDir, out strOutput) == 0, strOutput);
+            return strDir;
+        }
+
+        private static string ReadSample(string strDir, string strSql)
+        {
+            return SurveyJobTests.ReadDb(Path.Combine(strDir, "样例.hdf"), strSql);
+        }
+
+        [Fact]
+        public void SystemLicenceIsRefused()
+        {
+            string strOutput;
+            TryNew("变更操作:AlterCommonOper.BridadorSurveyAlterSysIsLicense", out strOutput);
+            Assert.Contains("变更调查系统未授权", strOutput);
+        }
+
+        [Fact]
+        public void FieldCheckListsLayersWithoutStateFieldsAndGivesThemTheRange()
+        {
+            // 村级行政区没有FROM_STATEID/TO_STATEID：检查结果窗口列出它，“修改”给它的3个图元 0/100000000
+            string strOutput;
+            string strDir = TryNew("变更窗口:ChkAlterFldForm", out strOutput);
+            Assert.Contains("村级行政区：错误（FROM_STATEID字段缺失;TO_STATEID字段缺失;）→ 0/100000000×3", strOutput);
+            Assert.Equal("0,100000000 | 0,100000000 | 0,100000000", ReadSample(strDir, "select FROM_STATEID,TO_STATEID from 村级行政区"));
+            Assert.Equal("村级行政区,正确", SurveyJobTests.ReadDb(Path.Combine(strDir, "data.db"), "select 图层名称,检查结果 from ChkTable where 图层名称='村级行政区'"));
+        }
+
+        [Fact]
+        public void StateFieldsAreAddedToEveryLayer()
+        {
+            // 区、线、点与注记图层都加上缺的状态字段（村级行政区三个，已有FROM_STATEID/TO_STATEID的行政区只加PRJ_LOCK）
+            string strOutput;
+            string strDir = TryNew("变更操作:AlterCommonOper.ModifyFromAndToFld", out strOutput);
+            Assert.Equal("0,100000000,0 | 0,100000000,0 | 0,100000000,0", ReadSample(strDir, "select FROM_STATEID,TO_STATEID,PRJ_LOCK from 村级行政区"));
+            Assert.Equal("0,100000000,0 | 0,100000000,0", ReadSample(strDir, "select FROM_STATEID,TO_STATEID,PRJ_LOCK from 行政区"));
+            Assert.Equal("3", ReadSample(strDir, "select count(*) from pragma_table_info('地类图斑注记') where name in ('FROM_STATEID','TO_STATEID','PRJ_LOCK')"));
+        }
+
+        [Fact]
+        public void GroupLayersGetTheirAlterLayersHidden()
+        {
+            string strOutput;
+            TryNew("变更操作:AlterCommonOper.AppendAlterMapLyr", out strOutput);
+            Assert.Contains("土地利用组：行政区（类行政区，显示） | 行政区_alter（类行政区_alter，隐藏）", strOutput);
+        }
+
+        [Fact]
+        public void AlterStateShowsTheAlterLayerUnderTheFormalName()
+        {
+            string strOutput;
+            TryNew("变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)", out strOutput);
+            Assert.Contains("土地利用组：行政区_formal（类行政区，隐藏，显示条件 from_stateid = 0） | 行政区（类行政区_alter，显示，显示条件 from_stateid = 0）", strOutput);
+        }
+
+        [Fact]
+        public void FormalStateSwitchesBackFromTheAlterState()
+        {
+            // 如用户在主窗口中先切到变更状态，再切回入库状态
+            StartContext c = SurveyJobTests.NewSample();
+            Func<string, string> run = s => Convert.ToString(JobList.GetAll().Single(j => j.Part == "变更操作" && j.Name == s).Run(c));
+            Assert.Contains("行政区_formal（类行政区，隐藏", run("AlterCommonOper.ChangeMapByAlterState(Alter)"));
+            Assert.Contains("土地利用组：行政区（类行政区，显示，显示条件 from_stateid = 0） | 行政区_alter（类行政区_alter，隐藏，显示条件 from_stateid = 0）",
+                run("AlterCommonOper.ChangeMapByAlterState(Formal)"));
+        }
+
+        [Fact]
+        public void LayerClassIsSavedAsANewClass()
+        {
+            string strOutput;
+            string strDir = TryNew("变更操作:AlterCommonOper.SaveAsSfcls", out strOutput);
+            Assert.Equal(ReadSample(strDir, "select 标识码,地类编码,mpGeom from 地类图斑"), ReadSample(strDir, "select 标识码,地类编码,mpGeom from 地类图斑另存"));
+        }
+
+        [Fact]
+        public void RangesWhoseParcelsDifferAreSavedAsFailed()
+        {
+            // 范围线2调绘为水浇地，其中的地类图斑2为旱地：它另存为变更失败的范围线；范围线1与地类图斑1同为水田
+            string strOutput;
+            string strDir = TryNew("变更操作:Alter_CFunc.CheckDlYzxAPI", out strOutput);
+            Assert.Contains("存在地类变更失败的图元", strOutput);
+            Assert.Equal("0102,水浇地", ReadSample(strDir, "select 地类编码,地类名称 from 变更失败范围线"));
+        }
+    }
+}
