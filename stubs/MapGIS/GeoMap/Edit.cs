@@ -256,10 +256,23 @@ namespace MapGIS.GeoMap
         }
     }
 
-    /// <summary>颜色库</summary>
+    /// <summary>颜色库：系统库的颜色库带一张简单的色表，颜色号1至216为红、绿、蓝各取0、51、102、153、204、255六级的各种组合
+    /// （号 = 1 + 36×红级 + 6×绿级 + 蓝级）</summary>
     public class ColorLibrary
     {
         private readonly Dictionary<int, System.Drawing.Color> m_dicColor = new Dictionary<int, System.Drawing.Color>();
+
+        public ColorLibrary()
+        {
+        }
+
+        internal ColorLibrary(bool bPalette)
+        {
+            for (int i = 0; bPalette && i < 216; i++)
+            {
+                m_dicColor[i + 1] = System.Drawing.Color.FromArgb(i / 36 * 51, i / 6 % 6 * 51, i % 6 * 51);
+            }
+        }
 
         public System.Drawing.Color GetColorByNo(int iNo)
         {
@@ -298,7 +311,7 @@ namespace MapGIS.GeoMap
     /// <summary>系统库</summary>
     public class SystemLibrary
     {
-        private readonly ColorLibrary m_colorLib = new ColorLibrary();
+        private readonly ColorLibrary m_colorLib = new ColorLibrary(true);
 
         /// <summary>系统库的标识</summary>
         public Guid Guid { get; } = Guid.NewGuid();
