@@ -41,7 +41,9 @@ namespace Bridador.Start
             { typeof(FrmCreateJHTB), (f, c) => GenerateJhtb((FrmCreateJHTB)f) },
             { typeof(FrmMergeBuilding), (f, c) => MergeBuilding((FrmMergeBuilding)f) },
             { typeof(FormBuffOverlayXZQ), (f, c) => OverlayXZQ((FormBuffOverlayXZQ)f) },
-            { typeof(FormReg2Line), (f, c) => Reg2Line((FormReg2Line)f) }
+            { typeof(FormReg2Line), (f, c) => Reg2Line((FormReg2Line)f) },
+            // 变更窗口：选择可变更乡镇之后保存分乡镇变更设置
+            { typeof(Bridador.SurveyAlter.FormVillTownSetting), (f, c) => SurveyAlterJobs.SaveVillTownSetting((Bridador.SurveyAlter.FormVillTownSetting)f) }
         };
 
         /// <summary>

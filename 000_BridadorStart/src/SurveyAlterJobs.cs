@@ -349,14 +349,16 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 其他要素检查窗口：临时用地图层，检查结果为空表
+        /// 其他要素检查窗口：如其调用者，先以其他要素变更检查（OtherAlterChecker.Check）检查临时用地图层，窗口列出其结果（没有变更图斑时为空表）
         /// </summary>
         private static Form OtherAltCheck()
         {
-            Form_OtherAltCheck frm = new Form_OtherAltCheck();
             DataTable dt = new DataTable();
             dt.Columns.Add("图斑归属");
-            frm.Init("临时用地", dt, new Dictionary<string, List<long>>());
+            Dictionary<string, List<long>> dicOids = new Dictionary<string, List<long>>();
+            new OtherAlterChecker().Check("临时用地", ref dt, ref dicOids);
+            Form_OtherAltCheck frm = new Form_OtherAltCheck();
+            frm.Init("临时用地", dt, dicOids);
             return frm;
         }
 
