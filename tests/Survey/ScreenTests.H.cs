@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,34 +21,6 @@ namespace Bridador.Tests.Survey
         private static readonly string[] m_arrScreensH = { "调查控件:BaseSortNumberControl", "调查控件:EditProCtl", "调查控件:OidUserControl",
             "调查控件:LegendTreeCtrl", "调查控件:ucExtendAttGridControl", "调查控件:UcXFSJCompareResult", "调查控件:UcRegionCompareResult",
             "调查控件:UcClassifyArea", "调查界面:FormCompareGJXFJHTBData", "调查界面:FormRegionCompareSelYear", "调查界面:FormJHTBMapOut_HD_gauss" };
-
-        /// <summary>
-        /// 如用户在数据中心的调查成果目录中登记样例库的图层（每项：年度、图层简称标注、类名），做act后删去
-        /// </summary>
-        private static void WithCatalog(string[][] arrLyr, Action act)
-        {
-            using (SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
-            {
-                try
-                {
-                    foreach (string[] arr in arrLyr)
-                    {
-                        SQLiteCommand cmd = new SQLiteCommand("INSERT INTO DC_PRJLAYER (行政区划代码, 行政区划代码标注, 专题, 专题标注, 年度, 年度标注, 比例尺, 比例尺标注, 图层简称, 图层简称标注, 图层类型, URL) "
-                            + "VALUES ('330102', '上城区', 'H21', '年度对比', @y, @y, 'G', '1:50000', @n, @n, 0, @u)", conn);
-                        cmd.Parameters.AddWithValue("@y", arr[0]);
-                        cmd.Parameters.AddWithValue("@n", arr[1]);
-                        cmd.Parameters.AddWithValue("@u", "gdbp://MapGisLocal/样例/sfcls/" + arr[2]);
-                        cmd.ExecuteNonQuery();
-                    }
-                    act();
-                }
-                finally
-                {
-                    // 数据中心库为各测试共用：删去本测试登记的图层
-                    new SQLiteCommand("DELETE FROM DC_PRJLAYER WHERE 专题='H21'", conn).ExecuteNonQuery();
-                }
-            }
-        }
 
         /// <summary>
         /// 回答导出对话框：如用户填入文件名strFile（以“/”连接，如 Mono 的对话框给出的路径），按“保存”
@@ -85,61 +56,56 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void SheetsOfTwoYearsAreComparedAndShownInTheResultPanel()
         {
+            // 数据中心的调查成果目录按年度登记样例的陆地接合图表（2022、2023）与2023年的变更图幅
             StartContext c = NewSample();
-            WithCatalog(new[] { new[] { "2022", "国家下发陆地接合图表", "陆地接合图表2022" }, new[] { "2023", "国家下发陆地接合图表", "陆地接合图表2023" },
-                new[] { "2023", FormCompareGJXFJHTBData.STRJHTB_GJXFLUBG, "陆地接合图表变更图幅2023" } }, () =>
-            {
-                FormCompareGJXFJHTBData frm = OpenScreen<FormCompareGJXFJHTBData>(c);
-                // 两个年度都取2022：提示选不同年度
-                Assert.Equal(new[] { "：请选择两个不同年度" }, Press(frm, "simpleBtnOK_Click"));
-                // 成果中没有海岛接合图表：提示，清空海岛图层名称后只比较陆地接合图表
-                Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cboEditNewYear").SelectedItem = 2023;
-                Assert.Equal(new[] { "：【2022】年度和【2023】年度均不存在图层【国家下发海岛接合图表】" }, Press(frm, "simpleBtnOK_Click"));
-                Member<Control>(frm, "txtHDJHTB").Text = "";
-                Assert.Empty(Press(frm, "simpleBtnOK_Click"));
-                Assert.Equal(DialogResult.OK, frm.DialogResult);
-                // 第一幅的理论面积不同；第二幅的破幅面积不同，但它是下发的变更图幅，不列出
-                Assert.Equal("1,【2023】年度【OID=1】【理论面积=159000】与【2022】年度【OID=1】的图斑【理论面积=160000】的不一致；理论面积不一致；,国家下发陆地接合图表,H51G053001",
-                    string.Join(" | ", frm.CheckResultDt.Rows.Cast<DataRow>().Select(r => string.Join(",", r[0], r[1], r[2], r[4]))));
+            FormCompareGJXFJHTBData frm = OpenScreen<FormCompareGJXFJHTBData>(c);
+            // 两个年度都取2022：提示选不同年度
+            Assert.Equal(new[] { "：请选择两个不同年度" }, Press(frm, "simpleBtnOK_Click"));
+            // 成果中没有海岛接合图表：提示，清空海岛图层名称后只比较陆地接合图表
+            Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cboEditNewYear").SelectedItem = 2023;
+            Assert.Equal(new[] { "：【2022】年度和【2023】年度均不存在图层【国家下发海岛接合图表】" }, Press(frm, "simpleBtnOK_Click"));
+            Member<Control>(frm, "txtHDJHTB").Text = "";
+            Assert.Empty(Press(frm, "simpleBtnOK_Click"));
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
+            // 第一幅的理论面积不同；第二幅的破幅面积不同，但它是下发的变更图幅，不列出
+            Assert.Equal("1,【2023】年度【OID=1】【理论面积=159000】与【2022】年度【OID=1】的图斑【理论面积=160000】的不一致；理论面积不一致；,国家下发陆地接合图表,H51G053001",
+                string.Join(" | ", frm.CheckResultDt.Rows.Cast<DataRow>().Select(r => string.Join(",", r[0], r[1], r[2], r[4]))));
 
-                // 启动程序如调用者打开结果面板，显示两个年度与结果，导出表格
-                Form frmHost = (Form)SurveyJobs.AfterOk(frm, c);
-                frmHost.Show();
-                UcXFSJCompareResult ctrl = (UcXFSJCompareResult)frmHost.Controls[0];
-                Assert.Equal("2022-2023", Member<Control>(ctrl, "lblOldYear").Text + "-" + Member<Control>(ctrl, "lblNewYear").Text);
-                string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "接合图表对比.xls");
-                Assert.Equal(new[] { "Save As：", "：导出成功!" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
-                Assert.Contains("H51G053001", XlsxTexts(Path.ChangeExtension(strFile, ".xlsx")));
-            });
+            // 启动程序如调用者打开结果面板，显示两个年度与结果，导出表格
+            Form frmHost = (Form)SurveyJobs.AfterOk(frm, c);
+            frmHost.Show();
+            UcXFSJCompareResult ctrl = (UcXFSJCompareResult)frmHost.Controls[0];
+            Assert.Equal("2022-2023", Member<Control>(ctrl, "lblOldYear").Text + "-" + Member<Control>(ctrl, "lblNewYear").Text);
+            string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "接合图表对比.xls");
+            Assert.Equal(new[] { "Save As：", "：导出成功!" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
+            Assert.Contains("H51G053001", XlsxTexts(Path.ChangeExtension(strFile, ".xlsx")));
         }
 
         [Fact]
         public void RegionsOfTwoYearsArePickedComparedAndShownInTheResultPanel()
         {
+            // 数据中心的调查成果目录按年度登记样例的行政区（2022）与调整后行政区（2023）
             StartContext c = NewSample();
-            WithCatalog(new[] { new[] { "2022", "行政区", "行政区" }, new[] { "2023", "行政区", "调整后行政区" } }, () =>
-            {
-                FormRegionCompareSelYear frm = OpenScreen<FormRegionCompareSelYear>(c);
-                Control cboOld = Member<Control>(frm, "comboBoxEditOldYear"), cboNew = Member<Control>(frm, "comboBoxEditNewYear");
-                cboOld.Text = "二〇二二";
-                Assert.Equal(new[] { "：年度必须为数字" }, Press(frm, "btnOK_Click"));
-                cboOld.Text = "2021";
-                cboNew.Text = "2023";
-                Assert.Equal(new[] { "：根据年度[2021]获取图件失败!" }, Press(frm, "btnOK_Click"));
-                cboOld.Text = "2022";
-                Assert.Empty(Press(frm, "btnOK_Click"));
-                Assert.Equal(DialogResult.OK, frm.DialogResult);
+            FormRegionCompareSelYear frm = OpenScreen<FormRegionCompareSelYear>(c);
+            Control cboOld = Member<Control>(frm, "comboBoxEditOldYear"), cboNew = Member<Control>(frm, "comboBoxEditNewYear");
+            cboOld.Text = "二〇二二";
+            Assert.Equal(new[] { "：年度必须为数字" }, Press(frm, "btnOK_Click"));
+            cboOld.Text = "2021";
+            cboNew.Text = "2023";
+            Assert.Equal(new[] { "：根据年度[2021]获取图件失败!" }, Press(frm, "btnOK_Click"));
+            cboOld.Text = "2022";
+            Assert.Empty(Press(frm, "btnOK_Click"));
+            Assert.Equal(DialogResult.OK, frm.DialogResult);
 
-                // 启动程序如调用者：比较两个年度成果中的行政区，交给结果面板，导出表格
-                Form frmHost = (Form)SurveyJobs.AfterOk(frm, c);
-                frmHost.Show();
-                UcRegionCompareResult ctrl = (UcRegionCompareResult)frmHost.Controls[0];
-                Assert.Equal("2022-2023", Member<Control>(ctrl, "labelOldYear").Text + "-" + Member<Control>(ctrl, "labelNewYear").Text);
-                Assert.Equal("湖滨街道→清波街道 40000", string.Join(" | ", ((DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource).Rows.Cast<DataRow>().Select(r => r[0] + "→" + r[1] + " " + r[2])));
-                string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "区划对比.xls");
-                Assert.Equal(new[] { "Save As：" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
-                Assert.Contains("湖滨街道", XlsxTexts(Path.ChangeExtension(strFile, ".xlsx")));
-            });
+            // 启动程序如调用者：比较两个年度成果中的行政区，交给结果面板，导出表格
+            Form frmHost = (Form)SurveyJobs.AfterOk(frm, c);
+            frmHost.Show();
+            UcRegionCompareResult ctrl = (UcRegionCompareResult)frmHost.Controls[0];
+            Assert.Equal("2022-2023", Member<Control>(ctrl, "labelOldYear").Text + "-" + Member<Control>(ctrl, "labelNewYear").Text);
+            Assert.Equal("湖滨街道→清波街道 40000", string.Join(" | ", ((DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource).Rows.Cast<DataRow>().Select(r => r[0] + "→" + r[1] + " " + r[2])));
+            string strFile = Path.Combine(Path.GetDirectoryName(c.Workspace), "区划对比.xls");
+            Assert.Equal(new[] { "Save As：" }, Press(ctrl, "btnExportExcel_Click", SaveTo(strFile)));
+            Assert.Contains("湖滨街道", XlsxTexts(Path.ChangeExtension(strFile, ".xlsx")));
         }
 
         [Fact]
