@@ -28,6 +28,7 @@ namespace Bridador.Tests.Survey
         {
             { "AnalysisJctb.GetProcessItemInfoLst", new[] { "添加字段且赋图斑编号:Success", "更新监测图斑:Success", "水田面积=15000,旱地面积=15000,建设用地面积=10000,基本农田面积=28500" } },
             { "Assigment_Pzwjstd_Progress.assigment", new[] { "新增建设用地面积=5000,占用耕地面积=4800" } },
+            { "AssignDCAreaCls.AssignDCArea", new[] { "土地权属区调查面积赋值完成", "座落单位代码=330102001001,调查面积=80000 | 座落单位代码=330102001002,调查面积=80000" } },
             { "AttGLRepair.Execute", new[] { "扣除地类系数=0.08,扣除地类编码=1203", "余下错误记录：0" } },
             { "AttUniqueRepair.Execute", new[] { "座落单位代码=330102001001,图斑编号=3" } },
             // 打开其界面，确定后的比较与融合由界面的测试经启动程序的下一步（SurveyJobs.AfterOk）检查
