@@ -26,7 +26,7 @@ namespace Bridador.Start
             { typeof(FrmGenJztbxxb), (f, c) => GenJztbxxb(((FrmGenJztbxxb)f).oper) },
             { typeof(FrmMergeGdb), (f, c) => MergeGdb(((FrmMergeGdb)f).Oper) },
             { typeof(FormDLGMerge), (f, c) => DlgMerge((FormDLGMerge)f) },
-            { typeof(FormBalanceArea), (f, c) => BalanceArea() },
+            { typeof(FormBalanceArea), (f, c) => BalanceArea((FormBalanceArea)f) },
             // 新建项目（FrmNewPrj）在这两个窗口之后所做的升级
             { typeof(FormPropertyConnection), (f, c) => Upgraded(() => ((FormPropertyConnection)f).DataProImport("第二步：数据结构升级")) },
             { typeof(FrmUpdateXhDlbm), (f, c) => Upgraded(() => ((FrmUpdateXhDlbm)f).UpdateDlbmByName("第三步：细化地类编码升级")) },
@@ -90,10 +90,12 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 控制面积平差：按窗口存下的设置平差，返回各平差图层的面积
+        /// 控制面积平差：先在进度窗中做窗口的工作方法meth（勾选图层的椭球面积按其单位写入面积字段，进度由 ThreadStatus 报告），
+        /// 再按窗口存下的设置平差，返回各平差图层的面积
         /// </summary>
-        private static string BalanceArea()
+        private static string BalanceArea(FormBalanceArea frm)
         {
+            new Bridador.BaseOper.FormProgress("椭球面积计算", new System.Threading.Thread(frm.meth), null).ShowDialog();
             DotNetBalanceClass balance = new DotNetBalanceClass();
             balance.InitConfig();
             balance.BalanceRegion();

@@ -86,6 +86,7 @@ namespace Bridador.Survey
             m_dt.Columns.Add(COL_POINTLEN, typeof(string));
             gridConEdit.DataSource = m_dt;
             gridView1.Columns[0].ColumnEdit = repositoryItemCheckEdit3;
+            repositoryItemCheckEdit3.CheckedChanged += repositoryItemComboBox3_CheckedChanged;
             gridView1.Columns[2].ColumnEdit = repositoryItemComboBox1;
             gridView1.Columns[3].ColumnEdit = repositoryItemComboBox3;
             gridView1.Columns[4].ColumnEdit = repositoryItemComboBox2;
@@ -160,6 +161,7 @@ namespace Bridador.Survey
                 m_dr[COL_SFPC] = true;
                 m_str = (string)m_dr[COL_LYRNAME];
                 m_dt.Rows.Add(m_dr);
+                m_listMapinfo.Add(new Mapinfo { mapName = m_str, wordName = "", unit = "", bCalc = true });
             }
             catch (Exception ex)
             {
@@ -209,6 +211,7 @@ namespace Bridador.Survey
                 m_dr[COL_REGIONFIELD] = item.Attribute(ATT_REGIONFIELD).Value;
                 m_dr[COL_POINTLEN] = item.Attribute(ATT_BALANCEDIGIT).Value;
                 m_dt.Rows.Add(m_dr);
+                m_listMapinfo.Add(new Mapinfo { mapName = (string)m_dr[COL_LYRNAME], wordName = (string)m_dr[COL_AREAFIELD], unit = (string)m_dr[COL_UNIT], bCalc = (bool)m_dr[COL_SFPC] });
             }
 
 

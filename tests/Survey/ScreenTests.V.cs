@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Bridador.Start;
+using Bridador.Survey;
+using Xunit;
+
+namespace Bridador.Tests.Survey
+{
+    public partial class SurveyJobTests
+    {
+        /// <summary>
+        /// 如用户点表格grid第0行第iCol列的一格，在其下拉表中用方向键移到strItem，回车
+        /// </summary>
+        private static void PickV(DevExpress.XtraGrid.GridControl grid, int iCol, string strItem)
+        {
+            DataGridView dgv = grid.Controls.OfType<DataGridView>().Single();
+            Click(dgv, dgv.GetCellDisplayRectangle(iCol, 0, false).Location + new System.Drawing.Size(5, 5));
+            DevExpress.XtraEditors.ComboBoxEdit ed = grid.Controls.OfType<DevExpress.XtraEditors.ComboBoxEdit>().Single();
+            ComboBox cbo = AlterActTests.AllControls(ed).OfType<ComboBox>().Single();
+            for (int i = 0; i <= ed.Properties.Items.IndexOf(strItem); i++)
+            {
+                Key(cbo, Keys.Down);
+            }
+            Key(cbo, Keys.Enter);
+        }
+
+        [Fact]
+        public void BalanceAreaWritesTheEllipsoidAreaInTheRowsUnitBeforeBalancing()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "控制面积平差设置.xml");
+            try
+            {
+                StartContext c;
+                FormBalanceArea frm = OpenScreen<FormBalanceArea>(out c);
+                Member<Control>(frm, "comboBoxEditLayerName").Text = "行政区";
+                Member<Control>(frm, "comboBoxEditAreaFld").Text = "调查面积";
+                Member<Control>(frm, "comboBoxEditRegionFld").Text = "行政区代码";
+                Member<Control>(frm, "comboBoxEditUnit").Text = "平方米";
+                Member<Control>(frm, "comboBoxEditPointLen").Text = "2";
+                Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comBoxChose").SelectedItem = "地类图斑";
+                Press(frm, "simBtAdd_Click");
+                // 如用户在新加的一行中选面积字段、行政代码字段与面积单位（公顷）
+                DevExpress.XtraGrid.GridControl grid = Member<DevExpress.XtraGrid.GridControl>(frm, "gridConEdit");
+                PickV(grid, 2, "图斑面积");
+                PickV(grid, 3, "座落单位代码");
+                PickV(grid, 4, "公顷");
+                Member<System.Data.DataTable>(frm, "m_dt").Rows[0]["小数位数"] = "2";
+                Press(frm, "simBtCal_Click");
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                // 启动程序如调用者：先在进度窗中由窗口的工作方法把图斑的椭球面积以公顷写入图斑面积，再按存下的设置（公顷）平差到行政区的调查面积
+                object objResult = null;
+                Assert.Equal(new[] { "：平差完毕！" }, Answer(() => objResult = SurveyJobs.AfterOk(frm, c)));
+                Assert.Equal("平差后：地类图斑 图斑面积=4 | 图斑面积=4 | 图斑面积=8 | 图斑面积=16", objResult);
+            }
+            finally
+            {
+                File.Delete(strCfg);
+            }
+        }
+    }
+}
