@@ -33,13 +33,19 @@ namespace Bridador.Start
         {
             string strHdf = BaseGlobalOper.bridadorGetCurSystemHdfFilePath();
             string strGdb = Path.Combine(Server.GdbDir, Path.GetFileName(strHdf));
+            string strText = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "SurveyTable.txt");
+            // 程序带来的结构文本比已建的库新时（程序更新后）如安装重建
+            if (File.Exists(strGdb) && File.GetLastWriteTimeUtc(strGdb) < File.GetLastWriteTimeUtc(strText))
+            {
+                File.Delete(strGdb);
+            }
             if (!File.Exists(strGdb))
             {
-                SampleWorkspace.Build(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "SurveyTable.txt"), strGdb);
+                SampleWorkspace.Build(strText, strGdb);
             }
-            if (!File.Exists(strHdf))
+            if (!File.Exists(strHdf) || File.GetLastWriteTimeUtc(strHdf) < File.GetLastWriteTimeUtc(strText))
             {
-                File.Copy(strGdb, strHdf);
+                File.Copy(strGdb, strHdf, true);
             }
         }
     }
