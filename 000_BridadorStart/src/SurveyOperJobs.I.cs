@@ -61,6 +61,7 @@ namespace Bridador.Start
                 && step("CalXJXZQMJ", oper.CalXJXZQMJ(), () => "县域 " + ReadFlds(oper.sfclsXJXZQ, "行政区代码", "省级计算县级面积"))
                 && step("EvaXJXZQ_JSMJ", oper.EvaXJXZQ_JSMJ(), () => "县域 " + ReadFlds(oper.sfclsXJXZQ, "行政区代码", "计算面积"))
                 && step("GenJCTJ", oper.GenJCTJ(), pf(new[] { "标识码", "图幅号", "旧图幅号", "行政区代码", "椭球面积", "控制面积", "界内总面积" }));
+            lstRslt.Add(bDone ? "各步完成" : "一步失败，其后各步未做");
             return string.Join("\n", lstRslt);
         }
 
