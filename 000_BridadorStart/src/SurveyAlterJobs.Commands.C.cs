@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Bridador.BaseAlter;
+using Bridador.BaseGisOper;
+using Bridador.SurveyAlter;
+using MapGIS.GeoDataBase;
+using MapGIS.GeoObjects.Att;
+
+namespace Bridador.Start
+{
+    public static partial class SurveyAlterJobs
+    {
+        /// <summary>
+        /// 多个动作合为一次变更（GApp.RunMulAlter）所执行的动作：按地类图斑重建行政区与城镇村等用地
+        /// </summary>
+        public static readonly List<string> MulActs = new List<string> { "按地类图斑更新行政区", "城镇村等用地更新" };
+
+        /// <summary>
+        /// 批量变更窗口（MultiAlterOperNew.BeginMultiplyAlter）所执行的动作
+        /// </summary>
+        public const string MultiplyAct = "批量修改地类图斑属性";
+
+        /// <summary>
+        /// 数据中心执行的变更动作（MG_AO_Driver.ExcuteActOnline）
+        /// </summary>
+        public const string OnlineAct = "城镇村等用地更新";
+
+        static partial void AddCommandsC(List<StartJob> lstJobs)
+        {
+            lstJobs.Add(new StartJob("变更操作", "GApp.RunMulAlter", c => Start(c) ?? RunMulAlter()));
+            lstJobs.Add(new StartJob("变更操作", "MultiAlterOperNew.BeginMultiplyAlter", c => Start(c) ?? BeginMultiply()));
+            lstJobs.Add(new StartJob("变更操作", "MG_AO_Driver.ExcuteActOnline", c => Start(c) ?? ExcuteOnline()));
+            lstJobs.Add(new StartJob("变更操作", "MG_AO_OffLineDriver.UnLockHisRange", c => Start(c) ?? UnLockHisRange()));
+        }
+
+        #region 变更插件菜单的命令
+
+        /// <summary>
+        /// 如插件的菜单：把MulActs作为一次变更执行，读回记下的变更动作与它改的行政区、城镇村等用地
+        /// </summary>
+        private static object RunMulAlter()
+        {
+            AlterAct actLast = LastAct();
+            GApp.RunMulAlter(MulActs);
+            AlterAct act = LastAct();
+            if (act == null || (actLast != null && act.lActID == actLast.lActID))
+            {
+                return "GApp.RunMulAlter：未记下变更动作，" + AO_Driver.GetErrMsg(-1, enumErrType.ERR_MSG);
+            }
+            return string.Format("GApp.RunMulAlter：变更动作{0}“{1}”（图层{2}）；行政区{3}；城镇村等用地{4}", act.lActID, act.strActName, act.strLayerName,
+                ReadChanged("行政区", act.lActID, "行政区代码", "行政区名称"), ReadChanged("城镇村等用地", act.lActID, "城镇村等用地类型"));
+        }
+
+        /// <summary>
+        /// 如插件的菜单打开批量变更窗口（动作MultiplyAct，按各变更范围的项目名称变更）：先查授权，未授权时返回其说明
+        /// </summary>
+        private static object BeginMultiply()
+        {
+            try
+            {
+                MultiAlterOperNew.BeginMultiplyAlter(MultiplyAct);
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                return ex.Message;
+            }
+            return "MultiAlterOperNew.BeginMultiplyAlter：已打开批量变更窗口（" + MultiplyAct + "）";
+        }
+
+        /// <summary>
+        /// 如数据中心：执行动作OnlineAct，图层按分类信息从数据中心的图层入库表中取（样例的地类图斑与城镇村等用地在此入库，
+        /// 执行后撤去）；读回记下的变更动作与现状城镇村等用地
+        /// </summary>
+        private static object ExcuteOnline()
+        {
+            AlterAct actLast = LastAct();
+            int iRtn;
+            using (new DataCenterLayers(SampleGdb(), "地类图斑", "城镇村等用地"))
+            {
+                iRtn = GApp.g_driverobj.ExcuteActOnline(OnlineAct, DataCenterLayers.ClassifyInfo);
+            }
+            AlterAct act = LastAct();
+            if (iRtn <= 0 || act == null || (actLast != null && act.lActID == actLast.lActID))
+            {
+                return string.Format("MG_AO_Driver.ExcuteActOnline：{0}，未记下变更动作", AO_Driver.GetErrMsg(iRtn, enumErrType.ERR_MSG));
+            }
+            return string.Format("MG_AO_Driver.ExcuteActOnline：变更动作{0}“{1}”；城镇村等用地{2}", act.lActID, act.strActName, ReadChanged("城镇村等用地", act.lActID, "城镇村等用地类型"));
+        }
+
+        /// <summary>
+        /// 解除打开的变更项目的历史导出范围（离线导出时锁定），读回历史导出范围图层中各范围的项目与锁
+        /// </summary>
+        private static object UnLockHisRange()
+        {
+            SFeatureCls sfcls = MG_AO_OffLineDriver.GetHisRange();
+            if (sfcls == null)
+            {
+                return "MG_AO_OffLineDriver.UnLockHisRange：没有历史导出范围图层";
+            }
+            string strBefore = SurveyOperJobs.ReadFlds(sfcls, "项目名称", "PRJ_LOCK");
+            bool bUnLock = GApp.g_offdriverobj.UnLockHisRange();
+            return string.Format("MG_AO_OffLineDriver.UnLockHisRange={0}：历史导出范围（项目名称,锁）解除前 {1}；解除后 {2}", bUnLock, strBefore, SurveyOperJobs.ReadFlds(sfcls, "项目名称", "PRJ_LOCK"));
+        }
+
+        #endregion
+
+        #region 读回
+
+        /// <summary>
+        /// 打开的变更项目最后记下的变更动作；没有时为null
+        /// </summary>
+        private static AlterAct LastAct()
+        {
+            return GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID).LastOrDefault();
+        }
+
+        /// <summary>
+        /// 地图中图层strLyr里变更动作lActID新增的图元（TO_STATEID为其ID）与使之成为历史的图元（FROM_STATEID为其ID）的字段值
+        /// </summary>
+        private static string ReadChanged(string strLyr, long lActID, params string[] arrFlds)
+        {
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr);
+            if (sfcls == null)
+            {
+                return "：地图中没有此图层";
+            }
+            Func<string, string> read = strFilter =>
+            {
+                List<string> lstRows = new List<string>();
+                RecordSet rs = sfcls.Select(new QueryDef { Filter = strFilter });
+                for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                {
+                    Record rcd = rs.Att;
+                    lstRows.Add(string.Join(",", arrFlds.Select(f => rcd.GetFldToStr(f))));
+                }
+                return string.Join(" | ", lstRows.OrderBy(s => s));
+            };
+            return string.Format("新增：{0}；成为历史：{1}", read("TO_STATEID=" + lActID), read("FROM_STATEID=" + lActID));
+        }
+
+        /// <summary>
+        /// 样例工作空间（地图中地类图斑所在）的地理数据库名
+        /// </summary>
+        private static string SampleGdb()
+        {
+            return BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase.Name;
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// 数据中心中入库的样例图层：建时如数据中心的入库把地理数据库登记为数据源（数据中心库 DC_PHYDS）、把各图层登记在系统库的
+    /// 图层入库表 BRIDADOR_STORAGEDLYR1（专题、行政区划代码与年度为 ClassifyInfo 所给），释放时撤去这些登记
+    /// </summary>
+    public class DataCenterLayers : IDisposable
+    {
+        /// <summary>
+        /// 数据中心交给变更驱动的分类信息：专题、行政区划代码与年度
+        /// </summary>
+        public const string ClassifyInfo = "专题:样例入库,行政区划代码:330102,年度:2023";
+
+        private const string m_strSubject = "样例入库";
+        private const string m_strDs = "样例入库";
+
+        public DataCenterLayers(string strGdb, params string[] arrLyrs)
+        {
+            Exec(false, "INSERT INTO DC_PHYDS ([数据源名], [服务器], [服务], [用户], [密码]) VALUES (@p0, 'MapGisLocal', @p1, '', '')", m_strDs, strGdb);
+            foreach (string strLyr in arrLyrs)
+            {
+                Exec(true, "INSERT INTO BRIDADOR_STORAGEDLYR1 ([专题], [行政区划代码], [年度], [图层简称标注], [数据源名], [GDB类型], [图层全名]) VALUES (@p0, '330102', '2023', @p1, @p2, 'sfcls', @p1)",
+                    m_strSubject, strLyr, m_strDs);
+            }
+        }
+
+        public void Dispose()
+        {
+            Exec(false, "DELETE FROM DC_PHYDS WHERE [数据源名]=@p0", m_strDs);
+            Exec(true, "DELETE FROM BRIDADOR_STORAGEDLYR1 WHERE [数据源名]=@p0", m_strDs);
+        }
+
+        /// <summary>
+        /// 在系统库（bSys）或数据中心库中以arrVals为参数@p0、@p1…执行SQL
+        /// </summary>
+        private static void Exec(bool bSys, string strSql, params string[] arrVals)
+        {
+            string strSysConn = Bridador.BaseOper.BaseDb.acGetSysDBConnectString();
+            using (System.Data.SQLite.SQLiteConnection conn = bSys ? new System.Data.SQLite.SQLiteConnection(strSysConn.Substring(strSysConn.IndexOf("Data Source="))) : Bridador.BaseDC.DC.DcDataBase.Open())
+            using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(strSql, conn))
+            {
+                if (bSys)
+                {
+                    conn.Open();
+                }
+                for (int i = 0; i < arrVals.Length; i++)
+                {
+                    cmd.Parameters.AddWithValue("@p" + i, arrVals[i]);
+                }
+                cmd.ExecuteNonQuery();
+            }
+        }
+    }
+}
