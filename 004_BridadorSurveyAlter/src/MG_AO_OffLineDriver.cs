@@ -381,6 +381,7 @@ namespace Bridador.SurveyAlter
                 if (null != rd)
                 {
                     rd.set_FldVal("PRJ_LOCK", 0);
+                    sfClsHis.UpdateAtt(recordset.CurrentID, rd);
                 }
                 recordset.MoveNext();
             }
