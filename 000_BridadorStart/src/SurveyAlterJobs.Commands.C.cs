@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Bridador.BaseAlter;
 using Bridador.BaseGisOper;
 using Bridador.SurveyAlter;
 using MapGIS.GeoDataBase;
+using MapGIS.GeoMap;
 using MapGIS.GeoObjects.Att;
 
 namespace Bridador.Start
@@ -105,6 +109,100 @@ namespace Bridador.Start
 
         #endregion
 
+        #region 增量合并
+
+        /// <summary>
+        /// 增量合并，如其调用者：用户在窗口中给出基础数据（VCT）、各乡镇增量成果包所在的文件夹（IncrementUnionDataOper.AnalysisVCTFolder
+        /// 从中找出各乡镇的更新层与更新过程层VCT）与合并结果的文件夹（窗口先填样例的：程序文件夹 Sample\增量合并 中的县级基础数据与清波街道的
+        /// 增量成果包，工作空间旁的“增量合并”文件夹；无人值守时即用这些），IncrementUnionAlter.StartUnionOper 转换并打开它们后执行增量合并。
+        /// 合并结果的文件夹如宿主的工程文件夹：旁边的 SysSet.ini 以其中的 data.db 为系统库。之后地图控件显示合并工程的地图；
+        /// 读回转换成的基础数据与打开的各乡镇增量数据。授权检查未通过时返回其说明（接着读回）
+        /// </summary>
+        internal static object StartUnion(StartContext c)
+        {
+            string strSample = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "增量合并");
+            FormIncrementUnion frm = new FormIncrementUnion(Path.Combine(strSample, "330102基础数据.vct"), strSample, Path.Combine(Path.GetDirectoryName(c.Workspace), "增量合并"));
+            if (!Program.Unattended && frm.ShowDialog() != DialogResult.OK)
+            {
+                return "增量合并：已取消";
+            }
+            List<InreamentVct> lstVct = null;
+            short nFound = IncrementUnionDataOper.AnalysisVCTFolder(frm.PackDir, ref lstVct);
+            if (nFound <= 0)
+            {
+                return string.Format("增量合并：{0} 中没有各乡镇的增量成果包（{1}）", frm.PackDir, nFound);
+            }
+            Directory.CreateDirectory(frm.DesDir);
+            string strIni = Path.Combine(frm.DesDir, "SysSet.ini");
+            if (!File.Exists(strIni))
+            {
+                File.WriteAllText(strIni, "[系统库]\n数据库=data.db\n");
+                System.Data.SQLite.SQLiteConnection.CreateFile(Path.Combine(frm.DesDir, "data.db"));
+            }
+            IncrementUnionAlter union = new IncrementUnionAlter();
+            string strRtn;
+            // 各步的进度窗口在其工作线程结束后自己关闭，无人值守时也不代关
+            Program.Answering.UnionWith(m_arrUnionSteps);
+            try
+            {
+                strRtn = union.StartUnionOper(frm.BaseVct, 1, lstVct, frm.DesDir, frm.Union, frm.UpdateXzq) ? "增量合并完成" : "增量合并未完成";
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                strRtn = ex.Message;
+            }
+            finally
+            {
+                Program.Answering.ExceptWith(m_arrUnionSteps);
+            }
+            Map map = GApp.g_map != c.App.ActiveMapControl.ActiveMap ? GApp.g_map : null;
+            if (map != null)
+            {
+                c.App.ActiveMapControl.ActiveMap = map;
+            }
+            return string.Format("增量合并：{0}；{1}", strRtn, ReadUnion(map, lstVct));
+        }
+
+        /// <summary>
+        /// StartUnionOper 各步的进度窗口的标题
+        /// </summary>
+        private static readonly string[] m_arrUnionSteps = { "基础数据转换", "增量数据转换", "数据检查", "创建地图文档", "数据结构升级", "图例参数统改", "获取增量数据", "初始化合并工具" };
+
+        /// <summary>
+        /// 增量合并转换成的各库中的类与图元数、打开的各乡镇增量数据、合并工程的地图
+        /// </summary>
+        private static string ReadUnion(Map map, List<InreamentVct> lstVct)
+        {
+            List<string> lstRead = new List<string>();
+            Func<string, string> classes = strDbUrl =>
+            {
+                DataBase db = string.IsNullOrEmpty(strDbUrl) ? null : DataBase.OpenByURL(strDbUrl);
+                if (db == null)
+                {
+                    return "（未转换）";
+                }
+                return string.Join("，", db.GetXclses(XClsType.SFCls).Select(id => db.GetXclsName(XClsType.SFCls, id)).OrderBy(x => x)
+                    .Select(x => { SFeatureCls sfcls = new SFeatureCls(db); return sfcls.Open(x) ? x + ":" + sfcls.Count : x; }));
+            };
+            if (map != null)
+            {
+                List<MapLayer> lstLyr = map.GetAllLayers().Where(l => l.GetData() is SFeatureCls).ToList();
+                lstRead.Add(string.Format("合并工程的地图（基础数据转换成的库 {0}）：{1}", lstLyr.Count == 0 ? "" : ((SFeatureCls)lstLyr[0].GetData()).GDataBase.Name,
+                    string.Join("，", lstLyr.Select(l => string.Format("{0}={1}:{2}", l.Name, ((SFeatureCls)l.GetData()).ClsName, ((SFeatureCls)l.GetData()).Count)))));
+            }
+            foreach (InreamentVct vct in lstVct)
+            {
+                lstRead.Add(string.Format("增量成果包 {0} 转换为 {1}：{2}", Path.GetFileName(vct.strVctAchievePath), vct.strDbUrl, classes(vct.strDbUrl)));
+            }
+            if (IncrementUnionAlter._increDatalst != null)
+            {
+                lstRead.Add("打开的增量数据 " + string.Join("，", IncrementUnionAlter._increDatalst.Select(i => i.sfclsGx_dltb.ClsName + ":" + i.sfclsGx_dltb.Count + "/" + i.sfclsGxgc_dltb.ClsName + ":" + i.sfclsGxgc_dltb.Count)));
+            }
+            return string.Join("；", lstRead);
+        }
+
+        #endregion
+
         #region 读回
 
         /// <summary>
@@ -199,6 +297,73 @@ namespace Bridador.Start
                 }
                 cmd.ExecuteNonQuery();
             }
+        }
+    }
+
+    /// <summary>
+    /// 增量合并窗口（IncrementUnionAlter.StartUnionOper 的调用者的窗口）：基础数据（VCT）、各乡镇增量成果包所在的文件夹、合并结果的文件夹，
+    /// 是否合并相邻属性相同的图斑、是否更新村级调查区与行政区
+    /// </summary>
+    public class FormIncrementUnion : Form
+    {
+        private readonly TextBox m_txtBase = new TextBox();
+        private readonly TextBox m_txtPack = new TextBox();
+        private readonly TextBox m_txtDes = new TextBox();
+        private readonly CheckBox m_chkUnion = new CheckBox { Text = "合并相邻属性相同的图斑", AutoSize = true };
+        private readonly CheckBox m_chkXzq = new CheckBox { Text = "更新村级调查区和行政区", AutoSize = true };
+
+        public string BaseVct { get { return m_txtBase.Text.Trim(); } }
+        public string PackDir { get { return m_txtPack.Text.Trim(); } }
+        public string DesDir { get { return m_txtDes.Text.Trim(); } }
+        public bool Union { get { return m_chkUnion.Checked; } }
+        public bool UpdateXzq { get { return m_chkXzq.Checked; } }
+
+        public FormIncrementUnion(string strBase, string strPack, string strDes)
+        {
+            Text = "增量合并";
+            ClientSize = new Size(560, 200);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterScreen;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            AddRow(0, "基础数据(VCT)：", m_txtBase, strBase, () =>
+            {
+                OpenFileDialog dlg = new OpenFileDialog { Filter = "VCT文件|*.vct;*.VCT" };
+                return dlg.ShowDialog(this) == DialogResult.OK ? dlg.FileName : null;
+            });
+            AddRow(1, "增量成果包文件夹：", m_txtPack, strPack, () => PickFolder(m_txtPack.Text));
+            AddRow(2, "合并结果文件夹：", m_txtDes, strDes, () => PickFolder(m_txtDes.Text));
+            m_chkUnion.Location = new Point(12, 118);
+            m_chkXzq.Location = new Point(260, 118);
+            Button btnOk = new Button { Text = "确定", DialogResult = DialogResult.OK, Location = new Point(360, 160), Size = new Size(80, 28) };
+            Button btnCancel = new Button { Text = "取消", DialogResult = DialogResult.Cancel, Location = new Point(460, 160), Size = new Size(80, 28) };
+            Controls.AddRange(new Control[] { m_chkUnion, m_chkXzq, btnOk, btnCancel });
+            AcceptButton = btnOk;
+            CancelButton = btnCancel;
+        }
+
+        private void AddRow(int iRow, string strLabel, TextBox txt, string strText, Func<string> pick)
+        {
+            int y = 14 + iRow * 34;
+            txt.Text = strText;
+            txt.Location = new Point(130, y);
+            txt.Width = 370;
+            Button btn = new Button { Text = "...", Location = new Point(508, y - 1), Size = new Size(36, 24) };
+            btn.Click += (s, e) =>
+            {
+                string strPicked = pick();
+                if (!string.IsNullOrEmpty(strPicked))
+                {
+                    txt.Text = strPicked;
+                }
+            };
+            Controls.AddRange(new Control[] { new Label { Text = strLabel, Location = new Point(12, y + 3), AutoSize = true }, txt, btn });
+        }
+
+        private string PickFolder(string strStart)
+        {
+            FolderBrowserDialog dlg = new FolderBrowserDialog { SelectedPath = strStart };
+            return dlg.ShowDialog(this) == DialogResult.OK ? dlg.SelectedPath : null;
         }
     }
 }

@@ -146,10 +146,10 @@ namespace Bridador.Start
             {
                 return strErr;
             }
-            // 增量合并：先如其调用者交出用户所选的各乡镇增量数据
+            // 增量合并：如其调用者经 IncrementUnionAlter.StartUnionOper 转换基础数据与各乡镇增量成果包后执行
             if (strAct == IncrementDefine.ALTERNAME_ZLHB)
             {
-                IncrementUnionAlter._increDatalst = PickIncrement();
+                return StartUnion(c);
             }
             int iRtn;
             try
@@ -171,30 +171,6 @@ namespace Bridador.Start
             }
             MapControl ctrl = c.App.ActiveMapControl;
             return string.Format("{0}：已启动交互工具{1}（{2}），在地图上完成交互后执行变更", strAct, iaType, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name);
-        }
-
-        /// <summary>
-        /// 增量合并的各乡镇增量数据，如其调用者 IncrementUnionAlter 转换乡镇增量成果包后所取：用户在选择窗口中选各乡镇的更新层，
-        /// 打开其库中的更新层DLTBGX与更新过程层DLTBGXGC；未选或打不开时为null
-        /// </summary>
-        public static List<IncreData> PickIncrement()
-        {
-            MapGIS.UI.Controls.GDBOpenFileDialog dlg = new MapGIS.UI.Controls.GDBOpenFileDialog { Filter = "MapGIS简单要素类(sfcls)|sfcls", Title = "选择各乡镇增量数据的更新层（DLTBGX）", Multiselect = true };
-            if (dlg.ShowDialog() != DialogResult.OK || dlg.FileNames.Length == 0)
-            {
-                return null;
-            }
-            List<IncreData> lstIncre = new List<IncreData>();
-            foreach (string strDbUrl in dlg.FileNames.Where(f => f.Contains("/sfcls/")).Select(f => f.Substring(0, f.LastIndexOf("/sfcls/"))).Distinct())
-            {
-                IncreData incre = new IncreData { sfclsGx_dltb = new SFeatureCls(), sfclsGxgc_dltb = new SFeatureCls() };
-                if (!incre.sfclsGx_dltb.Open(strDbUrl + "/sfcls/" + IncrementDefine.LAYER_DLTBGX) || !incre.sfclsGxgc_dltb.Open(strDbUrl + "/sfcls/" + IncrementDefine.LAYER_DLTBGXGC))
-                {
-                    return null;
-                }
-                lstIncre.Add(incre);
-            }
-            return lstIncre;
         }
 
         /// <summary>

@@ -491,7 +491,7 @@ namespace Bridador.SurveyAlter
 
             // SysSet.ini beside the map document takes priority; otherwise the framework's shared
             // one is used.
-            string strPrjDir = mapx.Remove(mapx.LastIndexOf('\\') + 1);
+            string strPrjDir = mapx.Remove(mapx.LastIndexOfAny(new[] { '\\', '/' }) + 1);
             strPrjDir += "SysSet.ini";
             if (!File.Exists(strPrjDir))
             {
@@ -916,7 +916,7 @@ namespace Bridador.SurveyAlter
                     if (doc != null)
                     {
                         string mapx = doc.GetFilePath();
-                        string strPrjDir = mapx.Remove(mapx.LastIndexOf('\\') + 1);
+                        string strPrjDir = mapx.Remove(mapx.LastIndexOfAny(new[] { '\\', '/' }) + 1);
                         strPrjDir += "SysSet.ini";
                         if (!File.Exists(strPrjDir))
                         {

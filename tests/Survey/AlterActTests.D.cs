@@ -40,31 +40,19 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("3301020020010000000 东坡路社区", string.Join(" ", new[] { "座落单位代码", "座落单位名称" }.Select(s => Current("地类图斑", "标识码='330102001000003'").Single().GetFldToStr(s))));
                 Assert.Equal(3, Current("地类图斑", "length(座落单位代码)=12").Count);
             };
-            // 增量合并：乡镇的增量数据在工作空间中（同 IncrementUnionAlter 由乡镇增量成果包转换后的），业务库记着层的最大标识码；
-            // 启动程序如调用者交出增量数据，用户在其选择窗口中选清波街道的更新层
+            // 增量合并：如用户从启动程序运行，其调用者的窗口按“确定”（样例的县级基础数据VCT与清波街道的增量成果包）：IncrementUnionAlter.StartUnionOper
+            // 转换基础数据与增量成果包、检查并打开它们、建合并工程（其业务库在合并结果的文件夹中）后停在授权检查，地图控件显示合并工程的地图；
+            // 合并工程的业务库记着层（地类图斑的类DLTB）的最大标识码
             m_dicBefore["增量合并"] = c =>
             {
-                MaxBsm("地类图斑", "330102100100000004");
-                TownIncrement();
-                IncrementUnionAlter._increDatalst = SurveyAlterJobs.PickIncrement();
-            };
-            m_dicDialog["增量合并"] = f =>
-            {
-                // 在列出的类中找到（滚到）清波街道的DLTBGX，点选后按“确定”
-                ListBox lst = f.Controls.OfType<ListBox>().SingleOrDefault();
-                if (lst != null)
-                {
-                    int nIndex = lst.Items.Cast<string>().ToList().FindIndex(s => s.EndsWith("/sfcls/DLTBGX"));
-                    lst.TopIndex = nIndex;
-                    System.Drawing.Rectangle rc = lst.GetItemRectangle(nIndex);
-                    SurveyJobTests.Click(lst, new System.Drawing.Point(rc.X + 5, rc.Y + rc.Height / 2));
-                }
-                return false;
+                Assert.Contains("变更数据管理未授权", Convert.ToString(SurveyAlterJobs.RunAct(c, "增量合并")));
+                MaxBsm("DLTB", "330102100100000004");
             };
             // 图斑2成为历史；两半按县里的最大标识码、座落单位（柳翠井社区，最大图斑编号2）重新编号
             m_dicCheck["增量合并"] = c =>
             {
                 IncrementUnionAlter._increDatalst = null;
+                BaseGlobalOper.m_strCurBusinessDb = null;
                 Assert.Empty(Current("地类图斑", "标识码='330102001000002'"));
                 Assert.Equal("330102100100000005 3 0103|330102100100000006 4 0601", string.Join("|", Current("地类图斑", "标识码 like '3301021001%'")
                     .Select(r => r.GetFldToStr("标识码") + " " + r.GetFldToStr("图斑编号") + " " + r.GetFldToStr("地类编码")).OrderBy(s => s)));
@@ -363,41 +351,6 @@ namespace Bridador.Tests.Survey
         private static string[] ResultErrors()
         {
             return GApp.g_resultDataTable.Rows.Cast<DataRow>().Select(r => r["错误信息"].ToString()).ToArray();
-        }
-
-        /// <summary>
-        /// 清波街道的增量数据：更新层DLTBGX中图斑2分成的西半（旱地）与东半（改为工业用地），乡镇给的标识码为…05、…06；
-        /// 更新过程层DLTBGXGC记两半由图斑2变更而来（变更行为2，图形变更）
-        /// </summary>
-        private static void TownIncrement()
-        {
-            SFeatureCls sfclsDltb = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
-            IncreData incre = new IncreData { sfclsGx_dltb = new SFeatureCls(sfclsDltb.GDataBase), sfclsGxgc_dltb = new SFeatureCls(sfclsDltb.GDataBase) };
-            MapGIS.GeoObjects.Att.Fields flds = new MapGIS.GeoObjects.Att.Fields();
-            string[] arrGcFld = { "变更前标识码", "变更后标识码", "变更行为", "变更前座落单位代码", "变更后座落单位代码" };
-            foreach (string strFld in arrGcFld)
-            {
-                flds.AppendField(new MapGIS.GeoObjects.Att.Field { FieldName = strFld });
-            }
-            Assert.True(incre.sfclsGx_dltb.Create("DLTBGX", GeomType.Reg, 0, sfclsDltb.SrID, sfclsDltb.Fields) > 0);
-            Assert.True(incre.sfclsGxgc_dltb.Create("DLTBGXGC", GeomType.Reg, 0, sfclsDltb.SrID, flds) > 0);
-            for (int i = 0; i < 2; i++)
-            {
-                IGeometry geo = GeomUtil.FromWkt(string.Format("POLYGON(({0} 3300000,{1} 3300000,{1} 3300200,{0} 3300200,{0} 3300000))", 500200 + i * 100, 500300 + i * 100));
-                Record rcd = sfclsDltb.GetAtt(2);
-                rcd.SetFldFromStr("标识码", "33010200100000" + (5 + i));
-                rcd.SetFldFromStr("地类编码", i == 0 ? "0103" : "0601");
-                rcd.SetFldFromStr("地类名称", i == 0 ? "旱地" : "工业用地");
-                rcd.SetFldFromStr("图斑面积", "20000");
-                Assert.True(incre.sfclsGx_dltb.Append(geo, rcd, null) > 0);
-                Record rcdGc = new Record { Fields = incre.sfclsGxgc_dltb.Fields };
-                string[] arrVal = { "330102001000002", "33010200100000" + (5 + i), "2", "330102001001", "330102001001" };
-                for (int j = 0; j < arrGcFld.Length; j++)
-                {
-                    rcdGc.SetFldFromStr(arrGcFld[j], arrVal[j]);
-                }
-                Assert.True(incre.sfclsGxgc_dltb.Append(geo, rcdGc, null) > 0);
-            }
         }
 
         #region 划归窗口

@@ -99,13 +99,18 @@ namespace Bridador.BaseGisOper
 
         #region 业务库
         /// <summary>
-        /// 当前业务库(文档旁的 data.db，可由设置 BusinessDbPath 指定)的连接字符串，无文档时为空。
+        /// 本次运行中设为当前的业务库文件(bridadorSetCurConnectionStr 所设)；为空时按设置 BusinessDbPath 或文档旁的 data.db
+        /// </summary>
+        public static string m_strCurBusinessDb = null;
+
+        /// <summary>
+        /// 当前业务库(本次运行中设为当前的，或文档旁的 data.db，可由设置 BusinessDbPath 指定)的连接字符串，无文档时为空。
         /// 同原代码读的 Access 业务库以 OLE DB 连接串给出（变更管理按其中的 Provider 定库类型，原代码以它 new OleDbConnection），
         /// 库文件是 SQLite 文件，由 OLE DB 替身打开
         /// </summary>
         public static string bridadorGetCurConnectionStr(IApplication app = null)
         {
-            string strFile = ConfigurationManager.AppSettings["BusinessDbPath"];
+            string strFile = m_strCurBusinessDb ?? ConfigurationManager.AppSettings["BusinessDbPath"];
             if (string.IsNullOrEmpty(strFile))
             {
                 string strDir = bridadorGetCurDocumetPath(app);

@@ -113,7 +113,7 @@ namespace Bridador.DcMainUI
         }
 
         /// <summary>
-        /// 当前业务库设为工程文件夹下的 data.db(写入程序设置 BusinessDbPath)
+        /// 当前业务库设为工程文件夹下的 data.db：本次运行中（程序的设置文件不改，下次运行仍按其设置或文档）
         /// </summary>
         public static bool bridadorSetCurConnectionStr(string strPrjDir)
         {
@@ -121,11 +121,7 @@ namespace Bridador.DcMainUI
             {
                 return false;
             }
-            System.Configuration.Configuration config = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
-            config.AppSettings.Settings.Remove("BusinessDbPath");
-            config.AppSettings.Settings.Add("BusinessDbPath", System.IO.Path.Combine(strPrjDir, "data.db"));
-            config.Save(System.Configuration.ConfigurationSaveMode.Modified);
-            System.Configuration.ConfigurationManager.RefreshSection("appSettings");
+            Bridador.BaseGisOper.BaseGlobalOper.m_strCurBusinessDb = System.IO.Path.Combine(strPrjDir, "data.db");
             return true;
         }
     }

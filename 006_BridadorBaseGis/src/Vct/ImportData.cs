@@ -33,7 +33,7 @@ namespace Bridador.BaseArcFileGDB
         }
 
         /// <summary>
-        /// VCT各图层的表名、要素代码、几何类型和导入(无前缀、默认配置)后的类名；读不出为null
+        /// VCT各图层的表名、要素代码、几何类型和批量导入(VctToMapGis2：无前缀、按表名)后的类名；读不出为null
         /// </summary>
         public List<VctLayerBasicInfo> GetVctBasicInfo(string strVctPath)
         {
@@ -46,7 +46,6 @@ namespace Bridador.BaseArcFileGDB
                 }
                 return null;
             }
-            VctConfig cfg = VctConfig.Load(VctToMapGis2.DefaultConfig(VctToMapGis2.ReadVersion(strVctPath)), "");
             List<VctLayerBasicInfo> lstInfo = new List<VctLayerBasicInfo>();
             foreach (VctLayer lyr in reader.lstLayer)
             {
@@ -55,7 +54,7 @@ namespace Bridador.BaseArcFileGDB
                     TableName = lyr.strTableName,
                     FeatureCode = lyr.strCode,
                     GeometryType = lyr.strKind,
-                    SFeatureClsName = VctReader.ClsName(lyr, cfg, "")
+                    SFeatureClsName = VctReader.ClsName(lyr, null, "")
                 });
             }
             return lstInfo;

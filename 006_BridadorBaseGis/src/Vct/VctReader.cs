@@ -83,12 +83,12 @@ namespace BridadorBaseClrCls
         }
 
         /// <summary>
-        /// 表对应的要素类名：前缀加配置中该表的图层名，配置中没有时用要素代码段的名称，再没有用表名
+        /// 表对应的要素类名：前缀加配置中该表的图层名，配置中没有时用要素代码段的名称，再没有用表名；不用配置(cfg为null)时为前缀加表名
         /// </summary>
         public static string ClsName(VctLayer lyr, VctConfig cfg, string strPrefix)
         {
             VctLayerCfg lyrCfg = cfg == null ? null : cfg.FindByTable(lyr.strTableName);
-            string strName = lyrCfg != null ? lyrCfg.strFeature : (string.IsNullOrEmpty(lyr.strName) ? lyr.strTableName : lyr.strName);
+            string strName = lyrCfg != null ? lyrCfg.strFeature : (cfg == null || string.IsNullOrEmpty(lyr.strName) ? lyr.strTableName : lyr.strName);
             return (strPrefix ?? "") + strName;
         }
 

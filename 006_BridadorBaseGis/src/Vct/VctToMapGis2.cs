@@ -9,7 +9,8 @@ using BridadorBaseClrCls;
 namespace Bridador.BaseArcFileGDB
 {
     /// <summary>
-    /// VCT文件导入地理数据库(不开进度窗，在调用的线程中转换)，批量导入时用
+    /// VCT文件导入地理数据库(不开进度窗，在调用的线程中转换)，批量导入时用。各表按表名建类，即标准的图层名(DLTB、XZQ、DLTBGX等，
+    /// 多镇底板与增量合并的转换按这些名称找类)，不按转换配置改为图层的中文名
     /// </summary>
     public class VctToMapGis2
     {
@@ -30,14 +31,6 @@ namespace Bridador.BaseArcFileGDB
         public VctToMapGis2(bool bNoMsgBox)
         {
             m_bNoMsgBox = bNoMsgBox;
-        }
-
-        /// <summary>
-        /// 按版本的默认转换配置(配置文件夹下VctConfig\VCTCONV_DEFAULT.xml或VCTCONV_DEFAULT3.0.xml)
-        /// </summary>
-        internal static string DefaultConfig(EnumVCTVersion version)
-        {
-            return Path.Combine(BaseOperate.GetMainConfigPath(), "VctConfig", version == EnumVCTVersion.V300 ? "VCTCONV_DEFAULT3.0.xml" : "VCTCONV_DEFAULT.xml");
         }
 
         /// <summary>
@@ -78,7 +71,8 @@ namespace Bridador.BaseArcFileGDB
             stru.nZoneMode = Convert.ToSByte(bDelDH);
             stru.nNoMsgBox = Convert.ToSByte(m_bNoMsgBox);
             stru.nSrID = -1;
-            stru.strFilePath = DefaultConfig(vctVersion);
+            // 不用转换配置：类名为表名
+            stru.strFilePath = "";
             stru.strCategory = "";
 
             string strServer = null, strGdb = null, strDataset = null, strTable = null, strField = null, strUser = null, strPwd = null;

@@ -338,6 +338,10 @@ namespace MapGIS.GeoMap
             }
             System.Xml.Linq.XElement root = System.Xml.Linq.XElement.Load(strPath);
             New();
+            if (root.Name == "datacenter")
+            {
+                return OpenDataCenter(root, strPath);
+            }
             Title = (string)root.Attribute("title");
             foreach (System.Xml.Linq.XElement xProp in root.Elements("Property"))
             {
@@ -350,7 +354,8 @@ namespace MapGIS.GeoMap
                 {
                     // 对象类（表）的图层为对象图层，如打开工作空间时所建
                     string strUrl = (string)xLayer.Attribute("url");
-                    MapLayer layer = strUrl != null && strUrl.Contains("/ocls/") ? (MapLayer)new ObjectLayer() : new VectorLayer();
+                    MapLayer layer = strUrl != null && strUrl.Contains("/ocls/") ? (MapLayer)new ObjectLayer()
+                        : new VectorLayer(strUrl != null && strUrl.Contains("/acls/") ? VectorLayerType.AnnLayer : VectorLayerType.SFclsLayer);
                     layer.Name = (string)xLayer.Attribute("name");
                     layer.URL = strUrl;
                     LayerState state;
@@ -358,6 +363,37 @@ namespace MapGIS.GeoMap
                     {
                         layer.State = state;
                     }
+                    layer.ConnectData();
+                    map.Append(layer);
+                }
+                m_maps.Append(map);
+            }
+            m_strPath = strPath;
+            return Math.Max(1, m_maps.Count);
+        }
+
+        /// <summary>
+        /// 数据中心式的地图文档（datacenter/root/subnode 树，如专题的地图模板）：root 下的每个 subnode 为一幅地图，其中带 url 的 subnode
+        /// 为图层（名称为其 name，地址为 url 的文本）
+        /// </summary>
+        private int OpenDataCenter(System.Xml.Linq.XElement xDc, string strPath)
+        {
+            System.Xml.Linq.XElement xRoot = xDc.Element("root");
+            Title = xRoot == null ? null : (string)xRoot.Attribute("title");
+            foreach (System.Xml.Linq.XElement xMap in xRoot == null ? new System.Xml.Linq.XElement[0] : xRoot.Elements("subnode"))
+            {
+                Map map = new Map { Name = (string)xMap.Attribute("name") };
+                foreach (System.Xml.Linq.XElement xLayer in xMap.Descendants("subnode"))
+                {
+                    System.Xml.Linq.XElement xUrl = xLayer.Element("url");
+                    if (xUrl == null)
+                    {
+                        continue;
+                    }
+                    MapLayer layer = xUrl.Value.Contains("/ocls/") ? (MapLayer)new ObjectLayer()
+                        : new VectorLayer(xUrl.Value.Contains("/acls/") ? VectorLayerType.AnnLayer : VectorLayerType.SFclsLayer);
+                    layer.Name = (string)xLayer.Attribute("name");
+                    layer.URL = xUrl.Value;
                     layer.ConnectData();
                     map.Append(layer);
                 }
