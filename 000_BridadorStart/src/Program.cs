@@ -162,6 +162,8 @@ namespace Bridador.Start
             // 专题模板库如安装所做，在任何功能运行之前备好（样例工作空间之后：两者共用旁边的业务库）
             SurveyOperJobs.EnsureSurveyTable();
             context.App.OpenWorkSpace(context.Workspace);
+            // 打开的工作空间旁的业务库为当前的（此前在本进程中设为当前的，如增量合并的工程的，不再是）
+            BaseGlobalOper.m_strCurBusinessDb = null;
             // 地图文档存在工作空间旁（路径按 Windows 的习惯以反斜杠连接，调用方由它找旁边的文件夹）
             context.App.Document.SaveAs(Path.GetDirectoryName(context.Workspace) + "\\" + Path.GetFileNameWithoutExtension(context.Workspace) + ".mapx");
             BaseGlobalOper.bridadorSetCurApplication(context.App);

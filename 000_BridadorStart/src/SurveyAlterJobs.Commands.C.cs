@@ -159,6 +159,7 @@ namespace Bridador.Start
             if (map != null)
             {
                 c.App.ActiveMapControl.ActiveMap = map;
+                c.App.ActiveMapControl.Refresh();
             }
             return string.Format("增量合并：{0}；{1}", strRtn, ReadUnion(map, lstVct));
         }

@@ -183,10 +183,10 @@ namespace Bridador.SurveyAlter
 		/// </summary>
 		private MatchInfo GetMatchInfoRoot(ref XmlDocument xmlDocOut)
 		{
-			string text = BaseOperate.GetMainConfigPath() + "\\Template\\" + BaseGlobalOper.bridadorGetCurSystemSubject() + ".mapx";
+			string text = BaseOperate.GetMainConfigPath() + "\\template\\" + BaseGlobalOper.bridadorGetCurSystemSubject() + ".mapx";
 			if (!File.Exists(text))
 			{
-				text = BaseOperate.GetMainConfigPath() + "\\Template\\" + BaseGlobalOper.bridadorGetCurSystemSubject() + ".xml";
+				text = BaseOperate.GetMainConfigPath() + "\\template\\" + BaseGlobalOper.bridadorGetCurSystemSubject() + ".xml";
 			}
 			MatchInfo result;
 			if (!File.Exists(text))

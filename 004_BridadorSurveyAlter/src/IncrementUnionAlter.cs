@@ -586,7 +586,7 @@ namespace Bridador.SurveyAlter
                 return;
             
             FormProgress.SetTipInfo("开始图例参数统改");
-            string strFile = BaseOperate.GetMainConfigPath() + "\\landtool\\toolbox\\图例设置模板.xml";
+            string strFile = BaseOperate.GetMainConfigPath() + "\\landtool\\ToolBox\\图例设置模板.xml";
             try
             {
                 System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();

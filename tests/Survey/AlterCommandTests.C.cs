@@ -156,6 +156,8 @@ namespace Bridador.Tests.Survey
         public void UnLockHisRangeClearsTheProjectLock()
         {
             string strDir = Path.Combine(BaseOperate.GetMainConfigPath(), "..", "OffLine", SurveyAlterJobs.SamplePrjName);
+            // 离线导出时宿主调阅的成果（进程的状态，表名前缀随它）：做完后还原
+            Bridador.BaseDC.PrjInfo prjOld = Bridador.BaseDC.BridadorDocOperator.CurSelectPrjInfo;
             try
             {
                 OnSample(c =>
@@ -170,6 +172,7 @@ namespace Bridador.Tests.Survey
             }
             finally
             {
+                Bridador.BaseDC.BridadorDocOperator.SetCurSelectPrj(prjOld);
                 if (Directory.Exists(strDir))
                 {
                     Directory.Delete(strDir, true);
