@@ -74,7 +74,7 @@ namespace Bridador.Start
 
         /// <summary>
         /// 如数据中心：执行动作OnlineAct，图层按分类信息从数据中心的图层入库表中取（样例的地类图斑与城镇村等用地在此入库，
-        /// 执行后撤去）；读回记下的变更动作与现状城镇村等用地
+        /// 执行后撤去）；读回记下的变更动作与城镇村等用地中它新增与使之成为历史的图元
         /// </summary>
         private static object ExcuteOnline()
         {
@@ -93,14 +93,15 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 解除打开的变更项目的历史导出范围（离线导出时锁定），读回历史导出范围图层中各范围的项目与锁
+        /// 如其调用者：解除打开的变更项目的历史导出范围（此前离线导出时所锁，在宿主调阅的成果所在的库中），读回历史导出范围图层中
+        /// 各范围的项目与锁
         /// </summary>
         private static object UnLockHisRange()
         {
             SFeatureCls sfcls = MG_AO_OffLineDriver.GetHisRange();
             if (sfcls == null)
             {
-                return "MG_AO_OffLineDriver.UnLockHisRange：没有历史导出范围图层";
+                return "MG_AO_OffLineDriver.UnLockHisRange：没有历史导出范围图层（离线导出时建：先运行“离线变更 离线导出”，在地图上绘出范围导出）";
             }
             string strBefore = SurveyOperJobs.ReadFlds(sfcls, "项目名称", "PRJ_LOCK");
             bool bUnLock = GApp.g_offdriverobj.UnLockHisRange();
