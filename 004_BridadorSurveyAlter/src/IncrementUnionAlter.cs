@@ -491,7 +491,7 @@ namespace Bridador.SurveyAlter
 
             // SysSet.ini beside the map document takes priority; otherwise the framework's shared
             // one is used.
-            string strPrjDir = mapx.Remove(mapx.LastIndexOf('\\') + 1);
+            string strPrjDir = mapx.Remove(mapx.LastIndexOfAny(new[] { '\\', '/' }) + 1);
             strPrjDir += "SysSet.ini";
             if (!File.Exists(strPrjDir))
             {
@@ -586,7 +586,7 @@ namespace Bridador.SurveyAlter
                 return;
             
             FormProgress.SetTipInfo("开始图例参数统改");
-            string strFile = BaseOperate.GetMainConfigPath() + "\\landtool\\toolbox\\图例设置模板.xml";
+            string strFile = BaseOperate.GetMainConfigPath() + "\\landtool\\ToolBox\\图例设置模板.xml";
             try
             {
                 System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
@@ -916,7 +916,7 @@ namespace Bridador.SurveyAlter
                     if (doc != null)
                     {
                         string mapx = doc.GetFilePath();
-                        string strPrjDir = mapx.Remove(mapx.LastIndexOf('\\') + 1);
+                        string strPrjDir = mapx.Remove(mapx.LastIndexOfAny(new[] { '\\', '/' }) + 1);
                         strPrjDir += "SysSet.ini";
                         if (!File.Exists(strPrjDir))
                         {
