@@ -37,8 +37,9 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型[:小数位或别名],...”，其后每行“WKT|字段值|...”（几何类型 Tab 为对象类，WKT 留空；Ann 为注记类）；
-        /// “参照系|名称|中央经线|带号”给其后的类设参照系；“表|表名|字段名:Str,...”其后每行“字段值|...”写入旁边业务库 data.db 的表（行末缺的字段为空）
+        /// 由文本建库：每个类一段，首行“类|类名|几何类型|字段名:类型[=缺省值][:小数位或别名],...”，其后每行“WKT|字段值|...”（几何类型 Tab 为对象类，WKT 留空；Ann 为注记类）；
+        /// “参照系|名称|中央经线|带号”给其后的类设参照系；“表|表名|字段名:Str,...”其后每行“字段值|...”写入旁边业务库 data.db 的表（行末缺的字段为空）；
+        /// “栅格|名称|列数|行数|左下角X|左下角Y|像元边长|无值”其后各行为一行像元值（以空格分隔，自上而下），建成参照系同其后各类的栅格数据集
         /// </summary>
         public static void Build(string strText, string strFile)
         {
@@ -49,6 +50,8 @@ namespace Bridador.Start
             int iSrId = 0;
             string strTbl = null;
             List<string> lstTblFlds = null;
+            string[] arrRas = null;
+            List<double[]> lstRasRow = new List<double[]>();
             SQLiteConnection conn = new SQLiteConnection(string.Format("Data Source={0};Version=3;", Path.Combine(Path.GetDirectoryName(strFile), "data.db")));
             try
             {
@@ -60,6 +63,22 @@ namespace Bridador.Start
                         continue;
                     }
                     string[] arrParts = strLine.Split('|');
+                    if (arrRas != null && arrParts.Length == 1)
+                    {
+                        lstRasRow.Add(strLine.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(v => double.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
+                        continue;
+                    }
+                    if (arrRas != null)
+                    {
+                        CreateRaster(db, arrRas, lstRasRow, iSrId);
+                        arrRas = null;
+                    }
+                    if (arrParts[0] == "栅格")
+                    {
+                        arrRas = arrParts;
+                        lstRasRow.Clear();
+                        continue;
+                    }
                     if (arrParts[0] == "参照系")
                     {
                         SRefData sref = new SRefData { SRSName = arrParts[1], GCSName = "中国2000坐标系", ProjName = "Gauss", Lon = double.Parse(arrParts[2]), Zone = int.Parse(arrParts[3]), ZoneType = 3 };
@@ -89,8 +108,9 @@ namespace Bridador.Start
                         foreach (string strFld in arrParts[3].Split(','))
                         {
                             string[] arrFld = strFld.Split(':');
-                            Field fld = new Field { FieldName = arrFld[0], FieldType = (FieldType)Enum.Parse(typeof(FieldType), arrFld[1]) };
-                            // 名称:类型:小数位，或名称:类型:别名
+                            string[] arrType = arrFld[1].Split('=');
+                            Field fld = new Field { FieldName = arrFld[0], FieldType = (FieldType)Enum.Parse(typeof(FieldType), arrType[0]) };
+                            // 名称:类型:小数位，或名称:类型:别名；类型后“=缺省值”
                             int iPoint;
                             if (arrFld.Length > 2 && int.TryParse(arrFld[2], out iPoint))
                             {
@@ -99,6 +119,12 @@ namespace Bridador.Start
                             else if (arrFld.Length > 2)
                             {
                                 fld.SetExtField(new ExtField { Alias = arrFld[2] });
+                            }
+                            if (arrType.Length > 1)
+                            {
+                                ExtField ext = fld.HasExtField ? fld.GetExtField() : new ExtField();
+                                ext.DefVal = arrType[1];
+                                fld.SetExtField(ext);
                             }
                             flds.AppendField(fld);
                         }
@@ -142,6 +168,10 @@ namespace Bridador.Start
             }
             finally
             {
+                if (arrRas != null)
+                {
+                    CreateRaster(db, arrRas, lstRasRow, iSrId);
+                }
                 conn.Close();
                 if (cls != null)
                 {
@@ -149,6 +179,24 @@ namespace Bridador.Start
                 }
                 db.Close();
             }
+        }
+
+        /// <summary>
+        /// 在库db中建栅格数据集：arrHead为“栅格|名称|列数|行数|左下角X|左下角Y|像元边长|无值”，lstRow为自上而下各行的像元值，参照系为库中的iSrId
+        /// </summary>
+        private static void CreateRaster(DataBase db, string[] arrHead, List<double[]> lstRow, int iSrId)
+        {
+            Func<int, double> num = i => double.Parse(arrHead[i], System.Globalization.CultureInfo.InvariantCulture);
+            int nCols = (int)num(2), nRows = (int)num(3);
+            double[,] arrVal = new double[nRows, nCols];
+            for (int i = 0; i < nRows; i++)
+            {
+                for (int j = 0; j < nCols; j++)
+                {
+                    arrVal[i, j] = lstRow[i][j];
+                }
+            }
+            MapGIS.GeoDataBase.GeoRaster.RasterDataSet.Create(db, arrHead[1], nCols, nRows, num(4), num(5), num(6), num(7), arrVal, iSrId > 0 ? db.SpatialRefMng.Get(iSrId) : null);
         }
     }
 }

@@ -5,6 +5,8 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
+using MapGIS.UI.Controls;
+using Bridador.BaseGisOper;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Union;
 using NetTopologySuite.Triangulate;
@@ -23,7 +25,8 @@ namespace Bridador.RasterOper
 
         /// <summary>
         /// 等高线各节点带其高程构成三角网，按各三角形的坡度分为nClass级，同级的三角形合并成区，
-        /// 写入新建的坡度图strPdtUrl（ID为级别代码，起始值、终止值为坡度范围，坡度级别）
+        /// 写入新建的坡度图strPdtUrl（ID为级别代码，起始值、终止值为坡度范围，坡度级别；状态字段如程序的其他建类工具所加，
+        /// 取其缺省值：现状 0/100000000），参照系同等高线
         /// </summary>
         public bool GetPdt(string strDgxUrl, string strGcFld, short nClass, string strPdtUrl)
         {
@@ -39,6 +42,10 @@ namespace Bridador.RasterOper
                 double dZ = Convert.ToDouble(rs.Att.get_FldVal(strGcFld));
                 lstPnt.AddRange(GeomUtil.ToNts(rs.Geometry).Coordinates.Select(c => new CoordinateZ(c.X, c.Y, dZ)));
             }
+            // 等高线的参照系在坡度图所在库中的ID
+            MapGIS.GeoObjects.SpatialRef.SRefData sref = sfclsDgx.GDataBase.SpatialRefMng.Get(sfclsDgx.SrID);
+            DataBase dbPdt = GDBURLHelp.OpenDataBase(strPdtUrl);
+            int iSrId = sref == null || dbPdt == null ? 0 : dbPdt.SpatialRefMng.AppendEx(sref);
             sfclsDgx.Close();
 
             DelaunayTriangulationBuilder builder = new DelaunayTriangulationBuilder();
@@ -59,8 +66,15 @@ namespace Bridador.RasterOper
             flds.AppendField(new Field { FieldName = "起始值", FieldType = FieldType.Double });
             flds.AppendField(new Field { FieldName = "终止值", FieldType = FieldType.Double });
             flds.AppendField(new Field { FieldName = "坡度级别", FieldType = FieldType.Str });
+            flds.AppendField(BaseFldOper.FromStateID);
+            flds.AppendField(BaseFldOper.ToStateID);
             SFeatureCls sfclsPdt = new SFeatureCls();
-            if (sfclsPdt.Create(strPdtUrl, GeomType.Reg, 0, 0, flds) <= 0)
+            int nCreate = sfclsPdt.Create(strPdtUrl, GeomType.Reg, 0, iSrId, flds);
+            if (dbPdt != null)
+            {
+                dbPdt.Close();
+            }
+            if (nCreate <= 0)
             {
                 return false;
             }
@@ -78,6 +92,7 @@ namespace Bridador.RasterOper
                 rcd.set_FldVal("坡度级别", (i + 1).ToString());
                 sfclsPdt.Append(GeomUtil.FromNts(UnaryUnionOp.Union(arrTri[i])), rcd, null);
             }
+            BaseClsOper.UpdateDefValueOfCls(sfclsPdt);
             sfclsPdt.Close();
             return true;
         }

@@ -146,9 +146,9 @@ namespace Bridador.Tests.Survey
             Member<Control>(frm, "buttonEditPDT").Text = strUrl.Replace("/等高线", "/新坡度图");
             Assert.Equal(new[] { "提示：完成" }, Press(frm, "simpleButtonOK_Click"));
             SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl.Replace("/等高线", "/新坡度图"));
-            // 南坡2级、北坡4级各一区；取专题模板库中坡度图的结构（去掉级别代码与坡度范围）
+            // 南坡2级、北坡4级各一区；取专题模板库中坡度图的结构（去掉级别代码与坡度范围），带生成时加的状态字段
             Assert.Equal("坡度级别=2,mpArea=240000 | 坡度级别=4,mpArea=80000", SurveyOperJobs.ReadFlds(sfcls, "坡度级别", "mpArea"));
-            Assert.Equal("坡度级别,标识码,要素代码", string.Join(",", Enumerable.Range(3, sfcls.Fields.Count - 3).Select(k => sfcls.Fields.GetItem(k).FieldName)));
+            Assert.Equal("坡度级别,FROM_STATEID,TO_STATEID,标识码,要素代码", string.Join(",", Enumerable.Range(3, sfcls.Fields.Count - 3).Select(k => sfcls.Fields.GetItem(k).FieldName)));
         }
     }
 }

@@ -271,8 +271,11 @@ namespace MapGIS.GeoDataBase
             StringBuilder sb = new StringBuilder();
             foreach (Field fld in flds.m_lstFld)
             {
+                // 名称、类型、长度、小数位、别名、缺省值（如宿主，缺省值随类的结构存下）
+                ExtField ext = fld.HasExtField ? fld.GetExtField() : null;
                 sb.Append(fld.FieldName).Append('\t').Append((int)fld.FieldType).Append('\t').Append(fld.MskLength).Append('\t')
-                    .Append(fld.PointLength).Append('\t').Append(fld.Alias ?? "").Append('\n');
+                    .Append(fld.PointLength).Append('\t').Append(fld.Alias ?? "").Append('\t')
+                    .Append(ext != null && ext.HasDefVal ? System.Convert.ToString(ext.DefVal, CultureInfo.InvariantCulture) : "").Append('\n');
             }
             return sb.ToString();
         }
@@ -283,7 +286,7 @@ namespace MapGIS.GeoDataBase
             foreach (string strLine in strText.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string[] parts = strLine.Split('\t');
-                flds.AppendField(new Field
+                Field fld = new Field
                 {
                     FieldName = parts[0],
                     FieldType = (FieldType)int.Parse(parts[1]),
@@ -292,7 +295,14 @@ namespace MapGIS.GeoDataBase
                     Alias = parts[4].Length == 0 ? null : parts[4],
                     // 字段在类的表中的位置
                     PtcPosition = flds.Count
-                });
+                };
+                if (parts.Length > 5 && parts[5].Length > 0)
+                {
+                    ExtField ext = fld.HasExtField ? fld.GetExtField() : new ExtField();
+                    ext.DefVal = Record.ToType(fld.FieldType, parts[5]);
+                    fld.SetExtField(ext);
+                }
+                flds.AppendField(fld);
             }
             return flds;
         }

@@ -38,7 +38,7 @@ namespace MapGIS.UI.Controls
         public string FileName { get; set; }
         public string[] FileNames { get; set; }
 
-        /// <summary>过滤串"说明|sfcls|说明|acls"中的类种类</summary>
+        /// <summary>过滤串"说明|sfcls|说明|acls"中的类种类（ras为栅格数据集）</summary>
         internal List<XClsType> FilterTypes()
         {
             List<XClsType> lstType = new List<XClsType>();
@@ -57,6 +57,10 @@ namespace MapGIS.UI.Controls
                 else if (strKind == "ocls")
                 {
                     lstType.Add(XClsType.OCls);
+                }
+                else if (strKind == "ras")
+                {
+                    lstType.Add(XClsType.Raster);
                 }
             }
             if (lstType.Count == 0)

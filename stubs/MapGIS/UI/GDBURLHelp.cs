@@ -1,4 +1,4 @@
-// Stand-in for MapGIS: URL of a class in a geodatabase: GDBP://server/database/kind/name.
+// Stand-in for MapGIS: URL of a class in a geodatabase: GDBP://server/database/kind/name (kind sfcls, acls, ocls, ras).
 using System;
 using MapGIS.GeoDataBase;
 
@@ -69,7 +69,8 @@ namespace MapGIS.UI.Controls
             {
                 return false;
             }
-            XClsType type = parts[2].ToLowerInvariant() == "acls" ? XClsType.ACls : parts[2].ToLowerInvariant() == "ocls" ? XClsType.OCls : XClsType.SFCls;
+            XClsType type = parts[2].ToLowerInvariant() == "acls" ? XClsType.ACls : parts[2].ToLowerInvariant() == "ocls" ? XClsType.OCls
+                : parts[2].ToLowerInvariant() == "ras" ? XClsType.Raster : XClsType.SFCls;
             int iClsId = db.XClsIsExist(type, parts[3]);
             bool bRet = iClsId > 0 && db.DeleteXCls(type, iClsId);
             db.Close();
@@ -79,7 +80,7 @@ namespace MapGIS.UI.Controls
         /// <summary>类的URL</summary>
         public static string GetURL(string strSvr, string strDb, XClsType type, string strName)
         {
-            string strKind = type == XClsType.ACls ? "acls" : type == XClsType.OCls ? "ocls" : "sfcls";
+            string strKind = type == XClsType.ACls ? "acls" : type == XClsType.OCls ? "ocls" : type == XClsType.Raster ? "ras" : "sfcls";
             return string.Format("GDBP://{0}/{1}/{2}/{3}", strSvr, strDb, strKind, strName);
         }
 
