@@ -85,5 +85,35 @@ namespace Bridador.Tests.Survey
                 }
             });
         }
+
+        [Fact]
+        public void ResultFolderOfOutPutVector2IsNamedByTheScaleLetter()
+        {
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
+            KeepFile(strCfg, () =>
+            {
+                StartContext c;
+                FormOutPutVector2 frm = OpenScreen<FormOutPutVector2>(out c);
+                // 成果年份2031，比例尺如窗口所列“I,1:2000”；只输出元数据（不要矢量数据与要先汇总的表格）
+                Member<Control>(frm, "textEditYear").Text = "2031";
+                Assert.Equal("I,1:2000", Member<Control>(frm, "comboBoxEditScale").Text);
+                string strYearDir = Path.GetDirectoryName(Path.GetDirectoryName(Path.GetDirectoryName(
+                    Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("METADATA.xml", "2031", "I", "330102", "").Replace('\\', '/'))));
+                Directory.Delete(strYearDir, true);
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkVCT3"), false);
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkBztjbb"), false);
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkEditQsdwdmb"), false);
+                Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "chkEditMetadata"), true);
+                Click(Member<DevExpress.XtraEditors.RadioGroup>(frm, "radioGroupOtherDataTypes"), "None");
+                Click(Member<DevExpress.XtraEditors.RadioGroup>(frm, "radioGroup1"), "None");
+                Assert.Empty(Press(frm, "btnOutPut_Click"));
+                Assert.Equal(new[] { "：输出汇交矢量成果成功" }, Answer(() => SurveyJobs.AfterOk(frm, c)));
+                // 成果目录与元数据都在比例尺字母I的文件夹中
+                Assert.Equal(new[] { "I" }, Directory.GetDirectories(strYearDir).Select(Path.GetFileName));
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(Path.Combine(strYearDir, "I", "元数据", "METADATA.xml"));
+                Assert.Equal("I,1:2000", doc.SelectSingleNode("Metadata/Item[@Name='比例尺']").InnerText);
+            });
+        }
     }
 }

@@ -21,10 +21,14 @@ namespace Bridador.MGBaseSurvey
         /// </summary>
         public static string StrSheetCode { get; set; }
 
+        /// <summary>
+        /// 成果目录；比例尺给字母（I）或带比例尺的全称（I,1:2000，如窗口的比例尺框所列）时都按字母命名文件夹
+        /// </summary>
         private static string Root(string strYear, string strScale, string strXzqdm, string strRootDir)
         {
             string strRoot = string.IsNullOrEmpty(strRootDir) ? AchieveCatalog.CurAchieveCatalogPath : strRootDir;
-            foreach (string strPart in new string[] { strXzqdm, strYear, strScale })
+            string strScaleChar = string.IsNullOrEmpty(strScale) ? strScale : strScale.Split(',')[0].Trim();
+            foreach (string strPart in new string[] { strXzqdm, strYear, strScaleChar })
             {
                 if (!string.IsNullOrEmpty(strPart))
                 {
