@@ -289,8 +289,8 @@ namespace Bridador.Start
                         + "\n复合断面线：" + string.Join(" | ", lstLines);
                 };
             }
-            // 导出矢量数据成果：窗口按所选图层改写VCT配置中的导出标记，确定后按所选输出VCT；在配置文件夹的副本上进行（主程序的配置不改），试运行时取消界址点后按“输出”
-            string strCfgCopy = null;
+            // 导出矢量数据成果：窗口按所选图层改写VCT配置中的导出标记，确定后按所选输出VCT；试运行时在配置文件夹的副本上进行（主程序的配置不改），
+            // 取消界址点后按“输出”；从主窗口或按名运行时用户的选择记入配置文件夹。之后配置文件夹的环境变量还原为启动程序所见
             FormOutPutVector frmVct = null;
             DateTime timeRun = DateTime.MinValue;
             Wrap(lstJobs, "SurveyToolOper.OutPutVectorOper", c =>
@@ -299,15 +299,18 @@ namespace Bridador.Start
                 frmVct = null;
                 timeRun = DateTime.UtcNow;
                 Seen<FormOutPutVector>(f => frmVct = f);
-                strCfgCopy = System.IO.Path.Combine(Server.GdbDir, "Config");
-                string strCfgSrc = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
-                foreach (string strFile in System.IO.Directory.GetFiles(strCfgSrc, "*", System.IO.SearchOption.AllDirectories))
+                if (Program.Unattended)
                 {
-                    string strDest = System.IO.Path.Combine(strCfgCopy, strFile.Substring(strCfgSrc.Length + 1));
-                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(strDest));
-                    System.IO.File.Copy(strFile, strDest, true);
+                    string strCfgCopy = System.IO.Path.Combine(Server.GdbDir, "Config");
+                    string strCfgSrc = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
+                    foreach (string strFile in System.IO.Directory.GetFiles(strCfgSrc, "*", System.IO.SearchOption.AllDirectories))
+                    {
+                        string strDest = System.IO.Path.Combine(strCfgCopy, strFile.Substring(strCfgSrc.Length + 1));
+                        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(strDest));
+                        System.IO.File.Copy(strFile, strDest, true);
+                    }
+                    Environment.SetEnvironmentVariable("BRIDADOR_CONFIG", strCfgCopy);
                 }
-                Environment.SetEnvironmentVariable("BRIDADOR_CONFIG", strCfgCopy);
                 OnForm("", f =>
                 {
                     System.Data.DataTable dt = (System.Data.DataTable)((DevExpress.XtraGrid.GridControl)f.Controls.Find("gridControl1", true)[0]).DataSource;
@@ -317,11 +320,25 @@ namespace Bridador.Start
             }, c =>
             {
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-                doc.Load(System.IO.Path.Combine(strCfgCopy, "VctConfig", "VCTCONV_DEFAULT.xml"));
+                doc.Load(System.IO.Path.Combine(Bridador.BaseOper.BaseOperate.GetFrameConfigPath(), "VctConfig", "VCTCONV_DEFAULT.xml"));
                 string strVct = frmVct == null || frmVct.vecInfo == null ? null : frmVct.vecInfo.strOutputPath;
                 return "VCT配置的导出标记：" + string.Join(",", doc.SelectNodes("GisDoc/VctConv/*").Cast<System.Xml.XmlElement>().Select(e => e.GetAttribute("feature") + "=" + e.GetAttribute("export")))
                     + "\n" + (strVct == null || !System.IO.File.Exists(strVct) || System.IO.File.GetLastWriteTimeUtc(strVct) < timeRun ? "未输出VCT" : strVct + "：" + string.Join(",", System.IO.File.ReadLines(strVct).SkipWhile(l => l != "FeatureCodeBegin").Skip(1).TakeWhile(l => l != "FeatureCodeEnd").Select(l => l.Split(',')[1])));
             });
+            StartJob jobVct = lstJobs.First(j => j.Part == "调查操作" && j.Name == "SurveyToolOper.OutPutVectorOper");
+            Func<StartContext, object> runVct = jobVct.Run;
+            jobVct.Run = c =>
+            {
+                string strCfgFound = Environment.GetEnvironmentVariable("BRIDADOR_CONFIG");
+                try
+                {
+                    return runVct(c);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("BRIDADOR_CONFIG", strCfgFound);
+                }
+            };
             // 一键数据导入：在导入窗口中选要导入的类（外业变更范围，导入地图中的同名图层），确定后按“导入”，结构升级窗口中按“升级”，
             // 地类编码升级一步如地类编码升级入口，按配置与数据字典升级土地供应
             Wrap(lstJobs, "SurveyToolOper.SurveyNewPrj", c =>
