@@ -86,8 +86,9 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.BridadorSurveyDataLicense", new[] { "模块74449920/65536未授权" } },
             { "SurveyToolOper.DltbAreaOper", new[] { "土地利用面积重算完毕!", "图斑面积=40000,扣除地类面积=3200,图斑地类面积=36800" } },
             { "SurveyToolOper.CreateTbbhOper", new[] { "编号已重新生成!", "座落单位代码=330102001002,图斑编号=1 | 座落单位代码=330102002001,图斑编号=1" } },
-            { "SurveyToolOper.ExtendAttByIA", new[] { "地图控件当前工具：SelectDataEx" } },
-            { "SurveyToolOper.ExtendAttByIA(编辑)", new[] { "地图控件当前工具：SelectDataEx" } },
+            // 点选图斑2，在扩展属性窗口中把种植属性名称改为水稻：只有编辑方式改得了，记下待更新
+            { "SurveyToolOper.ExtendAttByIA", new[] { "地图控件当前工具：SelectDataEx", "扩展属性窗口：图元2（标识码330102001000002）种植属性名称=旱作，未改" } },
+            { "SurveyToolOper.ExtendAttByIA(编辑)", new[] { "地图控件当前工具：SelectDataEx", "扩展属性窗口：图元2（标识码330102001000002）种植属性名称=水稻，待更新" } },
             { "SurveyToolOper.PickUpJbntbhtbOper", new[] { "提取基本农田图斑完成!", "要素代码=2099010100,地类编码=0101,座落单位代码=330102001001,基本农田图斑面积=40000" } },
             { "SurveyToolOper.GenerateMetaXMLOper", new[] { "METADATA.xml：行政区代码=330102001,", ",比例尺=I,行政区=2,村级调查区=3" } },
             { "SurveyToolOper.XZDW2DLTBOper", new[] { "缓冲完成！", "地类编码=1006,座落单位代码=330102001001,线状地物宽度=,mpArea=1440" } },

@@ -81,6 +81,9 @@ namespace DevExpress.XtraVerticalGrid
         private readonly DataGridView m_dgv = new DataGridView();
         private int m_iUpdate;
 
+        /// <summary>The grid is being filled from the rows: the values it gets are no edits (CellValueChanged is the user's edit).</summary>
+        private bool m_bBuilding;
+
         public VGridControl()
         {
             m_dgv.Dock = DockStyle.Fill;
@@ -134,6 +137,19 @@ namespace DevExpress.XtraVerticalGrid
         /// <summary>Puts the rows and their values in the grid; a combo box row edits with a combo box cell.</summary>
         private void BuildRows()
         {
+            m_bBuilding = true;
+            try
+            {
+                FillRows();
+            }
+            finally
+            {
+                m_bBuilding = false;
+            }
+        }
+
+        private void FillRows()
+        {
             m_dgv.Rows.Clear();
             foreach (BaseRow row in Rows)
             {
@@ -168,7 +184,7 @@ namespace DevExpress.XtraVerticalGrid
 
         private void OnCellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex < 0 || e.ColumnIndex != 1) return;
+            if (m_bBuilding || e.RowIndex < 0 || e.ColumnIndex != 1) return;
             BaseRow row = m_dgv.Rows[e.RowIndex].Tag as BaseRow;
             if (row == null) return;
             row.Properties.Value = m_dgv.Rows[e.RowIndex].Cells[1].Value;
