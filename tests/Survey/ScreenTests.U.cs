@@ -115,38 +115,5 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("I,1:2000", doc.SelectSingleNode("Metadata/Item[@Name='比例尺']").InnerText);
             });
         }
-
-        [Fact]
-        public void OutPutVectorOperFromTheMainWindowMarksTheConfigInUse()
-        {
-            // 从主窗口运行（不是试运行）：用户在导出窗口中取消界址点与坡度图后按“输出”
-            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
-            KeepFile(strCfg, () =>
-            {
-                StartContext c = NewSample();
-                string strFound = Environment.GetEnvironmentVariable("BRIDADOR_CONFIG");
-                object objResult = null;
-                List<string> lstShown = Answer(() => objResult = JobList.GetAll().First(j => j.Part + ":" + j.Name == "调查操作:SurveyToolOper.OutPutVectorOper").Run(c), f =>
-                {
-                    FormOutPutVector frm = f as FormOutPutVector;
-                    if (frm != null)
-                    {
-                        foreach (System.Data.DataRow dr in Member<System.Data.DataTable>(frm, "m_dt").Rows)
-                        {
-                            dr["选择"] = (string)dr["图层名称"] != "界址点" && (string)dr["图层名称"] != "坡度图";
-                        }
-                        Press(frm, "btnOutPut_Click");
-                        return frm.DialogResult;
-                    }
-                    return null;
-                });
-                Assert.Contains("：输出汇交矢量成果成功", lstShown);
-                // 导出标记写入程序所用的配置文件夹，启动程序的配置文件夹（环境变量）如运行之前
-                Assert.Contains("VCT配置的导出标记：行政区=1,行政区界线=1,村级调查区=1,地类图斑=1,线状地物=1,界址线=1,界址点=0,坡度图=0", objResult.ToString());
-                Assert.Equal("行政区=1,行政区界线=1,村级调查区=1,地类图斑=1,线状地物=1,界址线=1,界址点=0,坡度图=0",
-                    string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
-                Assert.Equal(strFound, Environment.GetEnvironmentVariable("BRIDADOR_CONFIG"));
-            });
-        }
     }
 }

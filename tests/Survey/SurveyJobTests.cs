@@ -302,12 +302,14 @@ namespace Bridador.Tests.Survey
         public void VectorOutputRunFromTheMainWindowWaitsForTheUserAndReadsTheChosenVct()
         {
             // 不试运行（如从主窗口运行）：输出窗口等用户回答。用户看了一会儿后改填行政区代码330105、年度2024，只汇交地类图斑，按“输出”；
-            // 启动程序读回按所填代码与年度写出的VCT
+            // 启动程序读回按所填代码与年度写出的VCT；窗口的导出标记写入程序的配置文件夹，配置文件夹的环境变量如运行之前
             StartContext c = NewSample();
             StartJob job = JobList.GetAll().Single(j => j.Part == "调查操作" && j.Name == "SurveyToolOper.OutPutVectorOper");
             string strResult = null;
             DateTime? timeShown = null;
-            try
+            string strFound = Environment.GetEnvironmentVariable("BRIDADOR_CONFIG");
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
+            KeepFile(strCfg, () =>
             {
                 Answer(() => strResult = Convert.ToString(job.Run(c)), f =>
                 {
@@ -331,11 +333,10 @@ namespace Bridador.Tests.Survey
                     Click(Member<Control>(frm, "btnOutPut"));
                     return frm.DialogResult;
                 });
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("BRIDADOR_CONFIG", null);
-            }
+                Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0,坡度图=0",
+                    string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
+            });
+            Assert.Equal(strFound, Environment.GetEnvironmentVariable("BRIDADOR_CONFIG"));
             Assert.Contains(@"\330105\2024\I\矢量数据\LANDUSE.vct：地类图斑", strResult);
         }
 
