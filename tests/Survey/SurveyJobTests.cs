@@ -93,8 +93,9 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.BridadorSurveyDataLicense", new[] { "模块74449920/65536未授权" } },
             { "SurveyToolOper.DltbAreaOper", new[] { "土地利用面积重算完毕!", "图斑面积=40000,扣除地类面积=3200,图斑地类面积=36800" } },
             { "SurveyToolOper.CreateTbbhOper", new[] { "编号已重新生成!", "座落单位代码=330102001002,图斑编号=1 | 座落单位代码=330102002001,图斑编号=1" } },
-            { "SurveyToolOper.ExtendAttByIA", new[] { "地图控件当前工具：SelectDataEx" } },
-            { "SurveyToolOper.ExtendAttByIA(编辑)", new[] { "地图控件当前工具：SelectDataEx" } },
+            // 点选图斑2，在扩展属性窗口中把种植属性名称改为水稻：只有编辑方式改得了，记下待更新
+            { "SurveyToolOper.ExtendAttByIA", new[] { "地图控件当前工具：SelectDataEx", "扩展属性窗口：图元2（标识码330102001000002）种植属性名称=旱作，未改" } },
+            { "SurveyToolOper.ExtendAttByIA(编辑)", new[] { "地图控件当前工具：SelectDataEx", "扩展属性窗口：图元2（标识码330102001000002）种植属性名称=水稻，待更新" } },
             { "SurveyToolOper.PickUpJbntbhtbOper", new[] { "提取基本农田图斑完成!", "要素代码=2099010100,地类编码=0101,座落单位代码=330102001001,基本农田图斑面积=40000" } },
             { "SurveyToolOper.GenerateMetaXMLOper", new[] { "METADATA.xml：行政区代码=330102001,", ",比例尺=I,行政区=2,村级调查区=3" } },
             { "SurveyToolOper.XZDW2DLTBOper", new[] { "缓冲完成！", "地类编码=1006,座落单位代码=330102001001,线状地物宽度=,mpArea=1440" } },
@@ -308,12 +309,14 @@ namespace Bridador.Tests.Survey
         public void VectorOutputRunFromTheMainWindowWaitsForTheUserAndReadsTheChosenVct()
         {
             // 不试运行（如从主窗口运行）：输出窗口等用户回答。用户看了一会儿后改填行政区代码330105、年度2024，只汇交地类图斑，按“输出”；
-            // 启动程序读回按所填代码与年度写出的VCT
+            // 启动程序读回按所填代码与年度写出的VCT；窗口的导出标记写入程序的配置文件夹，配置文件夹的环境变量如运行之前
             StartContext c = NewSample();
             StartJob job = JobList.GetAll().Single(j => j.Part == "调查操作" && j.Name == "SurveyToolOper.OutPutVectorOper");
             string strResult = null;
             DateTime? timeShown = null;
-            try
+            string strFound = Environment.GetEnvironmentVariable("BRIDADOR_CONFIG");
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml");
+            KeepFile(strCfg, () =>
             {
                 Answer(() => strResult = Convert.ToString(job.Run(c)), f =>
                 {
@@ -337,11 +340,10 @@ namespace Bridador.Tests.Survey
                     Click(Member<Control>(frm, "btnOutPut"));
                     return frm.DialogResult;
                 });
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("BRIDADOR_CONFIG", null);
-            }
+                Assert.Equal("行政区=0,行政区界线=0,村级调查区=0,地类图斑=1,线状地物=0,界址线=0,界址点=0,坡度图=0",
+                    string.Join(",", System.Xml.Linq.XDocument.Load(strCfg).Descendants().Where(x => x.Attribute("export") != null).Select(x => x.Attribute("feature").Value + "=" + x.Attribute("export").Value)));
+            });
+            Assert.Equal(strFound, Environment.GetEnvironmentVariable("BRIDADOR_CONFIG"));
             Assert.Contains(@"\330105\2024\I\矢量数据\LANDUSE.vct：地类图斑", strResult);
         }
 
