@@ -115,7 +115,7 @@ namespace Bridador.Start
                 }
             };
             timer.Start();
-            OnFormA("变更字段检查结果：", f => FindA<Button>(f, "修改").PerformClick());
+            SurveyOperJobs.OnForm("变更字段检查结果：", f => FindA<Button>(f, "修改").PerformClick());
             AlterCommonOper.MapUnitInfo();
             timer.Dispose();
             if (dtListed == null)
@@ -240,38 +240,11 @@ namespace Bridador.Start
         /// </summary>
         private static void ChooseDataA(string strCaption, string strUrl)
         {
-            OnFormA(strCaption, f =>
+            SurveyOperJobs.OnForm(strCaption, f =>
             {
                 f.Controls.OfType<TextBox>().First().Text = strUrl;
                 FindA<Button>(f, "确定").PerformClick();
             });
-        }
-
-        /// <summary>
-        /// 试运行时如用户，在随后弹出的标题为strCaption的模态窗口显示出来后做act（试运行不关闭它）；从主窗口或按名运行时窗口等用户回答
-        /// </summary>
-        private static void OnFormA(string strCaption, Action<Form> act)
-        {
-            if (!Program.Unattended)
-            {
-                return;
-            }
-            Program.Answering.Add(strCaption);
-            Timer timer = new Timer { Interval = 300 };
-            Form frmSeen = null;
-            timer.Tick += (s, e) =>
-            {
-                Form frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f.Text == strCaption);
-                Form frmPrev = frmSeen;
-                frmSeen = frm;
-                if (frm != null && frm == frmPrev)
-                {
-                    timer.Dispose();
-                    act(frm);
-                    Program.Answering.Remove(strCaption);
-                }
-            };
-            timer.Start();
         }
 
         /// <summary>

@@ -447,7 +447,7 @@ namespace Bridador.Start
         /// <summary>
         /// 如同用户，在随后弹出的标题为strCaption的模态窗口中做act（试运行不关闭它）：只在无人值守的试运行中；从主窗口或按名运行时窗口等用户回答
         /// </summary>
-        private static void OnForm(string strCaption, Action<Form> act)
+        internal static void OnForm(string strCaption, Action<Form> act)
         {
             if (!Program.Unattended)
             {
