@@ -146,6 +146,11 @@ namespace Bridador.Start
             {
                 return strErr;
             }
+            // 撤销变更范围：如变更项目面板，经 MG_AlterManage.AlterBoundaryCancel 撤销最后一个动作的一个变更范围
+            if (strAct == "撤销变更范围")
+            {
+                return CancelLastRange();
+            }
             // 增量合并：先如其调用者交出用户所选的各乡镇增量数据
             if (strAct == IncrementDefine.ALTERNAME_ZLHB)
             {

@@ -33,7 +33,7 @@ namespace Bridador.Tests.Survey
             // 新增界址点：放大到样例范围（一个像素一米），在界址线（x=500400）中点处绘点
             m_dicInteract["新增界址点"] = c =>
             {
-                c.App.ActiveMapControl.JumpTo(new MapGIS.GeoObjects.Geometry.Rect(500000, 3300000, 500800, 3300400));
+                c.App.ActiveMapControl.DispRect = new MapGIS.GeoObjects.Geometry.Rect(500000, 3300000, 500800, 3300400);
                 Click(c.App.ActiveMapControl, 500400, 3300200, MouseButtons.Left);
             };
             // 新点由层中最大的标识码、界址点号起编；所在的界址线在新点处分为两条各200米，各取新标识码
@@ -136,7 +136,7 @@ namespace Bridador.Tests.Survey
             m_dicInteract["赋关联标识码"] = c =>
             {
                 // 放大到样例范围（一个像素一米）再点在两块图斑中部，离线状地物三百米
-                c.App.ActiveMapControl.JumpTo(new MapGIS.GeoObjects.Geometry.Rect(500000, 3300000, 500800, 3300400));
+                c.App.ActiveMapControl.DispRect = new MapGIS.GeoObjects.Geometry.Rect(500000, 3300000, 500800, 3300400);
                 Click(c.App.ActiveMapControl, 500100, 3300100, MouseButtons.Left);
             };
             try

@@ -330,7 +330,7 @@ namespace Bridador.BaseGisOper
                 return false;
             }
             Rect rc = geom.CalRect();
-            mapCtrl.JumpTo(BaseGeometryOper.ExtentRect(rc, 1));
+            mapCtrl.DispRect = BaseGeometryOper.ExtentRect(rc, 1);
             if (bSelect && mapCtrl.ActiveMap != null)
             {
                 mapCtrl.ActiveMap.GetSelectSet().Append(lyr, lOid);

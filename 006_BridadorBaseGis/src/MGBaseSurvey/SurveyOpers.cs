@@ -156,7 +156,7 @@ namespace Bridador.MGBaseSurvey
             {
                 return false;
             }
-            ctrl.JumpTo(ScaleRect(rect, dTimes));
+            ctrl.DispRect = ScaleRect(rect, dTimes);
             return true;
         }
 
@@ -172,7 +172,7 @@ namespace Bridador.MGBaseSurvey
             }
             if (bZoom)
             {
-                ctrl.JumpTo(ZoomRect(geom.CalRect()));
+                ctrl.DispRect = ZoomRect(geom.CalRect());
             }
             ctrl.ClearFocusData();
             ctrl.PushFocusData(geom, null);

@@ -114,7 +114,7 @@ namespace MapGIS.GISControl
             {
                 if (value != null)
                 {
-                    JumpTo(value);
+                    ShowRect(value);
                 }
             }
         }
@@ -269,17 +269,25 @@ namespace MapGIS.GISControl
                 Rect rect = m_activeMap.GetRange();
                 if (rect.XMax > rect.XMin || rect.YMax > rect.YMin)
                 {
-                    JumpTo(rect);
+                    ShowRect(rect);
                 }
             }
         }
 
+        /// <summary>把设备坐标（像素）矩形rect所框的部分放大到整个视图（调用方先把地图范围换成设备坐标，如 LpToDp）</summary>
         public void JumpTo(Rect rect)
         {
             if (rect == null)
             {
                 return;
             }
+            Dot lp1 = Transformation.DpToLp(rect.XMin, rect.YMin), lp2 = Transformation.DpToLp(rect.XMax, rect.YMax);
+            ShowRect(new Rect(Math.Min(lp1.X, lp2.X), Math.Min(lp1.Y, lp2.Y), Math.Max(lp1.X, lp2.X), Math.Max(lp1.Y, lp2.Y)));
+        }
+
+        /// <summary>显示地图坐标矩形rect</summary>
+        private void ShowRect(Rect rect)
+        {
             m_rcPending = Width == 0 || Height == 0 ? rect : null;
             double w = Math.Max(rect.XMax - rect.XMin, 1e-9), h = Math.Max(rect.YMax - rect.YMin, 1e-9);
             Transformation.Scale = Math.Max(w / ViewWidth, h / ViewHeight);
@@ -293,7 +301,7 @@ namespace MapGIS.GISControl
             Rect rcPending = m_rcPending;
             if (rcPending != null && Width > 0 && Height > 0)
             {
-                JumpTo(rcPending);
+                ShowRect(rcPending);
                 m_rcPending = rcPending;
             }
         }

@@ -543,17 +543,25 @@ namespace MapGIS.GeoDataBase
                 sb.Append(" ORDER BY OID");
             }
             List<long> lstOid = new List<long>();
-            using (SQLiteCommand cmd = m_db.Cmd(sb.ToString(), lstArg.ToArray()))
-            using (SQLiteDataReader reader = cmd.ExecuteReader())
+            try
             {
-                while (reader.Read())
+                using (SQLiteCommand cmd = m_db.Cmd(sb.ToString(), lstArg.ToArray()))
+                using (SQLiteDataReader reader = cmd.ExecuteReader())
                 {
-                    if (gSpa != null && !def.SpatialMatch(gSpa, reader.IsDBNull(1) ? null : reader.GetString(1)))
+                    while (reader.Read())
                     {
-                        continue;
+                        if (gSpa != null && !def.SpatialMatch(gSpa, reader.IsDBNull(1) ? null : reader.GetString(1)))
+                        {
+                            continue;
+                        }
+                        lstOid.Add(reader.GetInt64(0));
                     }
-                    lstOid.Add(reader.GetInt64(0));
                 }
+            }
+            catch (SQLiteException)
+            {
+                // As MapGIS: a query that the database rejects (a filter naming a field the class lacks) gives no record set
+                return null;
             }
             return new RecordSet(this, lstOid);
         }
