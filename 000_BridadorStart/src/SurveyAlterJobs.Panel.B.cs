@@ -23,14 +23,10 @@ namespace Bridador.Start
     {
         static partial void AddPanelB(List<StartJob> lstJobs)
         {
-            AddPanel(lstJobs, "GoOrg", c => { Manage.GoOrg(); return DispFilters(); });
-            AddPanel(lstJobs, "GoAlterCur", c => { Manage.GoAlterCur(); return DispFilters(); });
-            AddPanel(lstJobs, "GoAlterOrg", c => { Manage.GoAlterOrg(); return DispFilters(); });
-            AddPanel(lstJobs, "ViewActOrg", c => OnLastAct(act =>
-            {
-                Manage.ViewActOrg((int)act.lActID);
-                return string.Format("动作{0}（{1}）之前：{2}", act.lActID, act.strActName, DispFilters());
-            }));
+            AddPanel(lstJobs, "GoOrg", c => View(c, Manage.GoOrg));
+            AddPanel(lstJobs, "GoAlterCur", c => View(c, Manage.GoAlterCur));
+            AddPanel(lstJobs, "GoAlterOrg", c => View(c, Manage.GoAlterOrg));
+            AddPanel(lstJobs, "ViewActOrg", c => OnLastAct(act => string.Format("动作{0}（{1}）之前：{2}", act.lActID, act.strActName, View(c, () => Manage.ViewActOrg((int)act.lActID)))));
             AddPanel(lstJobs, "ShowCompareAlter", c => OnLastRange((act, strUrl, lOid) => CompareRange(act, strUrl, lOid)));
             AddPanel(lstJobs, "JumpToPrjAndFlash", c => JumpToPrj(c));
             AddPanel(lstJobs, "JumpBoundaryOfBGFW", c => OnLastRange((act, strUrl, lOid) =>
@@ -40,6 +36,35 @@ namespace Bridador.Start
                 Rect rcRange = RangeGeometry(strUrl, lOid).CalRect();
                 return string.Format("变更范围{0}（动作{1}）{2}；显示范围{3}；闪烁：{4}，焦点：{5}", lOid, act.lActID, RectText(rcRange), RectText(ctrl.DispRect),
                     ctrl.IsFlashing ? "是" : "否", string.Join("、", ctrl.FocusDatas.Select(f => f.Geometry == null ? "空" : f.Type + RectText(f.Geometry.CalRect()))));
+            }));
+            AddPanel(lstJobs, "AlterCommonOper.SearchAlterPrjHisForBS", c => OnParcel((strZddm, arrCal) =>
+            {
+                List<SearchPrjInfo> lstPrj = new List<SearchPrjInfo>();
+                string strRtn = AlterCommonOper.SearchAlterPrjHisForBS(arrCal[0], arrCal[1], arrCal[2], arrCal[3], strZddm, ref lstPrj);
+                return string.Format("SearchAlterPrjHisForBS(地籍号{0})：{1}\n项目（序号 名称 当前段 变更前条件 变更后条件）：{2}", strZddm, strRtn == "" ? "成功" : strRtn,
+                    string.Join(" | ", lstPrj.Select(p => string.Format("{0} {1} {2} {3} {4}", p.NNO, p.StrPrjName, p.NSate, p.StrBefAlterExp, p.StrAftAlterExp))));
+            }));
+            AddPanel(lstJobs, "AlterCommonOper.DoAlterPrjForBS", c => OnParcel((strZddm, arrCal) =>
+            {
+                string strRtn = AlterCommonOper.DoAlterPrjForBS(arrCal[0], arrCal[1], arrCal[2], arrCal[3], strZddm, GApp.g_alterManageObj);
+                return string.Format("DoAlterPrjForBS(地籍号{0})：{1}\n{2}", strZddm, strRtn == "" ? "成功" : strRtn.Trim(), PrjState());
+            }));
+            AddPanel(lstJobs, "AlterCommonOper.bs_CommitProject", c => OnParcel((strZddm, arrCal) =>
+            {
+                // 外部系统以宗地的不动产单元号（宗地代码加W00000000）提交；它在自己的进程中设的配置路径不留在启动程序中
+                string strBdcdyh = strZddm + "W00000000";
+                string strMainConfig = Environment.GetEnvironmentVariable("MainConfigPath");
+                string strError;
+                bool bRtn;
+                try
+                {
+                    bRtn = AlterCommonOper.bs_CommitProject(strBdcdyh, out strError);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("MainConfigPath", strMainConfig);
+                }
+                return string.Format("bs_CommitProject({0})={1}：{2}\n{3}", strBdcdyh, bRtn, strError, PrjState());
             }));
         }
 
@@ -168,7 +193,46 @@ namespace Bridador.Start
 
         #endregion
 
+        #region 外部系统的入口
+
+        /// <summary>
+        /// 外部（不动产）系统调用时给的宗地与分类信息：地图中宗地层的第一个现状宗地的宗地代码（地籍号），专题（系统专题）、
+        /// 行政区划代码（宗地代码前6位）、年度（今年）、比例尺（I，1:1万）；没有宗地时返回说明
+        /// </summary>
+        private static string OnParcel(Func<string, string[], string> run)
+        {
+            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("宗地");
+            List<long> lstOid = sfcls == null ? new List<long>() : BaseClsOper.bridadorGetOidsByExp(sfcls, "FROM_STATEID = 0");
+            string strZddm = lstOid.Count == 0 ? "" : sfcls.GetAtt(lstOid[0]).GetFldToStr("宗地代码") ?? "";
+            if (strZddm.Length < 6)
+            {
+                return "地图中没有带宗地代码的现状宗地";
+            }
+            return run(strZddm, new[] { BaseGlobalOper.bridadorGetCurSystemSubject(), strZddm.Substring(0, 6), DateTime.Now.Year.ToString(), "I" });
+        }
+
+        /// <summary>
+        /// 变更库中各项目的状态（读回）
+        /// </summary>
+        private static string PrjState()
+        {
+            return "变更项目（名称:状态）：" + string.Join("，", GApp.g_alterManageObj.GetPrjInfoList().Select(p => p.strName + ":" + p.prjState))
+                + "；打开的项目：" + (GApp.g_alterManageObj.m_openPrjObj == null ? "无" : GApp.g_alterManageObj.m_openPrjObj.strName);
+        }
+
+        #endregion
+
         #region 读回
+
+        /// <summary>
+        /// 地图视图：设显示条件后如面板重绘地图，读回各图层的显示条件
+        /// </summary>
+        private static string View(StartContext c, Action setView)
+        {
+            setView();
+            c.App.ActiveMapControl.Refresh();
+            return DispFilters();
+        }
 
         /// <summary>
         /// 地图中各矢量图层的显示条件（相同的合为一条），与地类图斑在该条件下显示的图元

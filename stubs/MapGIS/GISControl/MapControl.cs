@@ -285,13 +285,15 @@ namespace MapGIS.GISControl
             ShowRect(new Rect(Math.Min(lp1.X, lp2.X), Math.Min(lp1.Y, lp2.Y), Math.Max(lp1.X, lp2.X), Math.Max(lp1.Y, lp2.Y)));
         }
 
-        /// <summary>显示地图坐标矩形rect</summary>
+        /// <summary>显示地图坐标矩形rect（重画）</summary>
         private void ShowRect(Rect rect)
         {
             m_rcPending = Width == 0 || Height == 0 ? rect : null;
             double w = Math.Max(rect.XMax - rect.XMin, 1e-9), h = Math.Max(rect.YMax - rect.YMin, 1e-9);
             Transformation.Scale = Math.Max(w / ViewWidth, h / ViewHeight);
             CenterOn((rect.XMin + rect.XMax) / 2, (rect.YMin + rect.YMax) / 2);
+            // 视图换了范围：重画
+            Invalidate();
         }
 
         protected override void OnSizeChanged(EventArgs e)
@@ -327,10 +329,11 @@ namespace MapGIS.GISControl
                     {
                         continue;
                     }
-                    QueryDef def = new QueryDef();
+                    // 只画满足图层显示条件的对象
+                    QueryDef def = new QueryDef { Filter = ((VectorLayer)layer).GetDispCondition().Filter };
                     def.SetRect(rcView, SpaQueryMode.MBRIntersect);
                     RecordSet rs = cls.Select(def);
-                    for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                    for (rs?.MoveFirst(); rs != null && !rs.IsEOF; rs.MoveNext())
                     {
                         Draw(e.Graphics, pen, rs.Geometry);
                     }
