@@ -146,6 +146,11 @@ namespace Bridador.Start
             {
                 return strErr;
             }
+            // 撤销变更范围：如变更项目面板，经 MG_AlterManage.AlterBoundaryCancel 撤销最后一个动作的一个变更范围
+            if (strAct == "撤销变更范围")
+            {
+                return CancelLastRange();
+            }
             // 增量合并：如其调用者经 IncrementUnionAlter.StartUnionOper 转换基础数据与各乡镇增量成果包后执行
             if (strAct == IncrementDefine.ALTERNAME_ZLHB)
             {
