@@ -60,7 +60,7 @@ namespace Bridador.Start
             AddForm(lstJobs, "FormRegionTreeHG", c => new FormRegionTreeHG(RootRegionCode(), 3, true));
             AddForm(lstJobs, "FormVillTownSetting", c => new FormVillTownSetting(RootRegionCode()));
             AddForm(lstJobs, "FrmIfExist", c => new FrmIfExist("变更项目已存在，是否覆盖？", false));
-            AddForm(lstJobs, "FrmNewPrj", c => new FrmNewPrj());
+            AddForm(lstJobs, "FrmNewPrj", c => NewPrjJob(c));
             AddForm(lstJobs, "SubjectLayerSelForm", c => SubjectForm());
             string D = "地类图斑";
             AddTool(lstJobs, "MG_IA_SELBase", enumIAType.IA_SEL, D, (i, m) => new MG_IA_SELBase(i, m));
@@ -129,6 +129,7 @@ namespace Bridador.Start
             }
             GApp.g_app = c.App;
             GApp.g_map = c.App.ActiveMapControl.ActiveMap;
+            ShowAlterLayers(GApp.g_map);
             GApp.g_ctrlAlter = new CtrlAlterManage(GApp.g_alterManageObj);
             AlterPrj prj = GApp.g_alterManageObj.GetPrjInfoList().FirstOrDefault(p => p.strName == SamplePrjName);
             bool bOpen = prj != null ? GApp.g_alterManageObj.OpenPrj(prj.lPrjID)
@@ -208,18 +209,7 @@ namespace Bridador.Start
             {
                 return strErr;
             }
-            if (Bridador.BaseDC.BridadorDocOperator.CurSelectPrjInfo.LyrInfos().Count == 0)
-            {
-                DataTable dtPrj = new DataTable();
-                dtPrj.Columns.Add("行政区划代码");
-                dtPrj.Columns.Add("行政区划代码标注");
-                dtPrj.Rows.Add("330102", "上城区");
-                DataTable dtLyr = dtPrj.Clone();
-                dtLyr.Columns.Add("图层简称");
-                dtLyr.Columns.Add("URL");
-                dtLyr.Rows.Add("330102", "上城区", "DLTB", "gdbp://MapGisLocal/样例/sfcls/地类图斑");
-                Bridador.BaseDC.BridadorDocOperator.SetCurSelectPrj(new Bridador.BaseDC.PrjInfo(dtPrj.Rows[0], 1, dtLyr));
-            }
+            SelectSampleResult();
             Server svr = new Server();
             if (svr.OpenGDB(SamplePrjName) == null)
             {
@@ -232,6 +222,25 @@ namespace Bridador.Start
             }
             MapControl ctrl = c.App.ActiveMapControl;
             return string.Format("{0}：已启动交互工具{1}（{2}），在地图上绘出范围后导出", strAct, GApp.g_offdriverobj.m_AoInfo.aoAiTool.IAType, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name);
+        }
+
+        /// <summary>
+        /// 宿主中用户调阅了成果（样例库的地类图斑，行政区划上城区）：离线导出与历史导出范围按它找库；已调阅时不变
+        /// </summary>
+        private static void SelectSampleResult()
+        {
+            if (Bridador.BaseDC.BridadorDocOperator.CurSelectPrjInfo.LyrInfos().Count == 0)
+            {
+                DataTable dtPrj = new DataTable();
+                dtPrj.Columns.Add("行政区划代码");
+                dtPrj.Columns.Add("行政区划代码标注");
+                dtPrj.Rows.Add("330102", "上城区");
+                DataTable dtLyr = dtPrj.Clone();
+                dtLyr.Columns.Add("图层简称");
+                dtLyr.Columns.Add("URL");
+                dtLyr.Rows.Add("330102", "上城区", "DLTB", "gdbp://MapGisLocal/样例/sfcls/地类图斑");
+                Bridador.BaseDC.BridadorDocOperator.SetCurSelectPrj(new Bridador.BaseDC.PrjInfo(dtPrj.Rows[0], 1, dtLyr));
+            }
         }
 
         #endregion

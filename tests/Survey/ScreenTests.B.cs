@@ -19,7 +19,7 @@ namespace Bridador.Tests.Survey
         {
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD",
             "变更窗口:AttForm_ZD", "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt",
-            "变更窗口:FormGeoUnitFilter", "变更窗口:FormDLTBAttOperation", "变更窗口:FrmNewPrj", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
+            "变更窗口:FormGeoUnitFilter", "变更窗口:FormDLTBAttOperation", "变更窗口:FormRecordAlterHis", "变更窗口:FormCheckAlter",
             "变更窗口:SubjectLayerSelForm", "变更窗口:Form_OtherAltCheck",
             "调查控件:DltbSortControl", "调查控件:JbntbhpkSortControl", "调查控件:JbntbhtbSortControl", "调查控件:UcPropertyEdit", "调查控件:EntityProUserCtrl",
             "调查控件:UCAttCtrl_DLTB", "调查控件:TopoErrorResults", "调查控件:AnnDltbControl",
@@ -333,24 +333,6 @@ namespace Bridador.Tests.Survey
             });
             Assert.Contains("变更数据管理未授权", ex.Message);
             Assert.True(GApp.bIsAutoUpdate);
-        }
-
-        [Fact]
-        public void NewProjectWindowRefusesAnEmptyOrExistingName()
-        {
-            StartContext c;
-            FrmNewPrj frm = (FrmNewPrj)OpenB("变更窗口:FrmNewPrj", out c);
-            Assert.Contains("项目名称不能为空！", Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
-            Assert.Null(frm.m_PrjInfo);
-            Assert.True(frm.Visible);
-            // 确定时在业务库的变更项目表中查同名项目：样例变更已有
-            Member<Control>(frm, "txtPrjName").Text = SurveyAlterJobs.SamplePrjName;
-            Assert.Equal(new[] { "已经存在同名的项目" }, Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
-            Assert.True(frm.Visible);
-            Member<Control>(frm, "txtPrjName").Text = "二次变更";
-            Assert.Empty(Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
-            Assert.False(frm.Visible);
-            Assert.Equal("二次变更", frm.m_PrjInfo.strName);
         }
 
         [Fact]

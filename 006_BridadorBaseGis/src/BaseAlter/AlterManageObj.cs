@@ -286,6 +286,26 @@ namespace Bridador.BaseAlter
         }
 
         /// <summary>
+        /// 修改项目信息（名称、变更类型、描述），是当前打开的项目时一并更新；成功为true
+        /// </summary>
+        public bool UpdatePrj(AlterPrj prj)
+        {
+            if (prj == null || prj.lPrjID <= 0 || string.IsNullOrWhiteSpace(prj.strName))
+            {
+                return false;
+            }
+            if (!ExecParSql("update ALTERPRJ set PrjName = ?, AlterType = ?, PrjDec = ? where PrjID = ?", prj.strName, prj.strAlterType, prj.prjDes, prj.lPrjID))
+            {
+                return false;
+            }
+            if (m_openPrjObj != null && m_openPrjObj.lPrjID == prj.lPrjID)
+            {
+                m_openPrjObj = GetPrjInfo(prj.lPrjID);
+            }
+            return true;
+        }
+
+        /// <summary>
         /// 打开项目
         /// </summary>
         public bool OpenPrj(long lPrjID)

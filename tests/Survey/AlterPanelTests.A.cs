@@ -1,0 +1,245 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Bridador.BaseAlter;
+using Bridador.BaseGisOper;
+using Bridador.BaseOper;
+using Bridador.Start;
+using Bridador.SurveyAlter;
+using MapGIS.GISControl;
+using Xunit;
+
+namespace Bridador.Tests.Survey
+{
+    /// <summary>
+    /// 变更项目面板的项目功能（启动程序的“变更项目”各项与变更窗口 FrmNewPrj），在本进程中如启动程序运行，读回项目表与图层。
+    /// 要有已提交的变更时，先如变更动作的测试从授权检查之后提交一个（AlterActTests.RunBehindCheck）
+    /// </summary>
+    public class AlterPanelTestsA
+    {
+        static AlterPanelTestsA()
+        {
+            JobList.LoadPlugins();
+        }
+
+        #region 帮助方法
+
+        /// <summary>
+        /// 在宿主c中如启动程序运行功能strJob（“部分:名称”），其间弹出的模态窗口由answer回答（见SurveyJobTests.Answer）；返回功能的结果文字，
+        /// lstShown为弹出的窗口“标题：内容”
+        /// </summary>
+        private static string Run(StartContext c, string strJob, out List<string> lstShown, Func<Form, DialogResult?> answer = null)
+        {
+            StartJob job = JobList.GetAll().Single(j => j.Part + ":" + j.Name == strJob);
+            string strResult = null;
+            lstShown = SurveyJobTests.Answer(() => strResult = Convert.ToString(job.Run(c)), answer);
+            return strResult;
+        }
+
+        private static string Run(StartContext c, string strJob)
+        {
+            List<string> lstShown;
+            return Run(c, strJob, out lstShown);
+        }
+
+        /// <summary>
+        /// 工作空间（地理数据库文件夹中的样例.hdf与业务库data.db）上的查询结果，各行的列以空格、行以“ | ”相连
+        /// </summary>
+        private static string Query(string strFile, string strSql)
+        {
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(Environment.GetEnvironmentVariable("BRIDADOR_GDB_DIR"), strFile)))
+            {
+                conn.Open();
+                List<string> lstRow = new List<string>();
+                using (SQLiteDataReader rd = new SQLiteCommand(strSql, conn).ExecuteReader())
+                {
+                    while (rd.Read())
+                    {
+                        lstRow.Add(string.Join(" ", Enumerable.Range(0, rd.FieldCount).Select(i => Convert.ToString(rd.GetValue(i)))));
+                    }
+                }
+                return string.Join(" | ", lstRow);
+            }
+        }
+
+        /// <summary>
+        /// 有变更层的工作空间：样例中地类图斑为入库层，另有同样的变更层地类图斑_alter（如用户的变更库）；返回其地理数据库文件夹
+        /// </summary>
+        private static string ChangeLayerSample()
+        {
+            string strDir = Path.Combine(Path.GetTempPath(), "bridador_alter_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(strDir);
+            List<string> lstLines = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt"), Encoding.UTF8).ToList();
+            int iStart = lstLines.FindIndex(l => l.StartsWith("类|地类图斑|"));
+            int iEnd = lstLines.FindIndex(iStart + 1, l => l.StartsWith("类|") || l.StartsWith("表|") || l.StartsWith("参照系|"));
+            lstLines.Add(lstLines[iStart].Replace("类|地类图斑|", "类|地类图斑_alter|"));
+            lstLines.AddRange(lstLines.GetRange(iStart + 1, iEnd - iStart - 1));
+            File.WriteAllLines(Path.Combine(strDir, "workspace.txt"), lstLines, Encoding.UTF8);
+            File.WriteAllText(Path.Combine(strDir, "SysSet.ini"), "[系统库]\r\n数据库=data.db\r\n");
+            SampleWorkspace.Build(Path.Combine(strDir, "workspace.txt"), Path.Combine(strDir, "样例.hdf"));
+            return strDir;
+        }
+
+        /// <summary>
+        /// 在地理数据库文件夹strGdbDir的工作空间上如启动程序启动变更模块，从授权检查之后执行动作strAct（同AlterActTests.RunBehindCheck），
+        /// 点选交互图层的第一个图元并按默认回答提交；返回提交的动作
+        /// </summary>
+        private static AlterAct CommitBehindCheck(string strAct, string strGdbDir, out StartContext c)
+        {
+            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir);
+            if (MG_AO_Driver._tmpDataBase != null) { MG_AO_Driver._tmpDataBase.Close(); MG_AO_Driver._tmpDataBase = null; }
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(MG_AO_Driver).Assembly.Location), "AlterTmp.hdf"));
+            GApp.g_map = null;
+            c = new StartContext();
+            Program.OpenHost(c);
+            Assert.Null(SurveyAlterJobs.Start(c));
+            MapControl ctrl = c.App.ActiveMapControl;
+            ctrl.Size = new System.Drawing.Size(800, 600);
+            ctrl.Restore();
+            MG_AO_Driver driver = GApp.g_driverobj;
+            SurveyJobTests.Answer(() =>
+            {
+                Assert.True(driver.CheckEnv(strAct), strAct);
+                Assert.True(driver.InitEngine(), strAct);
+                driver.StartIATool();
+                AlterActTests.Interact(ctrl, driver.m_AoInfo.aoAiTool);
+                Application.DoEvents();
+            });
+            return GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID).LastOrDefault();
+        }
+
+        #endregion
+
+        [Fact]
+        public void CommittedChangeReachesTheFormalLayerAndLeavesItOnRecall()
+        {
+            // 变更库中的地类图斑（变更层地类图斑_alter）：图斑1赋了要素代码，变更层中旧图斑1结束、新图斑1产生
+            StartContext c;
+            AlterAct act = CommitBehindCheck("赋要素代码", ChangeLayerSample(), out c);
+            Assert.Equal("赋要素代码", act.strActName);
+            Assert.Equal("", Query("样例.hdf", "select group_concat(要素代码) from 地类图斑 where 标识码='330102001000001'"));
+            // 入库：入库层地类图斑中旧图斑1删去，赋了要素代码的新图斑1加入；项目完成
+            Assert.Contains("入库层地类图斑删去图元[1]，增加图元[5]，现有4个", Run(c, "变更项目:入库"));
+            Assert.Equal("2001010100", Query("样例.hdf", "select group_concat(要素代码) from 地类图斑 where 标识码='330102001000001'"));
+            Assert.Equal("完成", Query("data.db", "select PrjState from ALTERPRJ where PrjID=" + act.lPrjID));
+            // 撤回：新图斑1从入库层删去，旧图斑1加回
+            Assert.Contains("入库层地类图斑删去图元[5]，增加图元[6]，现有4个", Run(c, "变更项目:撤回"));
+            Assert.Equal("", Query("样例.hdf", "select group_concat(要素代码) from 地类图斑 where 标识码='330102001000001'"));
+            Assert.Equal("4", Query("样例.hdf", "select count(*) from 地类图斑"));
+        }
+
+        [Fact]
+        public void NewProjectWindowCreatesTheProjectThroughTheManager()
+        {
+            // 变更窗口 FrmNewPrj 经变更管理对象的新建窗口打开：如用户先不填名称、再填已有的“样例变更”各按“确定”（窗口提示后仍开着），
+            // 最后填“二次变更”按“确定”；项目表中新建了它，样例变更仍为打开的项目
+            StartContext c = SurveyJobTests.NewSample();
+            Assert.Null(SurveyAlterJobs.Start(c));
+            long lSamplePrjID = GApp.g_alterManageObj.m_openPrjObj.lPrjID;
+            Queue<string> queNames = new Queue<string>(new[] { "", SurveyAlterJobs.SamplePrjName, "二次变更" });
+            bool bPressing = false;
+            List<string> lstShown;
+            string strResult = Run(c, "变更窗口:FrmNewPrj", out lstShown, f =>
+            {
+                if (!(f is FrmNewPrj))
+                {
+                    return null;
+                }
+                if (!bPressing)
+                {
+                    // 按钮的处理弹出的提示框在本次回答之后由下一次回答
+                    bPressing = true;
+                    f.BeginInvoke((Action)(() =>
+                    {
+                        SurveyJobTests.Member<Control>(f, "txtPrjName").Text = queNames.Dequeue();
+                        SurveyJobTests.Member<Button>(f, "btnOK").PerformClick();
+                        bPressing = false;
+                    }));
+                }
+                return f.DialogResult == DialogResult.OK ? DialogResult.OK : DialogResult.None;
+            });
+            Assert.Contains("：项目名称不能为空！", lstShown);
+            Assert.Contains("提示：已经存在同名的项目", lstShown);
+            Assert.Contains("名称=二次变更，变更类型=新测", strResult);
+            Assert.Equal("样例变更 | 二次变更", Query("data.db", "select PrjName from ALTERPRJ order by PrjID"));
+            Assert.Equal(lSamplePrjID, GApp.g_alterManageObj.m_openPrjObj.lPrjID);
+        }
+
+        [Fact]
+        public void ProjectWindowWritesTheEditedProjectBack()
+        {
+            // 修改项目：如用户在项目信息窗口中改变更类型为补测、描述为“东坡路补测”，按“确定”；项目表中的样例变更随之改了
+            StartContext c = SurveyJobTests.NewSample();
+            List<string> lstShown;
+            string strResult = Run(c, "变更项目:修改项目", out lstShown, f =>
+            {
+                if (!(f is FrmNewPrj))
+                {
+                    return null;
+                }
+                SurveyJobTests.Member<Control>(f, "comboBoxEditAlterType").Text = "补测";
+                SurveyJobTests.Member<Control>(f, "txtPrjDes").Text = "东坡路补测";
+                SurveyJobTests.Member<Button>(f, "btnOK").PerformClick();
+                return f.DialogResult;
+            });
+            Assert.Contains("名称=样例变更，变更类型=补测，描述=东坡路补测", strResult);
+            Assert.Equal("样例变更 补测 东坡路补测", Query("data.db", "select PrjName, AlterType, PrjDec from ALTERPRJ"));
+        }
+
+        [Fact]
+        public void LockAndUnlockMarkTheProjectsFeatures()
+        {
+            // 项目中一个已提交的变更（赋要素代码：旧图斑1结束，新图斑5产生）；锁定后两者记上项目锁，解锁后清去
+            string strMsg;
+            StartContext c;
+            AlterAct act = AlterActTests.RunBehindCheck("赋要素代码", out strMsg, out c);
+            Assert.True(act != null, strMsg);
+            Assert.Contains(string.Format("地类图斑中锁为本项目（PRJ_LOCK={0}）的图元[1,5]", act.lPrjID), Run(c, "变更项目:锁定项目"));
+            Assert.Equal("1 5", string.Join(" ", BaseClsOper.bridadorGetOidsByExp(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "PRJ_LOCK=" + act.lPrjID)));
+            Assert.Contains("的图元[]", Run(c, "变更项目:解锁项目"));
+            Assert.Empty(BaseClsOper.bridadorGetOidsByExp(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑"), "PRJ_LOCK=" + act.lPrjID));
+        }
+
+        [Fact]
+        public void OffLineRangeOfTheProjectIsDeleted()
+        {
+            // 离线导出（离线驱动不查授权）在地图上绘出范围后，历史导出范围中记下本项目的范围；删除离线导出范围后没有了
+            StartContext c = SurveyJobTests.NewSample();
+            MapControl ctrl = c.App.ActiveMapControl;
+            ctrl.Size = new System.Drawing.Size(800, 600);
+            ctrl.Restore();
+            string strDir = Path.Combine(BaseOperate.GetMainConfigPath(), "..", "OffLine", SurveyAlterJobs.SamplePrjName);
+            try
+            {
+                Run(c, "离线变更:离线导出");
+                SurveyJobTests.Answer(() => AlterActTests.Interact(ctrl, GApp.g_offdriverobj.m_AoInfo.aoAiTool));
+                string strCount = "select count(*) from [行政区划代码=330102(上城区)历史导出范围] where 项目ID=" + GApp.g_alterManageObj.m_openPrjObj.lPrjID;
+                Assert.Equal("1", Query("样例.hdf", strCount));
+                Assert.Contains("本项目的范围0个（删除前1个）", Run(c, "变更项目:删除离线导出范围"));
+                Assert.Equal("0", Query("样例.hdf", strCount));
+            }
+            finally
+            {
+                if (Directory.Exists(strDir))
+                {
+                    Directory.Delete(strDir, true);
+                }
+            }
+        }
+
+        [Fact]
+        public void ChangeTablesAreDroppedAndMadeAgainByTheNextStart()
+        {
+            // 删除变更表：业务库中没有了变更项目表、动作表与动作关系表；其后的变更功能如宿主重新启动变更模块，重建它们与样例变更项目
+            StartContext c = SurveyJobTests.NewSample();
+            Assert.Contains("ALTERPRJ已删去，ALTERACT已删去，ALTERACTREL已删去", Run(c, "变更项目:删除变更表"));
+            Assert.Equal("ALTERBGFW", Query("data.db", "select group_concat(name) from sqlite_master where type='table' and name like 'ALTER%'"));
+            Assert.Contains("锁定项目：", Run(c, "变更项目:锁定项目"));
+            Assert.Equal("样例变更", Query("data.db", "select PrjName from ALTERPRJ"));
+        }
+    }
+}
