@@ -12,13 +12,14 @@ namespace Bridador.Start
 {
     /// <summary>
     /// 变更项目面板的项目功能（面板不在代码中）：启动程序如面板，在打开的样例变更项目上调用变更管理对象 MG_AlterManage 的成员
-    /// （修改、导入、入库、撤回、锁定、解锁、删除离线导出范围、删除变更表），再做面板之后的一步，读回项目表与图层中改了的
+    /// （新建、修改、导入、入库、撤回、锁定、解锁、删除离线导出范围、删除变更表），再做面板之后的一步，读回项目表与图层中改了的
     /// </summary>
     public static partial class SurveyAlterJobs
     {
         static partial void AddPanelA(List<StartJob> lstJobs)
         {
             AddPrjJob(lstJobs, "修改项目", UpdatePrjJob);
+            AddPrjJob(lstJobs, "导入项目", LeadingInJob);
             AddPrjJob(lstJobs, "入库", FormalJob);
             AddPrjJob(lstJobs, "撤回", ReCallJob);
             AddPrjJob(lstJobs, "锁定项目", (c, m) => LockJob(m, true));
@@ -88,6 +89,48 @@ namespace Bridador.Start
             }
             GApp.g_ctrlAlter.RefreshAlterPrj(lPrjID);
             return "修改项目：" + ReadPrj(mng, lPrjID);
+        }
+
+        /// <summary>
+        /// 面板的“导入”：导回离线项目（LeadingInPrj：在借入项目窗口中选离线导出的矢量文件与项目库 data.mdb，离线图层的图元追加到
+        /// 当前图层，与本项目锁定的图元对应），之后如面板把它们记为窗口中所填名称的变更动作并提交（变更引擎的 CommitOffLine：锁定的
+        /// 旧图元结束于该动作，导入的图元由它产生）。离线导出须记下范围线（解析范围，离线导出（解析范围）所导）与锁定的图元（项目锁，
+        /// 配置 AlterManage.xml 的 UsePrjLock）。试运行时如用户选样例变更的离线导出文件夹中的文件，动作名称填“外业核查”后按“确定”
+        /// </summary>
+        private static object LeadingInJob(StartContext c, MG_AlterManage mng)
+        {
+            AlterPrj prj = mng.m_openPrjObj;
+            // 历史导出范围按所调阅的成果找库（同离线导出）
+            SelectSampleResult();
+            string strDir = System.IO.Path.Combine(BaseOper.BaseOperate.GetMainConfigPath(), "..", "OffLine", prj.strName);
+            AnswerPrjWindow("借入项目", f =>
+            {
+                List<TextBox> lstTxt = f.Controls[0].Controls.OfType<TextBox>().ToList();
+                lstTxt[0].Text = System.IO.Path.Combine(strDir, prj.strName + ".mapx");
+                lstTxt[1].Text = System.IO.Path.Combine(strDir, "data.mdb");
+                lstTxt[3].Text = "外业核查";
+                f.Controls[0].Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+            });
+            string strActName;
+            Dictionary<string, List<long>> dicOldOid, dicNewOid;
+            if (!mng.LeadingInPrj(prj.strCalInfo, out strActName, out dicOldOid, out dicNewOid))
+            {
+                return "导入项目：未导入" + (mng.bUsePrjLock ? "" : "（离线导入要导出时锁定的图元：配置 Alter/AlterManage.xml 的 UsePrjLock 未开）");
+            }
+            AlterAct act = new AlterAct { lPrjID = prj.lPrjID, strActName = strActName, strAlterType = prj.strAlterType, strUser = Environment.UserName, strLayerName = string.Join("|", dicNewOid.Keys) };
+            if (mng.NewAct(act) <= 0 || !new MG_AlterEngine().CommitOffLine(act.lActID, dicOldOid, dicNewOid))
+            {
+                return "导入项目：导入的图元未能记为变更动作";
+            }
+            GApp.g_ctrlAlter.RefreshAlterPrj(prj.lPrjID);
+            List<string> lstLyr = new List<string>();
+            foreach (string strLyr in dicNewOid.Keys)
+            {
+                IVectorCls vcls = BaseGlobalOper.bridadorMapCurGetLayer(strLyr).GetData() as IVectorCls;
+                lstLyr.Add(string.Format("{0}中结束于该动作的图元[{1}]，由它产生的图元[{2}]", strLyr, string.Join(",", BaseClsOper.bridadorGetOidsByExp(vcls, "FROM_STATEID=" + act.lActID)),
+                    string.Join(",", BaseClsOper.bridadorGetOidsByExp(vcls, "FROM_STATEID=0 and TO_STATEID=" + act.lActID))));
+            }
+            return string.Format("导入项目：变更动作表 ALTERACT 中记下动作{0}（{1}）；{2}", act.lActID, act.strActName, string.Join("；", lstLyr));
         }
 
         /// <summary>

@@ -241,5 +241,55 @@ namespace Bridador.Tests.Survey
             Assert.Contains("锁定项目：", Run(c, "变更项目:锁定项目"));
             Assert.Equal("样例变更", Query("data.db", "select PrjName from ALTERPRJ"));
         }
+
+        [Fact]
+        public void OffLineProjectIsImportedAsAChangeOfTheProject()
+        {
+            // 配置开了项目锁（离线变更要它）。离线导出（解析范围，离线驱动不查授权）：在解析编辑窗口中输入图斑1中的一块，按“应用”，
+            // 导出图斑1并锁定它；导入项目：在借入项目窗口中选导出的地图文档与 data.mdb，动作名称填“外业核查”，按“确定”：
+            // 离线的图斑1加入地类图斑（图元5，由该动作产生），旧图斑1结束于该动作
+            string strConfig = Path.Combine(BaseOperate.GetMainConfigPath(), "Alter", "AlterManage.xml");
+            string strDir = Path.Combine(BaseOperate.GetMainConfigPath(), "..", "OffLine", SurveyAlterJobs.SamplePrjName);
+            SurveyJobTests.KeepFile(strConfig, () =>
+            {
+                File.WriteAllText(strConfig, File.ReadAllText(strConfig).Replace("UsePrjLock=\"0\"", "UsePrjLock=\"1\""));
+                try
+                {
+                    StartContext c = SurveyJobTests.NewSample();
+                    Run(c, "离线变更:离线导出（解析范围）");
+                    Form frmJx = Application.OpenForms.Cast<Form>().Single(f => f.Text == "解析编辑");
+                    DataGridView grid = frmJx.Controls.OfType<DataGridView>().Single();
+                    foreach (int[] arrXY in new[] { new[] { 500050, 3300050 }, new[] { 500150, 3300050 }, new[] { 500150, 3300150 }, new[] { 500050, 3300150 }, new[] { 500050, 3300050 } })
+                    {
+                        grid.Rows.Add(1, 0, arrXY[0], arrXY[1]);
+                    }
+                    Assert.Contains("：导出成功", SurveyJobTests.Answer(() => frmJx.Controls.OfType<Button>().Single(b => b.Text == "应用").PerformClick()));
+                    List<string> lstShown;
+                    string strResult = Run(c, "变更项目:导入项目", out lstShown, f =>
+                    {
+                        if (!(f is FrmLendingInPrj))
+                        {
+                            return null;
+                        }
+                        List<TextBox> lstTxt = f.Controls[0].Controls.OfType<TextBox>().ToList();
+                        lstTxt[0].Text = Path.Combine(strDir, SurveyAlterJobs.SamplePrjName + ".mapx");
+                        lstTxt[1].Text = Path.Combine(strDir, "data.mdb");
+                        lstTxt[3].Text = "外业核查";
+                        return DialogResult.OK;
+                    });
+                    AlterAct act = GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID).Single();
+                    Assert.Equal("外业核查", act.strActName);
+                    Assert.Contains("地类图斑中结束于该动作的图元[1]，由它产生的图元[5]", strResult);
+                    Assert.Equal("1 5", Query("样例.hdf", string.Format("select group_concat(OID, ' ') from (select OID from 地类图斑 where 标识码='330102001000001' and (FROM_STATEID={0} or TO_STATEID={0}) order by OID)", act.lActID)));
+                }
+                finally
+                {
+                    if (Directory.Exists(strDir))
+                    {
+                        Directory.Delete(strDir, true);
+                    }
+                }
+            });
+        }
     }
 }

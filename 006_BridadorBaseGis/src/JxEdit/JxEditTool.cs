@@ -199,7 +199,12 @@ namespace Bridador.JxEdit
             {
                 flds.AppendField(DefaultFieldLength);
             }
-            if (sfcls.Create(strName, type, 0, 0, flds) <= 0)
+            // 坐标按当前地图（第一个矢量图层）的参照系输入：临时库中记下该参照系，应用时按它转换到图层的参照系
+            MapGIS.GeoMap.Map map = Bridador.BaseGisOper.BaseGlobalOper.bridadorGetCurMap();
+            MapGIS.GeoMap.MapLayer lyrFirst = map == null ? null : Bridador.BaseGisOper.BaseMapOper.bridadorMapGetFirstLayer(map, true);
+            MapGIS.GeoObjects.SpatialRef.SRefData sref = lyrFirst == null ? null : lyrFirst.GetSrefInfo();
+            int iSrId = sref == null ? 0 : s_db.SpatialRefMng.Append(sref);
+            if (sfcls.Create(strName, type, 0, iSrId, flds) <= 0)
             {
                 sfcls.Open(strName);
             }
