@@ -112,6 +112,22 @@ namespace Bridador.Tests.Survey
             return GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID).LastOrDefault();
         }
 
+        /// <summary>
+        /// 做act（离线导出或导入：启动程序如用户调阅了样例的成果），之后还原所调阅的成果：编号表名的前缀按它取，本进程中后来的测试不沿用
+        /// </summary>
+        private static void KeepSelectedPrj(Action act)
+        {
+            Bridador.BaseDC.PrjInfo prjOld = Bridador.BaseDC.BridadorDocOperator.CurSelectPrjInfo;
+            try
+            {
+                act();
+            }
+            finally
+            {
+                Bridador.BaseDC.BridadorDocOperator.SetCurSelectPrj(prjOld);
+            }
+        }
+
         #endregion
 
         [Fact]
@@ -215,12 +231,15 @@ namespace Bridador.Tests.Survey
             string strDir = Path.Combine(BaseOperate.GetMainConfigPath(), "..", "OffLine", SurveyAlterJobs.SamplePrjName);
             try
             {
-                Run(c, "离线变更:离线导出");
-                SurveyJobTests.Answer(() => AlterActTests.Interact(ctrl, GApp.g_offdriverobj.m_AoInfo.aoAiTool));
-                string strCount = "select count(*) from [行政区划代码=330102(上城区)历史导出范围] where 项目ID=" + GApp.g_alterManageObj.m_openPrjObj.lPrjID;
-                Assert.Equal("1", Query("样例.hdf", strCount));
-                Assert.Contains("本项目的范围0个（删除前1个）", Run(c, "变更项目:删除离线导出范围"));
-                Assert.Equal("0", Query("样例.hdf", strCount));
+                KeepSelectedPrj(() =>
+                {
+                    Run(c, "离线变更:离线导出");
+                    SurveyJobTests.Answer(() => AlterActTests.Interact(ctrl, GApp.g_offdriverobj.m_AoInfo.aoAiTool));
+                    string strCount = "select count(*) from [行政区划代码=330102(上城区)历史导出范围] where 项目ID=" + GApp.g_alterManageObj.m_openPrjObj.lPrjID;
+                    Assert.Equal("1", Query("样例.hdf", strCount));
+                    Assert.Contains("本项目的范围0个（删除前1个）", Run(c, "变更项目:删除离线导出范围"));
+                    Assert.Equal("0", Query("样例.hdf", strCount));
+                });
             }
             finally
             {
@@ -250,7 +269,7 @@ namespace Bridador.Tests.Survey
             // 离线的图斑1加入地类图斑（图元5，由该动作产生），旧图斑1结束于该动作
             string strConfig = Path.Combine(BaseOperate.GetMainConfigPath(), "Alter", "AlterManage.xml");
             string strDir = Path.Combine(BaseOperate.GetMainConfigPath(), "..", "OffLine", SurveyAlterJobs.SamplePrjName);
-            SurveyJobTests.KeepFile(strConfig, () =>
+            SurveyJobTests.KeepFile(strConfig, () => KeepSelectedPrj(() =>
             {
                 File.WriteAllText(strConfig, File.ReadAllText(strConfig).Replace("UsePrjLock=\"0\"", "UsePrjLock=\"1\""));
                 try
@@ -289,7 +308,7 @@ namespace Bridador.Tests.Survey
                         Directory.Delete(strDir, true);
                     }
                 }
-            });
+            }));
         }
     }
 }
