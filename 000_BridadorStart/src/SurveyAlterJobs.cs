@@ -221,7 +221,9 @@ namespace Bridador.Start
                 return string.Format("{0}：{1}", strAct, AO_Driver.GetErrMsg(iRtn, enumErrType.ERR_MSG));
             }
             MapControl ctrl = c.App.ActiveMapControl;
-            return string.Format("{0}：已启动交互工具{1}（{2}），在地图上绘出范围后导出", strAct, GApp.g_offdriverobj.m_AoInfo.aoAiTool.IAType, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name);
+            enumIAType iaType = GApp.g_offdriverobj.m_AoInfo.aoAiTool.IAType;
+            return string.Format("{0}：已启动交互工具{1}（{2}），{3}", strAct, iaType, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name,
+                iaType == enumIAType.IA_JXEDIT ? "在解析编辑窗口中输入范围的坐标，按“应用”后导出" : "在地图上绘出范围后导出");
         }
 
         /// <summary>
