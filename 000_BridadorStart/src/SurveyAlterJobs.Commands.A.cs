@@ -23,9 +23,14 @@ namespace Bridador.Start
         private const string PartCmdA = "变更操作";
 
         /// <summary>
-        /// 变更层所在的专题组：宿主地图中载入了土地利用专题，其中有行政区
+        /// 变更层所在的专题组：宿主地图中载入了土地利用专题
         /// </summary>
         private const string AlterGroupA = "土地利用";
+
+        /// <summary>
+        /// 土地利用专题的样例图层（各有变更层：类名加_alter）
+        /// </summary>
+        private static readonly string[] AlterGroupLyrsA = { "行政区", "地类图斑", "行政区界线", "城镇村等用地" };
 
         static partial void AddCommandsA(List<StartJob> lstJobs)
         {
@@ -162,17 +167,34 @@ namespace Bridador.Start
         }
 
         /// <summary>
-        /// 变更层所在的组：宿主地图中的专题组（没有时如宿主载入专题，把样例的行政区作为图层加入组）
+        /// 变更层所在的组：宿主地图中的专题组。宿主的地图中专题的图层在其组中，变更插件只切换组中的图层；样例的图层都在地图第一层，
+        /// 这里如宿主载入了该专题，把样例中有变更层的图层（AlterGroupLyrsA）移入组（没有该组时；组放在第一个图层原来的位置），
+        /// 按名称取图层时取到的是组中的
         /// </summary>
         private static GroupLayer AlterGroupOfA(StartContext c)
         {
             Map map = c.App.ActiveMapControl.ActiveMap;
-            if (BaseMapOper.bridadorMapGetGroupLayer(map, AlterGroupA) == null)
+            GroupLayer grp = BaseMapOper.bridadorMapGetGroupLayer(map, AlterGroupA);
+            if (grp != null)
             {
-                MapLayer lyr = BaseMapOper.bridadorMapGetLayer(map, "行政区");
-                BaseMapOper.bridadorAppendSFclsLyr(map, AlterGroupA, lyr.URL, "行政区");
+                return grp;
             }
-            return BaseMapOper.bridadorMapGetGroupLayer(map, AlterGroupA);
+            grp = new GroupLayer { Name = AlterGroupA };
+            foreach (string strLyr in AlterGroupLyrsA)
+            {
+                MapLayer lyr = BaseMapOper.bridadorMapGetLayer(map, strLyr, false);
+                if (lyr == null)
+                {
+                    continue;
+                }
+                if (grp.Count == 0)
+                {
+                    map.Insert(map.IndexOf(lyr), grp);
+                }
+                map.Remove(lyr);
+                grp.Append(lyr);
+            }
+            return grp;
         }
 
         /// <summary>

@@ -177,7 +177,8 @@ namespace Bridador.Start
 
         /// <summary>
         /// 面板的“入库”：把打开的项目入库（DoAlterPrj2Formal：项目各变更层 X_alter 中本项目删去的图元从入库层 X 删去，增加的加入），
-        /// 成功后如面板记项目完成（提交人与时间）。读回各入库层删去与增加的图元
+        /// 成功后如面板记项目完成（提交人与时间）。项目的变更是在变更状态下提交的（变更操作 AlterCommonOper.ChangeMapByAlterState(Alter)
+        /// 把地图组中的图层换为其变更层，动作按名称取到的是变更层）。读回各入库层删去与增加的图元
         /// </summary>
         private static object FormalJob(StartContext c, MG_AlterManage mng)
         {
@@ -256,29 +257,7 @@ namespace Bridador.Start
                 return "项目中没有变更了的图层";
             }
             string strLyr = Alter2Formal.HasFormalLyrs(lstLyr);
-            return strLyr == null ? "见提示" : string.Format("图层{0}不是有入库层的变更层（变更层为同库中的“类名_alter”）", strLyr);
-        }
-
-        /// <summary>
-        /// 宿主打开变更库的地图：类X有变更层（同库中的类X_alter）时，如变更插件切到变更状态（AlterCommonOper.ChangeMapByAlterState，
-        /// 它切换图层组中的图层），入库层的图层改名X_formal并隐藏，变更层的图层以X为名显示现状（FROM_STATEID=0）；变更动作按名称取图层
-        /// </summary>
-        private static void ShowAlterLayers(Map map)
-        {
-            List<MapLayer> lstLyr = Enumerable.Range(0, map.LayerCount).Select(i => map[i]).OfType<VectorLayer>().Cast<MapLayer>().ToList();
-            foreach (MapLayer lyrAlter in lstLyr.Where(l => l.URL != null && l.URL.EndsWith("_alter")))
-            {
-                MapLayer lyrFormal = lstLyr.FirstOrDefault(l => l.URL + "_alter" == lyrAlter.URL);
-                if (lyrFormal == null || lyrFormal.Name.EndsWith("_formal"))
-                {
-                    continue;
-                }
-                lyrAlter.Name = lyrFormal.Name;
-                lyrAlter.SetPropertyEx("visible", "true");
-                ((VectorLayer)lyrAlter).SetDispCondition(new QueryDef { Filter = "FROM_STATEID=0" });
-                lyrFormal.Name = lyrFormal.Name + "_formal";
-                lyrFormal.SetPropertyEx("visible", "false");
-            }
+            return strLyr == null ? "见提示" : string.Format("图层{0}不是有入库层的变更层（变更层为同库中的“类名_alter”；变更先经变更操作 AlterCommonOper.ChangeMapByAlterState(Alter) 切到变更状态再提交）", strLyr);
         }
 
         #endregion

@@ -129,7 +129,6 @@ namespace Bridador.Start
             }
             GApp.g_app = c.App;
             GApp.g_map = c.App.ActiveMapControl.ActiveMap;
-            ShowAlterLayers(GApp.g_map);
             GApp.g_ctrlAlter = new CtrlAlterManage(GApp.g_alterManageObj);
             AlterPrj prj = GApp.g_alterManageObj.GetPrjInfoList().FirstOrDefault(p => p.strName == SamplePrjName);
             bool bOpen = prj != null ? GApp.g_alterManageObj.OpenPrj(prj.lPrjID)

@@ -60,8 +60,10 @@ namespace Bridador.Tests.Survey
         public void GroupLayersGetTheirAlterLayersHidden()
         {
             string strOutput;
+            // 土地利用组（其中有样例的行政区、地类图斑、行政区界线、城镇村等用地）的各图层挂上变更层，隐藏
             TryNew("变更操作:AlterCommonOper.AppendAlterMapLyr", out strOutput);
-            Assert.Contains("土地利用组：行政区（类行政区，显示） | 行政区_alter（类行政区_alter，隐藏）", strOutput);
+            Assert.Contains("土地利用组：行政区（类行政区，显示） | 地类图斑（类地类图斑，显示） | 行政区界线（类行政区界线，显示） | 城镇村等用地（类城镇村等用地，显示） | "
+                + "行政区_alter（类行政区_alter，隐藏） | 地类图斑_alter（类地类图斑_alter，隐藏） | 行政区界线_alter（类行政区界线_alter，隐藏） | 城镇村等用地_alter（类城镇村等用地_alter，隐藏）", strOutput);
         }
 
         [Fact]
@@ -69,7 +71,8 @@ namespace Bridador.Tests.Survey
         {
             string strOutput;
             TryNew("变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)", out strOutput);
-            Assert.Contains("土地利用组：行政区_formal（类行政区，隐藏，显示条件 from_stateid = 0） | 行政区（类行政区_alter，显示，显示条件 from_stateid = 0）", strOutput);
+            Assert.Contains("土地利用组：行政区_formal（类行政区，隐藏，显示条件 from_stateid = 0） | 地类图斑_formal（类地类图斑，隐藏", strOutput);
+            Assert.Contains("| 行政区（类行政区_alter，显示，显示条件 from_stateid = 0） | 地类图斑（类地类图斑_alter，显示", strOutput);
         }
 
         [Fact]
@@ -79,8 +82,9 @@ namespace Bridador.Tests.Survey
             StartContext c = SurveyJobTests.NewSample();
             Func<string, string> run = s => Convert.ToString(JobList.GetAll().Single(j => j.Part == "变更操作" && j.Name == s).Run(c));
             Assert.Contains("行政区_formal（类行政区，隐藏", run("AlterCommonOper.ChangeMapByAlterState(Alter)"));
-            Assert.Contains("土地利用组：行政区（类行政区，显示，显示条件 from_stateid = 0） | 行政区_alter（类行政区_alter，隐藏，显示条件 from_stateid = 0）",
-                run("AlterCommonOper.ChangeMapByAlterState(Formal)"));
+            string strFormal = run("AlterCommonOper.ChangeMapByAlterState(Formal)");
+            Assert.Contains("土地利用组：行政区（类行政区，显示，显示条件 from_stateid = 0） | 地类图斑（类地类图斑，显示", strFormal);
+            Assert.Contains("| 行政区_alter（类行政区_alter，隐藏，显示条件 from_stateid = 0） | 地类图斑_alter（类地类图斑_alter，隐藏", strFormal);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace Bridador.Tests.Survey
 {
     /// <summary>
     /// 变更项目面板的项目功能（启动程序的“变更项目”各项与变更窗口 FrmNewPrj），在本进程中如启动程序运行，读回项目表与图层。
-    /// 要有已提交的变更时，先如变更动作的测试从授权检查之后提交一个（AlterActTests.RunBehindCheck）
+    /// 要有已提交的变更时，如用户经变更操作提交一个，或如变更动作的测试从授权检查之后提交一个（AlterActTests.RunBehindCheck）
     /// </summary>
     public class AlterPanelTestsA
     {
@@ -67,52 +67,6 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
-        /// 有变更层的工作空间：样例中地类图斑为入库层，另有同样的变更层地类图斑_alter（如用户的变更库）；返回其地理数据库文件夹
-        /// </summary>
-        private static string ChangeLayerSample()
-        {
-            string strDir = Path.Combine(Path.GetTempPath(), "bridador_alter_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(strDir);
-            List<string> lstLines = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt"), Encoding.UTF8).ToList();
-            int iStart = lstLines.FindIndex(l => l.StartsWith("类|地类图斑|"));
-            int iEnd = lstLines.FindIndex(iStart + 1, l => l.StartsWith("类|") || l.StartsWith("表|") || l.StartsWith("参照系|"));
-            lstLines.Add(lstLines[iStart].Replace("类|地类图斑|", "类|地类图斑_alter|"));
-            lstLines.AddRange(lstLines.GetRange(iStart + 1, iEnd - iStart - 1));
-            File.WriteAllLines(Path.Combine(strDir, "workspace.txt"), lstLines, Encoding.UTF8);
-            File.WriteAllText(Path.Combine(strDir, "SysSet.ini"), "[系统库]\r\n数据库=data.db\r\n");
-            SampleWorkspace.Build(Path.Combine(strDir, "workspace.txt"), Path.Combine(strDir, "样例.hdf"));
-            return strDir;
-        }
-
-        /// <summary>
-        /// 在地理数据库文件夹strGdbDir的工作空间上如启动程序启动变更模块，从授权检查之后执行动作strAct（同AlterActTests.RunBehindCheck），
-        /// 点选交互图层的第一个图元并按默认回答提交；返回提交的动作
-        /// </summary>
-        private static AlterAct CommitBehindCheck(string strAct, string strGdbDir, out StartContext c)
-        {
-            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", strGdbDir);
-            if (MG_AO_Driver._tmpDataBase != null) { MG_AO_Driver._tmpDataBase.Close(); MG_AO_Driver._tmpDataBase = null; }
-            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(MG_AO_Driver).Assembly.Location), "AlterTmp.hdf"));
-            GApp.g_map = null;
-            c = new StartContext();
-            Program.OpenHost(c);
-            Assert.Null(SurveyAlterJobs.Start(c));
-            MapControl ctrl = c.App.ActiveMapControl;
-            ctrl.Size = new System.Drawing.Size(800, 600);
-            ctrl.Restore();
-            MG_AO_Driver driver = GApp.g_driverobj;
-            SurveyJobTests.Answer(() =>
-            {
-                Assert.True(driver.CheckEnv(strAct), strAct);
-                Assert.True(driver.InitEngine(), strAct);
-                driver.StartIATool();
-                AlterActTests.Interact(ctrl, driver.m_AoInfo.aoAiTool);
-                Application.DoEvents();
-            });
-            return GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID).LastOrDefault();
-        }
-
-        /// <summary>
         /// 做act（离线导出或导入：启动程序如用户调阅了样例的成果），之后还原所调阅的成果：编号表名的前缀按它取，本进程中后来的测试不沿用
         /// </summary>
         private static void KeepSelectedPrj(Action act)
@@ -133,19 +87,20 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void CommittedChangeReachesTheFormalLayerAndLeavesItOnRecall()
         {
-            // 变更库中的地类图斑（变更层地类图斑_alter）：图斑1赋了要素代码，变更层中旧图斑1结束、新图斑1产生
-            StartContext c;
-            AlterAct act = CommitBehindCheck("赋要素代码", ChangeLayerSample(), out c);
-            Assert.Equal("赋要素代码", act.strActName);
-            Assert.Equal("", Query("样例.hdf", "select group_concat(要素代码) from 地类图斑 where 标识码='330102001000001'"));
-            // 入库：入库层地类图斑中旧图斑1删去，赋了要素代码的新图斑1加入；项目完成
-            Assert.Contains("入库层地类图斑删去图元[1]，增加图元[5]，现有4个", Run(c, "变更项目:入库"));
-            Assert.Equal("2001010100", Query("样例.hdf", "select group_concat(要素代码) from 地类图斑 where 标识码='330102001000001'"));
-            Assert.Equal("完成", Query("data.db", "select PrjState from ALTERPRJ where PrjID=" + act.lPrjID));
-            // 撤回：新图斑1从入库层删去，旧图斑1加回
-            Assert.Contains("入库层地类图斑删去图元[5]，增加图元[6]，现有4个", Run(c, "变更项目:撤回"));
-            Assert.Equal("", Query("样例.hdf", "select group_concat(要素代码) from 地类图斑 where 标识码='330102001000001'"));
-            Assert.Equal("4", Query("样例.hdf", "select count(*) from 地类图斑"));
+            // 如用户在主窗口中：切到变更状态（土地利用组中的图层换为其变更层），把两个动作作为一次变更提交（变更层中行政区按地类图斑
+            // 重建为三个村，两个街道成为历史）；入库：入库层行政区中两个街道删去，三个村加入，项目完成；撤回：三个村删去，两个街道加回
+            StartContext c = SurveyJobTests.NewSample();
+            if (MG_AO_Driver._tmpDataBase != null) { MG_AO_Driver._tmpDataBase.Close(); MG_AO_Driver._tmpDataBase = null; }
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(MG_AO_Driver).Assembly.Location), "AlterTmp.hdf"));
+            string strFormal = "select group_concat(行政区代码, ' ') from (select 行政区代码 from 行政区 order by 行政区代码)";
+            Run(c, "变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)");
+            Assert.Contains("行政区新增：330102001001,柳翠井社区 | 330102001002,劳动路社区 | 330102002001,东坡路社区", Run(c, "变更操作:GApp.RunMulAlter"));
+            Assert.Equal("330102001 330102002", Query("样例.hdf", strFormal));
+            Assert.Contains("入库层行政区删去图元[1,2]，增加图元[3,4,5]", Run(c, "变更项目:入库"));
+            Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", strFormal));
+            Assert.Equal("完成", Query("data.db", "select PrjState from ALTERPRJ"));
+            Assert.Contains("入库层行政区删去图元[3,4,5]，增加图元[6,7]", Run(c, "变更项目:撤回"));
+            Assert.Equal("330102001 330102002", Query("样例.hdf", strFormal));
         }
 
         [Fact]

@@ -310,7 +310,7 @@ namespace Bridador.BaseAlter
             {
                 lstLyr.Add(lyr.strLayerName);
             }
-            act.strLayerName = string.Join(",", lstLyr);
+            act.strLayerName = string.Join("|", lstLyr);
             act.lActID = m_alterManangeObj.NewAct(act);
             if (act.lActID <= 0)
             {

@@ -31,10 +31,19 @@ namespace MapGIS.GeoDataBase
         internal SpaQueryMode SpaMode = SpaQueryMode.None;
         internal double NearDis;
 
+        /// <summary>矩形范围；没有宽或高的矩形（水平、竖直的直线或一点的范围）即那条线或那个点（作区它没有内部，什么也不与它压盖）</summary>
         public void SetRect(Rect rc, SpaQueryMode mode = SpaQueryMode.MBRIntersect)
         {
-            m_spaGeom = rc == null ? null : RectGeom(rc);
             SpaMode = mode;
+            if (rc == null || (rc.XMax > rc.XMin && rc.YMax > rc.YMin))
+            {
+                m_spaGeom = rc == null ? null : RectGeom(rc);
+                return;
+            }
+            Dots dots = new Dots();
+            dots.Append(rc.XMin, rc.YMin);
+            dots.Append(rc.XMax, rc.YMax);
+            m_spaGeom = rc.XMax > rc.XMin || rc.YMax > rc.YMin ? (IGeometry)new GeoVarLine(dots) : new GeoPoint(new Dot(rc.XMin, rc.YMin));
         }
 
         public void SetSpatial(IGeometry geom, SpaQueryMode mode)
