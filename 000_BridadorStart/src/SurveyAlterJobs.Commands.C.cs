@@ -252,16 +252,23 @@ namespace Bridador.Start
 
     /// <summary>
     /// 数据中心中入库的样例图层：建时如数据中心的入库把地理数据库登记为数据源（数据中心库 DC_PHYDS）、把各图层登记在系统库的
-    /// 图层入库表 BRIDADOR_STORAGEDLYR1（专题、行政区划代码与年度为 ClassifyInfo 所给），释放时撤去这些登记
+    /// 图层入库表 BRIDADOR_STORAGEDLYR1（专题、行政区划代码、年度与比例尺为 Subject、Region、Year、Scale），释放时撤去这些登记
     /// </summary>
     public class DataCenterLayers : IDisposable
     {
         /// <summary>
+        /// 入库图层的专题、行政区划代码、年度与比例尺（I 为 1:1万）
+        /// </summary>
+        public const string Subject = "样例入库";
+        public const string Region = "330102";
+        public const string Year = "2023";
+        public const string Scale = "I";
+
+        /// <summary>
         /// 数据中心交给变更驱动的分类信息：专题、行政区划代码与年度
         /// </summary>
-        public const string ClassifyInfo = "专题:样例入库,行政区划代码:330102,年度:2023";
+        public const string ClassifyInfo = "专题:" + Subject + ",行政区划代码:" + Region + ",年度:" + Year;
 
-        private const string m_strSubject = "样例入库";
         private const string m_strDs = "样例入库";
 
         public DataCenterLayers(string strGdb, params string[] arrLyrs)
@@ -269,8 +276,8 @@ namespace Bridador.Start
             Exec(false, "INSERT INTO DC_PHYDS ([数据源名], [服务器], [服务], [用户], [密码]) VALUES (@p0, 'MapGisLocal', @p1, '', '')", m_strDs, strGdb);
             foreach (string strLyr in arrLyrs)
             {
-                Exec(true, "INSERT INTO BRIDADOR_STORAGEDLYR1 ([专题], [行政区划代码], [年度], [图层简称标注], [数据源名], [GDB类型], [图层全名]) VALUES (@p0, '330102', '2023', @p1, @p2, 'sfcls', @p1)",
-                    m_strSubject, strLyr, m_strDs);
+                Exec(true, "INSERT INTO BRIDADOR_STORAGEDLYR1 ([专题], [行政区划代码], [年度], [比例尺], [图层简称标注], [数据源名], [GDB类型], [图层全名]) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, 'sfcls', @p4)",
+                    Subject, Region, Year, Scale, strLyr, m_strDs);
             }
         }
 

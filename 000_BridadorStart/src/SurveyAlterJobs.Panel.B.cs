@@ -9,6 +9,7 @@ using Bridador.BaseGisOper;
 using Bridador.SurveyAlter;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoMap;
+using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 using MapGIS.GISControl;
 using Timer = System.Windows.Forms.Timer;
@@ -55,22 +56,24 @@ namespace Bridador.Start
                     return string.Format("变更范围{0}（动作{1}）{2}；显示范围{3}；闪烁：{4}，焦点：{5}", lOid, act.lActID, RectText(rcRange), RectText(ctrl.DispRect),
                         ctrl.IsFlashing ? "是" : "否", string.Join("、", ctrl.FocusDatas.Select(f => f.Geometry == null ? "空" : f.Type + RectText(f.Geometry.CalRect()))));
                 }));
-                AddPanel(lstJobs, "AlterCommonOper.SearchAlterPrjHisForBS", c => OnParcel((strZddm, arrCal) =>
+                AddPanel(lstJobs, "AlterCommonOper.SearchAlterPrjHisForBS", c => OnDeployment(c, dep =>
                 {
+                    string[] arrCal = dep.CalInfo;
                     List<SearchPrjInfo> lstPrj = new List<SearchPrjInfo>();
-                    string strRtn = AlterCommonOper.SearchAlterPrjHisForBS(arrCal[0], arrCal[1], arrCal[2], arrCal[3], strZddm, ref lstPrj);
-                    return string.Format("SearchAlterPrjHisForBS(地籍号{0})：{1}\n项目（序号 名称 当前段 变更前条件 变更后条件）：{2}", strZddm, strRtn == "" ? "成功" : strRtn,
+                    string strRtn = AlterCommonOper.SearchAlterPrjHisForBS(arrCal[0], arrCal[1], arrCal[2], arrCal[3], dep.Zddm, ref lstPrj);
+                    return string.Format("SearchAlterPrjHisForBS(地籍号{0})：{1}\n项目（序号 名称 当前段 变更前条件 变更后条件）：{2}", dep.Zddm, strRtn == "" ? "成功" : strRtn,
                         string.Join(" | ", lstPrj.Select(p => string.Format("{0} {1} {2} {3} {4}", p.NNO, p.StrPrjName, p.NSate, p.StrBefAlterExp, p.StrAftAlterExp))));
                 }));
-                AddPanel(lstJobs, "AlterCommonOper.DoAlterPrjForBS", c => OnParcel((strZddm, arrCal) =>
+                AddPanel(lstJobs, "AlterCommonOper.DoAlterPrjForBS", c => OnDeployment(c, dep =>
                 {
-                    string strRtn = AlterCommonOper.DoAlterPrjForBS(arrCal[0], arrCal[1], arrCal[2], arrCal[3], strZddm, GApp.g_alterManageObj);
-                    return string.Format("DoAlterPrjForBS(地籍号{0})：{1}\n{2}", strZddm, strRtn == "" ? "成功" : strRtn.Trim(), PrjState());
+                    string[] arrCal = dep.CalInfo;
+                    string strRtn = AlterCommonOper.DoAlterPrjForBS(arrCal[0], arrCal[1], arrCal[2], arrCal[3], dep.Zddm, GApp.g_alterManageObj);
+                    return string.Format("DoAlterPrjForBS(地籍号{0})：{1}\n{2}\n{3}", dep.Zddm, strRtn == "" ? "成功" : strRtn.Trim(), Parcels(dep.Zddm), PrjState());
                 }));
-                AddPanel(lstJobs, "AlterCommonOper.bs_CommitProject", c => OnParcel((strZddm, arrCal) =>
+                AddPanel(lstJobs, "AlterCommonOper.bs_CommitProject", c => OnDeployment(c, dep =>
                 {
                     // 外部系统以宗地的不动产单元号（宗地代码加W00000000）提交；它在自己的进程中设的配置路径不留在启动程序中
-                    string strBdcdyh = strZddm + "W00000000";
+                    string strBdcdyh = dep.Zddm + "W00000000";
                     string strMainConfig = Environment.GetEnvironmentVariable("MainConfigPath");
                     string strError;
                     bool bRtn;
@@ -82,7 +85,7 @@ namespace Bridador.Start
                     {
                         Environment.SetEnvironmentVariable("MainConfigPath", strMainConfig);
                     }
-                    return string.Format("bs_CommitProject({0})={1}：{2}\n{3}", strBdcdyh, bRtn, strError, PrjState());
+                    return string.Format("bs_CommitProject({0})={1}：{2}\n{3}\n{4}", strBdcdyh, bRtn, strError, Parcels(dep.Zddm), PrjState());
                 }));
             }
 
@@ -214,19 +217,49 @@ namespace Bridador.Start
             #region 外部系统的入口
 
             /// <summary>
-            /// 外部（不动产）系统调用时给的宗地与分类信息：地图中宗地层的第一个现状宗地的宗地代码（地籍号），专题（系统专题）、
-            /// 行政区划代码（宗地代码前6位）、年度（今年）、比例尺（I，1:1万）；没有宗地时返回说明
+            /// 如外部（不动产）系统在其部署上调用入口：取地图中宗地层的第一个现状宗地的宗地代码（地籍号），备好部署（BsDeployment）后做run，
+            /// 之后撤去部署的登记；返回部署中的变更与run的结果。没有宗地或部署未备好时返回说明
             /// </summary>
-            private static string OnParcel(Func<string, string[], string> run)
+            private static string OnDeployment(StartContext c, Func<BsDeployment, string> run)
             {
-                SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("宗地");
+                SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls(BsDeployment.Layer);
                 List<long> lstOid = sfcls == null ? new List<long>() : BaseClsOper.bridadorGetOidsByExp(sfcls, "FROM_STATEID = 0");
                 string strZddm = lstOid.Count == 0 ? "" : sfcls.GetAtt(lstOid[0]).GetFldToStr("宗地代码") ?? "";
                 if (strZddm.Length < 6)
                 {
                     return "地图中没有带宗地代码的现状宗地";
                 }
-                return run(strZddm, new[] { BaseGlobalOper.bridadorGetCurSystemSubject(), strZddm.Substring(0, 6), DateTime.Now.Year.ToString(), "I" });
+                using (BsDeployment dep = new BsDeployment(c, strZddm))
+                {
+                    return dep.Ready ? dep.Registration + "\n" + run(dep) : "外部系统的部署未备好：" + dep.Registration;
+                }
+            }
+
+            /// <summary>
+            /// 入库层宗地与变更层宗地_alter 中宗地strZddm的各图元（读回）：OID:权利人名称(FROM_STATEID,TO_STATEID,PRJ_LOCK)
+            /// </summary>
+            private static string Parcels(string strZddm)
+            {
+                return string.Join("；", new[] { BsDeployment.Layer, BsDeployment.Layer + "_alter" }.Select(strCls =>
+                {
+                    SFeatureCls sfcls = new SFeatureCls();
+                    if (!sfcls.Open(string.Format("gdbp://MapGisLocal/{0}/sfcls/{1}", SampleGdb(), strCls)))
+                    {
+                        return "打不开" + strCls;
+                    }
+                    List<string> lstFea = new List<string>();
+                    RecordSet rs = sfcls.Select(new QueryDef());
+                    for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+                    {
+                        Record rcd = rs.Att;
+                        if (rcd.GetFldToStr("宗地代码") == strZddm)
+                        {
+                            lstFea.Add(string.Format("{0}:{1}({2},{3},{4})", rs.CurrentID, rcd.GetFldToStr("权利人名称"), rcd.GetFldToStr("FROM_STATEID"), rcd.GetFldToStr("TO_STATEID"), rcd.GetFldToStr("PRJ_LOCK")));
+                        }
+                    }
+                    sfcls.Close();
+                    return string.Format("{0}中宗地{1}（OID:权利人名称(FROM_STATEID,TO_STATEID,PRJ_LOCK)）：{2}", strCls, strZddm, string.Join(" ", lstFea));
+                }));
             }
 
             /// <summary>
