@@ -177,7 +177,7 @@ namespace Bridador.Start
 
         /// <summary>
         /// 面板的“入库”：把打开的项目入库（DoAlterPrj2Formal：项目各变更层 X_alter 中本项目删去的图元从入库层 X 删去，增加的加入），
-        /// 成功后如面板记项目完成（提交人与时间）。项目的变更是在变更状态下提交的（变更操作 AlterCommonOper.ChangeMapByAlterState(Alter)
+        /// 成功后如面板记项目完成（状态1，提交人与时间）。项目的变更是在变更状态下提交的（变更操作 AlterCommonOper.ChangeMapByAlterState(Alter)
         /// 把地图组中的图层换为其变更层，动作按名称取到的是变更层）。读回各入库层删去与增加的图元
         /// </summary>
         private static object FormalJob(StartContext c, MG_AlterManage mng)

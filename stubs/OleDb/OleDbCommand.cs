@@ -144,7 +144,7 @@ namespace System.Data.OleDb
             SQLiteCommand cmd = Inner();
             try
             {
-                return new OleDbDataReader(cmd.ExecuteReader(behavior), cmd);
+                return new OleDbDataReader(cmd.ExecuteReader(behavior), cmd, m_conn);
             }
             catch
             {
@@ -357,17 +357,20 @@ namespace System.Data.OleDb
     }
 
     /// <summary>
-    /// 读取器：转交SQLite的读取器，关闭时一并释放其命令
+    /// 读取器：转交SQLite的读取器，关闭时一并释放其命令；关闭其连接时它也关闭（同 OLE DB）
     /// </summary>
     public sealed class OleDbDataReader : DbDataReader
     {
         private readonly DbDataReader m_reader;
         private readonly IDisposable m_cmd;
+        private readonly OleDbConnection m_conn;
 
-        internal OleDbDataReader(DbDataReader reader, IDisposable cmd)
+        internal OleDbDataReader(DbDataReader reader, IDisposable cmd, OleDbConnection conn)
         {
             m_reader = reader;
             m_cmd = cmd;
+            m_conn = conn;
+            m_conn.AddReader(this);
         }
 
         public override int Depth { get { return m_reader.Depth; } }
@@ -407,6 +410,7 @@ namespace System.Data.OleDb
         {
             m_reader.Close();
             m_cmd.Dispose();
+            m_conn.RemoveReader(this);
         }
 
         protected override void Dispose(bool disposing)

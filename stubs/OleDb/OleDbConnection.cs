@@ -17,6 +17,11 @@ namespace System.Data.OleDb
         private SQLiteConnection m_conn;
         private ConnectionState m_state = ConnectionState.Closed;
 
+        /// <summary>
+        /// 在此连接上打开着的读取器：关闭连接时一并关闭，如 OLE DB（否则未关的读取器使SQLite库的连接留着，读锁一直在，别的连接写不进）
+        /// </summary>
+        private readonly System.Collections.Generic.List<OleDbDataReader> m_lstReader = new System.Collections.Generic.List<OleDbDataReader>();
+
         public OleDbConnection()
         {
         }
@@ -110,8 +115,22 @@ namespace System.Data.OleDb
             OnStateChange(new StateChangeEventArgs(ConnectionState.Closed, ConnectionState.Open));
         }
 
+        internal void AddReader(OleDbDataReader reader)
+        {
+            m_lstReader.Add(reader);
+        }
+
+        internal void RemoveReader(OleDbDataReader reader)
+        {
+            m_lstReader.Remove(reader);
+        }
+
         public override void Close()
         {
+            foreach (OleDbDataReader reader in m_lstReader.ToArray())
+            {
+                reader.Close();
+            }
             if (m_conn != null)
             {
                 m_conn.Dispose();

@@ -88,7 +88,7 @@ namespace Bridador.Tests.Survey
         public void CommittedChangeReachesTheFormalLayerAndLeavesItOnRecall()
         {
             // 如用户在主窗口中：切到变更状态（土地利用组中的图层换为其变更层），把两个动作作为一次变更提交（变更层中行政区按地类图斑
-            // 重建为三个村，两个街道成为历史）；入库：入库层行政区中两个街道删去，三个村加入，项目完成；撤回：三个村删去，两个街道加回
+            // 重建为三个村，两个街道成为历史）；入库：入库层行政区中两个街道删去，三个村加入，项目完成（状态1）；撤回：三个村删去，两个街道加回
             StartContext c = SurveyJobTests.NewSample();
             if (MG_AO_Driver._tmpDataBase != null) { MG_AO_Driver._tmpDataBase.Close(); MG_AO_Driver._tmpDataBase = null; }
             File.Delete(Path.Combine(Path.GetDirectoryName(typeof(MG_AO_Driver).Assembly.Location), "AlterTmp.hdf"));
@@ -98,7 +98,7 @@ namespace Bridador.Tests.Survey
             Assert.Equal("330102001 330102002", Query("样例.hdf", strFormal));
             Assert.Contains("入库层行政区删去图元[1,2]，增加图元[3,4,5]", Run(c, "变更项目:入库"));
             Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", strFormal));
-            Assert.Equal("完成", Query("data.db", "select PrjState from ALTERPRJ"));
+            Assert.Equal("1", Query("data.db", "select PrjState from ALTERPRJ"));
             Assert.Contains("入库层行政区删去图元[3,4,5]，增加图元[6,7]", Run(c, "变更项目:撤回"));
             Assert.Equal("330102001 330102002", Query("样例.hdf", strFormal));
         }

@@ -341,11 +341,11 @@ namespace Bridador.BaseAlter
         }
 
         /// <summary>
-        /// 项目完成（入库）：记提交人与时间
+        /// 项目完成（入库）：状态记为1（已提交，变更插件的 bs_AlterToFormal 同样记、bs_CommitProject 按它认出提交过的项目），记提交人与时间
         /// </summary>
         public bool PrjFinish(long lPrjID)
         {
-            return ExecParSql("update ALTERPRJ set PrjState = ?, CommitUser = ?, CommitDateTime = ? where PrjID = ?", "完成", Environment.UserName, DateTime.Now, lPrjID);
+            return ExecParSql("update ALTERPRJ set PrjState = ?, CommitUser = ?, CommitDateTime = ? where PrjID = ?", "1", Environment.UserName, DateTime.Now, lPrjID);
         }
 
         /// <summary>
