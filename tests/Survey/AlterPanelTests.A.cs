@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using Bridador.BaseAlter;
 using Bridador.BaseGisOper;
