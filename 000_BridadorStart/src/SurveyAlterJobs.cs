@@ -60,7 +60,7 @@ namespace Bridador.Start
             AddForm(lstJobs, "FormRegionTreeHG", c => new FormRegionTreeHG(RootRegionCode(), 3, true));
             AddForm(lstJobs, "FormVillTownSetting", c => new FormVillTownSetting(RootRegionCode()));
             AddForm(lstJobs, "FrmIfExist", c => new FrmIfExist("变更项目已存在，是否覆盖？", false));
-            AddForm(lstJobs, "FrmNewPrj", c => new FrmNewPrj());
+            AddForm(lstJobs, "FrmNewPrj", c => NewPrjJob(c));
             AddForm(lstJobs, "SubjectLayerSelForm", c => SubjectForm());
             string D = "地类图斑";
             AddTool(lstJobs, "MG_IA_SELBase", enumIAType.IA_SEL, D, (i, m) => new MG_IA_SELBase(i, m));
@@ -189,6 +189,28 @@ namespace Bridador.Start
             {
                 return strErr;
             }
+            SelectSampleResult();
+            Server svr = new Server();
+            if (svr.OpenGDB(SamplePrjName) == null)
+            {
+                svr.CreateGDB(SamplePrjName);
+            }
+            int iRtn = GApp.g_offdriverobj.goOut(strAct);
+            if (iRtn <= 0)
+            {
+                return string.Format("{0}：{1}", strAct, AO_Driver.GetErrMsg(iRtn, enumErrType.ERR_MSG));
+            }
+            MapControl ctrl = c.App.ActiveMapControl;
+            enumIAType iaType = GApp.g_offdriverobj.m_AoInfo.aoAiTool.IAType;
+            return string.Format("{0}：已启动交互工具{1}（{2}），{3}", strAct, iaType, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name,
+                iaType == enumIAType.IA_JXEDIT ? "在解析编辑窗口中输入范围的坐标，按“应用”后导出" : "在地图上绘出范围后导出");
+        }
+
+        /// <summary>
+        /// 宿主中用户调阅了成果（样例库的地类图斑，行政区划上城区）：离线导出与历史导出范围按它找库；已调阅时不变
+        /// </summary>
+        private static void SelectSampleResult()
+        {
             if (Bridador.BaseDC.BridadorDocOperator.CurSelectPrjInfo.LyrInfos().Count == 0)
             {
                 DataTable dtPrj = new DataTable();
@@ -201,18 +223,6 @@ namespace Bridador.Start
                 dtLyr.Rows.Add("330102", "上城区", "DLTB", "gdbp://MapGisLocal/样例/sfcls/地类图斑");
                 Bridador.BaseDC.BridadorDocOperator.SetCurSelectPrj(new Bridador.BaseDC.PrjInfo(dtPrj.Rows[0], 1, dtLyr));
             }
-            Server svr = new Server();
-            if (svr.OpenGDB(SamplePrjName) == null)
-            {
-                svr.CreateGDB(SamplePrjName);
-            }
-            int iRtn = GApp.g_offdriverobj.goOut(strAct);
-            if (iRtn <= 0)
-            {
-                return string.Format("{0}：{1}", strAct, AO_Driver.GetErrMsg(iRtn, enumErrType.ERR_MSG));
-            }
-            MapControl ctrl = c.App.ActiveMapControl;
-            return string.Format("{0}：已启动交互工具{1}（{2}），在地图上绘出范围后导出", strAct, GApp.g_offdriverobj.m_AoInfo.aoAiTool.IAType, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name);
         }
 
         #endregion
