@@ -129,9 +129,8 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void CreatePDTGradesTheSlopesBetweenContours()
         {
-            // 等高线加0米与40米两条：其间12.5米一条，南坡约2.4度、北坡约15.4度
-            StartContext c = NewSample(EditedSample((s, l) => s.StartsWith("类|等高线|") && l == s
-                ? l + "\nLINESTRING Z(500000 3300000 0,500800 3300000 0)|0\nLINESTRING Z(500000 3300400 40,500800 3300400 40)|40" : l));
+            // 样例的等高线：0米、12.5米与40米，南坡约2.4度、北坡约15.4度
+            StartContext c = NewSample();
             // 生成坡度图的程序集在程序文件夹中统计库旁（测试宿主的影子副本只带已加载的程序集）
             string strBaseStatDir = Path.GetDirectoryName(typeof(Bridador.BaseStat.CommApi).Assembly.Location);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Bridador.RasterOper.dll"), Path.Combine(strBaseStatDir, "Bridador.RasterOper.dll"), true);

@@ -17,9 +17,9 @@ namespace Bridador.Tests.Survey
         [InlineData("等高线转坡度图", "2,0,100000000,240000 | 4,0,100000000,100000 | 5,0,100000000,20000")]
         public void SlopeMapOfFrmCreatePDTIsExportedToMdbAndGdb(string strSource, string strRows)
         {
-            // 用户的数据没有坡度图；等高线加0米、40米、80米三条（与12.5米的一起：南坡约2.4度，北坡约15.4度、38.7度）
+            // 用户的数据没有坡度图；等高线加80米一条（与样例的0米、12.5米、40米一起：南坡约2.4度，北坡约15.4度、38.7度）
             string strDir = EditedSample((s, l) => s.StartsWith("类|坡度图|") ? null : s.StartsWith("类|等高线|") && l == s
-                ? l + "\nLINESTRING Z(500000 3300000 0,500800 3300000 0)|0\nLINESTRING Z(500000 3300400 40,500800 3300400 40)|40\nLINESTRING Z(500000 3300450 80,500800 3300450 80)|80" : l);
+                ? l + "\nLINESTRING Z(500000 3300450 80,500800 3300450 80)|80" : l);
             StartContext c = NewSample(strDir);
             string strBaseStatDir = Path.GetDirectoryName(typeof(Bridador.BaseStat.CommApi).Assembly.Location);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Bridador.RasterOper.dll"), Path.Combine(strBaseStatDir, "Bridador.RasterOper.dll"), true);

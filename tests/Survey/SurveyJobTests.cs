@@ -105,7 +105,7 @@ namespace Bridador.Tests.Survey
             { "EvaAttOper.UpdateFldValAuto", new[] { "图斑编号=3,耕地坡度级别=2 | 图斑编号=4,耕地坡度级别=4" } },
             { "LinePickOper.StartOper", new[] { "请选择栅格图像并设置其为正在编辑状态!" } },
             { "SurveyToolOper.WriteBHTBBHOper", new[] { "生成保护图斑编号完成!", "图斑编号=1,保护图斑编号=10001" } },
-            { "SurveyToolOper.AutoLinkLinesOper", new[] { "线自动连接完成", "等高线 1条，长度 800：高程=12.5" } },
+            { "SurveyToolOper.AutoLinkLinesOper", new[] { "线自动连接完成", "等高线 3条，长度 800,800,800：高程=12.5 | 高程=0 | 高程=40" } },
             { "SurveyToolOper.UpdateGLBsmOper", new[] { "属性统赋完成", "标识码=330102001300001,关联图斑标识码=330102002000004，330102001000003" } },
             { "SurveyToolOper.UpdateDltbAttOper", new[] { "属性统赋完成", "图斑编号=3,自然资源类型=,自然资源标识码= | 图斑编号=4,自然资源类型=SE,自然资源标识码=330102002500001" } },
             { "SurveyToolOper.UpdateDlbmOper3", new[] { "更新完成", "土地供应 项目名称=东坡牧场,地类编码=0401,地类名称=天然牧草地" } },
