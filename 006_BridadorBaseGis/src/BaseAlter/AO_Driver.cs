@@ -220,17 +220,13 @@ namespace Bridador.BaseAlter
         }
 
         /// <summary>
-        /// 按配置中的引擎类名创建变更引擎（同类时沿用）
+        /// 按配置中的引擎类名为每次执行新建变更引擎（前一次在引擎上设的，如数据中心执行时的取图层方式，不带到下一次）
         /// </summary>
         public bool InitEngine()
         {
             if (m_AoInfo == null || string.IsNullOrEmpty(m_AoInfo.strEngineCls))
             {
                 return false;
-            }
-            if (m_EngineObj != null && m_EngineObj.GetType().FullName == m_AoInfo.strEngineCls)
-            {
-                return true;
             }
             m_EngineObj = AlterCommFun.CreateObjByName(m_AoInfo.strEngineFile, m_AoInfo.strEngineCls) as AlterEngine;
             return m_EngineObj != null;
