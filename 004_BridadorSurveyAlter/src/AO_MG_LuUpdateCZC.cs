@@ -251,6 +251,9 @@ namespace Bridador.SurveyAlter
             MapGIS.GeoDataBase.QueryDef queryDef = new MapGIS.GeoDataBase.QueryDef();
             // A read-only cursor is used, because this pass only reads totals.
             queryDef.CursorType = (MapGIS.GeoDataBase.SetCursorType.WholeOnly | MapGIS.GeoDataBase.SetCursorType.ReadOnly);
+            // Only current features (FROM_STATEID = 0) are counted, for the parcels and the
+            // town-village layer alike; features closed by earlier changes stay as they are.
+            queryDef.Filter = "FROM_STATEID = 0";
             MapGIS.GeoDataBase.RecordSet recordSet = sfclsDltb.Select(queryDef);
             recordSet.MoveFirst();
             while (!recordSet.IsEOF)

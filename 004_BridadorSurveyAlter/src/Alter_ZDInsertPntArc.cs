@@ -513,6 +513,9 @@ namespace Bridador.SurveyAlter
 
             QueryDef def = new QueryDef();
             def.CursorType = SetCursorType.UpdateCursor;
+            // Only current features (FROM_STATEID = 0) are summed and compared, for the parcels and
+            // the regions alike; features closed by earlier changes stay as they are.
+            def.Filter = "FROM_STATEID = 0";
             RecordSet rs = sfclsDltb.Select(def);
             rs.MoveFirst();
 

@@ -73,7 +73,7 @@ namespace Bridador.Tests.Survey
         public void TownAndVillageLandIsExtractedFromParcels()
         {
             // 城镇村等用地图层带标准字段；业务库有其要素层代码
-            string strDir = EditedSample((s, l) => s.StartsWith("类|城镇村等用地|") && l == s ? l + ",标识码:Str,要素代码:Str,城镇村名称:Str,城镇村面积:Double,备注:Str"
+            string strDir = EditedSample((s, l) => s.StartsWith("类|城镇村等用地|") && l == s ? l + ",标识码:Str,要素代码:Str,城镇村名称:Str,备注:Str"
                 : s.StartsWith("表|BRIDADOR_DATADICTIONARY|") && l == s ? l + "\n要素层代码|1002|城镇村等用地||" : l);
             StartContext c = NewSample(strDir);
             // 专题模板库中城镇村等用地的标准模板CZCDYD（别名为图层名）；图层在地图的组“城镇村”中
