@@ -266,7 +266,7 @@ namespace Bridador.Start
 
         /// <summary>
         /// 面板的“锁定项目”（LockCurPrj：项目各动作产生与结束的图元记上项目锁PRJ_LOCK）与“解锁项目”（UnLockCurPrj：清去本项目的锁）。
-        /// 读回各变更了的图层中锁为本项目的图元
+        /// 读回各变更了的图层中锁为本项目的图元（图层没有 PRJ_LOCK 时说明之）
         /// </summary>
         private static object LockJob(MG_AlterManage mng, bool bLock)
         {
@@ -276,6 +276,11 @@ namespace Bridador.Start
             foreach (MapLayer lyr in AlterCommonOper.GetAlteredLyrLstByPrjID(lPrjID) ?? new List<MapLayer>())
             {
                 IVectorCls vcls = lyr.GetData() as IVectorCls;
+                if (BaseFldOper.bridadorGetFieldNo(vcls, "PRJ_LOCK", false) < 0)
+                {
+                    lstLyr.Add(lyr.Name + "没有项目锁字段 PRJ_LOCK（变更操作 AlterCommonOper.ModifyFromAndToFld 给地图中的图层加上）");
+                    continue;
+                }
                 lstLyr.Add(string.Format("{0}中锁为本项目（PRJ_LOCK={1}）的图元[{2}]", lyr.Name, lPrjID, string.Join(",", BaseClsOper.bridadorGetOidsByExp(vcls, "PRJ_LOCK=" + lPrjID))));
             }
             return string.Format("{0}：{1}；{2}", bLock ? "锁定项目" : "解锁项目", bDone ? "完成" : "未做", lstLyr.Count == 0 ? "项目中没有变更了的图层" : string.Join("；", lstLyr));
