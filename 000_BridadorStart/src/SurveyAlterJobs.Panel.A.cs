@@ -183,6 +183,11 @@ namespace Bridador.Start
         private static object FormalJob(StartContext c, MG_AlterManage mng)
         {
             AlterPrj prj = mng.m_openPrjObj;
+            // 如面板（同 bs_AlterToFormal 与 bs_CommitProject：状态1的项目不再提交）：已入库的项目不再入库，否则其变更又一次加入入库层
+            if (mng.GetPrjInfo(prj.lPrjID).prjState == "1")
+            {
+                return "入库：项目已入库（状态1），不再入库；要重新入库先撤回";
+            }
             Dictionary<string, List<long>> dicBefore = FormalOids(prj.lPrjID);
             if (!mng.DoAlterPrj2Formal(prj))
             {
@@ -195,7 +200,7 @@ namespace Bridador.Start
 
         /// <summary>
         /// 面板的“撤回”：先查项目之后有无别的项目（CheckIsAllowedReCal），再把打开的项目从入库层撤回（ReCallFormal2AlterPrj：
-        /// 入库时增加的图元从入库层删去，删去的加回），撤回后项目的图元重新锁定。读回各入库层删去与增加的图元
+        /// 入库时增加的图元从入库层删去，删去的加回），撤回后项目的图元重新锁定，项目记回未提交（可再入库）。读回各入库层删去与增加的图元与项目的状态
         /// </summary>
         private static object ReCallJob(StartContext c, MG_AlterManage mng)
         {
@@ -210,7 +215,9 @@ namespace Bridador.Start
             {
                 return "撤回：失败（" + FormalFailure(lPrjID) + "）";
             }
-            return "撤回：" + FormalChange(dicBefore, lPrjID);
+            mng.PrjReCall(lPrjID);
+            GApp.g_ctrlAlter.RefreshAlterPrj(lPrjID);
+            return "撤回：" + FormalChange(dicBefore, lPrjID) + "\n" + ReadPrj(mng, lPrjID);
         }
 
         /// <summary>

@@ -103,6 +103,25 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void CommittedProjectIsNotCommittedTwiceButAgainAfterRecall()
+        {
+            // 入库两次：第二次不再入库（否则两个街道已不在入库层，按重叠找到的村被删去、三个村再加入一次）；撤回后项目记回未提交，可再入库
+            StartContext c = SurveyJobTests.NewSample();
+            if (MG_AO_Driver._tmpDataBase != null) { MG_AO_Driver._tmpDataBase.Close(); MG_AO_Driver._tmpDataBase = null; }
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(MG_AO_Driver).Assembly.Location), "AlterTmp.hdf"));
+            string strFormal = "select group_concat(行政区代码, ' ') from (select 行政区代码 from 行政区 order by 行政区代码)";
+            Run(c, "变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)");
+            Run(c, "变更操作:GApp.RunMulAlter");
+            Run(c, "变更项目:入库");
+            Assert.Contains("项目已入库", Run(c, "变更项目:入库"));
+            Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", strFormal));
+            Run(c, "变更项目:撤回");
+            Assert.Equal("", Query("data.db", "select PrjState from ALTERPRJ"));
+            Assert.Contains("入库层行政区删去图元[6,7]，增加图元[8,9,10]", Run(c, "变更项目:入库"));
+            Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", strFormal));
+        }
+
+        [Fact]
         public void NewProjectWindowCreatesTheProjectThroughTheManager()
         {
             // 变更窗口 FrmNewPrj 经变更管理对象的新建窗口打开：如用户先不填名称、再填已有的“样例变更”各按“确定”（窗口提示后仍开着），

@@ -349,6 +349,14 @@ namespace Bridador.BaseAlter
         }
 
         /// <summary>
+        /// 项目撤回（入库的变更撤出入库层之后）：状态记回未提交（空，同新建的项目），清去提交人与时间，项目可再改、再入库
+        /// </summary>
+        public bool PrjReCall(long lPrjID)
+        {
+            return ExecParSql("update ALTERPRJ set PrjState = ?, CommitUser = ?, CommitDateTime = ? where PrjID = ?", "", null, null, lPrjID);
+        }
+
+        /// <summary>
         /// 删除项目：先删各动作在图上的结果，再删记录
         /// </summary>
         public bool DeletePrj(long lPrjID, enumPrjType prjType)
