@@ -169,7 +169,7 @@ namespace Bridador.Start
         /// <summary>
         /// 变更层所在的组：宿主地图中的专题组。宿主的地图中专题的图层在其组中，变更插件只切换组中的图层；样例的图层都在地图第一层，
         /// 这里如宿主载入了该专题，把样例中有变更层的图层（AlterGroupLyrsA）移入组（没有该组时；组放在第一个图层原来的位置），
-        /// 按名称取图层时取到的是组中的
+        /// 按名称取图层时取到的是组中的；其变更层的图层撤出地图
         /// </summary>
         private static GroupLayer AlterGroupOfA(StartContext c)
         {
@@ -193,6 +193,13 @@ namespace Bridador.Start
                 }
                 map.Remove(lyr);
                 grp.Append(lyr);
+                // 变更层不是宿主地图中的图层（变更插件把它挂到组中）：样例工作空间打开时每个类都成了地图第一层的图层，变更层的这里撤去，
+                // 否则它在入库状态下仍显示变更层的现状，读地图中各图层的（如 JumpToPrjAndFlash）把项目的变更数两遍
+                MapLayer lyrAlter = BaseMapOper.bridadorMapGetLayer(map, strLyr + "_alter", false);
+                if (lyrAlter != null)
+                {
+                    map.Remove(lyrAlter);
+                }
             }
             return grp;
         }

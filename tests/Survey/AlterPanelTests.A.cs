@@ -103,6 +103,16 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void JumpToPrjAndFlashCountsEachChangedLayerOnce()
+        {
+            // 变更状态下提交的变更只在组中的变更层：地图第一层不再有变更类的图层（样例工作空间打开时每个类都成了图层），项目各动作所改图元按图层各数一遍
+            StartContext c = SurveyJobTests.NewSample();
+            Run(c, "变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)");
+            Run(c, "变更操作:GApp.RunMulAlter");
+            Assert.Contains("各动作所改图元（行政区 5个，行政区界线 5个，城镇村等用地 2个）", Run(c, "变更项目:JumpToPrjAndFlash"));
+        }
+
+        [Fact]
         public void CommittedProjectIsNotCommittedTwiceButAgainAfterRecall()
         {
             // 入库两次：第二次不再入库（否则两个街道已不在入库层，按重叠找到的村被删去、三个村再加入一次）；撤回后项目记回未提交，可再入库
