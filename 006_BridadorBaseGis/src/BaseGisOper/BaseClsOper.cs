@@ -179,7 +179,8 @@ namespace Bridador.BaseGisOper
         }
 
         /// <summary>
-        /// 在临时库中建与源类同结构(同类型、几何类型、空间参照、字段)的空类
+        /// 在临时库中建与源类同结构(同类型、几何类型、空间参照、字段)的空类：db 为开着的临时库时建在其中（调用者以同一个库建几个临时类，
+        /// 最后释放它一次），否则新开一个临时库交给db
         /// </summary>
         public static IVectorCls bridadorOpenTempClsFromCls(IVectorCls cls, ref DataBase db)
         {
@@ -187,13 +188,17 @@ namespace Bridador.BaseGisOper
             {
                 return null;
             }
-            db = DataBase.OpenTempDB();
+            bool bNewDb = db == null || !db.HasOpened;
+            if (bNewDb)
+            {
+                db = DataBase.OpenTempDB();
+            }
             if (db == null)
             {
                 return null;
             }
             IVectorCls clsTmp = NewClsLike(cls, db, Guid.NewGuid().ToString("N"), 0);
-            if (clsTmp == null)
+            if (clsTmp == null && bNewDb)
             {
                 DataBase.FreeTempDB(db);
                 db = null;
