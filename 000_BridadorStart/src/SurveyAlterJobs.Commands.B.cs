@@ -213,16 +213,25 @@ namespace Bridador.Start
 
         /// <summary>
         /// 如数据检查的检查项控件（DataChkItemUCtrl）执行检查方案中的变更属性一致性检查（CheckProperty.CheckPropertyConsistance），
-        /// 返回检查工程的错误库中该项的记录
+        /// 返回检查工程的错误库中该项这次写下的记录（错误库留着此前各次检查的记录）
         /// </summary>
         private static string CheckPropertyItem()
         {
             DataChkItemUCtrl ctrl = DataChkItemTree.GetCheckTree();
+            string strErrDb = "Data Source=" + ctrl.CheckProject.m_chkPara.strErrDbPath;
+            long lLastRow;
+            using (SQLiteConnection conn = new SQLiteConnection(strErrDb))
+            using (SQLiteCommand cmd = new SQLiteCommand("SELECT IFNULL(MAX(rowid), 0) FROM 数据检查结果", conn))
+            {
+                conn.Open();
+                lLastRow = Convert.ToInt64(cmd.ExecuteScalar());
+            }
             int nRun = ctrl.ChkSelNode(m_strPropertyGroup, m_strPropertyItem);
             DataTable dt = new DataTable();
-            using (SQLiteDataAdapter adapter = new SQLiteDataAdapter("SELECT tname, oid, tdemo FROM 数据检查结果 WHERE checkfun = @p0", "Data Source=" + ctrl.CheckProject.m_chkPara.strErrDbPath))
+            using (SQLiteDataAdapter adapter = new SQLiteDataAdapter("SELECT tname, oid, tdemo FROM 数据检查结果 WHERE checkfun = @p0 AND rowid > @p1", strErrDb))
             {
                 adapter.SelectCommand.Parameters.AddWithValue("@p0", m_strPropertyItem);
+                adapter.SelectCommand.Parameters.AddWithValue("@p1", lLastRow);
                 adapter.Fill(dt);
             }
             return string.Format("{0}：执行{1}项，检查结果库中的记录{2}条：{3}", m_strPropertyItem, nRun, dt.Rows.Count,
