@@ -167,10 +167,35 @@ namespace MapGIS.UI.Controls
         }
     }
 
-    /// <summary>保存到地理数据库中的类；FileName为新类的URL</summary>
+    /// <summary>保存到地理数据库中的类；FileName为新类的URL。CanOverwrite为假时不接受已有的类：提示后留在窗口中另选</summary>
     public class GDBSaveFileDialog : GDBOpenFileDialog
     {
         public bool CanOverwrite { get; set; } = true;
+
+        public override DialogResult ShowDialog()
+        {
+            DialogResult result;
+            while ((result = base.ShowDialog()) == DialogResult.OK && !CanOverwrite && Exists(FileName))
+            {
+                MessageBox.Show(FileName + " 已存在，请另选名称", Title ?? "保存");
+            }
+            return result;
+        }
+
+        /// <summary>URL所指的类是否已有</summary>
+        private static bool Exists(string strUrl)
+        {
+            string[] parts = GDBURLHelp.SplitUrl(strUrl);
+            DataBase db = parts == null ? null : GDBURLHelp.OpenDataBase(strUrl);
+            if (db == null)
+            {
+                return false;
+            }
+            string strKind = parts[2].ToLowerInvariant();
+            bool bExists = db.XClsIsExist(strKind == "acls" ? XClsType.ACls : strKind == "ocls" ? XClsType.OCls : XClsType.SFCls, parts[3]) > 0;
+            db.Close();
+            return bExists;
+        }
     }
 
     /// <summary>属性查询对话框：编辑类上的where子句</summary>
