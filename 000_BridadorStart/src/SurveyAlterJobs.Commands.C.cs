@@ -89,7 +89,11 @@ namespace Bridador.Start
             {
                 return string.Format("MG_AO_Driver.ExcuteActOnline：{0}，未记下变更动作", AO_Driver.GetErrMsg(iRtn, enumErrType.ERR_MSG));
             }
-            return string.Format("MG_AO_Driver.ExcuteActOnline：变更动作{0}“{1}”；城镇村等用地{2}", act.lActID, act.strActName, ReadChanged("城镇村等用地", act.lActID, "城镇村等用地类型"));
+            // 数据中心登记的是样例中的（入库）类本身：在变更状态下地图中的同名图层是其变更层，读回按类名从地理数据库打开的类
+            SFeatureCls sfclsCzc = new SFeatureCls(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GDataBase);
+            string strCzc = ReadChanged(sfclsCzc.Open("城镇村等用地", 0) ? sfclsCzc : null, act.lActID, "城镇村等用地类型");
+            sfclsCzc.Close();
+            return string.Format("MG_AO_Driver.ExcuteActOnline：变更动作{0}“{1}”；城镇村等用地{2}", act.lActID, act.strActName, strCzc);
         }
 
         /// <summary>
@@ -220,7 +224,14 @@ namespace Bridador.Start
         /// </summary>
         private static string ReadChanged(string strLyr, long lActID, params string[] arrFlds)
         {
-            SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr);
+            return ReadChanged(BaseGlobalOper.bridadorMapCurGetSfcls(strLyr), lActID, arrFlds);
+        }
+
+        /// <summary>
+        /// 类sfcls里变更动作lActID新增的图元与使之成为历史的图元的字段值
+        /// </summary>
+        private static string ReadChanged(SFeatureCls sfcls, long lActID, params string[] arrFlds)
+        {
             if (sfcls == null)
             {
                 return "：地图中没有此图层";
