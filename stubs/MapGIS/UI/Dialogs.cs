@@ -171,6 +171,18 @@ namespace MapGIS.UI.Controls
     public class GDBSaveFileDialog : GDBOpenFileDialog
     {
         public bool CanOverwrite { get; set; } = true;
+
+        /// <summary>不可覆盖时所选的已有类不被接受：提示后对话框再打开，直到给出新类或取消</summary>
+        public override DialogResult ShowDialog()
+        {
+            DialogResult result;
+            while ((result = base.ShowDialog()) == DialogResult.OK && !CanOverwrite
+                && ListUrls().Exists(s => string.Equals(s, FileName, StringComparison.OrdinalIgnoreCase)))
+            {
+                MessageBox.Show(FileName + " 已存在", "另存为");
+            }
+            return result;
+        }
     }
 
     /// <summary>属性查询对话框：编辑类上的where子句</summary>
