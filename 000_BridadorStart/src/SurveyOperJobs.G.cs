@@ -323,7 +323,7 @@ namespace Bridador.Start
                 doc.Load(System.IO.Path.Combine(Bridador.BaseOper.BaseOperate.GetFrameConfigPath(), "VctConfig", "VCTCONV_DEFAULT.xml"));
                 string strVct = frmVct == null || frmVct.vecInfo == null ? null : frmVct.vecInfo.strOutputPath;
                 return "VCT配置的导出标记：" + string.Join(",", doc.SelectNodes("GisDoc/VctConv/*").Cast<System.Xml.XmlElement>().Select(e => e.GetAttribute("feature") + "=" + e.GetAttribute("export")))
-                    + "\n" + (strVct == null || !System.IO.File.Exists(strVct) || System.IO.File.GetLastWriteTimeUtc(strVct) < timeRun ? "未输出VCT" : strVct + "：" + string.Join(",", System.IO.File.ReadLines(strVct).SkipWhile(l => l != "FeatureCodeBegin").Skip(1).TakeWhile(l => l != "FeatureCodeEnd").Select(l => l.Split(',')[1])));
+                    + "\n" + ReadVectorOutputG(strVct, timeRun);
             });
             StartJob jobVct = lstJobs.First(j => j.Part == "调查操作" && j.Name == "SurveyToolOper.OutPutVectorOper");
             Func<StartContext, object> runVct = jobVct.Run;
@@ -522,6 +522,39 @@ namespace Bridador.Start
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// 导出矢量数据成果这次（timeRun之后）写出的：VCT 的要素类型，MDB（个人地理数据库）与 FileGDB（文件夹中的 gdb.sqlite）的要素类，Shape 文件夹中的各层
+        /// </summary>
+        private static string ReadVectorOutputG(string strPath, DateTime timeRun)
+        {
+            bool bDir = strPath != null && System.IO.Directory.Exists(strPath);
+            string strFile = bDir ? System.IO.Path.Combine(strPath, "gdb.sqlite") : strPath;
+            if (bDir && !System.IO.File.Exists(strFile))
+            {
+                List<string> lstShp = System.IO.Directory.GetFiles(strPath, "*.shp").Where(f => System.IO.File.GetLastWriteTimeUtc(f) >= timeRun).Select(System.IO.Path.GetFileNameWithoutExtension).OrderBy(s => s).ToList();
+                return lstShp.Count == 0 ? "未输出" : strPath + "：" + string.Join(",", lstShp);
+            }
+            if (strFile == null || !System.IO.File.Exists(strFile) || System.IO.File.GetLastWriteTimeUtc(strFile) < timeRun)
+            {
+                return "未输出";
+            }
+            if (strFile.EndsWith(".vct", StringComparison.OrdinalIgnoreCase))
+            {
+                return strPath + "：" + string.Join(",", System.IO.File.ReadLines(strFile).SkipWhile(l => l != "FeatureCodeBegin").Skip(1).TakeWhile(l => l != "FeatureCodeEnd").Select(l => l.Split(',')[1]));
+            }
+            List<string> lstCls = new List<string>();
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection("Data Source=" + strFile.Replace('\\', '/')))
+            {
+                conn.Open();
+                System.Data.SQLite.SQLiteDataReader reader = new System.Data.SQLite.SQLiteCommand(bDir ? "SELECT name FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite%'" : "SELECT TableName FROM GDB_GeomColumns", conn).ExecuteReader();
+                while (reader.Read())
+                {
+                    lstCls.Add(reader.GetString(0));
+                }
+            }
+            return strPath + "：" + string.Join(",", lstCls);
         }
 
         /// <summary>

@@ -27,6 +27,29 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void VectorOutputToMdbReadsBackTheClassesWritten()
+        {
+            // 从主窗口运行：用户选MDB格式，只汇交地类图斑与坡度图，按“输出”；启动程序读回写出的个人地理数据库中的要素类
+            StartContext c = NewSample();
+            StartJob job = JobList.GetAll().Single(j => j.Part == "调查操作" && j.Name == "SurveyToolOper.OutPutVectorOper");
+            string strResult = null;
+            KeepFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml"), () => Answer(() => strResult = Convert.ToString(job.Run(c)), f =>
+            {
+                FormOutPutVector frm = f as FormOutPutVector;
+                if (frm == null || frm.DialogResult == DialogResult.OK)
+                {
+                    return null;
+                }
+                DevExpress.XtraEditors.RadioGroup rg = Member<DevExpress.XtraEditors.RadioGroup>(frm, "radioGroupDataType");
+                rg.SelectedIndex = rg.Properties.Items.GetItemIndexByValue(OutPutVecType.MDB);
+                Member<System.Data.DataTable>(frm, "m_dt").Rows.Cast<System.Data.DataRow>().ToList().ForEach(r => r["选择"] = (string)r["图层名称"] == "地类图斑" || (string)r["图层名称"] == "坡度图");
+                Click(Member<Control>(frm, "btnOutPut"));
+                return frm.DialogResult;
+            }));
+            Assert.Contains(@"\I\矢量数据\LANDUSE.mdb：DLTB,PDT", strResult);
+        }
+
+        [Fact]
         public void BalanceAreaWritesTheEllipsoidAreaInTheRowsUnitBeforeBalancing()
         {
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "控制面积平差设置.xml");
