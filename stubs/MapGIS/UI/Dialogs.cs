@@ -167,34 +167,21 @@ namespace MapGIS.UI.Controls
         }
     }
 
-    /// <summary>保存到地理数据库中的类；FileName为新类的URL。CanOverwrite为假时不接受已有的类：提示后留在窗口中另选</summary>
+    /// <summary>保存到地理数据库中的类；FileName为新类的URL</summary>
     public class GDBSaveFileDialog : GDBOpenFileDialog
     {
         public bool CanOverwrite { get; set; } = true;
 
+        /// <summary>不可覆盖时所选的已有类不被接受：提示后对话框再打开，直到给出新类或取消</summary>
         public override DialogResult ShowDialog()
         {
             DialogResult result;
-            while ((result = base.ShowDialog()) == DialogResult.OK && !CanOverwrite && Exists(FileName))
+            while ((result = base.ShowDialog()) == DialogResult.OK && !CanOverwrite
+                && ListUrls().Exists(s => string.Equals(s, FileName, StringComparison.OrdinalIgnoreCase)))
             {
-                MessageBox.Show(FileName + " 已存在，请另选名称", Title ?? "保存");
+                MessageBox.Show(FileName + " 已存在", "另存为");
             }
             return result;
-        }
-
-        /// <summary>URL所指的类是否已有</summary>
-        private static bool Exists(string strUrl)
-        {
-            string[] parts = GDBURLHelp.SplitUrl(strUrl);
-            DataBase db = parts == null ? null : GDBURLHelp.OpenDataBase(strUrl);
-            if (db == null)
-            {
-                return false;
-            }
-            string strKind = parts[2].ToLowerInvariant();
-            bool bExists = db.XClsIsExist(strKind == "acls" ? XClsType.ACls : strKind == "ocls" ? XClsType.OCls : XClsType.SFCls, parts[3]) > 0;
-            db.Close();
-            return bExists;
         }
     }
 
