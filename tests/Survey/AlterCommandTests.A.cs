@@ -103,6 +103,8 @@ namespace Bridador.Tests.Survey
             string strDir = TryNew("变更操作:Alter_CFunc.CheckDlYzxAPI", out strOutput);
             Assert.Contains("存在地类变更失败的图元", strOutput);
             Assert.Equal("0102,水浇地", ReadSample(strDir, "select 地类编码,地类名称 from 变更失败范围线"));
+            // 三个临时类建在同一个临时库中，逐个以它释放后库即删去，不留在工作空间中
+            Assert.Empty(Directory.GetFiles(strDir, "Temp_*.hdf"));
         }
     }
 }

@@ -179,13 +179,18 @@ namespace Bridador.BaseGisOper
         }
 
         /// <summary>
-        /// 在临时库中建与源类同结构(同类型、几何类型、空间参照、字段)的空类
+        /// 在临时库中建与源类同结构(同类型、几何类型、空间参照、字段)的空类：db 为空时新开临时库交回，否则建在给出的库中
+        /// （调用方以同一 db 建几个临时类，再逐个以它释放）
         /// </summary>
         public static IVectorCls bridadorOpenTempClsFromCls(IVectorCls cls, ref DataBase db)
         {
             if (cls == null)
             {
                 return null;
+            }
+            if (db != null)
+            {
+                return NewClsLike(cls, db, Guid.NewGuid().ToString("N"), 0);
             }
             db = DataBase.OpenTempDB();
             if (db == null)
