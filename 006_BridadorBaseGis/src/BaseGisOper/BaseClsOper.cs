@@ -271,6 +271,8 @@ namespace Bridador.BaseGisOper
                 bridadorFreeTempCls(clsTmp, db);
                 return null;
             }
+            // 临时库不交给调用方：先释放，待临时类关闭（或程序退出）时删去
+            DataBase.FreeTempDB(db);
             return clsTmp;
         }
 
