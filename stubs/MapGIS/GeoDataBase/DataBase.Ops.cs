@@ -75,7 +75,9 @@ namespace MapGIS.GeoDataBase
                     db.m_bFreePending = true;
                     AppDomain.CurrentDomain.ProcessExit += (s, e) =>
                     {
+                        // 程序退出：不再等其类（或还没建过类的库等它的类），删去
                         db.m_iOpenCls = 0;
+                        db.m_bHadCls = true;
                         FreeTempDB(db);
                     };
                 }
