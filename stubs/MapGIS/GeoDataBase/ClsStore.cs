@@ -82,10 +82,9 @@ namespace MapGIS.GeoDataBase
         /// <summary>The kind of class this is.</summary>
         internal abstract XClsType Kind { get; }
 
-        /// <summary>类所在的库；库已关闭（如随其最后一个类关闭而删去的临时库）时为空</summary>
         public DataBase GDataBase
         {
-            get { return m_db != null && m_db.HasOpened ? m_db : null; }
+            get { return m_db; }
         }
 
         public string Name { get; protected set; }

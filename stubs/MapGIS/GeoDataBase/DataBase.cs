@@ -177,9 +177,13 @@ namespace MapGIS.GeoDataBase
             return type == XClsType.SFCls || type == XClsType.Unknown ? XClsType.SFCls : type;
         }
 
-        /// <summary>类是否存在，返回类ID（不存在为0）</summary>
+        /// <summary>类是否存在，返回类ID（不存在为0；已关闭的库（如随其最后一个类删去的临时库）中没有类）</summary>
         public int XClsIsExist(XClsType type, string strName)
         {
+            if (!HasOpened)
+            {
+                return 0;
+            }
             object obj = Scalar("SELECT id FROM gdb_xcls WHERE name=@p0 AND xtype=@p1", strName, (int)Kind(type));
             return obj == null ? 0 : System.Convert.ToInt32(obj);
         }
