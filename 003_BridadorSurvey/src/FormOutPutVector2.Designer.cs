@@ -328,6 +328,7 @@ namespace Bridador.Survey
 			this.textEditYear.Name = "textEditYear";
 			this.textEditYear.Size = new System.Drawing.Size(95, 20);
 			this.textEditYear.TabIndex = 31;
+			this.textEditYear.TextChanged += new System.EventHandler(this.textEditYear_TextChanged);
 			// 
 			// textEditXzqCode
 			// 
