@@ -96,6 +96,8 @@ namespace Bridador.Tests.Survey
                 FormOutPutVector2 frm = OpenScreen<FormOutPutVector2>(out c);
                 // 成果年份2031，比例尺如窗口所列“I,1:2000”；只输出元数据（不要矢量数据与要先汇总的表格）
                 Member<Control>(frm, "textEditYear").Text = "2031";
+                // 年份的处理程序重建VCT的输出路径
+                Assert.Contains(@"\2031\I\", Member<Control>(frm, "buttonEditSavePath").Text);
                 Assert.Equal("I,1:2000", Member<Control>(frm, "comboBoxEditScale").Text);
                 string strYearDir = Path.GetDirectoryName(Path.GetDirectoryName(Path.GetDirectoryName(
                     Bridador.MGBaseSurvey.OutPutDirManager.GetFilePathbyFileName("METADATA.xml", "2031", "I", "330102", "").Replace('\\', '/'))));
