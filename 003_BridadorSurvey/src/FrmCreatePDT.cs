@@ -248,7 +248,7 @@ namespace Bridador.Survey
                         if (pDesSfcls != null)
                         {
                             MapGIS.RasAnalysis.RasTrans tmpTrans = new MapGIS.RasAnalysis.RasTrans();
-                            nret = tmpTrans.ConvertRasDataSetToVector(newClassRds, 1, 10, true, 0.001, pDesSfcls, null);
+                            nret = tmpTrans.ConvertRasDataSetToVector(newClassRds, 1, Convert.ToInt32(spinEditXYS.Value), true, 0.001, pDesSfcls, null);
                             pDesSfcls.Close();
                         }
                         newClassRds.Close();

@@ -13,7 +13,7 @@ namespace Bridador.Tests.Survey
     public partial class SurveyJobTests
     {
         [Theory]
-        [InlineData("高程数据转坡度图", "4,0,100000000,40000 | 5,0,100000000,40000 | 3,0,100000000,80000 | 2,0,100000000,72500 | 1,0,100000000,87500")]
+        [InlineData("高程数据转坡度图", "5,0,100000000,80000 | 3,0,100000000,80000 | 2,0,100000000,72500 | 1,0,100000000,87500")]
         [InlineData("等高线转坡度图", "2,0,100000000,240000 | 4,0,100000000,100000 | 5,0,100000000,20000")]
         public void SlopeMapOfFrmCreatePDTIsExportedToMdbAndGdb(string strSource, string strRows)
         {
@@ -31,6 +31,8 @@ namespace Bridador.Tests.Survey
             Member<Control>(frm, "buttonEditDGX").Text = strGdb + "/sfcls/等高线";
             Member<Control>(frm, "buttonEditGCFld").Text = "高程";
             Member<Control>(frm, "buttonEditPDT").Text = strGdb + "/sfcls/坡度图";
+            // 栅格转矢量：不超过“像元数<=”个像元的区并入邻区
+            Member<DevExpress.XtraEditors.SpinEdit>(frm, "spinEditXYS").Value = 20;
             Assert.Equal(new[] { "提示：完成" }, Press(frm, "simpleButtonOK_Click"));
             frm.Close();
             // 再打开工作空间（地图上有了坡度图），汇交成果只输出坡度图：MDB，再一次GDB；读回输出的各行的坡度级别、状态与面积

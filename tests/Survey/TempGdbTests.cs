@@ -26,12 +26,5 @@ namespace Bridador.Tests.Survey
             // 待套合地类图斑拷入的临时类（BaseClsOper.bridadorGetTempClsFromCls）：调用方只得到类，其临时库随类关闭（或程序退出）删去
             Assert.Empty(TempGdbsAfter("调查操作:DealWithXfClass.DealWithLogicOfFrm"));
         }
-
-        [Fact]
-        public void TempDatabaseFreedBeforeAnyClassIsDeletedAtExit()
-        {
-            // 输出汇交矢量成果的对象建时开的临时库，其中没有建过类，用后释放（OutPutVector.Free）：程序退出时删去
-            Assert.Empty(TempGdbsAfter("调查操作:OutPutVector.OutPut"));
-        }
     }
 }

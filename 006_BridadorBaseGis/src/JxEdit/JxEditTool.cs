@@ -187,18 +187,6 @@ namespace Bridador.JxEdit
             if (s_db == null)
             {
                 s_db = DataBase.OpenTempDB();
-                // 临时库用到程序退出：退出时关其类并删除，不留在地理数据库文件夹中
-                System.AppDomain.CurrentDomain.ProcessExit += (s, e) =>
-                {
-                    foreach (SFeatureCls sfclsJx in new[] { s_sfclsPnt, s_sfclsLin, s_sfclsReg })
-                    {
-                        if (sfclsJx != null)
-                        {
-                            sfclsJx.Close();
-                        }
-                    }
-                    DataBase.FreeTempDB(s_db);
-                };
             }
             sfcls = new SFeatureCls(s_db);
             Fields flds = new Fields();

@@ -52,6 +52,16 @@ namespace MapGIS.GeoDataBase
                 return null;
             }
             db.m_shared.Temp = true;
+            AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+            {
+                // 程序退出：临时库不留到下次，释放了仍在等其类的与没有释放的都删去
+                if (db.FilePath != null && File.Exists(db.FilePath))
+                {
+                    db.m_iOpenCls = 0;
+                    db.m_bHadCls = true;
+                    FreeTempDB(db);
+                }
+            };
             return db;
         }
 
@@ -70,17 +80,7 @@ namespace MapGIS.GeoDataBase
             }
             if (db.m_iOpenCls > 0 || !db.m_bHadCls && db.m_shared.Temp)
             {
-                if (!db.m_bFreePending)
-                {
-                    db.m_bFreePending = true;
-                    AppDomain.CurrentDomain.ProcessExit += (s, e) =>
-                    {
-                        // 程序退出：不再等其类（或还没建过类的库等它的类），删去
-                        db.m_iOpenCls = 0;
-                        db.m_bHadCls = true;
-                        FreeTempDB(db);
-                    };
-                }
+                db.m_bFreePending = true;
                 return true;
             }
             string strPath = db.FilePath;
