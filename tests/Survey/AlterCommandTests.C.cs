@@ -25,7 +25,7 @@ namespace Bridador.Tests.Survey
         /// 在新建的样例工作空间上如宿主打开启动程序（变更临时库如新装的宿主），运行“变更操作”中的功能strJob（其间的提示框按“确定”），做check；
         /// 之后还原进程的环境变量
         /// </summary>
-        private static void OnSample(Action<StartContext> check)
+        internal static void OnSample(Action<StartContext> check)
         {
             Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_alterc_" + Guid.NewGuid().ToString("N")));
             System.Collections.IDictionary dicEnv = Environment.GetEnvironmentVariables();
@@ -51,7 +51,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 运行“变更操作”中的功能strJob，其间的提示框按“确定”；返回其结果
         /// </summary>
-        private static string RunJob(StartContext c, string strJob)
+        internal static string RunJob(StartContext c, string strJob)
         {
             string strResult = null;
             SurveyJobTests.Answer(() => strResult = Convert.ToString(JobList.GetAll().First(j => j.Part == "变更操作" && j.Name == strJob).Run(c)));
@@ -61,7 +61,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 图层strLyr中满足条件的图元的字段值（排序）
         /// </summary>
-        private static string[] Values(string strLyr, string strFilter, string strFld)
+        internal static string[] Values(string strLyr, string strFilter, string strFld)
         {
             return Values(BaseGlobalOper.bridadorMapCurGetSfcls(strLyr), strFld, strFilter);
         }
@@ -80,7 +80,7 @@ namespace Bridador.Tests.Survey
             return lst.OrderBy(s => s).ToArray();
         }
 
-        private static List<AlterAct> Acts()
+        internal static List<AlterAct> Acts()
         {
             return GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID);
         }

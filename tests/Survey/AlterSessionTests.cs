@@ -1,13 +1,7 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Bridador.BaseAlter;
-using Bridador.BaseGisOper;
-using Bridador.Start;
-using Bridador.SurveyAlter;
-using MapGIS.GeoDataBase;
 using Xunit;
+using static Bridador.Tests.Survey.AlterCommandTestsC;
 
 namespace Bridador.Tests.Survey
 {
@@ -16,59 +10,9 @@ namespace Bridador.Tests.Survey
     /// </summary>
     public class AlterSessionTests
     {
-        /// <summary>
-        /// 在新建的样例工作空间上如宿主打开启动程序（变更临时库如新装的宿主），做check；之后还原进程的环境变量
-        /// </summary>
-        private static void OnSample(Action<StartContext> check)
-        {
-            Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_session_" + Guid.NewGuid().ToString("N")));
-            System.Collections.IDictionary dicEnv = Environment.GetEnvironmentVariables();
-            if (MG_AO_Driver._tmpDataBase != null) { MG_AO_Driver._tmpDataBase.Close(); MG_AO_Driver._tmpDataBase = null; }
-            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(MG_AO_Driver).Assembly.Location), "AlterTmp.hdf"));
-            StartContext c = new StartContext();
-            Program.OpenHost(c);
-            c.App.ActiveMapControl.Size = new System.Drawing.Size(800, 600);
-            c.App.ActiveMapControl.Restore();
-            try
-            {
-                check(c);
-            }
-            finally
-            {
-                foreach (string strVar in Environment.GetEnvironmentVariables().Keys.Cast<string>().ToList())
-                {
-                    Environment.SetEnvironmentVariable(strVar, dicEnv.Contains(strVar) ? (string)dicEnv[strVar] : null);
-                }
-            }
-        }
-
-        /// <summary>
-        /// 运行“变更操作”中的功能strJob，其间的窗口按“确定”关闭；返回其结果
-        /// </summary>
-        private static string RunJob(StartContext c, string strJob)
-        {
-            string strResult = null;
-            SurveyJobTests.Answer(() => strResult = Convert.ToString(JobList.GetAll().First(j => j.Part == "变更操作" && j.Name == strJob).Run(c)));
-            return strResult;
-        }
-
-        /// <summary>
-        /// 地图中图层strLyr里满足条件的图元的字段值（排序）
-        /// </summary>
-        private static string[] Values(string strLyr, string strFilter, string strFld)
-        {
-            RecordSet rs = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new QueryDef { Filter = strFilter });
-            List<string> lst = new List<string>();
-            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
-            {
-                lst.Add(rs.Att.GetFldToStr(strFld));
-            }
-            return lst.OrderBy(s => s).ToArray();
-        }
-
         private static AlterAct LastAct()
         {
-            return GApp.g_alterManageObj.GetActInfoList(GApp.g_alterManageObj.m_openPrjObj.lPrjID).Last();
+            return Acts().Last();
         }
 
         [Fact]
