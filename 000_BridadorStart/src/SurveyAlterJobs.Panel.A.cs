@@ -46,7 +46,7 @@ namespace Bridador.Start
         {
             MG_AlterManage mng = GApp.g_alterManageObj;
             long lSamplePrjID = mng.m_openPrjObj.lPrjID;
-            AnswerPrjWindow("新建项目", f =>
+            SurveyOperJobs.OnForm("新建项目", f =>
             {
                 f.Controls.Find("txtPrjName", true)[0].Text = "新建变更项目";
                 ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
@@ -73,7 +73,7 @@ namespace Bridador.Start
         private static object UpdatePrjJob(StartContext c, MG_AlterManage mng)
         {
             long lPrjID = mng.m_openPrjObj.lPrjID;
-            AnswerPrjWindow("项目信息", f =>
+            SurveyOperJobs.OnForm("项目信息", f =>
             {
                 f.Controls.Find("txtPrjDes", true)[0].Text = "试运行修改";
                 ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
@@ -103,7 +103,7 @@ namespace Bridador.Start
             // 历史导出范围按所调阅的成果找库（同离线导出）
             SelectSampleResult();
             string strDir = System.IO.Path.Combine(BaseOper.BaseOperate.GetMainConfigPath(), "..", "OffLine", prj.strName);
-            AnswerPrjWindow("借入项目", f =>
+            SurveyOperJobs.OnForm("借入项目", f =>
             {
                 List<TextBox> lstTxt = f.Controls[0].Controls.OfType<TextBox>().ToList();
                 lstTxt[0].Text = System.IO.Path.Combine(strDir, prj.strName + ".mapx");
@@ -141,34 +141,6 @@ namespace Bridador.Start
             AlterPrj prj = mng.GetPrjInfo(lPrjID);
             return prj == null ? string.Format("项目表中没有项目{0}", lPrjID)
                 : string.Format("项目表 ALTERPRJ 中项目{0}：名称={1}，变更类型={2}，描述={3}，状态={4}", lPrjID, prj.strName, prj.strAlterType, prj.prjDes, prj.prjState);
-        }
-
-        /// <summary>
-        /// 如同用户，在随后弹出的标题为strCaption的模态窗口中做act（试运行不关闭它）：只在无人值守的试运行中；从主窗口或按名运行时窗口等用户回答
-        /// </summary>
-        private static void AnswerPrjWindow(string strCaption, Action<Form> act)
-        {
-            if (!Program.Unattended)
-            {
-                return;
-            }
-            Program.Answering.Add(strCaption);
-            Timer timer = new Timer { Interval = 300 };
-            Form frmSeen = null;
-            timer.Tick += (s, e) =>
-            {
-                Form frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f.Text == strCaption);
-                // 窗口显示出来之后的下一刻再操作
-                Form frmPrev = frmSeen;
-                frmSeen = frm;
-                if (frm != null && frm == frmPrev)
-                {
-                    timer.Dispose();
-                    act(frm);
-                    Program.Answering.Remove(strCaption);
-                }
-            };
-            timer.Start();
         }
 
         #endregion
