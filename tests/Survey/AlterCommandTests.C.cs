@@ -29,8 +29,7 @@ namespace Bridador.Tests.Survey
         {
             Environment.SetEnvironmentVariable("BRIDADOR_GDB_DIR", Path.Combine(Path.GetTempPath(), "bridador_alterc_" + Guid.NewGuid().ToString("N")));
             System.Collections.IDictionary dicEnv = Environment.GetEnvironmentVariables();
-            if (MG_AO_Driver._tmpDataBase != null) { MG_AO_Driver._tmpDataBase.Close(); MG_AO_Driver._tmpDataBase = null; }
-            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(MG_AO_Driver).Assembly.Location), "AlterTmp.hdf"));
+            AlterActTests.NewAlterTmp();
             StartContext c = new StartContext();
             Program.OpenHost(c);
             c.App.ActiveMapControl.Size = new System.Drawing.Size(800, 600);

@@ -89,8 +89,7 @@ namespace Bridador.Tests.Survey
             // 如用户在主窗口中：切到变更状态（土地利用组中的图层换为其变更层），把两个动作作为一次变更提交（变更层中行政区按地类图斑
             // 重建为三个村，两个街道成为历史）；入库：入库层行政区中两个街道删去，三个村加入，项目完成（状态1）；撤回：三个村删去，两个街道加回
             StartContext c = SurveyJobTests.NewSample();
-            if (MG_AO_Driver._tmpDataBase != null) { MG_AO_Driver._tmpDataBase.Close(); MG_AO_Driver._tmpDataBase = null; }
-            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(MG_AO_Driver).Assembly.Location), "AlterTmp.hdf"));
+            AlterActTests.NewAlterTmp();
             string strFormal = "select group_concat(行政区代码, ' ') from (select 行政区代码 from 行政区 order by 行政区代码)";
             Run(c, "变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)");
             Assert.Contains("行政区新增：330102001001,柳翠井社区 | 330102001002,劳动路社区 | 330102002001,东坡路社区", Run(c, "变更操作:GApp.RunMulAlter"));
@@ -117,8 +116,7 @@ namespace Bridador.Tests.Survey
         {
             // 入库两次：第二次不再入库（否则两个街道已不在入库层，按重叠找到的村被删去、三个村再加入一次）；撤回后项目记回未提交，可再入库
             StartContext c = SurveyJobTests.NewSample();
-            if (MG_AO_Driver._tmpDataBase != null) { MG_AO_Driver._tmpDataBase.Close(); MG_AO_Driver._tmpDataBase = null; }
-            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(MG_AO_Driver).Assembly.Location), "AlterTmp.hdf"));
+            AlterActTests.NewAlterTmp();
             string strFormal = "select group_concat(行政区代码, ' ') from (select 行政区代码 from 行政区 order by 行政区代码)";
             Run(c, "变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)");
             Run(c, "变更操作:GApp.RunMulAlter");
