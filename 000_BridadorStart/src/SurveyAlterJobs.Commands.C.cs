@@ -137,10 +137,11 @@ namespace Bridador.Start
             {
                 return string.Format("增量合并：{0} 中没有各乡镇的增量成果包（{1}）", frm.PackDir, nFound);
             }
-            Directory.CreateDirectory(frm.DesDir);
+            // 合并结果的文件夹为空时不建，由 StartUnionOper 说明
             string strIni = Path.Combine(frm.DesDir, "SysSet.ini");
-            if (!File.Exists(strIni))
+            if (frm.DesDir != "" && !File.Exists(strIni))
             {
+                Directory.CreateDirectory(frm.DesDir);
                 File.WriteAllText(strIni, "[系统库]\n数据库=data.db\n");
                 System.Data.SQLite.SQLiteConnection.CreateFile(Path.Combine(frm.DesDir, "data.db"));
             }

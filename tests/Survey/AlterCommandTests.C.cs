@@ -178,5 +178,21 @@ namespace Bridador.Tests.Survey
                 }
             }
         }
+
+        /// <summary>
+        /// 变更:增量合并，用户清空合并结果的文件夹后按“确定”：StartUnionOper 说明其为空，不合并
+        /// </summary>
+        [Fact]
+        public void StartUnionWithoutResultFolderSaysSo()
+        {
+            OnSample(c =>
+            {
+                string strResult = null;
+                List<string> lstShown = SurveyJobTests.Answer(() => strResult = Convert.ToString(JobList.GetAll().First(j => j.Part == "变更" && j.Name == "增量合并").Run(c)),
+                    f => { if (f is FormIncrementUnion) { SurveyJobTests.Member<TextBox>(f, "m_txtDes").Text = ""; } return null; });
+                Assert.Contains(lstShown, s => s.Contains("合并结果保存路径为空!"));
+                Assert.Contains("增量合并未完成", strResult);
+            });
+        }
     }
 }
