@@ -405,6 +405,7 @@ namespace Bridador.SurveyAlter
                         GeomInfo geomInfo = null;
                         Record attRcd = null;
                         lyrAlter.vclsAlter.Get(lIDInAlter, out geom, out attRcd, out geomInfo);
+                        attRcd.SetFldFromStr("FROM_STATEID", "0");
                         lyrAlter.vclsFormal.Append(geom, attRcd, geomInfo);
                     }
                 }

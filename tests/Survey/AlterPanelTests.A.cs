@@ -94,11 +94,14 @@ namespace Bridador.Tests.Survey
             Run(c, "变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)");
             Assert.Contains("行政区新增：330102001001,柳翠井社区 | 330102001002,劳动路社区 | 330102002001,东坡路社区", Run(c, "变更操作:GApp.RunMulAlter"));
             Assert.Equal("330102001 330102002", Query("样例.hdf", strFormal));
+            string strCurrent = "select (select count(*) from 行政区 where from_stateid = 0), (select count(*) from 行政区界线 where from_stateid = 0), (select count(*) from 城镇村等用地 where from_stateid = 0)";
+            Assert.Equal("2 1 1", Query("样例.hdf", strCurrent));
             Assert.Contains("入库层行政区删去图元[1,2]，增加图元[3,4,5]", Run(c, "变更项目:入库"));
             Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", strFormal));
             Assert.Equal("1", Query("data.db", "select PrjState from ALTERPRJ"));
             Assert.Contains("入库层行政区删去图元[3,4,5]，增加图元[6,7]", Run(c, "变更项目:撤回"));
             Assert.Equal("330102001 330102002", Query("样例.hdf", strFormal));
+            Assert.Equal("2 1 1", Query("样例.hdf", strCurrent));
         }
 
         [Fact]
