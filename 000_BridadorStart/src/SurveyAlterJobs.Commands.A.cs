@@ -62,16 +62,19 @@ namespace Bridador.Start
             {
                 GroupLayer grp = AlterGroupOfA(c);
                 bool bOk = AlterCommonOper.AppendAlterMapLyr();
+                // 如插件的命令，之后重绘地图
+                c.App.ActiveMapControl.Refresh();
                 return string.Format("AppendAlterMapLyr={0}\n{1}", bOk, ReadGroupA(grp));
             });
             foreach (EnumDataSate state in new[] { EnumDataSate.Alter, EnumDataSate.Formal })
             {
                 AddCmdA(lstJobs, "AlterCommonOper.ChangeMapByAlterState(" + state + ")", c =>
                 {
-                    // 地图面板在挂了变更层的地图上切换：没有挂时先如“创建原始图层”挂上
+                    // 地图面板在挂了变更层的地图上切换：没有挂时先如“创建原始图层”挂上；切换后重绘地图
                     GroupLayer grp = AlterGroupOfA(c);
                     AlterCommonOper.AppendAlterMapLyr();
                     bool bOk = AlterCommonOper.ChangeMapByAlterState(state);
+                    c.App.ActiveMapControl.Refresh();
                     return string.Format("ChangeMapByAlterState({0})={1}\n{2}", state, bOk, ReadGroupA(grp));
                 });
             }

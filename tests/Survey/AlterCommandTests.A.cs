@@ -88,6 +88,37 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void MapDrawsTheAlterParcelOnlyInTheAlterState()
+        {
+            // 只在地类图斑_alter中的一块图斑（样例图斑以东）：切到变更状态后地图随即重绘，画出它的边线（重绘时读回所画），切回入库状态后重绘时不画
+            AlterCommandTestsC.OnSample(c =>
+            {
+                MapGIS.GeoDataBase.SFeatureCls sfcls = new MapGIS.GeoDataBase.SFeatureCls();
+                Assert.True(sfcls.Open(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL + "_alter"));
+                MapGIS.GeoObjects.Att.Record rcd = new MapGIS.GeoObjects.Att.Record { Fields = sfcls.Fields };
+                rcd.SetFldValByName("FROM_STATEID", 0);
+                sfcls.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((501000 3300100,501200 3300100,501200 3300300,501000 3300300,501000 3300100))"), rcd, null);
+                MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
+                ctrl.DispRect = new MapGIS.GeoObjects.Geometry.Rect(500000, 3300000, 501400, 3300400);
+                bool bDrawn = false;
+                ctrl.PostRefresh += (s, e) =>
+                {
+                    double dx = 0, dy = 0;
+                    ctrl.Transformation.LpToDp(501000, 3300200, ref dx, ref dy);
+                    using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(ctrl.Width, ctrl.Height))
+                    {
+                        ctrl.DrawToBitmap(bmp, ctrl.ClientRectangle);
+                        bDrawn = Enumerable.Range((int)dx - 1, 3).Any(x => bmp.GetPixel(x, (int)dy).ToArgb() == System.Drawing.Color.Black.ToArgb());
+                    }
+                };
+                AlterCommandTestsC.RunJob(c, "AlterCommonOper.ChangeMapByAlterState(Alter)");
+                Assert.True(bDrawn);
+                AlterCommandTestsC.RunJob(c, "AlterCommonOper.ChangeMapByAlterState(Formal)");
+                Assert.False(bDrawn);
+            });
+        }
+
+        [Fact]
         public void LayerClassIsSavedAsANewClass()
         {
             string strOutput;

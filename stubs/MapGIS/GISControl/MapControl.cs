@@ -310,7 +310,7 @@ namespace MapGIS.GISControl
 
         #region 绘制
 
-        /// <summary>画各矢量图层的图元（区画边线，线画折线，点画小方块），再以红色画选择集</summary>
+        /// <summary>画各可见矢量图层的图元（区画边线，线画折线，点画小方块），再以红色画选择集</summary>
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
@@ -322,7 +322,7 @@ namespace MapGIS.GISControl
             Rect rcView = DispRect;
             using (Pen pen = new Pen(Color.Black), penSel = new Pen(Color.Red, 2))
             {
-                foreach (MapLayer layer in m_activeMap.GetAllLayers().Where(l => l is VectorLayer && l.IsValid))
+                foreach (MapLayer layer in m_activeMap.GetAllLayers().Where(l => l is VectorLayer && l.IsValid && IsVisible(l)))
                 {
                     SFeatureCls cls = layer.GetData() as SFeatureCls;
                     if (cls == null)
@@ -344,6 +344,12 @@ namespace MapGIS.GISControl
                     item.IDList.ForEach(id => Draw(e.Graphics, penSel, cls == null ? null : cls.GetGeometry(id)));
                 }
             }
+        }
+
+        /// <summary>图层及其所在的组都没有以扩展属性 visible 为 false 隐藏</summary>
+        private static bool IsVisible(DocumentItem item)
+        {
+            return item == null || string.Compare(item.GetPropertyEx("visible"), "false", true) != 0 && IsVisible(item.Parent);
         }
 
         private void Draw(Graphics g, Pen pen, IGeometry geom)
