@@ -45,7 +45,6 @@ namespace Bridador.Tests.Survey
                     Current("界址线", "").Select(r => r.GetFldToStr("标识码") + " " + r.GetFldToStr("界址线长度")).OrderBy(x => x));
             };
             // 行政区名称变更窗口：如用户按原行政区的按钮，在区划树中选清波街道（目的代码随之为原代码，代码框只读），键入新名称望江街道，按“变更”
-            m_dicBefore["修改行政区属性"] = c => RegionIndex();
             m_dicDialog["修改行政区属性"] = UserFills(f => !(f is FormModifyXZQName) ? (Action)null : () =>
             {
                 ClickButton(SurveyJobTests.Member<Control>(f, "textEditOldOid"), "330102001");

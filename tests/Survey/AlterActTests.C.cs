@@ -17,7 +17,6 @@ namespace Bridador.Tests.Survey
         static partial void AddC()
         {
             // 所绘区在图斑1之中（默认交互）；划归选择窗口的代码对照表中统赋为劳动路社区（代码补足19位，座落联动到权属）：图斑1划入劳动路社区，其余照旧
-            m_dicBefore["地类图斑工作分类变更"] = c => RegionIndex();
             m_dicDialog["地类图斑工作分类变更"] = UserFills(f => HgJoinAll(f, "330102001002"));
             m_dicCheck["地类图斑工作分类变更"] = c =>
             {
@@ -27,7 +26,6 @@ namespace Bridador.Tests.Survey
                 Assert.Equal(3, Current("地类图斑", "length(座落单位代码)=12").Count);
             };
             // 范围划归：所绘区整个围住图斑1（BaseSpaRegContainReg 只取围住的图斑），又盖着图斑2、3的边；划归同上，只图斑1划入劳动路社区
-            m_dicBefore["范围划归"] = m_dicBefore["地类图斑工作分类变更"];
             m_dicDialog["范围划归"] = m_dicDialog["地类图斑工作分类变更"];
             m_dicCheck["范围划归"] = m_dicCheck["地类图斑工作分类变更"];
             m_dicInteract["范围划归"] = c =>

@@ -22,7 +22,6 @@ namespace Bridador.Tests.Survey
         {
             // 行政区划归窗口：如用户按划出行政区的按钮，在区划树中勾选清波街道，按划入行政区代码的按钮选湖滨街道，按“确定”；
             // 划归选择窗口的代码对照表已填上划入的湖滨街道，按“确定”：清波街道的图斑1至3划入湖滨街道，图斑4照旧
-            m_dicBefore["行政区变更"] = c => RegionIndex();
             m_dicDialog["行政区变更"] = UserFills(f => f is FormHG_XZQAtt ? () => ClickButton(SurveyJobTests.Member<Control>(f, "SBYes")) : MoveOut(f, "330102001", "330102002"));
             m_dicCheck["行政区变更"] = c =>
             {
@@ -31,7 +30,6 @@ namespace Bridador.Tests.Survey
                 Assert.Single(Current("地类图斑", "座落单位代码='330102002001'"));
             };
             // 部分地区划改：划归类型选“村—》村”（类型图库中第二组第二项），劳动路社区划入东坡路社区，代码对照表中统赋为东坡路社区：图斑3划入东坡路社区
-            m_dicBefore["部分地区划改"] = c => RegionIndex();
             m_dicDialog["部分地区划改"] = UserFills(f => f is FormHG_TypeChoose ? () => SurveyJobTests.ClickAtR(SurveyJobTests.Member<Control>(f, "galleryTypeChoose"), new System.Drawing.Point(160, 200))
                 : HgJoinAll(f, "330102002001") ?? MoveOut(f, "330102001002", "330102002001"));
             m_dicCheck["部分地区划改"] = c =>
@@ -436,19 +434,6 @@ namespace Bridador.Tests.Survey
                 ClickButton(lstEdit[1], strIn);
                 ClickButton(AllControls(frm).OfType<Button>().First(b => b.Text == "确定"));
             };
-        }
-
-        /// <summary>
-        /// 数据中心的行政区划索引：用户录入的样例区划（同业务库的行政区索引表，年度2023）
-        /// </summary>
-        private static void RegionIndex()
-        {
-            DcExec("DELETE FROM XZQ_INDEX");
-            foreach (string[] arrRegion in new[] { new[] { "330102", "上城区" }, new[] { "330102001", "清波街道" }, new[] { "330102002", "湖滨街道" },
-                new[] { "330102001001", "柳翠井社区" }, new[] { "330102001002", "劳动路社区" }, new[] { "330102002001", "东坡路社区" } })
-            {
-                SurveyOperJobs.ExecDic(false, "INSERT INTO XZQ_INDEX VALUES (@p0, @p1, @p2)", arrRegion[0], arrRegion[1], "2023");
-            }
         }
 
         #endregion

@@ -275,6 +275,8 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "330102001001", "330102001002", "330102002001" }, frm.m_old2NewZlInfo.Keys.Select(k => k.strCode).OrderBy(s => s));
             Assert.All(frm.m_old2NewZlInfo.Values, v => Assert.Equal("3301020020000000000|湖滨街道", v.strCode + "|" + v.strName));
             Assert.Contains(new Bridador.BaseDC.CRegionIndex().GetDataRow("", false), r => r[0].ToString() == "3301020020000000000" && r[2].ToString() == DateTime.Today.Year.ToString());
+            // 撤去写入的新区划：索引表空时数据中心重新登记样例的区划
+            SurveyOperJobs.ExecDic(false, "DELETE FROM XZQ_INDEX");
         }
 
         [Fact]
@@ -293,6 +295,7 @@ namespace Bridador.Tests.Survey
             Answered(() => Click(Member<DevExpress.XtraBars.PopupMenu>(frm, "XQSPopupMenu").ItemLinks.Single(l => l.Item == itemJoin)), PickRegion("330102002"));
             Member<Button>(frm, "SBYes").PerformClick();
             Assert.Equal("330102001002|3301020020000000000", string.Join(",", frm.m_old2NewZlInfo.Select(p => p.Key.strCode + "|" + p.Value.strCode)));
+            SurveyOperJobs.ExecDic(false, "DELETE FROM XZQ_INDEX");
         }
 
         #endregion

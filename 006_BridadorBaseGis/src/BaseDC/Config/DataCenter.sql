@@ -14,3 +14,13 @@ UNION ALL SELECT '2023', 'XZQ', '行政区', '调整后行政区'
 UNION ALL SELECT '2023', 'LDJHTB', '国家下发陆地接合图表', '陆地接合图表2023'
 UNION ALL SELECT '2023', 'LDJHTBBG', '国家下发陆地接合图表_变更图幅', '陆地接合图表变更图幅2023')
 WHERE NOT EXISTS (SELECT 1 FROM DC_PRJLAYER);
+-- 行政区划索引为空时（新的数据中心）登记样例工作空间的区划：上城区、其两个街道及各街道的社区（年度2023）
+INSERT INTO XZQ_INDEX ([行政区代码], [行政区名称], [年度])
+SELECT c, n, '2023' FROM (
+SELECT '330102' AS c, '上城区' AS n
+UNION ALL SELECT '330102001', '清波街道'
+UNION ALL SELECT '330102002', '湖滨街道'
+UNION ALL SELECT '330102001001', '柳翠井社区'
+UNION ALL SELECT '330102001002', '劳动路社区'
+UNION ALL SELECT '330102002001', '东坡路社区')
+WHERE NOT EXISTS (SELECT 1 FROM XZQ_INDEX);
