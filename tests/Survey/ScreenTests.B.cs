@@ -177,34 +177,11 @@ namespace Bridador.Tests.Survey
             return ((Bridador.BaseOneMap.BaseRegionObject)node.GetValue(Bridador.BaseOneMap.UserControlRegionTree.strColName)).RegionCode;
         }
 
-        /// <summary>
-        /// 如用户先在数据中心的行政区划编辑窗口中录入样例的区划（业务库行政区索引表中的代码与名称，年度2023），按“确定”
-        /// </summary>
-        private static void FillRegionIndex()
-        {
-            Answered(() => Assert.True(Bridador.DcMainUI.DcPublicUIInvoker.EditRegionTree()), frm =>
-            {
-                DataGridView grid = AlterActTests.AllControls(frm).OfType<DataGridView>().FirstOrDefault();
-                if (grid == null)
-                {
-                    return false;
-                }
-                System.Data.DataTable dt = (System.Data.DataTable)grid.DataSource;
-                dt.Rows.Clear();
-                foreach (string strLine in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample", "workspace.txt")).SkipWhile(l => !l.StartsWith("表|BRIDADOR_REGIONINDEX|")).Skip(1).TakeWhile(l => !l.StartsWith("类|") && !l.StartsWith("表|")))
-                {
-                    dt.Rows.Add(strLine.Split('|')[0], strLine.Split('|')[1], "2023");
-                }
-                return false;
-            });
-        }
-
         [Theory]
         [InlineData("FormRegionTreeHG")]
         [InlineData("FormVillTownSetting")]
         public void RegionTreeWindowReturnsTheTickedRegions(string strForm)
         {
-            FillRegionIndex();
             StartContext c;
             Bridador.BaseOneMap.BaseRegionTreeForm frm = (Bridador.BaseOneMap.BaseRegionTreeForm)OpenB("变更窗口:" + strForm, out c);
             // 县（根）下两个街道，各街道下的社区
@@ -241,7 +218,6 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void RegionRenameWindowTakesThePickedTownAndTheNewCode()
         {
-            FillRegionIndex();
             StartContext c;
             FormModifyXZQName frm = (FormModifyXZQName)OpenB("变更窗口:FormModifyXZQName", out c);
             DevExpress.XtraEditors.ButtonEdit editOld = Member<DevExpress.XtraEditors.ButtonEdit>(frm, "textEditOldOid");
@@ -266,7 +242,6 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void RegionReassignWindowMapsEveryUnitToThePickedTown()
         {
-            FillRegionIndex();
             StartContext c;
             FormHG_XZQAtt frm = (FormHG_XZQAtt)OpenB("变更窗口:FormHG_XZQAtt", out c);
             // 统赋：座落单位全部并入湖滨街道（代码补足19位）；确定后记下新旧代码并把新区划写入行政区划索引
@@ -282,7 +257,6 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void RegionReassignRowMenuJoinsTheRowIntoThePickedTown()
         {
-            FillRegionIndex();
             StartContext c;
             FormHG_XZQAtt frm = (FormHG_XZQAtt)OpenB("变更窗口:FormHG_XZQAtt", out c);
             // 用户在第2行（劳动路社区）上点右键（由表格自己的鼠标处理），在弹出菜单中点“并入辖区”，选湖滨街道，确定：只这一行记下新代码

@@ -46,7 +46,6 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void ChoiceDialogsHandOnTheirPicks()
         {
-            FillRegionIndex();
             StartContext c;
             FormImportKcxsMultiXzq frm = OpenScreen<FormImportKcxsMultiXzq>(out c);
             // 修改区域代码：区划树（县下两级）先勾上行中的区域（上城区），用户再勾清波街道，按“确定”；这一对行都取所选区域

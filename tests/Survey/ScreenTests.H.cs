@@ -111,7 +111,6 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void SheetRegionWindowHandsOnTheTickedCountyOfTheLandLayer()
         {
-            FillRegionIndex();
             // 样例的县级行政区带描述说明（01 陆地）
             StartContext c = NewSample();
             FormJHTBMapOut_HD_gauss frm = (FormJHTBMapOut_HD_gauss)OpenB("调查界面:FormJHTBMapOut_HD_gauss", c);
