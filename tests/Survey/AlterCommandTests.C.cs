@@ -98,6 +98,8 @@ namespace Bridador.Tests.Survey
                 Assert.Equal(new[] { "330102001001", "330102001002", "330102002001" }, Values("行政区", "TO_STATEID=" + act.lActID, "行政区代码"));
                 Assert.Equal(new[] { "330102001", "330102002" }, Values("行政区", "FROM_STATEID=" + act.lActID, "行政区代码"));
                 Assert.Equal(new[] { "203" }, Values("城镇村等用地", "TO_STATEID=" + act.lActID, "城镇村等用地类型"));
+                // 合并的柳翠井社区内不留界线（两图斑间切开的弧段随合并删去，原为空类型的一条），两街道间与两村间的外边界线留下
+                Assert.Equal(new[] { "660200", "670500", "670500" }, Values("行政区界线", "FROM_STATEID=0", "界线类型"));
             });
         }
 

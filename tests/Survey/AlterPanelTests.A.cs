@@ -108,7 +108,7 @@ namespace Bridador.Tests.Survey
             StartContext c = SurveyJobTests.NewSample();
             Run(c, "变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)");
             Run(c, "变更操作:GApp.RunMulAlter");
-            Assert.Contains("各动作所改图元（行政区 5个，行政区界线 5个，城镇村等用地 2个）", Run(c, "变更项目:JumpToPrjAndFlash"));
+            Assert.Contains("各动作所改图元（行政区 5个，行政区界线 4个，城镇村等用地 2个）", Run(c, "变更项目:JumpToPrjAndFlash"));
         }
 
         [Fact]

@@ -20,11 +20,12 @@ namespace Bridador.SurveyAlter.NativeFun
         /// <summary>
         /// 合并区类中相邻且分组字段（逗号分隔，空为不分组）值相同的区：参与的区为inOid所列（空指针为全部），
         /// 每组合成一个新区，属性取组中第一个区的，面积字段（逗号分隔）为组内之和，原区删除；
-        /// outOid（可为空指针）得合并后的区（新区与未合并的区）。弧段、节点类不用。返回结果区个数
+        /// outOid（可为空指针）得合并后的区（新区与未合并的区）。弧段类（可为空）中组内区之间的弧段（在组内区的边界上、不在新区边界上）删去，节点类不用。返回结果区个数
         /// </summary>
         public static long UnionRegAndArcByAtt(IntPtr pSfclsReg, IntPtr inOid, IntPtr pSfclsArc, IntPtr pSfclsNod, double dEsp, string strFldList, string strAreaFldList, IntPtr outOid)
         {
             SFeatureCls sfcls = HandleTable.Get(pSfclsReg) as SFeatureCls;
+            SFeatureCls sfclsArc = HandleTable.Get(pSfclsArc) as SFeatureCls;
             if (sfcls == null)
             {
                 return 0;
@@ -75,7 +76,8 @@ namespace Bridador.SurveyAlter.NativeFun
                     continue;
                 }
                 lstMem.Sort((a, b) => lstOid.IndexOf(a).CompareTo(lstOid.IndexOf(b)));
-                Geometry geom = NetTopologySuite.Operation.Union.CascadedPolygonUnion.Union(lstMem.Select(o => GeomUtil.ToNts(sfcls.GetGeometry(o))).ToList());
+                List<Geometry> lstGeom = lstMem.Select(o => GeomUtil.ToNts(sfcls.GetGeometry(o))).ToList();
+                Geometry geom = NetTopologySuite.Operation.Union.CascadedPolygonUnion.Union(lstGeom);
                 Record rcd = sfcls.GetAtt(lstMem[0]);
                 foreach (string strArea in arrArea)
                 {
@@ -84,6 +86,16 @@ namespace Bridador.SurveyAlter.NativeFun
                 long lNew = sfcls.Append(GeomUtil.FromNts(geom), rcd, null);
                 lstMem.ForEach(o => sfcls.Delete(o));
                 lstOut.Add(lNew);
+                if (sfclsArc != null)
+                {
+                    // 组内区之间的弧段随合并删去，新区的外边界线留下
+                    Geometry gEdge = NetTopologySuite.Operation.Union.UnaryUnionOp.Union(lstGeom.Select(g => g.Boundary).ToList()).Buffer(dEsp);
+                    Geometry gOuter = geom.Boundary.Buffer(dEsp);
+                    foreach (KeyValuePair<long, Geometry> p in Select(sfclsArc, null).Where(p => gEdge.Covers(p.Value) && !gOuter.Covers(p.Value)))
+                    {
+                        sfclsArc.Delete(p.Key);
+                    }
+                }
             }
             if (outOid != IntPtr.Zero)
             {
