@@ -46,6 +46,11 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 入库层行政区的代码（排序，以空格相连）
+        /// </summary>
+        private const string F_FORMAL_XZQ = "select group_concat(行政区代码, ' ') from (select 行政区代码 from 行政区 order by 行政区代码)";
+
+        /// <summary>
         /// 工作空间（地理数据库文件夹中的样例.hdf与业务库data.db）上的查询结果，各行的列以空格、行以“ | ”相连
         /// </summary>
         private static string Query(string strFile, string strSql)
@@ -90,17 +95,16 @@ namespace Bridador.Tests.Survey
             // 重建为三个村，两个街道成为历史）；入库：入库层行政区中两个街道删去，三个村加入，项目完成（状态1）；撤回：三个村删去，两个街道加回
             StartContext c = SurveyJobTests.NewSample();
             AlterActTests.NewAlterTmp();
-            string strFormal = "select group_concat(行政区代码, ' ') from (select 行政区代码 from 行政区 order by 行政区代码)";
             Run(c, "变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)");
             Assert.Contains("行政区新增：330102001001,柳翠井社区 | 330102001002,劳动路社区 | 330102002001,东坡路社区", Run(c, "变更操作:GApp.RunMulAlter"));
-            Assert.Equal("330102001 330102002", Query("样例.hdf", strFormal));
+            Assert.Equal("330102001 330102002", Query("样例.hdf", F_FORMAL_XZQ));
             string strCurrent = "select (select count(*) from 行政区 where from_stateid = 0), (select count(*) from 行政区界线 where from_stateid = 0), (select count(*) from 城镇村等用地 where from_stateid = 0)";
             Assert.Equal("2 1 1", Query("样例.hdf", strCurrent));
             Assert.Contains("入库层行政区删去图元[1,2]，增加图元[3,4,5]", Run(c, "变更项目:入库"));
-            Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", strFormal));
+            Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", F_FORMAL_XZQ));
             Assert.Equal("1", Query("data.db", "select PrjState from ALTERPRJ"));
             Assert.Contains("入库层行政区删去图元[3,4,5]，增加图元[6,7]", Run(c, "变更项目:撤回"));
-            Assert.Equal("330102001 330102002", Query("样例.hdf", strFormal));
+            Assert.Equal("330102001 330102002", Query("样例.hdf", F_FORMAL_XZQ));
             Assert.Equal("2 1 1", Query("样例.hdf", strCurrent));
         }
 
@@ -120,16 +124,15 @@ namespace Bridador.Tests.Survey
             // 入库两次：第二次不再入库（否则两个街道已不在入库层，按重叠找到的村被删去、三个村再加入一次）；撤回后项目记回未提交，可再入库
             StartContext c = SurveyJobTests.NewSample();
             AlterActTests.NewAlterTmp();
-            string strFormal = "select group_concat(行政区代码, ' ') from (select 行政区代码 from 行政区 order by 行政区代码)";
             Run(c, "变更操作:AlterCommonOper.ChangeMapByAlterState(Alter)");
             Run(c, "变更操作:GApp.RunMulAlter");
             Run(c, "变更项目:入库");
             Assert.Contains("项目已入库", Run(c, "变更项目:入库"));
-            Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", strFormal));
+            Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", F_FORMAL_XZQ));
             Run(c, "变更项目:撤回");
             Assert.Equal("", Query("data.db", "select PrjState from ALTERPRJ"));
             Assert.Contains("入库层行政区删去图元[6,7]，增加图元[8,9,10]", Run(c, "变更项目:入库"));
-            Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", strFormal));
+            Assert.Equal("330102001001 330102001002 330102002001", Query("样例.hdf", F_FORMAL_XZQ));
         }
 
         [Fact]
