@@ -27,6 +27,8 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static Func<Form, DialogResult?> SaveTo(string strFile)
         {
+            // Mono 的对话框打开上次的文件夹，它已删去时打开桌面；桌面也没有时其提示在回答中弹出，无人回答
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             return f =>
             {
                 FileDialog dlg = f.GetType().Name == "DialogForm" ? f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f) as FileDialog : null;
