@@ -1,5 +1,6 @@
 // Stand-in for MapGIS: temporary geodatabases, URLs, feature datasets and transactions of a geodatabase.
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using MapGIS.GeoObjects;
@@ -52,17 +53,32 @@ namespace MapGIS.GeoDataBase
                 return null;
             }
             db.m_shared.Temp = true;
+            lock (s_setTemp)
+            {
+                s_setTemp.Add(db);
+            }
+            return db;
+        }
+
+        /// <summary>还没删去的临时库：程序退出时（一次）删去，释放了仍在等其类的与没有释放的都删，不留到下次</summary>
+        private static readonly HashSet<DataBase> s_setTemp = FreeTempAtExit();
+
+        private static HashSet<DataBase> FreeTempAtExit()
+        {
+            HashSet<DataBase> set = new HashSet<DataBase>();
             AppDomain.CurrentDomain.ProcessExit += (s, e) =>
             {
-                // 程序退出：临时库不留到下次，释放了仍在等其类的与没有释放的都删去
-                if (db.FilePath != null && File.Exists(db.FilePath))
+                lock (set)
                 {
-                    db.m_iOpenCls = 0;
-                    db.m_bHadCls = true;
-                    FreeTempDB(db);
+                    foreach (DataBase db in new List<DataBase>(set))
+                    {
+                        db.m_iOpenCls = 0;
+                        db.m_bHadCls = true;
+                        FreeTempDB(db);
+                    }
                 }
             };
-            return db;
+            return set;
         }
 
         /// <summary>本库对象上打开着的类数；释放时还有打开的类(或还没打开过类)则记下，待其都关闭(或程序退出)时再删</summary>
@@ -82,6 +98,10 @@ namespace MapGIS.GeoDataBase
             {
                 db.m_bFreePending = true;
                 return true;
+            }
+            lock (s_setTemp)
+            {
+                s_setTemp.Remove(db);
             }
             string strPath = db.FilePath;
             db.Close();
