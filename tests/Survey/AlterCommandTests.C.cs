@@ -12,6 +12,9 @@ using Bridador.SurveyAlter;
 using DevExpress.XtraEditors;
 using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
+using MapGIS.GeoObjects.Geometry;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.IO;
 using Xunit;
 
 namespace Bridador.Tests.Survey
@@ -101,6 +104,43 @@ namespace Bridador.Tests.Survey
                 // 合并的柳翠井社区内不留界线（两图斑间切开的弧段随合并删去，原为空类型的一条），两街道间与两村间的外边界线留下
                 Assert.Equal(new[] { "660200", "670500", "670500" }, Values("行政区界线", "FROM_STATEID=0", "界线类型"));
             });
+        }
+
+        /// <summary>
+        /// 图斑1切为左块与三角块（同属柳翠井社区），图斑2改属新的甲新社区：两图斑间切出的弧段连成一条V形线，一半在合并的柳翠井社区内、
+        /// 一半在它与甲新社区之间；合并后只留后一半，区内不留界线
+        /// </summary>
+        [Fact]
+        public void RunMulAlterKeepsThePartOfASplitLineOnTheNewOutline()
+        {
+            OnSample(c =>
+            {
+                SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+                sfcls.Update(1, GeomUtil.FromWkt("POLYGON((500000 3300000,500200 3300000,500100 3300200,500000 3300200,500000 3300000))"));
+                sfcls.Append(GeomUtil.FromWkt("POLYGON((500200 3300000,500300 3300200,500100 3300200,500200 3300000))"), sfcls.GetAtt(1));
+                MapGIS.GeoObjects.Att.Record rcd = sfcls.GetAtt(2);
+                rcd.SetFldValByName("座落单位代码", "330102001009");
+                rcd.SetFldValByName("座落单位名称", "甲新社区");
+                sfcls.Update(2, GeomUtil.FromWkt("POLYGON((500200 3300000,500400 3300000,500400 3300200,500300 3300200,500200 3300000))"), rcd);
+                RunJob(c, "GApp.RunMulAlter");
+                List<Geometry> lstLine = Geoms("行政区界线"), lstReg = Geoms("行政区");
+                Assert.Contains(lstLine, g => g.EqualsTopologically(new WKTReader().Read("LINESTRING(500200 3300000,500300 3300200)")));
+                Assert.DoesNotContain(lstLine, g => lstReg.Any(r => r.Buffer(-0.01).Intersects(g)));
+            });
+        }
+
+        /// <summary>
+        /// 图层strLyr中现状（FROM_STATEID为0）各图元的图形
+        /// </summary>
+        private static List<Geometry> Geoms(string strLyr)
+        {
+            RecordSet rs = BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new QueryDef { Filter = "FROM_STATEID=0" });
+            List<Geometry> lst = new List<Geometry>();
+            for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
+            {
+                lst.Add(GeomUtil.ToNts(rs.Geometry));
+            }
+            return lst;
         }
 
         /// <summary>

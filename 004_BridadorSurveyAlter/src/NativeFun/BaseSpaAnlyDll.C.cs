@@ -8,6 +8,7 @@ using MapGIS.GeoDataBase;
 using MapGIS.GeoObjects.Att;
 using MapGIS.GeoObjects.Geometry;
 using NetTopologySuite.Geometries;
+using NetTopologySuite.Operation.Linemerge;
 
 namespace Bridador.SurveyAlter.NativeFun
 {
@@ -20,7 +21,7 @@ namespace Bridador.SurveyAlter.NativeFun
         /// <summary>
         /// 合并区类中相邻且分组字段（逗号分隔，空为不分组）值相同的区：参与的区为inOid所列（空指针为全部），
         /// 每组合成一个新区，属性取组中第一个区的，面积字段（逗号分隔）为组内之和，原区删除；
-        /// outOid（可为空指针）得合并后的区（新区与未合并的区）。弧段类（可为空）中组内区之间的弧段（在组内区的边界上、不在新区边界上）删去，节点类不用。返回结果区个数
+        /// outOid（可为空指针）得合并后的区（新区与未合并的区）。弧段类（可为空）中组内区之间的弧段（在组内区的边界上、不在新区边界上）删去，部分在新区边界上的截为那一部分，节点类不用。返回结果区个数
         /// </summary>
         public static long UnionRegAndArcByAtt(IntPtr pSfclsReg, IntPtr inOid, IntPtr pSfclsArc, IntPtr pSfclsNod, double dEsp, string strFldList, string strAreaFldList, IntPtr outOid)
         {
@@ -88,12 +89,22 @@ namespace Bridador.SurveyAlter.NativeFun
                 lstOut.Add(lNew);
                 if (sfclsArc != null)
                 {
-                    // 组内区之间的弧段随合并删去，新区的外边界线留下
+                    // 组内区之间的弧段随合并删去，新区的外边界线留下：部分在外边界上的弧段截为那一部分
                     Geometry gEdge = NetTopologySuite.Operation.Union.UnaryUnionOp.Union(lstGeom.Select(g => g.Boundary).ToList()).Buffer(dEsp);
                     Geometry gOuter = geom.Boundary.Buffer(dEsp);
                     foreach (KeyValuePair<long, Geometry> p in Select(sfclsArc, null).Where(p => gEdge.Covers(p.Value) && !gOuter.Covers(p.Value)))
                     {
-                        sfclsArc.Delete(p.Key);
+                        LineMerger merger = new LineMerger();
+                        merger.Add(p.Value.Intersection(geom.Boundary));
+                        Geometry gKeep = geom.Factory.BuildGeometry(merger.GetMergedLineStrings());
+                        if (gKeep.Length > dEsp)
+                        {
+                            sfclsArc.Update(p.Key, GeomUtil.FromNts(gKeep));
+                        }
+                        else
+                        {
+                            sfclsArc.Delete(p.Key);
+                        }
                     }
                 }
             }
