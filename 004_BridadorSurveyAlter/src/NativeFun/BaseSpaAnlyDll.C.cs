@@ -91,11 +91,12 @@ namespace Bridador.SurveyAlter.NativeFun
                 {
                     // 组内区之间的弧段随合并删去，新区的外边界线留下：部分在外边界上的弧段截为那一部分
                     Geometry gEdge = NetTopologySuite.Operation.Union.UnaryUnionOp.Union(lstGeom.Select(g => g.Boundary).ToList()).Buffer(dEsp);
-                    Geometry gOuter = geom.Boundary.Buffer(dEsp);
+                    Geometry gBoundary = geom.Boundary;
+                    Geometry gOuter = gBoundary.Buffer(dEsp);
                     foreach (KeyValuePair<long, Geometry> p in Select(sfclsArc, null).Where(p => gEdge.Covers(p.Value) && !gOuter.Covers(p.Value)))
                     {
                         LineMerger merger = new LineMerger();
-                        merger.Add(p.Value.Intersection(geom.Boundary));
+                        merger.Add(p.Value.Intersection(gBoundary));
                         Geometry gKeep = geom.Factory.BuildGeometry(merger.GetMergedLineStrings());
                         if (gKeep.Length > dEsp)
                         {
