@@ -1153,6 +1153,7 @@ namespace Bridador.StatEngine
                     {
                         DbConnection DbConn = CommApi.Open(strConnnection);
                         DataTable dt = CommApi.GetDataTable(DbConn, strIni);
+                        CommApi.Close(DbConn);
 
 
                         BaseServerDebug.yDebugStrTime(string.Format("出表语句：{0}", strIni));
@@ -1345,6 +1346,7 @@ namespace Bridador.StatEngine
                 {
                     DbConnection DbConn = CommApi.Open(strConnnection);
                     DataTable dt = CommApi.GetDataTable(DbConn, strIni);
+                    CommApi.Close(DbConn);
 
 
                     BaseServerDebug.yDebugStrTime(string.Format("出表语句：{0}", strIni));
@@ -1424,7 +1426,7 @@ namespace Bridador.StatEngine
                     string strWhereTemp = "";
                     string strRegionTemp = listRegionInfo[i].strRegionCode;
                     //000000表示全省
-                    if (tblinfo.strWhere.ToUpper() == "XZQDM")
+                    if (tblinfo.strWhere != null && tblinfo.strWhere.ToUpper() == "XZQDM")
                     {
                         if (listRegionInfo[i].strRegionCode.EndsWith("0000"))//省
                         {
@@ -1461,6 +1463,7 @@ namespace Bridador.StatEngine
                         DbConnection DbConn = CommApi.Open(strConnnection);
                         //由于可能dt返回为空的，防止返回空，又赋给dt报错。
                         dtTemp = CommApi.GetDataTable(DbConn, strIni);
+                        CommApi.Close(DbConn);
                         //空的返回不出表
                         if (dtTemp == null || dtTemp.Rows.Count == 0)
                         {
