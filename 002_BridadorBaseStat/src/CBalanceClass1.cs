@@ -1015,11 +1015,23 @@ namespace Bridador.BaseStat
                     CommApi.xcKeepPoint(ref dTheSumArea, (Int16)shPointLen);
                    
                 }
-                // A positive given total overrides the one read from DtSour. It is always divided
-                // by 10000, whatever aeUnit is. With the default of -1 the table value is kept.
+                // A positive given total overrides the one read from DtSour. It is held in square
+                // metres and converted to aeUnit like the table value. With the default of -1 the
+                // table value is kept.
                 if (dSumAreaGiven > 0)
                 {
-                    dTheSumArea = dSumAreaGiven/10000;
+                    if (aeUnit == AreaUnit.AREA_UNITMU)
+                    {
+                        dTheSumArea = dSumAreaGiven * 3 / 2000;
+                    }
+                    else if (aeUnit == AreaUnit.AREA_UNITGQ)
+                    {
+                        dTheSumArea = dSumAreaGiven / 10000;
+                    }
+                    else
+                    {
+                        dTheSumArea = dSumAreaGiven;
+                    }
                     CommApi.xcKeepPoint(ref dTheSumArea, (Int16)shPointLen);
                     
 
@@ -1448,17 +1460,16 @@ namespace Bridador.BaseStat
                             strCode = listCode[j];
                             dTemp = Convert.ToDouble(DtDes.Rows[l][strCode]);
                             double dCodeTemp = 0.0;
-                            // Each positive leaf value is written into every ancestor column,
-                            // found by dropping one character at a time down to 4 characters. This
-                            // sets the ancestor to the leaf value rather than adding to it. For
-                            // BM0111 = 5, both BM011 and BM01 become 5.
+                            // Each positive leaf value is added into every ancestor column,
+                            // found by dropping one character at a time down to 4 characters. For
+                            // BM0111 = 5, both BM011 and BM01 gain 5.
                             if (dTemp > 0)
                             {
                                 strCode = strCode.Substring(0, (strCode.Length - 1));
                                 while (strCode.Length >= 4)
                                 {
                                     dCodeTemp = Convert.ToDouble(DtDes.Rows[l][strCode]);
-                                    DtDes.Rows[l][strCode] = dTemp;
+                                    DtDes.Rows[l][strCode] = dCodeTemp + dTemp;
                                     strCode = strCode.Substring(0, (strCode.Length - 1));
                                 }
                             }
@@ -2281,9 +2292,10 @@ namespace Bridador.BaseStat
                     }
                     else
                     {
-                        // This variant has no stop for the case where no column can take a step.
+                        // bChanged ends the loop when no column could take a step.
                         while ((Math.Abs(dTargetArea) > dpotineLen1))
                         {
+                            bool bChanged = false;
                             for (int j = 0; j < lCodeLen; j++)
                             {
                                 strCode = listCode[j];
@@ -2298,6 +2310,7 @@ namespace Bridador.BaseStat
                                     CommApi.xcKeepPoint(ref dTemp, (Int16)shPoint);
                                     DtDes.Rows[iCount][strCode] = dTemp;
                                     dTargetArea -= dBfb;
+                                    bChanged = true;
                                     if (Math.Abs(dTargetArea) < dpotineLen1)
                                     {
                                         break;
@@ -2305,7 +2318,7 @@ namespace Bridador.BaseStat
                                 }
                             }
 
-                            if (Math.Abs(dTargetArea) < dpotineLen1)
+                            if (!bChanged || Math.Abs(dTargetArea) < dpotineLen1)
                             {
                                 break;
                             }
@@ -2505,8 +2518,8 @@ namespace Bridador.BaseStat
                 }
 
                 // Changes are written back through a command builder on the original select. This
-                // requires a primary key on the target table. A failure rolls back and is not
-                // reported.
+                // requires a primary key on the target table. A failure rolls back and returns
+                // false.
                 if (dtDes1.GetChanges() != null)
                 {
                     SQLiteTransaction mytran = (m_statPara.DbConnectionDes as SQLiteConnection).BeginTransaction();
@@ -2520,10 +2533,11 @@ namespace Bridador.BaseStat
 
                         mytran.Commit();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        BaseServerDebug.yDebugStrTime(ex.Message);
                         mytran.Rollback();
-
+                        return false;
                     }
 
                 }
@@ -3213,10 +3227,11 @@ namespace Bridador.BaseStat
                     lrows = drSour.Length;
                     // Spreads the gap over the unit's rows in DataTable dtt, largest first. Rows
                     // above 1 are preferred, and all matching rows are used only if none is above
-                    // 1. This loop has no no-progress exit: if no selected row exceeds
-                    // dpotineLen1, it does not end.
+                    // 1. The loop stops once a pass finds no selected row above
+                    // dpotineLen1.
                     while (Math.Abs(dTemp) > dpotineLen1)
                     {
+                        bool bChanged = false;
                         for (int j = 0; j < lrows; j++)
                         {
                             dSgArea = Convert.ToDouble(drSour[j]["土地总面积"]);
@@ -3226,11 +3241,16 @@ namespace Bridador.BaseStat
                                 CommApi.xcKeepPoint(ref dSgArea,(Int16)shPointLen);
                                 drSour[j]["土地总面积"] = dSgArea;
                                 dTemp -=dBfb;
+                                bChanged = true;
                                 if (Math.Abs(dTemp) < dpotineLen1)
                                 {
                                     break;
                                 }
                             }
+                        }
+                        if (!bChanged)
+                        {
+                            break;
                         }
                     }
                 }
@@ -4638,8 +4658,8 @@ namespace Bridador.BaseStat
                    dTarget = 100 - dSumArea;
                    // The level-3 percentage columns (prefix BL) of each 6-character region are
                    // brought to a sum of 100, within 0.001. Only columns at 1 or above move, by
-                   // 0.01 each. For a sum of 99.98, two columns gain 0.01 each. This loop has no
-                   // exit if no column is at least 1.
+                   // 0.01 each. For a sum of 99.98, two columns gain 0.01 each. The loop stops if
+                   // no column is at least 1.
                    if (Math.Abs(dTarget) >= 0.001)
                    {
                        if (dTarget > 0)
@@ -4653,6 +4673,7 @@ namespace Bridador.BaseStat
                        }
                        while (Math.Abs(dTarget) > 0.001)
                        {
+                           bool bChanged = false;
                            for (int i = 0; i < lbaseCount; i++)
                            {
                                strCol = "BL" + listCode3[i];
@@ -4669,12 +4690,17 @@ namespace Bridador.BaseStat
                                        CommApi.ExecuteSQL(statpara.DbConnectionDes, strSql, null);
 
                                        dTarget -= dArea;
+                                       bChanged = true;
                                        if (Math.Abs(dTarget) < 0.001)
                                        {
                                            break;
                                        }
                                    }
                                }
+                           }
+                           if (!bChanged)
+                           {
+                               break;
                            }
                        }
                        // Each level-2 percentage is recomputed as the sum of the level-3 columns
@@ -4971,14 +4997,17 @@ namespace Bridador.BaseStat
                             if (areaUnit == AreaUnit.AREA_UNITGQ)
                             {
                                 // Controlling sums are converted from m² to the output unit, while
-                                // target sums are taken as already in that unit. For square metres
-                                // no branch runs, so AreaSrc stays empty and each difference
-                                // equals the target sum.
+                                // target sums are taken as already in that unit. Square metres
+                                // are kept as they are.
                                 AreaSrc[i].Add(dtSrc.Rows[j][fldName].ToString(), Convert.ToDouble(dtSrc.Rows[j]["土地总面积"]) / 10000);
                             }
                             else if (areaUnit == AreaUnit.AREA_UNITMU)
                             {
                                 AreaSrc[i].Add(dtSrc.Rows[j][fldName].ToString(), Convert.ToDouble(dtSrc.Rows[j]["土地总面积"]) * 3 / 2000);
+                            }
+                            else
+                            {
+                                AreaSrc[i].Add(dtSrc.Rows[j][fldName].ToString(), Convert.ToDouble(dtSrc.Rows[j]["土地总面积"]));
                             }
                         }
 
@@ -5083,6 +5112,10 @@ namespace Bridador.BaseStat
                 if (bIsBreak)
                 {
                     BaseServerDebug.yDebugStrTime(string.Format("面积差转正进位,iIncreaseFldIndex:{0}",iIncreaseFldIndex.ToString()));
+                    if (iIncreaseFldIndex + 1 >= iUpdateOrder.Length)
+                    {
+                        return false;
+                    }
                     iUpdateOrder[iIncreaseFldIndex + 1] += 1;
 
                     for (int i = 0; i < iIncreaseFldIndex + 1; i++)
@@ -5097,6 +5130,10 @@ namespace Bridador.BaseStat
                     if (iUpdateOrder[i] > dicAreaDiff[i].Count - 1)
                     {
                         BaseServerDebug.yDebugStrTime(string.Format("溢出进位,位数:{0}", i.ToString()));
+                        if (i + 1 >= iUpdateOrder.Length)
+                        {
+                            return false;
+                        }
                         iUpdateOrder[i + 1] += 1;
                         for (int j = 0; j < i + 1; j++)
                         {
@@ -5209,12 +5246,13 @@ namespace Bridador.BaseStat
                         lstUpdatedRec.Add(strFilt);
 
                         double dRecord = Convert.ToDouble(dtDesDetailCpy.Rows[0]["土地总面积"]);
-                        // Only records larger than one step are increased, yet the group
-                        // differences still change by a full step.
-                        if (dRecord > dAreaDispatchLeast)
+                        // Only records larger than one step are increased; smaller ones are
+                        // skipped.
+                        if (dRecord <= dAreaDispatchLeast)
                         {
-                            dRecord = dRecord + dAreaDispatchLeast;
+                            continue;
                         }
+                        dRecord = dRecord + dAreaDispatchLeast;
                         strDesTblDetail = string.Format("update {0} set 土地总面积 = {1} where {2}", strDesTbl, dRecord, strFilt);
                         DbCommand dbCmd = m_statPara.DbConnectionDes.CreateCommand();
                         dbCmd.CommandText = strDesTblDetail;
