@@ -91,6 +91,7 @@ namespace Bridador.BaseStat
         private bool GetBalanceParm(string strExTblName,ref string strXzqzmj,ref string strAreaUnit,ref List<string> listAllUpperFldName,ref List<string> listAllMidFldName,ref List<string> listAllLowestFldName,ref List<string> listAllUpper_LowestFldName)
         {
             m_strGroupFld = "";
+            m_strBaseFilter = "";
             m_dic.Clear();
             m_dicMid.Clear();
             m_dicUpper_Lowest.Clear();
@@ -490,7 +491,7 @@ namespace Bridador.BaseStat
             {
                 m_strBalanceMidEx += "_P";
             }
-            else if(aeUnit == AreaUnit.AREA_UNITM2)
+            else if(aeUnit == AreaUnit.AREA_UNITMU)
             {
                 m_strBalanceMidEx += "_M";
             }
@@ -747,7 +748,10 @@ namespace Bridador.BaseStat
                     //横向各行调平
                     if (aeUnit != AreaUnit.AREA_UNITM2)
                     {
-                        BalanceEveryRowToDlbm(strDesTbl, dtSour, dtDes, listLowestFld, ipoint);
+                        if (!BalanceEveryRowToDlbm(strDesTbl, dtSour, dtDes, listLowestFld, ipoint))
+                        {
+                            return false;
+                        }
                     }
                     idt.InsertTableData(dtDes, m_strBalanceMidEx);
 
@@ -1918,6 +1922,7 @@ namespace Bridador.BaseStat
             catch (Exception exa)
             {
                 exa.ToString();
+                return false;
             }
             return true;
         }
@@ -2076,9 +2081,9 @@ namespace Bridador.BaseStat
                         while (Math.Abs(dAreaRef) > dScLimit)
                         {
                             int iNoParaCnt = 0;
-                            for (int j = 0; j < listZLDLBM.Count; j++)
+                            for (int j = 0; j < lColumCount; j++)
                             {
-                                strFld = listZLDLBM[j];
+                                strFld = listCode[j];
                                 dTmp = Convert.ToDouble(DtDes.Rows[i][strFld]);
                                 if (dTmp >= dScLimit)
                                 {
@@ -2102,7 +2107,7 @@ namespace Bridador.BaseStat
                                 }
                             }
                             //没有可以调平的地类
-                            if (iNoParaCnt == listZLDLBM.Count)
+                            if (iNoParaCnt == lColumCount)
                             {
                                 break;
                             }
@@ -2123,7 +2128,8 @@ namespace Bridador.BaseStat
                             if (DtDes.Columns.Contains(strFld))
                             {
                                 dArea = Convert.ToDouble(DtDes.Rows[i][strFld]);
-                                DtDes.Rows[i][strFld] = dTmp;
+                                dArea += dTmp;
+                                DtDes.Rows[i][strFld] = dArea;
                             }
                         }
                     }
