@@ -753,7 +753,7 @@ namespace Bridador.BaseStat
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_P";
             }
-            else if (aeUnit == AreaUnit.AREA_UNITM2)
+            else if (aeUnit == AreaUnit.AREA_UNITMU)
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_M";
             }
@@ -1147,6 +1147,16 @@ namespace Bridador.BaseStat
             return true;
         }
 
+        private bool HasMovableClass(DataRow dr, List<string> listCode, double dMin, bool bInclusive)
+        {
+            foreach (string strCode in listCode)
+            {
+                double dValue = System.Convert.ToDouble(dr[strCode]);
+                if (dValue > dMin || (bInclusive && dValue == dMin)) return true;
+            }
+            return false;
+        }
+
         //批判化调平
         /// <summary>
         /// 对每一行记录进行调平
@@ -1491,10 +1501,11 @@ namespace Bridador.BaseStat
                     if (lstKeyName.Count > 0)
                     {
                         // One step per class per round, largest-listed first, until the gap is
-                        // within dLimit. Flooring at 0 still subtracts a full step from ddif, so a
-                        // class that hits 0 can leave the total short.
+                        // within dLimit or no listed class can move. Flooring at 0 still subtracts a full step from ddif, so a
+                        // class that hits 0 can leave the total short. Any gap left goes to the pass below.
                         while (System.Math.Abs(ddif) > dLimit)
                         {
+                            if (!HasMovableClass(DtDes.Rows[index], lstKeyName, dLimit, true)) break;
                             for (int index3 = 0; index3 < lstKeyName.Count; index3++)
                             {
                                 strCode = lstKeyName[index3];
@@ -1513,7 +1524,7 @@ namespace Bridador.BaseStat
 
                         }
                     }
-                    else
+                    if (System.Math.Abs(ddif) > dLimit)
                     {
                         while (System.Math.Abs(ddif) > dLimit)
                         {
@@ -1576,6 +1587,7 @@ namespace Bridador.BaseStat
             catch (Exception er)
             {
                 er.ToString();
+                return false;
             }
             return true;
         }
@@ -1657,11 +1669,11 @@ namespace Bridador.BaseStat
                             //这种处理是因为：批判调平时：只要下级汇总数出现了比一级类型大了，就会出现不平衡的问题
                             if (ddif > 0)
                             {
-                                // No round limit here. The loop relies on at least one positive
-                                // class, which is certain, because otherwise dSum would be 0 and a
-                                // positive ddif would not pass the outer check.
+                                // No round limit here. The loop stops when no class is positive,
+                                // which happens when dSum is 0.
                                 while (ddif > dLimit)
                                 {
+                                    if (!HasMovableClass(DtDes.Rows[index], listCode, 0, false)) break;
                                     for (int index2 = 0; index2 < nNumDlbm; index2++)
                                     {
                                         strCode = listCode[index2];
@@ -1707,14 +1719,15 @@ namespace Bridador.BaseStat
                     }
                     else//否则，反向调平提高一下级地类的面积从而保证一级和下级的汇总一致
                     {
-                        // This branch runs only when lstKeyNameP is empty, so its for loop has
-                        // nothing to visit. The while then repeats while the gap stays above
-                        // dLimit.
+                        // This branch runs only when lstKeyNameP is empty, so it steps through
+                        // every class in listCode. The while repeats while the gap stays above
+                        // dLimit and some class can still move.
                         while (System.Math.Abs(ddif) > dLimit)
                         {
-                            for (int index3 = 0; index3 < lstKeyNameP.Count; index3++)
+                            if (!HasMovableClass(DtDes.Rows[index], listCode, dLimit, true)) break;
+                            for (int index3 = 0; index3 < nNumDlbm; index3++)
                             {
-                                strCode = lstKeyNameP[index3];
+                                strCode = listCode[index3];
                                 dTb = System.Convert.ToDouble(DtDes.Rows[index][strCode]);
                                 if (dTb >= dLimit)
                                 {
@@ -1743,10 +1756,8 @@ namespace Bridador.BaseStat
                             {
                                 dSum = System.Convert.ToDouble(DtDes.Rows[index][strCode]);
 
-                                // The upper column is set to this one lowest value. With several
-                                // lowest classes under one upper, the last positive one in
-                                // listCode wins.
-                                DtDes.Rows[index][strCode] = dTb;
+                                // Each positive lowest value is added to its upper column.
+                                DtDes.Rows[index][strCode] = dSum + dTb;
                             }
                         }
 
@@ -2506,7 +2517,8 @@ namespace Bridador.BaseStat
 
         /// <summary>
         /// Updates strKey to strValue in strTblName for every row matching dr on the grouping
-        /// columns and on dr's current strKey value. Blank key columns match either NULL or ''.
+        /// columns and on dr's current strKey value (its 土地总面积 where dr holds the area only
+        /// under that alias). Blank key columns match either NULL or ''.
         /// 耕地等别 is not part of the match, so rows differing only there are all updated. No match is
         /// only logged, and true is still returned.
         /// </summary>
@@ -2533,7 +2545,7 @@ namespace Bridador.BaseStat
                 strGdlx = dr["耕地类型"].ToString();
                 // The old value is read before the caller changes dr, so it must be the pre-change
                 // value that is matched.
-                strKeyValue = dr[strKey].ToString();
+                strKeyValue = dr.Table.Columns.Contains(strKey) ? dr[strKey].ToString() : dr["土地总面积"].ToString();
                 strPdjb = dr["耕地坡度级别"].ToString();
                 strTbxh = dr["图斑细化代码"].ToString();
                 strZzsx = dr["种植属性代码"].ToString();
@@ -2668,6 +2680,7 @@ namespace Bridador.BaseStat
                         catch (Exception)
                         {
                             sdt.Rollback();
+                            throw;
                         }
                     }
                     else
@@ -2684,7 +2697,9 @@ namespace Bridador.BaseStat
             }
             catch (Exception er)
             {
-                er.ToString();
+                BaseServerDebug.yDebugStrTime(er.Message);
+                if (m_statPara.StatLog != null) m_statPara.StatLog.WriteLog(er.Message);
+                return false;
             }
             return true;
         }
