@@ -63,8 +63,8 @@ namespace Bridador.BaseStat
             long numCodeNum = 0;
             string strSourTbl1 = "";
             string strDesTbl1 = "";
-            // Any exception ends the loop early but is swallowed, and the method still returns
-            // true. False is returned only for an empty table name or a failed Init.
+            // Any exception ends the loop early, is logged, and the method returns false.
+            // False is also returned for an empty table name or a failed Init.
             try
             {
                 BaseServerDebug.yDebugStrTime(string.Format("土地利用调平(BalanceLandUseEx)：{0}", strDesTbl));
@@ -236,7 +236,8 @@ namespace Bridador.BaseStat
             }
             catch (System.Exception objerr)
             {
-                objerr.ToString();
+                BaseServerDebug.yDebugStrTime(objerr.ToString());
+                return false;
             }
             return true;
         }
@@ -534,7 +535,8 @@ namespace Bridador.BaseStat
             }
             catch (System.Exception objerr)
             {
-                objerr.ToString();
+                BaseServerDebug.yDebugStrTime(objerr.ToString());
+                return false;
             }
             return true;
         }
@@ -744,7 +746,8 @@ namespace Bridador.BaseStat
             }
             catch (System.Exception err)
             {
-                err.ToString();
+                BaseServerDebug.yDebugStrTime(err.ToString());
+                return false;
             }
             return true;
         }
@@ -941,7 +944,8 @@ namespace Bridador.BaseStat
             }
             catch (System.Exception objerr)
             {
-                objerr.ToString();
+                BaseServerDebug.yDebugStrTime(objerr.ToString());
+                return false;
             }
             BaseServerDebug.yDebugStrTime("调平结束!");
             return true;
