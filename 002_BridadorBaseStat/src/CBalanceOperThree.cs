@@ -95,7 +95,7 @@ namespace Bridador.BaseStat
                 blCls.GetAllCode(1);
 
                 // If every column lookup left m_listXzCode null, this line throws; the catch below
-                // swallows it and the method still returns true.
+                // logs it and the method returns false.
                 lCnt = blCls.m_listXzCode.Count;
 
                 for (var idxXzDm = 0; idxXzDm < lCnt; idxXzDm++)
@@ -123,10 +123,11 @@ namespace Bridador.BaseStat
             }
             catch (Exception ex)
             {
-                // Any exception, including one raised partway through the units, is discarded. The
-                // method returns true, so earlier units may already be updated while later ones
+                // Any exception, including one raised partway through the units, is logged. The
+                // method returns false; earlier units may already be updated while later ones
                 // are not.
-                ex.ToString();
+                BaseServerDebug.yDebugStrTime(ex.ToString());
+                return false;
             }
             
             BaseServerDebug.yDebugStrTime("调平结束!");
@@ -364,9 +365,10 @@ namespace Bridador.BaseStat
             }
             catch (Exception ex)
             {
-                // Swallowed as in BalanceCommEx; partial updates can remain and true is still
+                // Logged as in BalanceCommEx; partial updates can remain and false is
                 // returned.
-                ex.ToString();
+                BaseServerDebug.yDebugStrTime(ex.ToString());
+                return false;
             }
             return true;
         }
