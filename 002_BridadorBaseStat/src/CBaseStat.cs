@@ -1203,7 +1203,8 @@ namespace Bridador.BaseStat
                         if (m_statPara.StrSubject != m_statPara.StrblPrefix)
                         {
                             strAreaCodeChang = m_statPara.StrblPrefix.Replace(m_statPara.StrSubject, "");
-                            strAreaCodeChang = strAreaCodeChang.Replace(m_statPara.StrDataPrefix, "");
+                            if (!string.IsNullOrEmpty(m_statPara.StrDataPrefix))
+                                strAreaCodeChang = strAreaCodeChang.Replace(m_statPara.StrDataPrefix, "");
                             strAreaCodeChang = strAreaCodeChang.Substring(0, 4);//确定为4位，如2012
                             strYear = string.Format("年度 LIKE {0}", strAreaCodeChang);
                         }
