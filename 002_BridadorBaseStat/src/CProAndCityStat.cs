@@ -365,7 +365,7 @@ namespace Bridador.BaseStat
                                     //去除县市级代码相同的记录
                                     if (strTbl == "JBNTBHKQKTJ")
                                     {
-                                        strSql = string.Format("delete from {0} where {1} LIKE '{2}%' ", strAllTbl, strKey, strCityNumCode);
+                                        strSql = string.Format("delete from {0} where {1} LIKE '{2}%' ", strAllTbl, strKey, strCityCodeTmp);
                                     }
                                     else
                                     {
@@ -384,15 +384,15 @@ namespace Bridador.BaseStat
                             //插入新数据
                             try
                             {
-                                // Here "LU" is tested with Contains rather than IndexOf == 0, so
-                                // with an LU subject this branch copies nothing, the reverse of
-                                // the city-level branch.
-                                if (strSubject.Contains("LU") || (strTbl.Contains("FRD") || strTbl.Contains("TDLYTZ")))
+                                // "LU" is tested with IndexOf == 0, the same as the city-level
+                                // branch.
+                                bool isQlss = strSubject.IndexOf("LU") == 0;
+                                if ((!isQlss) && (strTbl.Contains("FRD") || strTbl.Contains("TDLYTZ")))
                                 {
                                 }
                                 else
                                 {
-                                    if (strSubject.Contains("LU") || (strTbl == "TDLYJGTZ" || strTbl == "ZDJSXM" || strTbl == "TDZZZDXM" || strTbl == "XZJSYD" || strTbl == "BALANCE"))
+                                    if ((!isQlss) && (strTbl == "TDLYJGTZ" || strTbl == "ZDJSXM" || strTbl == "TDZZZDXM" || strTbl == "XZJSYD" || strTbl == "BALANCE"))
                                     { }
                                     else
                                     {
