@@ -809,6 +809,7 @@ namespace Bridador.BaseStat
             {
                 return false;
             }
+            SQLiteTransaction dtTran = null;
             try
             {
                 StringBuilder sb = new StringBuilder();
@@ -824,9 +825,9 @@ namespace Bridador.BaseStat
                     dbCom.Connection = sqliteConn;
                     // Rows are inserted inside a transaction that is committed every 5001 rows.
                     // This keeps each commit bounded while avoiding one commit per row. If the
-                    // method throws, the open transaction is not committed, but earlier batches
+                    // method throws, the open transaction is rolled back, but earlier batches
                     // stay committed.
-                    SQLiteTransaction dtTran = sqliteConn.BeginTransaction();
+                    dtTran = sqliteConn.BeginTransaction();
                     dbCom.Transaction = dtTran;
                     int running = 0;
                     foreach (DataRow dr in dt.Rows)
@@ -880,6 +881,11 @@ namespace Bridador.BaseStat
             catch (Exception ex)
             {
                 BaseServerDebug.yDebugStrTime(ex.ToString());
+                if (dtTran != null)
+                {
+                    try { dtTran.Rollback(); } catch (Exception exRb) { exRb.ToString(); }
+                    dtTran.Dispose();
+                }
                 return false;
             }
         }
@@ -932,6 +938,7 @@ namespace Bridador.BaseStat
                 return false;
             }
             StringBuilder sb = new StringBuilder();
+            OleDbTransaction dtTran = null;
             try
             {
                 if (dt != null )
@@ -946,7 +953,7 @@ namespace Bridador.BaseStat
                     dbCom.Connection = dbConnection;
                     // Same batching as the SQLite version: commit every 5001 rows, then start a
                     // new transaction on the same command.
-                    OleDbTransaction dtTran = dbConnection.BeginTransaction();
+                    dtTran = dbConnection.BeginTransaction();
                     dbCom.Transaction = dtTran;
                     int running = 0;
                     foreach (DataRow dr in dt.Rows)
@@ -999,6 +1006,11 @@ namespace Bridador.BaseStat
                 // sb holds the statement being built when the failure happened, and that statement
                 // is logged.
                 BaseServerDebug.yDebugStrTime("InsertIntoOleDb 错误语句：" + sb.ToString());
+                if (dtTran != null)
+                {
+                    try { dtTran.Rollback(); } catch (Exception exRb) { exRb.ToString(); }
+                    dtTran.Dispose();
+                }
                 return false;
             }
         }
@@ -1745,8 +1757,8 @@ namespace Bridador.BaseStat
                     else
                     {
                         // Non-string values are written unquoted. A DBNull becomes an empty string
-                        // here and gives "col=," in the statement.
-                        strUpdate += string.Format("{0}={1},", strKeyTmp, strValueTmp);
+                        // here and is written as NULL in the statement.
+                        strUpdate += string.Format("{0}={1},", strKeyTmp, string.IsNullOrEmpty(strValueTmp) ? "NULL" : strValueTmp);
                     }
                 }
                 // The trailing comma is removed. Every column of the row goes into SET, including
@@ -1768,11 +1780,10 @@ namespace Bridador.BaseStat
             catch (Exception ex)
             {
                 BaseServerDebug.yDebugStrTime(ex.Message);
-
+                return false;
             }
 
-            // This returns true even when the update threw, so callers cannot tell that a row was
-            // not written.
+            // This returns true only when the update ran without throwing.
             return true;
         }
 
@@ -1913,8 +1924,9 @@ namespace Bridador.BaseStat
             catch (Exception ex)
             {
                 // Any exception stops the rollup partway, and rows already written stay updated.
-                // The method still returns true.
+                // The method returns false.
                 BaseServerDebug.yDebugStrTime(ex.Message);
+                return false;
                                
             } 
             return true;
