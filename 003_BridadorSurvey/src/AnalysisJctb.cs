@@ -602,7 +602,6 @@ namespace Bridador.Survey
                     {
                         processItemInfo.EnumProgressStatus = EnumProgressStatus.Success;
                         processItemInfo.AppendLogInfo(new ProgressLogInfo() { EnumLogType = EnumProgressLogType.Info, StrLog = ("永久基本农田图斑中[基本农田面积]计算成功") });
-                        CommonOprClass.ReleaseSfcls(new SFeatureCls[] { sfcls });
                     }
                 }
             }          
@@ -661,7 +660,6 @@ namespace Bridador.Survey
                 bRes = false;
                 processItemInfo.EnumProgressStatus = EnumProgressStatus.Fail;
                 processItemInfo.AppendLogInfo(new ProgressLogInfo() { EnumLogType = EnumProgressLogType.Fail, StrLog = "未获取到简单要素类的数据" });
-                CommonOprClass.ReleaseSfcls(new SFeatureCls[] { sfclsResult });
             }
             else
             {
