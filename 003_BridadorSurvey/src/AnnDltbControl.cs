@@ -336,6 +336,8 @@ namespace Bridador.Survey
                         barButtonItem_addFld.Visibility = BarItemVisibility.Always;
                         barCheckItem_addVal.Visibility = BarItemVisibility.Always;
                         barButtonItem_del.Visibility = BarItemVisibility.Never;
+                        barButtonItem_up.Visibility = BarItemVisibility.Never;
+                        barButtonItem_down.Visibility = BarItemVisibility.Never;
                     }
                     else
                     {
