@@ -250,8 +250,10 @@ namespace Bridador.Survey
                         MskLength = 10
                     });
                 }
-                clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.FromStateID);
-                clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.ToStateID);
+                if (clsFields.GetItem(Bridador.BaseGisOper.BaseFldOper.FromStateID.FieldName) == null)
+                    clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.FromStateID);
+                if (clsFields.GetItem(Bridador.BaseGisOper.BaseFldOper.ToStateID.FieldName) == null)
+                    clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.ToStateID);
                 pAnnoCls.Fields = clsFields;
                 long oid = 0;
                 string val = null;
@@ -373,8 +375,10 @@ namespace Bridador.Survey
                 });
                 pAnnoCls.Fields = clsFields;
             }
-            clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.FromStateID);
-            clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.ToStateID);
+            if (clsFields.GetItem(Bridador.BaseGisOper.BaseFldOper.FromStateID.FieldName) == null)
+                clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.FromStateID);
+            if (clsFields.GetItem(Bridador.BaseGisOper.BaseFldOper.ToStateID.FieldName) == null)
+                clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.ToStateID);
             pAnnoCls.Fields = clsFields;
 
             // Town labels are built only when the region configuration asks for them. Village
@@ -599,8 +603,10 @@ namespace Bridador.Survey
                 });
                 pAnnoCls.Fields = clsFields;
             }
-            clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.FromStateID);
-            clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.ToStateID);
+            if (clsFields.GetItem(Bridador.BaseGisOper.BaseFldOper.FromStateID.FieldName) == null)
+                clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.FromStateID);
+            if (clsFields.GetItem(Bridador.BaseGisOper.BaseFldOper.ToStateID.FieldName) == null)
+                clsFields.AppendField(Bridador.BaseGisOper.BaseFldOper.ToStateID);
             pAnnoCls.Fields = clsFields;
 
             bool blCheckCun = AnnotationHelp.IsRegionAnnContainsZhen(sclsname);
