@@ -955,7 +955,7 @@ namespace Bridador.Survey
                             else
                             {
                                 drUpdate[strFld] = dtSingleChange.Rows[i][FldName.StrFld_ProValue];
-                                return;
+                                continue;
                             }
                         }
                         
