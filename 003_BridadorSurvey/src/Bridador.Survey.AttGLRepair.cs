@@ -162,6 +162,8 @@ namespace Bridador.Survey
                 pUpBuffer.AddRow(kv.Key, FldValAry);
             }
             bool bRet = pUpBuffer.FlushBuff();
+            if (!bRet)
+                return;
 
             //删除界面打印相应行
             CBaseOleDb oleDb = new CBaseOleDb(m_strTbl, m_errorPar.StrConn);
