@@ -63,7 +63,7 @@ namespace Bridador.Survey
                 if (comboBoxEdit_ZoomMode.SelectedIndex == 0)
                     return Convert.ToDouble(textEdit_ZoomX.EditValue) * 100;
                 else
-                    return (envelopeRect.XMax - envelopeRect.XMin) / Convert.ToDouble(textEdit_ZoomX.EditValue) * 100;
+                    return Convert.ToDouble(textEdit_ZoomX.EditValue) / (envelopeRect.XMax - envelopeRect.XMin) * 100;
             }
         }
 
@@ -75,7 +75,7 @@ namespace Bridador.Survey
                 if (comboBoxEdit_ZoomMode.SelectedIndex == 0)
                     return Convert.ToDouble(textEdit_ZoomY.EditValue) * 100;
                 else
-                    return (envelopeRect.YMax - envelopeRect.YMin) / Convert.ToDouble(textEdit_ZoomY.EditValue) * 100;
+                    return Convert.ToDouble(textEdit_ZoomY.EditValue) / (envelopeRect.YMax - envelopeRect.YMin) * 100;
             }
         }
 
