@@ -246,8 +246,9 @@ namespace Bridador.Survey
         }
 
         /// <summary>
-        /// Thread body. Entries without a layer, a feature class or OIDs are skipped, and the
-        /// repair count of each layer is only logged.
+        /// Thread body. Entries without a layer, a feature class or OIDs are skipped. The repair
+        /// count of each layer is logged, and a layer where nothing was repaired is added to the
+        /// "Repair3Dimension" variable, which the caller shows as the failure.
         /// </summary>
         static void Repair3DimensionThread(object para)
         {
@@ -279,6 +280,11 @@ namespace Bridador.Survey
                 Environment.SetEnvironmentVariable("ThreadStatus", strTxt);
                 Bridador.BaseOper.DebugTool.yDebugStrTime(strTxt);
                 long iRepairCnt = Repair3Dimension(sfcls, pLyr.LstOids);
+                if (iRepairCnt <= 0)
+                {
+                    string strErr = Environment.GetEnvironmentVariable("Repair3Dimension");
+                    Environment.SetEnvironmentVariable("Repair3Dimension", (string.IsNullOrEmpty(strErr) ? "" : strErr + "，") + strMpLyrName);
+                }
                 strTxt = string.Format("成功修复{0}个！", iRepairCnt);
                 Bridador.BaseOper.DebugTool.yDebugStrTime(strTxt);
             }
