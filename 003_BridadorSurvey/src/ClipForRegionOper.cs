@@ -442,8 +442,11 @@ namespace Bridador.Survey
             string strRegName = null;
             string strZLDWDM = null;
             string strZLDWMC = null;
-            // When _bUpdateZL is false the field names stay null, IndexOf returns a negative
-            // index, and the method returns false.
+            // When _bUpdateZL is false no district attributes are maintained.
+            if (!_bUpdateZL)
+            {
+                return true;
+            }
             if (_bUpdateZL)
             {
                 strRegCode = "行政区代码";
