@@ -291,12 +291,11 @@ namespace Bridador.Survey
             // a is half of one unit in the last kept decimal place, for example 0.005 when point
             // is 2.
             var a = (Math.Pow(0.1, point)) / 2.0;
-            // test1 is taken from dIn before the rounding below. A product with a fractional part,
-            // such as 314.0000001, does not parse as a long, which leaves test at 0 and takes the
-            // even branch.
-            var test1 = dIn * ten;
+            // test1 is taken from dIn after the rounding below and rounded to a whole number, so
+            // a product such as 314.0000001 still counts as 314.
             dIn = Math.Round(dIn, point);
-            long.TryParse(test1.ToString(), out test);
+            var test1 = Math.Round(dIn * ten);
+            test = (long)test1;
             // A negative odd product gives -1 here, so negative inputs also take the even branch.
             test = test % 2;
             if (test == 1)
