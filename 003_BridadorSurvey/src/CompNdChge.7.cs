@@ -328,7 +328,7 @@ namespace Bridador.Survey
 				// The new code is cut to its first four characters so that it matches a D-column
 				// of the balance table. Dividing by 10000 and rounding to two decimals turns
 				// square metres into hectares, for example 12345 m² becomes 1.23.
-				value = string.Format("select 变更前地类编码,substr(变更后地类编码,1,4) as 变更后地类编码,round(sum(变更面积)/10000,2) as 变更面积 from ndchange group by 变更前地类编码,变更后地类编码", new object[0]);
+				value = string.Format("select 变更前地类编码,substr(变更后地类编码,1,4) as 变更后地类编码,round(sum(变更面积)/10000,2) as 变更面积 from ndchange group by 变更前地类编码,substr(变更后地类编码,1,4)", new object[0]);
 				DataTable dataTable = CommApi.GetDataTable(sqliteConn, value);
 				List<string> list = new List<string>();
 				if (dataTable != null)
@@ -399,7 +399,7 @@ namespace Bridador.Survey
 				string value3 = "";
 				string value4 = "";
 				double num = 0.0;
-				value = string.Format("select 变更前地类编码,substr(变更后地类编码,1,4) as 变更后地类编码,round(sum(变更面积减少)/10000,2) as 变更面积减少,round(sum(变更面积增加)/10000,2) as 变更面积增加 from ndchange group by 变更前地类编码,变更后地类编码", new object[0]);
+				value = string.Format("select 变更前地类编码,substr(变更后地类编码,1,4) as 变更后地类编码,round(sum(变更面积减少)/10000,2) as 变更面积减少,round(sum(变更面积增加)/10000,2) as 变更面积增加 from ndchange group by 变更前地类编码,substr(变更后地类编码,1,4)", new object[0]);
 				DataTable dataTable = CommApi.GetDataTable(sqliteConn, value);
 				List<string> list = new List<string>();
 				if (dataTable != null)
