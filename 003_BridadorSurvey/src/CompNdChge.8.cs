@@ -440,7 +440,7 @@ namespace Bridador.Survey
                                 updateinnextrecorde.Add(m);
                             }
                         }
-                        else if (diff < 0)
+                        else if (diff < 0 && tmpmj >= 0.01)
                         {
                             dtbg.Rows[m]["变更面积增加"] = Math.Round((tmpmj - 0.01), 2);
                             diff = Math.Round((diff + 0.01),2);
@@ -467,6 +467,7 @@ namespace Bridador.Survey
                     {
                         break;
                     }
+                    origdiff = diff;
                 }
 
                 List<string> slqlistbgzj = new List<string>();
