@@ -230,12 +230,12 @@ namespace Bridador.Survey
                         if (dPc > 0)
                         {
                             dicData[par.Key] += 0.01;
-                            dPc -= 0.01;
+                            dPc = Math.Round(dPc - 0.01, 2);
                         }
                         else if (dPc < 0)
                         {
                             dicData[par.Key] -= 0.01;
-                            dPc += 0.01;
+                            dPc = Math.Round(dPc + 0.01, 2);
                         }
                         else
                         {
