@@ -448,6 +448,7 @@ namespace Bridador.Survey
                     catch (System.SystemException ex)
                     {
                         DebugTool.yDebugStrTime(ex.Message);
+                        ret = false;
                     }
                     finally
                     {
