@@ -67,6 +67,7 @@ namespace Bridador.Survey
         {
             //开辟一个线程
             Thread thread = new Thread(NdChgeByStep1);
+            Environment.SetEnvironmentVariable("RtnValle", false.ToString());
             // The progress form is given the worker thread and the data. The worker reports its
             // result through the "RtnValle" process environment variable, not a return value.
             FormProgress tp = new FormProgress("生成流量对比表", thread, dataCls);
@@ -77,7 +78,8 @@ namespace Bridador.Survey
             tp.ShowDialog();
 
             // The result is read only after ShowDialog returns. Only the text "false" counts as
-            // failure, so a missing or stale value counts as success.
+            // failure; it is set before the worker starts, so a worker that ends without setting
+            // its result counts as failure.
             if (string.Equals(Environment.GetEnvironmentVariable("RtnValle"), "false", StringComparison.OrdinalIgnoreCase))
             {
                 return false;
@@ -95,6 +97,7 @@ namespace Bridador.Survey
         {
             //开辟一个线程
             Thread thread = new Thread(NdChgeByStep2);
+            Environment.SetEnvironmentVariable("RtnValle", false.ToString());
             // The other step wrappers follow the same pattern as NdChgeByStep1, each running one
             // worker below on its own thread.
             FormProgress tp = new FormProgress("生成流量对比表", thread, dataCls);
@@ -119,6 +122,7 @@ namespace Bridador.Survey
         {
             //开辟一个线程
             Thread thread = new Thread(NdChgeByStep3);
+            Environment.SetEnvironmentVariable("RtnValle", false.ToString());
             FormProgress tp = new FormProgress("生成流量对比表", thread, dataCls);
 
             Environment.SetEnvironmentVariable("ThreadStatus", "正在生成流量对比表...");
@@ -141,6 +145,7 @@ namespace Bridador.Survey
         {
             //开辟一个线程
             Thread thread = new Thread(NdChgeByStep4);
+            Environment.SetEnvironmentVariable("RtnValle", false.ToString());
             FormProgress tp = new FormProgress("生成流量对比表", thread, dataCls);
 
             Environment.SetEnvironmentVariable("ThreadStatus", "正在生成流量对比表...");
@@ -163,6 +168,7 @@ namespace Bridador.Survey
         {
             //开辟一个线程
             Thread thread = new Thread(NdChgeByStep5);
+            Environment.SetEnvironmentVariable("RtnValle", false.ToString());
             FormProgress tp = new FormProgress("生成流量对比表", thread, dataCls);
 
             Environment.SetEnvironmentVariable("ThreadStatus", "正在生成流量对比表...");
@@ -185,6 +191,7 @@ namespace Bridador.Survey
         {
             //开辟一个线程
             Thread thread = new Thread(NdChgeByStep51);
+            Environment.SetEnvironmentVariable("RtnValle", false.ToString());
             FormProgress tp = new FormProgress("生成流量对比表", thread, dataCls);
 
             Environment.SetEnvironmentVariable("ThreadStatus", "正在生成流量对比表...");
@@ -207,6 +214,7 @@ namespace Bridador.Survey
         {
             //开辟一个线程
             Thread thread = new Thread(NdChgeByStep52);
+            Environment.SetEnvironmentVariable("RtnValle", false.ToString());
             FormProgress tp = new FormProgress("生成流量对比表", thread, dataCls);
 
             Environment.SetEnvironmentVariable("ThreadStatus", "正在生成流量对比表...");
@@ -229,6 +237,7 @@ namespace Bridador.Survey
         {
             //开辟一个线程
             Thread thread = new Thread(NdChgeByStep53);
+            Environment.SetEnvironmentVariable("RtnValle", false.ToString());
             FormProgress tp = new FormProgress("生成流量对比表", thread, dataCls);
 
             Environment.SetEnvironmentVariable("ThreadStatus", "正在生成流量对比表...");
@@ -251,6 +260,7 @@ namespace Bridador.Survey
         {
             //开辟一个线程
             Thread thread = new Thread(NdChgeByStep6);
+            Environment.SetEnvironmentVariable("RtnValle", false.ToString());
             FormProgress tp = new FormProgress("生成流量对比表", thread, dataCls);
 
             Environment.SetEnvironmentVariable("ThreadStatus", "正在生成流量对比表...");
@@ -273,6 +283,7 @@ namespace Bridador.Survey
         {
             //开辟一个线程
             Thread thread = new Thread(NdChgeByStep7);
+            Environment.SetEnvironmentVariable("RtnValle", false.ToString());
             FormProgress tp = new FormProgress("生成流量对比表", thread, dataCls);
 
             Environment.SetEnvironmentVariable("ThreadStatus", "正在生成流量对比表...");
