@@ -489,6 +489,18 @@ namespace Bridador.Survey
             {
                 geom = recordSet.Geometry;
                 polygon = geom as GeoPolygon;
+                if (null == polygon)
+                {
+                    GeoPolygons polygons = geom as GeoPolygons;
+                    if (null != polygons && polygons.Count > 0)
+                    { polygon = polygons[0]; }
+                }
+                if (null == polygon)
+                {
+                    DebugTool.yDebugStr(string.Format("图元【OID={0}】获取空间数据失败！", recordSet.CurrentID));
+                    recordSet.MoveNext();
+                    continue;
+                }
                 Dot dot = polygon.CaculateLabel();
                 // The piece is assigned to the provincial sheet that contains its label point.
                 // Pieces outside every region (id below 0) are skipped.
@@ -1323,7 +1335,7 @@ namespace Bridador.Survey
         {
             DebugTool.yDebugStr("开始 生成基础图件");
 
-            if (null == this.sfclsXJXZQ || null == this.sfclsPFJHTB)
+            if (null == this.sfclsXJXZQ || null == this.sfclsPFJHTB || null == this.sfclsSJPFJHTB)
             {
                 return false;
             }
@@ -1781,7 +1793,7 @@ namespace Bridador.Survey
                 string strTF = record.GetFldToStr(iFldRef);
 
                 Object objMJZ = null;
-                if (dic.TryGetValue(strTF, out objMJZ))
+                if (null != strTF && dic.TryGetValue(strTF, out objMJZ))
                 {
                     updateBuffer.AddRow(recordSet.CurrentID, new object[] { objMJZ });
                 }
@@ -2314,7 +2326,7 @@ namespace Bridador.Survey
                 dPMAreaTotal += dPMArea;
 
                 //下面生成行政区代码-OID(0,陆地;1,海岛)
-                if (bHaveMJTJField)
+                if (bHaveMJTJField && null != record.get_FldVal(iMjTjField))
                 {
                     object objMjTj = record.get_FldVal(iMjTjField);
 
