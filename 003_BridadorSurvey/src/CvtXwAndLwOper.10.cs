@@ -114,7 +114,7 @@ namespace Bridador.Survey
 
                 // The guard runs only after indices were already used; it stops the parcel loop
                 // from running with an unresolved part or point.
-                if (partIndexStart < 0 || pntIndexStart < 0)
+                if (partIndexStart < 0 || pntIndexStart < 0 || nTemp < 0)
                 {
                     return;
                 }
@@ -165,7 +165,7 @@ namespace Bridador.Survey
                         {
                             // Step one more vertex along the ring from nTemp to get the second
                             // point of the tangent direction, wrapping through Count - 2.
-                            nPart = nTemp == dot3D.Count - 2 ? 0 : Convert.ToInt32(nTemp) - 1;
+                            nPart = nTemp == dot3D.Count - 2 ? 0 : Convert.ToInt32(nTemp) + 1;
                         }
                         else
                         {
