@@ -798,7 +798,7 @@ namespace Bridador.Survey
                  ,ref polyBufReg0 
                  , varLine1
                  ,varLine0
-                 , dWidth0
+                 , dWidth1
                  , dotCross
                  , dAngle
                  , bDelShortLine, dShortLineEsp);
