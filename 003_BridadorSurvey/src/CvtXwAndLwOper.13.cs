@@ -401,7 +401,7 @@ namespace Bridador.Survey
                 if (BridadorUseExportAPI.DistanceOf2Dot(dotReg0_1, dotLink0_1) <
                     BridadorUseExportAPI.DistanceOf2Dot(dotReg0_2, dotLink0_1))
                 {
-                    lIndexTmp = dt1.Count - 2;
+                    lIndexTmp = dtXlBefore.Count - 2;
                 }
                 else
                 {
