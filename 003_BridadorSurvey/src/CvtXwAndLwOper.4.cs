@@ -107,9 +107,13 @@ namespace Bridador.Survey
                 if (BaseClsOper.bridadorNewCls(sfcls.URL + "_重叠", sfcls, ref sfclsOut, true) <= 0)
                 {
                     DebugTool.yDebugStr(string.Format("新建简单要素类失败:{0}", sfcls.URL + "_重叠"));
+                    sfclsOut = null;
                 }
                 // Holds the comma-separated class codes covered by the chosen one.
-                BaseFldOper.bridadorAppendFld(sfclsOut, "被覆盖地类", FieldType.String, 2, 255);
+                if (sfclsOut != null)
+                {
+                    BaseFldOper.bridadorAppendFld(sfclsOut, "被覆盖地类", FieldType.String, 2, 255);
+                }
             }
 
             rs.MoveFirst();
@@ -497,7 +501,7 @@ namespace Bridador.Survey
                 sfcls.UpdateAtt(oid, attUpdate);
 
                 //如果需要输出覆盖信息
-                if (m_para.bOutputOverlapReg)
+                if (m_para.bOutputOverlapReg && sfclsOut != null)
                 {
                     string catchs = "";
                     IGeometry geo = rs.Geometry;
@@ -695,7 +699,7 @@ namespace Bridador.Survey
                 }
                 string dlbm = (string)item.Value;
                 int tmpIndex = lstDLBMOrder.IndexOf(dlbm);
-                if (minIndex == -1)
+                if (tmpIndex == -1)
                 {
                     continue;
                 }
