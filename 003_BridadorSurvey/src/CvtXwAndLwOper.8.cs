@@ -80,6 +80,7 @@ namespace Bridador.Survey
                 shpclsTemp = BaseClsOper.bridadorOpenTempClsFromCls(sfClsDLTB, ref db);
                 if (shpclsTemp == null)
                 {
+                    BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
                     return false;
                 }
                 SFeatureCls frshpcls = (SFeatureCls)shpclsTemp;
@@ -162,6 +163,9 @@ namespace Bridador.Survey
                 if (!BaseClsOper.bridadorClsCopy(sfclsTemp, sfclsBuff, "", false, false))
                 {
                     DebugTool.yDebugStr("拷贝失败");
+                    BaseClsOper.bridadorFreeTempCls(frshpcls, null);
+                    BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
+                    return false;
                 }
                 DebugTool.yDebugStr(string.Format("拷贝后结果个数{0}", sfclsTemp.Count));
                 // ArrFID[0] holds how many parcel IDs the filter collected, and the IDs follow
@@ -176,7 +180,10 @@ namespace Bridador.Survey
                 }
                 // The target still holds the parcels that were not picked. Appending the clip
                 // result plus the buffer features replaces only the area near the buffer.
-                if (!BaseClsOper.bridadorClsCopy(sfClsDLTB, sfclsTemp, "", false, false))
+                Boolean bCopied = BaseClsOper.bridadorClsCopy(sfClsDLTB, sfclsTemp, "", false, false);
+                BaseClsOper.bridadorFreeTempCls(frshpcls, null);
+                BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
+                if (!bCopied)
                 {
                     DebugTool.yDebugStr("拷贝失败");
                     return false;
@@ -254,6 +261,8 @@ namespace Bridador.Survey
                 if (!BaseClsOper.bridadorClsCopy(sfclsTemp, sfclsBuff, "", false, false))
                 {
                     DebugTool.yDebugStr("拷贝失败");
+                    BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
+                    return false;
                 }
                 DebugTool.yDebugStr(string.Format("拷贝后结果个数{0}", sfclsTemp.Count));
 
@@ -273,6 +282,8 @@ namespace Bridador.Survey
                 if (!BaseClsOper.bridadorClsCopy(sfClsDLTB, sfclsTemp, "", false, false))
                 {
                     DebugTool.yDebugStr("拷贝失败");
+                    BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
+                    return false;
                 }
 
                 BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
@@ -348,6 +359,7 @@ namespace Bridador.Survey
                 shpclsTemp = BaseClsOper.bridadorOpenTempClsFromCls(sfClsDLTB, ref db);
                 if (shpclsTemp == null)
                 {
+                    BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
                     return false;
                 }
                 SFeatureCls frshpcls = (SFeatureCls)shpclsTemp;
@@ -420,6 +432,9 @@ namespace Bridador.Survey
                 if (!bridadorClsCopy(sfclsTemp, sfclsBuff, "", false, false))
                 {
                     DebugTool.yDebugStr("拷贝失败");
+                    BaseClsOper.bridadorFreeTempCls(frshpcls, null);
+                    BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
+                    return false;
                 }
                 DebugTool.yDebugStr(string.Format("拷贝后结果个数{0}", sfclsTemp.Count));
                 // Only the filtered parcels are removed. The target then gets the clipped and new
@@ -431,7 +446,10 @@ namespace Bridador.Survey
                         DebugTool.yDebugStr(string.Format("删除图元[{0}]失败", ArrFID[i]));
                     }
                 }
-                if (!BaseClsOper.bridadorClsCopy(sfClsDLTB, sfclsTemp, "", false, false))
+                Boolean bCopied = BaseClsOper.bridadorClsCopy(sfClsDLTB, sfclsTemp, "", false, false);
+                BaseClsOper.bridadorFreeTempCls(frshpcls, null);
+                BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
+                if (!bCopied)
                 {
                     DebugTool.yDebugStr("拷贝失败");
                     return false;
@@ -508,6 +526,8 @@ namespace Bridador.Survey
                 if (!bridadorClsCopy(sfclsTemp, sfclsBuff, "", false, false))
                 {
                     DebugTool.yDebugStr("拷贝失败");
+                    BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
+                    return false;
                 }
                 DebugTool.yDebugStr(string.Format("拷贝后结果个数{0}", sfclsTemp.Count));
 
@@ -527,6 +547,8 @@ namespace Bridador.Survey
                 if (!BaseClsOper.bridadorClsCopy(sfClsDLTB, sfclsTemp, "", false, false))
                 {
                     DebugTool.yDebugStr("拷贝失败");
+                    BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
+                    return false;
                 }
 
                 BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
