@@ -461,8 +461,8 @@ namespace Bridador.Survey
                     {
                         BRIDADORBaseOper.DebugLog.AddLogByFullPath(string.Format("原合并图元个数:{0}", lstOids.Count), m_logPath);
                     }
-                    // A failed dissolve is only logged. The copy below still runs with whatever
-                    // the temporary class holds.
+                    // A failed dissolve is logged and ends the conversion, so the copy below
+                    // runs only with a complete temporary class.
                     if (sa.SP_Dissolve(sfclsResult, sfclsResultTemp, pDissolveOption, objOids))
                     {
                         BRIDADORBaseOper.DebugTool.yDebugStrTime("区条件合并成功!");
@@ -478,6 +478,11 @@ namespace Bridador.Survey
                         {
                             BRIDADORBaseOper.DebugLog.AddLogByFullPath("区条件合并失败!", m_logPath);
                         }
+                        objOids.Dispose();
+                        pDissolveOption.Dispose();
+                        sa.Dispose();
+                        sfclsResultTemp.Close();
+                        return false;
                     }
                     BRIDADORBaseOper.DebugTool.yDebugStrTime(string.Format("合并结果图元个数:{0}", sfclsResultTemp.Count));
                     if (m_para.bWriteLog)
