@@ -197,7 +197,7 @@ namespace Bridador.Survey
             // The temp class is freed only after ClipByXZQ, because the overlay reads from it.
             BaseClsOper.bridadorFreeTempCls(sfclsTemp, db);
 
-            return true;
+            return bRet;
         }
 
         public bool ClipByXZQ(SFeatureCls sfclsBuff, SFeatureCls sfclsXZQ, SFeatureCls sfclsSaveTo)
