@@ -444,7 +444,7 @@ namespace Bridador.Survey
                 while (false == recordSet.IsEOF)
                 {
                     Record rec = recordSet.Att;
-                    string dltb = rec.GetFldToStr(fldIdxDltype);
+                    string dltb = rec.GetFldToStr(fldIdxDltype) ?? "";
                     string pdjb = rec.GetFldToStr(fldIdxPdjb);
                     string xzqhdm = rec.GetFldToStr(fldIdxXzqhdm);
                     if (null == xzqhdm)
