@@ -106,8 +106,8 @@ namespace Bridador.Survey
         }
 
         /// <summary>
-        /// The passes run in a fixed order: eight fields, then three if checkEdit2 is checked, then
-        /// two if checkEdit3 is checked. Each pass re-queries the candidate IDs, because earlier
+        /// The passes run in a fixed order: eight fields, then three if checkEdit3 is checked, then
+        /// two if checkEdit2 is checked. Each pass re-queries the candidate IDs, because earlier
         /// merges change which parcels are still under the area limit.
         /// </summary>
         void ThreadUnion(object objPara)
@@ -204,7 +204,7 @@ namespace Bridador.Survey
             }
 
             DebugTool.yDebugStr("Union4");
-            if (this.checkEdit2.Checked) //8字段合并后，3字段合并
+            if (this.checkEdit3.Checked) //8字段合并后，3字段合并
             {
                 Environment.SetEnvironmentVariable("ThreadStatus", "正在按照3字段相等的条件合并...");
                 string[] fldName4 = new string[3];
@@ -247,9 +247,9 @@ namespace Bridador.Survey
             }
 
             DebugTool.yDebugStr("Union3");
-            // This pass does not depend on checkEdit2. It can run right after the eight-field
+            // This pass does not depend on checkEdit3. It can run right after the eight-field
             // pass.
-            if (this.checkEdit3.Checked) //8字段合并后，2字段合并
+            if (this.checkEdit2.Checked) //8字段合并后，2字段合并
             {
                 Environment.SetEnvironmentVariable("ThreadStatus", "正在按照2字段相等的条件合并...");
                 string[] fldName4 = new string[2];
