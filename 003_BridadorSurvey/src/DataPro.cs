@@ -473,6 +473,7 @@ namespace Bridador.Survey
             catch (Exception ex)
             {
                 MessageBox.Show("请检查映射关系和传入数据匹配.可能的问题：" + ex.Message);
+                throw;
             }
         }
         #endregion 私有函数
@@ -538,6 +539,7 @@ namespace Bridador.Survey
             switch (m_progressBarShow)
             {
                 case ProgressBarShow.None:
+                case ProgressBarShow.WindowsStyle:
                     {
                         m_thread.Start();
                     }
@@ -589,6 +591,7 @@ namespace Bridador.Survey
             switch (m_progressBarShow)
             {
                 case ProgressBarShow.None:
+                case ProgressBarShow.WindowsStyle:
                     {
                         m_thread.Start();
                     }
@@ -1028,6 +1031,10 @@ namespace Bridador.Survey
                     {
                         fields = annotationCls.Fields;
                     }
+                }
+                else if (iVectorCls is MapGIS.GeoDataBase.ObjectCls)
+                {
+                    fields = iVectorCls.Fields;
                 }
 
                 for (var i = 0; i < fields.Count; i++)
