@@ -300,10 +300,12 @@ namespace Bridador.Survey
             FormProgress.SetTipInfo("7.对狭缝区合并");
             WriteOperLog("第7步：依据步骤6中得到的待合并的图斑的OID字典信息对狭缝进行合并", true);
             Dictionary<long, List<long>> dicMerged = new Dictionary<long, List<long>>();
-            // This returns without setting the flag false, so a failed merge still reports the
-            // earlier success value.
+            // A failed merge sets the flag false before jumping to the cleanup.
             if (!CommonOprClass.MergePolygonsOfSfcls(sfclsAfterUnion, dicUnioningInfo, ref dicMerged, 0.0001))
+            {
+                m_bThreadResultFlag = false;
                 goto EndLogicCode1;
+            }
             int iCount = 0;
             foreach (long lOID in dicUnioningInfo.Keys)
             {
@@ -545,6 +547,11 @@ namespace Bridador.Survey
                         dicUnioningInfo[lOID0] = lstTemp;
                     }
                 }
+                else if (iCount == 0)
+                {
+                    WriteErrorLog(strComent, true);
+                    bResult = false;
+                }
             }
 
             CommonOprClass.ReleaseRecordSet(new RecordSet[] { rcdSet });
@@ -666,8 +673,11 @@ namespace Bridador.Survey
             // The temporary class takes the parcel layer's structure and is emptied. It collects
             // the replacement features so they can be copied back in one pass.
             SFeatureCls sfclsTemp = BaseClsOper.bridadorGetTempClsFromCls(m_sfclsDltb, null) as SFeatureCls;
+            if (sfclsTemp == null)
+                return;
             sfclsTemp.Clear();
             lstOID = new List<long>();
+            List<long> lstDeleted = new List<long>();
 
             RecordSet rcdSet = CommonOprClass.GetRecoreSetByFilterAndSpa(sfclsDltb, string.Empty, null, SpaQueryMode.SpaQueryModeIntersect, SetCursorType.UpdateDynaset);
             if (rcdSet == null || !rcdSet.MoveFirst())
@@ -693,7 +703,7 @@ namespace Bridador.Survey
                 // The original parcel is deleted, and each of its merged pieces is appended with
                 // the parcel's cloned attributes. A parcel split into 2 pieces therefore becomes 2
                 // features with the same attributes.
-                sfclsDltb.Delete(lOID);
+                lstDeleted.Add(lOID);
                 foreach (var geom in lstGeoms)
                 {
                     sfclsTemp.Append(geom, rcdClone, null);
@@ -705,7 +715,11 @@ namespace Bridador.Survey
 
             if (!sfclsTemp.EndBatch())
                 goto EndLogicCode1;
-            // The copy runs only if the batch ended. Without it, deleted parcels are not replaced.
+            // The deletes and the copy run only if the batch ended.
+            foreach (long lDelOID in lstDeleted)
+            {
+                sfclsDltb.Delete(lDelOID);
+            }
             BaseClsOper.bridadorClsCopy(m_sfclsDltb, sfclsTemp, null, true, true);
 
             if (dicCannotUnion != null && dicCannotUnion.Count > 0)
