@@ -78,8 +78,10 @@ namespace Bridador.Survey
                 return;
             // The static m_dWidth is shared by all callers. The drawing tool is updated only when
             // the text parses.
-            if (double.TryParse(e.NewValue.ToString(), out m_dWidth))
+            double dWidth;
+            if (double.TryParse(e.NewValue.ToString(), out dWidth))
             {
+                m_dWidth = dWidth;
                 m_tool.SetDBLineParams(m_dWidth,false);
             }
         }
