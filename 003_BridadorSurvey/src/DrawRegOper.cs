@@ -485,12 +485,12 @@ namespace Bridador.Survey
                         if (polyDiff2 == null)
                             polysmerge.Append(orInfo.poly);
                     }
-                    // If no selected piece fell inside this administrative polygon, the merge has
-                    // nothing to work with. A null result ends the whole operation, including any
-                    // areas still left in the loop.
-                    MapGIS.GeoObjects.Geometry.IGeometry geomMerge = polysmerge.Merge();
+                    // If no selected piece fell inside this administrative polygon, there is
+                    // nothing to merge. This area is skipped and the loop goes on with the areas
+                    // still left.
+                    MapGIS.GeoObjects.Geometry.IGeometry geomMerge = polysmerge.Count == 0 ? null : polysmerge.Merge();
                     if (geomMerge == null)
-                        return false;
+                        continue;
 
                     if (geomMerge is GeoPolygon)
                     {
@@ -518,8 +518,9 @@ namespace Bridador.Survey
                     polysmerge.Append(orInfo.poly);
                 }
                 // Selected pieces that touch merge into one polygon. Pieces that do not touch come
-                // back as a collection and go through AppendRegs.
-                MapGIS.GeoObjects.Geometry.IGeometry geomMerge = polysmerge.Merge();
+                // back as a collection and go through AppendRegs. With no piece selected nothing
+                // is written.
+                MapGIS.GeoObjects.Geometry.IGeometry geomMerge = polysmerge.Count == 0 ? null : polysmerge.Merge();
                 if (geomMerge == null)
                     return false;
 
@@ -880,7 +881,7 @@ namespace Bridador.Survey
             regSlitObj.rcd = rcd;
             // The new polygon is split along every edge of the intersecting parcels, so its edges
             // share vertices with the remainders written below.
-            MapGIS.GeoObjects.Geometry.GeoPolygon geoNew = GetGeo(poly, polyLst);
+            MapGIS.GeoObjects.Geometry.GeoPolygon geoNew = polyLst.Count == 0 ? poly : GetGeo(poly, polyLst);
             if (geoNew == null)
                 return false;
             regSlitObj.poly = geoNew;
@@ -1064,11 +1065,12 @@ namespace Bridador.Survey
                 MapGIS.GeoObjects.Geometry.IGeometry geomNew = polyTmp.Difference(geopolys);
                 if (geomNew == null)
                 {
+                    lstID.Add((long)rs.CurrentID);
                     rs.MoveNext();
                     continue;
                 }
-                // Only parcels that give a non-null difference are deleted and rewritten. Parcels
-                // whose difference is null are left in place.
+                // Parcels that give a non-null difference are deleted and rewritten. Parcels
+                // whose difference is null lie wholly under the new pieces and are only deleted.
                 lstID.Add((long)rs.CurrentID);
                 if (geomNew is MapGIS.GeoObjects.Geometry.GeoPolygon)
                 {
