@@ -96,9 +96,10 @@ namespace Bridador.Survey
             string strFldVal = "";
 
             XmlConfigFieldInfo info = GetInfo(strLyrName);
-            if (sflc != null)
+            SFeatureCls sfcls = sflc != null ? sflc : BaseGlobalOper.bridadorMapCurGetSfcls(strLyrName);
+            if (sfcls != null)
             {
-                att = sflc.GetAtt(oid);
+                att = sfcls.GetAtt(oid);
                 if (info != null)
                 {
                     strFldVal = att.GetFldToStr(info.strKey);
