@@ -633,6 +633,7 @@ namespace Bridador.Survey
             this.entityProGridView.OptionsView.ShowIndicator = false;
             this.entityProGridView.VertScrollVisibility = DevExpress.XtraGrid.Views.Base.ScrollVisibility.Always;
             this.entityProGridView.FocusedRowChanged += new DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventHandler(this.entityProGridView_FocusedRowChanged);
+            this.entityProGridView.CustomDrawCell += new DevExpress.XtraGrid.Views.Base.RowCellCustomDrawEventHandler(this.entityProGridView_CustomDrawCell);
             // 
             // EditProCtl
             // 
