@@ -163,6 +163,7 @@ namespace Bridador.Survey
             // stores "耕地", while ALL writes the full text back unchanged. Text with no bar, or a
             // bar in first place, is returned as given.
             if (rowHandle <= 0 || m_LyrPam == null || CurGridMode == GridMode.STATIC) return strFldVal;
+            if (strFldVal == null) strFldVal = m_dt.Rows[rowHandle]["属性值"].ToString();
             //宗地代码不用特殊处理
             int iSubIndex = strFldVal.IndexOf("|");
             if (iSubIndex > 0)
@@ -224,7 +225,7 @@ namespace Bridador.Survey
         /// </summary>
         public static void JumpToRecord(IVectorCls vectCls, long oid, SRefData srefData = null, bool bJumpToRcd = true, bool bEndFlash = true)
         {
-            if (srefData == null)
+            if (srefData == null && vectCls != null)
             {
                 srefData = vectCls.GDataBase.SpatialRefMng.Get(vectCls.SrID);
             }
