@@ -414,7 +414,7 @@ namespace Bridador.Survey {
             if (node.ParentNode == null)
             {
                 entityObj.m_LyrPam = (LyrParm)node.Tag;
-                entityObj.CurGridMode = (parNodeMode == ParNodeMode.STATIC) ? GridMode.STATIC : GridMode.WRITESINGLE;
+                entityObj.CurGridMode = (parNodeMode == ParNodeMode.STATIC) ? GridMode.STATIC : GridMode.WRITEALL;
             }
             else
             {
