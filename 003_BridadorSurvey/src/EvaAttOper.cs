@@ -140,8 +140,8 @@ namespace Bridador.Survey
                 int iLoop = 0;
                 // The field name read from the result is the first of name, name0, name1, ... that
                 // sfclsCur does not already have. For "ZLDJ" with "ZLDJ" present, "ZLDJ0" is tried
-                // next. A suffixed name no longer equals "ZLDJ", so SumPJZB then takes its
-                // largest-overlap branch.
+                // next. SumPJZB treats "ZLDJ" followed only by digits as "ZLDJ", so it keeps its
+                // area-weighted branch.
                 while (sfclsCur.Fields.GetItem(strPJYZTCMRZD) != null)
                 {
                     strPJYZTCMRZD = strLoopName + iLoop.ToString();
@@ -468,7 +468,7 @@ namespace Bridador.Survey
                 // Running area-weighted mean. A piece of area 30 with grade 2 gives 60/30 = 2 with
                 // sum 30. A second piece of area 10 with grade 4 gives (60+40)/40 = 2.5 with sum
                 // 40, written as 2.
-                if (strMRZD == "ZLDJ")
+                if (strMRZD.StartsWith("ZLDJ", StringComparison.Ordinal) && strMRZD.Substring(4).All(char.IsDigit))
                 {
                     arrPjzbEvaGDHB[lOlapID].dPJZB = ((arrPjzbEvaGDHB[lOlapID].dSumArea * arrPjzbEvaGDHB[lOlapID].dPJZB)+ (dArea * iGrade)) /(arrPjzbEvaGDHB[lOlapID].dSumArea + dArea);
                     arrPjzbEvaGDHB[lOlapID].dSumArea += dArea;
