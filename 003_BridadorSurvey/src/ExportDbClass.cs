@@ -342,6 +342,7 @@ namespace Bridador.Survey
             // regardless of its source type.
             if (string.Compare(strFldName, m_strFldName, true) == 0)
             {
+                strFldName = m_strFldName;
                 strCreateTblPart = string.Format("{0} TEXT", strFldName);
                 dbType = DbType.String;
                 return true;
