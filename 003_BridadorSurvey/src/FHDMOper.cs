@@ -213,6 +213,7 @@ namespace Bridador.Survey
                 pFHDMObj.dMainKD = item.Value.dKD;
                 pFHDMObj.lOIDMain = item.Key;
                 pFHDMObj.dicRelLine = new Dictionary<int, FHDMLine>();
+                item.Value.bInFHDM = true;
 
                 // The left chain gets negative positions and the right chain positive ones,
                 // counted outward from the main line.
@@ -489,7 +490,12 @@ namespace Bridador.Survey
                         continue;
                     }
                     //宽度约束
-                    double dWidth2 = (double)pAtt2.get_FldVal(iFld_Width);
+                    double dWidth2 = 0;
+                    object objWidth2 = pAtt2.get_FldVal(iFld_Width);
+                    if (objWidth2 != null)
+                    {
+                        double.TryParse(objWidth2.ToString(), out dWidth2);
+                    }
                     pVarLine2 = pGeo2 as GeoVarLine;
                     CalLineDis3(pVarline, pVarLine2, ref pLin2Lin);
                     // Unlike SortFHDM, this check uses djudgeWidth (10 by default) as the margin
@@ -1077,14 +1083,17 @@ namespace Bridador.Survey
             }
             fhdmObj.dicRelLine.Add(pLine.iPos, pLine);
 
-            // The chain continues through rOid when lOid is this line or unset, otherwise through
-            // lOid when rOid is this line or unset. When both links are set to other lines, the
-            // chain stops here.
-            if (pLRLinInfo.lOid == lOID || pLRLinInfo.lOid <= 0)
+            int iPrevPos = iLorR > 0 ? pLine.iPos - 1 : pLine.iPos + 1;
+            long lOIDPrev = iPrevPos == 0 ? fhdmObj.lOIDMain : fhdmObj.dicRelLine[iPrevPos].lOID;
+
+            // The chain continues through rOid when lOid is the previous line or unset, otherwise
+            // through lOid when rOid is the previous line or unset. When both links are set to
+            // other lines, the chain stops here.
+            if (pLRLinInfo.lOid == lOIDPrev || pLRLinInfo.lOid <= 0)
             {
                 BuildFHDMGrp(ref fhdmObj, pLRLinInfo.rOid, dicOID_LRLinInfo, iLorR);
             }
-            else if (pLRLinInfo.rOid == lOID || pLRLinInfo.rOid <= 0)
+            else if (pLRLinInfo.rOid == lOIDPrev || pLRLinInfo.rOid <= 0)
             {
                 BuildFHDMGrp(ref fhdmObj, pLRLinInfo.lOid, dicOID_LRLinInfo, iLorR);
             }
@@ -1541,6 +1550,11 @@ namespace Bridador.Survey
                 string strKD = pRcd.GetFldToStr(FLD_FHDMKD);
                 string strDL = pRcd.GetFldToStr(FLD_FHDMDL);
                 string strWZ = pRcd.GetFldToStr(FLD_FHDMWZ);
+                if (string.IsNullOrEmpty(strWZ))
+                {
+                    pRcdSet.MoveNext();
+                    continue;
+                }
                 string[] strWZs = strWZ.Split(',');
                 string[] strDLs = strDL.Split(',');
                 string[] strKDs = strKD.Split(',');
