@@ -571,7 +571,7 @@ namespace Bridador.Survey
                         // The key is slope grade plus upper-cased field type, e.g. grade "3" and
                         // "pd" give "3-PD". Grades or types outside 1..5 and TT/PD find no key and
                         // leave the coefficient unchanged.
-                        var strKey2 = string.Format("{0}-{1}", strKCPD, strLndl.ToUpper());
+                        var strKey2 = string.Format("{0}-{1}", strKCPD, (strLndl ?? "").ToUpper());
                         if (xzqTkxs.ContainsKey(strKey2))
                         {
                             pRow.SetFldFromStr(iKCXSNo, xzqTkxs[strKey2]);
