@@ -290,11 +290,12 @@ namespace Bridador.Survey
                         }
                     }
                 }
-                if (checkSheetRect.Checked)
+                int disX;
+                if (checkSheetRect.Checked && int.TryParse(this.textDisX.Text, out disX))
                 {
                     // The width comes from textDisX, whose mask allows digits only. Empty text
-                    // still makes int.Parse throw here.
-                    MapSheetTool smRect = new MapSheetRect(this.radioScaleSelect.SelectedIndex == 0 ? RectScale.FiveFive : RectScale.FiveFour, int.Parse(this.textDisX.Text));
+                    // skips the rectangular sheets.
+                    MapSheetTool smRect = new MapSheetRect(this.radioScaleSelect.SelectedIndex == 0 ? RectScale.FiveFive : RectScale.FiveFour, disX);
                     smRect.GetRelatedSheets(tStandSfcls, checkEdtInterset.Checked, ref rectSheets, '\0');
                 }
                 // The counts are taken before the rectangular sheets are merged in, so
