@@ -617,6 +617,10 @@ namespace Bridador.Survey
 
                     rec.SetFldFromStr("单元编号", strDyqhm);
                 }
+                else
+                {
+                    rec.SetFldFromStr("单元编号", "");
+                }
 
                 sfclsSrc.Append(geomDltb, rec, geomInfoDltb);
 
@@ -745,6 +749,10 @@ namespace Bridador.Survey
 
                     recSrc.SetFldFromStr("单元编号", strDyqhm);
                 }
+                else
+                {
+                    recSrc.SetFldFromStr("单元编号", "");
+                }
 
                 sfclsTemp.Append(geomDltb, recSrc, geomInfoDltb);
 
@@ -826,10 +834,10 @@ namespace Bridador.Survey
                                 for (int j = 0; j < att.Fields.Count; ++j)
                                 {
                                     string strName = att.Fields.GetItem(j).FieldName;
-                                    // Fields whose names are dicFldRef keys keep the freshly
+                                    // Fields whose names are dicFldRef values keep the freshly
                                     // extracted values; every other field is overwritten from the
                                     // old feature.
-                                    if (dicFldRef.ContainsKey(strName))
+                                    if (dicFldRef.ContainsValue(strName))
                                     {
                                         continue;
                                     }
