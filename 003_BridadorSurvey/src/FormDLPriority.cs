@@ -170,9 +170,14 @@ namespace Bridador.Survey
             int nodeCount = selection.Count;
             TreeListNode selectNode = null;
             string dlbm = null;
+            TreeListNode[] selectNodes = new TreeListNode[nodeCount];
             for (int i = 0; i < nodeCount; i++)
             {
-                selectNode = selection[i];
+                selectNodes[i] = selection[i];
+            }
+            for (int i = 0; i < nodeCount; i++)
+            {
+                selectNode = selectNodes[i];
                 dlbm = selectNode.GetValue(0).ToString();
                 // The right node's text matches the left node's column text exactly, so the left
                 // node is found by its full "名称(代码)" string, not by the code.
