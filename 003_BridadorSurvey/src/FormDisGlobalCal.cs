@@ -307,7 +307,7 @@ namespace Bridador.Survey
                 }
 
                 string[] strFldNameArr = null;
-                strFldNameArr = strFldNames.Split(',');
+                strFldNameArr = strFldNames.Split(',').Select(s => s.Trim()).ToArray();
                 if (strFldNameArr == null || strFldNameArr.Length == 0)
                     return;
 
@@ -441,6 +441,7 @@ namespace Bridador.Survey
                 if (dr != null)
                 {
                     string tabName = dr[0].ToString();//图层名称
+                    this.repositoryItemCheckedComboBoxEdit1.Tag = tabName;
                     // A layer missing from the current map makes the Fields access below throw;
                     // the exception is only logged.
                     this.m_sfcls = BaseGlobalOper.bridadorMapCurGetSfcls(tabName);
@@ -457,7 +458,6 @@ namespace Bridador.Survey
                             }
                         }
                     }
-                    this.repositoryItemCheckedComboBoxEdit1.Tag = tabName;
                     this.repositoryItemCheckedComboBoxEdit1.EditValueChanged += new EventHandler(repositoryItemCheckedComboBoxEdit1_EditValueChanged);
                 }
             }
