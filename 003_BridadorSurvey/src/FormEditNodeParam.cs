@@ -278,9 +278,8 @@ namespace Bridador.Survey
                                 m_PreviousSelectCommandRowIndex = rowIndex;
                                 m_CurrentSelectCommandRowIndex = rowIndex;
                             }
-                            // Row indexes here restart at zero while the menu parser also starts
-                            // at zero, so the grid rows and these indexes line up only for the
-                            // toolbox rows.
+                            // Row indexes here start at zero and the menu parser continues after
+                            // the toolbox rows, so the indexes follow the table rows.
                             dr["序号"] = ++rowIndex;
                             this.m_DtBindCommandGridControlDataSource.Rows.Add(dr);
                         }
@@ -623,7 +622,7 @@ namespace Bridador.Survey
             // Command items whose name contains "MapGIS" are excluded from binding.
             XmlNodeList xmlNodeList = xmlDoc.SelectNodes("//item[@type='command' and not (contains(@name,'MapGIS'))]");
             //序号
-            int rowIndex = 0;
+            int rowIndex = m_DtBindCommandGridControlDataSource.Rows.Count;
             //工具集名称
             List<string> toolBoxList = new List<string>();
             foreach (XmlNode node in xmlNodeList)
@@ -698,8 +697,8 @@ namespace Bridador.Survey
                     className.Equals(m_CurrentFlowNodeLinkClassName, StringComparison.CurrentCultureIgnoreCase))
                 {
                     dr["选择"] = true;
-                    // This counter restarts at zero, so a matched menu command records an index
-                    // overlapping the toolbox rows' indexes.
+                    // This counter continues after the toolbox rows, so a matched menu command
+                    // records its own row's index.
                     m_PreviousSelectCommandRowIndex = rowIndex;
                     m_CurrentSelectCommandRowIndex = rowIndex;
                 }
@@ -1160,14 +1159,18 @@ namespace Bridador.Survey
         {
             bool hasSettedBindCommandInfo = false;
             bool hasSettedCheckItems = false;
+            var oldLibName = m_CurrentFlowNodeAttribute.LibName;
+            var oldClassName = m_CurrentFlowNodeAttribute.ClassName;
+            var oldFunName = m_CurrentFlowNodeAttribute.FunName;
+            var oldDicCheckItem = m_CurrentFlowNodeAttribute.DicCheckItem;
             // The command binding changes only if a row was ever chosen; otherwise the attribute
             // keeps its previous library and class.
             if (m_CurrentSelectCommandRowIndex != -1)
             {
                 bool selectInfo =
-                    (bool)
+                    true.Equals(
                         this.gvBindCommands.GetRowCellValue(m_CurrentSelectCommandRowIndex,
-                            "选择");
+                            "选择"));
                 if (selectInfo)
                 {
                     string libname = this.gvBindCommands.GetRowCellValue(m_CurrentSelectCommandRowIndex,
@@ -1196,8 +1199,7 @@ namespace Bridador.Survey
             Dictionary<string, DataTable> dicOfCheckItems = m_TrdTreeListNodeDic;
             // 检查项类型（电、拓扑、标准等） 对应的检查项编码字符串。编码之间以“，”分隔
             Dictionary<string, string> tempDic = new Dictionary<string, string>();
-            // Saving while the check tab was never opened rebuilds an empty dictionary, replacing
-            // the step's saved check items.
+            // When the check tab was never opened, the step keeps its saved check items.
             if (dicOfCheckItems.Count > 0)
             {
                 hasSettedCheckItems = true;
@@ -1221,7 +1223,10 @@ namespace Bridador.Survey
                     }
                 }
             }
-            this.m_CurrentFlowNodeAttribute.DicCheckItem = tempDic;
+            if (m_SetCheckItemFlag)
+            {
+                this.m_CurrentFlowNodeAttribute.DicCheckItem = tempDic;
+            }
 
             string msgInfo = string.Empty;
             if (!hasSettedBindCommandInfo && !hasSettedCheckItems)
@@ -1236,14 +1241,18 @@ namespace Bridador.Survey
             {
                 msgInfo = "当前只设置了检查项，未设置绑定的命令，是否保存?";
             }
-            // The dialog closes with OK whichever button is pressed in the question box.
-            if (!string.IsNullOrEmpty(msgInfo) && XtraMessageBox.Show(msgInfo, "询问", MessageBoxButtons.OKCancel) == DialogResult.OK)
+            // The dialog closes with OK unless Cancel is pressed in the question box.
+            if (string.IsNullOrEmpty(msgInfo) || XtraMessageBox.Show(msgInfo, "询问", MessageBoxButtons.OKCancel) == DialogResult.OK)
             {
                 this.DialogResult = DialogResult.OK;
             }
             else
             {
-                this.DialogResult = DialogResult.OK;
+                m_CurrentFlowNodeAttribute.LibName = oldLibName;
+                m_CurrentFlowNodeAttribute.ClassName = oldClassName;
+                m_CurrentFlowNodeAttribute.FunName = oldFunName;
+                m_CurrentFlowNodeAttribute.DicCheckItem = oldDicCheckItem;
+                this.DialogResult = DialogResult.None;
             }
         }
 
