@@ -70,6 +70,10 @@ namespace Bridador.Survey
         /// 阈值
         /// </summary>
         double m_mjzb = 0;
+        /// <summary>
+        /// 线程赋值是否完成
+        /// </summary>
+        volatile bool m_bEvaSuccess = false;
 
         private System.ComponentModel.IContainer components = null;
 
@@ -111,7 +115,11 @@ namespace Bridador.Survey
                         {
                             continue;
                         }
-                        // Hashtable.Add throws if two polygon layers have the same name.
+                        // Only the first polygon layer with a given name is listed.
+                        if (m_hstbLayer.ContainsKey(strName))
+                        {
+                            continue;
+                        }
                         m_hstbLayer.Add(strName, layers[i]);
                         m_cboEvaLayer.Properties.Items.Add(strName);
                         m_cboPickLayer.Properties.Items.Add(strName);
@@ -268,10 +276,16 @@ namespace Bridador.Survey
             // holding the form. The thread receives null as its object.
             Thread subThread = new Thread(threadStart);
             //模态开启子线程界面
+            m_bEvaSuccess = false;
             FormProgress frmProgress = new FormProgress("属性赋值进程中", subThread, null, false);
             frmProgress.ShowDialog();
-            // Success is reported whatever the worker did. The worker's early returns and a failed
-            // overlay do not reach this result.
+            // Success is reported only when the worker reached its end after a successful overlay.
+            if (!m_bEvaSuccess)
+            {
+                XtraMessageBox.Show("赋值失败！");
+                DebugTool.yDebugStr("图层间属性赋值失败");
+                return false;
+            }
             XtraMessageBox.Show("赋值完毕！");
             this.Close();
             DebugTool.yDebugStrTime("图层间属性赋值完毕...");
@@ -575,8 +589,8 @@ namespace Bridador.Survey
                     {
                         // The first two characters of the chosen code must equal the first-level
                         // class mapped from the target's "code" field. A code shorter than two
-                        // characters makes Substring throw.
-                        if (strBTBM != strJjEva.Substring(0, 2))
+                        // characters does not match.
+                        if (strJjEva.Length < 2 || strBTBM != strJjEva.Substring(0, 2))
                         {
                             strJjEva = null;
                         }
@@ -605,6 +619,7 @@ namespace Bridador.Survey
             fields2.DeleteField(strFldNewMpArea);
             m_sfclsEva.Fields = fields2;
             DataBase.FreeTempDB(db);
+            m_bEvaSuccess = bl;
         }
         #endregion
 
