@@ -338,7 +338,7 @@ namespace Bridador.Survey
                     return dbConnectionString;
                 }
             }
-            else if (BaseDbOper.bridadorCreateGdb(strHdFDir + strGDBName + ".hdf",strGDBName, 20, 2) > 0)
+            else if (BaseDbOper.bridadorCreateGdb(Path.Combine(strHdFDir, strGDBName + ".hdf"),strGDBName, 20, 2) > 0)
             {
                 XtraMessageBox.Show(@"创建数据库完成!");
                 server.DisConnect();
@@ -379,7 +379,12 @@ namespace Bridador.Survey
             }
 
             //后续处理
-            DealWithOverLayResultFeatureCls(strCreateGdbResultFeatureCls);
+            if (DealWithOverLayResultFeatureCls(strCreateGdbResultFeatureCls) == false)
+            {
+                strCreateGdbResultFeatureCls.Close();
+                XtraMessageBox.Show(@"后续处理失败!");
+                return;
+            }
 
             // Closed only after post-processing, which still writes attributes and fields into it.
             strCreateGdbResultFeatureCls.Close();
@@ -438,8 +443,8 @@ namespace Bridador.Survey
                     return false;
                 }
 
-                att.set_FldVal(cboXZQCodeField.Text, xzqCodeValue);
-                att.set_FldVal(cboXZQNameField.Text, xzqNameValue);
+                att.set_FldVal(code_fld.FieldName, xzqCodeValue);
+                att.set_FldVal(name_fld.FieldName, xzqNameValue);
 
                 // UpdateAtt writes the modified record back by the current feature ID. Without it,
                 // set_FldVal only changes the in-memory attribute.
@@ -623,7 +628,8 @@ namespace Bridador.Survey
                 {
                     sfcls = db.GetXClass(XClsType.enumSFeatureCls) as SFeatureCls;
                     //创建一个简单面要素类
-                    sfcls.Create("IntersectResult",GeomType.geomRegion ,0,0);
+                    if (sfcls.Create(featureClsName,GeomType.geomRegion ,0,0) <= 0)
+                        sfcls = null;
                     db.Close();
                 }
             }
