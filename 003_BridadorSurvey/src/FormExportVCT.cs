@@ -49,6 +49,7 @@ namespace Bridador.Survey
         List<string> m_lstLyrName = new List<string>();
         int m_nDH = 0;
         bool m_bHasDH = false;
+        volatile bool m_bExportOK = false;
 
         private System.ComponentModel.IContainer components = null;
 
@@ -214,13 +215,21 @@ namespace Bridador.Survey
             // The config must be saved before the thread starts, because the converter reads the
             // export flags from this file through szVctConv rather than from the grid.
             doc.Save(m_strVCTCfg);
+            m_bExportOK = false;
             Thread thread = new Thread(new ParameterizedThreadStart(ExportVCT));
             BaseOper.FormProgress frm = new BaseOper.FormProgress("导出VCT3.0数据", thread, null);
             Environment.SetEnvironmentVariable("ThreadStatus", "正在导出VCT数据...");
             // ShowDialog blocks until the progress form ends the export thread. The message below
             // therefore follows the thread, not the click.
             frm.ShowDialog();
-            DevExpress.XtraEditors.XtraMessageBox.Show("导出完成");
+            if (m_bExportOK)
+            {
+                DevExpress.XtraEditors.XtraMessageBox.Show("导出完成");
+            }
+            else
+            {
+                DevExpress.XtraEditors.XtraMessageBox.Show("导出失败！");
+            }
         }
         /// <summary>
         /// 检测SFeatureCls是否有带号
@@ -267,8 +276,8 @@ namespace Bridador.Survey
         }
 
         /// <summary>
-        /// Runs on the worker thread. It reads control text from this thread, and it swallows any
-        /// exception, so a failed conversion ends silently.
+        /// Runs on the worker thread. It reads control text from this thread, logs any exception,
+        /// and sets m_bExportOK only when the conversion and cleanup succeed.
         /// </summary>
         private void ExportVCT(object obj)
         {
@@ -323,10 +332,12 @@ namespace Bridador.Survey
                     {
                         Directory.Delete(strIdxFold, true);
                     }
+                    m_bExportOK = true;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                BaseOper.DebugTool.yDebugStrTime("导出VCT数据失败：" + ex.Message);
             }
         }
 
