@@ -484,8 +484,13 @@ namespace Bridador.Survey
                         case FieldType.FldTypeText:
                         case FieldType.FldTypeDate:
                         case FieldType.FldTypeTime:
-                            // Text, date and time fields are written from their string form; other
-                            // types are written as the raw value.
+                            // Text, date and time fields are written from their string form when not
+                            // null; other types and null values are written as the raw value.
+                            if (fldVal == null)
+                            {
+                                extendAttLst[iSelctedTabIndex].record.set_FldVal(strFldName, fldVal);
+                                break;
+                            }
                             extendAttLst[iSelctedTabIndex].record.SetFldFromStr(strFldName, fldVal.ToString());
                             break;
                         default:
