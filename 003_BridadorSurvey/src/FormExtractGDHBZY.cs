@@ -136,6 +136,7 @@ namespace Bridador.Survey
             {
                 XtraMessageBox.Show(string.Format("HDF附加失败:【{0}】，无法导入缺失的图层！", strConURL), "提示", MessageBoxButtons.OK);
                 BaseDbOper.DetachLocalDB(dataBase);
+                return;
             }
             string strNewUrl = "";
             string[] arrSaveSfclsUrl = m_strSave.Split('/');
@@ -145,11 +146,12 @@ namespace Bridador.Survey
             // created.
             if (strSaveSfclsName != "耕地后备资源")
             {
-                m_sfclsFrom = new SFeatureCls();
-                if (!m_sfclsFrom.Open(this.layerSaveComboBox.SelectedItemUrl))
+                m_sfclsSave = new SFeatureCls();
+                if (!m_sfclsSave.Open(this.layerSaveComboBox.SelectedItemUrl))
                 {
                     XtraMessageBox.Show(string.Format("没有找到【{0}】图层,请重新选择存放图层！", strSaveSfclsName));
-                    m_sfclsFrom.Dispose();
+                    m_sfclsSave.Dispose();
+                    m_sfclsSave = null;
                     return;
                 }
             }
@@ -354,9 +356,9 @@ namespace Bridador.Survey
             int zyname = BaseFldOper.bridadorGetFieldNo(this.m_sfclsSave, "耕地后备资源类型名称");
             int identifyID = BaseFldOper.bridadorGetFieldNo(this.m_sfclsSave, "标识码");
             int elementID = BaseFldOper.bridadorGetFieldNo(this.m_sfclsSave, "要素代码");
-            // Every target field must resolve to a number above zero, or no field is written at
+            // Every target field must resolve to a number of zero or above, or no field is written at
             // all. A missing field makes this step do nothing, and no message is shown.
-            if (fieldNo > 0 && zynum > 0 && zyname > 0 && identifyID > 0 && elementID > 0)
+            if (fieldNo >= 0 && zynum >= 0 && zyname >= 0 && identifyID >= 0 && elementID >= 0)
             {
                 code = (BaseCfgOper.GetYSDMBylyrName(strSfclsName));
                 if (string.IsNullOrEmpty(code) || string.IsNullOrWhiteSpace(code))
