@@ -157,7 +157,7 @@ namespace Bridador.Survey
             string numErr = "";
             string repeatErr = "";
             // Always even, because rows are added and removed two at a time.
-            int nRows = _dtSource.Rows.Count;
+            int nRows = _dtSource?.Rows.Count ?? 0;
             if (nRows==0)
             {
                 XtraMessageBox.Show("请先输入田坎系数!");
@@ -566,6 +566,10 @@ namespace Bridador.Survey
         /// <param name="e"></param>
         private void btnAddRegions_Click(object sender, EventArgs e)
         {
+            if (_dtSource == null)
+            {
+                return;
+            }
             // A new pair is appended at the end and starts with empty bands apart from the fixed
             // ≤2° "0". It has no id, so save inserts it.
             _dtSource.Rows.Add(strXzqmc, strXjCode, "梯田(TT)", "0", "", "", "", "");
