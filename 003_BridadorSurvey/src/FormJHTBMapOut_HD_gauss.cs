@@ -171,8 +171,8 @@ namespace Bridador.Survey
             foreach (BaseRegionObject temp in selectedRegionObjects)
             {
                 // Only regions whose code occurs in the county layer are kept; if the layer could
-                // not be found, listRegionCode is null and this call throws.
-                if (!listRegionCode.Contains(temp.RegionCode))
+                // not be found, listRegionCode is null and every selected region is kept.
+                if (listRegionCode != null && !listRegionCode.Contains(temp.RegionCode))
                     continue;
                 lstRegionOut.Add(temp);
             }
