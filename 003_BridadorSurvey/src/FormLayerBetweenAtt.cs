@@ -266,7 +266,9 @@ namespace Bridador.Survey
                     {
                         continue;
                     }
-                    // Hashtable.Add throws on a second layer with the same name.
+                    // Hashtable.Add throws on a second layer with the same name, so only the first is listed.
+                    if (m_hstbLayer.ContainsKey(strLayerName))
+                        continue;
                     m_hstbLayer.Add(strLayerName, _MapLayers[i]);
                     m_hstbLyrType.Add(strLayerName, strLayerType);
                     m_hstbPickLayerType.Add(strLayerName, strLayerType);
@@ -544,6 +546,8 @@ namespace Bridador.Survey
                     return false;
                 }
 
+                fdEva = null;
+                fdPick = null;
                 for (short j = 0; j < m_sfclsEva.Fields.Count; j++)
                 {
                     if (m_sfclsEva.Fields.GetItem(j).FieldName == m_strEvaFld)
