@@ -186,8 +186,9 @@ namespace Bridador.Survey
                 }
                 else continue;
 
-                // Hashtable.Add throws on a duplicate key, so two map layers with the same name
-                // stop the form from opening.
+                // Hashtable.Add throws on a duplicate key, so only the first map layer with a
+                // given name is listed.
+                if (m_hstbLayer.ContainsKey(strLayerName)) continue;
                 m_hstbLayer.Add(strLayerName, layers[i]);
                 m_hstbLyrType.Add(strLayerName, strLayerType);
                 m_hstbPickLayerType.Add(strLayerName, strLayerType);
