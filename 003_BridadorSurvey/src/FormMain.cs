@@ -65,6 +65,12 @@ namespace Bridador.Survey
             // CheckSpaRefAndStructure reads them for each item. Edits to the config file or a
             // newly chosen standard take effect on the next check without reopening the form.
             m_lstFieldInfo = GetLstFieldInfo(btnSelectStandardSfcls.Text);
+            if (m_lstFieldInfo == null)
+            {
+                DevExpress.XtraEditors.XtraMessageBox.Show(
+                    "标准简单要素类无法打开");
+                return;
+            }
             m_lstSpaRefName = GetLstSpaRefName();
             GDBOpenFileDialog ofdlg = new GDBOpenFileDialog();
             ofdlg.Filter = "简单要素类(sfclsr)|sfclsr";
