@@ -195,9 +195,9 @@ namespace Bridador.Survey
             // A static cursor is requested for the scan.
             queryDef.CursorType = SetCursorType.CursorStatic;
             RecordSet recSet = null;
-            if(iBasCls.ClsType == XClsType.AnnoCls)
+            if(iBasCls.ClsType == XClsType.AnnoCls || iBasCls is SFeatureCls)
             {
-                // Annotation classes are read through SFeatureCls. If the cast fails, recSet stays
+                // Annotation and simple feature classes are read through SFeatureCls. If the cast fails, recSet stays
                 // null and the method returns null.
                 SFeatureCls sFeatureCls = iBasCls as SFeatureCls;
                 nFldIndex = Bridador.BaseGisOper.BaseFldOper.bridadorGetFieldNo(sFeatureCls, strFldName, false);
@@ -218,7 +218,7 @@ namespace Bridador.Survey
 
             if (recSet == null || nFldIndex < 0) return null;
 
-            for(bool bRes = recSet.MoveFirst(); bRes != recSet.IsBOF && bRes != recSet.IsEOF; bRes = recSet.MoveNext())
+            for(bool bRes = recSet.MoveFirst(); bRes && !recSet.IsBOF && !recSet.IsEOF; bRes = recSet.MoveNext())
             {
                 rec = recSet.Att;
                 if(rec != null)
@@ -388,7 +388,7 @@ namespace Bridador.Survey
             //遍历表格，获取选中图层信息
             List<string> lstSelLyrName = new List<string>();
             int nSelCount = 0;
-            int nTableRowsCount = m_dt.Rows.Count;
+            int nTableRowsCount = m_dt == null ? 0 : m_dt.Rows.Count;
             for (int i = 0; i < nTableRowsCount; i++)
             {
                 // The 选择 column is typed bool and always filled by GetLyrTable, so the unboxing
@@ -815,6 +815,7 @@ namespace Bridador.Survey
 
             List<string> listLyrName = new List<string>();
             List<string> elFeature = new List<string>();//定义一个存储已添加图层名称的list
+            if (m_dt == null) return;
             int nLyrCount = m_dt.Rows.Count;
             for (int i = 0; i < nLyrCount; i++)
             {
