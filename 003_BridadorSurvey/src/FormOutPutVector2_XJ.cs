@@ -453,6 +453,10 @@ namespace Bridador.Survey
 
             List<string> lstLyrNames = new List<string>();
             int nCount = 0;
+            if (m_dt == null)
+            {
+                return;
+            }
             int nRowCount = m_dt.Rows.Count;
             for (int nRow = 0; nRow < nRowCount; nRow++)
             {
