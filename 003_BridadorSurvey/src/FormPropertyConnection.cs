@@ -644,6 +644,10 @@ namespace Bridador.Survey
             // This binds m_hashtFld to the layer's stored dictionary, which the drag handlers then
             // edit in place.
             m_hashtFld = m_hashtLayerAll[strLayerName]  as Dictionary<string, string>;
+            if (m_hashtFld == null)
+            {
+                return;
+            }
             m_srcFldNameList = DataPro.FldNameList(m_hashtSrcLayer[strLayerName] as IVectorCls);
             m_stdFldNameList = DataPro.FldNameList(m_hashtStdLayer[strLayerName] as IVectorCls);
             // The missing list is the standard fields minus those already assigned. For example,
