@@ -281,6 +281,8 @@ namespace Bridador.Survey
                             double dblLD = Convert.ToDouble(strTotalArea_TA);
 
                             double dblHD = dblLD - dblAreaLD;
+                            //设置省级行政区海岛总面积(平方米)
+                            gvDataGJXF.SetRowCellValue(rowHandle, gvDataGJXF.Columns[COL_TOTALAREAHD], dblHD);
                         }
                         #endregion
 
