@@ -57,10 +57,13 @@ namespace Bridador.Survey
         {
             InitializeComponent();
 
-            // With a null layer the grid header is never built, and the union button later returns
+            // With a null layer only the grid header is built, and the union button later returns
             // at once because _sfClsDLTB is null.
             if (lyrDLTB == null)
+            {
+                InitGridHead();
                 return;
+            }
             _mapLyrDTB = lyrDLTB;
             _sfClsDLTB = _mapLyrDTB.GetData() as SFeatureCls;
             txtLyrName.Text = lyrDLTB.Name;
