@@ -77,7 +77,7 @@ namespace Bridador.Survey
                 {
                     this.btnImport.Visible = false;
 
-                    // If this returns null or an empty list, m_rz_dt stays null and Add, Delete
+                    // If this returns null, m_rz_dt stays null and Add, Delete
                     // and Import will throw on it.
                     RegionZoneCfg rz_cfg = RegionZoneCfg.LoadConfig();
                     this.m_rz_cfg = rz_cfg;
@@ -88,8 +88,8 @@ namespace Bridador.Survey
                         return;
                     }
 
-                    // GetFrmRZDt returns null for an empty config, so the grid starts without
-                    // columns and Columns[0] throws below.
+                    // GetFrmRZDt returns an empty table with the three columns for an empty
+                    // config, so the grid still has its columns below.
                     this.m_rz_dt = GetFrmRZDt(m_rz_cfg);
                     this.gridcRegionZone.DataSource = this.m_rz_dt;
 
@@ -123,9 +123,9 @@ namespace Bridador.Survey
                 return;
             }
             
-            // The row handle is used as a table index; this only matches while the grid is not
-            // sorted, filtered or grouped.
-            this.m_rz_dt.Rows.RemoveAt(this.gvRegionZone.FocusedRowHandle);
+            // The row handle is mapped to its data row, so sorting, filtering or grouping does
+            // not change which row is removed.
+            this.m_rz_dt.Rows.Remove(this.gvRegionZone.GetDataRow(this.gvRegionZone.FocusedRowHandle));
         }
 
         private void btnConfirm_Click(object sender, EventArgs e)
@@ -279,8 +279,8 @@ namespace Bridador.Survey
             this.Close();
         }
         /// <summary>
-        /// Turns the XML config into a three-column table. Returns null, not an empty table, when
-        /// the config is null or has no items.
+        /// Turns the XML config into a three-column table. Returns an empty table with the three
+        /// columns when the config is null or has no items.
         /// </summary>
         private DataTable GetFrmRZDt(RegionZoneCfg rzcfg)
         {
@@ -292,7 +292,7 @@ namespace Bridador.Survey
             if ((rzcfg==null)||(rzcfg!= null && (rzcfg.m_arrItems).Length == 0))
             {
                 DebugTool.yDebugStrTime("获取行政区带号关系配置文件列表失败！");
-                return null;
+                return rzTable;
             }
 
             RegionZoneCfgItem[] arrCfgItems = (rzcfg.m_arrItems);
