@@ -87,8 +87,8 @@ namespace Bridador.Survey
                 bDesinLyr = true;
             }
             // Null, empty or whitespace URL means no target was resolved either way, so the dialog
-            // stays open.
-            if (string.IsNullOrWhiteSpace(strDesUrl))
+            // stays open, unless the target row is hidden for the new-road-range variant.
+            if (m_strDesLyrName != "新增路面范围" && string.IsNullOrWhiteSpace(strDesUrl))
             {
                 XtraMessageBox.Show("请选择目标图层!");
                 return;
