@@ -92,6 +92,7 @@ namespace Bridador.Survey
                 return;
 
             m_mapLayer = maplyr;
+            Oid = -1;
 
             if (m_mapLayer != null)
             {
