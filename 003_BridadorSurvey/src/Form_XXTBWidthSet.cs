@@ -33,6 +33,8 @@ namespace Bridador.Survey
         private DevExpress.XtraEditors.CheckEdit check_Overlay;
         private DevExpress.XtraEditors.ComboBoxEdit comboBoxEditLyr;
         private string m_strCurExp = "";
+        private string m_strCurLyrName = "";
+        private bool m_bKeepOldValue = false;
         private System.ComponentModel.IContainer components = null;
 
         public Form_XXTBWidthSet()
@@ -101,6 +103,8 @@ namespace Bridador.Survey
             // The worker reports back through this process-level variable. It is cleared first so
             // a message from an earlier run is not shown again.
             Environment.SetEnvironmentVariable("ErrorMsg", "");
+            m_strCurLyrName = this.comboBoxEditLyr.Text;
+            m_bKeepOldValue = check_Overlay.CheckState == System.Windows.Forms.CheckState.Unchecked;
             ParameterizedThreadStart thdStart = new ParameterizedThreadStart(SetLineWidth);
             Thread thd = new Thread(thdStart);
             string strCurExp = this.btEdit_Exp.Text;
@@ -163,11 +167,11 @@ namespace Bridador.Survey
                 Environment.SetEnvironmentVariable("ErrorMsg", "获取赋值字段失败!");
                 return;
             }
-            DebugTool.yDebugStr("开始赋值:" + this.comboBoxEditLyr.Text);
+            DebugTool.yDebugStr("开始赋值:" + m_strCurLyrName);
             bool bl = UpdateWidth(sfcls, strFldName, strExce);
             if (bl == false)
             {
-                string msg = string.Format("{0}{1}{2}",this.comboBoxEditLyr.Text,strFldName, "赋值失败");
+                string msg = string.Format("{0}{1}{2}",m_strCurLyrName,strFldName, "赋值失败");
                 DebugTool.yDebugStr(msg);
                 Environment.SetEnvironmentVariable("ErrorMsg", msg);
             }
@@ -264,7 +268,7 @@ namespace Bridador.Survey
                 // With overwrite unchecked, a record keeps its value only when that value parses
                 // as a number greater than zero. Empty, zero, negative or unparseable values are
                 // recomputed.
-                if (check_Overlay.CheckState == System.Windows.Forms.CheckState.Unchecked && !string.IsNullOrWhiteSpace(strOldValue) &&
+                if (m_bKeepOldValue && !string.IsNullOrWhiteSpace(strOldValue) &&
                     double.TryParse(strOldValue, out dOldValue) && dOldValue > 0)
                 {
                     rd.MoveNext();
