@@ -340,6 +340,8 @@ namespace Bridador.Survey
                                 // Returns the result of the last update only; an earlier failure
                                 // is overwritten by a later success.
                                 SFeatureCls data = item.Layer.GetData() as SFeatureCls;
+                                if (data == null)
+                                    continue;
                                 if (formatOption == FormatParam.FormatOption.FormatInfo)
                                 {
                                     flag = data.UpdateInfo(id, formatInfo.GeoInfo);
@@ -349,7 +351,7 @@ namespace Bridador.Survey
                                     }
                                 }
 
-                                if (formatOption == FormatParam.FormatOption.FormatAttr)
+                                else if (formatOption == FormatParam.FormatOption.FormatAttr)
                                 {
                                     // 获取原有的字段值
                                     MapGIS.GeoObjects.Att.Record rcd = data.GetAtt(id);
