@@ -53,6 +53,7 @@ namespace Bridador.Survey
         SFeatureCls m_sfclsEva = null;
         Field m_fldEva = null;
         bool m_bIgnore = true;
+        volatile bool m_bFillFailed = false;
         private System.ComponentModel.IContainer components = null;
     #endregion
 
@@ -122,7 +123,10 @@ namespace Bridador.Survey
             if (string.IsNullOrEmpty(strLyrName) || cbo == null)
                 return;
             cbo.Properties.Items.Clear();
-            SFeatureCls pFeatCls=((MapLayer)m_hstbLayers[strLyrName]).GetData() as SFeatureCls;
+            MapLayer pLyr = m_hstbLayers[strLyrName] as MapLayer;
+            if (pLyr == null)
+                return;
+            SFeatureCls pFeatCls=pLyr.GetData() as SFeatureCls;
             if (pFeatCls == null)
                 return;
             int fldsCount = pFeatCls.Fields.Count;
@@ -268,6 +272,7 @@ namespace Bridador.Survey
             #region 设置赋值字段值，时间长的使用多线程
             // The worker reads the m_ fields assigned above, so they must all be set before the
             // progress dialog is shown.
+            m_bFillFailed = false;
             Thread pThread = new Thread(new ParameterizedThreadStart(FillValueThread));
             FormProgress fp = new FormProgress("扣除地类编码赋值", pThread);
             // The worker thread reports its state through this process environment variable, and
@@ -276,6 +281,11 @@ namespace Bridador.Survey
             // ShowDialog blocks until the dialog closes, so the completion message and Close come
             // after the background work.
             fp.ShowDialog();
+            if (m_bFillFailed)
+            {
+                XtraMessageBox.Show("赋值失败！", "提示");
+                return false;
+            }
             XtraMessageBox.Show("赋值完毕！");
             Close();
             DebugTool.yDebugStrTime("扣除地类编码赋值完毕...");
@@ -382,6 +392,7 @@ namespace Bridador.Survey
             catch (Exception ex)
             {
                 DebugTool.yDebugStrTime(ex.Message);
+                m_bFillFailed = true;
                 return;
             }
             finally
