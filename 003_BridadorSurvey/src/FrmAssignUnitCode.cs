@@ -118,7 +118,7 @@ namespace Bridador.Survey
 			string finalTip = System.Environment.GetEnvironmentVariable("ThreadStatus");
 			DevExpress.XtraEditors.XtraMessageBox.Show(finalTip);
 			this.Close();
-			return true;
+			return finalTip == "统赋单元编号成功";
 		}
 		private void btnSetAll_Click(object sender, EventArgs e)
 		{
