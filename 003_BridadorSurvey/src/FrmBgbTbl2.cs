@@ -827,6 +827,7 @@ namespace Bridador.Survey
             }
 
 
+            m_vectPath = strThirdDltbUrl.Substring(0, strThirdDltbUrl.LastIndexOf('/') + 1);
             SFeatureCls sfclsDltb01 = new SFeatureCls();
             // A destination name must not exist yet under m_vectPath. A successful open means it
             // already exists, and the run stops.
@@ -2662,8 +2663,8 @@ namespace Bridador.Survey
         /// <returns></returns>
         private Dictionary<string, long> GetDLTBMaxTBBH(SFeatureCls sfclsDltb)
         {
-            // Keys are the first 12 characters of 座落单位代码, and records with a shorter code are
-            // skipped. A non-numeric 图斑编号 counts as 0. Returns null for a null class, a missing
+            // Keys are the first 12 characters of 座落单位代码, or the whole code when it is shorter.
+            // A non-numeric 图斑编号 counts as 0. Returns null for a null class, a missing
             // field or no records.
             if (sfclsDltb==null)
             {
@@ -2704,11 +2705,10 @@ namespace Bridador.Survey
                     continue;
                 }
                 strDwdm = pRecord.GetFldToStr(nDwdmFldId);
-                if (strDwdm.Length < 12)
+                if (strDwdm.Length >= 12)
                 {
-                    continue;
+                    strDwdm = strDwdm.Substring(0, 12);
                 }
-                strDwdm = strDwdm.Substring(0, 12);
                 strTbbh = pRecord.GetFldToStr(nTbbhFldId);
                 long.TryParse(strTbbh, out nTbbh);
 
