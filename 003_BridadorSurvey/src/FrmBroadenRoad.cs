@@ -124,7 +124,7 @@ namespace Bridador.Survey
             // resolved leaves nothing highlighted.
             mapCtrl.ClearFocusData(FocusDataType.SymbolFocus);
 
-            int iIndex = gridViewBroadenInfo.FocusedRowHandle;
+            int iIndex = gridViewBroadenInfo.GetDataSourceRowIndex(gridViewBroadenInfo.FocusedRowHandle);
             if (!(iIndex >= 0 && m_dtBroadenInfo != null && m_dtBroadenInfo.Rows.Count >= (iIndex + 1)))
             {
                 return;
@@ -178,7 +178,12 @@ namespace Bridador.Survey
         {
             // This writes the box's value into every row and overwrites any radius edited on a
             // single row.
-            BatchModifyDTData(m_dtBroadenInfo, "BroadenRadius", textEditBroadenRadius.Text);
+            double dBroadenRadius;
+            if (!double.TryParse(textEditBroadenRadius.Text, out dBroadenRadius))
+            {
+                return;
+            }
+            BatchModifyDTData(m_dtBroadenInfo, "BroadenRadius", dBroadenRadius);
         }
 
         private void simpleBtnBroaden_Click(object sender, EventArgs e)
