@@ -355,8 +355,9 @@ namespace Bridador.Survey
                 curValue2 = myDR[m_strColMaxValue];
                 if (null == curValue2) { nSucceed++; continue; }
 
-                // The partial run continues from the maximum shown in the grid. TryParse leaves
-                // nStartNo at 0 for text such as "标识码不合法", so numbering then starts at 1.
+                // The partial run continues from the maximum shown in the grid, or from the largest
+                // sequence number of the layer's codes with this county and layer code when that is
+                // higher.
                 long.TryParse(curValue2.ToString(), out nStartNo);
                 nUsedNo = nStartNo + 1;
 
@@ -384,6 +385,7 @@ namespace Bridador.Survey
                 {
                     DebugTool.yDebugStrTime(string.Format("图层【{0}]】获取要素代码失败", strLyrName));
                 }
+                nUsedNo = Math.Max(nUsedNo, GetCharFldIntValueMaxValueFromSFCls(pVectCls, "标识码", this.m_strXzqCode + strLyrCode) % 100000000 + 1);
 
                 QueryDef pQry = new QueryDef();
                 pQry.CursorType = SetCursorType.WriteCursor;
@@ -715,8 +717,9 @@ namespace Bridador.Survey
         /// <summary>
         /// The whole field value is parsed as Int64, and an 18-digit code fits. Values that do not
         /// parse are ignored. The method returns 0 when no value parses or there are no records.
+        /// With strPrefix, only values of that prefix followed by 8 digits count.
         /// </summary>
-        private Int64 GetCharFldIntValueMaxValueFromSFCls(IVectorCls vectCls, string strFldName = "ID")
+        private Int64 GetCharFldIntValueMaxValueFromSFCls(IVectorCls vectCls, string strFldName = "ID", string strPrefix = null)
         {
 
             if (null == vectCls || string.IsNullOrEmpty(strFldName)) return 0;
@@ -738,6 +741,7 @@ namespace Bridador.Survey
 
                 strOrgHaveValue = pRec.GetFldToStr(strFldName);
                 if (string.IsNullOrEmpty(strOrgHaveValue)) { pRcdSet.MoveNext(); continue; }
+                if (strPrefix != null && !(strOrgHaveValue.Length == strPrefix.Length + 8 && strOrgHaveValue.StartsWith(strPrefix))) { pRcdSet.MoveNext(); continue; }
 
                 if (Int64.TryParse(strOrgHaveValue, out orghaveValue))
                 {
