@@ -766,6 +766,10 @@ namespace Bridador.Survey
             foreach(KeyValuePair<int, DataTable> item in m_dicMpLyrNo2Dt)
             {
                 dt = item.Value;
+                if (dt == null)
+                {
+                    continue;
+                }
                 iCount = dt.Rows.Count;
 
                 lstOids = new List<long>();
