@@ -138,6 +138,13 @@ namespace Bridador.Survey
             {
                 m_lstlOid = new List<long>();
             }
+            foreach (long lId in m_lstlOid)
+            {
+                DevExpress.XtraTreeList.Nodes.TreeListNode node =
+                treeList1.AppendNode(
+                new object[] { lId }, m_rootNode);
+                node.Tag = lId;
+            }
             // The grid is bound and its columns are set up only when at least one feature was
             // found. Otherwise it stays unbound and the empty-foreground handler draws its
             // message.
@@ -204,10 +211,6 @@ namespace Bridador.Survey
                 // so this list matches what a split would change.
                 if (geometry is MapGIS.GeoObjects.Geometry.GeoPolygons)
                 {
-                    DevExpress.XtraTreeList.Nodes.TreeListNode node =
-                    treeList1.AppendNode(
-                    new object[] { lOid }, m_rootNode);
-                    node.Tag = lOid;
                     m_lstlOid.Add(lOid);                    
                 }
             }
