@@ -70,6 +70,13 @@ namespace Bridador.Survey
                         return;
                     }
                     CreatePDTbyDem(buttonEditGCSJ.Text,buttonEditPDT.Text);
+                    SFeatureCls pdtCls = GDBURLHelp.OpenXCls(buttonEditPDT.Text) as SFeatureCls;
+                    if (pdtCls == null)
+                    {
+                        XtraMessageBox.Show("生成坡度图失败", "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
+                    pdtCls.Close();
                     break;
                 case 1:
                     if (string.IsNullOrEmpty(buttonEditDGX.Text))
@@ -197,9 +204,14 @@ namespace Bridador.Survey
             {
                 string strTempUrl = demRds.URL;
                 // Cuts the URL at the last "/ras/" so both temporary rasters go into the same
-                // database as the elevation raster. The URL must contain "/ras/", because
-                // Substring throws if LastIndexOf returns -1.
-                strTempUrl = strTempUrl.Substring(0, strTempUrl.LastIndexOf("/ras/"));
+                // database as the elevation raster. A URL without "/ras/" is not processed.
+                int nRasPos = strTempUrl.LastIndexOf("/ras/");
+                if (nRasPos < 0)
+                {
+                    demRds.Close();
+                    return;
+                }
+                strTempUrl = strTempUrl.Substring(0, nRasPos);
                 //临时数据库
                 MapGIS.GeoDataBase.DataBase tmpDB = MapGIS.GeoDataBase.DataBase.OpenTempDB();
                 //临时坡度图，临时文件
