@@ -63,6 +63,10 @@ namespace Bridador.Survey
         /// This holds the OIDs whose area changed in the latest balancing run.
         /// </summary>
         List<long> m_lstUpdateOid = new List<long>();
+        /// <summary>
+        /// This is set when the batch write-back of the latest balancing run did not succeed.
+        /// </summary>
+        bool m_bSaveFailed = false;
         #endregion
         private void FrmDltbKzArea_Load(object sender, EventArgs e)
         {
@@ -430,12 +434,20 @@ namespace Bridador.Survey
 
             // Balancing runs on a worker thread under the progress dialog. The success message
             // follows once the dialog closes.
+            m_bSaveFailed = false;
             Thread th1 = new Thread(new ParameterizedThreadStart(BalanceArea));
             var frmProgress = new FormProgress("调平控制面积", th1, null);
             System.Environment.SetEnvironmentVariable("ThreadStatus", "正在调平控制面积...");
 
             frmProgress.ShowDialog();
-            MessageBox.Show("调平完成！");
+            if (m_bSaveFailed)
+            {
+                MessageBox.Show("调平结果保存失败！", "提示");
+            }
+            else
+            {
+                MessageBox.Show("调平完成！");
+            }
 
             #region 重新统计计算当前面积
             // The parcel total is recomputed from the adjusted per-parcel areas, so the label
@@ -573,6 +585,7 @@ namespace Bridador.Survey
             else
             {
                 //分区块分摊
+                RebuildDistrictTotals();
                 SortValue(ref m_dltbArea);
                 //增加
                 if (fChaJ >= 0) fCal = fStep;
@@ -1194,6 +1207,25 @@ namespace Bridador.Survey
         }
 
         /// <summary>
+        /// This sets each district total in m_dltbArea to the sum of its island and land parcel
+        /// areas, so totals left stale by a land or island run are brought up to date.
+        /// </summary>
+        private void RebuildDistrictTotals()
+        {
+            List<string> lstKey = new List<string>(m_dltbArea.Keys);
+            foreach (string key in lstKey)
+            {
+                double fSum = 0;
+                List<long> lstOid;
+                if (m_dltbHdOid.TryGetValue(key, out lstOid) && null != lstOid)
+                    foreach (long lOid in lstOid) fSum += m_dltbOidArea[lOid];
+                if (m_dltbLdOid.TryGetValue(key, out lstOid) && null != lstOid)
+                    foreach (long lOid in lstOid) fSum += m_dltbOidArea[lOid];
+                m_dltbArea[key] = Math.Round(fSum, 2);
+            }
+        }
+
+        /// <summary>
         /// This writes the area field for every record whose OID is in m_dltbOidArea, not only the
         /// changed ones, using one batch update buffer. Records with a negative ID, or with no
         /// cached area, are skipped.
@@ -1238,6 +1270,7 @@ namespace Bridador.Survey
                 // Nothing is stored until FlushBuff. The record set is detached and disposed, and
                 // the buffer disposed, only after the flush.
                 bool bRslt = updateBuffer.FlushBuff();
+                m_bSaveFailed = !bRslt;
                 recordSet.Detach();
                 recordSet.Dispose();
                 updateBuffer.Dispose();
