@@ -685,9 +685,9 @@ namespace Bridador.Survey
                         if (recordsetOut == null)
                             continue;
 
-                        // The loop ends when MoveNext returns false or when the cursor reaches BOF
-                        // or EOF.
-                        for (bool bMove = recordsetOut.MoveFirst(); bMove != recordsetOut.IsBOF && bMove != recordsetOut.IsEOF; bMove = recordsetOut.MoveNext())
+                        // The loop ends when MoveFirst or MoveNext returns false or when the cursor
+                        // reaches EOF.
+                        for (bool bMove = recordsetOut.MoveFirst(); bMove && !recordsetOut.IsEOF; bMove = recordsetOut.MoveNext())
                         {
                             long tmpID = recordsetOut.CurrentID;
                             // Parcels that were skipped when the load aborted have no entry here
@@ -821,7 +821,7 @@ namespace Bridador.Survey
                         if (recordsetOut == null)
                             continue;
 
-                        for (bool bMove = recordsetOut.MoveFirst(); bMove != recordsetOut.IsBOF && bMove != recordsetOut.IsEOF; bMove = recordsetOut.MoveNext())
+                        for (bool bMove = recordsetOut.MoveFirst(); bMove && !recordsetOut.IsEOF; bMove = recordsetOut.MoveNext())
                         {
                             long tmpID = recordsetOut.CurrentID;
                             if (m_dltbOidArea.ContainsKey(tmpID))
@@ -1019,6 +1019,12 @@ namespace Bridador.Survey
                 }
             }
             
+            // The grand totals are only set when InitializeArea completed the whole scan.
+            if (m_dKzmj < LAND_EPSINON || m_dTbArea < LAND_EPSINON)
+            {
+                btnOK.Enabled = false;
+            }
+
             dAreaKzmj = Math.Round(dAreaKzmj, 2);
             dAreaTbmj = Math.Round(dAreaTbmj, 2);
 
