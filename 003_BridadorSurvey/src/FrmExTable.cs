@@ -64,9 +64,9 @@ namespace Bridador.Survey
             tlCol.OptionsColumn.AllowSort = false;
             this.treeListAttType.Columns.AddRange(new DevExpress.XtraTreeList.Columns.TreeListColumn[] { tlCol });
             treeListAttType.OptionsMenu.EnableColumnMenu = false;
-            // Closing here still lets InitGridCtrl below run, so that call must cope with the form
-            // already being closed.
-            if (!InitializeXml()) this.Close();
+            // Closing here returns at once, so InitGridCtrl below runs only after a successful
+            // load.
+            if (!InitializeXml()) { this.Close(); return; }
 
             InitGridCtrl();
         }
@@ -183,8 +183,8 @@ namespace Bridador.Survey
                         strGlFldC = lyrElment.GetAttribute("tGlFld");
                         strAreaFldC = lyrElment.GetAttribute("tAreaFld");
                         // Layers with an extra field store three comma-separated names.
-                        // Dictionary.Add throws if the same link field was already registered, so
-                        // a tGlFld carrying tFld1 must appear only once in the configuration.
+                        // A three-part entry replaces any entry already registered for the same
+                        // link field.
                         if(lyrElment.HasAttribute("tFld1"))
                         {
                             strNameFldC = lyrElment.GetAttribute("tNameFld");
@@ -192,7 +192,7 @@ namespace Bridador.Survey
                             // Example: tNameFld "DLMC", tAreaFld "MJ", tFld1 "BZ" gives
                             // "DLMC,MJ,BZ".
                             strFldC = strNameFldC + "," + strAreaFldC + "," + strFldC;
-                            m_dic.Add(strGlFldC, strFldC);
+                            m_dic[strGlFldC] = strFldC;
                         }
 
                         // The identifier-code field gets no name/area entry. Any other link field
@@ -392,6 +392,7 @@ namespace Bridador.Survey
             if (string.IsNullOrEmpty(strObjTblName) || string.IsNullOrEmpty(strGlFld)) return false;
             if (m_dataBaseSub == null || m_sfclsDltb == null) return false;
             if (m_sfclsDltb.Fields.GetItem(strGlFld) == null) return false;
+            if (!m_dic.ContainsKey(strGlFld)) return false;
 
             bool bIsOk = false;
             SFeatureCls sfclsTemp = new SFeatureCls(m_dataBaseSub);
