@@ -80,10 +80,11 @@ namespace Bridador.Survey
             }
             string text = layerSelectComboBoxSave.Text;
             // The default target is placed in the database of the "地类图斑" layer, whatever source
-            // layer was picked. If that layer is missing or its URL is blank, m_strUrl keeps its
-            // earlier value and the dialog still returns OK.
+            // layer was picked. If that layer is missing or its URL is blank, the user is told and
+            // the dialog stays open.
             if (layerSelectComboBoxSave.Text == "采煤塌陷地")
             {
+                m_strUrl = "";
                 var layer = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
                 if (layer != null)//地类图斑
                 {
@@ -91,10 +92,15 @@ namespace Bridador.Survey
                     if (!string.IsNullOrEmpty(strUrl) && !string.IsNullOrWhiteSpace(strUrl))
                         m_strUrl = strUrl + @"/sfcls/采煤塌陷地";
                 }
+                if (m_strUrl == "")
+                {
+                    MessageBox.Show("未找到地类图斑图层或其数据库路径为空，请选择保存图层");
+                    return;
+                }
             }
             else
                 m_strUrl = layerSelectComboBoxSave.SelectedItemUrl;
-            // Reached only after all three checks pass. Setting DialogResult closes the modal
+            // Reached only after all checks pass. Setting DialogResult closes the modal
             // dialog.
             this.DialogResult = DialogResult.OK;
 
