@@ -95,6 +95,7 @@ namespace Bridador.Survey
             {
                 if (tmpThread.m_vcls != null)
                     tmpThread.m_vcls.Close();
+                SfclsJztbTmp = null;
                 return false;
             }
             // cbojztbybhfld
