@@ -34,6 +34,7 @@ namespace Bridador.Survey
             if (!InitializeXml())
             {
                 this.Close();
+                return;
             }
             InitGridCtrl();
         }
@@ -121,8 +122,8 @@ namespace Bridador.Survey
                         }
 
                         DataRow newRow = dtAttConfigure.NewRow();
-                        newRow["类别编码"] = tChName;
-                        newRow["类别名称"] = tDlbm;
+                        newRow["类别编码"] = tDlbm;
+                        newRow["类别名称"] = tChName;
                         dtAttConfigure.Rows.Add(newRow);
                         // Codes are not de-duplicated, so a repeated code adds the same clause to
                         // the filter again.
@@ -199,6 +200,7 @@ namespace Bridador.Survey
             }
 
             // The copy runs on a worker thread that FormProgress drives.
+            m_bCreated = false;
             System.Threading.Thread thread = new System.Threading.Thread(go_CreateSfcls);
             FormProgress frmprog = new FormProgress("生成湿地图斑", thread, null);//带进度条的窗体
             System.Environment.SetEnvironmentVariable("ThreadStatus", "生成中，请稍后...");
@@ -206,6 +208,11 @@ namespace Bridador.Survey
             // after the worker has finished.
             frmprog.ShowDialog();  
 
+            if (!m_bCreated)
+            {
+                XtraMessageBox.Show("生成失败");
+                return;
+            }
             if (this.checkEdit1.Checked)
             {
                 MapGIS.GeoMap.Map map = BaseGlobalOper.bridadorGetCurMap(null);
@@ -280,6 +287,11 @@ namespace Bridador.Survey
                     // The last "o" is always the one in the trailing "or ", because every clause
                     // ends that way.
                     int nPos = strFilter.LastIndexOf("o");
+                    if (nPos < 1)
+                    {
+                        DebugTool.yDebugStrTime("缺少类别编码");
+                        return;
+                    }
                     // Cutting at nPos - 1 also drops the space before that "or". The example
                     // becomes "地类编码 like '1101' or 地类编码 like '1102'".
                     strFilter = strFilter.Substring(0, nPos - 1);
@@ -302,11 +314,13 @@ namespace Bridador.Survey
                         return ;
                     }
 
+                    bool bBatch = false;
                     try
                     {
                         // Appends are wrapped in an insert batch and committed by EndBatch. An
-                        // exception skips EndBatch and is only logged.
+                        // exception still ends the batch, and the run is reported as failed.
                         sfclsResult.BeginBatch(BatchType.COM_INSERT);
+                        bBatch = true;
                         // The loop reads from the first record and stops when MoveNext returns the
                         // end-of-set state.
                         for (bool ret = rs.MoveFirst(); ret != rs.IsBOF;ret = rs.MoveNext() )//获取候处结果
@@ -323,11 +337,17 @@ namespace Bridador.Survey
 
                             sfclsResult.Append(geom, rec, info);
                         }
+                        bBatch = false;
                         sfclsResult.EndBatch();
+                        m_bCreated = true;
                     }
                     catch (System.Exception e)
                     {
                         DebugTool.yDebugStrTime(e.Message);
+                        if (bBatch)
+                        {
+                            sfclsResult.EndBatch();
+                        }
                     }
                     finally
                     {
@@ -533,6 +553,7 @@ namespace Bridador.Survey
 
         private SFeatureCls sfclsDltb = null;
         private SFeatureCls sfclsResult = null;
+        private bool m_bCreated = false;
  
         
 
