@@ -38,6 +38,13 @@ namespace Bridador.Survey
         private void simpleButtonOK_Click(object sender, EventArgs e)
         {
             DataTable dt = ExcelBaseOper.FileToDataTable(btnEditSelFile.Text, "", true, "1=1");
+            if (dt == null || dt.Rows.Count == 0)
+            {
+                XtraMessageBox.Show("Excel文件中没有可导入的数据", "提示",
+                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                FlowOper.SetCurFlowStatus(FlowOper.Fail);
+                return;
+            }
             if (dt != null && dt.Rows.Count > 0)
             {
                 // Replace removes every space, inner ones too, so "A 01 " becomes "A01". Every
