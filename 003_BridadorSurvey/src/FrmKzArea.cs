@@ -1187,6 +1187,16 @@ namespace Bridador.Survey
             {
                 return true;
             }
+            //按照海岛、陆地面积重新汇总各区域地类图斑面积
+            foreach (string strSumKey in new List<string>(m_dltbArea.Keys))
+            {
+                double dSum = 0;
+                if (m_dltbHdArea.ContainsKey(strSumKey))
+                    dSum += m_dltbHdArea[strSumKey];
+                if (m_dltbLdArea.ContainsKey(strSumKey))
+                    dSum += m_dltbLdArea[strSumKey];
+                m_dltbArea[strSumKey] = Math.Round(dSum, 2);
+            }
             //按照地类图斑给出的面积排序
             SortValue(ref m_dltbArea);
 
@@ -1577,6 +1587,9 @@ namespace Bridador.Survey
                 }
                 else if (nXzqCount > 1)
                 {
+                    if (m_dltbHdOid.ContainsKey(strMatchXzdm) == false || m_dltbHdOid[strMatchXzdm] == null)
+                        continue;
+                    HashSet<long> setCodeOid = new HashSet<long>(m_dltbHdOid[strMatchXzdm]);
                     for (int j = 0; j < nXzqCount; j++)
                     {
                         dTbmj = 0;
@@ -1618,9 +1631,9 @@ namespace Bridador.Survey
                         for (bool recordBool = recordSet.MoveFirst(); recordBool != recordSet.IsBOF && recordBool != recordSet.IsEOF; recordBool = recordSet.MoveNext())
                         {
                             nOid = recordSet.CurrentID;
-                            // Only parcels with a loaded area count toward the total. Every parcel
-                            // in the window counts, whatever its island flag.
-                            if (m_dltbOidArea.ContainsKey(nOid))
+                            // Only parcels with a loaded area count toward the total. Only island
+                            // parcels of this code in the window count.
+                            if (m_dltbOidArea.ContainsKey(nOid) && setCodeOid.Contains(nOid))
                             {
                                 dTbmj += m_dltbOidArea[nOid];
                             }
@@ -1698,6 +1711,9 @@ namespace Bridador.Survey
                 }
                 else if (nXzqCount > 1)
                 {
+                    if (m_dltbLdOid.ContainsKey(strMatchXzdm) == false || m_dltbLdOid[strMatchXzdm] == null)
+                        continue;
+                    HashSet<long> setCodeOid = new HashSet<long>(m_dltbLdOid[strMatchXzdm]);
                     // With several land districts per code, each one's area is the sum of parcels
                     // found in its buffered window.
                     for (int j = 0; j < nXzqCount; j++)
@@ -1735,9 +1751,9 @@ namespace Bridador.Survey
                         for (bool recordBool = recordSet.MoveFirst(); recordBool != recordSet.IsBOF && recordBool != recordSet.IsEOF; recordBool = recordSet.MoveNext())
                         {
                             nOid = recordSet.CurrentID;
-                            // Parcels in the window count toward the total whatever their island
-                            // flag.
-                            if (m_dltbOidArea.ContainsKey(nOid))
+                            // Only land parcels of this code in the window count toward the
+                            // total.
+                            if (m_dltbOidArea.ContainsKey(nOid) && setCodeOid.Contains(nOid))
                             {
                                 dTbmj += m_dltbOidArea[nOid];
                             }
