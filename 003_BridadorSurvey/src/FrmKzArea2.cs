@@ -780,12 +780,10 @@ namespace Bridador.Survey
             if (dicZldwdmTotal.Count == 0 || dBalanceStep < m_dDiffLimite)
                 return false;
 
-            // The parse only succeeds when the difference is an exact multiple of the step; for
-            // example, 12.5 with a step of 0.01 gives "1250" and parses, but a quotient like
-            // 1249.9999999 prints with a fraction, TryParse fails and the method returns false, so
-            // no parcels are changed.
+            // The quotient is rounded to the nearest whole step before parsing; for example, 12.5
+            // with a step of 0.01 gives "1250", and a quotient like 1249.9999999 also gives "1250".
             double dCount = dLdOrHdAreaDiff / dBalanceStep;
-            string strCount = dCount.ToString();
+            string strCount = Math.Round(dCount).ToString();
             int nCount = 0;
             // A zero count means the difference is smaller than one step, and nothing is spread.
             if (string.IsNullOrWhiteSpace(strCount) || !int.TryParse(strCount, out nCount) || nCount == 0)
