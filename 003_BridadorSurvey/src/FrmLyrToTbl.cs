@@ -199,7 +199,7 @@ namespace Bridador.Survey
             if (null == pRcdSet || iFldNo < 0) return null;
 
             //读取所有属性
-            for (bool bMore = pRcdSet.MoveFirst(); bMore != pRcdSet.IsBOF && bMore != pRcdSet.IsEOF; bMore = pRcdSet.MoveNext())
+            for (bool bMore = pRcdSet.MoveFirst(); bMore && !pRcdSet.IsBOF && !pRcdSet.IsEOF; bMore = pRcdSet.MoveNext())
             {
                 pAttRcd = pRcdSet.Att;
                 if (null != pAttRcd)
