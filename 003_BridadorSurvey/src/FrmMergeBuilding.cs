@@ -433,7 +433,7 @@ namespace Bridador.Survey
             // Islands found by the check are appended to sfclsDesTemp only when their area is
             // below dChipArea. The dissolve that follows merges each one into the polygon that
             // surrounds it, which fills the hole. Larger islands stay as holes.
-            sfclsDesTemp.BeginBatch(BatchType.emBatchDelete);
+            sfclsDesTemp.BeginBatch(BatchType.emBatchAppend);
             if (checker.CheckTopology(parameter, errormanager))
             {
                 int errorcount = errormanager.GetCurrentErrorNum();

@@ -432,6 +432,7 @@ namespace MapGIS.GeoDataBase
         FeatureClass = None,
         attBatch = None,
         emBatchDelete = None,
+        emBatchAppend = None,
         batReadOnly = None,
         BATCHTYPE_INSERT = None,
         cBatchCache = None,
