@@ -500,7 +500,14 @@ namespace Bridador.Survey
 
 
                 // An existing file at the target is overwritten.
-                File.Copy(strPath, strbyName, true);
+                try
+                {
+                    File.Copy(strPath, strbyName, true);
+                }
+                catch (IOException)
+                {
+                    continue;
+                }
             }
 
 
