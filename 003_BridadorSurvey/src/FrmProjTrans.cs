@@ -316,6 +316,7 @@ namespace Bridador.Survey
             // the worker uses their handles.
             FormProgress fp = new FormProgress("正在投影变换，请稍候...", td, new object[] { vectClsSrc, vectCls });
             Environment.SetEnvironmentVariable("正在投影变换...", "normal");
+            Environment.SetEnvironmentVariable("InitProjTran", null);
             fp.ShowDialog();
             vectClsSrc.Close();
             vectCls.Close();
