@@ -165,8 +165,12 @@ namespace Bridador.Survey
                     m_dicInfo.Add(lOid, tmpInfo);
                     m_dicRcd.Add(lOid, geoR);
                     //ds里面添加图元OBJID
-                    TreeListNode tln = treeList1.AppendNode(new object[] { lOid }, m_rootNode);
-                    tln.Tag = lOid;
+                    long lNodeOid = lOid;
+                    treeList1.Invoke(new MethodInvoker(delegate
+                    {
+                        TreeListNode tln = treeList1.AppendNode(new object[] { lNodeOid }, m_rootNode);
+                        tln.Tag = lNodeOid;
+                    }));
                     m_lstlOid.Add(lOid);
                     // m_lPolysNum gates the split step: with zero multi-polygon features,
                     // go_ResolveDltbMutliPoly does nothing.
@@ -297,6 +301,11 @@ namespace Bridador.Survey
                 // that BalanceTbmj meets in the same precision as the parts.
                 dTbbmj = Math.Round(dTbbmj, 2);
                 int nSize = geoPolysG.Count;
+                if (dKcdlmj <= 0)
+                {
+                    for (int i = 0; i < nSize; i++)
+                        dKcdlmj += geoPolysG[i].CalArea();
+                }
                 //先求出图元面积
                 for (int i = 0; i < nSize;i++ )
                 {
@@ -305,8 +314,8 @@ namespace Bridador.Survey
                     dicOldArea.Add(i, dGeoArea);
                     // Each part gets its share of the recorded parcel area in proportion to its
                     // computed geometric area. Example: recorded 100.00, mpArea 200, part area 50
-                    // gives 25.00. If mpArea parsed to 0 this divides by zero.
-                    dicArea.Add(i, Math.Round(dGeoArea * dTbbmj / dKcdlmj, 2));
+                    // gives 25.00. If mpArea is empty or zero, the summed part areas are used instead.
+                    dicArea.Add(i, dKcdlmj > 0 ? Math.Round(dGeoArea * dTbbmj / dKcdlmj, 2) : 0);
                 }
                 BalanceTbmj(dTbbmj, ref dicArea);
                 
