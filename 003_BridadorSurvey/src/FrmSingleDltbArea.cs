@@ -213,14 +213,18 @@ namespace Bridador.Survey
                 return false;
             }
             double d1 = 0;
-            // A null coefficient means no deduction. Unlike RefreshArea, double.Parse throws on
-            // text that is not a number instead of falling back to 0.
+            // A null coefficient means no deduction. Like RefreshArea, text that is not a number
+            // falls back to 0.
             if (att.get_FldVal("扣除地类系数") != null)
             {
-                d1 =
-                    double.Parse(att.get_FldVal("扣除地类系数").ToString());
+                double.TryParse(att.get_FldVal("扣除地类系数").ToString(), out d1);
             }
-            double b1 = double.Parse(att.get_FldVal("图斑面积").ToString());
+            double b1;
+            if (!double.TryParse(att.get_FldVal("图斑面积").ToString(), out b1))
+            {
+                DebugTool.yDebugStr("当前选中图斑的“图斑面积”不是有效数值!");
+                return false;
+            }
             // Values above 1 are percentages, so 8 becomes 0.08.
             if (d1 > 1)//率
                 d1 /= 100;
