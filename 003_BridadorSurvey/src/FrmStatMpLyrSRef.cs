@@ -31,7 +31,7 @@ namespace Bridador.Survey
         /// </summary>
         public static FrmStatMpLyrSRef GetFrmStatMpLyrSRef()
         {
-            if (m_FrmStatMpLyrSRef == null)
+            if (m_FrmStatMpLyrSRef == null || m_FrmStatMpLyrSRef.IsDisposed)
             {
                 m_FrmStatMpLyrSRef = new FrmStatMpLyrSRef();
             }
