@@ -25,12 +25,11 @@ namespace Bridador.Survey
                 string sChkPath = wspath + "\\数据检查\\";
 
                 // The project is rebuilt when User_Path is set and the cached project's work path
-                // differs from "<User_Path>\数据检查\", or when none is cached yet. This reads the
-                // property itself, so the null check on the cached field must stay the last
-                // operand to avoid recursion only once a project exists.
-                if (!(string.IsNullOrEmpty(wspath)
-                    || CheckProject.StrWorkPath.Equals(sChkPath))
-                    || m_CheckProject == null)
+                // differs from "<User_Path>\数据检查\", or when none is cached yet. The null check
+                // on the cached field comes first so its work path is read only once a project exists.
+                if (m_CheckProject == null
+                    || !(string.IsNullOrEmpty(wspath)
+                    || m_CheckProject.StrWorkPath.Equals(sChkPath)))
                 {
                     m_CheckProject = new CheckProject(sChkPath, "", "", "");
                 }
@@ -143,8 +142,8 @@ namespace Bridador.Survey
             for (int i = 0; i < lstMapLayer.Count; i++)
             {
                 mapLayer = lstMapLayer[i];
-                // Only annotation-class layers with polygon geometry are offered as choices.
-                if (mapLayer.ClsType == XClsType.AnnoCls
+                // Only simple feature class layers with polygon geometry are offered as choices.
+                if (mapLayer.ClsType == XClsType.SFCls
                     && mapLayer.GeometryType == GeomType.GeomPolygon) //只输出面图层
                 {
                     this.comboBoxEditSelectedMpLyr.Properties.Items.Add(mapLayer.Name);

@@ -331,7 +331,7 @@ namespace MapGIS.GeoDataBase
         Attribute = OCls,
         enumClsSfcls = SFCls,
         EnSFeatureCls = SFCls,
-        // 调用方（矢量输出、细小图斑检查）以它指简单要素类
+        // 调用方（矢量输出）以它指简单要素类
         AnnoCls = SFCls,
         sfcls = SFCls,
         FeatureClass = SFCls,
