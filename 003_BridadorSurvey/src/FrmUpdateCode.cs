@@ -32,6 +32,7 @@ namespace Bridador.Survey
  
         private Hashtable hasTb_Dic = null; //数据字典代码表     
         private Hashtable hasTb_Region = null; //行政区代码表     
+        private volatile bool m_updateOk = true; //赋值结果
         #endregion 变量
 
         #region 初始化
@@ -438,10 +439,16 @@ namespace Bridador.Survey
             // The progress dialog's status text is passed through the process environment variable
             // ThreadStatus, which go_UpdateCode rewrites for each layer.
             Environment.SetEnvironmentVariable("ThreadStatus", "赋值中，请稍后...");
+            m_updateOk = true;
             // ShowDialog blocks, so the message and flow status below run only after the dialog
             // closes.
             fp.ShowDialog();
 
+            if (!m_updateOk)
+            {
+                XtraMessageBox.Show("部分图层赋值失败！");
+                return;
+            }
             XtraMessageBox.Show("赋值完成");
             FlowOper.SetCurFlowStatus(FlowOper.Success);
 
@@ -515,7 +522,10 @@ namespace Bridador.Survey
                 Environment.SetEnvironmentVariable("ThreadStatus", strShow);
 
                 //赋值
-                UpdateCode(sfcls, hasTb, fldInfo);
+                if (!UpdateCode(sfcls, hasTb, fldInfo))
+                {
+                    m_updateOk = false;
+                }
             }
             //结束
             Bridador.BaseOper.FormProgress.SetCurPerc(100);
@@ -533,8 +543,8 @@ namespace Bridador.Survey
         private bool UpdateCode(SFeatureCls sfcls, Hashtable hashTb, FldInfoCls fldInfo)
         {
             // Fills the target field of every record in sfcls from its name field via hashTb.
-            // Returns the FlushBuff result, or false when arguments, fields or records are
-            // missing.
+            // Returns the FlushBuff result, true for an empty layer, or false when arguments or
+            // fields are missing.
             bool bIsTable = false;
             if (sfcls == null || hashTb == null || fldInfo == null)
             {
@@ -569,11 +579,12 @@ namespace Bridador.Survey
             queryDef.CursorType = SetCursorType.atUpdate;
             RecordSet rs = sfcls.Select(queryDef);
 
-            // An empty layer returns false before any update buffer is opened.
+            // An empty layer has nothing to assign and returns true before any update buffer is
+            // opened; a failed select returns false.
             if (rs == null || rs.Count <= 0)
             {
                 DebugTool.yDebugStrTime("recordSet为空");
-                return bIsTable;
+                return rs != null;
             }
 
             DebugTool.yDebugStrTime("开始赋值字段...");
