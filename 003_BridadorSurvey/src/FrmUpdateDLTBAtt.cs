@@ -412,6 +412,7 @@ namespace Bridador.Survey
                 Environment.SetEnvironmentVariable("ThreadStatus", strRow);
                 UpdateZrzy(strLyrName, strZrzyName, bAllowMuti);
             }
+            m_dicOidZrzy.Clear();
 
             DebugTool.yDebugStrTime("结束更新。。。");
         }
@@ -603,6 +604,7 @@ namespace Bridador.Survey
                 arrNewValue[0] = tag;
                 arrNewValue[1] = strLx;
                 ub.AddRow(oid, arrNewValue);
+                m_dicOidZrzy[oid] = oid;
             }
 
             // Rows are buffered by AddRow and reach the class only when FlushBuff runs.
