@@ -692,9 +692,9 @@ namespace Bridador.Survey
 
                 // Reset for every record so that a record with no dictionary match never carries
                 // the previous record's new values into its AddRow.
-                newDlbm = null;
-                newDlmc = null;
-                newKcdlbm = null;
+                newDlbm = oldValue;
+                newDlmc = idx_DLMC >= 0 ? record.GetFldToStr(idx_DLMC) : null;
+                newKcdlbm = idx_KCDLBM >= 0 ? record.GetFldToStr(idx_KCDLBM) : null;
                 newCzcsxm = null;
 
                 // Matches the old code as a whole item of the comma list in 历史代码: alone, first,
@@ -751,7 +751,7 @@ namespace Bridador.Survey
                     }                   
                 }
                 // Every record with a non-empty old code gets a row here, including those without
-                // a match, whose entries stay null.
+                // a match, which keep their current code, name and deduction code.
                 updateBuffer.AddRow(recordIdx, new object[] { newDlbm, newDlmc, newKcdlbm,newCzcsxm});
                 recordSet.MoveNext();
             }
@@ -860,7 +860,7 @@ namespace Bridador.Survey
             int rowIndex = this.gridViewLyr.FocusedRowHandle;
             if (!(rowIndex < 0))
             {
-                this.m_DtGridCtrlDataSource.Rows.RemoveAt(rowIndex);
+                this.m_DtGridCtrlDataSource.Rows.Remove(this.gridViewLyr.GetDataRow(rowIndex));
             }
         }
 
@@ -929,7 +929,7 @@ namespace Bridador.Survey
                 if (info.Column.FieldName == DlbmFieldName || info.Column.FieldName==DlmcFieldName)
                 {
                     int rowIndex = info.RowHandle;
-                    string lyrName = m_DtGridCtrlDataSource.Rows[rowIndex][LayerNameFieldName].ToString();
+                    string lyrName = Convert.ToString(this.gridViewLyr.GetRowCellValue(rowIndex, LayerNameFieldName));
 
                     if (info.Column.FieldName == DlbmFieldName)
                     {
