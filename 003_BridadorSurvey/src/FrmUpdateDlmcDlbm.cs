@@ -24,6 +24,7 @@ namespace Bridador.Survey
         private string dbName = "";           //gdb名字,地类名称用
         private Hashtable hasTb_Dlmc = null;  //key：地类编码 value：地类名称
         private Hashtable hasTb_Dlbm = null;  //key：地类名称 value：地类编码
+        private volatile bool m_bUpdateOk = false;  //赋值是否成功
 
         public FrmUpdateDlmcDlbm()
         {
@@ -44,12 +45,10 @@ namespace Bridador.Survey
             {
                 //获取gdb名字
                 m_strSfclsName = fileDialog.FileName;
-                // Keeps the text after the first 19 characters and takes everything up to the next
-                // "/" as the gdb name. A path shorter than 19 characters, or one with no "/" after
-                // that point, makes Substring throw.
-                string str1 = m_strSfclsName.Substring( 19 );
-                int nindex = str1.IndexOf( "/" );
-                dbName = str1.Substring( 0, nindex );
+                // Takes the segment after the server name (the fourth "/"-separated part) as the
+                // gdb name. A path without that segment leaves the gdb name empty.
+                string[] strParts = m_strSfclsName.Split( '/' );
+                dbName = strParts.Length > 3 ? strParts[ 3 ] : "";
             }
             // This runs even when the dialog is cancelled, so the box keeps showing the previously
             // chosen layer.
@@ -141,12 +140,13 @@ namespace Bridador.Survey
             }
 
             // go_Update runs on this thread, which is passed to the progress dialog. The
-            // completion message appears once the dialog closes, whatever UpdateFld returned.
+            // result message appears once the dialog closes, according to the update result.
+            m_bUpdateOk = false;
             Thread myThread = new Thread( new ParameterizedThreadStart(go_Update) );
             FormProgress porcess = new FormProgress( "地类名称编码升级", myThread, m_strSfclsName );
             Environment.SetEnvironmentVariable( "ThreadStatus", "升级中，请稍后..." );
             porcess.ShowDialog();
-            XtraMessageBox.Show( "赋值完成！" );
+            XtraMessageBox.Show( m_bUpdateOk ? "赋值完成！" : "赋值失败！" );
         }
 
         private void go_Update( object arg )
@@ -172,7 +172,7 @@ namespace Bridador.Survey
                 nFlag = 1;
                 hashHb = hasTb_Dlmc;
             }
-            UpdateFld( m_sfcls, hashHb, nFlag );
+            m_bUpdateOk = UpdateFld( m_sfcls, hashHb, nFlag );
         }
 
         /// <summary>
