@@ -750,7 +750,8 @@ namespace Bridador.Survey
                                 if (bFldSLDWDM)
                                 {
                                     ///座落单位代码
-                                    strSldwdmTemp = recTemp.GetFldToStr(nIndexSlDwDm) + "0000000";
+                                    strSldwdmTemp = recTemp.GetFldToStr(nIndexSlDwDm);
+                                    strSldwdmTemp += strSldwdmTemp.Length < 19 ? "0000000" : "";
                                     record.SetFldFromStr(nIndexSldwdm, strSldwdmTemp);
                                 }
                                 else
