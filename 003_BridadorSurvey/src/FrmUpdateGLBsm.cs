@@ -733,11 +733,11 @@ namespace Bridador.Survey
                             continue;
                         }
                         objGQT = curRecord.get_FldVal(iGLDLTBBsmFldIdx);
-                        // A null target value is skipped just like a filled one; only an empty
-                        // string lets the piece through.
+                        // A null target value counts as empty, like an empty string; only a
+                        // filled value skips the piece.
                         if (objGQT == null)
                         {
-                            continue;
+                            objGQT = "";
                         }
                         if (!string.IsNullOrEmpty(objGQT.ToString()))
                         {
