@@ -85,11 +85,9 @@ namespace Bridador.Survey
             if (createResult == 0)
             {
                 XtraMessageBox.Show("创建地类图斑分析表失败！");
+                DataBase.FreeTempDB(dbTemp);
                 return;
             }
-            //释放临时库
-            DataBase.FreeTempDB(dbTemp);
-
             bool bSucceed = false;
 
             //Step2:图层求交
@@ -182,6 +180,8 @@ namespace Bridador.Survey
             }
             tempSfcls.Close();
             tempSfcls.Dispose();
+            //释放临时库
+            DataBase.FreeTempDB(dbTemp);
         }
 
         /// <summary>
@@ -432,6 +432,9 @@ namespace Bridador.Survey
                                             catch
                                             { }
                                         }
+                                        if (record1 != null)
+                                            record1.Dispose();
+                                        queryRect.Dispose();
                                     }
                                 }
                                 dmtbRecord.MoveNext();
