@@ -693,6 +693,12 @@ namespace Bridador.Survey
             if (recordSet == null || recordSet.Count <= 0)
             {
                 DebugTool.yDebugStrTime("recordSet为空");
+                if (recordSet != null)
+                {
+                    recordSet.Detach();
+                    recordSet.Dispose();
+                }
+                queryDef.Dispose();
                 return bResult;
             }
 
@@ -797,7 +803,9 @@ namespace Bridador.Survey
             }
             finally
             {
-                // The query and the buffer are released even after a failure.
+                // The record set, the query and the buffer are released even after a failure.
+                recordSet.Detach();
+                recordSet.Dispose();
                 queryDef.Dispose();
                 pUpDataBuffer.Dispose();
             }
