@@ -62,7 +62,7 @@ namespace Bridador.Survey
             // builds empty tables.
             if (!InitializeXml())
             {
-                Close();
+                Load += (s, e) => Close();
             }
 
             InitializeGrid();
