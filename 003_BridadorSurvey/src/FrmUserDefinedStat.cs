@@ -163,6 +163,11 @@ namespace Bridador.Survey
                 #endregion
             }
             this.m_strBaseStatPath = basePath;
+            if (string.IsNullOrEmpty(basePath))
+            {
+                DevExpress.XtraEditors.XtraMessageBox.Show("未找到汇总数据目录！");
+                return;
+            }
             DirectoryInfo statInfo = new DirectoryInfo(m_strBaseStatPath);
             // Every ".db" file in the base data folder is probed, and each one gets its own
             // connection that the finally block closes.
@@ -285,6 +290,13 @@ namespace Bridador.Survey
                 string strBase = conn_str.ToString();
                 SQLiteConnection conn = new SQLiteConnection(strBase);
                 conn.Open();
+                m_dt = new DataTable();
+                string strTableName = ("LU" + strPath + "STATDATANEW").Replace("\"", "\"\"");
+                string strSQL = string.Format("select * from \"{0}\" limit 1", strTableName);
+                using (SQLiteDataAdapter adpFlds = new SQLiteDataAdapter(strSQL, conn))
+                {
+                    adpFlds.Fill(m_dt);
+                }
 
                 // The field lists come from the sample row held in m_dt, so they stay empty when
                 // m_dt has no rows.
@@ -396,7 +408,7 @@ namespace Bridador.Survey
             }
 
             //***获取SQL查询语句***
-            if (!string.IsNullOrEmpty(memoEdit_SQL.Text))
+            if (!string.IsNullOrEmpty(memoEdit_SQL.Text) && sfCls != null)
             {
                 SQLClauseParser clauseparser = new SQLClauseParser(memoEdit_SQL.Text, sfCls.Fields);
                 // Only a result of 1 from Check() is accepted as a valid filter.
