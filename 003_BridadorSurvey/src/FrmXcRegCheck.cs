@@ -317,6 +317,7 @@ namespace Bridador.Survey
             {
                 XmlNodeList xnl = xeRoot.ChildNodes;
                 int sum = xnl.Count;
+                int iRow = 0;
                 for (int i = 0; i < sum; i++)
                 {
                     XmlNode xn = xnl.Item(i);
@@ -325,13 +326,14 @@ namespace Bridador.Survey
                         continue;
                     for (int j = 0; j < m_lstAtt.Count; j++)
                     {
-                        // Row i of the grid pairs with child i. This only holds while the root's
-                        // children are all elements, in the order InitGridCtrl read them.
-                        string strValue = gridViewCheckItem.GetDataRow(i)[j].ToString();
+                        // Row n of the grid pairs with the n-th element child, in the order
+                        // InitGridCtrl read them.
+                        string strValue = gridViewCheckItem.GetDataRow(iRow)[j].ToString();
                         string strAttName = m_lstAtt[j];
                         xe.SetAttribute(strAttName, strValue);
                     }
                     xe.SetAttribute("tname", strLyrName);
+                    iRow++;
                 }
             }
             xDoc.Save(strXmlPath);
