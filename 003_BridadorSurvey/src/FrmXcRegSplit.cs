@@ -191,9 +191,26 @@ namespace Bridador.Survey
                 else if (geo is GeoPolygons)
                 {
                     geoPolys = geo as GeoPolygons;
+                    //求缝隙区面积
+                    double dArea = 0;
+                    double dPerimeter = 0;
+                    for (int index = 0; index < geoPolys.Count; index++)
+                    {
+                        dArea += geoPolys[index].CalArea();
+                        dPerimeter += geoPolys[index].CalPerimeter();
+                    }
+                    YuZhi = 2 * dArea / dPerimeter;
+
+                    recXw.SetFldFromStr(nFiledIndex_XWNO, IDXw.ToString()); 
+                    recXw.SetFldFromStr(nFiledIndex_LRegNo, ""); 
+                    recXw.SetFldFromStr(nFiledIndex_RRegNo, ""); 
+                    recXw.SetFldFromStr(nFiledIndex_x, ""); 
+                    recXw.SetFldFromStr(nFiledIndex_y, ""); 
                     for (int index = 0; index < geoPolys.Count; index++)
                     {
                         geoPoly = geoPolys[index];
+                        //手动添加外环线
+                        XcRegSplitUnitOper.AppendLins(sfclsXW_New, geoPoly, recXw, null);
                         Dots3D[] dot3DALl = geoPoly.Dots;
                         //每个简单面对应
                         for (int i = 0; i < dot3DALl.Length; i++)
@@ -244,16 +261,17 @@ namespace Bridador.Survey
                             int nDotCount = dod.Count;
                             if (nDotCount <= 1) continue;
                             Dot DotNow = new Dot(lstPnt[i].dx, lstPnt[i].dy);
+                            GeoPolygon regPart = GetPartOfDot(geo, DotNow);
                             if (lstPnt[i].dx == dod.GetItem(0).X && lstPnt[i].dy == dod.GetItem(0).Y)
                             {
                                 //求延长线
                                 Dot dotExtLine = XcRegSplitUnitOper.CalDotsExtLine(dod.GetItem(1), DotNow, dist);
 
                                 MapGIS.GeoObjects.Geometry.Dot FirtsDot = null;
-                                if (XcRegSplitUnitOper.FindFirstIntDot_Line_Reg(DotNow, dotExtLine, geo as GeoPolygon, 0.5, ref FirtsDot))
+                                if (XcRegSplitUnitOper.FindFirstIntDot_Line_Reg(DotNow, dotExtLine, regPart, 0.5, ref FirtsDot))
                                 {
                                     //且线必须在三叉口两个多边形内
-                                    if (IsLinInPolygon(geoPoly, DotNow, FirtsDot, 10))
+                                    if (IsLinInPolygon(regPart, DotNow, FirtsDot, 10))
                                     {
                                         Dots dotsXW = new Dots();
                                         dotsXW.Append(DotNow);
@@ -281,9 +299,9 @@ namespace Bridador.Survey
                                 double dMaxValue = 99999;
 
                                 //查询当前点和数据中任一个点的垂足
-                                if (XcRegSplitUnitOper.FindRegArcVertPnt(geo as GeoPolygon, dMaxValue, 0.5, DotNow, ref dotPointVert))
+                                if (XcRegSplitUnitOper.FindRegArcVertPnt(regPart, dMaxValue, 0.5, DotNow, ref dotPointVert))
                                 {
-                                    if (IsLinInPolygon(geoPoly, DotNow, dotPointVert, 10))
+                                    if (IsLinInPolygon(regPart, DotNow, dotPointVert, 10))
                                     {
                                         Dots dotsXW = new Dots();
                                         dotsXW.Append(DotNow);
@@ -310,10 +328,10 @@ namespace Bridador.Survey
                                 Dot dotExtLine = XcRegSplitUnitOper.CalDotsExtLine(dod.GetItem(nDotCount - 2), DotNow, dist);
 
                                 MapGIS.GeoObjects.Geometry.Dot FirtsDot = null;
-                                if (XcRegSplitUnitOper.FindFirstIntDot_Line_Reg(DotNow, dotExtLine, geo as GeoPolygon, 0.5, ref FirtsDot))
+                                if (XcRegSplitUnitOper.FindFirstIntDot_Line_Reg(DotNow, dotExtLine, regPart, 0.5, ref FirtsDot))
                                 {
                                     //且线必须在三叉口两个多边形内
-                                    if (IsLinInPolygon(geoPoly, DotNow, FirtsDot, 10))
+                                    if (IsLinInPolygon(regPart, DotNow, FirtsDot, 10))
                                     {
                                         Dots dotsXW = new Dots();
                                         dotsXW.Append(DotNow);
@@ -342,9 +360,9 @@ namespace Bridador.Survey
                                 double dMaxValue = 99999;
 
                                 //查询当前点和数据中任一个点的垂足
-                                if (XcRegSplitUnitOper.FindRegArcVertPnt(geo as GeoPolygon, dMaxValue, 0.5, DotNow, ref dotPointVert))
+                                if (XcRegSplitUnitOper.FindRegArcVertPnt(regPart, dMaxValue, 0.5, DotNow, ref dotPointVert))
                                 {
-                                    if (IsLinInPolygon(geoPoly, DotNow, dotPointVert, 10))
+                                    if (IsLinInPolygon(regPart, DotNow, dotPointVert, 10))
                                     {
                                         Dots dotsXW = new Dots();
                                         dotsXW.Append(DotNow);
@@ -406,6 +424,28 @@ namespace Bridador.Survey
         private void btnClose_Click(object sender, EventArgs e)
         {
             this.Close();
+        }
+        /// <summary>
+        /// 返回包含指定顶点的简单多边形
+        /// </summary>
+        private GeoPolygon GetPartOfDot(IGeometry geo, Dot dot)
+        {
+            if (geo is GeoPolygon) return geo as GeoPolygon;
+            GeoPolygons polys = geo as GeoPolygons;
+            if (polys == null || dot == null) return null;
+            for (int index = 0; index < polys.Count; index++)
+            {
+                Dots3D[] rings = polys[index].Dots;
+                for (int i = 0; i < rings.Length; i++)
+                {
+                    for (int j = 0; j < rings[i].Count; j++)
+                    {
+                        Dot3D d = rings[i].GetItem(j);
+                        if (d.X == dot.X && d.Y == dot.Y) return polys[index];
+                    }
+                }
+            }
+            return null;
         }
         /// <summary>
         /// 创建缝隙区数据集结构
