@@ -20,6 +20,7 @@ namespace Bridador.Survey
         /// </summary>
         private SFeatureCls    m_sfclsSrc    = null;
         private SFeatureCls m_sfclsResult    = null;
+        private volatile bool m_bDone = false;
 
         private bool   m_bLenBs   = false;
         private double m_dLenBs   = 2.5;
@@ -101,6 +102,7 @@ namespace Bridador.Survey
             double.TryParse(txtR.Text, out m_dR);
             double.TryParse(txtRj.Text, out m_dRj);
 
+            m_bDone = false;
             System.Threading.Thread pTh = new System.Threading.Thread(XcRegSplitUnion);
 
             Bridador.BaseOper.FormProgress pFm = new Bridador.BaseOper.FormProgress("狭缝区分割合并", pTh, null, false);
@@ -110,7 +112,8 @@ namespace Bridador.Survey
             // ShowDialog blocks until the progress dialog closes.
             pFm.ShowDialog();
 
-            DevExpress.XtraEditors.XtraMessageBox.Show("合并完成！");
+            if ( m_bDone )
+                DevExpress.XtraEditors.XtraMessageBox.Show("合并完成！");
         }
 
         private void btnClose_Click(object sender, EventArgs e)
@@ -146,6 +149,11 @@ namespace Bridador.Survey
                     {
                         comboBoxEditFld.Properties.Items.Add(pFlds.GetItem(i).FieldName);
                     }
+                }
+                else
+                {
+                    m_sfclsSrc.Dispose();
+                    m_sfclsSrc = null;
                 }
             }
         }
@@ -342,6 +350,7 @@ namespace Bridador.Survey
                 }
 
                 Bridador.BaseOper.FormProgress.SetCurPerc(99);
+                m_bDone = true;
 
                 Bridador.BaseOper.DebugTool.yDebugStrTime("狭缝区分割合并结束...");
             }
