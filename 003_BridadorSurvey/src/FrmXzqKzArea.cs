@@ -489,6 +489,26 @@ namespace Bridador.Survey
             {
                 return true;
             }
+            List<string> lstXzqdm = new List<string>(m_xzqArea.Keys);
+            foreach (string strXzqdm in lstXzqdm)
+            {
+                double dSum = 0;
+                if (m_xzqHdOid.ContainsKey(strXzqdm) && m_xzqHdOid[strXzqdm] != null)
+                {
+                    foreach (long lHdOid in m_xzqHdOid[strXzqdm])
+                    {
+                        dSum += m_xzqOidArea[lHdOid];
+                    }
+                }
+                if (m_xzqLdOid.ContainsKey(strXzqdm) && m_xzqLdOid[strXzqdm] != null)
+                {
+                    foreach (long lLdOid in m_xzqLdOid[strXzqdm])
+                    {
+                        dSum += m_xzqOidArea[lLdOid];
+                    }
+                }
+                m_xzqArea[strXzqdm] = Math.Round(dSum, 2);
+            }
             // Regions are ordered by area, largest first, so the remainder steps below go to the
             // largest regions. The order of the keys copied just after this is the order used by
             // both allocation passes.
