@@ -645,7 +645,10 @@ namespace Bridador.Survey
                 {
                     dbKzArea = m_xzqLdArea[strXzqID];
                     if (m_dltbLdArea.ContainsKey(strXzqID) == false) continue;
-                    dbTbArea = m_dltbLdArea[strXzqID];
+                    foreach (long lngDltbID in m_dltbLdOid[strXzqID])
+                    {
+                        dbTbArea += m_dltbOidArea[lngDltbID];
+                    }
                     // A positive gap means the parcels are too small and will be increased. A
                     // negative gap means they will be reduced. Example: 1000.05 − 1000.00 = +0.05.
                     dbApportionNum = dbKzArea - dbTbArea;
@@ -908,7 +911,10 @@ namespace Bridador.Survey
                 {
                     dbKzArea = m_xzqHdArea[strXzqID];
                     if (m_dltbHdArea.ContainsKey(strXzqID) == false) continue;
-                    dbTbArea = m_dltbHdArea[strXzqID];
+                    foreach (long lngDltbID in m_dltbHdOid[strXzqID])
+                    {
+                        dbTbArea += m_dltbOidArea[lngDltbID];
+                    }
                     dbApportionNum = dbKzArea - dbTbArea;
                     dbApportionNum = System.Math.Round(dbApportionNum, 2);
                     if (System.Math.Abs(dbApportionNum) < dbExcuteNum) continue;
