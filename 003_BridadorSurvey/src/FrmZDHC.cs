@@ -298,6 +298,7 @@ namespace Bridador.Survey
             {
                 lstDlbm.Clear();
             }
+            sfclsResult = null;
             // The generation runs on a separate thread, and FormProgress shows while it runs.
             // ShowDialog blocks until that thread ends, so sfclsResult is filled in before the map
             // step below reads it.
@@ -306,6 +307,11 @@ namespace Bridador.Survey
 
             Environment.SetEnvironmentVariable("ThreadStatus", "生成中，请稍后...");
             frmProgress.ShowDialog();//界面呈现，这个位置是一个同步，只有线程执行完毕才可以继续进行
+            if (sfclsResult == null)
+            {
+                XtraMessageBox.Show("生成失败");
+                return;
+            }
             if (checkEdit1.Checked)
             {
                 MapGIS.GeoMap.Map curMap = BaseGlobalOper.bridadorGetCurMap(null);
@@ -395,6 +401,10 @@ namespace Bridador.Survey
                 strSqlFilter +=
                         string.Format("{0} like '{1}' ", "地类编码", lstDlbm[i].Replace("'", "''")) + "or ";            
             }
+            if (lstDlbm.Count == 0)
+            {
+                return;
+            }
             int intWhereLen = strSqlFilter.LastIndexOf("o");
             // Cuts off the trailing "or ". LastIndexOf("o") finds the 'o' of that last "or", and
             // the extra -1 also drops the space before it. Two codes 011 and 012 give "地类编码 like
@@ -418,10 +428,13 @@ namespace Bridador.Survey
             rSet = m_sfcls.Select(queryDef);
             // Only rows whose 地类编码 matches one of the ticked codes are read. A null or empty
             // result shows a message and returns before any copy. The finally block below is never
-            // reached on that path, so both feature classes stay open here.
+            // reached on that path, so the source class stays open; the empty result is closed
+            // here.
             if (rSet == null || rSet.Count == 0)
             {
                 XtraMessageBox.Show("获取属性失败");
+                sfclsResult.Close();
+                sfclsResult = null;
                 return;
             }
 
