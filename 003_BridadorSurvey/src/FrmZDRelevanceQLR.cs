@@ -115,6 +115,9 @@ namespace Bridador.Survey
                 LyrParm parm = new LyrParm("权利人扩展表", objclsQLR, oidsQLR, "OID");
                 List<LyrParm> parms = new List<LyrParm>() { parm };
 
+                if (entityProUserCtrlQLR != null)
+                    entityProUserCtrlQLR.ModifyAtt();
+
                 entityProUserCtrlQLR = new EntityProUserCtrl(parms, true, m_bolEdit, null, !m_bolEdit, null);//权利人扩展表，可操作，可编辑，选择器，不显示OK
                 // Only one holder panel lives on the tab at a time.
                 xtraTabPageQLR.Controls.Clear();
