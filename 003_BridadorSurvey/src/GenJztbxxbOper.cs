@@ -370,8 +370,8 @@ namespace Bridador.Survey
                 System.Environment.SetEnvironmentVariable("ThreadStatus", string.
                     Format("正在备份矢量数据..."));
             }
-            // The temporary database is released right after it is opened, but its handle is still
-            // used for the working copies below.
+            // The temporary database holds the working copies below and is released when they are
+            // no longer needed.
             DataBase db = DataBase.OpenTempDB();
             if (db == null)
             {
@@ -379,7 +379,6 @@ namespace Bridador.Survey
                 DebugTool.yDebugStrTime(strMsg);
                 return false;
             }
-            DataBase.FreeTempDB(db);
             SFeatureCls sfcls = null;
 
             DebugTool.yDebugStrTime("开始备份矢量数据！");
@@ -674,7 +673,7 @@ namespace Bridador.Survey
             // parcel is cut where an evidence polygon covers it, so every output piece carries the
             // parcel code together with at most one evidence number.
             overlayOption.OverlayType = OverlayType.eOverIdentity;
-            overlayOption.AttOptType = OverlayAttOptType.eOnlyLeftAtt;
+            overlayOption.AttOptType = OverlayAttOptType.eAllAtt;
             overlayOption.InfoOptType = OverlayInfoOptType.eNoRight;
             MapGIS.Analysis.SpatialAnalysis.SpatialAnalysis sptool = new MapGIS.Analysis.SpatialAnalysis.SpatialAnalysis();
             sptool.ShowBar = false;
@@ -1168,7 +1167,7 @@ namespace Bridador.Survey
                         // Builds a slash-joined list of evidence numbers, with a slash after each
                         // entry. The check on the string with its trailing slash skips a number
                         // that is already listed.
-                        if (!strJzbhBase.Contains(strJzbh + "/"))
+                        if (!("/" + strJzbhBase).Contains("/" + strJzbh + "/"))
                         {
                             strJzbhBase = strJzbhBase + strJzbh + "/";
                         }
@@ -1248,6 +1247,7 @@ namespace Bridador.Survey
                     {
                         m_sfclsJztb.Close();
                         m_sfclsDltb.Close();
+                        DataBase.FreeTempDB(db);
                         return false;
                     }
                     DebugTool.yDebugStrTime("开始批量插入数据...");
@@ -1261,6 +1261,7 @@ namespace Bridador.Survey
                     db33.Close();
                     m_sfclsJztb.Close();
                     m_sfclsDltb.Close();
+                    DataBase.FreeTempDB(db);
                     return bRet34;
                 }
             }
@@ -1270,6 +1271,7 @@ namespace Bridador.Survey
             }
             m_sfclsJztb.Dispose();
             m_sfclsDltb.Dispose();
+            DataBase.FreeTempDB(db);
 
             return true;
         }

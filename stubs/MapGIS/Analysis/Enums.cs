@@ -130,6 +130,7 @@ namespace MapGIS.Analysis.SpatialAnalysis
         UseClsA = 50,
         UseFirstInputCls = 51,
         XorMinus = 52,
+        eAllAtt = 53,
     }
 
     public enum OverlayInfoOptType
