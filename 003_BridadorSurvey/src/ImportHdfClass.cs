@@ -79,6 +79,7 @@ namespace Bridador.Survey
                 return false;
             }
 
+            m_bThreadResultFlag = false;
             if (!GetSQLiteDbOpr(importHdfFrmInfo.StrDbPath, ref m_DbOpr))
             {
                 WriteErrorLog("当前打开SQLite数据库失败!");
@@ -757,6 +758,7 @@ namespace Bridador.Survey
 
             string strWkt = "";
             IGeometry geom = null;
+            bool bAllRowsOk = true;
             try
             {
                 int nIndex = 0;
@@ -766,11 +768,12 @@ namespace Bridador.Survey
                     ++nIndex;
                     strWkt = CommonOprClass.GetColStrValueOfDr(dr, m_strFldNameTBFW);
                     geom = GetGeomFromWKT(strWkt);
-                    // One bad boundary stops the rest of the table, but rows already appended stay
-                    // and the method still reports success.
+                    // One bad boundary stops the rest of the table; rows already appended stay
+                    // and the method reports failure.
                     if (geom == null || !(geom is GeoPolygon))
                     {
                         WriteErrorLog(string.Format("当前表【{0}】中第{1}行中WKT转化为IGeometry为空或不为【非组合区】类型，转化失败!", dt.TableName, nIndex));
+                        bAllRowsOk = false;
                         break;
                     }
 
@@ -805,7 +808,7 @@ namespace Bridador.Survey
                 return false;
             }
 
-            return true;
+            return bAllRowsOk;
         }
 
         /// <summary>
