@@ -1653,7 +1653,8 @@ namespace Bridador.Survey
                     if (DialogResult.OK == capPntForm.ShowDialog())
                     {
                         long oid = lstSelectSetItem[0].IDList[0];
-                        GeoVarLine gVLine = GetGeoVarLine(mapLayer, oid);
+                        MapLayer snapLayer = lstSelectSetItem[0].Layer;
+                        GeoVarLine gVLine = GetGeoVarLine(snapLayer, oid);
                         if (gVLine != null)
                         {
                             Dot newDot = null;
@@ -1673,7 +1674,7 @@ namespace Bridador.Survey
                                 newDot = CalScalPnt(gVLine, capPntForm.Ratio, out indexOnSnapLine);
                             if (newDot != null)
                             {
-                                NewDotAdd newDotAdd = InitialNode(mapLayer, oid, newDot, indexOnSnapLine);
+                                NewDotAdd newDotAdd = InitialNode(snapLayer, oid, newDot, indexOnSnapLine);
                                 if (newDotStack != null && newDotAdd != null)
                                     if (capPntForm.AddPntOnGeneratrix)
                                         newDotStack.Push(newDotAdd);
@@ -1850,7 +1851,7 @@ namespace Bridador.Survey
                     // Auto-link mode only adds a vertex when the snap hit a point-type feature and
                     // that exact coordinate is not already in linkDots. Other clicks are ignored,
                     // so the line only ever links points.
-                    if (linType == LinType.LtAutoLink2)
+                    else if (linType == LinType.LtAutoLink2)
                     {
                         //捕捉
                         Map map = mapControl.ActiveMap;
@@ -1988,7 +1989,7 @@ namespace Bridador.Survey
                         switch (CommMethods.InputPointOnEdge(e.X, e.Y, x, y, ref pt))
                         {
                             case 1:
-                                Dot wpDot = CoordinateTran.WpToDp(transformation, layer.GetSrefInfo(), e.Location);
+                                Dot wpDot = CoordinateTran.WpToDp(transformation, layer != null ? layer.GetSrefInfo() : null, e.Location);
                                 mapControl.JumpTo(wpDot);
                                 break;
                             default:
