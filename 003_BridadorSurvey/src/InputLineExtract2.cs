@@ -612,6 +612,9 @@ namespace Bridador.Survey
                         bool bCenterDot = PickTool.AppendDot3D2Sketch(skNode, dotCenter);
                         //将解译后的结束索引记录到字典中。
                         this.RecordEndIndex();
+                        this.dicDots4Forward[1].Clear();
+                        this.dicDots4Forward[2].Clear();
+                        this.dicDots4Forward[3].Clear();
                         this.LastCenterDot = dotCenter;
                     }
                     else
@@ -655,7 +658,8 @@ namespace Bridador.Survey
             }
             else if (e.Button == MouseButtons.Right)
             {
-                iResult = iaTool.OnMouseDown(sender, e);
+                if (iaTool != null)
+                    iResult = iaTool.OnMouseDown(sender, e);
               
                 //83撤销功能的参数初始化
                 InitParam();
@@ -719,9 +723,8 @@ namespace Bridador.Survey
             if (1 == MapGIS.MapEditor.CommMethods.InputPointOnEdge((int)dotWp.X, (int)dotWp.Y, width, height, ref CProint))
             {
 
-                // This assumes an active point layer for its spatial reference. curLayers is used
-                // here without a null check.
-                Dot ddp = CoordinateTran.WpToDp(this.transformation, curLayers.GetSrefInfo(), (int)dotWp.X, (int)dotWp.Y);
+                // The active point layer, if any, gives the spatial reference.
+                Dot ddp = CoordinateTran.WpToDp(this.transformation, curLayers != null ? curLayers.GetSrefInfo() : null, (int)dotWp.X, (int)dotWp.Y);
                 mapControl.JumpTo(ddp);
             }
             else
