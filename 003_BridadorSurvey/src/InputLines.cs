@@ -174,6 +174,18 @@ namespace Bridador.Survey
             }
             else
             {
+                if (skNodes2 != null)
+                {
+                    foreach (MapGIS.GeoMap.SketchNode old in skNodes2)
+                        SketchList.DeleteNode(old);
+                    skNodes2.Clear();
+                }
+                if (skNodes3 != null)
+                {
+                    foreach (MapGIS.GeoMap.SketchNode old in skNodes3)
+                        SketchList.DeleteNode(old);
+                    skNodes3.Clear();
+                }
                 // Each side gets ceil(RegCount/2) offset nodes. For RegCount 3 this gives num 4
                 // and 2 nodes per side; for 4 it also gives 2 per side. The upper list checks
                 // RegCount > 0 and the lower checks num > 0, which agree for non-negative counts.
@@ -334,8 +346,9 @@ namespace Bridador.Survey
             }
             else if (e.Button == MouseButtons.Right)
             {
-                // Unlike the left-button branch, this call does not check iaTool for null.
-                rtn = this.iaTool.OnMouseDown(sender, e);
+                // As in the left-button branch, the click goes to the inner tool when it exists.
+                if (this.iaTool != null)
+                    rtn = this.iaTool.OnMouseDown(sender, e);
             }
             return rtn;
         }
