@@ -71,7 +71,6 @@ namespace Bridador.Survey
         public void SetEditProperty(bool editProperty)
         {
             this.isEditProperty = editProperty;
-            this.SetEditProperty(false);
         }
 
         public void SetGeoInfo(GeomInfo gInfo)
@@ -233,6 +232,7 @@ namespace Bridador.Survey
                 else
                 {
                     SketchList.DeleteNode(skNode);  
+                    skNode = null;
                 }
             }
             mapControl.TryRefresh();
@@ -438,7 +438,8 @@ namespace Bridador.Survey
             {
                 // The dots are cleared first, so the simulated right click has no points to finish
                 // with.
-                this.skNode.ClearDots();
+                if (null != skNode)
+                    this.skNode.ClearDots();
                 this.OnMouseDown(sender, new MouseEventArgs(MouseButtons.Right, 1, this.pointMove.X, this.pointMove.Y, 120));
                 this.OnMouseUp(sender, new MouseEventArgs(MouseButtons.Right, 1, this.pointMove.X, this.pointMove.Y, 120));
 
@@ -453,7 +454,8 @@ namespace Bridador.Survey
             else if (hotKeyHelp.IsHotKey(hotKeyHelp.InputEditGroup.Exit, e))
             {
                 // The same as the cancel branch, then the tool is detached from the map control.
-                this.skNode.ClearDots();
+                if (null != skNode)
+                    this.skNode.ClearDots();
                 this.OnMouseDown(sender, new MouseEventArgs(MouseButtons.Right, 1, this.pointMove.X, this.pointMove.Y, 120));
                 this.OnMouseUp(sender, new MouseEventArgs(MouseButtons.Right, 1, this.pointMove.X, this.pointMove.Y, 120));
 
