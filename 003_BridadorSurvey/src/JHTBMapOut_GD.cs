@@ -1103,7 +1103,7 @@ namespace Bridador.Survey
                 double dTFMJ = 0;
                 // If the "图幅面积" field is missing, iFldNoTFMJ is negative. What get_FldVal returns
                 // for a negative index is decided by the library.
-                if (!double.TryParse(oFldValue.ToString(), out dTFMJ))
+                if (null == oFldValue || !double.TryParse(oFldValue.ToString(), out dTFMJ))
                 {
                     rsFH.MoveNext();
                     continue;
