@@ -3520,8 +3520,10 @@ namespace Bridador.BaseStat
 
                     lrowCount = dt1.Rows.Count;
                     //先修改大于0 的
+                    // The loop stops once a pass finds no row above dpotineLen1.
                     while (Math.Abs(dTemp) > dpotineLen1)
                     {
+                        bool bChanged = false;
                         for (int j = 0; j < lrowCount; j++)
                         {
                             dSgArea = Convert.ToDouble(dt1.Rows[j][1]);
@@ -3535,6 +3537,7 @@ namespace Bridador.BaseStat
                                 UpdaeDataRow(strTableName, dt1.Rows[j], "土地总面积", dSgArea.ToString());
                                 dt1.Rows[j][1] = dSgArea;
                                 dTemp -= dBfb;
+                                bChanged = true;
                                 if (Math.Abs(dTemp) < dpotineLen1)
                                 {
                                     break;
@@ -3542,7 +3545,7 @@ namespace Bridador.BaseStat
                             }
                         }
 
-                        if (Math.Abs(dTemp) < dpotineLen1)
+                        if (!bChanged || Math.Abs(dTemp) < dpotineLen1)
                         {
                             break;
                         }
@@ -4016,9 +4019,11 @@ namespace Bridador.BaseStat
                 }
 
                 // The farmland total is moved one step at a time on rows above dpotineLen1,
-                // largest rows first, because of the query's ordering.
+                // largest rows first, because of the query's ordering. The loop stops once a pass
+                // finds no such row.
                 while (Math.Abs(dSumAreaDiff) > dpotineLen1)
                 {
+                    bool bChanged = false;
                     for (int i = 0; i < lCount; i++)
                     {
                         dSumDispatchArea = Convert.ToDouble(dt.Rows[i]["土地总面积"]);
@@ -4027,6 +4032,7 @@ namespace Bridador.BaseStat
                             dSumDispatchArea += dBfb;
                             dt.Rows[i]["土地总面积"] = dSumDispatchArea;
                             dSumAreaDiff -= dBfb;
+                            bChanged = true;
 
                             if (Math.Abs(dSumAreaDiff)< dpotineLen1)
                             {
@@ -4037,7 +4043,7 @@ namespace Bridador.BaseStat
                         }
                     }
 
-                    if (Math.Abs(dSumAreaDiff) < dpotineLen1)
+                    if (!bChanged || Math.Abs(dSumAreaDiff) < dpotineLen1)
                     {
                         break;
                     }
