@@ -5305,6 +5305,10 @@ namespace Bridador.BaseStat
                 if (bIsBreak)
                 {
                     BaseServerDebug.yDebugStrTime(string.Format("面积差转负进位,iIncreaseFldIndex:{0}", iIncreaseFldIndex.ToString()));
+                    if (iIncreaseFldIndex + 1 >= iUpdateOrder.Length)
+                    {
+                        return false;
+                    }
                     iUpdateOrder[iIncreaseFldIndex + 1] += 1;
                     for (int i = 0; i < iIncreaseFldIndex + 1; i++)
                     {
@@ -5318,6 +5322,10 @@ namespace Bridador.BaseStat
                     if (iUpdateOrder[i] > dicAreaDiff[i].Count - 1)
                     {
                         BaseServerDebug.yDebugStrTime(string.Format("溢出进位,位数:{0}", i.ToString()));
+                        if (i + 1 >= iUpdateOrder.Length)
+                        {
+                            return false;
+                        }
                         iUpdateOrder[i + 1] += 1;
                         for (int j = 0; j < i + 1; j++)
                         {
