@@ -2477,7 +2477,7 @@ namespace Bridador.BaseStat
             {
                 m_strBalanceMidEx += "_P";
             }
-            else if (aeUnit == AreaUnit.AREA_UNITM2)
+            else if (aeUnit == AreaUnit.AREA_UNITMU)
             {
                 m_strBalanceMidEx += "_M";
             }
@@ -2664,7 +2664,10 @@ namespace Bridador.BaseStat
                 //横向各行调平
                 if (aeUnit != AreaUnit.AREA_UNITM2)
                 {
-                    BalanceEveryRowToDlbm(strDesTbl, dtSourTT, dtSour, listLowestFld, ipoint);
+                    if (!BalanceEveryRowToDlbm(strDesTbl, dtSourTT, dtSour, listLowestFld, ipoint))
+                    {
+                        return false;
+                    }
                 }
                 // Deleting before reinserting means a failed insert leaves the table empty, and
                 // the error surfaces only as a false return.
@@ -2718,7 +2721,7 @@ namespace Bridador.BaseStat
             {
                 m_strBalanceMidEx += "_P";
             }
-            else if (aeUnit == AreaUnit.AREA_UNITM2)
+            else if (aeUnit == AreaUnit.AREA_UNITMU)
             {
                 m_strBalanceMidEx += "_M";
             }
@@ -2904,7 +2907,10 @@ namespace Bridador.BaseStat
                 //横向各行调平
                 if(aeUnit != AreaUnit.AREA_UNITM2)
                 {
-                    BalanceEveryRowToDlbm(strDesTbl, dtSourTT, dtSour, listLowestFld, ipoint);
+                    if (!BalanceEveryRowToDlbm(strDesTbl, dtSourTT, dtSour, listLowestFld, ipoint))
+                    {
+                        return false;
+                    }
                 }
                 // The table is emptied and then refilled from the balanced in-memory rows. Row
                 // order comes from the ORDER BY used for reading.
