@@ -1239,15 +1239,16 @@ namespace Bridador.BaseStat
                     adapter.Fill(dt);
                     l = dt.Rows.Count;
 
-                    // If no row exceeds 1, or the rows run out without closing the gap, this loop
-                    // never ends because the difference is unchanged.
+                    // The loop stops once a pass moves no row, for example when no row exceeds 1.
                     while (Math.Abs(dblDiffArea) > dblMinArea)
                     {
+                        bool bChanged = false;
                         for (int j = 0; j < l; j++)
                         {
                             dblFldArea = Convert.ToDouble(dt.Rows[j][1]);
                             if (dblFldArea > dblMinArea)
                             {
+                                bChanged = true;
                                 dblFldArea = dblFldArea + dblFldArea1;
 
                                 CommApi.xcKeepPoint(ref dblFldArea, (short)shPointLen);
@@ -1263,6 +1264,9 @@ namespace Bridador.BaseStat
                                     break;
                                 }
                             }
+                        }
+                        if (!bChanged) {
+                            break;
                         }
                     }
                 }
