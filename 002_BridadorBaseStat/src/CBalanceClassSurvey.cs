@@ -23,7 +23,7 @@ namespace Bridador.BaseStat
         public string m_strBaseFilter = ""; //数据过滤条件
 
         /// <summary>
-        /// Appended with "_P" or "_G" by the entry methods each time they run, so repeated calls on
+        /// Appended with "_P", "_M" or "_G" by the entry methods each time they run, so repeated calls on
         /// one instance keep lengthening this name.
         /// </summary>
         string m_strBalanceMidEx = "";    //调平中间结果表的名称
@@ -934,7 +934,7 @@ namespace Bridador.BaseStat
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_P";
             }
-            else if (aeUnit == AreaUnit.AREA_UNITM2)
+            else if (aeUnit == AreaUnit.AREA_UNITMU)
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_M";
             }
@@ -2726,7 +2726,7 @@ namespace Bridador.BaseStat
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_P";
             }
-            else if (aeUnit == AreaUnit.AREA_UNITM2)
+            else if (aeUnit == AreaUnit.AREA_UNITMU)
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_M";
             }
@@ -2830,7 +2830,7 @@ namespace Bridador.BaseStat
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_P";
             }
-            else if (aeUnit == AreaUnit.AREA_UNITM2)
+            else if (aeUnit == AreaUnit.AREA_UNITMU)
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_M";
             }
@@ -3464,7 +3464,7 @@ namespace Bridador.BaseStat
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_P";
             }
-            else if (aeUnit == AreaUnit.AREA_UNITM2)
+            else if (aeUnit == AreaUnit.AREA_UNITMU)
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_M";
             }
@@ -3561,7 +3561,7 @@ namespace Bridador.BaseStat
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_P";
             }
-            else if (aeUnit == AreaUnit.AREA_UNITM2)
+            else if (aeUnit == AreaUnit.AREA_UNITMU)
             {
                 m_strBalanceMidEx = m_strBalanceMidEx + "_M";
             }
