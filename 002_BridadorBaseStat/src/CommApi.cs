@@ -1029,6 +1029,7 @@ namespace Bridador.BaseStat
                 return false;
             }
             StringBuilder sb = new StringBuilder();
+            OracleTransaction dtTran = null;
             try
             {
                 if (dt != null)
@@ -1041,7 +1042,7 @@ namespace Bridador.BaseStat
                     List<string> lstList = new List<string>();
                     OracleCommand dbCom = new OracleCommand();
                     dbCom.Connection = dbConnection;
-                    OracleTransaction dtTran = dbConnection.BeginTransaction();
+                    dtTran = dbConnection.BeginTransaction();
                     dbCom.Transaction = dtTran;
                     int running = 0;
                     foreach (DataRow dr in dt.Rows)
@@ -1089,6 +1090,11 @@ namespace Bridador.BaseStat
             {
                 BaseServerDebug.yDebugStrTime("InsertIntoOracle 出错：" + ex.Message);
                 BaseServerDebug.yDebugStrTime(sb.ToString());
+                if (dtTran != null)
+                {
+                    try { dtTran.Rollback(); } catch (Exception exRb) { exRb.ToString(); }
+                    dtTran.Dispose();
+                }
                 return false;
             }
         }
