@@ -432,6 +432,10 @@ namespace Bridador.Survey
 			//设置需要输出的图层
 			List<string> lstLyrName = new List<string>();
 			int count = 0;
+			if (m_dt == null)
+			{
+				return;
+			}
 			int rocount = m_dt.Rows.Count;
 			for (int i = 0; i < rocount; i++)
 			{
