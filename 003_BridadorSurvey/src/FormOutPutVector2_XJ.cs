@@ -242,8 +242,9 @@ namespace Bridador.Survey
                 return null;
             if (nFldNo < 0)
                 return null;
-            // Loops while the cursor is neither before the first record nor past the last.
-            for (bool state = rSet.MoveFirst(); state != rSet.IsBOF && state != rSet.IsEOF; state = rSet.MoveNext())
+            // Loops while the move succeeds and the cursor is neither before the first record nor
+            // past the last.
+            for (bool state = rSet.MoveFirst(); state && !rSet.IsBOF && !rSet.IsEOF; state = rSet.MoveNext())
             {
                 att = rSet.Att;
                 if (att != null)
