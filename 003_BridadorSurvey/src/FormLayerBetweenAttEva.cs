@@ -925,8 +925,8 @@ namespace Bridador.Survey
                             gl = new MapGIS.GeoMap.VectorLayer(type);
                         }
                         gl.URL = filename;
-                        // The layer name is the text after the last '/' in the URL. Two URLs
-                        // ending in the same name make Hashtable.Add throw.
+                        // The layer name is the text after the last '/' in the URL. Of two URLs
+                        // ending in the same name, only the first is listed.
                         gl.Name = filename.Substring(filename.LastIndexOf('/') + 1);
                         gl.ConnectData();
 
@@ -961,6 +961,7 @@ namespace Bridador.Survey
                             }
                             else continue;
 
+                            if (m_hstbLayer.ContainsKey(strLayerName)) continue;
                             m_hstbLayer.Add(strLayerName, gl);
                             m_hstbLyrType.Add(strLayerName, strLayerType);
                             m_hstbPickLayerType.Add(strLayerName, strLayerType);
