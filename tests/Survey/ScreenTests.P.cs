@@ -85,5 +85,24 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("330102,28,3.8,0.2,0.14", string.Join(",", new[] { "XZQDM", "土地总面积", "D011", "D123", "D104" }.Select(value)));
             }
         }
+
+        [Fact]
+        public void FlowTableSplitsAnEarlierSurveyParcelWithAShortUnitCode()
+        {
+            // 二调地类图斑1由两块组成，座落单位代码只有9位；“确定”时答“是”分解：两块各成一个图斑，图斑编号接该代码下最大的（图斑1的）往下编
+            StartContext c = NewSample(EditedSample((s, l) => s.StartsWith("类|二调地类图斑|") && l.Contains("|330102001000101|") ? "MULTIPOLYGON(((500000 3300000,500200 3300000,500200 3300100,500000 3300100,500000 3300000)),"
+                + "((500000 3300150,500200 3300150,500200 3300200,500000 3300200,500000 3300150)))|330102001000101|1|011|30|330102001001|330102001|40000|123|0.05|2000|0|0|38000" : l));
+            string strEjfl = Path.Combine(Path.GetDirectoryName(c.Workspace), "二调二级分类面积汇总表.xls");
+            string strXzfl = Path.Combine(Path.GetDirectoryName(c.Workspace), "三调现状分类面积汇总表.xls");
+            File.WriteAllBytes(strEjfl, new byte[0]);
+            File.WriteAllBytes(strXzfl, new byte[0]);
+            FrmBgbTbl2 frm = OpenScreen<FrmBgbTbl2>(c);
+            Member<DevExpress.XtraTreeList.Nodes.TreeListNode>(frm, "m_nodeDltb").SetValue(1, BaseGlobalOper.bridadorMapCurGetSfcls("二调地类图斑").URL);
+            Member<Control>(frm, "bntEjfl").Text = strEjfl;
+            Member<Control>(frm, "bntXzfl").Text = strXzfl;
+            Assert.Equal(new[] { "提示：二调地类图斑存在复合要素，自动处理会修改原数据，是否继续？" }, Press(frm, "Btn_OK_Click", f => DialogResult.Yes));
+            Assert.Equal("座落单位代码=330102001002,图斑编号=3,mpArea=80000 | 座落单位代码=330102002001,图斑编号=4,mpArea=160000 | 座落单位代码=330102001,图斑编号=2,mpArea=20000 | 座落单位代码=330102001,图斑编号=3,mpArea=10000",
+                Flds("二调地类图斑", "座落单位代码", "图斑编号", "mpArea"));
+        }
     }
 }
