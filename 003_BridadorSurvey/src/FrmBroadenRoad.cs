@@ -97,7 +97,7 @@ namespace Bridador.Survey
         {
             if (e.Column.FieldName == "BroadenRadius")
             {
-                int iIndex = gridViewBroadenInfo.FocusedRowHandle;
+                int iIndex = gridViewBroadenInfo.GetDataSourceRowIndex(gridViewBroadenInfo.FocusedRowHandle);
                 // Negative row handles, such as those for special or new rows, and handles past
                 // the end are ignored, so Rows[iIndex] cannot throw.
                 if (!(iIndex >= 0 && m_dtBroadenInfo != null && m_dtBroadenInfo.Rows.Count >= (iIndex + 1)))
