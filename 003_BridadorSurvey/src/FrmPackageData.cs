@@ -545,13 +545,20 @@ namespace Bridador.Survey
 
                 string strbyName = strDirTargetPath;
 
-                if (strName.Contains("权属单位代码表"))
+                try
                 {
-                    File.Copy(strPath, strbyName, true);
+                    if (strName.Contains("权属单位代码表"))
+                    {
+                        File.Copy(strPath, strbyName, true);
+                    }
+                    else
+                    {
+                       File.Copy(strPath, strbyName, true);
+                    }
                 }
-                else
+                catch (IOException)
                 {
-                   File.Copy(strPath, strbyName, true);
+                    continue;
                 }
 
             }
@@ -583,7 +590,14 @@ namespace Bridador.Survey
                     // "<target>\<name>.jpg".
                     string strbyName = strMap + strPath.Substring(strPath.LastIndexOf(Path.DirectorySeparatorChar));
 
-                    File.Copy(strPath, strbyName, true);
+                    try
+                    {
+                        File.Copy(strPath, strbyName, true);
+                    }
+                    catch (IOException)
+                    {
+                        continue;
+                    }
                 }
                 else if (strPath.EndsWith(".mapx"))
                 {
