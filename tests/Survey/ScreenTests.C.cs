@@ -140,6 +140,16 @@ namespace Bridador.Tests.Survey
             Assert.Equal("320050", Member<Control>(frm, "lblTbmj").Text);
             // 差额按0.01步长均分到各村，村内再分到图斑
             Assert.Equal("图斑面积=40008.33 | 图斑面积=40008.33 | 图斑面积=80016.67 | 图斑面积=160016.67", Flds("地类图斑", "图斑面积"));
+            // 仅处理陆地调到320100，再不区分陆地和海岛调到320200：各村的面积取陆地调平后的图斑面积，总面积调到控制面积
+            DevExpress.XtraEditors.RadioGroup radio = Member<DevExpress.XtraEditors.RadioGroup>(frm, "radioGroup1");
+            Click(radio, "仅处理陆地");
+            Member<Control>(frm, "txtGjKzmj").Text = "320100";
+            Assert.Equal(new[] { "：调平完成！" }, Press(frm, "btnOK_Click"));
+            Assert.Equal("320100", Member<Control>(frm, "lblTbmj").Text);
+            Click(radio, "不区分陆地和海岛");
+            Member<Control>(frm, "txtGjKzmj").Text = "320200";
+            Assert.Equal(new[] { "：调平完成！" }, Press(frm, "btnOK_Click"));
+            Assert.Equal("320200", Member<Control>(frm, "lblTbmj").Text);
         }
 
         [Fact]
