@@ -492,9 +492,8 @@ namespace Bridador.Survey
                 this.m_strSfclsName = dialog.FileName;
 
                 //获取当前数据库的名字
-                string strDbUrl = m_strSfclsName.Substring(19);
-                int index = strDbUrl.IndexOf("/");
-                this.dbUrl= strDbUrl.Substring(0, index);   
+                string[] strParts = m_strSfclsName.Split('/');
+                this.dbUrl = strParts.Length > 3 ? strParts[3] : "";
             }
             // Runs even when the dialog is cancelled, and then it re-shows the previous path.
             this.buttonEdit1.Text = this.m_strSfclsName;
