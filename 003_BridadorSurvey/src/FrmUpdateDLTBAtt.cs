@@ -1081,7 +1081,7 @@ namespace Bridador.Survey
                         // parcel's attributes.
                         objZrzy = att.get_FldVal(fldIndexZRZY1);
                         if (objZrzy == null)
-                            continue;
+                            objZrzy = "";
                         // Fill-only rule: a parcel whose type is already non-empty is skipped
                         // unless multiple types are allowed. Only empty parcels receive the value.
                         if (!string.IsNullOrEmpty(objZrzy.ToString()) && !m_dicOidZrzy.ContainsKey(tBsm0) && !bAllowMuti)
@@ -1324,7 +1324,7 @@ namespace Bridador.Survey
 
                         objFld = att.get_FldVal(fldIndexFld);
                         if (objFld == null)
-                            continue;
+                            objFld = "";
                         // Fill-only rule: if the target field already holds any text on the
                         // parcel, that parcel is left as it is.
                         if (!string.IsNullOrEmpty(objFld.ToString()))
