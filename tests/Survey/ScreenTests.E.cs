@@ -36,7 +36,7 @@ namespace Bridador.Tests.Survey
                 Flds("地类图斑", "图斑编号", "自然资源类型", "自然资源标识码"));
             frm.Close();
 
-            // 关联图斑标识码被用户清空（空串；样例中未填的空值补赋按其代码跳过）：补赋相交的图斑标识码；已填的留下
+            // 关联图斑标识码被用户清空（空串）：补赋相交的图斑标识码；已填的留下
             AlterActTests.SetAtt("临时用地", 1, new Dictionary<string, string> { { "关联图斑标识码", "" } });
             FrmUpdateGLBsm frmGl = OpenScreen<FrmUpdateGLBsm>(c);
             Assert.Equal(new[] { "：属性补赋完成" }, Press(frmGl, "btnUpdateSingle_Click"));
@@ -44,6 +44,12 @@ namespace Bridador.Tests.Survey
             AlterActTests.SetAtt("临时用地", 1, new Dictionary<string, string> { { "关联图斑标识码", "330102001000003" } });
             Assert.Equal(new[] { "：属性补赋完成" }, Press(frmGl, "btnUpdateSingle_Click"));
             Assert.Equal("关联图斑标识码=330102001000003", Flds("临时用地", "关联图斑标识码"));
+            frmGl.Close();
+
+            // 样例中未填的（空值）同样补赋
+            frmGl = OpenScreen<FrmUpdateGLBsm>(NewSample());
+            Assert.Equal(new[] { "：属性补赋完成" }, Press(frmGl, "btnUpdateSingle_Click"));
+            Assert.Equal("关联图斑标识码=330102002000004，330102001000003", Flds("临时用地", "关联图斑标识码"));
             frmGl.Close();
         }
 

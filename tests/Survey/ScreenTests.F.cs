@@ -32,6 +32,9 @@ namespace Bridador.Tests.Survey
             // 差额分到该村的图斑
             Assert.Equal("图斑面积=40100 | 图斑面积=40100 | 图斑面积=80000 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
             Assert.Equal("320200", Member<Control>(frm, "lblTbmj").Text);
+            // 再按一次：已平，图斑面积不再改
+            Assert.Equal(new[] { "：调平完成！" }, Press(frm, "btnOK_Click"));
+            Assert.Equal("图斑面积=40100 | 图斑面积=40100 | 图斑面积=80000 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
             frm.Close();
 
             // 行政区的调查面积按国家下发的控制面积调平：差额50按0.01步长均分到各行政区
