@@ -608,8 +608,7 @@ namespace Bridador.SurveyAlter
                         strcodevalue = objValue.ToString();
                         string[] stralloTmp = strcodevalue.Split('|');
                         // Only an exact "code|name" pair is split; any other text is written as-is
-                        // and the method returns at once, leaving later rows of the edit table
-                        // unapplied.
+                        // and the next row of the edit table is taken.
                         if (stralloTmp.Length == 2)
                         {
                             strcode = stralloTmp[0];
@@ -618,7 +617,7 @@ namespace Bridador.SurveyAlter
                         else
                         {
                             drUpdate[strFldName] = dtSingleChange.Rows[i]["属性值"];
-                            return;
+                            continue;
                         }
                     }
                     
