@@ -247,6 +247,20 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void ControlAreaStepsTakeAMultiPartSheetPiece()
+        {
+            // 县域带一个海岛（图幅内省内的一块由两部分组成）：省级破幅面积的汇总取多部分破幅的标注点，各步做完
+            const string strMain = "(500000 3300000,500800 3300000,500800 3300400,500000 3300400,500000 3300000)";
+            const string strIsland = "(501000 3300000,501100 3300000,501100 3300100,501000 3300100,501000 3300000)";
+            string strOutput;
+            Assert.True(TryEdited("调查操作:CtrlAreaOper", (s, l) => !s.StartsWith("类|县域|") && !s.StartsWith("类|省级行政区|") && !s.StartsWith("类|政府接合图表|") || l == s ? l
+                : l.StartsWith("POLYGON((500000 3300000,") ? l.Replace("POLYGON(" + strMain + ")", "MULTIPOLYGON((" + strMain + "),(" + strIsland + "))").Replace("POLYGON((500000 3300000,500000 3300400,500800 3300400,500800 3300000,500000 3300000))", "MULTIPOLYGON((" + strMain + "),(" + strIsland + "))")
+                : l.Replace("500000 3300400))", "500000 3300400)," + strIsland + ")"), out strOutput) == 0, strOutput);
+            Assert.Contains("CalSJPFMJ=True", strOutput);
+            Assert.Contains("各步完成", strOutput);
+        }
+
+        [Fact]
         public void MonitoringAnalysisStopsWhenMonitoringParcelsLackJcbh()
         {
             // 监测图斑缺JCBH字段：第一步赋图斑编号失败，其后各步不做
