@@ -1075,6 +1075,10 @@ namespace Bridador.Survey
                         fields = annotationCls.Fields;
                     }
                 }
+                else if (iVectorCls is MapGIS.GeoDataBase.ObjectCls)
+                {
+                    fields = iVectorCls.Fields;
+                }
 
            
                 for (var i = 0; i < fields.Count; i++)
