@@ -158,8 +158,10 @@ namespace Bridador.SurveyAlter
             if (rowHandle <= 0 ||  m_LyrPam == null || CurGridMode == GridMode.STATIC) 
                 return strFldVal;
 
-            // strFldVal must not be null here despite its default; a leading '|' (index 0) leaves
+            // A null strFldVal (its default) takes the row's value; a leading '|' (index 0) leaves
             // the value untouched.
+            if (strFldVal == null)
+                strFldVal = this.m_dt.Rows[rowHandle]["属性值"].ToString();
             int iIndex = strFldVal.IndexOf("|");
              if (iIndex >0)
              {
