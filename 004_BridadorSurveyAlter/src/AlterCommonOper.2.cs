@@ -1029,7 +1029,7 @@ namespace Bridador.SurveyAlter
         {
             // With no spatial reference given, the class's own reference is looked up from its
             // database by SrID.
-            if (srefData == null)
+            if (srefData == null && vectCls != null)
                 srefData = vectCls.GDataBase.SpatialRefMng.Get(vectCls.SrID);
 
             MapControl mapCtrl = BaseGlobalOper.bridadorGetCurMapCtrl(BaseGlobalOper.bridadorGetCurApplication());
