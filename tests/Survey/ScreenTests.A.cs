@@ -333,8 +333,8 @@ namespace Bridador.Tests.Survey
             Assert.Equal(new[] { "提示：请选择需要合并的图层" }, Press(frm, "simpleButtonUnion_Click"));
             Member<Control>(frm, "textEdit1").Text = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL;
             Member<Control>(frm, "textEdit2").Text = "50000";
-            Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit3"), true);
-            // 八字段都相同的相邻图斑没有；按权属、座落单位代码两字段，水田并入相邻的旱地
+            Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEdit2"), true);
+            // 八字段都相同的相邻图斑没有；勾“不考虑地类”，按权属、座落单位代码两字段，水田并入相邻的旱地
             Assert.Equal(new[] { "：合并成功,需要再次重算椭球面积和图斑地类面积!" }, Press(frm, "simpleButtonUnion_Click"));
             Assert.Equal("标识码=330102001000002,mpArea=80000 | 标识码=330102001000003,mpArea=80000 | 标识码=330102002000004,mpArea=160000", Flds("地类图斑", "标识码", "mpArea"));
             frm.Close();

@@ -70,7 +70,7 @@ namespace Bridador.Tests.Survey
             Member<Control>(frm, "btnEditExportDir").Text = Path.Combine(Path.GetDirectoryName(c.Workspace), "提取");
             Assert.Empty(Press(frm, "simpleBtnOk_Click"));
             Assert.Equal(DialogResult.OK, frm.DialogResult);
-            SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls("gdbp://MapGisLocal/IntersectResult/sfcls/IntersectResult");
+            SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls("gdbp://MapGisLocal/IntersectResult/sfcls/提取结果");
             // 各图斑在行政区内的部分，座落单位取所在行政区的代码与名称，行政区的字段删去
             Assert.Equal("标识码=330102001000001,座落单位代码=330102001,座落单位名称=清波街道 | 标识码=330102001000002,座落单位代码=330102001,座落单位名称=清波街道 | "
                 + "标识码=330102001000003,座落单位代码=330102001,座落单位名称=清波街道 | 标识码=330102002000004,座落单位代码=330102002,座落单位名称=湖滨街道",
