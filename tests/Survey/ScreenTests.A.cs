@@ -544,6 +544,40 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void EllipsoidAreaIsConvertedToMuInEveryChosenField()
+        {
+            // 两个面积字段（单精度）都勾上，重算单位选亩：勾选的字段名以“, ”相隔，每个字段都换算为亩（图斑1为40000平方米，即60亩）
+            string strDir = EditedSample((s, l) => s.StartsWith("类|地类图斑|") && l == s ? l.Replace("图斑面积:Double", "图斑面积:Float").Replace("图斑地类面积:Double", "图斑地类面积:Float") : l);
+            string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "椭球面积计算.xml");
+            try
+            {
+                StartContext c;
+                FormDisGlobalCal frm = OpenScreen<FormDisGlobalCal>(out c, strDir);
+                Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "comBoxChose").SelectedItem = "地类图斑";
+                Press(frm, "simBtAdd_Click");
+                DevExpress.XtraGrid.GridControl grid = Member<DevExpress.XtraGrid.GridControl>(frm, "gridConEdit");
+                DataGridView dgv = grid.Controls.OfType<DataGridView>().Single();
+                Click(dgv, dgv.GetCellDisplayRectangle(1, 0, false).Location + new System.Drawing.Size(5, 5));
+                ToolStripDropDown dd = Member<ToolStripDropDown>(grid.Controls.OfType<DevExpress.XtraEditors.CheckedComboBoxEdit>().Single(), "m_dd");
+                CheckedListBox lst = (CheckedListBox)((ToolStripControlHost)dd.Items[0]).Control;
+                foreach (string strFld in new[] { "图斑面积", "图斑地类面积" })
+                {
+                    Click(lst, lst.GetItemRectangle(lst.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == strFld)).Location + new System.Drawing.Size(5, 5));
+                }
+                Click(dgv, dgv.GetCellDisplayRectangle(0, 0, false).Location + new System.Drawing.Size(5, 5));
+                PickV(grid, 2, "亩");
+                Assert.Equal(new[] { "：椭球面积计算完毕！" }, Press(frm, "simBtCal_Click"));
+                MapGIS.GeoObjects.Att.Record rcd = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1);
+                Assert.InRange(Convert.ToDouble(rcd.get_FldVal("图斑面积")), 59.4, 60.6);
+                Assert.InRange(Convert.ToDouble(rcd.get_FldVal("图斑地类面积")), 59.4, 60.6);
+            }
+            finally
+            {
+                File.Delete(strCfg);
+            }
+        }
+
+        [Fact]
         public void DlgMergeSettingsLeaveOutUncheckedLayers()
         {
             string strCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "CommSurvey", "图斑融合设置.xml");
