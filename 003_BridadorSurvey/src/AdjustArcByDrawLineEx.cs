@@ -400,7 +400,7 @@ namespace Bridador.Survey
             List<long> lstOid = new List<long>();
             // OIDs are gathered first and deleted after the scan so the record set is not modified
             // while it is being walked.
-            for (bool rs = rcdSet.MoveFirst(); rs != rcdSet.IsBOF && rs != rcdSet.IsEOF; rs = rcdSet.MoveNext())
+            for (bool rs = rcdSet.MoveFirst(); rs && !rcdSet.IsBOF && !rcdSet.IsEOF; rs = rcdSet.MoveNext())
             {
                 oid = rcdSet.CurrentID;
                 geom = rcdSet.Geometry;

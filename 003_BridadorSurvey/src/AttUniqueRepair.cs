@@ -524,7 +524,7 @@ namespace Bridador.Survey
                 return null;
             }
             // The loop stops at the first record whose field value is not null.
-            for (bool r = resultRecordSet.MoveFirst(); r != resultRecordSet.IsBOF && r != resultRecordSet.IsEOF; r = resultRecordSet.MoveNext())
+            for (bool r = resultRecordSet.MoveFirst(); r && !resultRecordSet.IsBOF && !resultRecordSet.IsEOF; r = resultRecordSet.MoveNext())
             {
                 rd = resultRecordSet.Att;
                 if (rd == null)

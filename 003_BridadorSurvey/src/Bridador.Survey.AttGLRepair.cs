@@ -101,10 +101,10 @@ namespace Bridador.Survey
             string strVal2 = "";
             double dVal = 0.0;
             Dictionary<long, string> needUpdate = new Dictionary<long, string>();
-            // The loop stops when MoveFirst/MoveNext returns a value equal to IsBOF or IsEOF, so
+            // The loop stops when MoveFirst/MoveNext fails or the cursor is at BOF or EOF, so
             // an empty recordset ends at once. Every feature of the layer is read and filtered
             // against the OID list here, rather than by a query.
-            for (bool bOp = vRecordSet.MoveFirst(); bOp != vRecordSet.IsBOF && bOp != vRecordSet.IsEOF; bOp = vRecordSet.MoveNext())
+            for (bool bOp = vRecordSet.MoveFirst(); bOp && !vRecordSet.IsBOF && !vRecordSet.IsEOF; bOp = vRecordSet.MoveNext())
             {
                 strVal = "";
                 strVal2 = "";

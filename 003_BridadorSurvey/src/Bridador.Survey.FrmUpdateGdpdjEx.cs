@@ -216,7 +216,7 @@ namespace Bridador.Survey
                             Int64 fromOID = 0;
                             Int32 pIndex = 0;
                             double dValueTmp = 0;
-                            for (Boolean bOp = pSet2.MoveFirst(); bOp != pSet2.IsBOF && bOp != pSet2.IsEOF; bOp = pSet2.MoveNext())
+                            for (Boolean bOp = pSet2.MoveFirst(); bOp && !pSet2.IsBOF && !pSet2.IsEOF; bOp = pSet2.MoveNext())
                             {
                                 attRcd = pSet2.Att;
                                 currentOID = pSet2.CurrentID;
@@ -392,7 +392,7 @@ namespace Bridador.Survey
             Int16[] FldIdxAry = new Int16[1];
             FldIdxAry[0] = (Int16)iFld3;
             UpdateBuffer pUpBuffer = m_sfclsDltb.BatUpdateAtt(FldIdxAry);
-            for (Boolean bOp = pSet.MoveFirst(); bOp != pSet.IsBOF && bOp != pSet.IsEOF; bOp = pSet.MoveNext())
+            for (Boolean bOp = pSet.MoveFirst(); bOp && !pSet.IsBOF && !pSet.IsEOF; bOp = pSet.MoveNext())
             {
                 currentOID = pSet.CurrentID;
                 // Only OIDs that have a computed grade are written. Every other parcel keeps its

@@ -321,7 +321,7 @@ namespace Bridador.Survey
                 DebugTool.yDebugStrTime("开启批量更新失败！");
                 return 0;
             }
-            for (bool bMove = recordSet.MoveFirst(); bMove != recordSet.IsBOF && bMove != recordSet.IsEOF; bMove = recordSet.MoveNext())
+            for (bool bMove = recordSet.MoveFirst(); bMove && !recordSet.IsBOF && !recordSet.IsEOF; bMove = recordSet.MoveNext())
             {
                 if (lstOids != null)
                 {

@@ -251,7 +251,7 @@ namespace Bridador.Survey
             // the set is not changed while it is being walked.
             var lst = new List<long>();
             bool ret;
-            for (ret = pRst.MoveFirst(); ret != pRst.IsBOF && ret != pRst.IsEOF; ret = pRst.MoveNext())
+            for (ret = pRst.MoveFirst(); ret && !pRst.IsBOF && !pRst.IsEOF; ret = pRst.MoveNext())
             {
                 lst.Add(pRst.CurrentID);
             }
@@ -388,7 +388,7 @@ namespace Bridador.Survey
                 // Points are appended in batch mode, and EndBatch must run before the class is
                 // queried by the overlay.
                 sfclsPnt.BeginBatch(BatchType.enmOutputBat);
-                for (bool ret = pRstPnt.MoveFirst(); ret != pRstPnt.IsBOF && ret != pRstPnt.IsEOF; ret = pRstPnt.MoveNext())
+                for (bool ret = pRstPnt.MoveFirst(); ret && !pRstPnt.IsBOF && !pRstPnt.IsEOF; ret = pRstPnt.MoveNext())
                 {
                     lID = pRstPnt.CurrentID;
                     pAtt = pRstPnt.Att;
@@ -548,7 +548,7 @@ namespace Bridador.Survey
                             long lID = 0;
                             var vOutRat = 0.0;
 
-                            for (bool ret = pRs.MoveFirst(); ret != pRs.IsBOF && ret != pRs.IsEOF; ret = pRs.MoveNext())
+                            for (bool ret = pRs.MoveFirst(); ret && !pRs.IsBOF && !pRs.IsEOF; ret = pRs.MoveNext())
                             {
                                 lID = pRs.CurrentID;
                                 pAtt = pRs.Att;

@@ -354,10 +354,10 @@ namespace Bridador.Survey
                 RecordSet pRcdSet = sfclsXzdwGxgc.Select(pQueryDef);
                 if (pRcdSet != null)
                 {
-                    // The loop ends when MoveFirst or MoveNext returns the same value as IsBOF, or
-                    // breaks when it returns the same value as IsEOF. This is the cursor pattern
+                    // The loop ends when MoveFirst or MoveNext fails or the cursor is at BOF, or
+                    // breaks when the move result equals IsEOF. This is the cursor pattern
                     // used throughout this file.
-                    for (bool bMove = pRcdSet.MoveFirst(); bMove != pRcdSet.IsBOF; bMove = pRcdSet.MoveNext())
+                    for (bool bMove = pRcdSet.MoveFirst(); bMove && !pRcdSet.IsBOF; bMove = pRcdSet.MoveNext())
                     {
                         if (bMove == pRcdSet.IsEOF)
                         {
@@ -443,7 +443,7 @@ namespace Bridador.Survey
                     Record pPkRcd = null;
                     long lRclassID = 0;
                     double lArea = 0.0;
-                    for (bool bMove = pRcdSet.MoveFirst(); bMove != pRcdSet.IsBOF; bMove = pRcdSet.MoveNext())
+                    for (bool bMove = pRcdSet.MoveFirst(); bMove && !pRcdSet.IsBOF; bMove = pRcdSet.MoveNext())
                     {
                         if (bMove == pRcdSet.IsEOF)
                         {
@@ -513,7 +513,7 @@ namespace Bridador.Survey
                 double dKcmj0 = 0.0;
                 double dTbdlmj0 = 0.0;
                 Record pRcdDltb = null;
-                for (bool bMove = pDltbSet.MoveFirst(); bMove != pDltbSet.IsBOF; bMove = pDltbSet.MoveNext())
+                for (bool bMove = pDltbSet.MoveFirst(); bMove && !pDltbSet.IsBOF; bMove = pDltbSet.MoveNext())
                 {
                     if (bMove == pDltbSet.IsEOF)
                     {
@@ -877,7 +877,7 @@ namespace Bridador.Survey
             // loop ends without an exception.
             objNdchgeCls.BeginBatch(BatchType.BatchTypeAppend);
 
-            for (bool bMove = pRcdSet.MoveFirst(); bMove != pRcdSet.IsBOF; bMove = pRcdSet.MoveNext())
+            for (bool bMove = pRcdSet.MoveFirst(); bMove && !pRcdSet.IsBOF; bMove = pRcdSet.MoveNext())
             {
                 if (bMove == pRcdSet.IsEOF)
                 {

@@ -289,7 +289,7 @@ namespace Bridador.Survey
             double dArea = 0;
             // This reads every record forward only and adds the area field. A value that cannot be
             // parsed adds 0.
-            for (bool bMove = rs.MoveFirst(); bMove != rs.IsBOF && bMove != rs.IsEOF; bMove = rs.MoveNext())//对查询结果集进行遍历
+            for (bool bMove = rs.MoveFirst(); bMove && !rs.IsBOF && !rs.IsEOF; bMove = rs.MoveNext())//对查询结果集进行遍历
             {
 
                 pAttrec = rs.Att;

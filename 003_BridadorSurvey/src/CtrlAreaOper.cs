@@ -1580,10 +1580,10 @@ namespace Bridador.Survey
 
                 try
                 {
-                    // The loop runs while MoveFirst or MoveNext returns a value different from
-                    // both IsBOF and IsEOF.
+                    // The loop runs while MoveFirst or MoveNext succeeds and the cursor is at
+                    // neither BOF nor EOF.
                     for (Boolean valRor = recordSetBat.MoveFirst();
-                        valRor != recordSetBat.IsBOF && valRor != recordSetBat.IsEOF;
+                        valRor && !recordSetBat.IsBOF && !recordSetBat.IsEOF;
                         valRor = recordSetBat.MoveNext())
                     {
                         Record recordTemp = recordSetBat.Att;

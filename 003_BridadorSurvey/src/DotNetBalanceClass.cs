@@ -1204,9 +1204,9 @@ namespace Bridador.Survey
                                     {
                                         continue;
                                     }
-                                    // The loop stops when MoveNext returns a value equal to either
-                                    // IsBOF or IsEOF.
-                                    for (bool bLoop = rdSetRegion.MoveFirst(); bLoop != rdSetRegion.IsBOF && bLoop != rdSetRegion.IsEOF; bLoop = rdSetRegion.MoveNext())
+                                    // The loop stops when MoveNext fails or the cursor is at BOF
+                                    // or EOF.
+                                    for (bool bLoop = rdSetRegion.MoveFirst(); bLoop && !rdSetRegion.IsBOF && !rdSetRegion.IsEOF; bLoop = rdSetRegion.MoveNext())
                                     {
                                         Record rdRegion = rdSetRegion.Att;
                                         SingleRegionInfo regiondata = null;

@@ -572,7 +572,7 @@ namespace Bridador.Survey
                 goto EndAct;
             // The loop runs while MoveFirst or MoveNext reports success and the cursor is neither
             // before the first record nor after the last.
-            for (bool bMove = rs.MoveFirst(); bMove != rs.IsBOF && bMove != rs.IsEOF; bMove = rs.MoveNext())
+            for (bool bMove = rs.MoveFirst(); bMove && !rs.IsBOF && !rs.IsEOF; bMove = rs.MoveNext())
             {
                 MapGIS.GeoObjects.Geometry.IGeometry geomTmp = rs.Geometry;
                 if (!(geomTmp is MapGIS.GeoObjects.Geometry.GeoPolygon))

@@ -440,7 +440,7 @@ namespace Bridador.Survey
             pDef.CursorType = SetCursorType.CURSOR_UPDATEABLE;
             RecordSet pRcd = sfclsLine.Select(pDef);
             UpdateBuffer pBuffer = sfclsLine.BatUpdateAtt(arr);
-            for (bool br = pRcd.MoveFirst(); br != pRcd.IsBOF && br != pRcd.IsEOF; br = pRcd.MoveNext())
+            for (bool br = pRcd.MoveFirst(); br && !pRcd.IsBOF && !pRcd.IsEOF; br = pRcd.MoveNext())
             {
                 pAtt = pRcd.Att;
                 double dWidth = 0;

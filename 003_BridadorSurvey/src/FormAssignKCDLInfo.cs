@@ -484,7 +484,7 @@ namespace Bridador.Survey
             bool flag = rs.MoveFirst();
             try
             {
-                while (flag != rs.IsBOF && flag != rs.IsEOF)
+                while (flag && !rs.IsBOF && !rs.IsEOF)
                 {
                     rd = rs.Att;
                     if (rd == null)

@@ -694,7 +694,7 @@ namespace Bridador.Survey
             {
                 // Loops while the cursor is neither before the start nor past the end, as reported
                 // by MoveFirst/MoveNext.
-                while (is_Bof != resultSet.IsBOF && is_Bof != resultSet.IsEOF)
+                while (is_Bof && !resultSet.IsBOF && !resultSet.IsEOF)
                 {
                     pRecord = resultSet.Att;
                     if (pRecord == null)

@@ -411,7 +411,7 @@ namespace Bridador.Survey
             }
             // Walks every feature of the overlay result. Each piece carries the district
             // attributes it took from the clip, and those are read below.
-            for (var b = rs.MoveFirst(); b != rs.IsBOF && !b.Equals(rs.IsEOF); b = rs.MoveNext())
+            for (var b = rs.MoveFirst(); b && !rs.IsBOF && !rs.IsEOF; b = rs.MoveNext())
             {
                 var att = rs.Att;
                 // The district code and name are read from the result's own record. This only

@@ -290,7 +290,7 @@ namespace Bridador.Survey
 
             // Each record gets the region code and name copied into the 座落单位 fields when those
             // fields exist in the result.
-            for (bool bIsMove = rds.MoveFirst(); bIsMove != rds.IsBOF; bIsMove = rds.MoveNext())
+            for (bool bIsMove = rds.MoveFirst(); bIsMove && !rds.IsBOF; bIsMove = rds.MoveNext())
             {
                 if (bIsMove == rds.IsEOF)
                     break;

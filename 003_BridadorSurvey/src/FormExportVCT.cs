@@ -613,9 +613,9 @@ namespace Bridador.Survey
             }
             bool bo = pRst.MoveFirst();
             // MoveFirst returns true when a record exists, and IsBOF and IsEOF are false on a
-            // valid record. Both comparisons then differ, so the loop stops at the ends or on an
-            // empty set.
-            while ((bo != pRst.IsBOF) && (bo != pRst.IsEOF))
+            // valid record. The loop stops when a move fails or the cursor is at either end, so an
+            // empty set ends at once.
+            while (bo && !pRst.IsBOF && !pRst.IsEOF)
             {
                 rcd = pRst.Att;
                 if (rcd != null)

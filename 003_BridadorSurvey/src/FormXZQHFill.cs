@@ -457,7 +457,7 @@ namespace Bridador.Survey
             {
                 // Loops while MoveNext keeps returning true and the cursor is neither before the
                 // first record nor past the last.
-                while (bo != recordSet.IsBOF && bo != recordSet.IsEOF)
+                while (bo && !recordSet.IsBOF && !recordSet.IsEOF)
                 {
                     object[] tmpObj = null;
 

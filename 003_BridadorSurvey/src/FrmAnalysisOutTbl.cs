@@ -380,7 +380,7 @@ namespace Bridador.Survey
             }
 
             if (objRecSet == null || iFldIndex < 0) return null;
-            for (bool b = objRecSet.MoveFirst(); b != objRecSet.IsBOF && b != objRecSet.IsEOF; b = objRecSet.MoveNext())
+            for (bool b = objRecSet.MoveFirst(); b && !objRecSet.IsBOF && !objRecSet.IsEOF; b = objRecSet.MoveNext())
             {
                 objAtt = objRecSet.Att;
                 // A record without an attribute row is skipped, and the search goes on.

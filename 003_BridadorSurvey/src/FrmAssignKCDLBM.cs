@@ -367,7 +367,7 @@ namespace Bridador.Survey
             bool rst = pRecordSet.MoveFirst();
             try
             {
-                for (; rst != pRecordSet.IsBOF && rst != pRecordSet.IsEOF; rst = pRecordSet.MoveNext())
+                for (; rst && !pRecordSet.IsBOF && !pRecordSet.IsEOF; rst = pRecordSet.MoveNext())
                 {
                     pRec = pRecordSet.Att;
                     if (pRec == null)

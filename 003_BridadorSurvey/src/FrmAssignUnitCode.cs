@@ -214,7 +214,7 @@ namespace Bridador.Survey
 			//各村流水号,从1开始累加。
 			Bridador.BaseOper.FormProgress.SetTipInfo("第2步:获取单元编号");
 			Bridador.BaseOper.FormProgress.SetCurPerc(0);//显示0%
-			for (bool bFlag = recordSet.MoveFirst(); bFlag != recordSet.IsBOF && bFlag != recordSet.IsEOF; bFlag = recordSet.MoveNext())
+			for (bool bFlag = recordSet.MoveFirst(); bFlag && !recordSet.IsBOF && !recordSet.IsEOF; bFlag = recordSet.MoveNext())
 			{
 				Record recordAtt = recordSet.Att;//记录集属性
 				if (recordAtt == null)
@@ -286,7 +286,7 @@ namespace Bridador.Survey
 			Bridador.BaseOper.FormProgress.SetCurPerc(0);//显示0%
 			try
 			{
-				for (bool bFlag = recordSet.MoveFirst(); bFlag != recordSet.IsBOF && bFlag != recordSet.IsEOF; bFlag = recordSet.MoveNext())
+				for (bool bFlag = recordSet.MoveFirst(); bFlag && !recordSet.IsBOF && !recordSet.IsEOF; bFlag = recordSet.MoveNext())
 				{
 					Record recordAtt = recordSet.Att;
 					long lOid = recordSet.CurrentID;

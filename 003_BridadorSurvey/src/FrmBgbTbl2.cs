@@ -376,7 +376,7 @@ namespace Bridador.Survey
                 return null;
             }
 
-            for (bool bRes = pRecordSet.MoveFirst(); bRes != pRecordSet.IsBOF && bRes != pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())//以范围作为最终的判断基准
+            for (bool bRes = pRecordSet.MoveFirst(); bRes && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())//以范围作为最终的判断基准
             {
                 pAtt = pRecordSet.Att;
                 if (pAtt != null)
@@ -1408,7 +1408,7 @@ namespace Bridador.Survey
             long oid = 0;
             IGeometry pGeom = null;
 
-            for (bool bRes = pRecordSet.MoveFirst(); bRes != pRecordSet.IsBOF && bRes != pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())//以范围作为最终的判断基准
+            for (bool bRes = pRecordSet.MoveFirst(); bRes && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())//以范围作为最终的判断基准
             {
                 oid = pRecordSet.CurrentID;
                 if (oid <= 0)
@@ -1492,7 +1492,7 @@ namespace Bridador.Survey
             IGeometry pGeom = null;
 
             DebugTool.yDebugStrTime("获取多区  MoveFirst...");
-            for (bool bRes = pRecordSet.MoveFirst(); bRes != pRecordSet.IsBOF && bRes != pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())//以范围作为最终的判断基准
+            for (bool bRes = pRecordSet.MoveFirst(); bRes && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())//以范围作为最终的判断基准
             {
                 oid = pRecordSet.CurrentID;
                 if (oid <= 0)
@@ -1708,7 +1708,7 @@ namespace Bridador.Survey
             long oid = 0;
             IGeometry pGeom = null;
 
-            for (bool bRes = pRecordSet.MoveFirst(); bRes != pRecordSet.IsBOF && bRes != pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())//以范围作为最终的判断基准
+            for (bool bRes = pRecordSet.MoveFirst(); bRes && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())//以范围作为最终的判断基准
             {
                 oid = pRecordSet.CurrentID;
                 if (oid <= 0)
@@ -2316,7 +2316,7 @@ namespace Bridador.Survey
             Dictionary<long, string> dicXzdw_Tbbh2 = new Dictionary<long, string>();
             Dictionary<long, string> dicLxdw_Tbbh = new Dictionary<long, string>();
 
-            for (bool bRes = pRecordSet.MoveFirst(); bRes != pRecordSet.IsBOF && bRes != pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())
+            for (bool bRes = pRecordSet.MoveFirst(); bRes && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())
             {
                 dblTbmj = 0;
                 dblmjxz = 0;
@@ -2353,7 +2353,7 @@ namespace Bridador.Survey
                     RecordSet pRecordSetXzdw = sfclsXzdw.Select(queryDefXzdw);
                     if (pRecordSetXzdw != null && pRecordSetXzdw.Count > 0)
                     {
-                        for (bool bResXzdw = pRecordSetXzdw.MoveFirst(); bResXzdw != pRecordSetXzdw.IsBOF && bResXzdw != pRecordSetXzdw.IsEOF; bResXzdw = pRecordSetXzdw.MoveNext())
+                        for (bool bResXzdw = pRecordSetXzdw.MoveFirst(); bResXzdw && !pRecordSetXzdw.IsBOF && !pRecordSetXzdw.IsEOF; bResXzdw = pRecordSetXzdw.MoveNext())
                         {
                             pRecordXzdw = pRecordSetXzdw.Att;
                             strDwdmXzdw = pRecordXzdw.GetFldToStr(nXzdw_lxFldNo);
@@ -2420,7 +2420,7 @@ namespace Bridador.Survey
                     RecordSet pRecordSetLxdw = sfclsLxdw.Select(queryDefLxdw);
                     if (pRecordSetLxdw != null && pRecordSetLxdw.Count > 0)
                     {
-                        for (bool bResLxdw = pRecordSetLxdw.MoveFirst(); bResLxdw != pRecordSetLxdw.IsBOF && bResLxdw != pRecordSetLxdw.IsEOF; bResLxdw = pRecordSetLxdw.MoveNext())
+                        for (bool bResLxdw = pRecordSetLxdw.MoveFirst(); bResLxdw && !pRecordSetLxdw.IsBOF && !pRecordSetLxdw.IsEOF; bResLxdw = pRecordSetLxdw.MoveNext())
                         {
                             pRecordLxdw = pRecordSetLxdw.Att;
                             strDwdmLxdw = pRecordLxdw.GetFldToStr(nLxdw_dw);
@@ -2633,7 +2633,7 @@ namespace Bridador.Survey
             long nTemp = 0;
             Record pRecord = null;
 
-            for (bool bRes = pRecordSet.MoveFirst(); bRes != pRecordSet.IsBOF && bRes != pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())
+            for (bool bRes = pRecordSet.MoveFirst(); bRes && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())
             {
                 strTemp = "";
                 nTemp = 0;
@@ -2694,7 +2694,7 @@ namespace Bridador.Survey
             long nTbbh = 0;
             Record pRecord = null;
 
-            for (bool bRes = pRecordSet.MoveFirst(); bRes != pRecordSet.IsBOF && bRes != pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())
+            for (bool bRes = pRecordSet.MoveFirst(); bRes && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bRes = pRecordSet.MoveNext())
             {
                 strDwdm = "";
                 strTbbh = "";

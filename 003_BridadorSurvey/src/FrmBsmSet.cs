@@ -225,9 +225,9 @@ namespace Bridador.Survey
                 try
                 {
                     bool bMoveFirst = pRcdSet.MoveFirst();
-                    // The loop compares the result of the last move with EOF and BOF. After a
-                    // successful move it keeps going only while the cursor is on a record.
-                    while (pRcdSet.IsEOF != bMoveFirst && pRcdSet.IsBOF != bMoveFirst)
+                    // After a successful move the loop keeps going only while the cursor is on a
+                    // record, neither at EOF nor at BOF.
+                    while (bMoveFirst && !pRcdSet.IsEOF && !pRcdSet.IsBOF)
                     {
                         // The code is the 6-character county code, then the layer code, then an
                         // 8-digit sequence padded with zeros. For example, nUsedNo 42 gives
@@ -795,7 +795,7 @@ namespace Bridador.Survey
             bool bMoveFirst = pRcdSet.MoveFirst();
             // This uses the same move-result loop as the full renumber. It stops at the first
             // record whose field value is non-null.
-            while (pRcdSet.IsEOF != bMoveFirst && pRcdSet.IsBOF != bMoveFirst)
+            while (bMoveFirst && !pRcdSet.IsEOF && !pRcdSet.IsBOF)
             {
                 pRec = pRcdSet.Att;
                 if (null != pRec)

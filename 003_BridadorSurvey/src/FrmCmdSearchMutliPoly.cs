@@ -189,9 +189,9 @@ namespace Bridador.Survey
             m_lstlOid = new List<long>();
             IGeometry geometry = null;
             DebugTool.yDebugStrTime("获取多区  MoveFirst...");
-            // Same cursor walk as the split window: stop when MoveNext's result equals IsBOF or
-            // IsEOF, and skip ids of zero or less and null geometry.
-            for (bool bBOF = rsRet.MoveFirst(); bBOF != rsRet.IsBOF; bBOF = rsRet.MoveNext())
+            // Same cursor walk as the split window: stop when MoveNext fails or the cursor is at
+            // BOF, and skip ids of zero or less and null geometry.
+            for (bool bBOF = rsRet.MoveFirst(); bBOF && !rsRet.IsBOF; bBOF = rsRet.MoveNext())
             {
                 if (bBOF == rsRet.IsEOF)
                 {

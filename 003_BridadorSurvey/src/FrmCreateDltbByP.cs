@@ -245,7 +245,7 @@ namespace Bridador.Survey
             arrFldNo[13] = (short)nCZCSXMFieldNo;
             UpdateBuffer pUdTool = pClipDltb.BatUpdateAtt(arrFldNo);
             for (bool blnMoveRes = pRecSet.MoveFirst();
-                blnMoveRes != pRecSet.IsBOF && blnMoveRes != pRecSet.IsEOF;
+                blnMoveRes && !pRecSet.IsBOF && !pRecSet.IsEOF;
                 blnMoveRes = pRecSet.MoveNext())
             {
                 strPCRQ = "";
@@ -349,7 +349,7 @@ namespace Bridador.Survey
                 return dicMax;
             }
             for (bool blnMoveRes = pRecSet.MoveFirst();
-                blnMoveRes != pRecSet.IsBOF && blnMoveRes != pRecSet.IsEOF;
+                blnMoveRes && !pRecSet.IsBOF && !pRecSet.IsEOF;
                 blnMoveRes = pRecSet.MoveNext())
             {
                 lngTBBH = -1;

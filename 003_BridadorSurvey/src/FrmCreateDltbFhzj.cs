@@ -469,7 +469,7 @@ namespace Bridador.Survey
             // Every append between BeginBatch and EndBatch is one bulk add. EndBatch must run
             // before ModifyClsInfo registers the class.
             m_sfclsDltbfhzj.BeginBatch(BatchType.BulkAdd);
-            for (bool ok = rs.MoveFirst(); ok != rs.IsBOF && ok != rs.IsEOF; ok = rs.MoveNext())
+            for (bool ok = rs.MoveFirst(); ok && !rs.IsBOF && !rs.IsEOF; ok = rs.MoveNext())
             {
                 nID = rs.CurrentID;
                 if (nID <= 0)

@@ -123,7 +123,7 @@ namespace Bridador.Survey
                 double fvalue = 0;
                 // Iteration goes on while MoveFirst or MoveNext reports a record that is neither
                 // before-first nor after-last.
-                for (bool bOk = recordSet.MoveFirst(); bOk != recordSet.IsBOF && bOk != recordSet.IsEOF; bOk = recordSet.MoveNext())
+                for (bool bOk = recordSet.MoveFirst(); bOk && !recordSet.IsBOF && !recordSet.IsEOF; bOk = recordSet.MoveNext())
                 {
                     tbms = "";
                     strValue = "";
@@ -1259,7 +1259,7 @@ namespace Bridador.Survey
 
                 //在项目已加载环境下更新属性
                 MapGIS.GeoDataBase.UpdateBuffer updateBuffer = m_sfclsDltb.BatUpdateAtt(new short[] { (short)colIndex2 });
-                for (bool bOk = recordSet.MoveFirst(); bOk != recordSet.IsBOF && bOk != recordSet.IsEOF; bOk = recordSet.MoveNext())
+                for (bool bOk = recordSet.MoveFirst(); bOk && !recordSet.IsBOF && !recordSet.IsEOF; bOk = recordSet.MoveNext())
                 {
                     lOid = recordSet.CurrentID;
                     if (lOid < 0) continue;

@@ -883,7 +883,7 @@ namespace Bridador.Survey
 
             // Every district with an entry in m_xzqOidArea is written, not only the OIDs in
             // m_lstXzqUpdateOid; the list only decides whether a write happens.
-            for (bool bMove = recordXzq.MoveFirst(); bMove != recordXzq.IsBOF && bMove != recordXzq.IsEOF; bMove = recordXzq.MoveNext())
+            for (bool bMove = recordXzq.MoveFirst(); bMove && !recordXzq.IsBOF && !recordXzq.IsEOF; bMove = recordXzq.MoveNext())
             {
                 lUpdateOID = recordXzq.CurrentID;
                 if (lUpdateOID < 0)

@@ -485,7 +485,7 @@ namespace Bridador.Survey
 
                         // The loop stops when the cursor reports BOF or EOF, which covers both an
                         // empty set and the end of the set.
-                        for (bool ok = rsSet.MoveFirst(); ok != rsSet.IsBOF && ok != rsSet.IsEOF; ok = rsSet.MoveNext())
+                        for (bool ok = rsSet.MoveFirst(); ok && !rsSet.IsBOF && !rsSet.IsEOF; ok = rsSet.MoveNext())
                         {
                             oldAtt = rsSet.Att;
                             fldVal = oldAtt.get_FldVal(oldFldNo);
@@ -670,7 +670,7 @@ namespace Bridador.Survey
                         object fldVal = null;
                         newOcls.BeginBatch(BatchType.APPEND);
 
-                        for (bool ok = rsSet.MoveFirst(); ok != rsSet.IsBOF && ok != rsSet.IsEOF; ok = rsSet.MoveNext())
+                        for (bool ok = rsSet.MoveFirst(); ok && !rsSet.IsBOF && !rsSet.IsEOF; ok = rsSet.MoveNext())
                         {
                             oldAtt = rsSet.Att;
                             fldVal = oldAtt.get_FldVal(oldFldNo);

@@ -323,7 +323,7 @@ namespace Bridador.Survey
                         bBatch = true;
                         // The loop reads from the first record and stops when MoveNext returns the
                         // end-of-set state.
-                        for (bool ret = rs.MoveFirst(); ret != rs.IsBOF;ret = rs.MoveNext() )//获取候处结果
+                        for (bool ret = rs.MoveFirst(); ret && !rs.IsBOF;ret = rs.MoveNext() )//获取候处结果
                         {
                             if (ret == rs.IsEOF)
                             {

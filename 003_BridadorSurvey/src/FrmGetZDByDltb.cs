@@ -262,7 +262,7 @@ namespace Bridador.Survey
                     MapGIS.GeoObjects.Geometry.IGeometry pIGeometry = null;
                     MapGIS.GeoObjects.Att.Record recordOld = null;
                     string strParcelCode = "";
-                    for (bool moveRet = rs1.MoveFirst(); moveRet != rs1.IsBOF && moveRet != rs1.IsEOF; moveRet = rs1.MoveNext())
+                    for (bool moveRet = rs1.MoveFirst(); moveRet && !rs1.IsBOF && !rs1.IsEOF; moveRet = rs1.MoveNext())
                     {
                         pIGeometry = rs1.Geometry;
                         if (pIGeometry == null)

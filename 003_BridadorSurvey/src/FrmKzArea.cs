@@ -204,7 +204,7 @@ namespace Bridador.Survey
 
                 // Visits every district record once. Each record adds its area to one island or
                 // land total and its OID to that code's list.
-                for (bool recordBool = recordSetXZQ.MoveFirst(); recordBool != recordSetXZQ.IsBOF; recordBool = recordSetXZQ.MoveNext())
+                for (bool recordBool = recordSetXZQ.MoveFirst(); recordBool && !recordSetXZQ.IsBOF; recordBool = recordSetXZQ.MoveNext())
                 {
                     strHdFlag = "";
                     strXzqdm = "";
@@ -331,7 +331,7 @@ namespace Bridador.Survey
 
                 // The same grouping as for districts, applied to parcels. The location code is
                 // used as the district key.
-                for (bool recordBool = recordSetDlTb.MoveFirst(); recordBool != recordSetDlTb.IsBOF; recordBool = recordSetDlTb.MoveNext())
+                for (bool recordBool = recordSetDlTb.MoveFirst(); recordBool && !recordSetDlTb.IsBOF; recordBool = recordSetDlTb.MoveNext())
                 {
                     strHdFlag = "";
                     strXzqdm = "";
@@ -1438,7 +1438,7 @@ namespace Bridador.Survey
                     // value.
                     short[] shIndex = { (short)nFldIndex };
                     UpdateBuffer updateBuffer = this.m_sfclsDltb.BatUpdateAtt(shIndex);
-                    for (bool recordBool = recordSet.MoveFirst(); recordBool != recordSet.IsBOF && recordBool != recordSet.IsEOF; recordBool = recordSet.MoveNext())
+                    for (bool recordBool = recordSet.MoveFirst(); recordBool && !recordSet.IsBOF && !recordSet.IsEOF; recordBool = recordSet.MoveNext())
                     {
                         nOid = recordSet.CurrentID;
                         if (nOid < 0)
@@ -1483,7 +1483,7 @@ namespace Bridador.Survey
             long nOid = 0;
             short[] shIndex = { (short)nFldIndex };
             UpdateBuffer updateBuffer = this.m_sfclsXZQ.BatUpdateAtt(shIndex);
-            for (bool recordBool = recordSet.MoveFirst(); recordBool != recordSet.IsBOF && recordBool != recordSet.IsEOF; recordBool = recordSet.MoveNext())
+            for (bool recordBool = recordSet.MoveFirst(); recordBool && !recordSet.IsBOF && !recordSet.IsEOF; recordBool = recordSet.MoveNext())
             {
                 nOid = recordSet.CurrentID;
                 if (nOid < 0)
@@ -1628,7 +1628,7 @@ namespace Bridador.Survey
                         if (recordSet == null)
                             continue;
                         long nOid = 0;
-                        for (bool recordBool = recordSet.MoveFirst(); recordBool != recordSet.IsBOF && recordBool != recordSet.IsEOF; recordBool = recordSet.MoveNext())
+                        for (bool recordBool = recordSet.MoveFirst(); recordBool && !recordSet.IsBOF && !recordSet.IsEOF; recordBool = recordSet.MoveNext())
                         {
                             nOid = recordSet.CurrentID;
                             // Only parcels with a loaded area count toward the total. Only island
@@ -1748,7 +1748,7 @@ namespace Bridador.Survey
                         if (recordSet == null)
                             continue;
                         long nOid = 0;
-                        for (bool recordBool = recordSet.MoveFirst(); recordBool != recordSet.IsBOF && recordBool != recordSet.IsEOF; recordBool = recordSet.MoveNext())
+                        for (bool recordBool = recordSet.MoveFirst(); recordBool && !recordSet.IsBOF && !recordSet.IsEOF; recordBool = recordSet.MoveNext())
                         {
                             nOid = recordSet.CurrentID;
                             // Only land parcels of this code in the window count toward the

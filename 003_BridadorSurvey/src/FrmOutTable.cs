@@ -276,7 +276,7 @@ namespace Bridador.Survey
             try
             {
                 objCls.BeginBatch(BatchType.Insert);
-                for (bool ok = recSet.MoveFirst(); ok != recSet.IsBOF && ok != recSet.IsEOF; ok = recSet.MoveNext())
+                for (bool ok = recSet.MoveFirst(); ok && !recSet.IsBOF && !recSet.IsEOF; ok = recSet.MoveNext())
                 {
                     rcTemp = recSet.Att;
                     lFeaID = recSet.CurrentID;

@@ -196,10 +196,10 @@ namespace Bridador.Survey
             object obj = null;
             bool bBOF = rdSet.MoveFirst();
 
-            // The walk continues only while the move result differs from both the BOF and EOF
-            // flags. It ends at the first non-null value or when the cursor leaves the record
+            // The walk continues only while the move succeeds and neither the BOF nor the EOF
+            // flag is set. It ends at the first non-null value or when the cursor leaves the record
             // range.
-            while (bBOF != rdSet.IsBOF && bBOF != rdSet.IsEOF)
+            while (bBOF && !rdSet.IsBOF && !rdSet.IsEOF)
             {
                 rd = rdSet.Att;
 

@@ -319,7 +319,7 @@ namespace Bridador.Survey
             // Append mode batches the inserts; EndBatch must run before the lines are clipped or
             // selected again.
             sfclsLin.BeginBatch(BatchType.Append);
-            for (bool notEnd = recordSet.MoveFirst(); notEnd != recordSet.IsBOF && notEnd != recordSet.IsEOF; notEnd = recordSet.MoveNext())
+            for (bool notEnd = recordSet.MoveFirst(); notEnd && !recordSet.IsBOF && !recordSet.IsEOF; notEnd = recordSet.MoveNext())
             {
                 lOid = recordSet.CurrentID;
                 if (lOid <= 0) continue;
@@ -466,7 +466,7 @@ namespace Bridador.Survey
 
             DebugTool.yDebugStrTime("获取线物左右区开始  MoveFirst... ");
             // 遍历图斑
-            for (bool notEnd = recordSet.MoveFirst(); notEnd != recordSet.IsBOF && notEnd != recordSet.IsEOF; notEnd = recordSet.MoveNext())
+            for (bool notEnd = recordSet.MoveFirst(); notEnd && !recordSet.IsBOF && !recordSet.IsEOF; notEnd = recordSet.MoveNext())
             {
                 lOid = recordSet.CurrentID;
                 if (lOid <= 0) continue;
@@ -645,7 +645,7 @@ namespace Bridador.Survey
             object[] objArray = new object[2];
 
             // 遍历线
-            for (bool notEnd = recordSet.MoveFirst(); notEnd != recordSet.IsBOF && notEnd != recordSet.IsEOF; notEnd = recordSet.MoveNext())
+            for (bool notEnd = recordSet.MoveFirst(); notEnd && !recordSet.IsBOF && !recordSet.IsEOF; notEnd = recordSet.MoveNext())
             {
                 lOid = recordSet.CurrentID;
                 if (lOid <= 0) continue;
@@ -929,7 +929,7 @@ namespace Bridador.Survey
             MapGIS.GeoObjects.Att.Record sAtt = null;
             string strXzqdm = "";
             object objDwdm = null;
-            for (bool notEnd = recordSet2.MoveFirst(); notEnd != recordSet2.IsBOF && notEnd != recordSet2.IsEOF; notEnd = recordSet2.MoveNext())
+            for (bool notEnd = recordSet2.MoveFirst(); notEnd && !recordSet2.IsBOF && !recordSet2.IsEOF; notEnd = recordSet2.MoveNext())
             {
                 strXzqdm = "";
                 lOid = recordSet2.CurrentID;
@@ -963,7 +963,7 @@ namespace Bridador.Survey
             object[] objEvaValue = new object[iNumType];
 
             // 遍历每一条行政区界线进行属性赋值
-            for (bool notEnd = recordSet.MoveFirst(); notEnd != recordSet.IsBOF && notEnd != recordSet.IsEOF; notEnd = recordSet.MoveNext())
+            for (bool notEnd = recordSet.MoveFirst(); notEnd && !recordSet.IsBOF && !recordSet.IsEOF; notEnd = recordSet.MoveNext())
             {
                 lOk = recordSet.CurrentID;
                 if (lOk <= 0) continue;

@@ -130,9 +130,9 @@ namespace Bridador.Survey
             Bridador.BaseOper.DebugTool.yDebugStrTime("获取多区  MoveFirst...");
 
             bool bBof = rs.MoveFirst();
-            // MoveFirst returns the cursor state. Comparing it against IsBOF and IsEOF ends the
+            // MoveFirst returns the cursor state. A failed move, IsBOF or IsEOF ends the
             // loop when the cursor runs off either end, including on an empty set.
-            while (bBof != rs.IsBOF && bBof != rs.IsEOF)
+            while (bBof && !rs.IsBOF && !rs.IsEOF)
             {
                 lOid = rs.CurrentID;
                 if (lOid <= 0)

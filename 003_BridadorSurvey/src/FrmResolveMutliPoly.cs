@@ -111,9 +111,9 @@ namespace Bridador.Survey
             Dictionary<long, RegInfo> dicID2RegInfo = new Dictionary<long, RegInfo>();
             IGeometry geometry = null;
             DebugTool.yDebugStrTime("分解多区  MoveFirst...");
-            // Loop runs from MoveFirst until MoveNext's result equals IsBOF or IsEOF. Features
+            // Loop runs from MoveFirst until MoveNext fails or the cursor is at BOF. Features
             // with an id of zero or less, or with no geometry, are skipped.
-            for (bool bBOF = rsRet.MoveFirst(); bBOF != rsRet.IsBOF; bBOF = rsRet.MoveNext())
+            for (bool bBOF = rsRet.MoveFirst(); bBOF && !rsRet.IsBOF; bBOF = rsRet.MoveNext())
             {
                 if (bBOF == rsRet.IsEOF)
                 {

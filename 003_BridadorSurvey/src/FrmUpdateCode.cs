@@ -594,7 +594,7 @@ namespace Bridador.Survey
             short[] fldIndexs = new short[] { (short)updateIndex, (short)codeIndex };
             UpdateBuffer bat = sfcls.BatUpdateAtt(fldIndexs);
 
-            for (bool isRun = rs.MoveFirst(); isRun != rs.IsBOF && isRun != rs.IsEOF; isRun = rs.MoveNext())
+            for (bool isRun = rs.MoveFirst(); isRun && !rs.IsBOF && !rs.IsEOF; isRun = rs.MoveNext())
             {
                 fieldsInfo = rs.Att;
                 nID = rs.CurrentID;

@@ -474,7 +474,7 @@ namespace Bridador.Survey
 
                 try
                 {
-                    for (var bc = rstStat.MoveFirst(); rstStat.IsBOF != bc && bc != rstStat.IsEOF; bc = rstStat.MoveNext())
+                    for (var bc = rstStat.MoveFirst(); bc && !rstStat.IsBOF && !rstStat.IsEOF; bc = rstStat.MoveNext())
                     {
                         att = rstStat.Att;
 
@@ -580,7 +580,7 @@ namespace Bridador.Survey
 
             var ub = m_sfclsDltb.BatUpdateAtt(flds);
             //遍历需要更新的地类图斑
-            for (var bc = rst.MoveFirst(); rst.IsBOF != bc && bc != rst.IsEOF; bc = rst.MoveNext())
+            for (var bc = rst.MoveFirst(); bc && !rst.IsBOF && !rst.IsEOF; bc = rst.MoveNext())
             {
                 oid = rst.CurrentID;
                 att = rst.Att;
@@ -720,7 +720,7 @@ namespace Bridador.Survey
 
                 try
                 {
-                    for (var bc = rstStat.MoveFirst(); rstStat.IsBOF != bc && bc != rstStat.IsEOF; bc = rstStat.MoveNext())
+                    for (var bc = rstStat.MoveFirst(); bc && !rstStat.IsBOF && !rstStat.IsEOF; bc = rstStat.MoveNext())
                     {
                         att = rstStat.Att;
 
@@ -816,7 +816,7 @@ namespace Bridador.Survey
 
             var ub = m_sfclsDltb.BatUpdateAtt(flds);
             //遍历需要更新的地类图斑
-            for (var bc = rst.MoveFirst(); rst.IsBOF != bc && bc != rst.IsEOF; bc = rst.MoveNext())
+            for (var bc = rst.MoveFirst(); bc && !rst.IsBOF && !rst.IsEOF; bc = rst.MoveNext())
             {
                 oid = rst.CurrentID;
 
@@ -1059,7 +1059,7 @@ namespace Bridador.Survey
 
                 try
                 {
-                    for (var bc = rstStat.MoveFirst(); rstStat.IsBOF != bc && bc != rstStat.IsEOF; bc = rstStat.MoveNext())
+                    for (var bc = rstStat.MoveFirst(); bc && !rstStat.IsBOF && !rstStat.IsEOF; bc = rstStat.MoveNext())
                     {
                         att = rstStat.Att;
 
@@ -1167,7 +1167,7 @@ namespace Bridador.Survey
 
             var ub = m_sfclsDltb.BatUpdateAtt(flds);
             //遍历需要更新的地类图斑
-            for (var bc = rst.MoveFirst(); rst.IsBOF != bc && bc != rst.IsEOF; bc = rst.MoveNext())
+            for (var bc = rst.MoveFirst(); bc && !rst.IsBOF && !rst.IsEOF; bc = rst.MoveNext())
             {
                 oid = rst.CurrentID;
                 att = rst.Att;
@@ -1304,7 +1304,7 @@ namespace Bridador.Survey
 
                 try
                 {
-                    for (var bc = rstStat.MoveFirst(); rstStat.IsBOF != bc && bc != rstStat.IsEOF; bc = rstStat.MoveNext())
+                    for (var bc = rstStat.MoveFirst(); bc && !rstStat.IsBOF && !rstStat.IsEOF; bc = rstStat.MoveNext())
                     {
                         att = rstStat.Att;
 
@@ -1409,7 +1409,7 @@ namespace Bridador.Survey
 
             var ub = m_sfclsDltb.BatUpdateAtt(flds);
             //遍历需要更新的地类图斑
-            for (var bc = rst.MoveFirst(); rst.IsBOF != bc && bc != rst.IsEOF; bc = rst.MoveNext())
+            for (var bc = rst.MoveFirst(); bc && !rst.IsBOF && !rst.IsEOF; bc = rst.MoveNext())
             {
                 oid = rst.CurrentID;
 

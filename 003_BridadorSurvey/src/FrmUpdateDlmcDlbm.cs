@@ -221,7 +221,7 @@ namespace Bridador.Survey
             nIdxArr[ 1 ] = (short)nIndexName;
             MapGIS.GeoDataBase.UpdateBuffer pAttBuffer = sfcls.BatUpdateAtt(nIdxArr);
 
-            for ( bool bMove = recordSet.MoveFirst(); bMove != recordSet.IsBOF && bMove != recordSet.IsEOF; bMove = recordSet.MoveNext() )
+            for ( bool bMove = recordSet.MoveFirst(); bMove && !recordSet.IsBOF && !recordSet.IsEOF; bMove = recordSet.MoveNext() )
             {
                 record = recordSet.Att;
                 lID = recordSet.CurrentID;

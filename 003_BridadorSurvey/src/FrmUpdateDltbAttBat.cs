@@ -578,7 +578,7 @@ namespace Bridador.Survey
             RegIndex objRegIndexxxx = new RegIndex(sfClsXzq);
             Environment.SetEnvironmentVariable("ThreadStatus", "遍历地类图斑处理属性...");
             sfClsDltb.BeginBatch(MapGIS.GeoDataBase.BatchType.FeatureClass);
-            for (bool bLoop = recordSet.MoveFirst(); bLoop != recordSet.IsBOF && !bLoop == recordSet.IsEOF; bLoop = recordSet.MoveNext())
+            for (bool bLoop = recordSet.MoveFirst(); bLoop && !recordSet.IsBOF && !recordSet.IsEOF; bLoop = recordSet.MoveNext())
             {
                 lOID = recordSet.CurrentID;
                 record = recordSet.Att;
@@ -979,7 +979,7 @@ namespace Bridador.Survey
                                     double dbTempMj = 0.0;
                                     double[] dbValues = null;
                                     DebugTool.yDebugStr("开始遍历RecordSet");
-                                    for (bool bLoop = recordSetTemp.MoveFirst(); bLoop != recordSetTemp.IsBOF && !bLoop == recordSetTemp.IsEOF; bLoop = recordSetTemp.MoveNext())
+                                    for (bool bLoop = recordSetTemp.MoveFirst(); bLoop && !recordSetTemp.IsBOF && !recordSetTemp.IsEOF; bLoop = recordSetTemp.MoveNext())
                                     {
                                         recTemp = recordSetTemp.Att;
                                         if (recTemp == null)

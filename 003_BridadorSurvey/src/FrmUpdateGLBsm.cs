@@ -430,7 +430,7 @@ namespace Bridador.Survey
                  int iGLDLTBBsmFldIdx0 = BaseFldOper.bridadorGetFieldNo(sfclsResult, "标识码0", false);
                  try
                  {
-                     for (bool bo = selrstMem.MoveFirst(); bo != selrstMem.IsBOF && bo != selrstMem.IsEOF; bo = selrstMem.MoveNext())
+                     for (bool bo = selrstMem.MoveFirst(); bo && !selrstMem.IsBOF && !selrstMem.IsEOF; bo = selrstMem.MoveNext())
                      {
                          curRecord = selrstMem.Att;
                          lCurFeatureID = selrstMem.CurrentID;
@@ -546,7 +546,7 @@ namespace Bridador.Survey
             
             // The batch buffer covers only the target field, so no other attribute is rewritten.
             UpdateBuffer upBuffer = sfclsLyr.BatUpdateAtt(new short[] { (short)iDstFldIdx });   
-            for (bool b = rstMem.MoveFirst(); b != rstMem.IsBOF && b != rstMem.IsEOF; b = rstMem.MoveNext())
+            for (bool b = rstMem.MoveFirst(); b && !rstMem.IsBOF && !rstMem.IsEOF; b = rstMem.MoveNext())
             {
                 oid = rstMem.CurrentID;
                 if (oid < 0)
@@ -711,7 +711,7 @@ namespace Bridador.Survey
                 int iQTBsmFldIdx = BaseFldOper.bridadorGetFieldNo(sfclsResult, "标识码0", false);
                 try
                 {
-                    for (bool bo = selrstMem.MoveFirst(); bo != selrstMem.IsBOF && bo != selrstMem.IsEOF; bo = selrstMem.MoveNext())
+                    for (bool bo = selrstMem.MoveFirst(); bo && !selrstMem.IsBOF && !selrstMem.IsEOF; bo = selrstMem.MoveNext())
                     {
                         curRecord = selrstMem.Att;
                         lCurFeatureID = selrstMem.CurrentID;

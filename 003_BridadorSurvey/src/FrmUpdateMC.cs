@@ -571,7 +571,7 @@ namespace Bridador.Survey
 
             UpdateBuffer pUpDataBuffer = sfcls.BatUpdateAtt(sIdxs);
 
-            for (bool flag = recordSet.MoveFirst(); flag != recordSet.IsBOF && flag != recordSet.IsEOF; flag = recordSet.MoveNext())
+            for (bool flag = recordSet.MoveFirst(); flag && !recordSet.IsBOF && !recordSet.IsEOF; flag = recordSet.MoveNext())
             {
                 att = recordSet.Att;
                 fid = recordSet.CurrentID;

@@ -611,7 +611,7 @@ namespace Bridador.Survey
             short[] fldIndexArr = { (short)nCurDlbmIndex, (short)nCurDlmcIndex };
             UpdateBuffer pUpdateBuf = sfCls.BatUpdateAtt(fldIndexArr);
 
-            for (bool isNext = pRecordSet.MoveFirst(); isNext != pRecordSet.IsBOF && isNext != pRecordSet.IsEOF; isNext = pRecordSet.MoveNext())
+            for (bool isNext = pRecordSet.MoveFirst(); isNext && !pRecordSet.IsBOF && !pRecordSet.IsEOF; isNext = pRecordSet.MoveNext())
             {
                 pRecord = pRecordSet.Att;
                 nCurID = pRecordSet.CurrentID;

@@ -122,7 +122,7 @@ namespace Bridador.Survey
 
             Dot dot3D = new Dot();
 
-            for (bool bo = rsXcReg.MoveFirst(); bo != rsXcReg.IsBOF && bo != rsXcReg.IsEOF; bo = rsXcReg.MoveNext())
+            for (bool bo = rsXcReg.MoveFirst(); bo && !rsXcReg.IsBOF && !rsXcReg.IsEOF; bo = rsXcReg.MoveNext())
             {
                
                 //查询缝隙区中要素的几何图形
@@ -537,7 +537,7 @@ namespace Bridador.Survey
                     long layerID = 0;
                     long layerID2 = 0;
                     List<long> lstXW1 = new List<long>();
-                    for (bool bo = recCommon.MoveFirst(); bo != recCommon.IsBOF && bo != recCommon.IsEOF; bo = recCommon.MoveNext())
+                    for (bool bo = recCommon.MoveFirst(); bo && !recCommon.IsBOF && !recCommon.IsEOF; bo = recCommon.MoveNext())
                     {
                         lXWID = recCommon.CurrentID;
                         recXw = recCommon.Att;
@@ -660,7 +660,7 @@ namespace Bridador.Survey
             if (rsLin == null) return null;
             long lLinID = 0;
             GeoPolygon gPoly = geo as GeoPolygon;
-            for (bool bo = rsLin.MoveFirst(); bo != rsLin.IsBOF && bo != rsLin.IsEOF; bo = rsLin.MoveNext())
+            for (bool bo = rsLin.MoveFirst(); bo && !rsLin.IsBOF && !rsLin.IsEOF; bo = rsLin.MoveNext())
             {
                 lLinID = rsLin.CurrentID;
                 GeoVarLine gVar = rsLin.Geometry as GeoVarLine;
@@ -741,7 +741,7 @@ namespace Bridador.Survey
 
             GeoPolygons geoPolys = null;
             GeoPolygon geoPoly = null;
-            for (bool bo = recRes.MoveFirst(); bo != recRes.IsBOF && bo != recRes.IsEOF; bo = recRes.MoveNext())
+            for (bool bo = recRes.MoveFirst(); bo && !recRes.IsBOF && !recRes.IsEOF; bo = recRes.MoveNext())
             {
                 geoPolys = null;
                 geoPoly = null;

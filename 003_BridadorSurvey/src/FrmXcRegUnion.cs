@@ -132,7 +132,7 @@ namespace Bridador.Survey
                 // Each overlay piece that carries a gap source ID is treated as a gap fragment;
                 // for each one the loop finds the neighbour with the widest smallest angle and
                 // records the gap under that neighbour's ID in dicRes.
-                for (bool bSel = recordSet.MoveFirst(); bSel != recordSet.IsBOF && bSel != recordSet.IsEOF; bSel = recordSet.MoveNext())
+                for (bool bSel = recordSet.MoveFirst(); bSel && !recordSet.IsBOF && !recordSet.IsEOF; bSel = recordSet.MoveNext())
                 {
                     // The dictionary is cleared per gap piece, so its values only ever compare
                     // neighbours of the current gap; the key is the neighbour's object ID in the
@@ -721,7 +721,7 @@ namespace Bridador.Survey
             long curID = 0;
             GeoPolygons geoPolygons = null;
             GeoPolygon geoPolygon = null;
-            for (bool bSel = recordSet.MoveFirst(); bSel != recordSet.IsBOF && bSel != recordSet.IsEOF; bSel = recordSet.MoveNext())
+            for (bool bSel = recordSet.MoveFirst(); bSel && !recordSet.IsBOF && !recordSet.IsEOF; bSel = recordSet.MoveNext())
             {
                 geoPolygons = null;
                 geoPolygon = null;

@@ -133,7 +133,7 @@ namespace Bridador.Survey
                 string strDescp = "";
                 double dKzmj = 0;
                 double dValue= 0;
-                for (bool bEOF = rsXzq.MoveFirst(); ((bEOF != rsXzq.IsBOF) && (bEOF != rsXzq.IsEOF)); bEOF = rsXzq.MoveNext())
+                for (bool bEOF = rsXzq.MoveFirst(); (bEOF && !rsXzq.IsBOF && !rsXzq.IsEOF); bEOF = rsXzq.MoveNext())
                 {
                     strDescp = "";
                     strXzqdm = "";
@@ -1150,7 +1150,7 @@ namespace Bridador.Survey
             // The update buffer covers only the area field, so other attributes are not rewritten.
             short[] nFlds = { (short)iKzmjFldNo };
             UpdateBuffer buffUpdateAtt = m_sfclsXZQ.BatUpdateAtt(nFlds);
-            for (bool bEOF = rsLocalParcel.MoveFirst(); ((bEOF != rsLocalParcel.IsBOF) && (bEOF != rsLocalParcel.IsEOF)); bEOF = rsLocalParcel.MoveNext())
+            for (bool bEOF = rsLocalParcel.MoveFirst(); (bEOF && !rsLocalParcel.IsBOF && !rsLocalParcel.IsEOF); bEOF = rsLocalParcel.MoveNext())
             {
                 lOID = rsLocalParcel.CurrentID;
                 if (lOID < 0)

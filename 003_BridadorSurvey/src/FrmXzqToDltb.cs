@@ -185,8 +185,8 @@ namespace Bridador.Survey
                 string strDes = "";
                 double dbArea = 0;
                 double dbTmpArea = 0;
-                // The loop ends when the move result matches either the BOF or the EOF flag.
-                for (bool bret = pRecordSet.MoveFirst(); bret != pRecordSet.IsBOF && bret != pRecordSet.IsEOF; bret = pRecordSet.MoveNext())
+                // The loop ends when the move fails or the cursor is at BOF or EOF.
+                for (bool bret = pRecordSet.MoveFirst(); bret && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bret = pRecordSet.MoveNext())
                 {
                     strDes = "";
                     strXzqID = "";
@@ -300,7 +300,7 @@ namespace Bridador.Survey
                 string strDes = "";
                 double dbArea = 0;
                 double dbTmpArea = 0;
-                for (bool bret = pRecordSet_Dltb.MoveFirst(); bret != pRecordSet_Dltb.IsBOF && bret != pRecordSet_Dltb.IsEOF; bret = pRecordSet_Dltb.MoveNext())
+                for (bool bret = pRecordSet_Dltb.MoveFirst(); bret && !pRecordSet_Dltb.IsBOF && !pRecordSet_Dltb.IsEOF; bret = pRecordSet_Dltb.MoveNext())
                 {
                     strDes = "";
                     strXzqID = "";
@@ -778,7 +778,7 @@ namespace Bridador.Survey
                         RecordSet pRecordSet = m_sfclsDltb.Select(pQueryDef);
                         if (pRecordSet != null)
                         {
-                            for (bool bret = pRecordSet.MoveFirst(); bret != pRecordSet.IsBOF && bret != pRecordSet.IsEOF; bret = pRecordSet.MoveNext())
+                            for (bool bret = pRecordSet.MoveFirst(); bret && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bret = pRecordSet.MoveNext())
                             {
                                 long nLngID = pRecordSet.CurrentID;
                                 // Only parcels known from loading take part. The sum starts from
@@ -1013,7 +1013,7 @@ namespace Bridador.Survey
                         RecordSet pRecordSet = m_sfclsDltb.Select(pQueryDef);
                         if (pRecordSet != null)
                         {
-                            for (bool bret = pRecordSet.MoveFirst(); bret != pRecordSet.IsBOF && bret != pRecordSet.IsEOF; bret = pRecordSet.MoveNext())
+                            for (bool bret = pRecordSet.MoveFirst(); bret && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bret = pRecordSet.MoveNext())
                             {
                                 long nLngID = pRecordSet.CurrentID;
                                 if (m_dltbOidArea.ContainsKey(nLngID))
@@ -1121,7 +1121,7 @@ namespace Bridador.Survey
             Int16[] fldnos = new Int16[1];
             fldnos[0] = (short)nFldNo;
             UpdateBuffer upbuff = m_sfclsDltb.BatUpdateAtt(fldnos);
-            for (bool bret = pRecordSet.MoveFirst(); bret != pRecordSet.IsBOF && bret != pRecordSet.IsEOF; bret = pRecordSet.MoveNext())
+            for (bool bret = pRecordSet.MoveFirst(); bret && !pRecordSet.IsBOF && !pRecordSet.IsEOF; bret = pRecordSet.MoveNext())
             {
                 tblgno = pRecordSet.CurrentID;
                 if (tblgno < 0)

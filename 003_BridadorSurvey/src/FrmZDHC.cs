@@ -445,7 +445,7 @@ namespace Bridador.Survey
                 sfclsResult.BeginBatch(BatchType.batchBCP);
 
                 //获取当前要素的属性表记录
-                for (bool cursor = rSet.MoveFirst(); cursor != rSet.IsBOF && cursor != rSet.IsEOF; cursor = rSet.MoveNext())
+                for (bool cursor = rSet.MoveFirst(); cursor && !rSet.IsBOF && !rSet.IsEOF; cursor = rSet.MoveNext())
                 {
                     record = rSet.Att;
                     recordID = rSet.CurrentID;

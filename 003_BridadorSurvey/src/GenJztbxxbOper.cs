@@ -768,8 +768,8 @@ namespace Bridador.Survey
             DataBaseResult result = null;
             Dictionary<string, JZLXInfo> dicJzInfo = new Dictionary<string, JZLXInfo>();
             Dictionary<string, string> dicJzbz = new Dictionary<string, string>();
-            for (bool bMove = pRecordSet.MoveFirst(); bMove != pRecordSet.IsBOF &&
-                bMove != pRecordSet.IsEOF; bMove = pRecordSet.MoveNext())
+            for (bool bMove = pRecordSet.MoveFirst(); bMove && !pRecordSet.IsBOF &&
+                !pRecordSet.IsEOF; bMove = pRecordSet.MoveNext())
             {
                 result = null;
                 pAtt = pRecordSet.Att;
@@ -941,8 +941,8 @@ namespace Bridador.Survey
                 if (recSetDltb == null || !(recSetDltb.Count > 0)) { queryDefDltb.Dispose(); continue; }
 
                 Dictionary<string, string> dicData = null;
-                for (bool bMove = recSetDltb.MoveFirst(); bMove != recSetDltb.IsBOF &&
-                    bMove != recSetDltb.IsEOF; bMove = recSetDltb.MoveNext())
+                for (bool bMove = recSetDltb.MoveFirst(); bMove && !recSetDltb.IsBOF &&
+                    !recSetDltb.IsEOF; bMove = recSetDltb.MoveNext())
                 {
                     IGeometry entityDltb = recSetDltb.Geometry;
                     pDltbAtt = recSetDltb.Att;
@@ -1506,8 +1506,8 @@ namespace Bridador.Survey
             long iOid = 0;
             // The whole layer is scanned even after an error is found, so that every bad row is
             // logged. Only the last row's message is overwritten by the summary below.
-            for (bool bMove = recSet.MoveFirst(); bMove != recSet.IsBOF &&
-                bMove != recSet.IsEOF; bMove = recSet.MoveNext())
+            for (bool bMove = recSet.MoveFirst(); bMove && !recSet.IsBOF &&
+                !recSet.IsEOF; bMove = recSet.MoveNext())
             {
                 strMsg = "";
                 recAtt = recSet.Att;
@@ -1608,8 +1608,8 @@ namespace Bridador.Survey
             Record recAtt = null;
             bool bKong = false;
             long iOid = 0;
-            for (bool bMove = recSet.MoveFirst(); bMove != recSet.IsBOF &&
-                bMove != recSet.IsEOF; bMove = recSet.MoveNext())
+            for (bool bMove = recSet.MoveFirst(); bMove && !recSet.IsBOF &&
+                !recSet.IsEOF; bMove = recSet.MoveNext())
             {
                 strMsg = "";
                 recAtt = recSet.Att;

@@ -1197,7 +1197,7 @@ namespace Bridador.Survey
                             int nPdj = 0;
                             double dShape = 0;
                             double[] dAreaTmp = null;            //保存单个图斑切割后的坡度级别对应总坡度面积
-                            for (bool fNext = pRecordSet.MoveFirst(); fNext != pRecordSet.IsBOF; fNext = pRecordSet.MoveNext())
+                            for (bool fNext = pRecordSet.MoveFirst(); fNext && !pRecordSet.IsBOF; fNext = pRecordSet.MoveNext())
                             {
                                 // The loop ends as soon as the cursor is at the end.
                                 if (fNext == pRecordSet.IsEOF)

@@ -237,7 +237,7 @@ namespace Bridador.Survey
             string strCZCDLX = "";
             string strOriOID = "";
             Record rcd = null;
-            for (bool boo = recordSet.MoveFirst(); boo != recordSet.IsBOF && boo != recordSet.IsEOF; boo = recordSet.MoveNext())
+            for (bool boo = recordSet.MoveFirst(); boo && !recordSet.IsBOF && !recordSet.IsEOF; boo = recordSet.MoveNext())
             {
                 rcd = recordSet.Att;
                 if (null == rcd)
@@ -398,7 +398,7 @@ namespace Bridador.Survey
             
             string strOriOID = "";
             Record rcd = null;
-            for (bool boo = recordSet.MoveFirst(); boo != recordSet.IsBOF && boo != recordSet.IsEOF; boo = recordSet.MoveNext())
+            for (bool boo = recordSet.MoveFirst(); boo && !recordSet.IsBOF && !recordSet.IsEOF; boo = recordSet.MoveNext())
             {
                 rcd = recordSet.Att;
                 if (null == rcd)
@@ -926,7 +926,7 @@ namespace Bridador.Survey
             // pieces; only the first piece is checked, so at most one row is written per feature.
             Dictionary<long, long> dicCheckedOID = new Dictionary<long, long>();//已检查过的城镇村等用地图元
             Record rcd = null;
-            for (bool boo = recordSet.MoveFirst(); boo != recordSet.IsBOF && boo != recordSet.IsEOF; boo = recordSet.MoveNext())
+            for (bool boo = recordSet.MoveFirst(); boo && !recordSet.IsBOF && !recordSet.IsEOF; boo = recordSet.MoveNext())
             {
                 oid = 0;
                 rcd = recordSet.Att;
@@ -1100,7 +1100,7 @@ namespace Bridador.Survey
             Record rcd = null;
             // There is no per-parcel de-duplication, so a parcel overlapping several land-use
             // features is reported once for each mismatching piece.
-            for (bool boo = recordSet.MoveFirst(); boo != recordSet.IsBOF && boo != recordSet.IsEOF; boo = recordSet.MoveNext())
+            for (bool boo = recordSet.MoveFirst(); boo && !recordSet.IsBOF && !recordSet.IsEOF; boo = recordSet.MoveNext())
             {
                 strOriOID = "";
                 // rcd is not checked for null here, unlike the loops in CheckCzcdm and
@@ -1194,7 +1194,7 @@ namespace Bridador.Survey
             Record rcd = null;
             // Every overlay piece is checked, so a parcel cut by several farmland features
             // produces one row per piece.
-            for (bool boo = recordSet.MoveFirst(); boo != recordSet.IsBOF && boo != recordSet.IsEOF; boo = recordSet.MoveNext())
+            for (bool boo = recordSet.MoveFirst(); boo && !recordSet.IsBOF && !recordSet.IsEOF; boo = recordSet.MoveNext())
             {
                 rcd = recordSet.Att;
                 strOriOID = rcd.GetFldToStr(indexFidClass1);
@@ -1310,7 +1310,7 @@ namespace Bridador.Survey
             Dictionary<long, string> dicOIDToBsm = new Dictionary<long, string>();
             Dictionary<long, string> dicOIDToGLBSM = new Dictionary<long, string>();
             Dictionary<long, List<string>> dicOIDToLstBsm0 = new Dictionary<long, List<string>>();
-            for (bool boo = recordSet.MoveFirst(); boo != recordSet.IsBOF && boo != recordSet.IsEOF; boo = recordSet.MoveNext())
+            for (bool boo = recordSet.MoveFirst(); boo && !recordSet.IsBOF && !recordSet.IsEOF; boo = recordSet.MoveNext())
             {
                 oid = 0;
                 rcd = recordSet.Att;

@@ -942,7 +942,7 @@ namespace Bridador.Survey
                             if (rs2 != null)
                             {
                                 sfcls2.BeginBatch(BatchType.batReadOnly);
-                                for (bool b = rs2.MoveFirst(); b != rs2.IsBOF && !b == rs2.IsEOF; b = rs2.MoveNext())
+                                for (bool b = rs2.MoveFirst(); b && !rs2.IsBOF && !rs2.IsEOF; b = rs2.MoveNext())
                                 {
                                     oldNewid = rs2.CurrentID;
                                     Record rsrc = rs2.Att;
@@ -988,7 +988,7 @@ namespace Bridador.Survey
                             Record rsrc = null;
                             if (rs != null)
                             {
-                                for (bool b = rs.MoveFirst(); b != rs.IsBOF && !b == rs.IsEOF; b = rs.MoveNext())
+                                for (bool b = rs.MoveFirst(); b && !rs.IsBOF && !rs.IsEOF; b = rs.MoveNext())
                                 {
                                     oldEllipse = 0;
                                     rsrc = rs.Att;
@@ -1271,7 +1271,7 @@ namespace Bridador.Survey
             Dictionary<long, List<long>> dicNewOid = new Dictionary<long, List<long>>();
             if (rsDlg != null)
             {
-                for (bool b = rsDlg.MoveFirst(); b != rsDlg.IsBOF && !b == rsDlg.IsEOF; b = rsDlg.MoveNext())
+                for (bool b = rsDlg.MoveFirst(); b && !rsDlg.IsBOF && !rsDlg.IsEOF; b = rsDlg.MoveNext())
                 {
                     oid = 0;
                     recDlg = rsDlg.Att;

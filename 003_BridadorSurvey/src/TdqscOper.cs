@@ -1030,7 +1030,7 @@ namespace Bridador.Survey
             }
 
             sfclsLin.BeginBatch(BatchType.BAT_APPEND);
-            for (bool yes = rsTarReg.MoveFirst(); yes != rsTarReg.IsBOF && yes != rsTarReg.IsEOF; yes = rsTarReg.MoveNext())
+            for (bool yes = rsTarReg.MoveFirst(); yes && !rsTarReg.IsBOF && !rsTarReg.IsEOF; yes = rsTarReg.MoveNext())
             {
                 fid = rsTarReg.CurrentID;
                 // Only records with a positive id are converted.

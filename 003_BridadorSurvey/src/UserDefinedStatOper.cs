@@ -496,10 +496,10 @@ namespace Bridador.Survey
                 return null;
             }
 
-            // The loop stops when MoveFirst or MoveNext returns the same value as IsBOF or IsEOF.
+            // The loop stops when MoveFirst or MoveNext fails or the cursor is at BOF or EOF.
             // If no record qualifies, an empty string is returned; null is returned only for bad
             // input or a missing field.
-            for (bool Reso = pRecSet.MoveFirst(); Reso != pRecSet.IsBOF && Reso != pRecSet.IsEOF; Reso = pRecSet.MoveNext())
+            for (bool Reso = pRecSet.MoveFirst(); Reso && !pRecSet.IsBOF && !pRecSet.IsEOF; Reso = pRecSet.MoveNext())
             {
                 pRec = pRecSet.Att;	//获取属性记录
                 if (pRec == null)

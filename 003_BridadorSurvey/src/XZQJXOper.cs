@@ -108,7 +108,7 @@ namespace Bridador.Survey
             Record recTemp = null;
             string strTemp = "";
 
-            for (bool bMove = rdsXzqMap.MoveFirst(); bMove != rdsXzqMap.IsBOF && bMove != rdsXzqMap.IsEOF; bMove = rdsXzqMap.MoveNext())
+            for (bool bMove = rdsXzqMap.MoveFirst(); bMove && !rdsXzqMap.IsBOF && !rdsXzqMap.IsEOF; bMove = rdsXzqMap.MoveNext())
             {
                 strTemp = "";
                 lId = rdsXzqMap.CurrentID;
@@ -139,7 +139,7 @@ namespace Bridador.Survey
             short[] sIndexs = new short[2];
             sIndexs[0] = (short)iJxlxIndex; sIndexs[1] = (short)iJxxzIndex;
             UpdateBuffer upJx = sfclsXzjx.BatUpdateAtt(sIndexs);
-            for (bool bMove = rdsJxMap.MoveFirst(); bMove != rdsJxMap.IsBOF && bMove != rdsJxMap.IsEOF; bMove = rdsJxMap.MoveNext())
+            for (bool bMove = rdsJxMap.MoveFirst(); bMove && !rdsJxMap.IsBOF && !rdsJxMap.IsEOF; bMove = rdsJxMap.MoveNext())
             {
                 lFidJx = rdsJxMap.CurrentID;
                 if (lFidJx <= 0)

@@ -435,10 +435,10 @@ namespace Bridador.Survey
             if (recordset == null)
                 return true;
             List<long> lstOid = new List<long>();
-            // The loop condition compares the MoveFirst/MoveNext result with IsBOF and IsEOF and
-            // stops once the cursor reports end of set; the same idiom is used for every record
+            // The loop runs while MoveFirst/MoveNext succeeds and the cursor is at neither BOF nor
+            // EOF; the same idiom is used for every record
             // walk in this class.
-            for (bool mv = recordset.MoveFirst(); mv != recordset.IsBOF && !mv == recordset.IsEOF; mv = recordset.MoveNext())
+            for (bool mv = recordset.MoveFirst(); mv && !recordset.IsBOF && !recordset.IsEOF; mv = recordset.MoveNext())
             {
                 lstOid.Add(recordset.CurrentID);
             }
@@ -481,7 +481,7 @@ namespace Bridador.Survey
                 return false;
             IGeometry igTemp = null;
             sfclsTb.BeginBatch(BatchType.BatchAppend);
-            for (bool mv = recordset.MoveFirst(); mv != recordset.IsBOF && !mv == recordset.IsEOF; mv = recordset.MoveNext())
+            for (bool mv = recordset.MoveFirst(); mv && !recordset.IsBOF && !recordset.IsEOF; mv = recordset.MoveNext())
             {
                 // The query is spatial, so the source feature always intersects itself and has to
                 // be excluded.
@@ -524,7 +524,7 @@ namespace Bridador.Survey
             GeomInfo gInfo = null;
 
             sfclsTb.BeginBatch(BatchType.BatchAppend);
-            for (bool mv = recordset.MoveFirst(); mv != recordset.IsBOF && !mv == recordset.IsEOF; mv = recordset.MoveNext())
+            for (bool mv = recordset.MoveFirst(); mv && !recordset.IsBOF && !recordset.IsEOF; mv = recordset.MoveNext())
             {
                 if (lOid == recordset.CurrentID)
                     continue;
@@ -584,7 +584,7 @@ namespace Bridador.Survey
             long lID = 0;
             GeoPolygons geoPolygons = null;
             GeoPolygon geoPolygon = null;
-            for (bool iRet = recordset.MoveFirst(); iRet != recordset.IsBOF && !iRet == recordset.IsEOF; iRet = recordset.MoveNext())
+            for (bool iRet = recordset.MoveFirst(); iRet && !recordset.IsBOF && !recordset.IsEOF; iRet = recordset.MoveNext())
             {
                 geoPolygons = null;
                 geoPolygon = null;
@@ -1081,7 +1081,7 @@ namespace Bridador.Survey
                 Bridador.BaseOper.DebugTool.yDebugStr(string.Format("狭缝区个数:{0}", sfclsXcReg.Count));
                 int k = 0;
                 sfclsSplitLin.BeginBatch(BatchType.BatchAppend);
-                for (bool mv = recordsetXc.MoveFirst(); mv != recordsetXc.IsBOF && !mv == recordsetXc.IsEOF; mv = recordsetXc.MoveNext())
+                for (bool mv = recordsetXc.MoveFirst(); mv && !recordsetXc.IsBOF && !recordsetXc.IsEOF; mv = recordsetXc.MoveNext())
                 {
                     k++;
                     Bridador.BaseOper.DebugTool.yDebugStr(string.Format("正在分割第{0}个狭缝区", k));
@@ -1386,7 +1386,7 @@ namespace Bridador.Survey
                     long lClsIDByTemp = 0;
                     long lClsIDByXc = 0;
                     List<long> lstTemp = new List<long>();
-                    for (bool mv = recordsetXB.MoveFirst(); mv != recordsetXB.IsBOF && !mv == recordsetXB.IsEOF; mv = recordsetXB.MoveNext())
+                    for (bool mv = recordsetXB.MoveFirst(); mv && !recordsetXB.IsBOF && !recordsetXB.IsEOF; mv = recordsetXB.MoveNext())
                     {
 
                         lID = recordsetXB.CurrentID;
@@ -1452,7 +1452,7 @@ namespace Bridador.Survey
                 if (recordset == null)
                     return true;
                 List<long> lstOid = new List<long>();
-                for (bool mv = recordset.MoveFirst(); mv != recordset.IsBOF && !mv == recordset.IsEOF; mv = recordset.MoveNext())
+                for (bool mv = recordset.MoveFirst(); mv && !recordset.IsBOF && !recordset.IsEOF; mv = recordset.MoveNext())
                 {
                     lstOid.Add(recordset.CurrentID);
                 }
@@ -1785,7 +1785,7 @@ namespace Bridador.Survey
                 {
                     strFilter = " GIS_FID_Class1 >0  ";
                 }
-                for (bool mv = recordsetXB.MoveFirst(); mv != recordsetXB.IsBOF && !mv == recordsetXB.IsEOF; mv = recordsetXB.MoveNext())
+                for (bool mv = recordsetXB.MoveFirst(); mv && !recordsetXB.IsBOF && !recordsetXB.IsEOF; mv = recordsetXB.MoveNext())
                 {
                     dicAngleHave.Clear();
                     lID = recordsetXB.CurrentID;
@@ -2012,7 +2012,7 @@ namespace Bridador.Survey
                 {
                     strFilter = " GIS_FID_Class1 >0  ";
                 }
-                for (bool mv = recordsetXB.MoveFirst(); mv != recordsetXB.IsBOF && !mv == recordsetXB.IsEOF; mv = recordsetXB.MoveNext())
+                for (bool mv = recordsetXB.MoveFirst(); mv && !recordsetXB.IsBOF && !recordsetXB.IsEOF; mv = recordsetXB.MoveNext())
                 {
                     dicAngleHave.Clear();
                     lID = recordsetXB.CurrentID;

@@ -335,9 +335,9 @@ namespace Bridador.Survey
             Record att = null;
             string strXzqdm = "";
             object objXzqdm = null;
-            // Loop condition compares bOk with IsBOF/IsEOF, so it runs while the move succeeded
+            // The loop runs while the move succeeded
             // and the cursor is inside the record set.
-            for (bool bOk = rs.MoveFirst(); (bOk != rs.IsBOF) && (bOk != rs.IsEOF); bOk = rs.MoveNext())
+            for (bool bOk = rs.MoveFirst(); bOk && !rs.IsBOF && !rs.IsEOF; bOk = rs.MoveNext())
             {
                 strXzqdm = "";
                 nOid = rs.CurrentID;
@@ -516,7 +516,7 @@ namespace Bridador.Survey
             // Appends are buffered between BeginBatch and EndBatch; EndBatch must run for the
             // lines to be committed.
             sfclsLin.BeginBatch(BatchType.FillBuffer);
-            for (bool bOk = rs.MoveFirst(); (bOk != rs.IsBOF) && (bOk != rs.IsEOF); bOk = rs.MoveNext())
+            for (bool bOk = rs.MoveFirst(); bOk && !rs.IsBOF && !rs.IsEOF; bOk = rs.MoveNext())
             {
                 nOid = rs.CurrentID;
                 if (nOid <= 0)

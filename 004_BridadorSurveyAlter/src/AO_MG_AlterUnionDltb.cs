@@ -829,7 +829,7 @@ namespace Bridador.SurveyAlter
 
 
             //遍历源要素类中所有的GeoRegion，并转换为GeoLine
-            for (bool bSucc = rs.MoveFirst(); bSucc != rs.IsBOF && bSucc != rs.IsEOF; bSucc = rs.MoveNext())
+            for (bool bSucc = rs.MoveFirst(); bSucc && !rs.IsBOF && !rs.IsEOF; bSucc = rs.MoveNext())
             {
                 iOID = rs.CurrentID;
                 if (iOID <= 0)

@@ -96,7 +96,7 @@ namespace Bridador.SurveyAlter
             Record rcdAtt = null;
             string strXzqDm = "";
             object objTdDm = null;
-            for (bool rMv = rcdset.MoveFirst(); rMv != rcdset.IsBOF && rMv != rcdset.IsEOF; rMv = rcdset.MoveNext())
+            for (bool rMv = rcdset.MoveFirst(); rMv && !rcdset.IsBOF && !rcdset.IsEOF; rMv = rcdset.MoveNext())
             {
                 strXzqDm = "";
                 //每个权属区对象（里面包含着地类编码和权属代码；就不用前面那样再当成图层处理了。每个权属区拿出来就能获取）
