@@ -53,15 +53,14 @@ namespace Bridador.BaseStat
             lTmpDiv = long.Parse( Math.Pow(10,shPoint).ToString() );   
             // Half of one unit in the last kept decimal. For example, shPoint 2 gives 0.005.
             dOne = Math.Pow( 0.1,shPoint ) / 2;
-            double dTp = dIn * lTmpDiv;
 
             dIn = Math.Round(dIn, shPoint);
+            // dTp is the rounded input scaled by 10^shPoint and rounded to a whole number, so a
+            // product such as 123.00000000000001 still counts as 123. An odd scaled value gets
+            // half a unit subtracted or added, depending on shAddFlag.
+            double dTp = Math.Round(dIn * lTmpDiv);
 
-            // dTp is the unrounded input scaled by 10^shPoint, and it must print as an integer for
-            // long.Parse to succeed. For example, 1.23 with shPoint 2 may print as
-            // 123.00000000000001 and throw. An odd scaled value gets half a unit subtracted or
-            // added, depending on shAddFlag.
-            if(long.Parse(dTp.ToString())%2 == 1)
+            if((long)dTp%2 == 1)
             {
                 // The result is half of the rounded input. For example, dIn 1.23 with shPoint 2
                 // scales to 123, which is odd. With flag 0 this gives 0.615 - 0.005 = 0.61, and
