@@ -2750,11 +2750,12 @@ namespace Bridador.Survey
             // This is 10 to the power point as a whole number, for example 100 for two decimals.
             long.TryParse(Math.Pow(10, point).ToString(), out lTempBase);    //获取基数
             double dTempParm = Math.Pow(0.1, point) / 2.0;		    //用来处理的参数变量
-            double dTempVal = dIn * lTempBase;
 
             dIn = Math.Round(dIn, point);		            //先保留小数点位数
             //长整型规整并奇偶判断
-            long.TryParse(dTempVal.ToString(), out lTempVal);
+            // Taken from the rounded dIn and rounded to a whole number, so a product such as
+            // 15.000000000000002 still counts as 15.
+            lTempVal = (long)Math.Round(dIn * lTempBase);
             lTempVal = lTempVal % 2;				//取余数
             if (lTempVal == 1)
             {
