@@ -919,6 +919,16 @@ namespace Bridador.BaseStat
             return true;
         }
 
+        /// <summary>
+        /// Square metres to aeUnit, as BalanceHdAndLd converts the table sums.
+        /// </summary>
+        static double M2ToUnit(double dArea, AreaUnit aeUnit)
+        {
+            if (aeUnit == AreaUnit.AREA_UNITMU) return dArea * 3.0 / 2000.0;
+            if (aeUnit == AreaUnit.AREA_UNITG) return dArea / 10000.0;
+            return dArea;
+        }
+
         //按给定的陆地和海岛面积进行调平
         public override bool BalanceBaseStatTblExSqlite(string strSourTbl, string strDesTbl, AreaUnit aeUnit, int ipoint, string strXzqdm, double dSumAreaGivenLD, double dSumAreaGivenHD)
         {
@@ -952,14 +962,15 @@ namespace Bridador.BaseStat
             }
             else
             {
-                // The given areas are always divided by 10000 and rounded half away from zero,
-                // whatever aeUnit is. Example with ipoint=2: 123456 m² gives 12.35.
-                dLdArea = System.Math.Round(dSumAreaGivenLD / 10000.0, ipoint, MidpointRounding.AwayFromZero);
-                dHdArea = System.Math.Round(dSumAreaGivenHD / 10000.0, ipoint, MidpointRounding.AwayFromZero);//面积参数单位都是平方米，转换成万公顷
+                // The given areas are in square metres and are converted to aeUnit like the
+                // table sums, then rounded half away from zero. Example with ipoint=2 in
+                // hectares: 123456 m² gives 12.35; in mu it gives 185.18.
+                dLdArea = System.Math.Round(M2ToUnit(dSumAreaGivenLD, aeUnit), ipoint, MidpointRounding.AwayFromZero);
+                dHdArea = System.Math.Round(M2ToUnit(dSumAreaGivenHD, aeUnit), ipoint, MidpointRounding.AwayFromZero);//面积参数单位都是平方米，按aeUnit换算
             }
 
-            BalanceBaseStatTblExSqliteToLd(strSourTbl, dLdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//大陆面积文件，转换成万公顷
-            BalanceBaseStatTblExSqliteToHd(strSourTbl, dHdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//海岛面积文件，转换成万公顷
+            BalanceBaseStatTblExSqliteToLd(strSourTbl, dLdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//大陆面积文件，按aeUnit换算
+            BalanceBaseStatTblExSqliteToHd(strSourTbl, dHdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//海岛面积文件，按aeUnit换算
 
             #region [显示清空变化图斑面积]
             string strClear = "";
@@ -2848,12 +2859,12 @@ namespace Bridador.BaseStat
             }
             else
             {
-                dLdArea = System.Math.Round(dSumAreaGivenLD / 10000.0, ipoint, MidpointRounding.AwayFromZero);
-                dHdArea = System.Math.Round(dSumAreaGivenHD / 10000.0, ipoint, MidpointRounding.AwayFromZero);//面积参数单位都是平方米，转换成万公顷
+                dLdArea = System.Math.Round(M2ToUnit(dSumAreaGivenLD, aeUnit), ipoint, MidpointRounding.AwayFromZero);
+                dHdArea = System.Math.Round(M2ToUnit(dSumAreaGivenHD, aeUnit), ipoint, MidpointRounding.AwayFromZero);//面积参数单位都是平方米，按aeUnit换算
             }
 
-            BalanceBaseStatTblExSqlToLd(strSourTbl, dLdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//大陆面积文件，转换成万公顷
-            BalanceBaseStatTblExSqlToHd(strSourTbl, dHdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//海岛面积文件，转换成万公顷
+            BalanceBaseStatTblExSqlToLd(strSourTbl, dLdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//大陆面积文件，按aeUnit换算
+            BalanceBaseStatTblExSqlToHd(strSourTbl, dHdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//海岛面积文件，按aeUnit换算
             #region [显示清空变化图斑面积]
             string strClear = "";
             string strTmp = "";
@@ -3579,12 +3590,12 @@ namespace Bridador.BaseStat
             }
             else
             {
-                dLdArea = System.Math.Round(dSumAreaGivenLD / 10000.0, ipoint, MidpointRounding.AwayFromZero);
-                dHdArea = System.Math.Round(dSumAreaGivenHD / 10000.0, ipoint, MidpointRounding.AwayFromZero);//面积参数单位都是平方米，转换成万公顷
+                dLdArea = System.Math.Round(M2ToUnit(dSumAreaGivenLD, aeUnit), ipoint, MidpointRounding.AwayFromZero);
+                dHdArea = System.Math.Round(M2ToUnit(dSumAreaGivenHD, aeUnit), ipoint, MidpointRounding.AwayFromZero);//面积参数单位都是平方米，按aeUnit换算
             }
 
-            BalanceBaseStatTblExOracleToLd(strSourTbl, dLdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//大陆面积文件，转换成万公顷
-            BalanceBaseStatTblExOracleToHd(strSourTbl, dHdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//海岛面积文件，转换成万公顷
+            BalanceBaseStatTblExOracleToLd(strSourTbl, dLdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//大陆面积文件，按aeUnit换算
+            BalanceBaseStatTblExOracleToHd(strSourTbl, dHdArea, strDesTbl, aeUnit, ipoint, strXzqdm);//海岛面积文件，按aeUnit换算
 
             #region [显示清空变化图斑面积]
             string strClear = "";
