@@ -128,10 +128,11 @@ namespace Bridador.BaseStat
         /// occurs in the table name, with the prefix removed. It fills the upper and lowest field
         /// lists, m_dic, m_dicIndex, the filter and the middle-table name. It returns false only
         /// when the file or the nodes are missing. A config with no match still returns true, with
-        /// empty lists.
+        /// empty lists and no filter.
         /// </summary>
         bool GetBalanceParm(string strExTblName, ref string strXzqzmj, ref List<string> listAllUpperFldName, ref List<string> listAllLowestFldName)
         {
+            m_strBaseFilter = "";
             m_dic.Clear();
             if (string.IsNullOrEmpty(strExTblName)) return false;
             StatPara statPara = this.StatPara;
