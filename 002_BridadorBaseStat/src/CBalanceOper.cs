@@ -598,7 +598,8 @@ namespace Bridador.BaseStat
             }
             catch (System.Exception objErr)
             {
-                objErr.ToString();
+                BaseServerDebug.yDebugStrTime(objErr.ToString());
+                return false;
             }
             return true;
         }
@@ -874,7 +875,8 @@ namespace Bridador.BaseStat
             }
             catch (System.Exception err)
             {
-                err.ToString();
+                BaseServerDebug.yDebugStrTime(err.ToString());
+                return false;
             }
             return true;
         }
@@ -1108,7 +1110,8 @@ namespace Bridador.BaseStat
             }
             catch (System.Exception objerr)
             {
-                objerr.ToString();
+                BaseServerDebug.yDebugStrTime(objerr.ToString());
+                return false;
             }
             BaseServerDebug.yDebugStrTime("调平结束!");
             return true;
