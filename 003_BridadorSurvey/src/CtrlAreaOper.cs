@@ -440,6 +440,18 @@ namespace Bridador.Survey
         }
 
         /// <summary>
+        /// 取几何的简单面：多面时取第一块，都不是时为null
+        /// </summary>
+        private static GeoPolygon FirstPolygon(IGeometry geom)
+        {
+            GeoPolygon polygon = geom as GeoPolygon;
+            GeoPolygons polygons = geom as GeoPolygons;
+            if (null == polygon && null != polygons && polygons.Count > 0)
+            { polygon = polygons[0]; }
+            return polygon;
+        }
+
+        /// <summary>
         /// 计算省级接合图表的图幅面积
         /// </summary>
         /// <returns></returns>
@@ -488,13 +500,7 @@ namespace Bridador.Survey
             while (!recordSet.IsEOF)
             {
                 geom = recordSet.Geometry;
-                polygon = geom as GeoPolygon;
-                if (null == polygon)
-                {
-                    GeoPolygons polygons = geom as GeoPolygons;
-                    if (null != polygons && polygons.Count > 0)
-                    { polygon = polygons[0]; }
-                }
+                polygon = FirstPolygon(geom);
                 if (null == polygon)
                 {
                     DebugTool.yDebugStr(string.Format("图元【OID={0}】获取空间数据失败！", recordSet.CurrentID));
@@ -608,15 +614,9 @@ namespace Bridador.Survey
             while (!recordSet.IsEOF)
             {
                 geom = recordSet.Geometry;
-                polygon = geom as GeoPolygon;
                 // For multi-part features, only the first polygon is used to place the label
                 // point.
-                if (null == polygon)
-                {
-                    GeoPolygons polygons = geom as GeoPolygons;
-                    if (null != polygons && polygons.Count > 0)
-                    { polygon = polygons[0]; }
-                }
+                polygon = FirstPolygon(geom);
                 if (null == polygon)
                 {
                     DebugTool.yDebugStr(string.Format("图元【OID={0}】获取空间数据失败！", recordSet.CurrentID));

@@ -137,6 +137,12 @@ namespace Bridador.Survey
 
                 Dictionary<long, List<Dots>> dicDot = Get(geo, sfclsSrc);
 
+                recXw.SetFldFromStr(nFiledIndex_XWNO, IDXw.ToString()); 
+                recXw.SetFldFromStr(nFiledIndex_LRegNo, ""); 
+                recXw.SetFldFromStr(nFiledIndex_RRegNo, ""); 
+                recXw.SetFldFromStr(nFiledIndex_x, ""); 
+                recXw.SetFldFromStr(nFiledIndex_y, ""); 
+
                 //如果geo为简单多边形
                 if (geo is GeoPolygon)
                 {
@@ -146,11 +152,6 @@ namespace Bridador.Survey
                     double dPerimeter = geoPoly.CalPerimeter();
                     YuZhi = 2 * dArea / dPerimeter;
 
-                    recXw.SetFldFromStr(nFiledIndex_XWNO, IDXw.ToString()); 
-                    recXw.SetFldFromStr(nFiledIndex_LRegNo, ""); 
-                    recXw.SetFldFromStr(nFiledIndex_RRegNo, ""); 
-                    recXw.SetFldFromStr(nFiledIndex_x, ""); 
-                    recXw.SetFldFromStr(nFiledIndex_y, ""); 
                     //手动添加外环线
                     XcRegSplitUnitOper.AppendLins(sfclsXW_New, geoPoly, recXw,null);
 
@@ -201,11 +202,6 @@ namespace Bridador.Survey
                     }
                     YuZhi = 2 * dArea / dPerimeter;
 
-                    recXw.SetFldFromStr(nFiledIndex_XWNO, IDXw.ToString()); 
-                    recXw.SetFldFromStr(nFiledIndex_LRegNo, ""); 
-                    recXw.SetFldFromStr(nFiledIndex_RRegNo, ""); 
-                    recXw.SetFldFromStr(nFiledIndex_x, ""); 
-                    recXw.SetFldFromStr(nFiledIndex_y, ""); 
                     for (int index = 0; index < geoPolys.Count; index++)
                     {
                         geoPoly = geoPolys[index];
