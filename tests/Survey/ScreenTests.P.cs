@@ -89,26 +89,8 @@ namespace Bridador.Tests.Survey
         [Fact]
         public void FlowTableSplitsAnEarlierSurveyParcelWithAShortUnitCode()
         {
-            // 二调地类图斑1由两块组成，座落单位代码只有9位；“确定”时答“是”分解：两块各成一个图斑，图斑编号接该代码下最大的（图斑1的）往下编
-            StartContext c = NewSample(EditedSample((s, l) => s.StartsWith("类|二调地类图斑|") && l.Contains("|330102001000101|") ? "MULTIPOLYGON(((500000 3300000,500200 3300000,500200 3300100,500000 3300100,500000 3300000)),"
-                + "((500000 3300150,500200 3300150,500200 3300200,500000 3300200,500000 3300150)))|330102001000101|1|011|30|330102001001|330102001|40000|123|0.05|2000|0|0|38000" : l));
-            string strEjfl = Path.Combine(Path.GetDirectoryName(c.Workspace), "二调二级分类面积汇总表.xls");
-            string strXzfl = Path.Combine(Path.GetDirectoryName(c.Workspace), "三调现状分类面积汇总表.xls");
-            File.WriteAllBytes(strEjfl, new byte[0]);
-            File.WriteAllBytes(strXzfl, new byte[0]);
-            FrmBgbTbl2 frm = OpenScreen<FrmBgbTbl2>(c);
-            Member<DevExpress.XtraTreeList.Nodes.TreeListNode>(frm, "m_nodeDltb").SetValue(1, BaseGlobalOper.bridadorMapCurGetSfcls("二调地类图斑").URL);
-            Member<Control>(frm, "bntEjfl").Text = strEjfl;
-            Member<Control>(frm, "bntXzfl").Text = strXzfl;
-            Assert.Equal(new[] { "提示：二调地类图斑存在复合要素，自动处理会修改原数据，是否继续？" }, Press(frm, "Btn_OK_Click", f => DialogResult.Yes));
-            Assert.Equal("座落单位代码=330102001002,图斑编号=3,mpArea=80000 | 座落单位代码=330102002001,图斑编号=4,mpArea=160000 | 座落单位代码=330102001,图斑编号=2,mpArea=20000 | 座落单位代码=330102001,图斑编号=3,mpArea=10000",
-                Flds("二调地类图斑", "座落单位代码", "图斑编号", "mpArea"));
-        }
-
-        [Fact]
-        public void FlowTableSplitGivesTheFirstSideTheLowerHalfOfASharedRoad()
-        {
-            // 二调地类图斑1（9位座落单位代码）由两块组成，一条扣除比例0.5、面积100.153的线状地物压在第一块上：分解后该块的线状地物面积取下半 50.07
+            // 二调地类图斑1由两块组成，座落单位代码只有9位；“确定”时答“是”分解：两块各成一个图斑，图斑编号接该代码下最大的（图斑1的）往下编。
+            // 一条扣除比例0.5、面积100.153的线状地物压在第一块上：分解后该块的线状地物面积取下半 50.07
             StartContext c = NewSample(EditedSample((s, l) => s.StartsWith("类|二调地类图斑|") && l.Contains("|330102001000101|") ? "MULTIPOLYGON(((500000 3300000,500200 3300000,500200 3300100,500000 3300100,500000 3300000)),"
                 + "((500000 3300150,500200 3300150,500200 3300200,500000 3300200,500000 3300150)))|330102001000101|1|011|30|330102001001|330102001|40000|123|0.05|2000|0|0|38000"
                 : s.StartsWith("类|二调线状地物|") && l.StartsWith("LINESTRING") ? "LINESTRING(500020 3300050,500180 3300050)|330102001100001|104|160|0.63|100.153|0.5|30|330102001|330102001|1|||" : l));
@@ -121,7 +103,9 @@ namespace Bridador.Tests.Survey
             Member<DevExpress.XtraTreeList.Nodes.TreeListNode>(frm, "m_nodeXzdw").SetValue(1, BaseGlobalOper.bridadorMapCurGetSfcls("二调线状地物").URL);
             Member<Control>(frm, "bntEjfl").Text = strEjfl;
             Member<Control>(frm, "bntXzfl").Text = strXzfl;
-            Press(frm, "Btn_OK_Click", f => DialogResult.Yes);
+            Assert.Equal(new[] { "提示：二调地类图斑存在复合要素，自动处理会修改原数据，是否继续？" }, Press(frm, "Btn_OK_Click", f => DialogResult.Yes));
+            Assert.Equal("座落单位代码=330102001002,图斑编号=3,mpArea=80000 | 座落单位代码=330102002001,图斑编号=4,mpArea=160000 | 座落单位代码=330102001,图斑编号=2,mpArea=20000 | 座落单位代码=330102001,图斑编号=3,mpArea=10000",
+                Flds("二调地类图斑", "座落单位代码", "图斑编号", "mpArea"));
             Assert.Equal("座落单位代码=330102001002,线状地物面积=1440 | 座落单位代码=330102002001,线状地物面积=0 | 座落单位代码=330102001,线状地物面积=50.07 | 座落单位代码=330102001,线状地物面积=0",
                 Flds("二调地类图斑", "座落单位代码", "线状地物面积"));
         }
