@@ -327,6 +327,22 @@ namespace Bridador.Survey
                                     if (null != mlXZQForProv)
                                     {
                                         mlXZQForProv.URL = m_StrXZQ;
+                                        if (null != sr_gauss)
+                                        {
+                                            SFeatureCls sfcls_src = GDBURLHelp.OpenXCls(m_StrXZQ) as SFeatureCls;
+                                            if (null != sfcls_src)
+                                            {
+                                                SFeatureCls sfcls_copy = new SFeatureCls(m_DataBaseTmp);
+                                                if (sfcls_copy.Create(GetClsName(sfcls_src.ClsName), GeomType.GeoPolygon, m_iDsID,
+                                                    m_DataBaseTmp.SpatialRefMng.AppendEx(sfcls_src.GDataBase.SpatialRefMng.Get(sfcls_src.SrID)), sfcls_src.Fields) > 0)
+                                                {
+                                                    BaseClsOper.bridadorClsCopy(sfcls_copy, sfcls_src, null, true, true);
+                                                    mlXZQForProv.URL = sfcls_copy.URL;
+                                                }
+                                                sfcls_copy.Close();
+                                                sfcls_src.Close();
+                                            }
+                                        }
                                     }
 
                                     mlxian.ConnectData();
@@ -513,14 +529,14 @@ namespace Bridador.Survey
                                         TextAnno ta_temp = new TextAnno();
                                         ta_temp.Text = ta.Text;
                                         ta_temp.SetAnnInfo(m_TextInfo);
-                                        // m_TextInfo is shared state, so the full size is restored
-                                        // before the next label or caller reads it.
-                                        m_TextInfo.Height = (float)(m_AnnSize_JWD);
-                                        m_TextInfo.Width = (float)(m_AnnSize_JWD);
                                         ta_temp.AnchorDot =
                                             new Dot(ta.AnchorDot.X - 2.5 * m_AnnSize_JWD * 0.4,
                                                 ta.AnchorDot.Y);
                                         acls_temp.Append(ta_temp, null, m_TextInfo);
+                                        // m_TextInfo is shared state, so the full size is restored
+                                        // before the next label or caller reads it.
+                                        m_TextInfo.Height = (float)(m_AnnSize_JWD);
+                                        m_TextInfo.Width = (float)(m_AnnSize_JWD);
                                     }
                                     else
                                     {
