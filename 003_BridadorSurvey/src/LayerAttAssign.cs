@@ -228,14 +228,23 @@ namespace Bridador.Survey
                             RecordSet rs1 = dltbCls.Select(qd1);
                             // Records with no parcel inside them are skipped and keep their
                             // existing settlement code.
-                            if (rs1 == null || rs1.Count == 0) { rs.MoveNext(); continue; }
+                            if (rs1 == null || rs1.Count == 0)
+                            {
+                                if (rs1 != null) { rs1.Detach(); rs1.Dispose(); }
+                                qd1.Dispose();
+                                rs.MoveNext();
+                                continue;
+                            }
 
                             rs1.MoveFirst();
                             string szCzcdm = "";
                             // Only the first contained parcel's location code is used, even when
                             // contained parcels differ.
                             string szZldwdm = rs1.Att.GetFldToStr("座落单位代码");
-                            string szCzcdyddmlx = att.GetFldToStr("城镇村等用地类型");
+                            rs1.Detach();
+                            rs1.Dispose();
+                            qd1.Dispose();
+                            string szCzcdyddmlx = att.GetFldToStr("城镇村等用地类型") ?? "";
                             // "201" keeps 6 characters of the location code and pads to 19. "202"
                             // keeps 9, and any other non-blank type keeps 12. For example,
                             // "420102001001" with type "202" gives "4201020010000000000".
@@ -272,9 +281,12 @@ namespace Bridador.Survey
                             rs.MoveNext();
                         }
                         czcdyddmCls.EndBatch();
+                        rs.Detach();
+                        rs.Dispose();
                         Environment.SetEnvironmentVariable("RtnValle", "1");
                         FormProgress.SetCurPerc(100);
                     }
+                    qd.Dispose();
                 }
                 else
                 {
