@@ -987,7 +987,7 @@ namespace Bridador.Survey
                                 fldCur.FieldType == FieldType.dbRecnum
                             )
                             {
-                                reg = "\\d+$";
+                                reg = "^\\d+$";
                             }
                             else if (fldCur.FieldType == FieldType.dbFloat ||
                                 fldCur.FieldType == FieldType.dbDouble ||
