@@ -309,6 +309,7 @@ namespace Bridador.Survey
                     continue;
                 }
                
+                pickedLineIds.Add(tempOID);
                 IGeometry geom = pickSfcls.GetGeometry(tempOID);
 
                 if (geom == null || !(geom is GeoPolygon))
@@ -555,12 +556,17 @@ namespace Bridador.Survey
                         rd.Fields = sfCls.Fields;
                     }
                     // A blank width leaves the template's own width field as it was.
+                    string tplKd = rd.GetFldToStr("线状地物宽度");
                     if (!string.IsNullOrWhiteSpace(xxtbkd))
                     {
                         rd.SetFldFromStr("线状地物宽度", xxtbkd);
                     }
                     // Returns the new feature ID, or -1 when the class cannot be opened.
                     oid = sfCls.Append(polygon, rd, regInfo);
+                    if (!string.IsNullOrWhiteSpace(xxtbkd))
+                    {
+                        rd.SetFldFromStr("线状地物宽度", tplKd);
+                    }
                 }
                 sfCls.Close();
                 sfCls.Dispose();
