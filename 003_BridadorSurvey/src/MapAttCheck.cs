@@ -266,10 +266,11 @@ namespace Bridador.Survey
 
                 }
             }
-            // The list is not cleared after this insert.
+            // The list is cleared after this insert.
             if (_lstErrorRcdSQL.Count > 0)
             {
                 InsertErrorRecord(_oleConnErrMDB, "数据检查结果", null);
+                _lstErrorRcdSQL.Clear();
             }
         }
 
