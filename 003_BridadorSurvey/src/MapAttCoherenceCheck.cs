@@ -1444,13 +1444,13 @@ namespace Bridador.Survey
                 strTmp = arr[i];
                 // Returning at the first surplus means a feature with both a surplus and a missing
                 // code reports only the surplus on this pass.
-                if (!lst.Contains(strTmp))
+                if (!string.IsNullOrWhiteSpace(strTmp) && !lst.Contains(strTmp))
                 {
                     strBsmD = strTmp;
                     return;
                 }
             }
-            // Reached only when every array entry is present in the list, so strBsmS is set only
+            // Reached only when every non-blank array entry is present in the list, so strBsmS is set only
             // when strBsmD is empty.
             for (int i = 0; i < laLst; i++)
             {
