@@ -230,7 +230,9 @@ namespace Bridador.Survey
                     StressMapItem.EndStress(mapControl);
                     // The snapped click point becomes both the anchor and the current position.
                     // The offset starts at zero and the first preview is drawn in place.
+                    var resumeInfo = OperTransformation.SetSourceSRef(mapControl.Transformation, refData);
                     Dot attur = snapTool.OnMouseDown(sender, e);
+                    OperTransformation.ResumeSourceSRef(resumeInfo);
                     if (attur != null)
                     {
                         movingX = beforeMoveX = attur.X;
