@@ -355,6 +355,10 @@ namespace Bridador.Survey
                    node0.Attributes["TranName"].Value, node0.Attributes["GetParentInfo"].Value == "1");
 
             strValidXml += DealWithShowInfo(node1.Attributes["FldName"].Value, node1.Attributes["RegExp"].Value);
+            if (!string.IsNullOrEmpty(strValidXml))
+            {
+                return strValidXml;
+            }
             // The table and combo must be filled after both config handlers have run. Filling the
             // combo selects index 0, which triggers the query against this table and the show
             // field already set.
