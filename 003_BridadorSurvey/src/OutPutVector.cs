@@ -2213,7 +2213,7 @@ namespace Bridador.Survey
 
             if (vclsTemp.ClsType == XClsType.enumSFCls)
             {
-                string strPath = strOutputPath + "\\" + strLyrEnNm;
+                string strPath = "\\" + strLyrEnNm;
                 Table pTable = null;
                 try
                 {
@@ -2252,7 +2252,7 @@ namespace Bridador.Survey
                 lngID = BaseArcFileGDB.FileGDBTool.CvtMpSFCls2ArcFileGDB(vclsTemp as SFeatureCls, gdb, strLyrEnNm, null, null);               
                 if (bHandleRect)
                 {
-                    Table pTable2 = gdb.OpenTable(strOutputPath + "\\" + strLyrEnNm);
+                    Table pTable2 = gdb.OpenTable(strPath);
                     if (pTable2 != null)
                     {
                         RowCollection pRows = gdb.ExecuteSQL(string.Format("select * from {0}", strLyrEnNm));
@@ -2544,7 +2544,7 @@ namespace Bridador.Survey
 
                 baseUnitDB.Close();
                 baseDB.Close();
-                return false;
+                return true;
 
 
 
