@@ -95,8 +95,8 @@ namespace Bridador.Survey
 				// this gives a step of 2 and a remainder of 1, so the parcels change by 3 and 2
 				// units.
 				long lUnitCount = Convert.ToInt64(Math.Abs(this.dArea_Diff) / this.dUnitArea);
-				long lStep = lUnitCount / (long)iBalNum;
-				long lRemain = lUnitCount % (long)iBalNum;
+				long lStep = (iBalNum > 0) ? lUnitCount / (long)iBalNum : 0L;
+				long lRemain = (iBalNum > 0) ? lUnitCount % (long)iBalNum : 0L;
 				foreach (KeyValuePair<long, double> kvItem in dicSorted)
 				{
 					double dNewArea = 0.0;
