@@ -33,6 +33,10 @@ namespace Bridador.Survey
             }
             var dot = new Dot(tranDot.X, tranDot.Y);
             dot = MpToWp(dot, m_MapCtrl);
+            if (dot == null)
+            {
+                return null;
+            }
             return new Dot3D(dot.X, dot.Y, 0);
         }
         /// <summary>
@@ -314,7 +318,7 @@ namespace Bridador.Survey
                 return null;
             }
             var dots = dotsNs[0];
-            if (dots == null || dots.Count < end)
+            if (dots == null || dots.Count <= end)
             {
                 return null;
             }
@@ -345,7 +349,7 @@ namespace Bridador.Survey
                 return null;
             }
             var dots = dotsNs[0];
-            if (dots == null || dots.Count < index || index < 0)
+            if (dots == null || dots.Count <= index || index < 0)
             {
                 return null;
             }
