@@ -25,6 +25,8 @@ namespace Bridador.Survey
 {
     public class PickUpJbntOper
     {
+        private volatile bool m_bPickUpOk;
+
         /// <summary>
         /// 从确定的地类图斑和永久基本农田保护红线提取永久基本农田图斑
         /// </summary>
@@ -88,6 +90,7 @@ namespace Bridador.Survey
                 }
             }
             List<SFeatureCls> lstCls = new List<SFeatureCls> {sfClsDLTB, sfClsBHK, sfClsJBNT};
+            m_bPickUpOk = false;
             Thread pThread = new Thread(PickUpJbntFromTb);
             var ppd = new FormProgress("提取基本农田保护图斑", pThread, lstCls);
             // ShowDialog blocks until the progress form closes, so sfClsBHK stays open for the
@@ -96,6 +99,11 @@ namespace Bridador.Survey
 
             if (bNeedClose)
                 sfClsBHK.Close();
+            if (!m_bPickUpOk)
+            {
+                XtraMessageBox.Show("提取基本农田图斑失败!");
+                return 0;
+            }
             XtraMessageBox.Show("提取基本农田图斑完成!");
             return 1;
 
@@ -113,7 +121,7 @@ namespace Bridador.Survey
             if (lstClss == null || lstClss.Count != 3)
                 return;
             SFeatureCls sfClsDLTB = lstClss[0], sfClsBHK = lstClss[1], sfClsJBNT = lstClss[2];
-            PickUpJbntFromTb(sfClsDLTB, sfClsBHK, sfClsJBNT);
+            m_bPickUpOk = PickUpJbntFromTb(sfClsDLTB, sfClsBHK, sfClsJBNT);
         }
 
         /// <summary>
@@ -663,9 +671,10 @@ namespace Bridador.Survey
             int n2 = nTotal % nCount;  //余数
 
             // This query is deferred, so it is ordered when the foreach below runs. By then the n1
-            // steps are already added. It orders every entry in dicMapSet by area, smallest first,
-            // and not only the IDs in pTempLst.
+            // steps are already added. It orders only the entries of dicMapSet whose IDs are in
+            // pTempLst by area, smallest first.
             var pTempOrder = from objDic in dicMapSet
+                             where pTempLst.Contains(objDic.Key)
                              orderby objDic.Value
                              select objDic;
             for (int i = 0; i < nCount; i++)
