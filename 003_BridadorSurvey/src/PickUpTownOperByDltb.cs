@@ -285,15 +285,16 @@ namespace Bridador.Survey
                 DataBase.FreeTempDB(db);
                 return false;
             }
-            // The temporary database is released before UpdateAtt reads sfclsKc again, and no
-            // match field is passed, so areas are summed by code alone.
-            DataBase.FreeTempDB(db);
+            // The temporary database is released after UpdateAtt reads sfclsKc again, and areas
+            // are summed by code and 描述说明.
             //维护控制面积和计算面积
-            if (!UpdateAtt(sfclsKc, 12))
+            if (!UpdateAtt(sfclsKc, 12, new List<string> { "描述说明" }))
             {
                 BaseOper.DebugTool.yDebugStr("维护乡级行政区控制面积和计算面积失败");
+                DataBase.FreeTempDB(db);
                 return false;
             }
+            DataBase.FreeTempDB(db);
             return true;
         }
         #endregion
@@ -435,6 +436,10 @@ namespace Bridador.Survey
                     {
                         strXzqdm1 = strXzqdm1.PadRight(6, '0');
                     }
+                }
+                else if (nXzqdmLen == 6)
+                {
+                    strXzqdm1 = strXzqdm1.PadRight(6, '0');
                 }
                 // Dictionary.Add throws on a duplicate key, so this relies on CurrentID being
                 // unique within one pass of the record set.
