@@ -244,7 +244,7 @@ namespace Bridador.Survey
             FormatInfo infoObj = null;
             if (infoObj == null)
             {
-                if (mapControl.EnableLegendBoard)
+                if (mapControl.EnableLegendBoard && (mapControl.LegendBoardType == GeomType.GeomType_Region))
                 {
                     GeomType legendBoardType = mapControl.LegendBoardType;
                     GeomInfo defGeoInfo = new PntInfo();
@@ -430,6 +430,8 @@ namespace Bridador.Survey
             }
             else
             {
+                this.m_tmpSfcls.Clear();
+                this.m_tmpLinSfcls.Clear();
                 set.MoveFirst();
                 while (!set.IsEOF)
                 {
