@@ -45,17 +45,20 @@ namespace Bridador.Survey
             }
         }
 
+        private MapGIS.PluginEngine.DockingStyle m_DefaultDock = DockingStyle.dsDockBottom;
+        private bool m_InitCreate = true;
+        private string m_Name = "属性编辑框";
+
         public MapGIS.PluginEngine.DockingStyle DefaultDock
         {
             get
             {
-                return DockingStyle.dsDockBottom;
+                return m_DefaultDock;
             }
             set
             {
-                // These setters assign the property to itself, so calling any of them recurses
-                // without end.
-                DefaultDock = value;
+                // These setters store the value in the backing field.
+                m_DefaultDock = value;
             }
         }
 
@@ -63,11 +66,11 @@ namespace Bridador.Survey
         {
             get
             {
-                return true;
+                return m_InitCreate;
             }
             set
             {
-                InitCreate = value;
+                m_InitCreate = value;
             }
         }
 
@@ -75,11 +78,11 @@ namespace Bridador.Survey
         {
             get
             {
-                return "属性编辑框";
+                return m_Name;
             }
             set
             {
-                Name = value;
+                m_Name = value;
             }
         }
 
