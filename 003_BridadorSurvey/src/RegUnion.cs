@@ -242,8 +242,12 @@ namespace Bridador.Survey
                             pSFeatureCls.Open(strFileName);
 
                             // The class name is the key here, while the constructor keys by layer
-                            // name. Two chosen classes with the same name make Hashtable.Add
-                            // throw.
+                            // name. Of chosen classes with the same name, only the first is kept.
+                            if (m_hashtSFCls.ContainsKey(pSFeatureCls.ClsName))
+                            {
+                                pSFeatureCls.Close();
+                                continue;
+                            }
                             m_hashtSFCls.Add(pSFeatureCls.ClsName, pSFeatureCls);
                             m_hashtLayer.Add(pSFeatureCls, pMapLayer);
 
@@ -261,7 +265,9 @@ namespace Bridador.Survey
         private void cobselectLayer_SelectedValueChanged(object sender, EventArgs e)
         {
             // This handler runs whenever the combo's items are cleared and refilled. SelectedItem
-            // can be null at that point, and ToString would then throw.
+            // can be null at that point, and the handler then does nothing.
+            if (cobselectLayer.SelectedItem == null)
+                return;
             String strText = cobselectLayer.SelectedItem.ToString();
             SFeatureCls pSFeatureCls = m_hashtSFCls[strText] as SFeatureCls;
             if (pSFeatureCls != null)
@@ -441,12 +447,14 @@ namespace Bridador.Survey
                 Thread thread = new Thread(ThreadUnionReg);
                 FormProgress progress = new FormProgress("区条件合并", thread, new object[] { pSFeatureCls, strExpress, strByCheckFlds, _htable, this.textEdit_SaveSaPath.Text });
                 // The status text and the result text travel through process environment
-                // variables, not return values. "合并结果" is read after ShowDialog returns, so if the
-                // worker exits early it still holds the previous run's value, or null on the first
-                // run.
+                // variables, not return values. "合并结果" is cleared before the run and read after
+                // ShowDialog returns; if the worker exits without setting it, no message is shown.
                 System.Environment.SetEnvironmentVariable("ThreadStatus", "正在合并...");
+                System.Environment.SetEnvironmentVariable("合并结果", null);
                 progress.ShowDialog();
-                XtraMessageBox.Show(System.Environment.GetEnvironmentVariable("合并结果"));
+                String strUnionResult = System.Environment.GetEnvironmentVariable("合并结果");
+                if (!string.IsNullOrEmpty(strUnionResult))
+                    XtraMessageBox.Show(strUnionResult);
 
                 if (this.checkEditAdd2Map.Checked == true)
                 {
