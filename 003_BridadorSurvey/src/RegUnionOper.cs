@@ -114,10 +114,9 @@ namespace Bridador.Survey
                 RecordSet oRecordSet = sfClsReg.Select(oQueryDef);
                 if (oRecordSet == null || oRecordSet.Count <= 0)
                 {
-                    // An empty intersect result aborts the whole run, including fragments not yet
-                    // analysed and merges already collected, rather than skipping this one
-                    // fragment.
-                    return false;
+                    // An empty intersect result skips this one fragment; the remaining fragments
+                    // are still analysed and merges already collected are still performed.
+                    continue;
                 }
 
                 //变量初始化
