@@ -228,7 +228,7 @@ namespace Bridador.Survey
                             break;
                         }
                     }
-                    if (iFirstReapeatPtIndex < 0 || iSecntReapeatPtIndex < 0)
+                    if (iFirstReapeatPtIndex < 0 || iSecntReapeatPtIndex < 0 || iFirstReapeatPtIndex > iSecntReapeatPtIndex)
                     {
                         continue;
                     }
@@ -307,7 +307,7 @@ namespace Bridador.Survey
                             break;
                         }
                     }
-                    if (iFirstReapeatPtIndex < 0 || iSecntReapeatPtIndex < 0)
+                    if (iFirstReapeatPtIndex < 0 || iSecntReapeatPtIndex < 0 || iFirstReapeatPtIndex > iSecntReapeatPtIndex)
                     {
                         continue;
                     }
