@@ -21,8 +21,8 @@ namespace Bridador.Survey
         /// </summary>
         public IVectorCls Cls
         {
-            // The properties are write-only. Setting Type after construction does not recompute
-            // the file extension, so Start may use an extension that belongs to the earlier type.
+            // The properties are write-only. Start recomputes the file extension from the
+            // current type and data source.
             set { m_cls = value; }
         }
 
@@ -193,6 +193,8 @@ namespace Bridador.Survey
             {
                 return string.Format("图层[{0}]没有设置导出文件夹", m_strLyrName);
             }
+
+            m_strExtention = GetExtention(m_cls, m_type);
 
             if (string.IsNullOrWhiteSpace(m_strExtention))
             {
@@ -444,6 +446,27 @@ namespace Bridador.Survey
 
                 Environment.SetEnvironmentVariable("sfclsoutput", string.Format("以下文件输出失败:{0}", strErrorLst));
             }
+        }
+
+        private string GetExtention(IVectorCls cls, OutputType type)
+        {
+            if (type == OutputType.SHAPE) return ".shp";
+            if (type != OutputType.MAPGIS6X) return "";
+            switch (cls.ClsType)
+            {
+                case XClsType.FeatureCls:
+                    SFeatureCls fcls = cls as SFeatureCls;
+                    if (fcls == null) return "";
+                    if (fcls.GeomType == MapGIS.GeoObjects.GeomType.GeomLine) return ".wl";
+                    if (fcls.GeomType == MapGIS.GeoObjects.GeomType.GeomPoint) return ".wt";
+                    if (fcls.GeomType == MapGIS.GeoObjects.GeomType.GeomPolygon) return ".wp";
+                    return "";
+                case XClsType.Grid:
+                    return ".wb";
+                case XClsType.Image:
+                    return ".wt";
+            }
+            return "";
         }
 
         private string GetNameFromRcd(Record rcd, List<string> strFlds)
