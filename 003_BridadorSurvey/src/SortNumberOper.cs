@@ -941,7 +941,7 @@ namespace Bridador.Survey
                     //截取图版号字段
                     if (sp.iLength != 0 && sp.iStartPos != 0)
                     {
-                        sql_str = string.Format("update {0} set {1} = substr({1},{2},{3}) ", sp.strLyrName, sp.strBaseFldName, sp.iStartPos, sp.iLength);
+                        sql_str = string.Format("update {0} set {1} = substr({1},1,{2}) ", sp.strLyrName, sp.strBaseFldName, sp.iLength);
                         colCore.CommandText = sql_str;
                         colCore.ExecuteNonQuery();
                     }
