@@ -433,9 +433,9 @@ namespace Bridador.Survey
                 }
 
                 DataBase tempDb = null;
-                // The temporary class is modelled on the 自然保护区 layer. When that layer is absent
-                // for this number, nothing is merged or counted.
-                SFeatureCls clsTemp = BaseClsOper.bridadorOpenTempClsFromCls(sfclsZrbhq, ref tempDb) as SFeatureCls;
+                // The temporary class is modelled on the 自然保护区 layer, or on the first other
+                // layer present when that one is absent for this number.
+                SFeatureCls clsTemp = BaseClsOper.bridadorOpenTempClsFromCls(sfclsZrbhq ?? sfclsKfyq ?? sfclsSlgy ?? sfclsFjmsq ?? sfclsDzgy ?? sfclsSjzr ?? sfclsWrfj ?? sfclsYysyd ?? sfclsScgl ?? sfclsQtlx, ref tempDb) as SFeatureCls;
                 if (clsTemp != null)
                 {
                     //进行数据拷贝
@@ -641,10 +641,10 @@ namespace Bridador.Survey
                     }
 
                     SPOverlayOption pOverlayOption = new SPOverlayOption();
-                    // Identity keeps the whole subsidence range and splits it where farmland
-                    // crosses it. The range passed on is therefore the subsidence area, not only
-                    // its farmland part.
-                    pOverlayOption.OverlayType = OverlayType.OverlayIdentity;
+                    // Intersect keeps only the part of the subsidence range that farmland
+                    // covers. The range passed on is therefore the farmland part of the
+                    // subsidence area.
+                    pOverlayOption.OverlayType = OverlayType.OverlayIntersect;
                     pOverlayOption.AttOptType = OverlayAttOptType.OverlayAttFromAdd;
                     pOverlayOption.InfoOptType = OverlayInfoOptType.OverlayInfoFromKeep;
 
@@ -730,6 +730,8 @@ namespace Bridador.Survey
             DataBase tempDb = DataBase.OpenTempDB();
             SFeatureCls sfcls1 = null;
             int tmpLineCls = -1;//用于创建转换成面图层的ID
+            DataBase projDb = null;
+            SFeatureCls projCls = null;
             // Line ranges are turned into regions in a new class in the range layer's own
             // database. The class ID is kept so the class can be removed at the end.
             if (sfclsPewy.GeomType == GeomType.GeomLine)
@@ -755,8 +757,18 @@ namespace Bridador.Survey
             if (sRefData2 != null && sRefData1 != null &&
                 !isSameSRef(sRefData2, sRefData1))
             {
-                // ProjTrans changes sfcls1. For a region range, sfcls1 is sfclsPewy itself, so the
-                // caller's layer is reprojected in place.
+                // ProjTrans changes sfcls1. For a region range, a temporary copy of sfclsPewy is
+                // reprojected so the caller's layer stays as it is.
+                if (tmpLineCls <= 0)
+                {
+                    projCls = BaseClsOper.bridadorOpenTempClsFromCls(sfclsPewy, ref projDb) as SFeatureCls;
+                    if (projCls == null)
+                    {
+                        return false;
+                    }
+                    BaseClsOper.bridadorClsCopy(projCls, sfclsPewy, "", false, true);
+                    sfcls1 = projCls;
+                }
                 sfcls1.ProjTrans(sRefData1);
             }
 
@@ -1199,6 +1211,10 @@ namespace Bridador.Survey
                 sfcls1.Dispose();
                 SFeatureCls.Remove(sfclsPewy.GDataBase, tmpLineCls);
             }
+            if (projCls != null)
+            {
+                BaseClsOper.bridadorFreeTempCls(projCls, projDb);
+            }
             return true;
         }
 
@@ -1473,13 +1489,12 @@ namespace Bridador.Survey
                         {
                             oid = keyslist[r];
 
-                            //由于增加数量异常，在两个字典不一致的时候，使用单次分配值dicNew作为新椭球面积的处理数据源
+                            //使用dicNewEllipse中已部分分配的值作为新椭球面积的处理数据源
                             if (overSize2)
                             {
-                                // In the first round, values restart from dicNew, the values
-                                // before the even split. This discards the partial changes the
-                                // even split left in dicNewEllipse.
-                                tbArea = dicNew[oid];
+                                // In the first round, values continue from dicNewEllipse, so the
+                                // partial changes of the even split are kept, matching the gap.
+                                tbArea = dicNewEllipse[oid];
                             }
                             else
                             {
