@@ -132,6 +132,7 @@ namespace Bridador.Survey
             if (!bRes)
             {
                 DebugOper.yDebugStrTime("裁剪失败！");
+                System.Environment.SetEnvironmentVariable("tdqsq", "融合地类图斑失败,生成土地权属区失败!");
                 sfclsDltbNgdb.Close();
                 sfclsDltbNgdb.Dispose();
                 DataBase.FreeTempDB(ngdb);
@@ -248,10 +249,9 @@ namespace Bridador.Survey
                 DebugOper.yDebugStrTime("创建临时库失败！");
                 return;
             }
-            // This temporary class is created in the parcel layer's own database, not in the temp
-            // database. Its handle is closed at the end of the method, but the class is not
-            // deleted from that database.
-            SFeatureCls sfclsDltbTemp = new MapGIS.GeoDataBase.SFeatureCls(sfclsDltb.GDataBase);
+            // This temporary class is created in the temp database. Its handle is closed at the
+            // end of the method.
+            SFeatureCls sfclsDltbTemp = new MapGIS.GeoDataBase.SFeatureCls(ngdb);
             int res = sfclsDltbTemp.Create(System.Guid.NewGuid().ToString(), sfclsDltb.GeomType, sfclsDltb.DsID, sfclsDltb.SrID, sfclsDltb.Fields);
 
             if (res < 0)
