@@ -103,6 +103,7 @@ namespace Bridador.Survey
                 // The temporary region class is reused for every district, so it is cleared before
                 // each pass. Otherwise pieces from the previous district would be counted again.
                 sfcls2.Clear();
+                sfcls1.Clear();
                 // The same intersect query runs once per district. Every pass therefore starts
                 // from the same set of area features that cross the drawn line.
                 rs1 = savesfcls.Select(queryDef2);//选择相交
