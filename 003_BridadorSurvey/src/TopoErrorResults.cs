@@ -691,6 +691,10 @@ namespace Bridador.Survey
             // The target is read from the focused row, not from the selection. With several rows
             // selected, the focused row's OIDs are used for every fix in the batch.
             DataRow selectRow = this.gridView1.GetFocusedDataRow();
+            if (selectRow == null)
+            {
+                return;
+            }
             int index = (int)selectRow[5];
 
             SPTopologyErrorInfo spErrInfo = this.m_sptem.GetTopoError(index);
