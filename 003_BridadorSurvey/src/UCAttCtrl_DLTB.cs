@@ -170,6 +170,11 @@ namespace Bridador.Survey
                 }
             }
 
+            if (strFldName == "图斑面积" || strFldName == "扣除地类面积" || strFldName == "耕地类型" || strFldName == "耕地坡度级别")
+            {
+                this.entityObj.m_dt.Rows[this.entityProGridView.FocusedRowHandle]["属性值"] = e.Value ?? DBNull.Value;
+            }
+
             // The net area is recomputed on every cell change, whatever field changed. It uses the
             // deducted area currently stored, so this call runs before ModifyOnGDLXChange writes a
             // new deducted area.
@@ -344,9 +349,8 @@ namespace Bridador.Survey
             // the finest level to the coarsest, so a village-level table takes precedence over a
             // county one.
             strXzqdm = strXzqdm.TrimEnd('0');
-            // Lengths of exactly 12, 9 or 6 after trimming match none of these branches, and
-            // neither do lengths of 2 or less. In those cases no table is found and the method
-            // returns without changing any value.
+            // Lengths of 2 or less after trimming match none of these branches. In those cases no
+            // table is found and the method returns without changing any value.
             if (strXzqdm.Length > 12)
             {
                 strXzqdm = strXzqdm.Substring(0, 12);
@@ -363,7 +367,7 @@ namespace Bridador.Survey
                     dicLx_Tkxs = dicXzq_GdlxTkxs[strXzqdm.Substring(0, 6)];
                 }
             }
-            else if (strXzqdm.Length < 12 && strXzqdm.Length > 9)
+            else if (strXzqdm.Length <= 12 && strXzqdm.Length > 9)
             {
                 strXzqdm = strXzqdm.PadRight(12, '0');
                 if (dicXzq_GdlxTkxs.ContainsKey(strXzqdm))
@@ -379,7 +383,7 @@ namespace Bridador.Survey
                     dicLx_Tkxs = dicXzq_GdlxTkxs[strXzqdm.Substring(0, 6)];
                 }
             }
-            else if (strXzqdm.Length < 9 && strXzqdm.Length > 6)
+            else if (strXzqdm.Length <= 9 && strXzqdm.Length > 6)
             {
                 strXzqdm = strXzqdm.PadRight(9, '0');
                 if (dicXzq_GdlxTkxs.ContainsKey(strXzqdm))
@@ -391,7 +395,7 @@ namespace Bridador.Survey
                     dicLx_Tkxs = dicXzq_GdlxTkxs[strXzqdm.Substring(0, 6)];
                 }
             }
-            else if (strXzqdm.Length < 6 && strXzqdm.Length > 2)
+            else if (strXzqdm.Length <= 6 && strXzqdm.Length > 2)
             {
                 strXzqdm = strXzqdm.PadRight(6, '0');
 
