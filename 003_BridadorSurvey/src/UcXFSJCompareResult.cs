@@ -46,9 +46,9 @@ namespace Bridador.Survey
                 return;
 
             gridCtrlCompareResult.DataSource = m_Dt;
-            // Layout indexes columns 0 to 4, so it needs at least five columns; a four-column
-            // table passes this check but fails at Columns[4].
-            if (m_Dt.Columns.Count < 4)
+            // Layout indexes columns 0 to 4, so it needs at least five columns; a narrower
+            // table keeps the default layout.
+            if (m_Dt.Columns.Count < 5)
                 return;
 
             gvCompareResult.Columns[0].MaxWidth = 120;
