@@ -265,7 +265,7 @@ namespace Bridador.Survey
                 if (iKdbmIndex > 0)
                 {
                     kcdlbm = rec.GetFldToStr(iKdbmIndex);
-                    System.Data.DataRow[] drs1 = dt.Select(string.Format("{0} = '{1}' or {0} like '{1},%' or {0} like '%,{1}' or {0} like '%,{1},%'", "历史代码", EscapeFilterValue(kcdlbm)));
+                    System.Data.DataRow[] drs1 = string.IsNullOrEmpty(kcdlbm) ? null : dt.Select(string.Format("{0} = '{1}' or {0} like '{1},%' or {0} like '%,{1}' or {0} like '%,{1},%'", "历史代码", EscapeFilterValue(kcdlbm)));
                     if (null != drs1 && drs1.Length > 0)
                     {
                         kcdlbm = drs1[0]["代码"].ToString();
@@ -421,6 +421,7 @@ namespace Bridador.Survey
                     recSet.Detach();
                     recSet.Dispose();
                     updBuff.Dispose();
+                    return bif;
                 }
             }
             return false;
