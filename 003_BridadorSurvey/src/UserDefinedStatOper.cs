@@ -173,7 +173,13 @@ namespace Bridador.Survey
                     adapter.Fill(dtData);
                     if (dtData != null && dtData.Rows.Count != 0)
                     {
-                        InsertIntoSqliteDb(SqLiteConn, dtData, "STATDATANEW");
+                        if (!InsertIntoSqliteDb(SqLiteConn, dtData, "STATDATANEW"))
+                        {
+                            DebugTool.yDebugStrTime("基础表数据导入失败");
+                            SqLiteConn.Close();
+                            SqLiteConn.Dispose();
+                            return;
+                        }
                     }
                     // Renaming the layer to STATDATANEW makes ExecuteSQL copy from this table
                     // without the from_stateid filter.
@@ -550,6 +556,7 @@ namespace Bridador.Survey
                 return false;
             }
 
+            SQLiteTransaction tran = null;
             try
             {
                 StringBuilder Builder = new StringBuilder();
@@ -563,7 +570,7 @@ namespace Bridador.Survey
                     List<string> liststr = new List<string>();
                     SQLiteCommand comm = new SQLiteCommand();
                     comm.Connection = sqliteConn;
-                    SQLiteTransaction tran = sqliteConn.BeginTransaction();
+                    tran = sqliteConn.BeginTransaction();
                     comm.Transaction = tran;
                     int count = 0;
                     foreach (DataRow r in dt.Rows)
@@ -615,6 +622,17 @@ namespace Bridador.Survey
             catch (Exception ex)
             {
                 DebugTool.yDebugStrTime(ex.ToString());
+                if (tran != null)
+                {
+                    try
+                    {
+                        tran.Rollback();
+                    }
+                    catch
+                    {
+                    }
+                    tran.Dispose();
+                }
                 return false;
             }
         }
