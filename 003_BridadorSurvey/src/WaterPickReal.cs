@@ -158,9 +158,10 @@ namespace Bridador.Survey
             }
 
 
-            // Starts with the mctHJ classification whatever the band count. Changing the selection
-            // in the type window calls InitEnv again with the chosen type. A false result here is
-            // logged as most likely an image without a near-infrared band.
+            // Starts with the mctHJ classification whatever the band count. The type window's
+            // selection, once the window is shown and on every change, calls InitEnv again with
+            // the chosen type. A false result here is logged as most likely an image without a
+            // near-infrared band.
             bret = waterExt.InitEnv(rasData, desResSfcls, MSImgClassifyType.mctHJ);
             if (!bret)
             {
@@ -197,9 +198,11 @@ namespace Bridador.Survey
             layer = new VectorLayer(VectorLayerType.vltSfeaturecls);
             layer.AttachData(sfclsLin);
 
-            // The current tool is dropped before the new one is set. Setting a tool afterwards
-            // raises BasToolChanged, but the handler is subscribed only at the end of this method,
-            // so the tool installed here does not trigger Clear().
+            // The handler of a session still open is removed, and the current tool is dropped
+            // before the new one is set. Setting a tool afterwards raises BasToolChanged, but the
+            // handler is subscribed again only at the end of this method, so the tool installed
+            // here does not trigger Clear().
+            m_MapCtl.BasToolChanged -= this.MapcontrolToolChanged;
             m_MapCtl.SetBasTool((GISBasTool)null);
             if (pntOrLine == 1)
             {
@@ -251,6 +254,7 @@ namespace Bridador.Survey
             // This subscribes on every StartOper, including when the window already existed.
             // Clear() closes and nulls the window, so a later session normally builds a new one.
             form_MsType.Cmb_Type.SelectedIndexChanged += new EventHandler(Cmb_Type_SelectedIndexChanged);
+            Cmb_Type_SelectedIndexChanged(form_MsType.Cmb_Type, EventArgs.Empty);
 
             // Any later tool switch on the map ends the session through Clear(), and the handler
             // then unsubscribes itself.
