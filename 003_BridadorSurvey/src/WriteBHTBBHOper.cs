@@ -169,6 +169,11 @@ namespace Bridador.Survey
                     continue;
                 }
                 //添加到list和字典中
+                if (dicBHpkName.ContainsKey(strBHPK))
+                {
+                    rsbh.MoveNext();
+                    continue;
+                }
                 dicBHpkName.Add(strBHPK, npk);
                 listBHPKName.Add(strBHPK);
                 npk++;
