@@ -78,7 +78,7 @@ namespace Bridador.Survey
                 return false;
 
             QueryDef qdJxMap = new QueryDef();
-            qdJxMap.CursorType = SetCursorType.umReadOnly | SetCursorType.umNoFeture;
+            qdJxMap.CursorType = SetCursorType.umReadOnly;
             RecordSet rdsJxMap = sfclsXzjx.Select(qdJxMap);
             if (null == rdsJxMap || !(rdsJxMap.Count > 0))
             {
