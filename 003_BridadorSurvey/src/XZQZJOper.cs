@@ -116,7 +116,7 @@ namespace Bridador.Survey
                     continue;
                 }
                 DebugTool.yDebugStr( xzqMc+",注记已添加");
-                dicGeoPolygon2XZQMc.Add(geoPolygon, xzqMc);//若没有其他点可用此点作为Anchor，则以此点作为Anchor
+                dicXZQMc2GeoPolygon.Add(xzqMc, geoPolygon);
             }
             //1   添加一个公共的行政区注记点
             DataBase db = jctjSfcls.GDataBase;
@@ -227,7 +227,7 @@ namespace Bridador.Survey
                 }
 
             }
-            return false;
+            return true;
         }
       ///<summary>
       ///通过行政区图元的字段，向注记层添加注记
