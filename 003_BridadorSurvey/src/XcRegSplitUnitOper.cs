@@ -161,6 +161,7 @@ namespace Bridador.Survey
                             dotInt = dotOutOfIntDot;
                             dMin = dM;
                             bGet = true;
+                            dotBig = null;
                             {
 
                                 // When the hit falls within dR of a segment end, that vertex is
@@ -295,6 +296,7 @@ namespace Bridador.Survey
                     {
                         dMin = dM;
                         dotVert = dotVerOfInt;
+                        dotBig = null;
                         double dTemp1 = BaseGeometryOper.DistanceOf2Pnt(dotInt, dotVerOfInt);
                         double dTemp2 = BaseGeometryOper.DistanceOf2Pnt(dotOtherLoc, dotVerOfInt);
                         if (dTemp1 < dTemp2)
