@@ -128,10 +128,12 @@ namespace Bridador.Survey.数据升级
             if (type != null && File.Exists(xmlPath))
             {
                 XmlSerializer xs = new XmlSerializer(type);
-                FileStream fs = new FileStream(xmlPath, FileMode.Open);
-                Object obj = xs.Deserialize(fs);
-                fs.Close();
-                return obj;
+                using (FileStream fs = new FileStream(xmlPath, FileMode.Open, FileAccess.Read))
+                {
+                    Object obj = xs.Deserialize(fs);
+                    fs.Close();
+                    return obj;
+                }
             }
             else
                 return null;
