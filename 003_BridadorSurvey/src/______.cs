@@ -95,7 +95,7 @@ namespace Bridador.Survey
             DebugTool.yDebugStr("区条件合并");
             // Dissolve on OLD_OID. Pieces that were assigned the same source parcel merge back
             // into one feature in the target.
-            SfclsUnion(sfclsSaveTemp, sfclsSave);
+            bool bUnion = SfclsUnion(sfclsSaveTemp, sfclsSave);
 
             DebugTool.yDebugStr(string.Format("区条件合并完成,结果图元个数:{0}", sfclsSave.Count));
 
@@ -106,7 +106,7 @@ namespace Bridador.Survey
             Bridador.BaseGisOper.BaseClsOper.bridadorFreeTempCls(sfclsSaveTemp2, m_tmpAPRDb2);
             
             DebugTool.yDebugStr("结束面状道路缓冲");
-            return true;
+            return bUnion;
         }
 
 
@@ -270,8 +270,8 @@ namespace Bridador.Survey
                     // A piece whose source code is null ranks at 1000, behind every configured
                     // entry.
                     int DLBM_Index = 1000;
-                    if (strDLBM != null)
-                        m_dic_DLBM_Index.TryGetValue(strDLBM, out DLBM_Index);
+                    if (strDLBM != null && !m_dic_DLBM_Index.TryGetValue(strDLBM, out DLBM_Index))
+                        DLBM_Index = 1000;
                     // The first id seeds the choice. Later ids replace it only on a strictly
                     // smaller index, so ties keep the earlier id.
                     if (i64OldID == 0)
