@@ -113,7 +113,7 @@ namespace Bridador.Survey
                 // field as null instead of writing a value.
                 foreach (EditorRow row in vGridControl1.Rows)
                 {
-                    string strFldName = row.Properties.Caption;
+                    string strFldName = row.Tag is Field ? (row.Tag as Field).FieldName : row.Properties.Caption;
                     object val = row.Properties.Value;
 
                     if (val == null)
@@ -389,9 +389,8 @@ namespace Bridador.Survey
                     //是否只读
                     row.Properties.ReadOnly = (StrReadOnlyFlds != null && StrReadOnlyFlds.Contains(fld.FieldName));//指定的只读字段，通过属性设置,其他的都是可编辑的
                     row.Properties.Caption = GetFieldDisplayName(fld, isLow);
-                    // The row's FieldName is set to its caption, so SetRowValue and the
-                    // CurrentRecord getter look rows up by the displayed text. That text is the
-                    // alias when aliases are shown.
+                    // The row's FieldName is set to its caption, so SetRowValue looks rows up
+                    // by the displayed text. That text is the alias when aliases are shown.
                     row.Properties.FieldName = row.Properties.Caption;
                     //行的值
                     if (curRecord != null)
