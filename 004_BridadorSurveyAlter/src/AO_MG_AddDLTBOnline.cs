@@ -93,8 +93,8 @@ namespace Bridador.SurveyAlter
             }
 
             // 容差
-            dicPar.TryGetValue(OPER_PARNAME.strEsp, out espS);
-            esp = Convert.ToDouble(espS);
+            if (dicPar.TryGetValue(OPER_PARNAME.strEsp, out espS))
+                esp = Convert.ToDouble(espS);
 
             // 获取合并图层对象
             MG_LayerInfo lyrinfo = mg_contextObj.GetTmpLayerInfo("地类图斑");
