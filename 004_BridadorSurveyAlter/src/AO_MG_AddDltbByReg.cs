@@ -505,7 +505,7 @@ namespace Bridador.SurveyAlter
                 }
                 MapGIS.GeoObjects.Geometry.ObjectIDs idsMerge = null;
                 // A group counts as merged only when Merge yields exactly one OID. Otherwise the
-                // loop stops, and the area update below is skipped.
+                // loop stops; groups already merged still get their summed areas, and false is returned.
                 int iRes = spTool.Merge(ids, ref idsMerge);
                 ids.Dispose();
                 if (iRes > 0 && idsMerge != null && idsMerge.Count == 1)
@@ -530,7 +530,7 @@ namespace Bridador.SurveyAlter
 
 
 
-            if (!bMergeFailed && g_oid_mjNew != null && g_oid_mjNew.Count > 0)
+            if (g_oid_mjNew != null && g_oid_mjNew.Count > 0)
             {
                 MapGIS.GeoObjects.Geometry.ObjectIDs idsNew = new MapGIS.GeoObjects.Geometry.ObjectIDs();
                 foreach (long oid in g_oid_mjNew.Keys)
@@ -539,8 +539,8 @@ namespace Bridador.SurveyAlter
                     idTemp.Int64Val = oid;
                     idsNew.Append(idTemp);
                 }
-                // Summed areas are written in one batch. EndBatch's result becomes this method's
-                // return value.
+                // Summed areas are written in one batch. EndBatch's result, together with whether
+                // every group merged, becomes this method's return value.
                 RecordSet rcrd_fixBackup = new RecordSet(sfclsTemp);
 
                 rcrd_fixBackup.AddSet(idsNew);
@@ -559,13 +559,13 @@ namespace Bridador.SurveyAlter
                     rcrd_fixBackup.MoveNext();
                 }
 
-                bres = sfclsTemp.EndBatch();
+                bres = sfclsTemp.EndBatch() && !bMergeFailed;
                 rcrd_fixBackup.Detach();
                 rcrd_fixBackup.Dispose();
             }
             else
             {
-                bres = true;
+                bres = !bMergeFailed;
             }
             #endregion
 
