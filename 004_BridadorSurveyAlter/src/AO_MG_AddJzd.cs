@@ -191,9 +191,9 @@ namespace Bridador.SurveyAlter
                                 }
 
                                 //增加界址点
+                                if (iBeginIndex > 0 || iEndIndex > 0)
                                 {
-                                    // The point is added even when no segment was near enough, in
-                                    // which case tmpDotMin is still (0, 0).
+                                    // The point is added only when a segment was near enough.
                                     GeoPoints dot3ds = new GeoPoints();
                                     dot3ds.Append(new Dot3D(tmpDotMin.X, tmpDotMin.Y, 0));
                                     long lNewJzdid = tmpLyrInfo.TmpSFCls.Append(dot3ds, null, null);
