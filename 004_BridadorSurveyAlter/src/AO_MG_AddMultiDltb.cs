@@ -125,9 +125,12 @@ namespace Bridador.SurveyAlter
             dicPar.TryGetValue(OPER_PARNAME.strUniGrpFld, out strUniFld);
             dicPar.TryGetValue(OPER_PARNAME.strBalFld, out strAttFld);
             dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEsp);
-            // A null strEsp converts to 0, so a missing parameter yields zero tolerance rather
-            // than the default above.
-            dTolerance = Convert.ToDouble(strEsp);
+            // A missing or unreadable strEsp keeps the default tolerance above.
+            double dEsp;
+            if (double.TryParse(strEsp, out dEsp))
+            {
+                dTolerance = dEsp;
+            }
 
             //获取地类图斑图层
             MG_LayerInfo layerInfo = mg_contextObj.GetTmpLayerInfo("地类图斑");
@@ -420,7 +423,6 @@ namespace Bridador.SurveyAlter
                     field.Dispose();
                 }
             }
-            fields.Dispose();
             if (srcFldStrAttDic.Count > 0)
             {
                 sfcls.BeginBatch(BatchType.Add);//加快继承读取效率
@@ -478,8 +480,10 @@ namespace Bridador.SurveyAlter
                 }
                
                 sfcls.EndBatch();
+                fields.Dispose();
                 return true;
             }
+            fields.Dispose();
             strErrorContent = "当前图元属性值获取失败!";
             return false;
         }
