@@ -361,14 +361,19 @@ namespace Bridador.SurveyAlter
                         // sfclsTmp directly.
                         SPTopologyEditor spEditor = new SPTopologyEditor(sfclsTmp);
                         spEditor.Tolerance = dTolerance;
+                        Dictionary<long, double> dicNewOIDArea = new Dictionary<long, double>();
 
                         foreach (long key1 in dicMergeOid.Keys)
                         {
                             List<long> lstOid1 = dicMergeOid[key1];
-                            // A group with one parcel needs no merge. Its summed area stays keyed
-                            // by that parcel's OID and is still written below.
+                            // A group with one parcel needs no merge. Its summed area is keyed
+                            // by that parcel's OID in this layer and is still written below.
                             if (lstOid1 == null || lstOid1.Count < 2)
                             {
+                                if (lstOid1 != null && lstOid1.Count == 1 && dicOIDArea.ContainsKey(key1))
+                                {
+                                    dicNewOIDArea[lstOid1[0]] = dicOIDArea[key1];
+                                }
                                 continue;
                             }
                             ObjectIDs orgIDs = new ObjectIDs();
@@ -390,8 +395,7 @@ namespace Bridador.SurveyAlter
                                 if (dicOIDArea.ContainsKey(key1))
                                 {
                                     double dArea = dicOIDArea[key1];
-                                    dicOIDArea.Remove(key1);
-                                    dicOIDArea.Add(newOids.GetItem(0).Int64Val, dArea);
+                                    dicNewOIDArea[newOids.GetItem(0).Int64Val] = dArea;
                                 }
 
                                 newOids.Dispose();
@@ -404,6 +408,7 @@ namespace Bridador.SurveyAlter
 
                         spEditor.Close();
                         spEditor.Dispose();
+                        dicOIDArea = dicNewOIDArea;
                         #endregion
 
                         if (dicOIDArea != null && dicOIDArea.Count > 0)
@@ -428,9 +433,8 @@ namespace Bridador.SurveyAlter
                             {
                                 Record tmpAtt = recordSet.Att;
                                 long oid = recordSet.CurrentID;
-                                // Keys of groups that failed to merge, or that were never moved,
-                                // are excluded OIDs. They may not match a feature in this layer,
-                                // so they are skipped.
+                                // Only OIDs of features in this layer are keyed. Groups that
+                                // failed to merge have no entry, so any other record is skipped.
                                 if (!dicOIDArea.ContainsKey(oid))
                                 {
                                     recordSet.MoveNext();
