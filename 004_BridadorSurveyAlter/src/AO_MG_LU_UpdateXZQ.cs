@@ -365,7 +365,7 @@ namespace Bridador.SurveyAlter
                     }
                 }
 
-                if (lyrXzqInfo.TmpSFCls.Count > 0)
+                if (lyrXzqInfo.TmpSFCls.Count > 0 && (bSucc || lstIds.Count == 0))
                 {
                     bSucc = BaseClsOper.bridadorClsCopy(clsTmpResult, lyrXzqInfo.TmpSFCls, "", false, false);
                     if (!bSucc)
@@ -1202,12 +1202,17 @@ namespace Bridador.SurveyAlter
                 {
                     // Codes longer than m_ilengXzqdm are cut to that length so area records and
                     // parcels group under the same prefix; shorter codes keep their full text and
-                    // form their own key. A null code reaches ContainsKey and makes Dictionary
-                    // throw ArgumentNullException.
+                    // form their own key. A record with a null code is skipped.
                     if(strXzqdm.Length> m_ilengXzqdm)
                     {
                         strXzqdm = strXzqdm.Substring(0, m_ilengXzqdm);
                     }
+                }
+
+                if (strXzqdm == null)
+                {
+                    rSet.MoveNext();
+                    continue;
                 }
 
                 if (returnDic.ContainsKey(strXzqdm))
@@ -1330,7 +1335,11 @@ namespace Bridador.SurveyAlter
             dicPar.TryGetValue(OPER_PARNAME.strUniAreaFld, out strFldArea);
 
             string str = "";
-            dicPar.TryGetValue("行政区字段名称", out strXzqCodeFld);
+            string strCodeFldPar = null;
+            if (dicPar.TryGetValue("行政区字段名称", out strCodeFldPar))
+            {
+                strXzqCodeFld = strCodeFldPar;
+            }
             dicPar.TryGetValue("行政区代码长度", out str);
             int itmp = 9;
             // A missing or invalid value parses as 0. Any value below 9 keeps the default of 9.
