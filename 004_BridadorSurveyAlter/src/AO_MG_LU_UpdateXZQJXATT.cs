@@ -317,7 +317,11 @@ namespace Bridador.SurveyAlter
                 strErrorContent = "取行政区界线失败!";
                 return false;
             }
-            dicPar.TryGetValue("行政区字段名称", out strXzqdmFldName);
+            string strTmpXzqdmFldName = null;
+            if (dicPar.TryGetValue("行政区字段名称", out strTmpXzqdmFldName) && strTmpXzqdmFldName != null)
+            {
+                strXzqdmFldName = strTmpXzqdmFldName;
+            }
             int tmpXzqCodeLen = 9;
             string strTmpXzqCodeLen = "";
             dicPar.TryGetValue("行政区代码长度", out strTmpXzqCodeLen);
@@ -956,7 +960,7 @@ namespace Bridador.SurveyAlter
             {
                 AttOptType = OverlayAttOptType.enumOverlayAttOptTypeLeftKeepRightJoin,
                 InfoOptType = OverlayInfoOptType.enumOverlayInfoOptTypeDelMid,
-                OverlayType = OverlayType.enumOverlayTypeUnion,
+                OverlayType = OverlayType.enumOverlayTypeInter,
             };
 
             List<long> curKeepLst = new List<long>();
