@@ -309,9 +309,13 @@ namespace Bridador.SurveyAlter
                 MapGIS.GeoObjects.Att.Record record = recordSetCZC.Att;
                 string strDm = record.GetFldToStr("城镇村代码");
                 string strDlType = record.GetFldToStr("城镇村等用地类型");
+                if (strDm != null && strDm.Length > 12)
+                {
+                    strDm = strDm.Substring(0, 12);
+                }
                 // Built in the same "code_type" form as the parcel keys. A layer feature only
-                // meets its parcels when both codes match exactly, with no truncation applied
-                // here.
+                // meets its parcels when both codes match exactly, with the code cut to 12
+                // characters as for the parcels.
                 string strKey = strDm + "_" + strDlType;
                 TempXzqInfo tempXzq = null;
                 if (dicTemp.ContainsKey(strKey))
