@@ -38,11 +38,15 @@ namespace Bridador.SurveyAlter
             MG_LayerInfo lyrInfoSrc = mg_contextObj.GetTmpLayerInfo(m_strPickLayer);
 
             //验证字段
-            int idx = BaseFldOper.bridadorGetFieldNo(lyrInfoDes.TmpSFCls, m_strEvaFld, false);
-            // A missing field only records an error message; the step still goes on.
-            if (idx < 0)
+            foreach (string strFld in m_strEvaFld.Split('|'))
             {
-                this.strErrorContent = string.Format("图层[{0}]缺少[{1}]字段", lyrInfoDes.strLayerName, m_strEvaFld);
+                int idx = BaseFldOper.bridadorGetFieldNo(lyrInfoDes.TmpSFCls, strFld, false);
+                // A missing field records an error message and stops the step.
+                if (idx < 0)
+                {
+                    this.strErrorContent = string.Format("图层[{0}]缺少[{1}]字段", lyrInfoDes.strLayerName, strFld);
+                    return false;
+                }
             }
             Dictionary<string,string> dicFld = new Dictionary<string,string>();
             // Field names and rules are separated by '|' and paired by position, e.g. "A|B" with
