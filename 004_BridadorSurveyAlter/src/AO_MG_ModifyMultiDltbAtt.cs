@@ -93,8 +93,13 @@ namespace Bridador.SurveyAlter
                 return false;
             }
             List<string> list = new List<string>();
-            // Null from GetAlterField reaches the ContainsKey call below and throws there.
+            // Null from GetAlterField means the config could not be read.
             Dictionary<string, string> dictionary = this.GetAlterField();
+            if (dictionary == null)
+            {
+                base.strErrorContent = "读取变更字段配置失败!";
+                return false;
+            }
             MapGIS.GeoMap.Map map = BaseGlobalOper.bridadorGetCurMap(null);
             if (map == null)
             {
