@@ -30,8 +30,9 @@ namespace Bridador.SurveyAlter
         #region Oper
         public override bool Oper(int iOperCode)
         {
-            // The result of InitPara is ignored, so a missing parameter does not stop this step.
-            InitPara();
+            // A missing parameter stops this step.
+            if (!InitPara())
+                return false;
             // The layer is found by strLyrName, not by the layer parameter read in InitPara.
             MG_LayerInfo lyrInfo = mg_contextObj.GetTmpLayerInfo(strLyrName);
             if (lyrInfo == null)
