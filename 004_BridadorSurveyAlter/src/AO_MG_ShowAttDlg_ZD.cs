@@ -55,6 +55,11 @@ namespace Bridador.SurveyAlter
                 Filter = this.m_strCondition
             };
             RecordSet set = this.m_lyrInfo.TmpSFCls.Select(queryDef);
+            if (set == null)
+            {
+                base.strErrorContent = string.Format("变更操作【{0}】查询图层【{1}】失败!", base.strStepName, this.m_strLayerName);
+                return false;
+            }
             set.MoveFirst();
             while (!set.IsEOF)
             {
