@@ -74,10 +74,14 @@ namespace Bridador.SurveyAlter
             // old-patch selection and the temp-class copies off the map's own instance. The
             // new-patch query still runs on sfcls1.
             SFeatureCls sfcls1 = BaseGlobalOper.bridadorMapCurGetSfcls(FN_LAND_USE.strDltb);
-            if (sfcls1 != null)
+            if (sfcls1 == null)
             {
-                // If the patch layer is not in the map, dlCls stays null. Only the spatial query
-                // below needs it.
+                this.strErrorContent = "获取地类图斑图层失败";
+                return false;
+            }
+            else
+            {
+                // The patch layer is in the map here, so dlCls is opened from it.
                 dlCls = new SFeatureCls();
                 bool b1 = dlCls.Open(sfcls1.URL);
                 if (!b1)
