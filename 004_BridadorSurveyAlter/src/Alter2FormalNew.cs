@@ -160,6 +160,8 @@ namespace Bridador.SurveyAlter
                         }
 
                     }
+                    else
+                        continue;
                 }
 
                 //增加变更的FID在
@@ -1102,11 +1104,12 @@ namespace Bridador.SurveyAlter
                 }
                 #endregion
             }
+            ReleaseSfcls(dicSfcls);
             strError = "提交成功";
             return true;
         }
         /// <summary>
-        /// Closes every class opened for the commit. This is used on each early return after the
+        /// Closes every class opened for the commit. This is used on each return after the
         /// layers are opened.
         /// </summary>
         public void ReleaseSfcls(Dictionary<string, IVectorCls> dicSfcls)
