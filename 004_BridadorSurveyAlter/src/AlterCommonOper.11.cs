@@ -909,7 +909,7 @@ namespace Bridador.SurveyAlter
                 //去掉开始4个字符" OR "
                 strExp = strExp.Substring(4);
             }
-            if (lCountValid <= lstAct.Count)
+            if (lCountValid < lstAct.Count)
                 return 0;
 
             return 1;
@@ -1025,7 +1025,7 @@ namespace Bridador.SurveyAlter
                 strExp = strExp.Substring(4);
             }
 
-            if (lCountValid <= lstCurActIDs.Count)
+            if (lCountValid < lstCurActIDs.Count)
                 return 0;
             return 1;
         }
@@ -1077,7 +1077,7 @@ namespace Bridador.SurveyAlter
                 strUrl = lyr.URL;
 
                 // Layers lacking either a name or a URL are not listed.
-                if (!string.IsNullOrEmpty(strName) && !string.IsNullOrEmpty(strUrl))
+                if (!string.IsNullOrEmpty(strName) && !string.IsNullOrEmpty(strUrl) && !mNameAndURLDic.ContainsKey(strName))
                 {
                     mNameAndURLDic.Add(strName, strUrl);
                 }
