@@ -63,6 +63,10 @@ namespace Bridador.SurveyAlter
                 RecordSet recordSet = feaCls.Select(qef);
                 if (recordSet == null || recordSet.Count <= 0)
                 {
+                    if (feaCls.HasOpen())
+                    {
+                        feaCls.Close();
+                    }
                     continue;
                 }
                 ++iCount;
@@ -90,7 +94,7 @@ namespace Bridador.SurveyAlter
                     recordSet.MoveNext();
                 }
                 // These classes were opened by GetSFClsZDLstByCalInfo and are closed here; a layer
-                // skipped by the continue above stays open.
+                // skipped by the continue above is closed before it.
                 if (feaCls.HasOpen())
                 {
                     feaCls.Close();
