@@ -365,9 +365,10 @@ namespace Bridador.SurveyAlter
             switch (shType)
             {
                 case 0://起始状态
-                    // Type 0 selects records present just before the action: born at or after it
-                    // (or from the start), ended before it (or never). For id 50: (FROM_STATEID >=
-                    // 50 or FROM_STATEID = 0) and (TO_STATEID < 50 or TO_STATEID = 100000000).
+                    // Type 0 selects records present just before the action: closed at or after it
+                    // (FROM_STATEID, 0 for never), created before it (TO_STATEID, 100000000 for from
+                    // the start). For id 50: (FROM_STATEID >= 50 or FROM_STATEID = 0) and
+                    // (TO_STATEID < 50 or TO_STATEID = 100000000).
                     strExpress = string.Format("({0} >= {1} or {0} = {2}) and ({3} < {4} or {3} = {5})", "FROM_STATEID", lActID, 0, "TO_STATEID", lActID, 100000000L);
                     break;
                 case 1:
@@ -470,16 +471,12 @@ namespace Bridador.SurveyAlter
 
                     if (sfclsJX.GetGeometryType(geomID) == GeometryType.GeoPolygon)
                     {
-                        if (tmpDot3Ds == null)
-                            tmpDot3Ds = GetRegDots(tempRcd);
+                        tmpDot3Ds = GetRegDots(tempRcd);
                     }
                     else if (sfclsJX.GetGeometryType(geomID) == GeometryType.GeoVarLine)
                     {
-                        if (tmpDot3Ds == null)
-                        {
-                            tmpDot3Ds = new Dots3D[1];
-                            tmpDot3Ds[0] = GetLineDots(tempRcd);
-                        }
+                        tmpDot3Ds = new Dots3D[1];
+                        tmpDot3Ds[0] = GetLineDots(tempRcd);
                     }
 
                     for (int i = 0; i < tmpDot3Ds.Length; i++)
@@ -895,9 +892,9 @@ namespace Bridador.SurveyAlter
                 if (pVctCls == null)
                     continue;
 
-                // The layer name selects the legend settings; once one layer fails, the remaining
-                // layers are skipped.
-                bResult = bResult && AlterCommonOper.SetFzztFldValOfZD(ml.Name, pVctCls, lVal, null, strFilter);
+                // The layer name selects the legend settings; every layer is processed even after
+                // one fails.
+                bResult = AlterCommonOper.SetFzztFldValOfZD(ml.Name, pVctCls, lVal, null, strFilter) && bResult;
             }
 
             return bResult;
