@@ -452,8 +452,8 @@ namespace Bridador.SurveyAlter
                             // the loop, never keys.
                             strZdm = dicMaxNum.Keys.ElementAt<string>(i);
                             lFsNum = dicMaxNum[strZdm];
-                            string strQuery = string.Format("select MAX(CAST({0} as int)) from {1} where {0}='{2}'",
-                                strKeyFld, strTblName, strZdm.Replace("'", "''"));
+                            string strQuery = string.Format("select MAX(CAST({0} as int)) from {1} where {3}='{2}'",
+                                strKeyFld, strTblName, strZdm.Replace("'", "''"), strParentKeyFld);
                             drs = osdb.GetDataRow(strQuery);
                             if (drs != null && drs.Length != 0)
                             {
@@ -461,10 +461,9 @@ namespace Bridador.SurveyAlter
                                 string strLsh = drs[0][0] != null ? drs[0][0].ToString() : "";
                                 try
                                 {
-                                    // The office maximum is trimmed by the length of the last
-                                    // child key read (strBhVal), not by the length of strLsh
-                                    // itself. Any exception leaves the value as 0.
-                                    strLsh = strLsh.Substring(strBhVal.Length - 3, 3);
+                                    // The last 3 digits of the office maximum are kept. Any
+                                    // exception leaves the value as 0.
+                                    if (strLsh.Length > 3) strLsh = strLsh.Substring(strLsh.Length - 3, 3);
                                 }
                                 catch
                                 {
@@ -786,7 +785,7 @@ namespace Bridador.SurveyAlter
             #endregion
         }
         /// <summary>
-        /// Each line runs in its own batch. A continue skips EndBatch and leaves that batch open.
+        /// Each line runs in its own batch, which is closed even when the line is skipped.
         /// </summary>
         public static void SetJzxDefaultValueBySelOid(SFeatureCls sfcls_jzx, List<long> jzx_sel)
         {
@@ -816,12 +815,14 @@ namespace Bridador.SurveyAlter
                     if (string.IsNullOrWhiteSpace(bsm))
                     {
                         DebugTool.yDebugStr("获取最大标识码失败，请统赋标识码！");
+                        sfcls_jzx.EndBatch();
                         continue;
                     }
 
                     if (bsm.Length != 18)
                     {
                         DebugTool.yDebugStr("最大标识码{0}不为18位，请统赋标识码！");
+                        sfcls_jzx.EndBatch();
                         continue;
                     }
 
@@ -836,6 +837,7 @@ namespace Bridador.SurveyAlter
                     if (lBsm > lMaxbsmNum)
                     {
                         DebugTool.yDebugStr(string.Format("最大标识码大于{0},新增图元失败", lMaxbsmNum));
+                        sfcls_jzx.EndBatch();
                         continue;
                     }
                     curAtt.set_FldVal(FN_COMM_MG.strBsm, bsm);//jzx标识码
