@@ -573,6 +573,7 @@ namespace Bridador.SurveyAlter
                 nappID = Tmp2SFCls.Append(curgeo, currec, curinfo);
                 if (nappID <= 0)
                 {
+                    Tmp2SFCls.EndBatch();
                     return;
                 }
                 else
