@@ -577,11 +577,11 @@ namespace Bridador.SurveyAlter
                 pRecSet.MoveFirst();
                 while (pRecSet.Att != null)
                 {
-                    strfldval = pRecSet.Att.get_FldVal(strFldName).ToString();
+                    strfldval = System.Convert.ToString(pRecSet.Att.get_FldVal(strFldName));
 
-                    // Values shorter than startNo + len are skipped. Here len is the number of
+                    // Values that are empty or shorter than startNo + len are skipped. Here len is the number of
                     // characters taken, not a length trimmed off the end.
-                    if (strfldval.Length < (startNo + len)) //修改，如果属性值小于起始长度加末尾截去长度，则不计算
+                    if (string.IsNullOrEmpty(strfldval) || strfldval.Length < (startNo + len)) //修改，如果属性值小于起始长度加末尾截去长度，则不计算
                     {
                         pRecSet.MoveNext();
                         continue;
@@ -708,7 +708,8 @@ namespace Bridador.SurveyAlter
 
             if (lMoreLst != null)
             {
-                for (i = 0; i < lMoreLst.Length; i++)
+                // Slot 0 holds the count from DotAskRegLst and is not compared.
+                for (i = 1; i < lMoreLst.Length; i++)
                 {
                     no = 1;
                     // Linear search per element, so the cost grows with the product of both list
@@ -1166,8 +1167,8 @@ namespace Bridador.SurveyAlter
                 {
                     oidNew = recordSet.CurrentID;
                     rec = recordSet.Att;
-                    // oidNewList is not cleared between old OIDs, so each ReCalcuLen call also
-                    // receives the features found for earlier ones.
+                    // oidNewList is cleared after each old OID, so each ReCalcuLen call only
+                    // receives the features found for that one.
                     if (!oidNewList.Contains(oidNew))
                     {
                         oidNewList.Add(oidNew);
@@ -1189,6 +1190,7 @@ namespace Bridador.SurveyAlter
                 }
 
                 ReCalcuLen(sfclsXzdw, oidNewList, areOld);
+                oidNewList.Clear();
 
             }
 
