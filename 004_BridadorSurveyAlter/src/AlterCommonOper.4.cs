@@ -177,7 +177,7 @@ namespace Bridador.SurveyAlter
                 //属性赋值  客城线的基本信息为num之内的
                 for (int j = 1; j <= num; j++)
                 {
-                    record = sfcDltb.GetAtt(lAndROID[j - 1]);
+                    record = sfcDltb.GetAtt(num == 1 && lAndROID[j - 1] < 0 ? lAndROID[j] : lAndROID[j - 1]);
                     object ot = record.get_FldVal(FN_COMM_MG.strZldwdm);
                     if (ot != null)
                     {
@@ -408,11 +408,13 @@ namespace Bridador.SurveyAlter
         {
             List<System.Reflection.FieldInfo> createdFieldInfos = new List<System.Reflection.FieldInfo>();
             int fieldCount = flds.Count;
+            Fields sfFlds = sfcls.Fields;
             for (int i = 0; i < fieldCount; i++)
             {
                 Field field = flds.GetItem(i);
-                sfcls.Fields.AppendField(field);
+                sfFlds.AppendField(field);
             }
+            sfcls.Fields = sfFlds;
             return true;
         }
         /// <summary>
