@@ -357,14 +357,14 @@ namespace Bridador.SurveyAlter
 
 
 
-            numSub = System.Math.Abs(System.Convert.ToInt32((dSub + dBal) / (0.01)));
+            numSub = System.Math.Abs(System.Convert.ToInt32((dSub + dBal) / (dBal * 10)));
 
             if (System.Math.Abs(numSub % nCount) > 0)
             {
                 for (int i = 0; i < System.Math.Abs(numSub % nCount); i++)
                 {
 
-                    lstdArea[NoMax[i]] += dType * ((numSub / nCount) + 1) * 0.01;
+                    lstdArea[NoMax[i]] += dType * ((numSub / nCount) + 1) * (dBal * 10);
                 }
 
 
@@ -372,7 +372,7 @@ namespace Bridador.SurveyAlter
                 for (int i = System.Math.Abs(numSub % nCount); i < nCount; i++)
                 {
 
-                    lstdArea[NoMax[i]] += dType * (numSub / nCount) * 0.01;
+                    lstdArea[NoMax[i]] += dType * (numSub / nCount) * (dBal * 10);
                 }
 
 
@@ -383,7 +383,7 @@ namespace Bridador.SurveyAlter
                 for (int i = 0; i < nCount; i++)
                 {
 
-                    lstdArea[i] += dType * (numSub / nCount) * 0.01;
+                    lstdArea[i] += dType * (numSub / nCount) * (dBal * 10);
                 }
             }
 
@@ -1323,7 +1323,7 @@ namespace Bridador.SurveyAlter
                     if ((null != rs) && (rs.Count > 0))
                     {
                         rs.MoveFirst();
-                        while (rs.IsEOF)
+                        while (!rs.IsEOF)
                         {
                             listJzd.Add(rs.CurrentID);
                             rs.MoveNext();
@@ -1333,13 +1333,14 @@ namespace Bridador.SurveyAlter
                     if ((null != rs1) && (rs1.Count > 0))
                     {
                         rs1.MoveFirst();
-                        while (rs1.IsEOF)
+                        while (!rs1.IsEOF)
                         {
                             listJzx.Add(rs1.CurrentID);
                             rs1.MoveNext();
                         }
                     }
                     List<long> lJzds = listJzd.Intersect(listJzx).ToList();
+                    lJzds.Remove(oid);
                     if ((null == lJzds) || (0 == lJzds.Count))
                     {
                         pVarLine.Empty();
