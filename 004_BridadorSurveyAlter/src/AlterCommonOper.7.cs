@@ -563,12 +563,12 @@ namespace Bridador.SurveyAlter
             {
                 geVarLineFrom = iGeoTmp as GeoVarLine;
             }
-            // Only variable lines get a From geometry, so circles and arcs reach CalRect with a
-            // null geVarLineFrom.
+            // Only variable lines get a From geometry; the search rectangle is taken from the
+            // input geometry itself, so a circle or arc no longer fails on a null line there.
             bool bCompare = false;
 
             //筛选目标图层符合要求的对象
-            Rect recTef = geVarLineFrom.CalRect();
+            Rect recTef = iGeoTmp.CalRect();
             QueryDef qCurDef = new QueryDef();
             qCurDef.SetRect(recTef, SpaQueryMode.SpaOverlap);
             qCurDef.CursorType = SetCursorType.read;
@@ -582,9 +582,11 @@ namespace Bridador.SurveyAlter
             {
                 IGeometry iGeoTo = rTo.Geometry;     //遍历compare对象
                 //圆，弧等图元没有点个数 dotNum
-                if (iGeoTo is GeoVarLine)
+                geVarLineTo = iGeoTo as GeoVarLine;
+                if (geVarLineTo == null)
                 {
-                    geVarLineTo = iGeoTo as GeoVarLine;
+                    rTo.MoveNext();
+                    continue;
                 }
                 try
                 {
@@ -646,7 +648,7 @@ namespace Bridador.SurveyAlter
             bool bCompare = false;
 
             //筛选目标图层符合要求的对象
-            Rect recTef = geVarLineFrom.CalRect();
+            Rect recTef = iGeoTmp.CalRect();
             QueryDef qCurDef = new QueryDef();
             qCurDef.SetRect(recTef, SpaQueryMode.SpaOverlap);
             qCurDef.CursorType = SetCursorType.read;
