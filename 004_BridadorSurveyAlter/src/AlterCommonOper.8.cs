@@ -995,7 +995,6 @@ namespace Bridador.SurveyAlter
                 count = 0;
             }
 
-            count = 1;
             CloseTmpCls(sfClsClipDltb, true);
             CloseTmpCls(sfClsErase, true);
             return count;
