@@ -66,7 +66,7 @@ namespace Bridador.SurveyAlter
                     break;
                 case "Village2Town":
                     arry[0] = GetRegionCodeLen(HG_REGION_LEVEL.strVillage);
-                    arry[1] = GetRegionCodeLen(HG_REGION_LEVEL.strVillage);
+                    arry[1] = GetRegionCodeLen(HG_REGION_LEVEL.strTown);
                     break;
                 case "VillageCodeChange":
                     arry[0] = GetRegionCodeLen(HG_REGION_LEVEL.strVillage);
