@@ -200,7 +200,7 @@ namespace Bridador.SurveyAlter
                                         }
                                     }
                                 }
-                                else
+                                else if (!dicUpdate.ContainsKey(rsInRegion.CurrentID))
                                     dicUpdate.Add(rsInRegion.CurrentID, rsNewReg.Geometry);
 
                             }
@@ -493,7 +493,7 @@ namespace Bridador.SurveyAlter
                                         }
                                     }
                                 }
-                                else
+                                else if (!dicUpdate.ContainsKey(rsInRegion.CurrentID))
                                     dicUpdate.Add(rsInRegion.CurrentID, rsNewReg.Geometry);
 
                             }
