@@ -42,7 +42,8 @@ namespace Bridador.SurveyAlter
             int iCrossCount = 0; //相交数目，为0时表示没有相交
 
             //获取当前图层中所要比较的要素，默认情况按界址线来进行
-            List<IGeometry> geomJX = Alter_GeomtryFunc.GetGeometryFromSfcls(sfclsJX, false).Keys.ToList();
+            Dictionary<IGeometry, long> dicJX = Alter_GeomtryFunc.GetGeometryFromSfcls(sfclsJX, false);
+            List<IGeometry> geomJX = dicJX.Keys.ToList();
             if ((geomJX == null) || (geomJX.Count == 0))
             {
                 return false;
@@ -79,6 +80,8 @@ namespace Bridador.SurveyAlter
                 }
                 foreach (var it in geomTarget)
                 {
+                    if (sfclsJX == sfclsTarget && dicJX[item] == it.Value)
+                        continue;
                     if (geoPoly.Overlaps(it.Key) == true)//界址线应该只能与界址线相交进行判断
                     {
                         iCrossCount++;                       
@@ -240,12 +243,11 @@ namespace Bridador.SurveyAlter
                 string strTmp = "";
 
                 //总是需要公共参数。
-                if (string.IsNullOrEmpty(strXzqCode))
+                if (string.IsNullOrEmpty(strXzqCode) && string.IsNullOrEmpty(strXzqName))
                     strTmp = "select * from BDC_CONFIG where 1=1";
                 else
                 {
-                    // This test is always true here, so the branch that filters by district name
-                    // is never reached.
+                    // A district code, when given, is used before the district name.
                     if (!string.IsNullOrEmpty(strXzqCode))
                     {
                         strTmp = "select * from BDC_CONFIG where 行政区划代码=?";
@@ -270,7 +272,7 @@ namespace Bridador.SurveyAlter
                     if (Record["参数描述"] != null)
                     {
                         // The first pass reads only the survey-unit and drawing-unit rows, limited
-                        // to the district when a code is given.
+                        // to the district when a code or name is given.
                         if (Record["参数描述"].ToString().CompareTo("调查单位") == 0 || Record["参数描述"].ToString().CompareTo("绘图单位") == 0)
                         {
                             if (Record["参数描述"] != null)
