@@ -563,6 +563,11 @@ namespace Bridador.SurveyAlter
             {
                 Att.Record rec = rsXzq.Att;
                 string strXzqdmRec = rec.GetFldToStr(FN_XZQ_MG.strXzqdm);
+                if (strXzqdmRec == null)
+                {
+                    rsXzq.MoveNext();
+                    continue;
+                }
                 TempXzqInfo temp = null;
                 if (dic.ContainsKey(strXzqdmRec))
                 {
@@ -812,9 +817,9 @@ namespace Bridador.SurveyAlter
                 str2 = recR.GetFldToStr(FN_XZQ_MG.strXzqdm);
 
                 // Codes shorter than 12 characters cannot be compared by prefix, so the boundary
-                // type is cleared rather than guessed. A null code from GetFldToStr would throw
-                // here, not land in this branch.
-                if (str1.Length < 12 || str2.Length < 12)
+                // type is cleared rather than guessed. A null code from GetFldToStr is treated the
+                // same way.
+                if (str1 == null || str2 == null || str1.Length < 12 || str2.Length < 12)
                 {
                     recCur.set_FldVal(nNoType, "");
                     sfclsXZQJX.UpdateAtt(oidNew, recCur);
