@@ -102,8 +102,8 @@ namespace Bridador.SurveyAlter
             try
             {
                 // Both the name and the type must match exactly. With the default type "", only
-                // layers whose type attribute equals "" are found.
-                attlayers = tempAttControllor.layers.Where(x => x.name == strLyrName && x.strType == strType).ToList();
+                // layers whose type attribute is missing or equals "" are found.
+                attlayers = tempAttControllor.layers.Where(x => x.name == strLyrName && (x.strType ?? "") == (strType ?? "")).ToList();
             }
             catch
             {
