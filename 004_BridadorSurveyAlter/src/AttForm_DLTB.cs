@@ -993,7 +993,7 @@ namespace Bridador.SurveyAlter
 
             SPOverlayOption optUnion = new SPOverlayOption()
             {
-                OverlayType = OverlayType.Union,
+                OverlayType = OverlayType.Intersect,
                 AttOptType = OverlayAttOptType.FromBoth,
                 InfoOptType = OverlayInfoOptType.KeepAll
             };
