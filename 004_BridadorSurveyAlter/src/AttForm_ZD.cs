@@ -298,16 +298,16 @@ namespace Bridador.SurveyAlter
             {
                 return;
             }
-            // Each later save overwrites bOk, so the message reports the last control that was
-            // saved, not all of them.
+            // Every control is saved, and the message reports success only if all of them
+            // were saved.
             bool bOk = entityCtrl_zd.ModifyAtt();
             if (entityCtrl_jzd != null)
             {
-                bOk = entityCtrl_jzd.ModifyAtt();
+                bOk &= entityCtrl_jzd.ModifyAtt();
             }
             if (entityCtrl_jzx != null)
             {
-                bOk = entityCtrl_jzx.ModifyAtt();
+                bOk &= entityCtrl_jzx.ModifyAtt();
             }
             if (!bOk)
             {
