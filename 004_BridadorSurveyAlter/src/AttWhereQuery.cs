@@ -87,11 +87,12 @@ namespace Bridador.SurveyAlter
                     Decimal dVal = 0;
                     // Text that does not parse as a number compares as 0, and a null field value
                     // compares as 0 too.
-                    Decimal.TryParse(strVal, out dVal);
+                    bool bValNum = Decimal.TryParse(strVal, out dVal);
                     Decimal dFldVal = 0;
+                    bool bFldNum = false;
                     if (val != null)
                     {
-                        Decimal.TryParse(val.ToString(), out dFldVal);
+                        bFldNum = Decimal.TryParse(val.ToString(), out dFldVal);
                     }
 
                     switch (strKeyWord)
@@ -129,10 +130,10 @@ namespace Bridador.SurveyAlter
                     }
                     if (correntWhere == null)
                     {
-                        // If two values are equal as numbers, for example both non-numeric and so
-                        // both 0, "<>" is checked again on their text. "abc" against "xyz"
-                        // therefore still counts as different.
-                        if (strKeyWord == "<>")
+                        // If two values are equal as numbers but not both numeric, for example both
+                        // non-numeric and so both 0, "<>" is checked again on their text. "abc"
+                        // against "xyz" therefore still counts as different.
+                        if (strKeyWord == "<>" && !(bValNum && bFldNum))
                         {
                             if (val == null)
                             {
