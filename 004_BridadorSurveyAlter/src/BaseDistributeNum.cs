@@ -271,6 +271,7 @@ namespace Bridador.SurveyAlter
                 return null;
 
             List<Int64> listMax = new List<Int64>();
+            string strPrefix = "";
 
             for (int i = 0; i < arrStrGrp.Count; i++)
             {
@@ -279,6 +280,11 @@ namespace Bridador.SurveyAlter
                 strCurCode = GetMaxNo(arrStrGrp[i], strType);
                 if (!string.IsNullOrEmpty(strCurCode))
                 {
+                    if (char.IsLetter(strCurCode[0]))
+                    {
+                        strPrefix = strCurCode.Substring(0, 1);
+                        strCurCode = strCurCode.Substring(1);
+                    }
                     Int64.TryParse(strCurCode, out tmpNum);
                     listMax.Add(tmpNum);
                 }
@@ -286,7 +292,7 @@ namespace Bridador.SurveyAlter
 
             if (listMax.Count > 0)
             {
-                return listMax.Max().ToString();
+                return strPrefix + listMax.Max().ToString();
             }
             else
             {
@@ -1236,6 +1242,8 @@ namespace Bridador.SurveyAlter
             if (o == null)
                 return null;
             strZdh = o.ToString();
+            if (strZdh.Length < 16)
+                return null;
             strMaxNo = strZdh.Substring(0, 16);
             return strMaxNo;
         }
@@ -1333,6 +1341,15 @@ namespace Bridador.SurveyAlter
             GeoPolygon gpMti = null;
             sfclsZd.Get(oid, out gMti, out attMti, out gInfoMti);
             gpMti = gMti as GeoPolygon;
+            if (gMti is GeoPolygons)
+            {
+                gpMti = (gMti as GeoPolygons)[0];
+            }
+            if (gpMti == null)
+            {
+                DebugTool.yDebugStr("分配地籍号，宗地图形转GeoPolygon失败");
+                return "";
+            }
             Dot cDot = gpMti.CaculateLabel();
             iRet = AlterCommonOper.DotAskReg(cDot, sfclsXzq, 0.001);
             if (iRet <= 0)
@@ -1371,6 +1388,14 @@ namespace Bridador.SurveyAlter
             }
             gLvl = sfclsTmpZd.GetGeometry(oid);
             gpLvl = gLvl as GeoPolygon;
+            if (gLvl is GeoPolygons)
+            {
+                gpLvl = (gLvl as GeoPolygons)[0];
+            }
+            if (gpLvl == null)
+            {
+                return false;
+            }
             Dot cDot = gpLvl.CaculateLabel();
             iReg = AlterCommonOper.DotAskReg(cDot, sfclsLvl, 0.001);
             if (iReg <= 0)
@@ -1587,11 +1612,12 @@ namespace Bridador.SurveyAlter
             //如果在字典表中取到最大值则直接使用
             if (!string.IsNullOrEmpty(strMaxID))
             {
-                if (strFldName.Contains("界址点号") && strMaxID.Contains("J"))
-                {//界址点的界址点号(将前缀J去掉再+1再加上前缀J)
+                if (strFldName.Contains("界址点号") && (strMaxID.Contains("J") || strMaxID.Contains("T")))
+                {//界址点的界址点号(将前缀J或T去掉再+1再加上原前缀)
+                    string strPre = strMaxID.Substring(0, 1);
                     strMaxID = strMaxID.Remove(0, 1);
                     lNewId = Convert.ToInt64(strMaxID) + 1;
-                    strNewID = "J" + lNewId.ToString();
+                    strNewID = strPre + lNewId.ToString();
                     UpdateMaxNo(strGrpName, strFldName, strNewID);
                 }
                 else
@@ -2345,7 +2371,6 @@ namespace Bridador.SurveyAlter
                     catch (Exception ex)
                     {
                         DebugTool.yDebugStr(ex.Message);
-                        conn.Close();
                         continue;
                     }
                 }
