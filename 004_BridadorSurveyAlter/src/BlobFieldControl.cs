@@ -98,26 +98,36 @@ namespace Bridador.SurveyAlter
                     {
                         byte[] buf = (byte[])data;
                         filestream.Write(buf, 0, buf.Length);
+                    }
+                    binaryTempFile = fileName;
 
-                        binaryTempFile = fileName;
-
-                        //赋值到文化里面
-                        try
+                    //赋值到文化里面
+                    try
+                    {
+                        // Encoding.Default is the system ANSI code page. Read failures are
+                        // swallowed, so a blob that can't be read as text keeps the memo's
+                        // earlier content.
+                        string sData = File.ReadAllText(binaryTempFile, Encoding.Default);
+                        if (sData != null)
                         {
-                            // Encoding.Default is the system ANSI code page. Read failures are
-                            // swallowed, so a blob that can't be read as text keeps the memo's
-                            // earlier content.
-                            string sData = File.ReadAllText(binaryTempFile, Encoding.Default);
-                            if (sData != null)
-                            {
-                                memoEdit_Binary.Text = sData;
-                            }
-                        }
-                        catch
-                        {
+                            memoEdit_Binary.Text = sData;
                         }
                     }
+                    catch
+                    {
+                    }
 
+                    DisplayInXtraPage(this.xtraTabControl1.SelectedTabPage);
+                }
+                else
+                {
+                    binaryTempFile = "";
+                    memoEdit_Binary.Text = "";
+                    pictureEdit_Binary.Image = null;
+                    if (mediaControl_Binary != null)
+                    {
+                        mediaControl_Binary.currentPlaylist_clear();
+                    }
                 }
             }
         }
