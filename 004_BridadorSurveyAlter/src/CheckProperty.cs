@@ -64,10 +64,9 @@ namespace Bridador.SurveyAlter
                                     dictionary = AttAlterController.CheckSingleLayer(result, "地类图斑", null, "");
                                     if (dictionary == null)
                                     {
-                                        // A null result ends the whole check here, so
-                                        // InsertErrorRecord is never reached and rows queued by
-                                        // earlier items are not written.
-                                        return;
+                                        // A null result skips only this item; the remaining
+                                        // items are still checked and queued rows are written.
+                                        continue;
                                     }
                                     foreach (long num3 in dictionary.Keys)
                                     {
