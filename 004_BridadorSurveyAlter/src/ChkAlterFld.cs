@@ -315,6 +315,7 @@ namespace Bridador.SurveyAlter
             {
                 strRes = (string)oledbReader.GetValue(0);
             }
+            oledbReader.Close();
             return strRes;
         }
 
