@@ -516,6 +516,7 @@ namespace Bridador.SurveyAlter
 				srefSetTool.SetDocSref(document, this.m_SRefData);
 				// Closed with false, the same flag DealWithDoc passes as true.
 				document.Close(false);
+				document.Dispose();
 			}
 			return true;
 		}
