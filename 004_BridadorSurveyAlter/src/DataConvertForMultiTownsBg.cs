@@ -179,7 +179,7 @@ namespace Bridador.SurveyAlter
             bool bGdbExsit = false;
             // If the .hdf file is already attached under the requested name, every VCT is imported
             // into it, starting from index 0. If it is attached under another name, it is
-            // detached.
+            // detached and attached again under the requested name.
             if (IsDbExistByFilePath(tmpSer, strGdbPath, ref strDbName))
             {
                 if (strDbName.CompareTo(strGdbName) == 0)
@@ -193,6 +193,9 @@ namespace Bridador.SurveyAlter
                     if (!BaseDbOper.DetachLocalDB(tmpDB))
                         return 0;
                     CommonOprClass.ReleaseDataBase(tmpDB);
+                    if (AttatchOrCreateGdb2(strGdbPath, strGdbName) == 0)
+                        return 0;
+                    bGdbExsit = true;
                 }
             }
             else
@@ -227,6 +230,10 @@ namespace Bridador.SurveyAlter
                 // Classes that the next VCT will produce are removed first, so that importing a
                 // later file replaces same-named layers instead of colliding with them. If any
                 // removal fails, the whole batch stops with 0.
+                if (tmpMapGisDB == null)
+                    tmpMapGisDB = DataBase.OpenByURL(strTempGdbUrl);
+                if (tmpMapGisDB == null)
+                    return 0;
                 List<string> lstToDel = new List<string>();
                 foreach (VctLayerBasicInfo tmpVctBasic in structVCTInfoLst)
                 {
@@ -246,6 +253,7 @@ namespace Bridador.SurveyAlter
 
                 // The database handle is released before the import starts.
                 CommonOprClass.ReleaseDataBase(tmpMapGisDB);
+                tmpMapGisDB = null;
 
                 ///开始挂接
                 VctToMapGis2 tmpVct2mapgis = new VctToMapGis2(true);
@@ -599,11 +607,11 @@ namespace Bridador.SurveyAlter
             ///就先分离，然后挂接，数据库不一致会造成操作恢复时间
             string strDetachDbName = "";
             // If a database with this name is already registered and this file is already
-            // attached, it is only opened and closed to check it, and 1 is returned. Otherwise the
-            // stale registration is detached so the file can be attached under the requested name.
+            // attached under it, it is only opened and closed to check it, and 1 is returned. Otherwise the
+            // stale registrations are detached so the file can be attached under the requested name.
             if (tmpSer.GetDBID(strGdbName) > 0)
             {
-                if (IsDbExistByFilePath(tmpSer, strPath, ref strDetachDbName))
+                if (IsDbExistByFilePath(tmpSer, strPath, ref strDetachDbName) && strDetachDbName.CompareTo(strGdbName) == 0)
                 {
                     ///该数据库存在，先打开，然后关闭
                     tmpDB = tmpSer.OpenGDB(strGdbName);
@@ -625,6 +633,8 @@ namespace Bridador.SurveyAlter
                 {
                     ///该数据库不存在，先分离
                     if (!tmpSer.DetachGDB(strGdbName))
+                        return 0;
+                    if (!string.IsNullOrEmpty(strDetachDbName) && !tmpSer.DetachGDB(strDetachDbName))
                         return 0;
                 }
             }
