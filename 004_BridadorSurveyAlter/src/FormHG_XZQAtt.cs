@@ -294,9 +294,12 @@ namespace Bridador.SurveyAlter
             //2) 修改地物屬性
             int rowIndex = hitInfo.RowHandle;
        
-            // The row handle is used directly as a DataTable row index. This matches only while
-            // the grid is neither sorted nor filtered. Column 1 holds the original code.
-            string strSelRegionCode = ((DataTable)gridControl.DataSource).Rows[rowIndex][1].ToString();
+            // The row handle is mapped to its data row, so sorting and filtering do not matter.
+            // Column 1 holds the original code.
+            DataRow selRow = gridView.GetDataRow(rowIndex);
+            if (selRow == null)
+                return;
+            string strSelRegionCode = selRow[1].ToString();
             EditRegion(strSelRegionCode);
         }
 
@@ -468,15 +471,18 @@ namespace Bridador.SurveyAlter
 
                     foreach (int item in selRowHandle)
                     {
+                        DataRow selDataRow = gridView.GetDataRow(item);
+                        if (selDataRow == null)
+                            continue;
                         //将本次更名操作的所有记录存储到字典
-                        System.Object oldCode = dataTable.Rows[item][HG_FN_DEF.strOldCode];  //订正的Code
+                        System.Object oldCode = selDataRow[HG_FN_DEF.strOldCode];  //订正的Code
                         if (oldCode != null)
                         {
                             string strOldCode = oldCode.ToString();
 
                             //界面表格更新 
-                            dataTable.Rows[item][HG_FN_DEF.strNewCode] = strParenCode;
-                            dataTable.Rows[item][HG_FN_DEF.strNewName] = strParenName;
+                            selDataRow[HG_FN_DEF.strNewCode] = strParenCode;
+                            selDataRow[HG_FN_DEF.strNewName] = strParenName;
 
                             //old2new码桌 添加  元素
                             sutCodeName sutCode;//存储隶属单位代码与名称
