@@ -57,9 +57,8 @@ namespace Bridador.SurveyAlter
                         }
                         else
                         {
-                            // Null on only one side returns false at once, so later fields are
-                            // never checked.
-                            return false;
+                            // Null on only one side counts as a difference and returns true.
+                            return true;
                         }
                         
                     }
