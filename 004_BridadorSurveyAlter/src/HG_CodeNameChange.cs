@@ -144,14 +144,13 @@ namespace Bridador.SurveyAlter
                     foreach (var fd in zldm_flds)
                     {
                         object objCode = rd.get_FldVal(fd);
-                        // The code is trimmed for the lookup, but the key built below uses the
-                        // untrimmed text, so surrounding spaces make the second lookup fail.
+                        // The code is trimmed both for the lookup and for the key built below.
                         if ( objCode != null && dicCode2NameZl.ContainsKey(objCode.ToString().Trim()))
                         {
 
                             string strZlmc = dicCode2NameZl[objCode.ToString().Trim()];//宏观数据中的租赁名称，不同于代码名称文件
                             sutCodeName old = new sutCodeName();
-                            old.strCode = objCode.ToString();
+                            old.strCode = objCode.ToString().Trim();
                             old.strName = strZlmc;
                             // This lookup needs sutCodeName to compare by value on code and name;
                             // it throws KeyNotFoundException if no matching key exists.
@@ -179,7 +178,7 @@ namespace Bridador.SurveyAlter
                         {
                             string strQsmc = dicCode2NameQs[objCode.ToString().Trim()];
                             sutCodeName old = new sutCodeName();
-                            old.strCode = objCode.ToString();
+                            old.strCode = objCode.ToString().Trim();
                             old.strName = strQsmc;
                             sutCodeName newValue = old2NewQsInfo[old];
                             rd.set_FldVal(fd, newValue.strCode);
