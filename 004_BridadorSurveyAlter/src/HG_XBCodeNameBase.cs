@@ -119,11 +119,13 @@ namespace Bridador.SurveyAlter
 
                 if (dicCodeOld2New.ContainsKey(strVillageCode))
                 {
-                    // Replace acts on every occurrence, not only the prefix, so the village digits
-                    // repeated later in the code would also change.
-                    strChangedCode = strChangedCode.Replace(strVillageCode, dicCodeOld2New[strVillageCode]);
-                    // The group's old-code column is rewritten with the new village prefix.
-                    dr[HG_FN_DEF.strOldCode] = strChangedCode;
+                    // Only the village prefix is swapped; the rest of the group code stays.
+                    string strNewGroupCode = dicCodeOld2New[strVillageCode] + strChangedCode.Substring(strVillageCode.Length);
+                    // The group's new-code column takes the new village prefix, and the mapping is kept
+                    // for the ownership step.
+                    dr[HG_FN_DEF.strNewCode] = strNewGroupCode;
+                    dr[HG_FN_DEF.strNewName] = null;
+                    dicCodeOld2New[strChangedCode] = strNewGroupCode;
                 }
             }
         }
