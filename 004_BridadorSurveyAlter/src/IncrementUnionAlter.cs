@@ -245,7 +245,7 @@ namespace Bridador.SurveyAlter
                 // The same worker as the base conversion is reused; passing a List<string> makes
                 // it convert the update layer and the update-process layer of one package
                 // together.
-                var fmPrg = new FormProgress("增量数据转换", new System.Threading.Thread(threadCvtBase), new object[] { vctpaths, strDesTmpVct, strCommonFileName, itype, string.Format("({0}/{1})", nIndex + 1, iCount) });
+                var fmPrg = new FormProgress("增量数据转换", new System.Threading.Thread(threadCvtBase), new object[] { vctpaths, strDesTmpVct, strCommonFileName, 1, string.Format("({0}/{1})", nIndex + 1, iCount) });
                 if (fmPrg.ShowDialog() != DialogResult.OK)
                     return false;
                 strErrMsg = Environment.GetEnvironmentVariable("unionalter");
