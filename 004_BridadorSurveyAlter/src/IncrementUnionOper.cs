@@ -316,7 +316,7 @@ namespace Bridador.SurveyAlter
 
             #endregion
 
-            bool bRet = false;
+            bool bRet = true;
 
             //历史的图斑编号标识码如果发生过转出，那么在下一次赋值的编号和之前的编号一致，预先计算处理这种情况
             Dictionary<string, int> dicAlteroutXZDW = new Dictionary<string, int>();
@@ -425,13 +425,17 @@ namespace Bridador.SurveyAlter
                             long lAlterMaxCode = 0;
                             lAlterMaxCode = GetMaxCode(increData.sfclsGx_dltb, strTempXzdw);
 
-                            // The maximum is only raised when the unit already exists in the
-                            // current layer; otherwise later numbering starts at 1.
+                            // The maximum is raised when the unit already exists in the current
+                            // layer; otherwise the update layer's maximum is taken as the start.
                             if (dicMaxCodeGrp.ContainsKey(strTempXzdw))
                             {
                                 long lHisMaxCode = dicMaxCodeGrp[strTempXzdw];
                                 if (lHisMaxCode < lAlterMaxCode)
                                     dicMaxCodeGrp[strTempXzdw] = lAlterMaxCode;
+                            }
+                            else
+                            {
+                                dicMaxCodeGrp.Add(strTempXzdw, lAlterMaxCode);
                             }
                         }
                         else
