@@ -288,6 +288,8 @@ namespace Bridador.SurveyAlter
             {
                 m_EngineObj.ClearContext();
             }
+            if (m_alterManangeObj == null)
+                return -1;
             long id = m_alterManangeObj.GetUndoActID();
             // A nonzero undo id means undone actions are pending; they are saved and the manager
             // is moved back to the current step before a new action starts.
@@ -302,10 +304,6 @@ namespace Bridador.SurveyAlter
             DebugTool.yDebugStr("SaveUndo 完成");
             m_lstActName.Clear();
             m_lstActName.Add(strActName);
-            // This null check comes after m_alterManangeObj was already used above, so it guards
-            // only the code after it.
-            if (m_alterManangeObj == null)
-                return -1;
             if (m_alterManangeObj.m_openPrjObj == null)
             {
                 // With no open project, running is refused with -3 only while the change state
@@ -693,6 +691,7 @@ namespace Bridador.SurveyAlter
                                 if (!GApp.g_alterManageObj.IsAllowedOpenPrj(strCalInfo))
                                 {
                                     DebugTool.yDebugStr(string.Format("{0}专题非调阅方式！", strCalInfo));
+                                    baseOleDb.Close();
                                     return bb;
                                 }
                             }
