@@ -212,6 +212,10 @@ namespace Bridador.SurveyAlter
                 {
                     m_EngineObj.UnLockCurAct();
                 }
+                if (iRtn <= 0)
+                {
+                    break;
+                }
             }
             Environment.SetEnvironmentVariable("RtnValle", iRtn.ToString());
         }
