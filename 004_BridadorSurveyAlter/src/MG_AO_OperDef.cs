@@ -614,10 +614,10 @@ namespace Bridador.SurveyAlter
     public class STR_ADDVAL_SEL
     {
         /// <summary>
-        /// Filter for data from before a change. Unlike the history layer's field names, this
-        /// filter uses "form_stateid" and the value 1000000000.
+        /// Filter for data from before a change. This filter uses the history layer's
+        /// "from_stateid" field and the value 1000000000.
         /// </summary>
-        public static string strOriData = "form_stateid > 0 and to_stateid = 1000000000";
+        public static string strOriData = "from_stateid > 0 and to_stateid = 1000000000";
         /// <summary>
         /// Filter for data from after a change: records whose from_stateid is 0.
         /// </summary>
