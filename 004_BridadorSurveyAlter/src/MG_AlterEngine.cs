@@ -373,14 +373,20 @@ namespace Bridador.SurveyAlter
                         {
                             // New groups mirror tmpGroupLayerLst index for index, so the matching
                             // entry in toPutIntoGroupLyrLst receives the layer. A layer found in
-                            // no group is dropped from the document.
+                            // no sub-group goes directly into the project group.
+                            bool bFoundGroup = false;
                             for (int iGroupLayer = tmpGroupLayerLst.Count,n=0; n < iGroupLayer; n++)
                             {
                                 if (BaseMapOper.bridadorMapGetLayer(tmpGroupLayerLst[n], layerinfo.strLayerName) != null)
                                 {
                                     toPutIntoGroupLyrLst[n].Append(newMapLyr);
+                                    bFoundGroup = true;
                                     break;
                                 }
+                            }
+                            if (!bFoundGroup)
+                            {
+                                mapGroupLayer.Append(newMapLyr);
                             }
                         }
                         else
@@ -817,10 +823,10 @@ namespace Bridador.SurveyAlter
                     {
                         //如果当前工程的锁不存在，则不改变
                         var prjLockObj = rd.GetFldToStr("PRJ_LOCK");
-                        // Here a feature locked by the current project is kept, and every other
-                        // value, including other projects' locks, is reset to 0. The string
+                        // Here a feature locked by the current project is reset to 0, and every
+                        // other value, including other projects' locks, is kept. The string
                         // comparison requires the exact decimal text of the project ID.
-                        if (prjLockObj == GApp.g_alterManageObj.m_openPrjObj.lPrjID.ToString())
+                        if (prjLockObj != GApp.g_alterManageObj.m_openPrjObj.lPrjID.ToString())
                         {
                             continue;
                         }
