@@ -1448,9 +1448,9 @@ namespace Bridador.SurveyAlter
                 // ClsID and GDataBase are read from the opened class. Remove then deletes the
                 // whole feature class from its database, not single features.
                 clsid = sfcls.ClsID;
+                dsbase = sfcls.GDataBase;
                 sfcls.Close();
                 sfcls.Dispose();
-                dsbase = sfcls.GDataBase;
                 if (dsbase != null)
                 {
                     SFeatureCls.Remove(dsbase, clsid);
@@ -2037,6 +2037,10 @@ namespace Bridador.SurveyAlter
 
                 //1.2拿图层的类
                 tempMapLayer2 = AlterCommonOper.GetLayerByName(strLockLyr2);
+                if (tempMapLayer2 == null)
+                {
+                    continue;
+                }
                 tempCls = tempMapLayer2.GetData() as IVectorCls;
 
                 //1.3拿OIDS图形范围
@@ -2193,7 +2197,7 @@ namespace Bridador.SurveyAlter
         private bool CurCalInfoIsIdentical(string strCalInfo)
         {
             //1.获取当前图件平台的分类信息   (现状库里面的信息）
-            string curCalInfo = BridadorDocOperator.CurSelectPrjInfo.PrjName;
+            string curCalInfo = BridadorDocOperator.CurSelectPrjInfo?.PrjName;
             //2.拿当前现状库的信息选分类信息编码和当前打开项目的选分类信息编码是否一致
             DebugTool.yDebugStr("当前分类信息为：" + curCalInfo);
             // Projects match only when the classification strings are exactly equal, including
