@@ -221,9 +221,13 @@ namespace Bridador.SurveyAlter
                             }
                           
                             mgli.TmpAnnCls = new AnnotationCls();
-                            // This replaces the object created above, and the next line opens it a
+                            // This replaces the object created above; it is closed before it is opened a
                             // second time on the same entry, so only the last result is kept.
                             mgli.TmpAnnCls = AlterCommonOper.OpenTmpAnnCls(mgli.CurAnnCls, null, null);
+                            if (mgli.TmpAnnCls != null && mgli.TmpAnnCls.HasOpen())
+                            {
+                                mgli.TmpAnnCls.Close();
+                            }
 
                             //额外的临时注记图层，用于耕地地类对应
                             LayerInfos[i].TmpAnnCls = AlterCommonOper.OpenTmpAnnCls(LayerInfos[i].CurAnnCls, null, null);
@@ -390,7 +394,7 @@ namespace Bridador.SurveyAlter
                 // The layer is tracked before the null check, so ClearContext still detaches and
                 // disposes it if it is skipped.
                 lstMapLyr.Add(lyr);
-                if (str == null)
+                if (str == null || pIVecterCls == null)
                 {
                     DebugTool.yDebugStr("变更取图层失败：" + mgli.strLayerName);
                     continue;
@@ -429,6 +433,10 @@ namespace Bridador.SurveyAlter
 
                             mgli.TmpAnnCls = new AnnotationCls();
                             mgli.TmpAnnCls = AlterCommonOper.OpenTmpAnnCls(mgli.CurAnnCls, null, null);
+                            if (mgli.TmpAnnCls != null && mgli.TmpAnnCls.HasOpen())
+                            {
+                                mgli.TmpAnnCls.Close();
+                            }
 
                             //额外的临时注记图层，用于耕地地类对应
                             LayerInfos[i].TmpAnnCls = AlterCommonOper.OpenTmpAnnCls(LayerInfos[i].CurAnnCls, null, null);
@@ -600,8 +608,7 @@ namespace Bridador.SurveyAlter
                     }
                 }
 
-                // Only spatial and annotation history datasets are closed here; HisOCls is not
-                // touched.
+                // The spatial, annotation and table history datasets are closed here.
                 for (int i = 0; i < LayerInfos.Length; i++)
                 {
                     if (LayerInfos[i].HisSFCls != null)
@@ -619,6 +626,14 @@ namespace Bridador.SurveyAlter
                             LayerInfos[i].HisAnnCls.Close();
                         }
                         LayerInfos[i].HisAnnCls = null;
+                    }
+                    if (LayerInfos[i].HisOCls != null)
+                    {
+                        if (LayerInfos[i].HisOCls.HasOpen())
+                        {
+                            LayerInfos[i].HisOCls.Close();
+                        }
+                        LayerInfos[i].HisOCls = null;
                     }
                 }
                 // Only data centre layers are in this list; map layers come from the map and are
