@@ -53,6 +53,7 @@ namespace Bridador.SurveyAlter
             Environment.SetEnvironmentVariable("SetMultiIATool", "");
 
             _strText = "";
+            _strAlerPrjName = "";
             _curOid_6x = 0;
 
             // Drops the polygon layer left from the previous run. Otherwise the null check in
