@@ -454,15 +454,15 @@ namespace Bridador.SurveyAlter
 
             strsVal = strval.Split('|');
 
-            // Tolerances are sized to the geometry fields, one per field in order; fewer tolerance
-            // values than fields throws IndexOutOfRangeException, extras are ignored.
+            // Tolerances are sized to the geometry fields, one per field in order; fields without
+            // a tolerance value keep 0, extras are ignored.
             lyrcfg.cfgOfBgxw.dTolLst = new double[lyrcfg.cfgOfBgxw.strsGraFld.Length];
 
             for (int i = 0; i < lyrcfg.cfgOfBgxw.dTolLst.Length; i++)
             {
-                // An empty tolerance string throws FormatException, so an absent tolerance item
-                // fails whenever a layer reaches this point.
-                lyrcfg.cfgOfBgxw.dTolLst[i] = Convert.ToDouble(strsVal[i]);
+                // An empty or absent tolerance string leaves the tolerance at 0.
+                if (i < strsVal.Length && !string.IsNullOrEmpty(strsVal[i]))
+                    lyrcfg.cfgOfBgxw.dTolLst[i] = Convert.ToDouble(strsVal[i]);
             }
         }
 
