@@ -791,6 +791,7 @@ namespace Bridador.SurveyAlter
                     if (this._isMovingByKey)
                     {
                         this._isKeyJustDown = true;
+                        this._isMovingByKey = false;
                     }
                     _mapControl.TryRefresh();
                     // The points are captured before the reset below zeroes the fields.
