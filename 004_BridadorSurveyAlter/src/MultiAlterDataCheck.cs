@@ -137,6 +137,8 @@ namespace Bridador.SurveyAlter
                         }
                     }
                 }
+                sfclsHdfStd.Close();
+                sfclsHdfStd.Dispose();
             }
 
             // Both field collections and the template database are released here whatever the
