@@ -354,6 +354,7 @@ namespace Bridador.SurveyAlter
             if (!dltbCopySfcls.Open(dltbSfcls.URL))
             {
                 DebugTool.yDebugStrTime(string.Format("打开{0}图层失败", "地类图斑"));
+                dltbCopySfcls.Dispose();
                 return null;
             }
 
@@ -363,6 +364,8 @@ namespace Bridador.SurveyAlter
             if (ivcBfAlter == null || ivcBfAlter.Count == 0)
             {
                 DebugTool.yDebugStr("不存在变更前图斑!");
+                dltbCopySfcls.Close();
+                dltbCopySfcls.Dispose();
                 return null;
             }
 
@@ -498,6 +501,8 @@ namespace Bridador.SurveyAlter
                 retSfcls.Close();
                 retSfcls.Dispose();
             }
+            dltbCopySfcls.Close();
+            dltbCopySfcls.Dispose();
             sp.Dispose();
             opt.Dispose();
             DataBase.FreeTempDB(ws);
