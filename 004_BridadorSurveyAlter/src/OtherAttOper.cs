@@ -63,8 +63,8 @@ namespace Bridador.SurveyAlter
 
             //获取当前图层标识码
             BaseDistributeNum disnum = new BaseDistributeNum();
-            // Stays -1 when the temporary class has no records. The saved maximum then becomes -2
-            // and bFlag stays false, so an empty layer is reported as a failure.
+            // Stays -1 when the temporary class has no records. No maximum is saved then, and an
+            // empty layer counts as done.
             long curMaxFlagCode = -1;
 
             //要素代码字段赋值
@@ -139,10 +139,17 @@ namespace Bridador.SurveyAlter
                 rcdSet.Detach();
                 rcdSet.Dispose();
             }
+            else
+            {
+                bFlag = rcdSet != null;
+            }
             queryDef.Dispose();
             // This runs even when an update failed. The stored maximum then includes the ID of the
             // record that failed, so that ID is never handed out again.
-            disnum.UpdateMaxNo(mg_curLyrInfo.CurSFCls.ClsName, "BSM", (curMaxFlagCode - 1).ToString());
+            if (curMaxFlagCode > 0)
+            {
+                disnum.UpdateMaxNo(mg_curLyrInfo.CurSFCls.ClsName, "BSM", (curMaxFlagCode - 1).ToString());
+            }
 
             if (!bFlag)
             {
