@@ -68,6 +68,12 @@ namespace Bridador.SurveyAlter
                             //赋值
                             lPrjId = l;
                         }
+                        else
+                        {
+                            DebugTool.yDebugStr("打开项目失败！");
+                            xyDb.Close();
+                            return bSucc;
+                        }
                     }
                 }
                 xyDb.Close(); ;
