@@ -204,6 +204,7 @@ namespace Bridador.SurveyAlter
                         continue;
                     }
                     //创建临时要素类
+                    OtherFeaAlterInfo.sfclsInputReg = null;
                     IVectorCls ret = BaseClsOper.bridadorGetTempClsFromCls(sfBgfw, new List<long>() { lVrId });
                     if (ret != null)
                     {
