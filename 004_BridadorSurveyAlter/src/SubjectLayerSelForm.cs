@@ -103,7 +103,7 @@ namespace Bridador.SurveyAlter
 
                         // Only region (polygon) layers become leaves; image 4 is the region icon
                         // in imageList1.
-                        if (pLayerSfcls.GeomType == MapGIS.GeoObjects.GeomType.Region)
+                        if (null != pLayerSfcls && pLayerSfcls.GeomType == MapGIS.GeoObjects.GeomType.Region)
                         {
                             appendNodeIntoTreeList(mapLayer.Name, strSubjectName, groupLayerNode.Id, 4);
                         }
@@ -157,8 +157,8 @@ namespace Bridador.SurveyAlter
         {
             if (null != treeList1.FocusedNode)
             {
-                // Any node with children is treated as a group and refused as a selection.
-                if (treeList1.FocusedNode.HasChildren)
+                // Any node that is not a region layer leaf is refused as a selection.
+                if (treeList1.FocusedNode.HasChildren || treeList1.FocusedNode.ImageIndex != 4)
                 {
                     DevExpress.XtraEditors.XtraMessageBox.Show("未选择相关图层图层 !", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
