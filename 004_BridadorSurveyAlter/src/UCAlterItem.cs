@@ -64,7 +64,7 @@ namespace Bridador.SurveyAlter
 
         private MapGIS.GeoMap.Document m_doc = null;//地图文档对象
         private MapGIS.GeoMap.Map m_mp = null;//地图对象
-        private Dictionary<string, MapLayer> m_dicMpLyr = null;
+        private Dictionary<string, MapLayer> m_dicMpLyr = new Dictionary<string, MapLayer>();
         public string m_strFilterExpress = null;
         private Rect m_nForeDispRect = null;
         private double m_dForeScale = 0;
@@ -469,6 +469,7 @@ namespace Bridador.SurveyAlter
                 {
                     continue;
                 }
+                tjName = null;
                 arr = key.Split(';');
                 if (arr.Length > 1)
                     tjName = AlterCommonOper.GetTjNameByCalInfo(arr[0]);
@@ -510,7 +511,7 @@ namespace Bridador.SurveyAlter
                 double dx = dXMax - dXMin;
                 double dy = dYMax - rectInit.YMin;
 
-                if (dx != 0)
+                if (dx != 0 && dy != 0)
                 {
                     // 矩形长宽比
                     double dRatio = dx / dy;
@@ -543,8 +544,8 @@ namespace Bridador.SurveyAlter
                 }
                 else
                 {
-                    // A zero-width initial rect cannot give a ratio, so the view falls back to
-                    // Restore.
+                    // A zero-width or zero-height initial rect cannot give a ratio, so the view
+                    // falls back to Restore.
                     m_mpCtrl.Restore();
                 }
             }
@@ -566,7 +567,6 @@ namespace Bridador.SurveyAlter
 
         private void UCAlterItem_Load(object sender, EventArgs e)
         {
-            IniData(m_rectInit);
             if ( m_IsTreeInRight)
             {
                 if (splitCtrlVert != null)
@@ -589,6 +589,7 @@ namespace Bridador.SurveyAlter
                 // The map gets the upper 70% of the height, and the attribute table the rest.
                 splitCtrlHoriRight.SplitterPosition = (int)(Controls.Owner.Height * 0.7);
             }
+            IniData(m_rectInit);
         }
 
         #region 界面动作处理方法
@@ -700,7 +701,15 @@ namespace Bridador.SurveyAlter
             if (!string.IsNullOrEmpty(tblName))
             {
                 int index = m_mp.IndexOf(tblName);
-                DocumentItem file = m_mp.get_Layer(index);
+                DocumentItem file = null;
+                if (index >= 0)
+                    file = m_mp.get_Layer(index);
+                else
+                {
+                    List<MapLayer> lstMapLayers = new List<MapLayer>();
+                    BaseMapOper.bridadorMapGetAllLayer(m_mp, ref lstMapLayers);
+                    file = lstMapLayers.Find(l => l.Name == tblName);
+                }
                 m_wSpaceTree.ClearSelection();
                 m_wSpaceTree.SelectedNode = file;
             }
