@@ -57,7 +57,7 @@ namespace Bridador.SurveyAlter
             {
                 return;
             }
-            object objValue = pShowRow["属性值"];
+            object objValue = e.Value;
             if (objValue == null)
             {
                 return;
@@ -98,8 +98,8 @@ namespace Bridador.SurveyAlter
             MapGIS.GeoDataBase.QueryDef queryDef = new MapGIS.GeoDataBase.QueryDef();
 
             queryDef.CursorType = MapGIS.GeoDataBase.SetCursorType.SelectPath;
-            // The spatial query returns candidates. Only those that also pass the Overlaps test
-            // below are counted.
+            // The spatial query returns candidates. Only those that also overlap or contain the
+            // parcel below are counted.
             queryDef.SetSpatial(curPloy, MapGIS.GeoDataBase.SpaQueryMode.Intersect);
             MapGIS.GeoDataBase.RecordSet pRecordSet = this.m_SfclsXZQ.Select(queryDef);
             if (pRecordSet != null && pRecordSet.Count > 0)
@@ -114,7 +114,7 @@ namespace Bridador.SurveyAlter
                         MapGIS.GeoObjects.Geometry.GeoPolygon shpply = pRecordSet.Geometry as MapGIS.GeoObjects.Geometry.GeoPolygon;
 
                         //是否相交
-                        if (curPloy.Overlaps(shpply))
+                        if (curPloy.Overlaps(shpply) || curPloy.Within(shpply))
                         {
                             // Areas with a blank code are left out, so they cannot make a parcel
                             // look like it spans several regions.
