@@ -704,6 +704,8 @@ namespace Bridador.SurveyAlter
                             {
                                 val = "";
                             }
+                            def = val;
+                            vals = null;
 
                             string condition = "";
 
@@ -955,8 +957,7 @@ namespace Bridador.SurveyAlter
                             else
                             {
                                 // With no matching where, only 飞入地标识 gets a computed default. Any
-                                // other field keeps def from the previous loop pass, because def
-                                // is declared outside the loop.
+                                // other field keeps its current value as def.
                                 if (name == "飞入地标识")
                                 {
                                     def = AttControlTool.GetFrdbs(dicFldVals);
@@ -969,7 +970,7 @@ namespace Bridador.SurveyAlter
                                 def = "";
                             }
 
-                            // Like def, vals carries over between passes when no where matched.
+                            // vals is empty for this pass when no where matched.
                             // The write is skipped when the value is allowed or already equal to
                             // def.
                             if ((vals != null && vals.Contains(val)) || def == val)
@@ -1328,7 +1329,7 @@ namespace Bridador.SurveyAlter
                 {
                     foreach (AttFldNameCfg f0 in fs0)
                     {
-                        if (string.IsNullOrWhiteSpace(f0.name))
+                        if (string.IsNullOrWhiteSpace(f0.name) || dicFld.ContainsKey(f0.name))
                             continue;
                         dicFld.Add(f0.name, EnumProNullType.MUST_NULL);
                     }
