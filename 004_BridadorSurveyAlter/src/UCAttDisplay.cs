@@ -53,6 +53,17 @@ namespace Bridador.SurveyAlter
 			////获取地图要素图层个数，则添加TabPage
 
 			//设置TAB控件;
+			if (m_tblControl != null)
+			{
+				m_tblControl.SelectedPageChanged -= m_tblControl_SelectedPageChanged;
+				this.Controls.Remove(m_tblControl);
+				m_tblControl.Dispose();
+			}
+			if (m_attCtrl != null)
+			{
+				m_attCtrl.AttSelRowChanged -= m_attCtrl_AttSelRowChanged;
+				m_attCtrl.Dispose();
+			}
 			m_tblControl = new XtraTabControl();
 			this.Controls.Add(m_tblControl);
 			m_tblControl.Dock = DockStyle.Fill;
