@@ -211,6 +211,7 @@ namespace Bridador.SurveyAlter
             
 
 
+            m_mpCtrl.PostRefresh -= new MapControl.PostRefreshEventHandle(m_mpCtrl_PostRefresh);
             m_mpCtrl.PostRefresh += new MapControl.PostRefreshEventHandle(m_mpCtrl_PostRefresh);
         }
         /// <summary>
