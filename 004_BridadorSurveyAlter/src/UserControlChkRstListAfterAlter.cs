@@ -259,7 +259,9 @@ namespace Bridador.SurveyAlter
                     if (vSfcls.Open(dicNameUrl[strLname]))
                     {
                         this.cboCheckTypes.Properties.Items.Add(strLname);
+                        vSfcls.Close();
                     }
+                    (vSfcls as SFeatureCls).Dispose();
                 }
             }
             if (m_desDatatbl != null && m_desDatatbl.Rows.Count > 0)
