@@ -593,9 +593,9 @@ namespace Bridador.Survey
             FormatInfo fInfo = null;
             if (fInfo == null)
             {
-                // A format is returned only while the legend board is enabled; otherwise null is
-                // returned and callers fall back to default info.
-                if (mapControl.EnableLegendBoard)
+                // A format is returned only while the legend board is enabled for regions;
+                // otherwise null is returned and callers fall back to default info.
+                if (mapControl.EnableLegendBoard && mapControl.LegendBoardType == GeomType.GeomRegion)
                 {
                     GeomType geomType = mapControl.LegendBoardType;
                     GeomInfo geomInfo = new PntInfo();
