@@ -208,8 +208,8 @@ namespace Bridador.Survey
 
         /// <summary>
         /// Builds default attributes and graphic info from the map control's legend board. Returns
-        /// null when there is no map control or the legend board is off; callers then use the
-        /// environment defaults instead.
+        /// null when there is no map control or the legend board is off or not set to regions;
+        /// callers then use the environment defaults instead.
         /// </summary>
         public FormatInfo GetFormatInfo(MapGIS.GISControl.MapControl mapControl)
         {
@@ -224,7 +224,7 @@ namespace Bridador.Survey
             FormatInfo fmt = null;
             if (fmt != null) return fmt;
 
-            if (mapControl.EnableLegendBoard)
+            if (mapControl.EnableLegendBoard && mapControl.LegendBoardType == GeomType.Region)
             {
                 GeomType type = mapControl.LegendBoardType;
                 // Point info is the fallback for any legend type other than line, region or text
