@@ -760,7 +760,7 @@ namespace Bridador.Survey
             FormatInfo format = null;
             if (format == null)
             {
-                if (mapControl.EnableLegendBoard)
+                if (mapControl.EnableLegendBoard && mapControl.LegendBoardType == GeomType.enmRegion)
                 {
                     MapGIS.GeoObjects.GeomType geoType = mapControl.LegendBoardType;
                     // Point info is the default for legend types not listed here.
