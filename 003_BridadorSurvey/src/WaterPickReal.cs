@@ -486,10 +486,10 @@ namespace Bridador.Survey
 
             if (result == null)
             {
-                // A style is returned only while the legend board is on. PntInfo is the fallback
+                // A style is returned only while the legend board is on for regions. PntInfo is the fallback
                 // for any geometry type not listed. Text types are wrapped in a TextAnno instead
                 // of the bare info.
-                if (mapControl.EnableLegendBoard)
+                if (mapControl.EnableLegendBoard && mapControl.LegendBoardType == GeomType.enumREGION)
                 {
                     GeomType geomType2 = mapControl.LegendBoardType;
                     GeomInfo geomInfo = new PntInfo();
