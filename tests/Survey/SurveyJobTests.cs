@@ -282,6 +282,18 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void VillageExtractionSumsEachDescriptionPieceApart()
+        {
+            // 柳翠井社区的图斑2另有描述说明：按座落单位代码与描述说明合并为两块，各得其图斑的面积，不是全村的面积
+            string strOutput;
+            Assert.Equal(0, TryEdited("调查操作:PickUpTownOperByDltb.PickUpVillageByDltb", (s, l) => s.StartsWith("类|地类图斑|") && l.Contains("|330102001000002|")
+                ? string.Join("|", l.Split('|').Select((v, i) => i == 23 ? "02" : v)) : l, out strOutput));
+            Assert.Contains("提取成功", strOutput);
+            Assert.Contains("座落单位代码=330102001001,座落单位名称=柳翠井社区,图斑面积=40000,图斑地类面积=40000 | 座落单位代码=330102001001,座落单位名称=柳翠井社区,图斑面积=40000", strOutput);
+            Assert.DoesNotContain("柳翠井社区,图斑面积=80000", strOutput);
+        }
+
+        [Fact]
         public void FarmlandExtractionKeepsOldParcelsWhenLandParcelsAreEmpty()
         {
             // 地类图斑没有图元：提示当前工程中没有地类图斑，不清空原有的永久基本农田图斑
