@@ -125,6 +125,8 @@ namespace Bridador.Tests.Survey
             { "MapAttCheck.CheckFieldIsStd2", new[] { "错误记录1条：地类图斑,2,,有扣除地类系数的图斑缺扣除地类编码" } },
             { "MapAttCheck.DataCheckInnerLryPropertyConsistency", new[] { "错误记录1条：地类图斑,,330102001000001|330102001000002,【权属单位代码】字段集（以|分割）的值【330102001001】（以|分割）对应的字段【权属性质】出现了【2】个值【10|30】" } },
             { "MapAttCheck.CheckGdpdjb", new[] { "错误记录1条：地类图斑,1,330102001000001,OID=[1]的图元的坡度级别应该为[2],而当前的坡度级别为[1]" } },
+            // 临时用地压着3、4号图斑而关联图斑标识码为空：报缺少
+            { "MapAttCoherenceCheck.CheckAttCoherence", new[] { "错误记录1条：临时用地,1,330102001300001,临时用地层关联图斑标识码填写错误，缺少‘330102002000004’" } },
             { "CompNdChgeApi.NdChgeByStep", new[] { "NdChgeByStep=True，地类图斑历史层 gdbp://", "_DltbHis：二调总面积,28,3.8,0,16,0 | D01,3.8,", "三调总面积,32,4,3.68,16,8" } },
         };
 
