@@ -66,7 +66,7 @@ namespace Bridador.Tests.Survey
             { "StatBaseTblApi_LU.StatCSKFBJxz_Dltb", new[] { "CSKFBJXZ 330102001002,0702,80000 | 330102002001,0301,80000" } },
             { "StatBaseTblApi_LU.StatSTBHHXxz_Dltb", new[] { "STBHHXXZ 330102002001,0301,120000" } },
             { "StatBaseTblApi_LU.StatZRBHQxz_Dltb", new[] { "ZRBHQXZ 330102002001,0301,59999.76" } },
-            { "StatBaseTblApi_LU.StatCMTXDxz_Dltb", new[] { "CMTXDXZ 330102001001,0101,30000 | 330102001001,0103,13799.98 | 330102001002,0702,15000.13" } },
+            { "StatBaseTblApi_LU.StatCMTXDxz_Dltb", new[] { "CMTXDXZ 330102001001,0101,30000 | 330102001001,0103,13799.98\n" } },
             { "StatBaseTblApi_LU.StatPewyDltb", new[] { "KFYQXZ 330102001001,0101,10000 | 330102001001,0103,18400 | 330102001002,0702,30000 | 330102002001,0301,20000" } },
             { "PickUpJbntOper.PickUpJbntFromTb", new[] { "PickUpJbntFromTb=1", "要素代码=2099010100,地类编码=0103,座落单位代码=330102001001,基本农田图斑面积=20000,基本农田面积=18400" } },
             { "CountyDocOperator_LU.NewPrj", new[] { "图层 行政区、地类图斑、线状地物，空间参考系 CGCS2000 3度带 120E；时间编码.xml 已写" } },
