@@ -158,6 +158,7 @@ namespace Bridador.Survey
             FormProgress frmProgress = new FormProgress("提取宗地", infoThreadUnionReg, new object[] { strInputUrl, zdFlds, strFlds, btnSave.Text });
             // The status text is set before the progress dialog opens so it shows from the start.
             Environment.SetEnvironmentVariable("ThreadStatus", "正在提取...");
+            Environment.SetEnvironmentVariable("合并结果", null);
             // ShowDialog blocks until the progress form ends, so everything below runs after
             // ThreadUnionReg has finished and the output class has been closed.
             frmProgress.ShowDialog();//阻塞
@@ -173,9 +174,9 @@ namespace Bridador.Survey
             {
                 m_map.Append(mapLyr);
             }
-            // The worker thread reports through this process-wide environment variable. Its early
-            // returns (input not opened, no records) never write it, so the message then shows a
-            // value left by an earlier run in this process, or nothing.
+            // The worker thread reports through this process-wide environment variable, cleared
+            // before the run. Its early returns (input not opened, no records) never write it, so
+            // the message is then empty.
             string strResult = Environment.GetEnvironmentVariable("合并结果");
             DialogResult dr1 = XtraMessageBox.Show(strResult);
             if (dr1 == DialogResult.OK)
