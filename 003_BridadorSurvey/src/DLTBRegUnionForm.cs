@@ -89,6 +89,7 @@ namespace Bridador.Survey
             // The worker reports status and its outcome through process environment variables,
             // "ThreadStatus" and "合并结果", not through return values.
             Environment.SetEnvironmentVariable("ThreadStatus", "合并中...");
+            Environment.SetEnvironmentVariable("合并结果", null);
             frm.ShowDialog();
             // This is read only after the modal progress dialog closes. It holds whatever message
             // the last pass that ran wrote.
