@@ -276,6 +276,10 @@ namespace Bridador.SurveyAlter
                 }
 
                 //修改图斑地类面积
+                if (strFldName == "图斑面积" || strFldName == "扣除地类面积")
+                {
+                    entityObj.m_dt.Rows[e.RowHandle]["属性值"] = e.Value ?? DBNull.Value;
+                }
                 ModifyAreaAtt();
             }
         }
