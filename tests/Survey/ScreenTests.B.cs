@@ -562,6 +562,12 @@ namespace Bridador.Tests.Survey
             Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
             // 面板先列出地类图斑没有错误的检查结果；之后图斑1伸进图斑2
             Assert.Equal("0个错误", Member<DevExpress.XtraBars.BarItem>(ctrl, "barStaticItem_ErrorCount").Caption);
+            // 在空表上点右键，在弹出菜单中点“合并到要素1”：没有要合并的，什么也不做
+            DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").Controls.OfType<DataGridView>().Single();
+            Send(dgv, WM_RBUTTONDOWN, (IntPtr)2, (IntPtr)((dgv.Height / 2 << 16) | 10));
+            Send(dgv, WM_RBUTTONUP, IntPtr.Zero, (IntPtr)((dgv.Height / 2 << 16) | 10));
+            Answered(() => Click(Member<DevExpress.XtraBars.PopupMenu>(ctrl, "popupMenu1").ItemLinks.Single(l => l.Caption == "合并到要素1")));
+            Assert.Equal("0个错误", Member<DevExpress.XtraBars.BarItem>(ctrl, "barStaticItem_ErrorCount").Caption);
             MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
             Assert.True(sfcls.UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
             // 用户在工具条上点“刷新”（由工具条自己的鼠标处理）：重新检查，列出这个重叠
