@@ -615,6 +615,8 @@ namespace Bridador.Tests.Survey
             {
                 dr[0] = (string)dr[1] == "座落单位代码";
             }
+            // 合并目标只取水田：乔木林地旁没有水田，略过它，旱地仍并入水田
+            Member<Control>(frm, "txtUnionDes").Text = "地类编码 = '0101'";
             Assert.Equal(new[] { "提示：合并后，数据不可恢复，是否继续合并？", "：合并成功" }, Press(frm, "btnUnion_Click", f => DialogResult.Yes));
             SFeatureCls sfcls = (SFeatureCls)MapGIS.UI.Controls.GDBURLHelp.OpenXCls(strUrl.Replace("/地类图斑", "/合并结果"));
             Assert.Equal("座落单位代码=330102001002,mpArea=80000 | 座落单位代码=330102002001,mpArea=160000 | 座落单位代码=330102001001,mpArea=80000", SurveyOperJobs.ReadFlds(sfcls, "座落单位代码", "mpArea"));
