@@ -110,7 +110,7 @@ namespace Bridador.Survey
             if (type == null || !System.IO.File.Exists(xmlPath))
                 return null;
             System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(type);
-            System.IO.FileStream fs = new System.IO.FileStream(xmlPath, System.IO.FileMode.Open);
+            System.IO.FileStream fs = new System.IO.FileStream(xmlPath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             object obj = null;
             try
             {
