@@ -81,11 +81,12 @@ namespace Bridador.BaseStat
             if (File.Exists(strPath))
             {
                 // A missing file returns null instead of throwing. If Deserialize throws, the
-                // stream is not closed.
-                FileStream fs = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                XmlSerializer serializer = new XmlSerializer(type);
-                obj = serializer.Deserialize(fs);
-                fs.Close();
+                // stream is still closed.
+                using (FileStream fs = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    XmlSerializer serializer = new XmlSerializer(type);
+                    obj = serializer.Deserialize(fs);
+                }
             }
             return obj;
         }
