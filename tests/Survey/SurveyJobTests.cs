@@ -325,6 +325,28 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void ProtectedParcelNumberingTakesTwoBlocksOfOneNumber()
+        {
+            // 样例加一个保护片块，编号同为1：按编号1照常编号
+            string strOutput;
+            Assert.Equal(0, TryEdited("调查操作:SurveyToolOper.WriteBHTBBHOper", (s, l) => s.StartsWith("类|永久基本农田保护片块|") && l != s
+                ? l + "\nPOLYGON((500300 3300000,500600 3300000,500600 3300200,500300 3300200,500300 3300000))|1" : l, out strOutput));
+            Assert.Contains("图斑编号=1,保护图斑编号=10001", strOutput);
+        }
+
+        [Fact]
+        public void WaterExtractionStartsAgainWhileASessionIsOpen()
+        {
+            // 提取一次后不换工具，再点一次水体提取：新的一次照常开始并提取；换工具结束它
+            StartContext c = NewSample();
+            StartJob job = JobList.GetAll().Single(j => j.Part == "调查操作" && j.Name == "WaterPickReal.StartOper");
+            job.Run(c);
+            Assert.Contains("提取后地类图斑 4 个", Convert.ToString(job.Run(c)));
+            c.App.ActiveMapControl.SetBasTool(null);
+            Assert.Null(Bridador.Survey.WaterPickReal.form_MsType);
+        }
+
+        [Fact]
         public void MissingParcelNumberFollowsTheHighestOfItsVillage()
         {
             // 2号图斑没有图斑编号：补赋为同一村（座落单位代码前12位）中最大编号加1
