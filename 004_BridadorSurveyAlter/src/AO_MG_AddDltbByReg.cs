@@ -510,13 +510,11 @@ namespace Bridador.SurveyAlter
                 ids.Dispose();
                 if (iRes > 0 && idsMerge != null && idsMerge.Count == 1)
                 {
-                    // The map is keyed by the new merged OID, not by the group index idx. Because
-                    // of this, the ContainsKey check on idx does not line up with what gets added.
-                    if (g_oid_mjNew.ContainsKey(idx))
+                    // The map is keyed by the new merged OID, not by the group index idx.
+                    if (g_oid_mjNew.ContainsKey(idsMerge.GetItem(0).Int64Val))
                     {
-                        g_oid_mjNew.Remove(idx);
+                        g_oid_mjNew.Remove(idsMerge.GetItem(0).Int64Val);
                     }
-                    // Add throws if two groups ever return the same merged OID.
                     g_oid_mjNew.Add(idsMerge.GetItem(0).Int64Val, dTempMj);
                     idsMerge.Dispose();
                 }
