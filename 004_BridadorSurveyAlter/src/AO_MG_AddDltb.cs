@@ -308,9 +308,8 @@ namespace Bridador.SurveyAlter
 
     /// <summary>
     /// This merges adjacent parcels whose listed attributes are equal. Each merged parcel's 图斑面积 is
-    /// the sum of the recorded areas of its parts, not its geometric area. Bad input, nothing to
-    /// merge, or a failed merge still returns true. Only a failed batch attribute write returns
-    /// false.
+    /// the sum of the recorded areas of its parts, not its geometric area. Bad input or nothing to
+    /// merge still returns true. A failed merge or a failed batch attribute write returns false.
     /// </summary>
     private bool UnionByAtt(SFeatureCls sfclsTemp, List<long> entityNums, double dTol = 0.0001)
         {
@@ -442,17 +441,13 @@ namespace Bridador.SurveyAlter
                 {
                     DebugTool.yDebugStr("临时层中合并失败");
                     bMergeFailed = true;
-                    // The first failed merge stops all further merging, and no area is written
-                    // back.
+                    // The first failed merge stops all further merging; groups already merged
+                    // still get their summed areas, and false is returned.
                     break;
                 }
             }
 
-            if (bMergeFailed)
-            {
-                blnret = true;
-            }
-            else if (sflaOKval != null && sflaOKval.Count > 0)
+            if (sflaOKval != null && sflaOKval.Count > 0)
             {
                 //批量计算面积字段的值
                 ObjectIDs ids = new ObjectIDs();
@@ -479,13 +474,13 @@ namespace Bridador.SurveyAlter
 
                     rs.MoveNext();
                 }
-                blnret = sfclsTemp.EndBatch();
+                blnret = sfclsTemp.EndBatch() && !bMergeFailed;
                 rs.Detach();
                 rs.Dispose();
             }
             else
             {
-                blnret = true;
+                blnret = !bMergeFailed;
             }
 
             pEditor.Close();
