@@ -48,8 +48,8 @@ namespace Bridador.SurveyAlter
 
             dicPar.TryGetValue(OPER_PARNAME.strUniGrpFld, out strGrpField);
             dicPar.TryGetValue(OPER_PARNAME.strBalFld, out strBLField);
-            dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEsp);
-            dbEsp = Convert.ToDouble(strEsp);
+            if (dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEsp))
+                dbEsp = Convert.ToDouble(strEsp);
 
             MG_LayerInfo tSFCLSLayerInfo = this.mg_contextObj.GetTmpLayerInfo("地类图斑");
             if (null == tSFCLSLayerInfo)
