@@ -71,11 +71,10 @@ namespace Bridador.SurveyAlter
 
             dicPar.TryGetValue(OPER_PARNAME.strUniGrpFld, out strUniGrpFld);
             dicPar.TryGetValue(OPER_PARNAME.strBalFld, out strBalFld);
-            dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEsp);
-           
-            // The tolerance comes only from dicPar's strEsp. The 0.0001 initial value is always
-            // overwritten, and a missing or non-numeric entry makes Convert throw.
-            dTol = Convert.ToDouble(strEsp);
+            // The tolerance comes from dicPar's strEsp; without that entry the 0.0001 initial
+            // value stays. A non-numeric entry makes Convert throw.
+            if (dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEsp))
+                dTol = Convert.ToDouble(strEsp);
 
             #endregion
 
