@@ -80,8 +80,8 @@ namespace Bridador.SurveyAlter
 
             this.dicPar.TryGetValue(OPER_PARNAME.strUniGrpFld, out strUniGrpFld);
             this.dicPar.TryGetValue(OPER_PARNAME.strBalFld, out strBalFld);
-            this.dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEsp);
-            dEsp = System.Convert.ToDouble(strEsp);
+            if (this.dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEsp))
+                dEsp = System.Convert.ToDouble(strEsp);
 
             #endregion
 
