@@ -128,11 +128,10 @@ namespace Bridador.SurveyAlter
             string strEvlMethod = "";
 
             // 获取容差
-            if (!dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEvlMethod))
-            { }
-            // The tolerance parameter is parsed with no fallback, so it must be present and
+            // Without the tolerance parameter the default above stays; when present it must be
             // numeric in the current culture.
-            dTolerance = Convert.ToDouble(strEvlMethod);
+            if (dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEvlMethod))
+                dTolerance = Convert.ToDouble(strEvlMethod);
 
             #endregion
 
