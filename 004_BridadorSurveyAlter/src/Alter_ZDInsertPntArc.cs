@@ -49,9 +49,8 @@ namespace Bridador.SurveyAlter
 
             dicPar.TryGetValue(OPER_PARNAME.strArc, out strArcName);
             dicPar.TryGetValue(OPER_PARNAME.strNod, out strNodName);
-            dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEps);
-
-            epsCluster = Convert.ToDouble(strEps);
+            if (dicPar.TryGetValue(OPER_PARNAME.strEsp, out strEps))
+                epsCluster = Convert.ToDouble(strEps);
 
             MG_LayerInfo pSplitRegInfo = mg_contextObj.GetTmpLayerInfo(strRegName);
             MG_LayerInfo pBaseArcInfo = mg_contextObj.GetTmpLayerInfo(strArcName);
