@@ -240,6 +240,27 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 城镇村等用地的城镇村代码为19位（同赋城镇村代码所赋），面积与所含图斑（3号，座落单位代码12位）之和相等：按前12位相配，不重建，不提交变更
+        /// </summary>
+        [Fact]
+        public void TownVillageLandWithFullCodeAndEqualAreaStays()
+        {
+            const string strAct = "城镇村等用地更新";
+            m_dicBefore[strAct] = c => SetAtt("城镇村等用地", 1, new Dictionary<string, string> { { "城镇村代码", "3301020010020000000" } });
+            try
+            {
+                string strMsg;
+                StartContext c;
+                Assert.Null(RunBehindCheck(strAct, out strMsg, out c));
+                Assert.Single(Records("城镇村等用地", "FROM_STATEID=0 and TO_STATEID=100000000 and 城镇村代码='3301020010020000000'"));
+            }
+            finally
+            {
+                m_dicBefore.Remove(strAct);
+            }
+        }
+
+        /// <summary>
         /// 批量变更，同用户在批量变更窗口（AlterMuitiDltbForm）中选变更范围数据（strRangeUrl，样例为带新地类的外业变更范围层）、输入当前变更项目的名称为统一的项目名称、点“开始变更”；开始变更后同MultiAlterOperNew：设项目名称、错误记录表与失败图元层，检查动作并按变更范围批量执行。返回成功个数。
         /// bEachRange为真时不输统一的项目名称，按各范围的项目名称逐个变更范围执行
         /// </summary>
