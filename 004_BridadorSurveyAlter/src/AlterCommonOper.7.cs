@@ -660,9 +660,11 @@ namespace Bridador.SurveyAlter
             {
                 IGeometry iGeoTo = rTo.Geometry;     //遍历compare对象
                 //圆，弧等图元没有点个数 dotNum
-                if (iGeoTo is GeoVarLine)
+                geVarLineTo = iGeoTo as GeoVarLine;
+                if (geVarLineTo == null)
                 {
-                    geVarLineTo = iGeoTo as GeoVarLine;
+                    rTo.MoveNext();
+                    continue;
                 }
                 try
                 {
