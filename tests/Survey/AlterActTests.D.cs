@@ -261,6 +261,38 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 部分地区划改选“村—》乡”（类型图库中第二组第一项），劳动路社区划入湖滨街道：划入的乡镇代码为9位，图斑3改属湖滨街道
+        /// </summary>
+        [Fact]
+        public void VillageMovedIntoATownGoesUnderThatTown()
+        {
+            const string strAct = "部分地区划改";
+            Func<Form, bool> dialog = m_dicDialog[strAct];
+            m_dicDialog[strAct] = UserFills(f => f is FormHG_TypeChoose ? () => SurveyJobTests.ClickAtR(SurveyJobTests.Member<Control>(f, "galleryTypeChoose"), new System.Drawing.Point(20, 200))
+                : f is FormHG_XZQAtt ? () => ClickButton(SurveyJobTests.Member<Control>(f, "SBYes")) : f is FormSelChangeXzqEdit ? () =>
+                {
+                    MoveOut(f, "330102001002", "330102002")();
+                    // 划入代码不收时关窗（变更取消），免得等着
+                    if (f.DialogResult != DialogResult.OK)
+                    {
+                        f.DialogResult = DialogResult.Cancel;
+                    }
+                } : (Action)null);
+            try
+            {
+                string strMsg;
+                StartContext c;
+                Assert.True(RunBehindCheck(strAct, out strMsg, out c) != null, strMsg);
+                Assert.StartsWith("330102002", Current("地类图斑", "标识码='330102001000003'").Single().GetFldToStr("座落单位代码"));
+            }
+            finally
+            {
+                DcExec("DELETE FROM XZQ_INDEX");
+                m_dicDialog[strAct] = dialog;
+            }
+        }
+
+        /// <summary>
         /// 批量变更，同用户在批量变更窗口（AlterMuitiDltbForm）中选变更范围数据（strRangeUrl，样例为带新地类的外业变更范围层）、输入当前变更项目的名称为统一的项目名称、点“开始变更”；开始变更后同MultiAlterOperNew：设项目名称、错误记录表与失败图元层，检查动作并按变更范围批量执行。返回成功个数。
         /// bEachRange为真时不输统一的项目名称，按各范围的项目名称逐个变更范围执行
         /// </summary>
