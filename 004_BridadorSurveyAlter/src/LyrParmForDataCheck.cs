@@ -599,11 +599,14 @@ namespace Bridador.SurveyAlter
                 string strcodevalue = "";
                 string strcode = "";
                 string strname = "";
+                FldInfo fInfo = null;
+                m_FldsInfo.m_dicFldName2Info.TryGetValue(strFldName, out fInfo);
+                string strSetType = fInfo != null ? fInfo.strSetValueTye : "";
 
                 if (objValue != null)
                 {
                     // 如果该属性设置了特殊的转换类型
-                    if (!string.IsNullOrEmpty(m_FldsInfo.m_dicFldName2Info[strFldName].strSetValueTye))
+                    if (!string.IsNullOrEmpty(strSetType))
                     {
                         strcodevalue = objValue.ToString();
                         string[] stralloTmp = strcodevalue.Split('|');
@@ -625,12 +628,12 @@ namespace Bridador.SurveyAlter
                 
 
                 // 显示编码
-                if (m_FldsInfo.m_dicFldName2Info[strFldName].strSetValueTye.Contains("0" ))
+                if (strSetType.Contains("0" ))
                 {
                     drUpdate[strFldName] = strcode;
                 }
                     // 显示中文
-                else if (m_FldsInfo.m_dicFldName2Info[strFldName].strSetValueTye.Contains("1" ))
+                else if (strSetType.Contains("1" ))
                 {
                     drUpdate[strFldName] = strname;
                 }
