@@ -611,11 +611,13 @@ namespace Bridador.SurveyAlter
                 string strSet = "";
                 string strCode = "";
                 string strName = "";
+                FldInfo fi = null;
+                m_FldsInfo.m_dicFldName2Info.TryGetValue(strFldName, out fi);
+                string strSetType = fi != null ? fi.strSetValueTye : "";
                 if (val != null)
                 {
-                    // The indexer throws KeyNotFoundException for a field missing from
-                    // m_dicFldName2Info, so every edited field name must be in that dictionary.
-                    if (!string.IsNullOrEmpty(m_FldsInfo.m_dicFldName2Info[strFldName].strSetValueTye))
+                    // A field missing from m_dicFldName2Info has no set-value type.
+                    if (!string.IsNullOrEmpty(strSetType))
                     {
                         strSet = val.ToString();
                         string[] arr = strSet.Split('|');
@@ -635,11 +637,11 @@ namespace Bridador.SurveyAlter
                 }
                 // "0" selects the code and "1" the name, checked in that order. A type containing
                 // both writes the code.
-                if (m_FldsInfo.m_dicFldName2Info[strFldName].strSetValueTye.Contains("0"))
+                if (strSetType.Contains("0"))
                 {
                     drUpdate[strFldName] = strCode;
                 }
-                else if (m_FldsInfo.m_dicFldName2Info[strFldName].strSetValueTye.Contains("1"))
+                else if (strSetType.Contains("1"))
                 {
                     drUpdate[strFldName] = strName;
                 }
