@@ -52,6 +52,7 @@ namespace Bridador.SurveyAlter
                             if (!GApp.g_alterManageObj.IsAllowedOpenPrj(strCalInfo))
                             {
                                 DebugTool.yDebugStr(string.Format("{0}专题非调阅方式！", strCalInfo));
+                                xyDb.Close();
                                 return bSucc;
                             }
                         }
