@@ -708,6 +708,12 @@ namespace Bridador.SurveyAlter
                                 }
                                 id = itmp;
                             }
+                            else
+                            {
+                                DebugTool.yDebugStr("打开项目失败！");
+                                baseOleDb.Close();
+                                return bb;
+                            }
                         }
                     }
 
@@ -715,8 +721,8 @@ namespace Bridador.SurveyAlter
                 baseOleDb.Close();
             }
             // An id still at zero means no row was found, the stored PrjID was not a positive
-            // number, the topic check did not pass, OpenPrj failed, or the connection did not
-            // open; all of these fall through to creating a new project under the same name.
+            // number, or the connection did not open; these fall through to creating a new
+            // project under the same name.
             if (id == 0)
             {
                 //打开失败，说明项目不存在，开始创建
