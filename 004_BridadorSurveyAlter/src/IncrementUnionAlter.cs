@@ -954,11 +954,18 @@ namespace Bridador.SurveyAlter
                                 if (!GApp.g_alterManageObj.IsAllowedOpenPrj(strZt))
                                 {
                                     DebugTool.yDebugStr(string.Format("{0}专题非调阅方式！", strZt));
+                                    sysDb.Close();
                                     return bRet;
                                 }
                             }
                             if (GApp.g_alterManageObj.OpenPrj(prjIDTemp))
                                 prjId = prjIDTemp;
+                            else
+                            {
+                                DebugTool.yDebugStr("打开项目失败！");
+                                sysDb.Close();
+                                return bRet;
+                            }
                         }
                     }
                 }
