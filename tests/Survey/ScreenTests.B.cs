@@ -132,6 +132,22 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void SettlementTypeChangedInTheWindowGivesTheCodeOfTheNewType()
+        {
+            // 如用户：在城镇村等用地类型的值格中把203改为201（县）。表格在编辑中（值未写入行）发出CellValueChanging（Mono的表格不报编辑中的格，由表格的视图发出）；
+            // 城镇村代码按新类型取所在行政区代码（330102001）前6位补零
+            StartContext c;
+            Form frm = OpenB("变更窗口:AttForm_CZCDYD", out c);
+            Bridador.SurveyAlter.EntityProUserCtrl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.SurveyAlter.EntityProUserCtrl>().First();
+            System.Data.DataTable dt = (System.Data.DataTable)ctrl.entityProGridCtrl.DataSource;
+            int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "城镇村等用地类型");
+            ClickRow(ctrl.entityProGridCtrl, n);
+            DevExpress.XtraGrid.Views.Base.CellValueChangedEventArgs e = new DevExpress.XtraGrid.Views.Base.CellValueChangedEventArgs(n, ctrl.entityProGridView.Columns["属性值"], "201");
+            List<string> lstShown = Answered(() => typeof(DevExpress.XtraGrid.Views.Base.ColumnView).GetMethod("RaiseCellValueChanging", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl.entityProGridView, new object[] { e }));
+            Assert.Equal("3301020000000000000", dt.Rows.Cast<System.Data.DataRow>().Single(r => r["属性字段名"].ToString() == "城镇村代码")["属性值"] + string.Join(" | ", lstShown));
+        }
+
+        [Fact]
         public void ParcelWindowEditsTheOwnersOfTheParcel()
         {
             // 如显示宗地属性：宗地窗口有权利人扩展表；按“权利人扩展表”打开宗地1的权利人，改权利人名称，按“确定”
