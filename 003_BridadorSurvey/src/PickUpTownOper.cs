@@ -104,7 +104,7 @@ namespace Bridador.Survey
             DataBase.FreeTempDB(pTmpDb);
 
             // 6：填写属性
-            if (!UpdateAtt(sfClsXZQ))
+            if (!UpdateAtt(sfClsXZQ, 9, new List<string> { "描述说明" }))
             {
                 DebugTool.yDebugStr("维护乡级行政区控制面积失败");
                 return false;
@@ -289,7 +289,7 @@ namespace Bridador.Survey
             DataBase.FreeTempDB(pTmpDb);
 
             // 6：填写属性
-            if (!UpdateAtt(sfClsXZQ, 6))
+            if (!UpdateAtt(sfClsXZQ, 6, new List<string> { "描述说明" }))
             {
                 DebugTool.yDebugStr("维护乡级行政区控制面积失败");
                 return false;
