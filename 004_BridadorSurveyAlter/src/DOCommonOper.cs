@@ -61,11 +61,13 @@ namespace Bridador.SurveyAlter
                             return true;
                         }
                     }
-                    // This line sits inside the loop, so only the first field that is not null on
-                    // both sides is ever compared; a value on only one side counts as unchanged.
-                    return false;
-
+                    else
+                    {
+                        // A value on only one side counts as a change.
+                        return true;
+                    }
                 }
+                return false;
             }
             return true;
         }
