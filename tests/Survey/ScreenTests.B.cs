@@ -123,6 +123,12 @@ namespace Bridador.Tests.Survey
             StartContext c;
             Form frm = OpenB("变更窗口:" + strForm, out c);
             Bridador.SurveyAlter.EntityProUserCtrl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.SurveyAlter.EntityProUserCtrl>().First();
+            if (strForm == "AttForm_DLTB")
+            {
+                // 按“坡度级计算”：图斑1（水田）在坡度图的2级区内，取2级，不计图斑外的4级区
+                Answered(() => Member<Button>(frm, "btnEvaPD").PerformClick());
+                Assert.Equal("2", Member<Control>(frm, "textEditPDJ").Text);
+            }
             // 如用户：改第一个图元的字段值，按“确定”保存并关闭
             AlterActTests.EditAtt(ctrl, strFld, "窗口中改");
             List<string> lstShown = Answered(() => Member<Button>(frm, "btnSave").PerformClick());
