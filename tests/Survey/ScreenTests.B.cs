@@ -292,6 +292,19 @@ namespace Bridador.Tests.Survey
             Member<Button>(frm, "SBYes").PerformClick();
             Assert.Equal("330102001002|3301020020000000000", string.Join(",", frm.m_old2NewZlInfo.Select(p => p.Key.strCode + "|" + p.Value.strCode)));
             SurveyOperJobs.ExecDic(false, "DELETE FROM XZQ_INDEX");
+            // 按原始座落单位代码降序排过表格后，在第1行（东坡路社区）上这样做：记下的是这一行
+            frm = (FormHG_XZQAtt)OpenB("变更窗口:FormHG_XZQAtt", out c);
+            dgv = Member<DevExpress.XtraGrid.GridControl>(frm, "zlGridControl").Controls.OfType<DataGridView>().Single();
+            dgv.Sort(dgv.Columns.Cast<DataGridViewColumn>().First(col => col.DataPropertyName == HG_FN_DEF.strOldCode), System.ComponentModel.ListSortDirection.Descending);
+            pt = dgv.GetCellDisplayRectangle(0, 0, false).Location + new System.Drawing.Size(5, 5);
+            Cursor.Position = dgv.PointToScreen(pt);
+            Send(dgv, WM_RBUTTONDOWN, (IntPtr)2, (IntPtr)((pt.Y << 16) | pt.X));
+            Send(dgv, WM_RBUTTONUP, IntPtr.Zero, (IntPtr)((pt.Y << 16) | pt.X));
+            itemJoin = Member<DevExpress.XtraBars.BarItem>(frm, "joinBarButtonItem");
+            Answered(() => Click(Member<DevExpress.XtraBars.PopupMenu>(frm, "XQSPopupMenu").ItemLinks.Single(l => l.Item == itemJoin)), PickRegion("330102002"));
+            Member<Button>(frm, "SBYes").PerformClick();
+            Assert.Equal("330102002001|3301020020000000000", string.Join(",", frm.m_old2NewZlInfo.Select(p => p.Key.strCode + "|" + p.Value.strCode)));
+            SurveyOperJobs.ExecDic(false, "DELETE FROM XZQ_INDEX");
         }
 
         #endregion
