@@ -1479,7 +1479,6 @@ namespace Bridador.Survey
                 if (overSize)
                 {
                     //最后一次
-                    bool overSize2 = true;
                     while (true)
                     {
                         bool IsMax = false;
@@ -1490,16 +1489,9 @@ namespace Bridador.Survey
                             oid = keyslist[r];
 
                             //使用dicNewEllipse中已部分分配的值作为新椭球面积的处理数据源
-                            if (overSize2)
-                            {
-                                // In the first round, values continue from dicNewEllipse, so the
-                                // partial changes of the even split are kept, matching the gap.
-                                tbArea = dicNewEllipse[oid];
-                            }
-                            else
-                            {
-                                tbArea = dicNewEllipse[oid];
-                            }
+                            // In the first round too, values continue from dicNewEllipse, so the
+                            // partial changes of the even split are kept, matching the gap.
+                            tbArea = dicNewEllipse[oid];
                             // Once the gap is used up (IsMax), the remaining pieces of the round
                             // only copy their current value back.
                             if (tbArea <= Math.Abs(balance) || IsMax)
@@ -1518,7 +1510,6 @@ namespace Bridador.Survey
                                 IsMax = true;
                             }
                         }
-                        overSize2 = false;
                         // A round with no change means every piece sits at its one-unit floor. Any
                         // gap that is left stays unbalanced, and this exit prevents an endless
                         // loop.
