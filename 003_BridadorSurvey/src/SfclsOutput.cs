@@ -130,48 +130,7 @@ namespace Bridador.Survey
 
             // The extension depends on the output type and, for feature classes, the geometry
             // type. Any other combination leaves it empty, and Start rejects that.
-            if (this.m_type == OutputType.MAPGIS6X)
-            { 
-
-                switch (outCls.ClsType)
-                {
-                    case XClsType.FeatureCls:
-                        {
-                            SFeatureCls cls=outCls as  SFeatureCls;
-
-                            if (cls!=null)
-                            {
-                                if (cls.GeomType== MapGIS.GeoObjects.GeomType.GeomLine)
-                                {
-                                    m_strExtention = ".wl";
-
-                                }
-                                else if (cls.GeomType == MapGIS.GeoObjects.GeomType.GeomPoint)
-                                {
-                                    m_strExtention = ".wt";
-                                }
-                                else if (cls.GeomType == MapGIS.GeoObjects.GeomType.GeomPolygon)
-                                {
-                                    m_strExtention = ".wp";
-                                }
-                            }
-                        }
-                        break;
-                    case XClsType.Grid:
-                        {
-                            m_strExtention = ".wb";
-                        }
-                        break;
-                    case XClsType.Image:
-                        {
-                            m_strExtention = ".wt";
-                        }break;
-                }
-            }
-            else if (m_type == OutputType.SHAPE)
-            {
-                m_strExtention = ".shp";
-            }
+            m_strExtention = GetExtention(outCls, this.m_type);
         }
 
         /// <summary>
