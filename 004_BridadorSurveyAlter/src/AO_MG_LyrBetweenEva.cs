@@ -38,7 +38,8 @@ namespace Bridador.SurveyAlter
             MG_LayerInfo lyrInfoSrc = mg_contextObj.GetTmpLayerInfo(m_strPickLayer);
 
             //验证字段
-            foreach (string strFld in m_strEvaFld.Split('|'))
+            string[] arrSrcFld = m_strEvaFld.Split('|');
+            foreach (string strFld in arrSrcFld)
             {
                 int idx = BaseFldOper.bridadorGetFieldNo(lyrInfoDes.TmpSFCls, strFld, false);
                 // A missing field records an error message and stops the step.
@@ -51,7 +52,6 @@ namespace Bridador.SurveyAlter
             Dictionary<string,string> dicFld = new Dictionary<string,string>();
             // Field names and rules are separated by '|' and paired by position, e.g. "A|B" with
             // "SUM|X" gives A→SUM, B→X; extra fields with no rule are dropped.
-            string[] arrSrcFld = m_strEvaFld.Split('|');
             string[] arrRule = m_strPickRule.Split('|');
             for (int i = 0; i < arrSrcFld.Length; i++)
             {
