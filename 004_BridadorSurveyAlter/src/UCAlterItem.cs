@@ -705,11 +705,7 @@ namespace Bridador.SurveyAlter
                 if (index >= 0)
                     file = m_mp.get_Layer(index);
                 else
-                {
-                    List<MapLayer> lstMapLayers = new List<MapLayer>();
-                    BaseMapOper.bridadorMapGetAllLayer(m_mp, ref lstMapLayers);
-                    file = lstMapLayers.Find(l => l.Name == tblName);
-                }
+                    file = BaseMapOper.bridadorMapGetLayer(m_mp, tblName);
                 m_wSpaceTree.ClearSelection();
                 m_wSpaceTree.SelectedNode = file;
             }
