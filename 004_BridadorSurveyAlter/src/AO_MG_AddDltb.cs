@@ -430,11 +430,7 @@ namespace Bridador.SurveyAlter
                 // keys the summed area.
                 if (res > 0 && ids2 != null && ids2.Count == 1)
                 {
-                    if (sflaOKval.ContainsKey(ids2.GetItem(0).Int64Val))
-                    {
-                        sflaOKval.Remove(ids2.GetItem(0).Int64Val);
-                    }
-                    sflaOKval.Add(ids2.GetItem(0).Int64Val, fldfinalval);
+                    sflaOKval[ids2.GetItem(0).Int64Val] = fldfinalval;
                     ids2.Dispose();                    
                 }
                 else
