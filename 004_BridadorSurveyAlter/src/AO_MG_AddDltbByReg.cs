@@ -510,11 +510,7 @@ namespace Bridador.SurveyAlter
                 if (iRes > 0 && idsMerge != null && idsMerge.Count == 1)
                 {
                     // The map is keyed by the new merged OID, not by the group index idx.
-                    if (g_oid_mjNew.ContainsKey(idsMerge.GetItem(0).Int64Val))
-                    {
-                        g_oid_mjNew.Remove(idsMerge.GetItem(0).Int64Val);
-                    }
-                    g_oid_mjNew.Add(idsMerge.GetItem(0).Int64Val, dTempMj);
+                    g_oid_mjNew[idsMerge.GetItem(0).Int64Val] = dTempMj;
                     idsMerge.Dispose();
                 }
                 else
