@@ -423,6 +423,7 @@ namespace Bridador.SurveyAlter
                     field.Dispose();
                 }
             }
+            fields.Dispose();
             if (srcFldStrAttDic.Count > 0)
             {
                 sfcls.BeginBatch(BatchType.Add);//加快继承读取效率
@@ -446,7 +447,6 @@ namespace Bridador.SurveyAlter
                     {
                         foreach (string key in srcFldStrAttDic.Keys)
                         {
-                            Field field = fields.GetItem(key);
                             if (dicAlterField.ContainsKey(key))
                             {
                                 if (dicAlterField[key] == "1")
@@ -480,10 +480,8 @@ namespace Bridador.SurveyAlter
                 }
                
                 sfcls.EndBatch();
-                fields.Dispose();
                 return true;
             }
-            fields.Dispose();
             strErrorContent = "当前图元属性值获取失败!";
             return false;
         }
