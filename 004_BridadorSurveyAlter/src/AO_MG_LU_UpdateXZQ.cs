@@ -1208,8 +1208,7 @@ namespace Bridador.SurveyAlter
                         strXzqdm = strXzqdm.Substring(0, m_ilengXzqdm);
                     }
                 }
-
-                if (strXzqdm == null)
+                else
                 {
                     rSet.MoveNext();
                     continue;
