@@ -221,13 +221,8 @@ namespace Bridador.SurveyAlter
                             }
                           
                             mgli.TmpAnnCls = new AnnotationCls();
-                            // This replaces the object created above; it is closed before it is opened a
-                            // second time on the same entry, so only the last result is kept.
-                            mgli.TmpAnnCls = AlterCommonOper.OpenTmpAnnCls(mgli.CurAnnCls, null, null);
-                            if (mgli.TmpAnnCls != null && mgli.TmpAnnCls.HasOpen())
-                            {
-                                mgli.TmpAnnCls.Close();
-                            }
+                            // LayerInfos[i] is this same entry, so the temporary class opened once
+                            // below replaces the object created above.
 
                             //额外的临时注记图层，用于耕地地类对应
                             LayerInfos[i].TmpAnnCls = AlterCommonOper.OpenTmpAnnCls(LayerInfos[i].CurAnnCls, null, null);
@@ -432,11 +427,6 @@ namespace Bridador.SurveyAlter
                             }
 
                             mgli.TmpAnnCls = new AnnotationCls();
-                            mgli.TmpAnnCls = AlterCommonOper.OpenTmpAnnCls(mgli.CurAnnCls, null, null);
-                            if (mgli.TmpAnnCls != null && mgli.TmpAnnCls.HasOpen())
-                            {
-                                mgli.TmpAnnCls.Close();
-                            }
 
                             //额外的临时注记图层，用于耕地地类对应
                             LayerInfos[i].TmpAnnCls = AlterCommonOper.OpenTmpAnnCls(LayerInfos[i].CurAnnCls, null, null);
