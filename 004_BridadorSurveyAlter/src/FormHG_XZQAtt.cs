@@ -466,7 +466,6 @@ namespace Bridador.SurveyAlter
                     DevExpress.XtraGrid.Views.Grid.GridView gridView = gridControl.MainView as DevExpress.XtraGrid.Views.Grid.GridView;
 
 
-                    DataTable dataTable = gridControl.DataSource as DataTable;
                     int[] selRowHandle = (gridControl.MainView as DevExpress.XtraGrid.Views.Grid.GridView).GetSelectedRows();
 
                     foreach (int item in selRowHandle)
