@@ -962,6 +962,16 @@ namespace Bridador.BaseStat
         }
 
         /// <summary>
+        /// Square metres to aeUnit: mu = m² × 3 / 2000, hectares = m² / 10000, square metres as they are.
+        /// </summary>
+        protected static double M2ToUnit(double dArea, AreaUnit aeUnit)
+        {
+            if (aeUnit == AreaUnit.AREA_UNITMU) return dArea * 3.0 / 2000.0;
+            if (aeUnit == AreaUnit.AREA_UNITG) return dArea / 10000.0;
+            return dArea;
+        }
+
+        /// <summary>
         /// 平差到各行政区上 返回成功返回非0，失败返回0
         /// </summary>
         /// <param name="DtSour"></param>
@@ -1020,18 +1030,7 @@ namespace Bridador.BaseStat
                 // table value is kept.
                 if (dSumAreaGiven > 0)
                 {
-                    if (aeUnit == AreaUnit.AREA_UNITMU)
-                    {
-                        dTheSumArea = dSumAreaGiven * 3 / 2000;
-                    }
-                    else if (aeUnit == AreaUnit.AREA_UNITGQ)
-                    {
-                        dTheSumArea = dSumAreaGiven / 10000;
-                    }
-                    else
-                    {
-                        dTheSumArea = dSumAreaGiven;
-                    }
+                    dTheSumArea = M2ToUnit(dSumAreaGiven, aeUnit);
                     CommApi.xcKeepPoint(ref dTheSumArea, (Int16)shPointLen);
                     
 
@@ -5000,21 +4999,10 @@ namespace Bridador.BaseStat
                     {
                         for (int j = 0; j < dtSrc.Rows.Count; j++)
                         {
-                            if (areaUnit == AreaUnit.AREA_UNITGQ)
-                            {
-                                // Controlling sums are converted from m² to the output unit, while
-                                // target sums are taken as already in that unit. Square metres
-                                // are kept as they are.
-                                AreaSrc[i].Add(dtSrc.Rows[j][fldName].ToString(), Convert.ToDouble(dtSrc.Rows[j]["土地总面积"]) / 10000);
-                            }
-                            else if (areaUnit == AreaUnit.AREA_UNITMU)
-                            {
-                                AreaSrc[i].Add(dtSrc.Rows[j][fldName].ToString(), Convert.ToDouble(dtSrc.Rows[j]["土地总面积"]) * 3 / 2000);
-                            }
-                            else
-                            {
-                                AreaSrc[i].Add(dtSrc.Rows[j][fldName].ToString(), Convert.ToDouble(dtSrc.Rows[j]["土地总面积"]));
-                            }
+                            // Controlling sums are converted from m² to the output unit, while
+                            // target sums are taken as already in that unit. Square metres
+                            // are kept as they are.
+                            AreaSrc[i].Add(dtSrc.Rows[j][fldName].ToString(), M2ToUnit(Convert.ToDouble(dtSrc.Rows[j]["土地总面积"]), areaUnit));
                         }
 
                         dtDes.Rows.Clear();

@@ -920,16 +920,6 @@ namespace Bridador.BaseStat
             return true;
         }
 
-        /// <summary>
-        /// Square metres to aeUnit, as BalanceHdAndLd converts the table sums.
-        /// </summary>
-        static double M2ToUnit(double dArea, AreaUnit aeUnit)
-        {
-            if (aeUnit == AreaUnit.AREA_UNITMU) return dArea * 3.0 / 2000.0;
-            if (aeUnit == AreaUnit.AREA_UNITG) return dArea / 10000.0;
-            return dArea;
-        }
-
         //按给定的陆地和海岛面积进行调平
         public override bool BalanceBaseStatTblExSqlite(string strSourTbl, string strDesTbl, AreaUnit aeUnit, int ipoint, string strXzqdm, double dSumAreaGivenLD, double dSumAreaGivenHD)
         {
