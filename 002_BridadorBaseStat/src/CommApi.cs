@@ -797,6 +797,19 @@ namespace Bridador.BaseStat
 
         // Insert into
         /// <summary>
+        /// Rolls back and disposes the open transaction of a failed insert. A failed rollback is
+        /// ignored.
+        /// </summary>
+        private static void RollbackQuietly(DbTransaction dtTran)
+        {
+            if (dtTran != null)
+            {
+                try { dtTran.Rollback(); } catch (Exception exRb) { exRb.ToString(); }
+                dtTran.Dispose();
+            }
+        }
+
+        /// <summary>
         /// 插入DataTable 结果到Sqlite 数据库
         /// </summary>
         /// <param name="sqliteConn">需要插入的sqlite连接</param>
@@ -881,11 +894,7 @@ namespace Bridador.BaseStat
             catch (Exception ex)
             {
                 BaseServerDebug.yDebugStrTime(ex.ToString());
-                if (dtTran != null)
-                {
-                    try { dtTran.Rollback(); } catch (Exception exRb) { exRb.ToString(); }
-                    dtTran.Dispose();
-                }
+                RollbackQuietly(dtTran);
                 return false;
             }
         }
@@ -1006,11 +1015,7 @@ namespace Bridador.BaseStat
                 // sb holds the statement being built when the failure happened, and that statement
                 // is logged.
                 BaseServerDebug.yDebugStrTime("InsertIntoOleDb 错误语句：" + sb.ToString());
-                if (dtTran != null)
-                {
-                    try { dtTran.Rollback(); } catch (Exception exRb) { exRb.ToString(); }
-                    dtTran.Dispose();
-                }
+                RollbackQuietly(dtTran);
                 return false;
             }
         }
@@ -1090,11 +1095,7 @@ namespace Bridador.BaseStat
             {
                 BaseServerDebug.yDebugStrTime("InsertIntoOracle 出错：" + ex.Message);
                 BaseServerDebug.yDebugStrTime(sb.ToString());
-                if (dtTran != null)
-                {
-                    try { dtTran.Rollback(); } catch (Exception exRb) { exRb.ToString(); }
-                    dtTran.Dispose();
-                }
+                RollbackQuietly(dtTran);
                 return false;
             }
         }
