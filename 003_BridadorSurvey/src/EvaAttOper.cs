@@ -426,6 +426,8 @@ namespace Bridador.Survey
             queryDef.CursorType = SetCursorType.CursorReadOnly;
             recordSet = sfClsOvly.Select(queryDef);
             string strOlpaID = "GIS_FID_Class1";
+            // "ZLDJ" and the suffixed names "ZLDJ0", "ZLDJ1", ... take the area-weighted branch.
+            bool bAreaWeighted = strMRZD.StartsWith("ZLDJ", StringComparison.Ordinal) && strMRZD.Substring(4).All(char.IsDigit);
             recordSet.MoveFirst();
             while (!recordSet.IsEOF)
             {
@@ -468,7 +470,7 @@ namespace Bridador.Survey
                 // Running area-weighted mean. A piece of area 30 with grade 2 gives 60/30 = 2 with
                 // sum 30. A second piece of area 10 with grade 4 gives (60+40)/40 = 2.5 with sum
                 // 40, written as 2.
-                if (strMRZD.StartsWith("ZLDJ", StringComparison.Ordinal) && strMRZD.Substring(4).All(char.IsDigit))
+                if (bAreaWeighted)
                 {
                     arrPjzbEvaGDHB[lOlapID].dPJZB = ((arrPjzbEvaGDHB[lOlapID].dSumArea * arrPjzbEvaGDHB[lOlapID].dPJZB)+ (dArea * iGrade)) /(arrPjzbEvaGDHB[lOlapID].dSumArea + dArea);
                     arrPjzbEvaGDHB[lOlapID].dSumArea += dArea;
