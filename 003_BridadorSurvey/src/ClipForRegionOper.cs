@@ -447,13 +447,10 @@ namespace Bridador.Survey
             {
                 return true;
             }
-            if (_bUpdateZL)
-            {
-                strRegCode = "行政区代码";
-                strRegName = "行政区名称";
-                strZLDWDM = "座落单位代码";
-                strZLDWMC = "座落单位名称";
-            }
+            strRegCode = "行政区代码";
+            strRegName = "行政区名称";
+            strZLDWDM = "座落单位代码";
+            strZLDWMC = "座落单位名称";
             Fields flds_reg = _sfClsRegion.Fields;
             Fields flds_des = sfClsDes.Fields;
             if (flds_reg == null || flds_des == null)
