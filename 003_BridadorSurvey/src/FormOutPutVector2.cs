@@ -215,7 +215,7 @@ namespace Bridador.Survey
 			// Walks the records from the first one and keeps the first field value that is not
 			// null. A record with no attribute object is skipped. If every value is null, the
 			// result is null.
-			for (bool bOk = recordSet.MoveFirst(); bOk && !(bOk == recordSet.IsBOF || bOk == recordSet.IsEOF); bOk = recordSet.MoveNext())
+			for (bool bOk = recordSet.MoveFirst(); bOk && !recordSet.IsBOF && !recordSet.IsEOF; bOk = recordSet.MoveNext())
 			{
 				record = recordSet.Att;
 				if (record != null)
