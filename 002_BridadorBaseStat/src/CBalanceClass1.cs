@@ -993,9 +993,9 @@ namespace Bridador.BaseStat
 
             // One step at the kept precision. With shPointLen = 2 this is 0.01, and dpotineLen1
             // below is 0.001, the tolerance that counts as balanced.
-            double dpotineLen = Math.Round(Math.Pow(0.1, shPointLen), (int)shPointLen);
+            double dpotineLen = Math.Round(Math.Pow(0.1, shPointLen), shPointLen);
 
-            double dpotineLen1= Math.Round(Math.Pow(0.1, shPointLen+1), (int)(shPointLen + 1));
+            double dpotineLen1= Math.Round(Math.Pow(0.1, shPointLen+1), shPointLen + 1);
 
             double dBfb = 0.0;//乱加或者乱减的变量
 
@@ -1287,11 +1287,11 @@ namespace Bridador.BaseStat
             double dCodeArea = 0.00;     //二级地类代码的面积
             double dTargetArea = 0.00;        //土地总面积点值
             double dAreaSurplus = 0.00;       //分类后多余的面积
-            double dpotineLen = Math.Round(Math.Pow(0.1, shPoint), (int)shPoint);
+            double dpotineLen = Math.Round(Math.Pow(0.1, shPoint), shPoint);
 
             double dBfb = 0.0;//乱加或者乱减的变量
 
-            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPoint + 1), (int)(shPoint + 1));
+            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPoint + 1), shPoint + 1);
 
             List<string> listCodeSurLus = new List<string>();
             
@@ -1498,11 +1498,11 @@ namespace Bridador.BaseStat
             double dCodeArea = 0.0;
             double dTargetArea = 0.0;
             double dAreaSurplus = 0.0;
-            double dpotineLen = Math.Round(Math.Pow(0.1, shPoint), (int)shPoint);
+            double dpotineLen = Math.Round(Math.Pow(0.1, shPoint), shPoint);
 
             double dBfb = 0.0;//乱加或者乱减的变量
 
-            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPoint + 1), (int)(shPoint + 1));
+            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPoint + 1), shPoint + 1);
 
             long lDesRows = 0;
 
@@ -1718,11 +1718,11 @@ namespace Bridador.BaseStat
                 double dCodeArea = 0.0;
                 double dTargetArea = 0.0;
                 double dAreaSurplus = 0.0;
-                double dpotineLen =Math.Round( Math.Pow(0.1, shPoint), (int)shPoint);
+                double dpotineLen =Math.Round( Math.Pow(0.1, shPoint), shPoint);
 
                 double dBfb = 0.0;//乱加或者乱减的变量
 
-                double dpotineLen1 = Math.Round(Math.Pow(0.1, shPoint + 1), (int)(shPoint + 1));
+                double dpotineLen1 = Math.Round(Math.Pow(0.1, shPoint + 1), shPoint + 1);
 
                 long lDesRows = 0;
 
@@ -1938,11 +1938,11 @@ namespace Bridador.BaseStat
             double dTemp1 = 0.0;
             double dCodeArea = 0.0;
             double dTargetArea = 0.0;
-            double dpotineLen = Math.Round(Math.Pow(0.1, shPoint), (int)shPoint);
+            double dpotineLen = Math.Round(Math.Pow(0.1, shPoint), shPoint);
 
             double dBfb = 0.0;//乱加或者乱减的变量
 
-            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPoint + 1), (int)(shPoint + 1));
+            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPoint + 1), shPoint + 1);
 
             long lDesRows = 0;
 
@@ -2163,11 +2163,11 @@ namespace Bridador.BaseStat
             double dCodeArea = 0.0;
             double dTargetArea = 0.0;
             double dAreaSurplus = 0.0;
-            double dpotineLen = Math.Round(Math.Pow(0.1, shPoint), (int)shPoint);
+            double dpotineLen = Math.Round(Math.Pow(0.1, shPoint), shPoint);
 
             double dBfb = 0.0;//乱加或者乱减的变量
 
-            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPoint + 1), (int)(shPoint + 1));
+            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPoint + 1), shPoint + 1);
 
             long lDesRows = 0;
 
@@ -3168,9 +3168,9 @@ namespace Bridador.BaseStat
             double dSgArea = 0.00;      //单条密级图斑的面积
             double dSumArea = 0.00;     //某个行政区域的面积
 
-            double dpotineLen = Math.Round(Math.Pow(0.1, shPointLen), (int)shPointLen);
+            double dpotineLen = Math.Round(Math.Pow(0.1, shPointLen), shPointLen);
 
-            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPointLen+1), (int)(shPointLen + 1));
+            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPointLen+1), shPointLen + 1);
 
             string strZldwCode = "";
             long lrows = 0;
@@ -3451,9 +3451,9 @@ namespace Bridador.BaseStat
             double dSgArea = 0.00;      //单条密级图斑的面积
             double dSumArea = 0.00;     //某个行政区域的面积
 
-            double dpotineLen = Math.Round(Math.Pow(0.1, shPointLen), (int)shPointLen);
+            double dpotineLen = Math.Round(Math.Pow(0.1, shPointLen), shPointLen);
 
-            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPointLen + 1), (int)(shPointLen + 1));
+            double dpotineLen1 = Math.Round(Math.Pow(0.1, shPointLen + 1), shPointLen + 1);
             string strZldwCode = "";
             long lrowCount = 0;
             try

@@ -1388,14 +1388,14 @@ namespace Bridador.BaseStat
                     dtemp = Convert.ToDouble(dt.Rows[j][i]);
                     if (areaUt == AreaUnit.AREA_UNITGQ)
                     {
-                        dtemp = ((Double)dtemp) / 10000;
+                        dtemp = dtemp / 10000;
                     }
                     if (areaUt == AreaUnit.AREA_UNITMU)
                     {
-                        dtemp = ((Double)dtemp) * 3 / 2000;
+                        dtemp = dtemp * 3 / 2000;
                     }
                     CommApi.xcKeepPoint(ref dtemp, shPointLen);
-                    ((DataTable)dt).Rows[j][i] = dtemp;
+                    dt.Rows[j][i] = dtemp;
                 }
             }
             return 1;
