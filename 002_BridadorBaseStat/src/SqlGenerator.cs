@@ -53,8 +53,7 @@ namespace Bridador.BaseStat
         {
             // The {3} placeholder takes a format mask such as '0.00', whose decimal count
             // ReplaceExpresssionOfDoubleField can then widen.
-            string strTemp = "{0}=val(format({1} {2},'{3}')),";
-            return strTemp;
+            return "{0}=val(format({1} {2},'{3}')),";
 
         }
 
@@ -111,8 +110,7 @@ namespace Bridador.BaseStat
 
         public override string GetFieldFormatString(string strPointLength)
         {
-            string strTemp = "{0}=to_number(to_char({1} {2},'{3}')),";
-            return strTemp;
+            return "{0}=to_number(to_char({1} {2},'{3}')),";
 
         }
 
@@ -202,8 +200,7 @@ namespace Bridador.BaseStat
        /// </summary>
        public override string GetFieldFormatString(string strPointLength)
        {
-           string strTemp = "";
-           return strTemp;
+           return "";
        }
 
        public override string GetFuncExpressionOfSubString(string originalString, int nSubStringLength)
