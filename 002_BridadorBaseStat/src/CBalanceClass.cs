@@ -928,7 +928,7 @@ namespace Bridador.BaseStat
             double dblArea = 0;
             double dblSouArea = 0;
             double dblDesArea = 0;
-            double lDiffArea = 0;
+            double dblDiffArea = 0;
             double dblMinAreaAdd = 0;
 
             // One step is 10^-ipoint, e.g. 0.01 for two decimals; the stop threshold is a tenth of
@@ -990,8 +990,8 @@ namespace Bridador.BaseStat
 
                 // Positive difference means the rounded rows fall short of the target, so each
                 // step adds; negative means they exceed it.
-                lDiffArea = dblDesArea - dblArea;
-                if (lDiffArea >= 0) {
+                dblDiffArea = dblDesArea - dblArea;
+                if (dblDiffArea >= 0) {
                     dblMinAreaAdd = dblFldArea;
                 }
                 else {
@@ -1000,13 +1000,13 @@ namespace Bridador.BaseStat
 
                 // Refuses to run when the gap is over 1000 thresholds, e.g. more than 1.0 at two
                 // decimals; such a gap points to misconfigured land classes rather than rounding.
-                if ((Math.Abs(lDiffArea) / dblMinArea) > 1000) {
+                if ((Math.Abs(dblDiffArea) / dblMinArea) > 1000) {
                     BaseServerDebug.yDebugStrTime("数据字典中的地类配置可能不正确，导致无法调平!");
                     return false;
                 }
                 // Rows at or below one threshold are never changed. If every row is that small the
                 // outer loop never reduces the difference and does not end.
-                while (Math.Abs(lDiffArea) > dblMinArea)
+                while (Math.Abs(dblDiffArea) > dblMinArea)
                 {
                     for (int i = 0; i < lRow; i++)
                     {
@@ -1019,8 +1019,8 @@ namespace Bridador.BaseStat
                             // lookup.
                             UpdaeDataRow1(strDesTblName, dtDes.Rows[i], "土地总面积", dblSinArea.ToString());
                             dtDes.Rows[i][3] = dblSinArea;
-                            lDiffArea -= dblMinAreaAdd;
-                            if (Math.Abs(lDiffArea) < dblMinArea)
+                            dblDiffArea -= dblMinAreaAdd;
+                            if (Math.Abs(dblDiffArea) < dblMinArea)
                             {
                                 break;
                             }
@@ -2333,14 +2333,14 @@ namespace Bridador.BaseStat
             string strZldwdm = dr[0].ToString();
             string strQsdwdm = dr[1].ToString();
             string strQsxz = dr[2].ToString();
-            double strGdlx = Convert.ToDouble(dr[3]);
+            double dblTdzmj = Convert.ToDouble(dr[3]);
             string strSqlQuery = string.Format(@"Update {0} Set {1} = {2} where 座落单位代码 = @zldwdm and 权属单位代码 = @qsdwdm and 权属性质 = @qsxz and 土地总面积= @tdzmj", strTblName, strKey, strValue);
             System.Data.Common.DbCommand dbCommand = m_statpara.DbConnectionDes.CreateCommand();
             dbCommand.CommandText = strSqlQuery;
             AddParameter(dbCommand, "@zldwdm", strZldwdm);
             AddParameter(dbCommand, "@qsdwdm", strQsdwdm);
             AddParameter(dbCommand, "@qsxz", strQsxz);
-            AddParameter(dbCommand, "@tdzmj", strGdlx);
+            AddParameter(dbCommand, "@tdzmj", dblTdzmj);
             dbCommand.ExecuteNonQuery();
             return true;
         }
@@ -2354,14 +2354,14 @@ namespace Bridador.BaseStat
             string strZldwdm = dr[1].ToString();
             string strQsdwdm = dr[2].ToString();
             string strQsxz = dr[3].ToString();
-            double strGdlx = Convert.ToDouble(dr[6]);
+            double dblTdzmj = Convert.ToDouble(dr[6]);
             string strSqlQuery = string.Format(@"Update {0} Set {1} = {2} where 座落单位代码 = @zldwdm and 权属单位代码 = @qsdwdm and 权属性质 = @qsxz  and 土地总面积= @tdzmj", strTblName, strKey, strValue);
             System.Data.Common.DbCommand dbCommand = m_statpara.DbConnectionDes.CreateCommand();
             dbCommand.CommandText = strSqlQuery;
             AddParameter(dbCommand, "@zldwdm", strZldwdm);
             AddParameter(dbCommand, "@qsdwdm", strQsdwdm);
             AddParameter(dbCommand, "@qsxz", strQsxz);
-            AddParameter(dbCommand, "@tdzmj", strGdlx);
+            AddParameter(dbCommand, "@tdzmj", dblTdzmj);
             dbCommand.ExecuteNonQuery();
             return true;
         }
