@@ -102,12 +102,12 @@ namespace Bridador.StatEngine
             return null;
         }
 
-        public static bool SaveTo(ModelsSerialize statfigSerialize, string strPath)
+        public static bool SaveTo(ModelsSerialize modelsSerialize, string strPath)
         {
             // A blank path is refused before writing and reported as false; otherwise the result
             // of the serializer call is returned.
             if (string.IsNullOrWhiteSpace(strPath)) return false;
-            else return CommApi.Serialize(statfigSerialize, strPath);
+            else return CommApi.Serialize(modelsSerialize, strPath);
         }
     }
 
