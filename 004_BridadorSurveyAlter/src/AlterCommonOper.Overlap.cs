@@ -564,7 +564,7 @@ namespace Bridador.SurveyAlter
                 geVarLineFrom = iGeoTmp as GeoVarLine;
             }
             // Only variable lines get a From geometry; the search rectangle is taken from the
-            // input geometry itself, so a circle or arc no longer fails on a null line there.
+            // input geometry itself, so a circle or arc is searched by its own extent.
             bool bCompare = false;
 
             //筛选目标图层符合要求的对象
