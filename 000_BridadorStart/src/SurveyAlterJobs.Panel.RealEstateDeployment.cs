@@ -129,7 +129,7 @@ namespace Bridador.Start
                     {
                         return string.Format("部署中已有宗地{0}的变更：变更层{1}_alter中的现状{2}由动作{3}产生", strZddm, Layer, lOld, rcd.GetFldToStr("TO_STATEID"));
                     }
-                    MG_AlterManage mng = (MG_AlterManage)GApp.g_alterManageObj;
+                    MG_AlterManage mng = GApp.g_alterManageObj;
                     long lSamplePrjID = mng.m_openPrjObj.lPrjID;
                     AlterPrj prj = new AlterPrj { strName = "不动产登记", strAlterType = "转移登记", CreateUser = Environment.UserName, prjDes = "外部系统办理的转移登记",
                         strCalInfo = DataCenterLayers.Region + DataCenterLayers.Subject + DataCenterLayers.Year + DataCenterLayers.Scale };

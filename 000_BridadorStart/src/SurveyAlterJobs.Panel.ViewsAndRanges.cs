@@ -134,7 +134,7 @@ namespace Bridador.Start
 
             private static MG_AlterManage Manage
             {
-                get { return (MG_AlterManage)GApp.g_alterManageObj; }
+                get { return GApp.g_alterManageObj; }
             }
 
             private static void AddPanel(List<StartJob> lstJobs, string strName, Func<StartContext, string> run)
