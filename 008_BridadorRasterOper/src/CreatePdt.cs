@@ -50,7 +50,7 @@ namespace Bridador.RasterOper
 
             DelaunayTriangulationBuilder builder = new DelaunayTriangulationBuilder();
             builder.SetSites(lstPnt);
-            int nGrade = Math.Min((int)nClass, m_arrBreak.Length - 1);
+            int nGrade = Math.Min(nClass, m_arrBreak.Length - 1);
             List<Geometry>[] arrTri = new List<Geometry>[nGrade];
             foreach (Geometry tri in builder.GetTriangles(GeometryFactory.Default).Geometries)
             {
