@@ -605,7 +605,7 @@ namespace MapGIS.GeoObjects.Geometry
                 m_lstRing.Clear();
                 foreach (Dots3D dots in value ?? new Dots3D[0])
                 {
-                    Append((IGeoLine)new GeoVarLine(dots));
+                    Append(new GeoVarLine(dots));
                 }
             }
         }

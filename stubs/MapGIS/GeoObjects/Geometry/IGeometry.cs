@@ -117,10 +117,10 @@ namespace MapGIS.GeoObjects.Geometry
         private static GeoPolygon FromPolygon(Polygon pg)
         {
             GeoPolygon reg = new GeoPolygon();
-            reg.Append((IGeoLine)new GeoVarLine(ToDots(pg.ExteriorRing.Coordinates)));
+            reg.Append(new GeoVarLine(ToDots(pg.ExteriorRing.Coordinates)));
             foreach (LinearRing hole in pg.InteriorRings)
             {
-                reg.Append((IGeoLine)new GeoVarLine(ToDots(hole.Coordinates)));
+                reg.Append(new GeoVarLine(ToDots(hole.Coordinates)));
             }
             return reg;
         }
