@@ -11,7 +11,7 @@ namespace Bridador.Start
     /// </summary>
     public static partial class SurveyOperJobs
     {
-        static partial void AddI(List<StartJob> lstJobs)
+        static partial void AddAreaAssignAndControl(List<StartJob> lstJobs)
         {
             // 调查面积赋值：按入口的默认图层土地权属区，以座落单位代码汇总其中地类图斑的图斑面积，在进度窗中写入调查面积（完成的提示框由用户确定）
             lstJobs.Add(new StartJob("调查操作", "AssignDCAreaCls.AssignDCArea", c =>

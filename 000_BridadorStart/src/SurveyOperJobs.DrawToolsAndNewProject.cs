@@ -16,7 +16,7 @@ namespace Bridador.Start
 {
     public static partial class SurveyOperJobs
     {
-        static partial void AddE(List<StartJob> lstJobs)
+        static partial void AddDrawToolsAndNewProject(List<StartJob> lstJobs)
         {
             lstJobs.Add(new StartJob("调查地图工具", "DrawLin2RegTool", c =>
             {

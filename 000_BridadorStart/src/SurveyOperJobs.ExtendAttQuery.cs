@@ -14,7 +14,7 @@ namespace Bridador.Start
     /// </summary>
     public static partial class SurveyOperJobs
     {
-        static partial void AddH(List<StartJob> lstJobs)
+        static partial void AddExtendAttQuery(List<StartJob> lstJobs)
         {
             // 工具装到地图上之后（SurveyOperJobs.HostListedEntries），试运行时点选图斑2（旱地），在窗口中选中它，把种植属性名称改为“水稻”：
             // 编辑方式记下待更新的记录，只读方式的表格不受修改；从主窗口或按名运行时由用户点选

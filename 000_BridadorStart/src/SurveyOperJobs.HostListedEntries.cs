@@ -15,7 +15,7 @@ namespace Bridador.Start
     /// </summary>
     public static partial class SurveyOperJobs
     {
-        static partial void AddG(List<StartJob> lstJobs)
+        static partial void AddHostListedEntries(List<StartJob> lstJobs)
         {
             // 注记生成：确认“是否重新生成”后在进度窗中生成，读回注记类中的注记
             Wrap(lstJobs, "AnnOper.CreateDltbAnnotation", c => Answer("提示", DialogResult.OK), c => ReadAnn("地类图斑注记"));

@@ -13,7 +13,7 @@ namespace Bridador.Start
 {
     public static partial class SurveyOperJobs
     {
-        static partial void AddB(List<StartJob> lstJobs)
+        static partial void AddLayerOpsAndVct(List<StartJob> lstJobs)
         {
             lstJobs.Add(new StartJob("调查操作", "RepairOper.DealSelfOverlayLine", c =>
             {

@@ -17,7 +17,7 @@ namespace Bridador.Start
 {
     public static partial class SurveyOperJobs
     {
-        static partial void AddR(List<StartJob> lstJobs)
+        static partial void AddOleDbAndImagePick(List<StartJob> lstJobs)
         {
             AddOleDbR(lstJobs);
             lstJobs.Add(new StartJob("调查操作", "PickRoadReal.StartPick", c =>

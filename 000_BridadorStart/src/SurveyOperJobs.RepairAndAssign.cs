@@ -19,7 +19,7 @@ namespace Bridador.Start
     {
         private const string PartA = "调查操作";
 
-        static partial void AddA(List<StartJob> lstJobs)
+        static partial void AddRepairAndAssign(List<StartJob> lstJobs)
         {
             lstJobs.Add(new StartJob(PartA, "AnalysisJctb.GetProcessItemInfoLst", c =>
             {

@@ -6,7 +6,7 @@ namespace Bridador.Start
 {
     public static partial class SurveyOperJobs
     {
-        static partial void AddLX(List<StartJob> lstJobs)
+        static partial void AddScatteredFeatureBuffer(List<StartJob> lstJobs)
         {
             // 零星地物缓冲：结果只在临时类中（用后释放），读回其运行中的调试跟踪（按面积拷入缓冲的零星地物个数、缺少的字段）
             StringWriter sw = null;

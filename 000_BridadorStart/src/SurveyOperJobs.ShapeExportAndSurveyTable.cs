@@ -11,7 +11,7 @@ namespace Bridador.Start
 {
     public static partial class SurveyOperJobs
     {
-        static partial void AddF(List<StartJob> lstJobs)
+        static partial void AddShapeExportAndSurveyTable(List<StartJob> lstJobs)
         {
             // 图幅接合表：打开接合图表生成窗口，用户选范围图层、比例尺与存放图层，确定后生成（SurveyJobs.AfterOk）
             lstJobs.Add(new StartJob("调查操作", "MapBreathOper.GenerateJhtb", c => SurveyJobs.Create(typeof(FrmCreateJHTB), c)));

@@ -17,7 +17,7 @@ namespace Bridador.Start
 {
     public static partial class SurveyOperJobs
     {
-        static partial void AddD(List<StartJob> lstJobs)
+        static partial void AddSheetMapsAndLandUseStats(List<StartJob> lstJobs)
         {
             lstJobs.Add(new StartJob("调查操作", "JHTBMapOut_GD.GetMap", c =>
             {

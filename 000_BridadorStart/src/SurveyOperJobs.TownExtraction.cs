@@ -9,7 +9,7 @@ namespace Bridador.Start
 {
     public static partial class SurveyOperJobs
     {
-        static partial void AddC(List<StartJob> lstJobs)
+        static partial void AddTownExtraction(List<StartJob> lstJobs)
         {
             // 乡级图斑提取：由村级的图层按截位的代码合并出乡级（或县级）行政区，名称取自业务库的行政区索引表
             string[] arrXzq = { "行政区代码", "行政区名称", "调查面积", "计算面积" };

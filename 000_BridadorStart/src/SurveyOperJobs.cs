@@ -9,38 +9,38 @@ namespace Bridador.Start
     {
         public static void Add(List<StartJob> lstJobs)
         {
-            AddA(lstJobs);
-            AddB(lstJobs);
-            AddC(lstJobs);
-            AddD(lstJobs);
-            AddE(lstJobs);
-            AddF(lstJobs);
-            AddR(lstJobs);
-            AddG(lstJobs);
-            AddLX(lstJobs);
-            AddH(lstJobs);
-            AddI(lstJobs);
+            AddRepairAndAssign(lstJobs);
+            AddLayerOpsAndVct(lstJobs);
+            AddTownExtraction(lstJobs);
+            AddSheetMapsAndLandUseStats(lstJobs);
+            AddDrawToolsAndNewProject(lstJobs);
+            AddShapeExportAndSurveyTable(lstJobs);
+            AddOleDbAndImagePick(lstJobs);
+            AddHostListedEntries(lstJobs);
+            AddScatteredFeatureBuffer(lstJobs);
+            AddExtendAttQuery(lstJobs);
+            AddAreaAssignAndControl(lstJobs);
         }
 
-        static partial void AddA(List<StartJob> lstJobs);
+        static partial void AddRepairAndAssign(List<StartJob> lstJobs);
 
-        static partial void AddB(List<StartJob> lstJobs);
+        static partial void AddLayerOpsAndVct(List<StartJob> lstJobs);
 
-        static partial void AddC(List<StartJob> lstJobs);
+        static partial void AddTownExtraction(List<StartJob> lstJobs);
 
-        static partial void AddD(List<StartJob> lstJobs);
+        static partial void AddSheetMapsAndLandUseStats(List<StartJob> lstJobs);
 
-        static partial void AddE(List<StartJob> lstJobs);
+        static partial void AddDrawToolsAndNewProject(List<StartJob> lstJobs);
 
-        static partial void AddF(List<StartJob> lstJobs);
+        static partial void AddShapeExportAndSurveyTable(List<StartJob> lstJobs);
 
-        static partial void AddR(List<StartJob> lstJobs);
-        static partial void AddG(List<StartJob> lstJobs);
+        static partial void AddOleDbAndImagePick(List<StartJob> lstJobs);
+        static partial void AddHostListedEntries(List<StartJob> lstJobs);
 
-        static partial void AddLX(List<StartJob> lstJobs);
+        static partial void AddScatteredFeatureBuffer(List<StartJob> lstJobs);
 
-        static partial void AddH(List<StartJob> lstJobs);
+        static partial void AddExtendAttQuery(List<StartJob> lstJobs);
 
-        static partial void AddI(List<StartJob> lstJobs);
+        static partial void AddAreaAssignAndControl(List<StartJob> lstJobs);
     }
 }
