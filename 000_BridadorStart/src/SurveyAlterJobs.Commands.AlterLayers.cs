@@ -32,7 +32,7 @@ namespace Bridador.Start
         /// </summary>
         private static readonly string[] AlterGroupLyrsA = { "行政区", "地类图斑", "行政区界线", "城镇村等用地" };
 
-        static partial void AddCommandsA(List<StartJob> lstJobs)
+        static partial void AddCommandsAlterLayers(List<StartJob> lstJobs)
         {
             // 系统授权：替身的授权检查拒绝
             AddCmdA(lstJobs, "AlterCommonOper.BridadorSurveyAlterSysIsLicense", c =>

@@ -30,7 +30,7 @@ namespace Bridador.Start
         /// </summary>
         public const string OnlineAct = "城镇村等用地更新";
 
-        static partial void AddCommandsC(List<StartJob> lstJobs)
+        static partial void AddCommandsBatchAndUnion(List<StartJob> lstJobs)
         {
             lstJobs.Add(new StartJob("变更操作", "GApp.RunMulAlter", c => Start(c) ?? RunMulAlter()));
             lstJobs.Add(new StartJob("变更操作", "MultiAlterOperNew.BeginMultiplyAlter", c => Start(c) ?? BeginMultiply()));

@@ -33,7 +33,7 @@ namespace Bridador.Start
         /// <summary>
         /// 变更插件菜单的命令：卸载分乡镇变更边界、根据登记状态假色渲染、变更属性一致性检查（经检查项控件）
         /// </summary>
-        static partial void AddCommandsB(List<StartJob> lstJobs)
+        static partial void AddCommandsTownColorsAndCheck(List<StartJob> lstJobs)
         {
             lstJobs.Add(new StartJob("变更操作", "AlterTownHelper.DetachBoundary", c => Start(c) ?? DetachTownBoundary()));
             lstJobs.Add(new StartJob("变更操作", "ColorByState.StartGiveColor", c => Start(c) ?? GiveColorByState(c)));

@@ -16,7 +16,7 @@ namespace Bridador.Start
     /// </summary>
     public static partial class SurveyAlterJobs
     {
-        static partial void AddPanelA(List<StartJob> lstJobs)
+        static partial void AddPanelProjects(List<StartJob> lstJobs)
         {
             AddPrjJob(lstJobs, "修改项目", UpdatePrjJob);
             AddPrjJob(lstJobs, "导入项目", LeadingInJob);

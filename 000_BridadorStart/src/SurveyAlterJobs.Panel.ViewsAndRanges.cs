@@ -22,7 +22,7 @@ namespace Bridador.Start
     /// </summary>
     public static partial class SurveyAlterJobs
     {
-        static partial void AddPanelB(List<StartJob> lstJobs)
+        static partial void AddPanelViewsAndRanges(List<StartJob> lstJobs)
         {
             PanelB.Add(lstJobs);
         }

@@ -86,28 +86,28 @@ namespace Bridador.Start
             AddBasTool(lstJobs, "MoveItemIATool", m => new MoveItemIATool(m, D));
             AddBasTool(lstJobs, "MoveNodIATool", m => new MoveNodIATool(m, null, "界址线", "界址点"));
             AddBasTool(lstJobs, "DrawRectIATool", m => new DrawRectIATool(m));
-            AddCommandsA(lstJobs);
-            AddCommandsB(lstJobs);
-            AddCommandsC(lstJobs);
-            AddPanelA(lstJobs);
-            AddPanelB(lstJobs);
+            AddCommandsAlterLayers(lstJobs);
+            AddCommandsTownColorsAndCheck(lstJobs);
+            AddCommandsBatchAndUnion(lstJobs);
+            AddPanelProjects(lstJobs);
+            AddPanelViewsAndRanges(lstJobs);
         }
 
         /// <summary>
         /// 变更插件菜单的命令（代码中无调用者，启动程序代插件的菜单运行）
         /// </summary>
-        static partial void AddCommandsA(List<StartJob> lstJobs);
+        static partial void AddCommandsAlterLayers(List<StartJob> lstJobs);
 
-        static partial void AddCommandsB(List<StartJob> lstJobs);
+        static partial void AddCommandsTownColorsAndCheck(List<StartJob> lstJobs);
 
-        static partial void AddCommandsC(List<StartJob> lstJobs);
+        static partial void AddCommandsBatchAndUnion(List<StartJob> lstJobs);
 
         /// <summary>
         /// 变更项目面板的功能（面板不在代码中，启动程序代它在打开的变更项目上运行）
         /// </summary>
-        static partial void AddPanelA(List<StartJob> lstJobs);
+        static partial void AddPanelProjects(List<StartJob> lstJobs);
 
-        static partial void AddPanelB(List<StartJob> lstJobs);
+        static partial void AddPanelViewsAndRanges(List<StartJob> lstJobs);
 
         #region 启动变更模块
 
