@@ -22,7 +22,7 @@ namespace Bridador.Tests.Survey
         /// </summary>
         private static readonly HashSet<Form> m_setEdited = new HashSet<Form>();
 
-        static partial void AddF()
+        static partial void AddAttWindows()
         {
             foreach (string strAct in new[] { "显示地类图斑属性", "过滤显示属性", "显示属性窗口", "修改属性", "修改地类图斑属性", "图斑属性检查与一致性检查", "显示面积变化图斑属性" })
             {

@@ -11,7 +11,7 @@ namespace Bridador.Tests.Survey
 {
     public partial class AlterActTests
     {
-        static partial void AddA()
+        static partial void AddCodesAndBasicEdits()
         {
             // 编号分配 BaseDistributeNum 要18位的标识码（县代码6位、层代码4位、顺序号8位），样例的是15位：如用户此前已统赋标识码，业务库记着层的最大标识码
             foreach (string strAct in new[] { "赋标识码", "地类图斑属性赋值", "行政区划改属性维护" })

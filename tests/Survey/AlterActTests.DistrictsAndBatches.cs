@@ -18,7 +18,7 @@ namespace Bridador.Tests.Survey
 {
     public partial class AlterActTests
     {
-        static partial void AddD()
+        static partial void AddDistrictsAndBatches()
         {
             // 行政区划归窗口：如用户按划出行政区的按钮，在区划树中勾选清波街道，按划入行政区代码的按钮选湖滨街道，按“确定”；
             // 划归选择窗口的代码对照表已填上划入的湖滨街道，按“确定”：清波街道的图斑1至3划入湖滨街道，图斑4照旧

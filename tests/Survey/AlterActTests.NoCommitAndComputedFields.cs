@@ -15,7 +15,7 @@ namespace Bridador.Tests.Survey
 {
     public partial class AlterActTests
     {
-        static partial void AddE()
+        static partial void AddNoCommitAndComputedFields()
         {
             m_dicNotHere.Add("重置地类图斑属性值", "动作不改数据：AO_MG_ResetDltbValue.Oper 只在批中遍历临时层，不读不写任何记录，提交时无改动，MG_AlterEngine.Commit 不记动作");
 

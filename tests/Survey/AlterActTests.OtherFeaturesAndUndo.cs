@@ -15,7 +15,7 @@ namespace Bridador.Tests.Survey
 {
     public partial class AlterActTests
     {
-        static partial void AddB()
+        static partial void AddOtherFeaturesAndUndo()
         {
             // 临时用地盖着图斑3、4：关联图斑标识码记两者的标识码
             m_dicCheck["关联图斑标识码赋值"] = c =>

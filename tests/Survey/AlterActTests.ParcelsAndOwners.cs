@@ -14,7 +14,7 @@ namespace Bridador.Tests.Survey
 {
     public partial class AlterActTests
     {
-        static partial void AddC()
+        static partial void AddParcelsAndOwners()
         {
             // 所绘区在图斑1之中（默认交互）；划归选择窗口的代码对照表中统赋为劳动路社区（代码补足19位，座落联动到权属）：图斑1划入劳动路社区，其余照旧
             m_dicDialog["地类图斑工作分类变更"] = UserFills(f => HgJoinAll(f, "330102001002"));
