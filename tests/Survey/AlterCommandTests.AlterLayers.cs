@@ -9,7 +9,7 @@ namespace Bridador.Tests.Survey
     /// <summary>
     /// 变更插件菜单的命令（变更操作，一）：启动程序如插件的菜单运行它们（试运行时答其窗口），读回它们改了的数据
     /// </summary>
-    public class AlterCommandTestsA
+    public class AlterCommandTestsAlterLayers
     {
         /// <summary>
         /// 在新建的样例工作空间上试运行功能strJob，返回其地理数据库文件夹；strOutput为启动程序的输出
@@ -91,7 +91,7 @@ namespace Bridador.Tests.Survey
         public void MapDrawsTheAlterParcelOnlyInTheAlterState()
         {
             // 只在地类图斑_alter中的一块图斑（样例图斑以东）：切到变更状态后地图随即重绘，画出它的边线（重绘时读回所画），切回入库状态后重绘时不画
-            AlterCommandTestsC.OnSample(c =>
+            AlterCommandTestsBatchAndUnion.OnSample(c =>
             {
                 MapGIS.GeoDataBase.SFeatureCls sfcls = new MapGIS.GeoDataBase.SFeatureCls();
                 Assert.True(sfcls.Open(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL + "_alter"));
@@ -111,9 +111,9 @@ namespace Bridador.Tests.Survey
                         bDrawn = Enumerable.Range((int)dx - 1, 3).Any(x => bmp.GetPixel(x, (int)dy).ToArgb() == System.Drawing.Color.Black.ToArgb());
                     }
                 };
-                AlterCommandTestsC.RunJob(c, "AlterCommonOper.ChangeMapByAlterState(Alter)");
+                AlterCommandTestsBatchAndUnion.RunJob(c, "AlterCommonOper.ChangeMapByAlterState(Alter)");
                 Assert.True(bDrawn);
-                AlterCommandTestsC.RunJob(c, "AlterCommonOper.ChangeMapByAlterState(Formal)");
+                AlterCommandTestsBatchAndUnion.RunJob(c, "AlterCommonOper.ChangeMapByAlterState(Formal)");
                 Assert.False(bDrawn);
             });
         }

@@ -22,7 +22,7 @@ namespace Bridador.Tests.Survey
     /// <summary>
     /// 变更插件菜单的命令（启动程序的“变更操作”）：各在新建的样例工作空间上由启动程序的功能运行，检查它改了的数据
     /// </summary>
-    public class AlterCommandTestsC
+    public class AlterCommandTestsBatchAndUnion
     {
         /// <summary>
         /// 在新建的样例工作空间上如宿主打开启动程序（变更临时库如新装的宿主），运行“变更操作”中的功能strJob（其间的提示框按“确定”），做check；

@@ -18,9 +18,9 @@ namespace Bridador.Tests.Survey
     /// 变更项目面板的项目功能（启动程序的“变更项目”各项与变更窗口 FrmNewPrj），在本进程中如启动程序运行，读回项目表与图层。
     /// 要有已提交的变更时，如用户经变更操作提交一个，或如变更动作的测试从授权检查之后提交一个（AlterActTests.RunBehindCheck）
     /// </summary>
-    public class AlterPanelTestsA
+    public class AlterPanelTestsProjects
     {
-        static AlterPanelTestsA()
+        static AlterPanelTestsProjects()
         {
             JobList.LoadPlugins();
         }

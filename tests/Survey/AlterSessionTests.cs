@@ -1,7 +1,7 @@
 using System.Linq;
 using Bridador.BaseAlter;
 using Xunit;
-using static Bridador.Tests.Survey.AlterCommandTestsC;
+using static Bridador.Tests.Survey.AlterCommandTestsBatchAndUnion;
 
 namespace Bridador.Tests.Survey
 {
