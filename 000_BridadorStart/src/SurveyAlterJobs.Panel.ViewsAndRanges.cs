@@ -24,21 +24,21 @@ namespace Bridador.Start
     {
         static partial void AddPanelViewsAndRanges(List<StartJob> lstJobs)
         {
-            PanelB.Add(lstJobs);
+            ViewsAndRangesPanel.Add(lstJobs);
         }
 
         /// <summary>
-        /// 撤销变更范围（变更:撤销变更范围），见 PanelB.CancelLastRange
+        /// 撤销变更范围（变更:撤销变更范围），见 ViewsAndRangesPanel.CancelLastRange
         /// </summary>
         private static object CancelLastRange()
         {
-            return PanelB.CancelLastRange();
+            return ViewsAndRangesPanel.CancelLastRange();
         }
 
         /// <summary>
         /// 变更项目面板（二）的功能与其帮助方法（放在嵌套类中，免与启动程序其他部分文件中的成员同名）
         /// </summary>
-        private static class PanelB
+        private static class ViewsAndRangesPanel
         {
             public static void Add(List<StartJob> lstJobs)
             {
