@@ -52,7 +52,7 @@ namespace Bridador.Start
             AddForm(lstJobs, "AttForm_DLTB", c => Parm("地类图斑", p => new AttForm_DLTB(new List<LyrParm> { p })));
             AddForm(lstJobs, "AttForm_ZD", c => Parm("宗地", p => ZdForm(p)));
             AddForm(lstJobs, "FormGeoUnitFilter", c => Parm("地类图斑", p => new FormGeoUnitFilter(p)));
-            AddForm(lstJobs, "ChkAlterFldForm", MapUnitInfoA);
+            AddForm(lstJobs, "ChkAlterFldForm", RunMapUnitInfo);
             AddForm(lstJobs, "FormAlterDl", c => new FormAlterDl());
             AddForm(lstJobs, "FormHG_TypeChoose", c => new FormHG_TypeChoose());
             AddForm(lstJobs, "FormHG_XZQAtt", c => new FormHG_XZQAtt(CodeNames("座落单位代码", "座落单位名称"), CodeNames("权属单位代码", "权属单位名称"), null, HG_TYPE_SEL.strTown2Town));
