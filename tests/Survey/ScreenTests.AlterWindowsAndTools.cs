@@ -15,7 +15,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensB =
+        private static readonly string[] m_arrScreensAlterWindowsAndTools =
         {
             "变更窗口:FrmIfExist", "变更窗口:FormAlterDl", "变更窗口:FormHG_TypeChoose", "变更窗口:AttForm_DLTB", "变更窗口:AttForm_CZCDYD",
             "变更窗口:AttForm_ZD", "变更窗口:FormRegionTreeHG", "变更窗口:FormVillTownSetting", "变更窗口:FormModifyXZQName", "变更窗口:FormHG_XZQAtt",

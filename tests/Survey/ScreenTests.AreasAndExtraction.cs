@@ -17,7 +17,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensC = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
+        private static readonly string[] m_arrScreensAreasAndExtraction = { "调查界面:FrmCreateDltbByP", "调查界面:FrmCreateDltbFhzj", "调查界面:FrmCreateJHTB", "调查界面:FrmExtractCoal",
             "调查界面:FrmDltbKzArea", "调查界面:FrmDltbToXzq", "调查界面:FrmKzArea", "调查界面:FrmExportDb", "调查界面:FrmImportDb",
             "调查界面:FrmImportData2", "调查界面:FrmNewPrj", "调查界面:FrmGetZDByDltb",
             "调查界面:FrmGenJztbxxb", "调查界面:FrmGetAtt_SD", "调查界面:FrmParmView", "调查界面:FrmMergeBuilding", "调查界面:FrmMergeGdb", "调查界面:FrmProjTrans", "调查界面:FrmProduceAnnotation",

@@ -15,7 +15,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensE = { "调查界面:FrmUpdateDltbAtt", "调查界面:FrmUpdateGLBsm", "调查界面:FrmUpdateDltbAttBat",
+        private static readonly string[] m_arrScreensAttributeFill = { "调查界面:FrmUpdateDltbAtt", "调查界面:FrmUpdateGLBsm", "调查界面:FrmUpdateDltbAttBat",
             "调查界面:FrmUpdateGdpdjEx", "调查界面:FrmUpdateJbntbs", "调查界面:FrmUpdateMC" };
 
         [Fact]

@@ -15,7 +15,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensF = { "调查界面:FrmXzqToDltb", "调查界面:FrmXzqKzArea", "调查界面:FormVillTownSelect", "调查界面:FormBuffOverlayXZQ",
+        private static readonly string[] m_arrScreensBalanceAndSlitRegions = { "调查界面:FrmXzqToDltb", "调查界面:FrmXzqKzArea", "调查界面:FormVillTownSelect", "调查界面:FormBuffOverlayXZQ",
             "调查界面:FrmXcRegSplit", "调查界面:FrmXcRegUnion", "调查界面:FrmXcRegSplitUnion", "调查界面:FrmXcRegCheck" };
 
         [Fact]

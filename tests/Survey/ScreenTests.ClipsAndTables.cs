@@ -16,7 +16,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensJ = { "调查界面:FrmZDRelevanceQLR", "调查界面:FrmPackageData",
+        private static readonly string[] m_arrScreensClipsAndTables = { "调查界面:FrmZDRelevanceQLR", "调查界面:FrmPackageData",
             "调查界面:FormExportIntersectRegionByXZQ", "调查界面:FormExportIntersectRegionByXZQ2", "调查界面:FrmOutTable", "调查界面:FrmCreatePDT" };
 
         [Fact]

@@ -20,7 +20,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensA = { "调查界面:FrmReSort", "调查界面:FrmStatResult", "调查界面:FrmUserDefinedStat",
+        private static readonly string[] m_arrScreensHelpersAndOperations = { "调查界面:FrmReSort", "调查界面:FrmStatResult", "调查界面:FrmUserDefinedStat",
             "调查界面:DLTBFactorCalcForm", "调查界面:DLTBFactorEvaluateFormMultiXzq", "调查界面:FormImportKcxsMultiXzq",
             "调查界面:DLTBRegUnionForm", "调查界面:Form_QSJXLT",
             "调查界面:Form_XXTBWidthSet", "调查界面:FormAssignKCDLInfo", "调查界面:FormAssignKCDLInfoMulti",

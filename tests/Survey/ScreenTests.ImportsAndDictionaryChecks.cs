@@ -16,7 +16,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensO = { "调查界面:FormProvincialLevelKZMJ_GJXF", "调查界面:FormEvaByDldj", "调查界面:FrmImportQLR", "变更窗口:ChkAlterFldForm", "调查界面:FormRegionZone" };
+        private static readonly string[] m_arrScreensImportsAndDictionaryChecks = { "调查界面:FormProvincialLevelKZMJ_GJXF", "调查界面:FormEvaByDldj", "调查界面:FrmImportQLR", "变更窗口:ChkAlterFldForm", "调查界面:FormRegionZone" };
 
         [Fact]
         public void ProvincialControlAreaIsCheckedThenSaved()

@@ -16,7 +16,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensD = { "调查界面:FrmUpdateCode", "调查界面:FrmUpdateDlbm", "调查界面:FrmUpdateDlbm2",
+        private static readonly string[] m_arrScreensLandCodeUpgrade = { "调查界面:FrmUpdateCode", "调查界面:FrmUpdateDlbm", "调查界面:FrmUpdateDlbm2",
             "调查界面:FrmUpdateDlbm3", "调查界面:FrmUpdateXhDlbm", "调查界面:FrmDlbmView" };
 
         /// <summary>

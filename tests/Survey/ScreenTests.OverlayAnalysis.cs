@@ -17,7 +17,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensK = { "调查界面:FormLayerBetweenAtt", "调查界面:FrmAnalysisOutTbl", "调查界面:SfclsCopyForm" };
+        private static readonly string[] m_arrScreensOverlayAnalysis = { "调查界面:FormLayerBetweenAtt", "调查界面:FrmAnalysisOutTbl", "调查界面:SfclsCopyForm" };
 
         [Fact]
         public void AttributesAreTakenByTheShareOfOverlappingArea()

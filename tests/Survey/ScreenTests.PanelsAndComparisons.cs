@@ -18,7 +18,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）
         /// </summary>
-        private static readonly string[] m_arrScreensH = { "调查控件:BaseSortNumberControl", "调查控件:EditProCtl", "调查控件:OidUserControl",
+        private static readonly string[] m_arrScreensPanelsAndComparisons = { "调查控件:BaseSortNumberControl", "调查控件:EditProCtl", "调查控件:OidUserControl",
             "调查控件:LegendTreeCtrl", "调查控件:ucExtendAttGridControl", "调查控件:UcXFSJCompareResult", "调查控件:UcRegionCompareResult",
             "调查控件:UcClassifyArea", "调查界面:FormCompareGJXFJHTBData", "调查界面:FormRegionCompareSelYear", "调查界面:FormJHTBMapOut_HD_gauss" };
 

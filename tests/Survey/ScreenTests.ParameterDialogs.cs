@@ -17,7 +17,7 @@ namespace Bridador.Tests.Survey
         /// 由本文件中各自的测试做其主要动作的界面（不再只打开关闭）；FormPickUpJbntFromTb与FormXzdw2Dltb_Beta的主要动作
         /// 由其调用方的操作入口（SurveyToolOper.PickUpJbntbhtbOper、XZDW2DLTBOper，m_dicResults）在样例上做并检查
         /// </summary>
-        private static readonly string[] m_arrScreensI = { "调查界面:Form_JBNTAreaCal", "调查界面:Form_LMFWExtract", "调查界面:FormBufLyr2DLTB",
+        private static readonly string[] m_arrScreensParameterDialogs = { "调查界面:Form_JBNTAreaCal", "调查界面:Form_LMFWExtract", "调查界面:FormBufLyr2DLTB",
             "调查界面:FormEvaGDZLDG", "调查界面:FormExtractGDHBZY", "调查界面:FormPickUpJbntFromTb", "调查界面:FormReg2Line", "调查界面:FormXzdw2Dltb_Beta" };
 
         [Fact]

@@ -133,8 +133,8 @@ namespace Bridador.Tests.Survey
         public static IEnumerable<object[]> Jobs(string strPart)
         {
             return JobList.GetAll().Where(j => j.Part == strPart).Select(j => j.Part + ":" + j.Name)
-                .Where(s => !m_arrNeedAccess.Contains(s) && !m_arrScreensA.Contains(s) && !m_arrScreensB.Contains(s) && !m_arrScreensC.Contains(s)
-                && !m_arrScreensD.Concat(m_arrScreensE).Concat(m_arrScreensF).Concat(m_arrScreensG).Concat(m_arrScreensH).Concat(m_arrScreensI).Concat(m_arrScreensJ).Concat(m_arrScreensK).Concat(m_arrScreensO).Contains(s)).Select(s => new object[] { s });
+                .Where(s => !m_arrNeedAccess.Contains(s) && !m_arrScreensHelpersAndOperations.Contains(s) && !m_arrScreensAlterWindowsAndTools.Contains(s) && !m_arrScreensAreasAndExtraction.Contains(s)
+                && !m_arrScreensLandCodeUpgrade.Concat(m_arrScreensAttributeFill).Concat(m_arrScreensBalanceAndSlitRegions).Concat(m_arrScreensMapToolsAndDialogs).Concat(m_arrScreensPanelsAndComparisons).Concat(m_arrScreensParameterDialogs).Concat(m_arrScreensClipsAndTables).Concat(m_arrScreensOverlayAnalysis).Concat(m_arrScreensImportsAndDictionaryChecks).Contains(s)).Select(s => new object[] { s });
         }
 
         /// <summary>
