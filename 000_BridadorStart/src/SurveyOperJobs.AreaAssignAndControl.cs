@@ -20,7 +20,7 @@ namespace Bridador.Start
                 return "土地权属区 " + ReadFlds(BaseGlobalOper.bridadorMapCurGetSfcls("土地权属区"), "座落单位代码", "调查面积");
             }));
             // 控制面积计算调平：如设置它的界面，由样例的图层给出各类与国家下发的控制面积，依次做各步
-            lstJobs.Add(new StartJob("调查操作", "CtrlAreaOper", c => CtrlAreaI()));
+            lstJobs.Add(new StartJob("调查操作", "CtrlAreaOper", c => CtrlArea()));
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace Bridador.Start
         /// 按各步读写的字段依次：生成省级破幅接合图表、按县生成破幅接合图表，算破幅面积，按图幅面积平差，陆地与海岛面积平差到下发的控制面积，
         /// 汇总到省级破幅接合图表，再按县由省级破幅生成破幅接合图表并汇总县级面积，最后生成基础图件；一步失败即停。返回各步写入的面积
         /// </summary>
-        private static string CtrlAreaI()
+        private static string CtrlArea()
         {
             SFeatureCls sfclsSJXZQ = BaseGlobalOper.bridadorMapCurGetSfcls("省级行政区");
             CtrlAreaOper oper = new CtrlAreaOper
@@ -39,8 +39,8 @@ namespace Bridador.Start
                 sfclsZFJHTB = BaseGlobalOper.bridadorMapCurGetSfcls("政府接合图表"),
                 sfclsSJPFJHTB = BaseGlobalOper.bridadorMapCurGetSfcls("省级破幅接合图表"),
                 sfclsPFJHTB = BaseGlobalOper.bridadorMapCurGetSfcls("破幅接合图表"),
-                dGJXF_LD_KZMJ = SumKzmjI(sfclsSJXZQ, "0"),
-                dGJXF_HD_KZMJ = SumKzmjI(sfclsSJXZQ, "1")
+                dGJXF_LD_KZMJ = SumKzmj(sfclsSJXZQ, "0"),
+                dGJXF_HD_KZMJ = SumKzmj(sfclsSJXZQ, "1")
             };
             List<string> lstRslt = new List<string> { string.Format("下发控制面积：陆地{0}，海岛{1}", oper.dGJXF_LD_KZMJ, oper.dGJXF_HD_KZMJ) };
             Func<string, bool, Func<string>, bool> step = (strStep, bOk, read) =>
@@ -68,7 +68,7 @@ namespace Bridador.Start
         /// <summary>
         /// 省级行政区中描述说明为strMssm（或其两位的写法）的各块的控制面积之和
         /// </summary>
-        private static double SumKzmjI(SFeatureCls sfcls, string strMssm)
+        private static double SumKzmj(SFeatureCls sfcls, string strMssm)
         {
             double dSum = 0;
             RecordSet rs = sfcls.Select(new QueryDef());

@@ -22,16 +22,16 @@ namespace Bridador.Start
             {
                 // 双线输入工具画完即由DrawLin2RegTool按双线构面写入当前编辑的区图层；宽度窗口与工具互相同步
                 MapControl ctrl = c.App.ActiveMapControl;
-                MapLayer lyr = EditLayerE();
+                MapLayer lyr = EditLayer();
                 DrawLin2RegTool tool = DrawLin2RegTool.GetSingleInstance();
                 tool.m_app = c.App;
                 // 画出的双线不作为线存入图层：由Tool_InputFinished构面
                 tool.m_tool = new InputLin2(ctrl, null, LinType.LtDBLine) { isSaveNode = false };
                 tool.m_tool.SetDBLineParams(DrawLin2RegTool.m_dWidth, false);
                 tool.formSetLinWidth = new FormSetLinWidth();
-                WireE(tool.m_tool, "InputFinished", tool, "Tool_InputFinished");
-                WireE(tool.m_tool, "doubleLinWidthChange", tool, "m_tool_doubleLinWidthChange");
-                WireE(tool.formSetLinWidth.textEditWidth, "EditValueChanging", tool, "textEditWidth_EditValueChanging");
+                Wire(tool.m_tool, "InputFinished", tool, "Tool_InputFinished");
+                Wire(tool.m_tool, "doubleLinWidthChange", tool, "m_tool_doubleLinWidthChange");
+                Wire(tool.formSetLinWidth.textEditWidth, "EditValueChanging", tool, "textEditWidth_EditValueChanging");
                 tool.formSetLinWidth.Show();
                 ctrl.SetBasTool(tool.m_tool);
                 return "双线构面工具已装到地图控件上（宽度" + DrawLin2RegTool.m_dWidth + "），画出的双线构面写入" + lyr.Name;
@@ -40,19 +40,19 @@ namespace Bridador.Start
             {
                 // 先显示多线构面窗口（填入类中的默认值），用户填构面个数与各面宽度后按“应用”；中线画完即由Lines2RegsTool逐条构面写入当前编辑的区图层
                 MapControl ctrl = c.App.ActiveMapControl;
-                MapLayer lyr = EditLayerE();
+                MapLayer lyr = EditLayer();
                 Lines2RegsTool tool = Lines2RegsTool.GetSingleInstance();
                 tool.m_app = c.App;
                 tool.formDrawLinesSet = new FormDrawLinesSet();
-                tool.formDrawLinesSet.textEdit_Widths.Text = (string)StaticE(typeof(Lines2RegsTool), "lineWidths");
-                tool.formDrawLinesSet.textEdit_RegCount.Text = StaticE(typeof(Lines2RegsTool), "regCount").ToString();
+                tool.formDrawLinesSet.textEdit_Widths.Text = (string)StaticField(typeof(Lines2RegsTool), "lineWidths");
+                tool.formDrawLinesSet.textEdit_RegCount.Text = StaticField(typeof(Lines2RegsTool), "regCount").ToString();
                 if (tool.formDrawLinesSet.ShowDialog() != DialogResult.OK)
                 {
                     return "多线构面已取消";
                 }
                 tool.m_tool = new InputLines(ctrl, null, LinType.IALine);
                 tool.m_tool.SetLinesWidth(tool.formDrawLinesSet.textEdit_Widths.Text, tool.formDrawLinesSet.textEdit_RegCount.Text);
-                WireE(tool.m_tool, "InputFinished", tool, "Tool_InputFinished");
+                Wire(tool.m_tool, "InputFinished", tool, "Tool_InputFinished");
                 ctrl.SetBasTool(tool.m_tool);
                 return string.Format("多线构面工具已装到地图控件上（{0}个面，宽度{1}），沿中线画出的各面写入{2}", tool.formDrawLinesSet.textEdit_RegCount.Text,
                     tool.formDrawLinesSet.textEdit_Widths.Text, lyr.Name);
@@ -113,7 +113,7 @@ namespace Bridador.Start
         /// <summary>
         /// 用户先把地类图斑图层设为当前编辑的区图层
         /// </summary>
-        private static MapLayer EditLayerE()
+        private static MapLayer EditLayer()
         {
             MapLayer lyr = BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
             lyr.State = LayerState.Editable;
@@ -123,7 +123,7 @@ namespace Bridador.Start
         /// <summary>
         /// 把source的事件strEvent挂到target的（非公开）处理方法strMethod上：类中的处理方法只待宿主挂接
         /// </summary>
-        private static void WireE(object source, string strEvent, object target, string strMethod)
+        private static void Wire(object source, string strEvent, object target, string strMethod)
         {
             EventInfo ev = source.GetType().GetEvent(strEvent);
             MethodInfo method = target.GetType().GetMethod(strMethod, BindingFlags.Instance | BindingFlags.NonPublic);
@@ -133,7 +133,7 @@ namespace Bridador.Start
         /// <summary>
         /// 类的（非公开）静态字段的值
         /// </summary>
-        private static object StaticE(Type type, string strField)
+        private static object StaticField(Type type, string strField)
         {
             return type.GetField(strField, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
         }

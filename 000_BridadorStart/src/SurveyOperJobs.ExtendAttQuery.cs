@@ -32,14 +32,14 @@ namespace Bridador.Start
                     string strView = "未打开扩展属性窗口";
                     OnForm("图斑扩展属性扩展属性浏览", f =>
                     {
-                        strView = EditExtendAttH((FormExtendAttView)f, "种植属性名称", "水稻");
+                        strView = EditExtendAtt((FormExtendAttView)f, "种植属性名称", "水稻");
                         f.Close();
                     });
                     // 地图窗口的大小（试运行时窗口不显示），显示全图
                     MapControl ctrl = c.App.ActiveMapControl;
                     ctrl.Size = new Size(800, 600);
                     ctrl.Restore();
-                    ClickR(ctrl, 500300, 3300100, MouseButtons.Left);
+                    ClickMap(ctrl, 500300, 3300100, MouseButtons.Left);
                     return objResult + "\n" + strView;
                 };
             }
@@ -49,7 +49,7 @@ namespace Bridador.Start
         /// 如用户在扩展属性窗口中选中所列的第一个图元，在属性表格中把字段strFld的值改为strVal（单元格不可编辑时改不了）；
         /// 返回窗口为该图元记下的记录：字段值与保存时的动作（待更新、待追加、未改）
         /// </summary>
-        private static string EditExtendAttH(FormExtendAttView frm, string strFld, string strVal)
+        private static string EditExtendAtt(FormExtendAttView frm, string strFld, string strVal)
         {
             Func<string, object> member = s => typeof(FormExtendAttView).GetField(s, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
             DevExpress.XtraTreeList.TreeList tree = (DevExpress.XtraTreeList.TreeList)member("treeListAttType");
@@ -58,7 +58,7 @@ namespace Bridador.Start
                 return "扩展属性窗口未列出图元";
             }
             tree.FocusedNode = tree.Nodes[0];
-            DataGridView dgv = AllControlsH(frm).OfType<ucExtendAttGridControl>().SelectMany(g => AllControlsH(g)).OfType<DataGridView>().First();
+            DataGridView dgv = AllControls(frm).OfType<ucExtendAttGridControl>().SelectMany(g => AllControls(g)).OfType<DataGridView>().First();
             DataGridViewRow row = dgv.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(r.Cells[0].Value) == strFld);
             dgv.CurrentCell = row.Cells[1];
             if (dgv.BeginEdit(true))
@@ -75,12 +75,12 @@ namespace Bridador.Start
         /// <summary>
         /// 控件及其各层子控件
         /// </summary>
-        private static IEnumerable<Control> AllControlsH(Control ctrl)
+        private static IEnumerable<Control> AllControls(Control ctrl)
         {
             foreach (Control child in ctrl.Controls)
             {
                 yield return child;
-                foreach (Control grand in AllControlsH(child))
+                foreach (Control grand in AllControls(child))
                 {
                     yield return grand;
                 }

@@ -323,7 +323,7 @@ namespace Bridador.Start
                 doc.Load(System.IO.Path.Combine(Bridador.BaseOper.BaseOperate.GetFrameConfigPath(), "VctConfig", "VCTCONV_DEFAULT.xml"));
                 string strVct = frmVct == null || frmVct.vecInfo == null ? null : frmVct.vecInfo.strOutputPath;
                 return "VCT配置的导出标记：" + string.Join(",", doc.SelectNodes("GisDoc/VctConv/*").Cast<System.Xml.XmlElement>().Select(e => e.GetAttribute("feature") + "=" + e.GetAttribute("export")))
-                    + "\n" + ReadVectorOutputG(strVct, timeRun);
+                    + "\n" + ReadVectorOutput(strVct, timeRun);
             });
             StartJob jobVct = lstJobs.First(j => j.Part == "调查操作" && j.Name == "SurveyToolOper.OutPutVectorOper");
             Func<StartContext, object> runVct = jobVct.Run;
@@ -527,7 +527,7 @@ namespace Bridador.Start
         /// <summary>
         /// 导出矢量数据成果这次（timeRun之后）写出的：VCT 的要素类型，MDB（个人地理数据库）与 FileGDB（文件夹中的 gdb.sqlite）的要素类，Shape 文件夹中的各层
         /// </summary>
-        private static string ReadVectorOutputG(string strPath, DateTime timeRun)
+        private static string ReadVectorOutput(string strPath, DateTime timeRun)
         {
             bool bDir = strPath != null && System.IO.Directory.Exists(strPath);
             string strFile = bDir ? System.IO.Path.Combine(strPath, "gdb.sqlite") : strPath;

@@ -17,29 +17,29 @@ namespace Bridador.Start
         {
             lstJobs.Add(new StartJob("调查操作", "RepairOper.DealSelfOverlayLine", c =>
             {
-                SFeatureCls sfclsLine = SfclsB(c, "线状地物");
+                SFeatureCls sfclsLine = Sfcls(c, "线状地物");
                 int iCnt = RepairOper.DealSelfOverlayLine(sfclsLine);
                 return string.Format("线状地物{0}条，修复自重叠{1}条", sfclsLine.Count, iCnt);
             }));
             lstJobs.Add(new StartJob("调查操作", "XZQJXOper.PickUpXzjx", c =>
             {
-                SFeatureCls sfclsXzjx = SfclsB(c, "行政区界线");
-                bool bOk = new XZQJXOper().PickUpXzjx(SfclsB(c, "行政区"), SfclsB(c, "村级调查区"), sfclsXzjx, true, true);
+                SFeatureCls sfclsXzjx = Sfcls(c, "行政区界线");
+                bool bOk = new XZQJXOper().PickUpXzjx(Sfcls(c, "行政区"), Sfcls(c, "村级调查区"), sfclsXzjx, true, true);
                 return string.Format("提取{0}，行政区界线{1}条", bOk ? "成功" : "失败", sfclsXzjx.Count);
             }));
             lstJobs.Add(new StartJob("调查操作", "RoadBufferOper.Buffer", c =>
             {
-                SFeatureCls sfclsSave = SfclsB(c, "道路缓冲面");
-                bool bOk = new RoadBufferOper().Buffer(SfclsB(c, "地类图斑"), sfclsSave);
+                SFeatureCls sfclsSave = Sfcls(c, "道路缓冲面");
+                bool bOk = new RoadBufferOper().Buffer(Sfcls(c, "地类图斑"), sfclsSave);
                 return string.Format("缓冲{0}，道路缓冲面{1}个", bOk ? "成功" : "失败", sfclsSave.Count);
             }));
             // 打开居民点聚合窗口，用户选源与存放图层、填容差，确定后聚合（SurveyJobs.AfterOk）
             lstJobs.Add(new StartJob("调查操作", "MergeBuildingOper.Merge", c => SurveyJobs.Create(typeof(FrmMergeBuilding), c)));
             lstJobs.Add(new StartJob("调查操作", "PickUpJbntOper.CalJbntArea", c =>
             {
-                SFeatureCls sfclsJbnt = SfclsB(c, "永久基本农田图斑");
-                bool bOk = new PickUpJbntOper().CalJbntArea(SfclsB(c, "地类图斑"), sfclsJbnt);
-                return string.Format("计算{0}，基本农田图斑面积/基本农田面积：{1}", bOk ? "成功" : "失败", FldValsB(sfclsJbnt, "基本农田图斑面积", "基本农田面积"));
+                SFeatureCls sfclsJbnt = Sfcls(c, "永久基本农田图斑");
+                bool bOk = new PickUpJbntOper().CalJbntArea(Sfcls(c, "地类图斑"), sfclsJbnt);
+                return string.Format("计算{0}，基本农田图斑面积/基本农田面积：{1}", bOk ? "成功" : "失败", FldVals(sfclsJbnt, "基本农田图斑面积", "基本农田面积"));
             }));
             lstJobs.Add(new StartJob("调查操作", "QSJXProCls.Start", c =>
             {
@@ -55,7 +55,7 @@ namespace Bridador.Start
             lstJobs.Add(new StartJob("调查操作", "OutPutVector.OutPut", c =>
             {
                 // 土地利用类的VCT 2.0汇交文件写在工作空间旁的“汇交”文件夹中
-                string strVct = VctPathB(c);
+                string strVct = VctPath(c);
                 VectorInfo vecInfo = new VectorInfo { OutType = OutPutVecType.VCT2, Category = "landuse", XzqCode = "330102", XzqName = "上城区", Year = "2026", strOutputPath = strVct,
                     lstLyrName = new List<string> { "行政区", "行政区界线", "村级调查区", "地类图斑", "线状地物", "界址线", "界址点" } };
                 OutPutVector oper = new OutPutVector(vecInfo);
@@ -67,7 +67,7 @@ namespace Bridador.Start
             lstJobs.Add(new StartJob("调查操作", "VctToMapGis.StartCvt", c =>
             {
                 // 先把当前地图写成VCT 2.0文件，再导入工作空间旁新建的地理数据库
-                string strVct = VctPathB(c);
+                string strVct = VctPath(c);
                 Directory.CreateDirectory(Path.GetDirectoryName(strVct.Replace('\\', '/')));
                 StruMapGis2VCT stru = new StruMapGis2VCT { szVctConv = c.ConfigPath + "\\VctConfig\\VCTCONV_DEFAULT.xml", szCategory = "landuse", lScaleM = 2000, nFldConvMode = 1, nVctType = 1, nEmptyLayer = 1 };
                 BaseFun.CLR_ConvGisToVct(strVct, c.App.ActiveMapControl.ActiveMap.Handle, ref stru);
@@ -92,7 +92,7 @@ namespace Bridador.Start
         /// <summary>
         /// 当前地图中的要素类
         /// </summary>
-        private static SFeatureCls SfclsB(StartContext c, string strLyr)
+        private static SFeatureCls Sfcls(StartContext c, string strLyr)
         {
             return BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, strLyr);
         }
@@ -100,7 +100,7 @@ namespace Bridador.Start
         /// <summary>
         /// 汇交VCT文件：工作空间旁“汇交”文件夹中（路径以“\\”分隔，同宿主）
         /// </summary>
-        private static string VctPathB(StartContext c)
+        private static string VctPath(StartContext c)
         {
             return Path.GetDirectoryName(c.Workspace).Replace('/', '\\') + "\\汇交\\LANDUSE.VCT";
         }
@@ -108,7 +108,7 @@ namespace Bridador.Start
         /// <summary>
         /// 各图元给定字段的值，图元间以“；”分隔
         /// </summary>
-        private static string FldValsB(SFeatureCls sfcls, params string[] arrFld)
+        private static string FldVals(SFeatureCls sfcls, params string[] arrFld)
         {
             List<string> lstVal = new List<string>();
             RecordSet rs = sfcls.Select(new QueryDef());

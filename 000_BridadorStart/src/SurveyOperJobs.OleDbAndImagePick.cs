@@ -19,17 +19,17 @@ namespace Bridador.Start
     {
         static partial void AddOleDbAndImagePick(List<StartJob> lstJobs)
         {
-            AddOleDbR(lstJobs);
+            AddOleDb(lstJobs);
             lstJobs.Add(new StartJob("调查操作", "PickRoadReal.StartPick", c =>
             {
                 // 用户选中影像图层、把地类图斑设为当前编辑的区图层后开始拾取道路，先画一条线段给出道路宽度（两点相距50米）
                 MapControl ctrl = c.App.ActiveMapControl;
-                SFeatureCls sfcls = AddImageR(c, LayerState.Selected);
+                SFeatureCls sfcls = AddImage(c, LayerState.Selected);
                 new PickRoadReal().StartPick();
                 string strTool = ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name;
-                ClickR(ctrl, 500100, 3300100, MouseButtons.Left);
-                ClickR(ctrl, 500130, 3300140, MouseButtons.Left);
-                ClickR(ctrl, 500130, 3300140, MouseButtons.Right);
+                ClickMap(ctrl, 500100, 3300100, MouseButtons.Left);
+                ClickMap(ctrl, 500130, 3300140, MouseButtons.Left);
+                ClickMap(ctrl, 500130, 3300140, MouseButtons.Right);
                 string strWidth = string.Format("拾取工具 {0}；画出宽度后工具 {1}，道路宽度 {2}", strTool, ctrl.ActiveTool == null ? "无" : ctrl.ActiveTool.GetType().Name,
                     PickRoadReal.form_Pick == null ? "" : PickRoadReal.form_Pick.textEdit_Width.EditValue);
                 // 再沿道路点出两点（影像上跟踪不出道路时按所点的线），右键结束：道路面按宽度构成，与所在的地类图斑拓扑重建后写入
@@ -39,9 +39,9 @@ namespace Bridador.Start
                 {
                     lMaxOid = Math.Max(lMaxOid, rsOld.CurrentID);
                 }
-                ClickR(ctrl, 500050, 3300300, MouseButtons.Left);
-                ClickR(ctrl, 500350, 3300300, MouseButtons.Left);
-                ClickR(ctrl, 500350, 3300300, MouseButtons.Right);
+                ClickMap(ctrl, 500050, 3300300, MouseButtons.Left);
+                ClickMap(ctrl, 500350, 3300300, MouseButtons.Left);
+                ClickMap(ctrl, 500350, 3300300, MouseButtons.Right);
                 List<string> lstNew = new List<string>();
                 RecordSet rs = sfcls.Select(new QueryDef());
                 for (rs.MoveFirst(); !rs.IsEOF; rs.MoveNext())
@@ -57,12 +57,12 @@ namespace Bridador.Start
             {
                 // 用户把影像图层设为正在编辑、地类图斑为当前编辑的区图层后提取水体：沿水边画一条线段
                 MapControl ctrl = c.App.ActiveMapControl;
-                SFeatureCls sfcls = AddImageR(c, LayerState.Editable);
+                SFeatureCls sfcls = AddImage(c, LayerState.Editable);
                 WaterPickReal.GetWaterTool(ctrl).StartOper();
                 ComboBox cmbType = WaterPickReal.form_MsType == null ? new ComboBox() : WaterPickReal.form_MsType.Cmb_Type;
-                ClickR(ctrl, 500300, 3300100, MouseButtons.Left);
-                ClickR(ctrl, 500300, 3300300, MouseButtons.Left);
-                ClickR(ctrl, 500300, 3300300, MouseButtons.Right);
+                ClickMap(ctrl, 500300, 3300100, MouseButtons.Left);
+                ClickMap(ctrl, 500300, 3300300, MouseButtons.Left);
+                ClickMap(ctrl, 500300, 3300300, MouseButtons.Right);
                 // 画完即锁定影像类型并提取
                 return string.Format("影像类型 {0}{1}；提取后地类图斑 {2} 个", cmbType.Text, cmbType.Enabled ? "" : "（已锁定）", sfcls.Count);
             }));
@@ -72,16 +72,16 @@ namespace Bridador.Start
         /// 要用 Access 与 Excel（OLE DB）的操作：外业成果附属属性检查（错误记录写入检查工程的错误库 检查结果.mdb）与年度变更接口
         /// （读入二调二级分类、三调现状分类面积汇总表）
         /// </summary>
-        private static void AddOleDbR(List<StartJob> lstJobs)
+        private static void AddOleDb(List<StartJob> lstJobs)
         {
-            AddCheckR(lstJobs, "MapAttCheck.CheckFieldIsStd", "字段值标准性检查", (p, m, s, n) => NewCheckR(p).CheckFieldIsStd(m, s, n));
-            AddCheckR(lstJobs, "MapAttCheck.CheckFieldIsStd2", "字段值标准性检查", (p, m, s, n) => NewCheckR(p).CheckFieldIsStd2(m, s, n));
-            AddCheckR(lstJobs, "MapAttCheck.CheckBsmLegality", "标识码合法性检查", (p, m, s, n) => NewCheckR(p).CheckBsmLegality(m, s, n));
-            AddCheckR(lstJobs, "MapAttCheck.DataCheckInnerLryPropertyConsistency", "层内属性一致性检查", (p, m, s, n) => NewCheckR(p).DataCheckInnerLryPropertyConsistency(m, s, n));
-            AddCheckR(lstJobs, "MapAttCheck.CheckGdpdjb", "耕地坡度级别检查", (p, m, s, n) => NewCheckR(p).CheckGdpdjb(m, s, n));
-            AddCheckR(lstJobs, "MapAttCoherenceCheck.CheckAttCoherence", "属性一致性检查", (p, m, s, n) => new MapAttCoherenceCheck(MdbConnR(p), p.strLogPath, "", "").CheckAttCoherence(m, s, n));
+            AddCheck(lstJobs, "MapAttCheck.CheckFieldIsStd", "字段值标准性检查", (p, m, s, n) => NewCheck(p).CheckFieldIsStd(m, s, n));
+            AddCheck(lstJobs, "MapAttCheck.CheckFieldIsStd2", "字段值标准性检查", (p, m, s, n) => NewCheck(p).CheckFieldIsStd2(m, s, n));
+            AddCheck(lstJobs, "MapAttCheck.CheckBsmLegality", "标识码合法性检查", (p, m, s, n) => NewCheck(p).CheckBsmLegality(m, s, n));
+            AddCheck(lstJobs, "MapAttCheck.DataCheckInnerLryPropertyConsistency", "层内属性一致性检查", (p, m, s, n) => NewCheck(p).DataCheckInnerLryPropertyConsistency(m, s, n));
+            AddCheck(lstJobs, "MapAttCheck.CheckGdpdjb", "耕地坡度级别检查", (p, m, s, n) => NewCheck(p).CheckGdpdjb(m, s, n));
+            AddCheck(lstJobs, "MapAttCoherenceCheck.CheckAttCoherence", "属性一致性检查", (p, m, s, n) => new MapAttCoherenceCheck(MdbConn(p), p.strLogPath, "", "").CheckAttCoherence(m, s, n));
             // 年度变更接口：如其调用方打开二三调流量分析表，用户选二调、三调数据与汇总表，确定后做年度变更（SurveyJobs.AfterOk）
-            lstJobs.Add(new StartJob("调查操作", "CompNdChgeApi.NdChgeByStep", c => SurveyJobs.Create(typeof(FrmBgbTbl2), c)) { TryAnswer = AnswerBgbTblR });
+            lstJobs.Add(new StartJob("调查操作", "CompNdChgeApi.NdChgeByStep", c => SurveyJobs.Create(typeof(FrmBgbTbl2), c)) { TryAnswer = AnswerBgbTbl });
         }
 
         /// <summary>
@@ -89,11 +89,11 @@ namespace Bridador.Start
         /// 三调现状分类面积汇总表放在工作空间旁（Page1 的 C5:BS5 为合计,00,...,1207 共69列，面积同样例的地类图斑，公顷，旱地的扣除地类面积为田坎），
         /// 不选二级分类面积汇总表（确定时自动汇总），按“确定”
         /// </summary>
-        private static void AnswerBgbTblR(StartContext c)
+        private static void AnswerBgbTbl(StartContext c)
         {
             string strXzflPath = Path.Combine(Path.GetDirectoryName(c.Workspace), "三调现状分类面积汇总表.xlsx");
-            WriteRowR(strXzflPath, "Page1", 5, 69, new Dictionary<int, double> { { 0, 32 }, { 10, 7.68 }, { 11, 4 }, { 13, 3.68 }, { 19, 16 }, { 20, 16 }, { 34, 8 }, { 36, 8 }, { 61, 0.32 }, { 64, 0.32 } });
-            string strGdbUrl = SfclsB(c, "地类图斑").GDataBase.URL;
+            WriteRow(strXzflPath, "Page1", 5, 69, new Dictionary<int, double> { { 0, 32 }, { 10, 7.68 }, { 11, 4 }, { 13, 3.68 }, { 19, 16 }, { 20, 16 }, { 34, 8 }, { 36, 8 }, { 61, 0.32 }, { 64, 0.32 } });
+            string strGdbUrl = Sfcls(c, "地类图斑").GDataBase.URL;
             OnForm("二三调流量分析表", f =>
             {
                 Func<string, object> member = s => f.GetType().GetField(s, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
@@ -111,7 +111,7 @@ namespace Bridador.Start
         /// 如同检查工程：工作目录为工作空间所在的文件夹，给出方案配置、错误库（由模板建成）与日志，检查项strItem的参数配置为方案同名文件夹下的 项名.xml；
         /// 检查后读回错误库中的记录
         /// </summary>
-        private static void AddCheckR(List<StartJob> lstJobs, string strName, string strItem, Action<CheckPara, Map, string, string> check)
+        private static void AddCheck(List<StartJob> lstJobs, string strName, string strItem, Action<CheckPara, Map, string, string> check)
         {
             lstJobs.Add(new StartJob("调查操作", strName, c =>
             {
@@ -129,7 +129,7 @@ namespace Bridador.Start
         /// <summary>
         /// 工作簿：表strSheet第nRow行自C列起nCols格，dicValue给出其中的面积（其余为0）
         /// </summary>
-        private static void WriteRowR(string strPath, string strSheet, int nRow, int nCols, Dictionary<int, double> dicValue)
+        private static void WriteRow(string strPath, string strSheet, int nRow, int nCols, Dictionary<int, double> dicValue)
         {
             using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook())
             {
@@ -142,15 +142,15 @@ namespace Bridador.Start
             }
         }
 
-        private static MapAttCheck NewCheckR(CheckPara para)
+        private static MapAttCheck NewCheck(CheckPara para)
         {
-            return new MapAttCheck(MdbConnR(para), para.strLogPath, "", "");
+            return new MapAttCheck(MdbConn(para), para.strLogPath, "", "");
         }
 
         /// <summary>
         /// 错误库（Access）的 OLE DB 连接串
         /// </summary>
-        private static string MdbConnR(CheckPara para)
+        private static string MdbConn(CheckPara para)
         {
             return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + para.strErrDbPath;
         }
@@ -158,7 +158,7 @@ namespace Bridador.Start
         /// <summary>
         /// 如同用户：在工作空间旁放一幅影像（4波段）并加为地图的栅格图层，状态为state，地图窗口显示全图；地类图斑设为当前编辑的区图层，返回其类
         /// </summary>
-        private static SFeatureCls AddImageR(StartContext c, LayerState state)
+        private static SFeatureCls AddImage(StartContext c, LayerState state)
         {
             string strImage = Path.Combine(Path.GetDirectoryName(c.Workspace), "影像.png");
             using (Bitmap bmp = new Bitmap(80, 40))
@@ -177,7 +177,7 @@ namespace Bridador.Start
         /// <summary>
         /// 在地图坐标(dX, dY)处按下并松开鼠标键，交给地图控件的当前工具（右键随后弹出右键菜单）
         /// </summary>
-        private static void ClickR(MapControl ctrl, double dX, double dY, MouseButtons btn)
+        private static void ClickMap(MapControl ctrl, double dX, double dY, MouseButtons btn)
         {
             double dx = 0, dy = 0;
             ctrl.Transformation.LpToDp(dX, dY, ref dx, ref dy);

@@ -17,11 +17,11 @@ namespace Bridador.Start
 {
     public static partial class SurveyOperJobs
     {
-        private const string PartA = "调查操作";
+        private const string OperPart = "调查操作";
 
         static partial void AddRepairAndAssign(List<StartJob> lstJobs)
         {
-            lstJobs.Add(new StartJob(PartA, "AnalysisJctb.GetProcessItemInfoLst", c =>
+            lstJobs.Add(new StartJob(OperPart, "AnalysisJctb.GetProcessItemInfoLst", c =>
             {
                 Map map = c.App.ActiveMapControl.ActiveMap;
                 AnalysisJctb analysis = new AnalysisJctb(BaseMapOper.bridadorMapGetsfcls(map, "地类图斑"),
@@ -43,13 +43,13 @@ namespace Bridador.Start
                 return string.Join("; ", lstItems.Select(i => i.StrItemName + ":" + i.EnumProgressStatus)) + "\n监测图斑: "
                     + ReadFlds(MapGIS.UI.Controls.GDBURLHelp.OpenXCls(BaseMapOper.bridadorMapGetsfcls(map, "监测图斑").URL) as SFeatureCls, "图斑编号", "水田面积", "旱地面积", "建设用地面积", "基本农田面积");
             }));
-            lstJobs.Add(new StartJob(PartA, "Assigment_Pzwjstd_Progress.assigment", c =>
+            lstJobs.Add(new StartJob(OperPart, "Assigment_Pzwjstd_Progress.assigment", c =>
             {
                 Answer("提示", DialogResult.OK);
                 Assigment_Pzwjstd_Progress.assigment();
                 return ReadFlds(BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "批准未建设土地"), "批准文号", "新增建设用地面积", "占用耕地面积");
             }));
-            lstJobs.Add(new StartJob(PartA, "AttGLRepair.Execute", c =>
+            lstJobs.Add(new StartJob(OperPart, "AttGLRepair.Execute", c =>
             {
                 // 检查结果库中记一条“扣除地类系数大于0而扣除地类编码为空”的地类图斑，选中它修复
                 SFeatureCls sfcls = BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "地类图斑");
@@ -58,7 +58,7 @@ namespace Bridador.Start
                 new AttGLRepair(new CheckErrorPar(strConn, SelectErrorRow(strConn)), "").Execute();
                 return "地类图斑 " + ReadFlds(sfcls, "扣除地类系数", "扣除地类编码") + "\n余下错误记录：" + CountErrorRows(strConn);
             }));
-            lstJobs.Add(new StartJob(PartA, "AttUniqueRepair.Execute", c =>
+            lstJobs.Add(new StartJob(OperPart, "AttUniqueRepair.Execute", c =>
             {
                 // 检查结果库中记地类图斑“2”号的图斑编号重复，按座落单位重新编号
                 SFeatureCls sfcls = BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "地类图斑");
@@ -67,10 +67,10 @@ namespace Bridador.Start
                 return "地类图斑 " + ReadFlds(sfcls, "座落单位代码", "图斑编号");
             }));
             // 区划对比：打开年度选择窗口，用户选两个年度的成果，确定后比较其行政区并在结果面板中显示（SurveyJobs.AfterOk）
-            lstJobs.Add(new StartJob(PartA, "CompareRegion.Compare", c => SurveyJobs.Create(typeof(FormRegionCompareSelYear), c)));
+            lstJobs.Add(new StartJob(OperPart, "CompareRegion.Compare", c => SurveyJobs.Create(typeof(FormRegionCompareSelYear), c)));
             // 数字线划图融合：打开融合窗口，用户选地类图斑与行政区图层、勾选要融合的图层，确定后融合（SurveyJobs.AfterOk）
-            lstJobs.Add(new StartJob(PartA, "DLGMergeOper.Merge", c => SurveyJobs.Create(typeof(FormDLGMerge), c)));
-            lstJobs.Add(new StartJob(PartA, "DealWithXfClass.DealWithLogicOfFrm", c =>
+            lstJobs.Add(new StartJob(OperPart, "DLGMergeOper.Merge", c => SurveyJobs.Create(typeof(FormDLGMerge), c)));
+            lstJobs.Add(new StartJob(OperPart, "DealWithXfClass.DealWithLogicOfFrm", c =>
             {
                 // 处理行政区（县级界线）与地类图斑的不套合：界外图斑裁去、界内空隙并入相邻图斑
                 Map map = c.App.ActiveMapControl.ActiveMap;
@@ -80,12 +80,12 @@ namespace Bridador.Start
                 sfclsDltb.Open(strDltbUrl);
                 return "DealWithLogicOfFrm=" + bOk + ": 待套合地类图斑 " + sfclsDltb.Count + " 个，总面积 " + Math.Round(TotalArea(sfclsDltb), 1);
             }));
-            lstJobs.Add(new StartJob(PartA, "DocProExOper.GetCurSrefName", c =>
+            lstJobs.Add(new StartJob(OperPart, "DocProExOper.GetCurSrefName", c =>
             {
                 string strName = DocProExOper.GetCurSrefName();
                 return "工程空间参考系：" + (strName ?? "（当前文档未记）");
             }));
-            lstJobs.Add(new StartJob(PartA, "DoubleLin2RegOper.StartCvt", c =>
+            lstJobs.Add(new StartJob(OperPart, "DoubleLin2RegOper.StartCvt", c =>
             {
                 // 按双线构面设置取出双线道路的边线存入新线类，并把相近的悬挂端点焊接起来
                 SFeatureCls sfclsDoubleLin = BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "双线道路");
@@ -96,21 +96,21 @@ namespace Bridador.Start
                 SFeatureCls sfclsLin = new SFeatureCls();
                 return "StartCvt=" + bOk + (sfclsLin.Open(oper.strSaveUrl) ? ": 双线道路边线 " + sfclsLin.Count + " 条，" + ReadFlds(sfclsLin, "CODE", "mpLength") : "");
             }));
-            lstJobs.Add(new StartJob(PartA, "JBNTAreaManagerCls.CalArea", c =>
+            lstJobs.Add(new StartJob(OperPart, "JBNTAreaManagerCls.CalArea", c =>
             {
                 // 重算永久基本农田图斑的椭球面积，并按扣除地类系数算扣除地类面积与基本农田面积
                 string strRslt = JBNTAreaManagerCls.CalArea("");
                 return (strRslt == "" ? "计算完成" : strRslt) + ": 永久基本农田图斑 "
                     + ReadFlds(BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "永久基本农田图斑"), "扣除地类系数", "基本农田图斑面积", "扣除地类面积", "基本农田面积");
             }));
-            lstJobs.Add(new StartJob(PartA, "LayerAttAssign.assign_dltb_frdbs", c =>
+            lstJobs.Add(new StartJob(OperPart, "LayerAttAssign.assign_dltb_frdbs", c =>
             {
                 // 按座落与权属单位代码、权属性质给地类图斑的飞入地标识赋值
                 Answer("提示", DialogResult.OK);
                 LayerAttAssign.assign_dltb_frdbs();
                 return "地类图斑 " + ReadFlds(BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "地类图斑"), "座落单位代码", "权属单位代码", "飞入地标识");
             }));
-            lstJobs.Add(new StartJob(PartA, "LayerAttAssign.assign_Czcdyddm_czcdm", c =>
+            lstJobs.Add(new StartJob(OperPart, "LayerAttAssign.assign_Czcdyddm_czcdm", c =>
             {
                 // 按所在地类图斑的座落单位代码与城镇村等用地类型给城镇村代码赋值
                 Answer("提示", DialogResult.OK);

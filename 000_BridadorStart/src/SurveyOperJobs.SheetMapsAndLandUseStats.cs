@@ -22,17 +22,17 @@ namespace Bridador.Start
             lstJobs.Add(new StartJob("调查操作", "JHTBMapOut_GD.GetMap", c =>
             {
                 // 县域所在的1:5000图幅，破幅接合图表记它的界内(描述说明1、行政区代码330102)与界外部分
-                JHTBMapOut_GD oper = new JHTBMapOut_GD(SfclsB(c, "接合图表").URL, SfclsB(c, "县域").URL, SfclsB(c, "行政区界线").URL, SfclsB(c, "破幅接合图表").URL, c.App.WorkSpace.URL);
+                JHTBMapOut_GD oper = new JHTBMapOut_GD(Sfcls(c, "接合图表").URL, Sfcls(c, "县域").URL, Sfcls(c, "行政区界线").URL, Sfcls(c, "破幅接合图表").URL, c.App.WorkSpace.URL);
                 oper.SetXZQDM("330102");
                 oper.GetMap();
-                return DocLayersD(oper.m_StrDocumentPath);
+                return DocLayers(oper.m_StrDocumentPath);
             }));
             lstJobs.Add(new StartJob("调查操作", "JHTBMapOut_Prov.GetMap", c =>
             {
-                JHTBMapOut_Prov oper = new JHTBMapOut_Prov(SfclsB(c, "接合图表").URL, SfclsB(c, "县域").URL, SfclsB(c, "行政区界线").URL, SfclsB(c, "破幅接合图表").URL, c.App.WorkSpace.URL);
+                JHTBMapOut_Prov oper = new JHTBMapOut_Prov(Sfcls(c, "接合图表").URL, Sfcls(c, "县域").URL, Sfcls(c, "行政区界线").URL, Sfcls(c, "破幅接合图表").URL, c.App.WorkSpace.URL);
                 oper.SetXZQDM("330102");
                 oper.GetMap();
-                return DocLayersD(oper.m_StrDocumentPath);
+                return DocLayers(oper.m_StrDocumentPath);
             }));
             lstJobs.Add(new StartJob("调查操作", "PickUpJbntOper.PickUpJbntFromTb", c =>
             {
@@ -43,21 +43,21 @@ namespace Bridador.Start
                     "要素代码", "地类编码", "座落单位代码", "基本农田图斑面积", "基本农田面积");
             }));
             // 规划范围内的土地利用现状：地类图斑与范围叠加、面积平衡后入统计库，按配置的语句汇入基础表
-            AddLuD(lstJobs, "StatKFYQxzDltb", "KFYQXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatKFYQxzDltb(p, t, ht, new StatInfor()), "开发园区");
-            AddLuD(lstJobs, "StatKFYQ_xz_GXFW_Dltb", "KFYQGXFWXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatKFYQ_xz_GXFW_Dltb(p, t, ht, new StatInfor()), "开发园区管辖范围");
-            AddLuD(lstJobs, "StatCSKFBJxz_Dltb", "CSKFBJXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatCSKFBJxz_Dltb(p, t, ht, new StatInfor()), "城市开发边界");
-            AddLuD(lstJobs, "StatSTBHHXxz_Dltb", "STBHHXXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatSTBHHXxz_Dltb(p, t, ht, new StatInfor()), "生态保护红线");
-            AddLuD(lstJobs, "StatZRBHQxz_Dltb", "ZRBHQXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatZRBHQxz_Dltb(p, t, ht, new StatInfor()), "自然保护区", "风景名胜区");
-            AddLuD(lstJobs, "StatCMTXDxz_Dltb", "CMTXDXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatCMTXDxz_Dltb(p, t, ht, new StatInfor()), "采煤塌陷地", "永久基本农田图斑");
+            AddLu(lstJobs, "StatKFYQxzDltb", "KFYQXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatKFYQxzDltb(p, t, ht, new StatInfor()), "开发园区");
+            AddLu(lstJobs, "StatKFYQ_xz_GXFW_Dltb", "KFYQGXFWXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatKFYQ_xz_GXFW_Dltb(p, t, ht, new StatInfor()), "开发园区管辖范围");
+            AddLu(lstJobs, "StatCSKFBJxz_Dltb", "CSKFBJXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatCSKFBJxz_Dltb(p, t, ht, new StatInfor()), "城市开发边界");
+            AddLu(lstJobs, "StatSTBHHXxz_Dltb", "STBHHXXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatSTBHHXxz_Dltb(p, t, ht, new StatInfor()), "生态保护红线");
+            AddLu(lstJobs, "StatZRBHQxz_Dltb", "ZRBHQXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatZRBHQxz_Dltb(p, t, ht, new StatInfor()), "自然保护区", "风景名胜区");
+            AddLu(lstJobs, "StatCMTXDxz_Dltb", "CMTXDXZ", (c, p, t, ht) => new StatBaseTblApi_LU().StatCMTXDxz_Dltb(p, t, ht, new StatInfor()), "采煤塌陷地", "永久基本农田图斑");
             // 比率模式：范围内各块按原图斑的图斑面积与图面积之比折算
-            AddLuD(lstJobs, "StatPewyDltb", "KFYQXZ", (c, p, t, ht) => StatBaseTblApi_LU.StatPewyDltb(p, t, BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "地类图斑"),
+            AddLu(lstJobs, "StatPewyDltb", "KFYQXZ", (c, p, t, ht) => StatBaseTblApi_LU.StatPewyDltb(p, t, BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "地类图斑"),
                 BaseMapOper.bridadorMapGetsfcls(c.App.ActiveMapControl.ActiveMap, "开发园区"), "开发区范围土地利用现状", "开发园区", true));
         }
 
         /// <summary>
         /// StatBaseTblApi_LU的统计：如统计引擎，在专题TDLY的统计库中建好基础表strTblName，并按“图层名+序号”给出地类图斑与各范围图层；返回基础表各行
         /// </summary>
-        private static void AddLuD(List<StartJob> lstJobs, string strMethod, string strTblName, Func<StartContext, StatPara, string, Hashtable, bool> stat, params string[] arrLyrs)
+        private static void AddLu(List<StartJob> lstJobs, string strMethod, string strTblName, Func<StartContext, StatPara, string, Hashtable, bool> stat, params string[] arrLyrs)
         {
             lstJobs.Add(new StartJob("调查操作", "StatBaseTblApi_LU." + strMethod, c =>
             {
@@ -65,7 +65,7 @@ namespace Bridador.Start
                 Hashtable htData = new Hashtable();
                 foreach (string strLyr in new[] { "地类图斑" }.Concat(arrLyrs))
                 {
-                    htData.Add(strLyr + "1", SfclsB(c, strLyr).URL);
+                    htData.Add(strLyr + "1", Sfcls(c, strLyr).URL);
                 }
                 StatPara statPara = StatJobs.NewPara(strConn, c.ConfigPath);
                 bool bOk = stat(c, statPara, strTblName, htData);
@@ -78,7 +78,7 @@ namespace Bridador.Start
         /// <summary>
         /// 成果地图文档的各图层及其图元数，注记层另列其文字
         /// </summary>
-        private static string DocLayersD(string strDoc)
+        private static string DocLayers(string strDoc)
         {
             Document doc = new Document();
             if (strDoc == null || doc.Open(strDoc) <= 0)
@@ -91,7 +91,7 @@ namespace Bridador.Start
             {
                 MapLayer lyr = map.get_Layer(i);
                 IBasCls cls = string.IsNullOrEmpty(lyr.URL) ? null : GDBURLHelp.OpenXCls(lyr.URL);
-                lstLyr.Add(lyr.Name + ":" + (cls == null ? "未连数据" : cls.Count.ToString()) + AnnTextsD(cls as AnnotationCls));
+                lstLyr.Add(lyr.Name + ":" + (cls == null ? "未连数据" : cls.Count.ToString()) + AnnTexts(cls as AnnotationCls));
             }
             doc.Close(false);
             return strDoc + "\n" + string.Join("，", lstLyr);
@@ -100,7 +100,7 @@ namespace Bridador.Start
         /// <summary>
         /// 注记类中的数字注记（面积、个数）
         /// </summary>
-        private static string AnnTextsD(AnnotationCls acls)
+        private static string AnnTexts(AnnotationCls acls)
         {
             if (acls == null)
             {
