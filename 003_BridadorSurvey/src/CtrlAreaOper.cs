@@ -2214,7 +2214,7 @@ namespace Bridador.Survey
             if (bBal)
             {
                 pfmjBalObj.areaBalMode = balMode;
-                pfmjBalObj.shPntLen = (short)shGQPointLen;
+                pfmjBalObj.shPntLen = shGQPointLen;
                 // The target is the raw total divided by 10000 and kept to shGQPointLen decimals,
                 // rounded once rather than summed from the rounded pieces.
                 pfmjBalObj.dTFMJ = Bridador.BaseSurvey.BaseMathOper.KeepPoint(dTFAreaTotal / 10000, (int)shGQPointLen);

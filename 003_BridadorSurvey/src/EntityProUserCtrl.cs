@@ -518,7 +518,7 @@ namespace Bridador.Survey {
                 int nodeCount = node.ParentNode.Nodes.Count;
                 for (int i = 0; i < nodeCount; i++)
                 {
-                    state = (CheckState)node.ParentNode.Nodes[i].CheckState;
+                    state = node.ParentNode.Nodes[i].CheckState;
                     if (!check.Equals(state))
                     {
                         b = !b;

@@ -462,7 +462,7 @@ namespace Bridador.Survey
             foreach (string key in dicLyr.Keys)
             {
                 DataRow row = dtLayerName.NewRow();
-                if (lstExport.Contains((string)key))
+                if (lstExport.Contains(key))
                 {
                     row["选择"] = true;
                 }

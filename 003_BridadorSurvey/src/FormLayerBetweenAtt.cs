@@ -1307,7 +1307,7 @@ namespace Bridador.Survey
         private void btnDelete_Click(object sender, EventArgs e)
         {
             int curRowIdx = gridView1.FocusedRowHandle;
-            DataRow row = gridView1.GetDataRow(curRowIdx) as DataRow;
+            DataRow row = gridView1.GetDataRow(curRowIdx);
             if (row != null)
             {
                 m_dtItems.Rows.Remove(row);

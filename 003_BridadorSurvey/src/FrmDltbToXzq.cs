@@ -1084,7 +1084,7 @@ namespace Bridador.Survey
                 Dots3D[] dtoBigPolygon = new Dots3D[lstDots.Count];
                 for (int m = 0; m < lstDots.Count; m++)
                 {
-                    dtoBigPolygon[m] = (Dots3D)lstDots[m];
+                    dtoBigPolygon[m] = lstDots[m];
                 }
                 // A class whose shapes were not appended, for example after a failed buffer, gives
                 // an empty polygon instead of null, so the query then runs with no vertices.

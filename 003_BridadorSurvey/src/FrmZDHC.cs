@@ -265,7 +265,7 @@ namespace Bridador.Survey
         /// <param name="e"></param>
         private void treeListAttType_FocusedNodeChanged(object sender, DevExpress.XtraTreeList.FocusedNodeChangedEventArgs e)
         {
-            TreeListNode curNode = e.Node as TreeListNode;
+            TreeListNode curNode = e.Node;
 
             if (curNode == null)
             {

@@ -179,7 +179,7 @@ namespace Bridador.Survey
                         skNode.ClearDots();
                         for (int i = 0; i < lstPolygons.Count; i++)
                         {
-                            GeoPolygons gPolys = lstPolygons[i] as GeoPolygons;
+                            GeoPolygons gPolys = lstPolygons[i];
                             SketchNode[] sketchNodes;
                             // Each polygon set is loaded into sketch nodes, saved to the layer and
                             // then deleted from the list. vids is overwritten on each pass, so

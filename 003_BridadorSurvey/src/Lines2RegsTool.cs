@@ -51,7 +51,7 @@ namespace Bridador.Survey
                 // skNodes2 pairs read allWidth from the upper half: with 6 widths (Count/2 = 3),
                 // pair i uses allWidth[4 + i]. Indexes 0..2 go to skNodes3 and the centre, so
                 // allWidth must hold at least Count/2 + skNodes2.Count entries.
-                double width = m_tool.allWidth[(int)(m_tool.allWidth.Count / 2) + i + 1];
+                double width = m_tool.allWidth[m_tool.allWidth.Count / 2 + i + 1];
                 opertor.AppendRegBy2Line(m_tool.skNodes2[i], m_tool.skNodes2[i + 1], width, true);
             }
             //绘制中间区域
@@ -60,15 +60,15 @@ namespace Bridador.Survey
                 // When isMidLine is set, the centre band is split at skNode into two polygons,
                 // using allWidth[Count/2 - 1] and allWidth[Count/2]. With 6 widths these are
                 // indexes 2 and 3.
-                opertor.AppendRegBy2Line(m_tool.skNodes3[m_tool.skNodes3.Count - 1], m_tool.skNode, m_tool.allWidth[(int)(m_tool.allWidth.Count / 2 - 1)], true);
-                opertor.AppendRegBy2Line(m_tool.skNode, m_tool.skNodes2[0], m_tool.allWidth[(int)(m_tool.allWidth.Count / 2)], true);
+                opertor.AppendRegBy2Line(m_tool.skNodes3[m_tool.skNodes3.Count - 1], m_tool.skNode, m_tool.allWidth[m_tool.allWidth.Count / 2 - 1], true);
+                opertor.AppendRegBy2Line(m_tool.skNode, m_tool.skNodes2[0], m_tool.allWidth[m_tool.allWidth.Count / 2], true);
             }
             else
             {
                 // Without a mid node, one polygon joins the last skNodes3 node to the first
                 // skNodes2 node. It uses allWidth[Count/2], so allWidth[Count/2 - 1] is left
                 // unused in this case.
-                opertor.AppendRegBy2Line(m_tool.skNodes3[m_tool.skNodes3.Count - 1], m_tool.skNodes2[0], m_tool.allWidth[(int)(m_tool.allWidth.Count / 2)], true);
+                opertor.AppendRegBy2Line(m_tool.skNodes3[m_tool.skNodes3.Count - 1], m_tool.skNodes2[0], m_tool.allWidth[m_tool.allWidth.Count / 2], true);
             }
             for (int i = 0; i < m_tool.skNodes3.Count - 1; i++)
             {

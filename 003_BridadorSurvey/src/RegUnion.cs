@@ -178,7 +178,7 @@ namespace Bridador.Survey
             {
                 m_DataTable.Rows.RemoveAt(i);
             }
-            return (int)(1);
+            return 1;
         }
 
         private void gridView1_CustomDrawCell(object sender, DevExpress.XtraGrid.Views.Base.RowCellCustomDrawEventArgs e)
