@@ -371,8 +371,7 @@ namespace Bridador.Survey
             // The index is read again after the field list has been assigned back, rather than
             // using the value returned by AppendField.
             sAdd0 = (short)flds.IndexOf("mpArea0");
-            bool bbetweenSet = SurveyAttOper.AttFldBetweenSet(_sfClsIsCliped, sAdd0, "mpArea", null);
-            return bbetweenSet;
+            return SurveyAttOper.AttFldBetweenSet(_sfClsIsCliped, sAdd0, "mpArea", null);
 
         }
 
@@ -547,8 +546,7 @@ namespace Bridador.Survey
             {
                 upBuffer.AddRow(kvp.Key, kvp.Value);
             }
-            bool bSuccess = upBuffer.FlushBuff();
-            return bSuccess;
+            return upBuffer.FlushBuff();
         }
 
         /// <summary>
@@ -684,8 +682,7 @@ namespace Bridador.Survey
                 upBuffer.AddRow(kvp.Key, kvp.Value);//key为rslt的Oid,value为from的要素值
             }
 
-            bool bSuccess = upBuffer.FlushBuff();
-            return bSuccess;
+            return upBuffer.FlushBuff();
         }
 
         /// <summary>
@@ -786,8 +783,7 @@ namespace Bridador.Survey
             {
                 upBuffer.AddRow(kvp.Key, kvp.Value);
             }
-            bool bSuccess = upBuffer.FlushBuff();
-            return bSuccess;
+            return upBuffer.FlushBuff();
         }
 
        

@@ -86,8 +86,7 @@ namespace Bridador.Survey
                     return null;
                 }
             }
-            DataTable tb = baseOledb.GetDataTable(whereClause);
-            return tb;
+            return baseOledb.GetDataTable(whereClause);
         }
 
         

@@ -49,8 +49,7 @@ namespace Bridador.Survey
             }
             // Reads the extended property stored under the "空间参考系" key, so writers must use
             // DOCPRO_SRSNAME for this to find it.
-            string strResult = doc.GetPropertyEx(DOCPRO_SRSNAME);
-            return strResult;
+            return doc.GetPropertyEx(DOCPRO_SRSNAME);
         }
     }
 }

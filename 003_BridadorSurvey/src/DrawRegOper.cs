@@ -1025,8 +1025,7 @@ namespace Bridador.Survey
             {
                 geoPolygons.Append(geoPolygon);
             }
-            MapGIS.GeoObjects.Geometry.GeoPolygon polyTmp = geoPolygons.Merge() as GeoPolygon;
-            return polyTmp;
+            return geoPolygons.Merge() as GeoPolygon;
         }
 
         /// <summary>

@@ -324,8 +324,7 @@ namespace Bridador.Survey
             {
                 return null;
             }
-            string name = doc.GetPropertyEx("空间参考系");   
-            return name;
+            return doc.GetPropertyEx("空间参考系");   
         }
 
         private void simpleBtnNext_Click(object sender, EventArgs e)

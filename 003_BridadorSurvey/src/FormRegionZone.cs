@@ -362,8 +362,7 @@ namespace Bridador.Survey
             {
                 return null;
             }
-            string resPath = pathSps[1];
-            return resPath;
+            return pathSps[1];
         }
         /// <summary>
         ///  获取在mdb中数据库的数据集

@@ -1665,8 +1665,7 @@ namespace Bridador.Survey
             Dot3D dot2D = dotJWD;
             GeoPoint pGeoPoint2D = new GeoPoint(dot2D);
             GeoPoint pGeoPoint2D_Gauss = pGeoPoint2D.TransSRS(m_SRefDataJWD, sr_gauss) as GeoPoint;
-            Dot3D dot2D_Gauss = pGeoPoint2D_Gauss.Get();
-            return dot2D_Gauss;
+            return pGeoPoint2D_Gauss.Get();
         }
 
         private Dot DotJwd2Gauss(Dot dotJWD)

@@ -361,8 +361,7 @@ namespace Bridador.Survey
                 m_queryDef.CursorType = SetCursorType.UPDATE | SetCursorType.SELECT;
                 m_queryDef.Filter = sql;
                 vecCls = curLyr.GetData() as IVectorCls;
-                RecordSet pRecordSet = vecCls.Select(m_queryDef);
-                return pRecordSet;
+                return vecCls.Select(m_queryDef);
             }
             return null;
         }

@@ -447,8 +447,7 @@ namespace Bridador.Survey
                 IntPtr hBitmap = map.GetHbitmap(Color.White);
                 try
                 {
-                    Image imageRtn = Image.FromHbitmap(hBitmap);
-                    return imageRtn;
+                    return Image.FromHbitmap(hBitmap);
                 }
                 finally
                 {

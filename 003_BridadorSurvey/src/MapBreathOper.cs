@@ -411,8 +411,7 @@ namespace Bridador.Survey
          if (pos <= 0)
             return null;
 			string strGDbUrl = strUrl.Substring(0, pos);
-			DataBase objDB = DataBase.OpenByURL(strGDbUrl);
-         return objDB;
+			return DataBase.OpenByURL(strGDbUrl);
 		}
 
 
@@ -426,8 +425,7 @@ namespace Bridador.Survey
          int pos = strUrl.LastIndexOf("/");
          if (pos <= 0)
             return null;
-         string strSfclsName = strUrl.Substring(pos + 1);
-			return strSfclsName;
+         return strUrl.Substring(pos + 1);
 		}
 
 

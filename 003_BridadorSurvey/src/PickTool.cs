@@ -179,8 +179,7 @@ namespace Bridador.Survey
         public static double GetMaxLength(MapControl mapControl)
         {
             // Always returns 800, whatever the map control.
-            double retVal = 800;
-            return retVal;
+            return 800;
         }
         #endregion
         #region 对范围操作

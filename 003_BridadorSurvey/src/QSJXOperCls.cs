@@ -18,8 +18,7 @@ namespace Bridador.Survey
                 // A blank or null expression is passed on as an empty string.
                 strExp = "";
             }
-			List<long> lsOids = BaseClsOper.bridadorGetOidsByExp(sfcls, strExp);
-			return lsOids;
+			return BaseClsOper.bridadorGetOidsByExp(sfcls, strExp);
 		}
         //地图跳转到指定的图斑
         public static void JumpTo(MapGIS.GISControl.MapControl mapCtl, MapGIS.GeoMap.MapLayer maplayer, long lOid)

@@ -640,8 +640,7 @@ namespace Bridador.Survey
             string curSys = BaseGlobalOper.bridadorGetCurSystemSubject();
             string conn = BaseGlobalOper.bridadorGetCurConnectionStr(BaseGlobalOper.bridadorGetCurApplication());
             CBaseDataDic myDic = new CBaseDataDic("BRIDADOR_DATADICTIONARY", conn);
-            string ret = myDic.GetCodeByNameAndType(strDLMC, "地类代码");
-            return ret;
+            return myDic.GetCodeByNameAndType(strDLMC, "地类代码");
         }
     }
 }

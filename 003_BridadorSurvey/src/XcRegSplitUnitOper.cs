@@ -107,8 +107,7 @@ namespace Bridador.Survey
                 dY = dot2.Y + dY2 * dLen;
 
             }
-            Dot dotOut = new Dot(dX, dY);
-            return dotOut;
+            return new Dot(dX, dY);
 
         }
         /// <summary>
