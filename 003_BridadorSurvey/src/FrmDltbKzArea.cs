@@ -426,7 +426,7 @@ namespace Bridador.Survey
                     return;
                 }
             }
-            else if(diff>= -1e-06 && diff <=LAND_EPSINON)
+            else if(diff>= -LAND_EPSINON && diff <=LAND_EPSINON)
             {
                 MessageBox.Show("输入的控制面积与地类图斑的图斑面积已平！","提示");
                 return;

@@ -358,7 +358,7 @@ namespace Bridador.Survey
                     return;
                 }
             }
-            else if (dDValue >= -0.000001 && dDValue <= 0.000001)
+            else if (dDValue >= -LAND_EPSINON && dDValue <= LAND_EPSINON)
             {
                 DevExpress.XtraEditors.XtraMessageBox.Show("输入的控制面积与行政区的控制面积已平！", "提示");
                 return;
