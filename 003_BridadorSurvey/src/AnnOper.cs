@@ -186,30 +186,30 @@ namespace Bridador.Survey
                     // the order of the configured pieces is the order of the text.
                     foreach(KeyValuePair<string,List<AnnParamer>> item in dic){
                         string column_name = item.Key;
-                        foreach (var abc in item.Value)
+                        foreach (var annParam in item.Value)
                         {
-                            var option_name = abc.OptionName;
+                            var option_name = annParam.OptionName;
                             // An option written as {field} refers to a column. Anything else is
                             // put into the SQL as it stands, so literals must carry their own
                             // quotes.
                             if (option_name.StartsWith("{"))
                             {
                                 option_name = option_name.TrimStart(new char[] { '{' }).TrimEnd(new char[] { '}' });
-                                if (!string.IsNullOrWhiteSpace(abc.OptionStartPos) && !string.IsNullOrWhiteSpace(abc.OptionLength))
+                                if (!string.IsNullOrWhiteSpace(annParam.OptionStartPos) && !string.IsNullOrWhiteSpace(annParam.OptionLength))
                                 {
                                     // SQLite substr counts from 1. For example, start 1 and length
                                     // 2 on "0101" gives "01".
-                                    option_name = string.Format("substr({0},{1},{2})", option_name, abc.OptionStartPos, abc.OptionLength);
+                                    option_name = string.Format("substr({0},{1},{2})", option_name, annParam.OptionStartPos, annParam.OptionLength);
                                 }
                             }
                             // This is string concatenation, so running the same option twice would
                             // duplicate the text in the column.
                             var strsql = string.Format("update {0}字段 set {1}={1} || {2}", "地类图斑注记", column_name, option_name);
-                            if (!string.IsNullOrWhiteSpace(abc.OptionFilter))
+                            if (!string.IsNullOrWhiteSpace(annParam.OptionFilter))
                             {
                                 // The filter is raw SQL in a where clause, so the option only adds
                                 // text to the rows it matches.
-                                strsql = string.Format("{0} where {1}", strsql, abc.OptionFilter);
+                                strsql = string.Format("{0} where {1}", strsql, annParam.OptionFilter);
                             }
                             var cmd = new SQLiteCommand(strsql, sqlconnection);
                             cmd.ExecuteNonQuery();

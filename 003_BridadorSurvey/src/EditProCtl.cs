@@ -464,8 +464,8 @@ namespace Bridador.Survey
             bool result = false;
             // Only the first entity of the first layer parameter is updated. InitData puts at most
             // one oid in that list. If the list is empty, indexing it throws.
-            long num = entityObj.m_parList[0].m_EntityNum[0];
-            Record att = vectCls.GetAtt(num);
+            long lOid = entityObj.m_parList[0].m_EntityNum[0];
+            Record att = vectCls.GetAtt(lOid);
             if (att == null)
             {
                 return false;
@@ -477,20 +477,20 @@ namespace Bridador.Survey
                 {
                     continue;
                 }
-                string text = dataRow["属性字段名"].ToString();
-                string text2 = dataRow["属性值"].ToString();
+                string strFldName = dataRow["属性字段名"].ToString();
+                string strValue = dataRow["属性值"].ToString();
                 // Only the text before the first '|' is written. For example, "A|B" is stored as
                 // "A".
-                if (text2.Contains('|'))
+                if (strValue.Contains('|'))
                 {
-                    string text3 = text2;
-                    text2 = text3.Substring(0, text3.IndexOf('|'));
+                    string strFullValue = strValue;
+                    strValue = strFullValue.Substring(0, strFullValue.IndexOf('|'));
                 }
-                if (vectCls.Fields.GetItem(text) == null)
+                if (vectCls.Fields.GetItem(strFldName) == null)
                 {
                     continue;
                 }
-                FieldType fieldType = vectCls.Fields.GetItem(text).FieldType;
+                FieldType fieldType = vectCls.Fields.GetItem(strFldName).FieldType;
                 // Only field types whose enum value is 10 or less are written. Every other type is
                 // left untouched.
                 if (fieldType.GetHashCode() > 10)
@@ -499,51 +499,51 @@ namespace Bridador.Survey
                 }
                 if (fieldType == FieldType.Date)
                 {
-                    string text4 = text2;
+                    string strDate = strValue;
                     // A date cleared to empty is stored as today's date, not as null. Text that
                     // does not parse as a date leaves the stored value unchanged.
-                    if (text4 == "")
+                    if (strDate == "")
                     {
-                        att.set_FldVal(text, DateTime.Today);
+                        att.set_FldVal(strFldName, DateTime.Today);
                         continue;
                     }
-                    if (DateTime.TryParse(text4, out var result2))
+                    if (DateTime.TryParse(strDate, out var dtDate))
                     {
-                        att.set_FldVal(text, result2);
+                        att.set_FldVal(strFldName, dtDate);
                     }
                     continue;
                 }
-                object obj = att.get_FldVal(text);
+                object objOldValue = att.get_FldVal(strFldName);
                 // A non-empty value always overwrites the field. An empty value clears the field
                 // only when the stored value is non-empty, so fields that are already blank are
                 // not written again.
-                if (text2 != null && text2 != "")
+                if (strValue != null && strValue != "")
                 {
-                    att.SetFldFromStr(text, text2);
+                    att.SetFldFromStr(strFldName, strValue);
                 }
                 else
                 {
-                    if (obj == null)
+                    if (objOldValue == null)
                     {
                         continue;
                     }
-                    string text3 = obj.ToString();
-                    if (!(text3 == ""))
+                    string strOldValue = objOldValue.ToString();
+                    if (!(strOldValue == ""))
                     {
                         if (fieldType == FieldType.Int || fieldType == FieldType.FloatSingle)
                         {
-                            att.set_FldVal(text, (text2 != null && text2 != "") ? text2 : null);
+                            att.set_FldVal(strFldName, (strValue != null && strValue != "") ? strValue : null);
                         }
                         else
                         {
-                            att.SetFldFromStr(text, text2 ?? "");
+                            att.SetFldFromStr(strFldName, strValue ?? "");
                         }
                     }
                 }
             }
             // The record is written back in one call after all rows have been applied. The return
             // value is the result of that update.
-            return vectCls.UpdateAtt(num, att);
+            return vectCls.UpdateAtt(lOid, att);
         }
 
         public bool SetCurAtt(string strFldName, object objValue)

@@ -342,7 +342,7 @@ namespace Bridador.Survey
             string code = "";
             string strXZQDM = "";
             string strLYRDM = "";
-            long aa = 1L;
+            long lSerial = 1L;
             QueryDef def = new QueryDef();
             def.CursorType = SetCursorType.enumSetTableForwardOnly | SetCursorType.enumSetTableUpdateable;
             RecordSet prs = this.m_sfclsSave.Select(def);
@@ -447,14 +447,14 @@ namespace Bridador.Survey
                     // county "123456", layer "0001", serial 12 gives "123456000100000012". If
                     // GetCodeNumb failed, the county part is empty and the identifier starts with
                     // the layer code.
-                    string qdws = strXZQDM + strLYRDM + aa.ToString().PadLeft(8, '0');
+                    string qdws = strXZQDM + strLYRDM + lSerial.ToString().PadLeft(8, '0');
                     pRecord.SetFldFromStr(identifyID, qdws);
                     this.m_sfclsSave.UpdateAtt(prs.CurrentID, pRecord);
                     // The serial advances only for records that were written. Rows with an empty
                     // land-class code are skipped without taking a number, so serials stay
                     // consecutive over the written rows.
-                    long num8 = aa + 1L;
-                    aa = num8;
+                    long num8 = lSerial + 1L;
+                    lSerial = num8;
                     prs.MoveNext();
                 }
                 this.m_sfclsSave.EndBatch();

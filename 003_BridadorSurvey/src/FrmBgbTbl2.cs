@@ -2823,8 +2823,8 @@ namespace Bridador.Survey
 
         private void dropInput_Click(object sender, EventArgs e)
         {
-            Point aa = new Point(dropInput.Location.X, dropInput.Location.Y);
-            this.dropInput.DropDownControl.Show(this.barManager1, this, aa);
+            Point ptShow = new Point(dropInput.Location.X, dropInput.Location.Y);
+            this.dropInput.DropDownControl.Show(this.barManager1, this, ptShow);
 
         }
 

@@ -420,8 +420,8 @@ namespace Bridador.Survey
             }
             else if(diff> 100 + 1e-06)
             {
-                System.Windows.Forms.DialogResult aa = MessageBox.Show("与控制面积相差过大(超过100平米),是否强行分摊?","提示", MessageBoxButtons.YesNo);
-                if (aa == System.Windows.Forms.DialogResult.No)
+                System.Windows.Forms.DialogResult dialogResult = MessageBox.Show("与控制面积相差过大(超过100平米),是否强行分摊?","提示", MessageBoxButtons.YesNo);
+                if (dialogResult == System.Windows.Forms.DialogResult.No)
                 {
                     return;
                 }

@@ -70,10 +70,10 @@ namespace Bridador.Survey
                             {
                                 object fldVal = formatInfo.Record.get_FldVal(i);
                                 string fieldName = formatInfo.Record.Fields[i].FieldName;
-                                int num3 = record.Fields.IndexOf(fieldName);
-                                if (num3 >= 0)
+                                int fldIndex = record.Fields.IndexOf(fieldName);
+                                if (fldIndex >= 0)
                                 {
-                                    record.set_FldVal(num3, fldVal);
+                                    record.set_FldVal(fldIndex, fldVal);
                                 }
                             }
                             geoInfo = formatInfo.GeoInfo;
@@ -83,11 +83,11 @@ namespace Bridador.Survey
                             // With no legend board, the default region symbology and attributes
                             // come from the current map control; an empty default record falls
                             // back to the target class's fields.
-                            MapControl control2 = Bridador.BaseGisOper.BaseGlobalOper.bridadorGetCurMapCtrl(null);
-                            if (control2 != null)
+                            MapControl mapCtrl = Bridador.BaseGisOper.BaseGlobalOper.bridadorGetCurMapCtrl(null);
+                            if (mapCtrl != null)
                             {
                                 geoInfo = new RegInfo();
-                                control2.GisEnvironment.GetDefObjInfo(ref geoInfo, ref record);
+                                mapCtrl.GisEnvironment.GetDefObjInfo(ref geoInfo, ref record);
                                 if ((record.Fields == null) || (record.Fields.Count == 0))
                                 {
                                     record.Fields = this.m_ResultSfcls.Fields;
@@ -99,24 +99,24 @@ namespace Bridador.Survey
                         for (int j = 0; j < list.Count; j++)
                         {
                             GeoPolygon poly = list[j];
-                            double num4 = poly.CalArea();
-                            double num5 = poly.CalPerimeter();
+                            double dArea = poly.CalArea();
+                            double dPerimeter = poly.CalPerimeter();
                             // Each field is filled only if the target layer has it, so a layer
                             // without these fields still accepts the parcels.
                             int index = record.Fields.IndexOf("mpArea");
                             if (index >= 0)
                             {
-                                record.set_FldVal(index, num4);
+                                record.set_FldVal(index, dArea);
                             }
-                            int num7 = record.Fields.IndexOf("mpPerimeter");
-                            if (num7 >= 0)
+                            int perimeterIndex = record.Fields.IndexOf("mpPerimeter");
+                            if (perimeterIndex >= 0)
                             {
-                                record.set_FldVal(num7, num5);
+                                record.set_FldVal(perimeterIndex, dPerimeter);
                             }
-                            int num8 = record.Fields.IndexOf("线状地物宽度");
-                            if (num8 >= 0)
+                            int widthIndex = record.Fields.IndexOf("线状地物宽度");
+                            if (widthIndex >= 0)
                             {
-                                record.set_FldVal(num8, width);
+                                record.set_FldVal(widthIndex, width);
                             }
                             this.m_ResultSfcls.Append(poly, record, geoInfo);
                         }

@@ -1174,12 +1174,12 @@ namespace Bridador.Survey
             Bridador.BaseOper.FormProgress process = new Bridador.BaseOper.FormProgress(string.Format("正在生成土地权属区..."), th, new object[] {sfclsDltb,sfclsTdqsq });
             System.Environment.SetEnvironmentVariable("ThreadStatus", string.Format("正在生成土地权属区，请稍后..."));
             process.ShowDialog();
-            string aa = System.Environment.GetEnvironmentVariable("tdqsq");
-            if(string.IsNullOrWhiteSpace(aa))
+            string strMsg = System.Environment.GetEnvironmentVariable("tdqsq");
+            if(string.IsNullOrWhiteSpace(strMsg))
             {
-                aa = "生成成功";
+                strMsg = "生成成功";
             }
-            DevExpress.XtraEditors.XtraMessageBox.Show(aa);
+            DevExpress.XtraEditors.XtraMessageBox.Show(strMsg);
             #endregion
         }
 
