@@ -483,8 +483,7 @@ namespace Bridador.Survey
                 // "A".
                 if (strValue.Contains('|'))
                 {
-                    string strFullValue = strValue;
-                    strValue = strFullValue.Substring(0, strFullValue.IndexOf('|'));
+                    strValue = strValue.Substring(0, strValue.IndexOf('|'));
                 }
                 if (vectCls.Fields.GetItem(strFldName) == null)
                 {

@@ -453,8 +453,7 @@ namespace Bridador.Survey
                     // The serial advances only for records that were written. Rows with an empty
                     // land-class code are skipped without taking a number, so serials stay
                     // consecutive over the written rows.
-                    long num8 = lSerial + 1L;
-                    lSerial = num8;
+                    lSerial++;
                     prs.MoveNext();
                 }
                 this.m_sfclsSave.EndBatch();
