@@ -53,7 +53,7 @@ namespace Bridador.SurveyAlter
                return false;
            }
 
-           DebugTool.yDebugStr((string)"开始获取变更前图斑信息");
+           DebugTool.yDebugStr("开始获取变更前图斑信息");
 
            SFeatureCls sfcls_bound = null;
            SFeatureCls sfcls_dltb = null;
@@ -151,7 +151,7 @@ namespace Bridador.SurveyAlter
            }
 
            GApp.g_iaTool._sfcls_temp6x = null;
-           DebugTool.yDebugStr((string)"拷贝变更前图斑到临时数据中");
+           DebugTool.yDebugStr("拷贝变更前图斑到临时数据中");
            IVectorCls vectorClsTemp = BaseClsOper.bridadorGetTempClsFromCls(sfcls_dltb, lstID);
            if (vectorClsTemp != null)
            {
@@ -169,11 +169,11 @@ namespace Bridador.SurveyAlter
            if (GApp.g_iaTool._sfcls_temp6x == null || GApp.g_iaTool._sfcls_temp6x.Count == 0)
            {
                strErrorContent = "获取变更前图斑信息成功,但拷贝到临时数据失败!";
-               DebugTool.yDebugStr((string)strErrorContent);
+               DebugTool.yDebugStr(strErrorContent);
                goto END;
            }
 
-           DebugTool.yDebugStr((string)"拷贝完毕,执行成功");
+           DebugTool.yDebugStr("拷贝完毕,执行成功");
  
 
            bResult = true;

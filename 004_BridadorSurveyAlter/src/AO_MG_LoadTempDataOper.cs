@@ -88,12 +88,12 @@ namespace Bridador.SurveyAlter
         {
             if (!(sfclsCur != null && sfclsTmp != null && sfclsIaTool != null))
             {
-                DebugTool.yDebugStr((string)"获取临时层失败,正式层或临时层或交互图层为空!");
+                DebugTool.yDebugStr("获取临时层失败,正式层或临时层或交互图层为空!");
                 return false;
             }
             if (sfclsCur.Count == 0 || sfclsIaTool.Count == 0)
             {
-                DebugTool.yDebugStr((string)"获取临时层数据失败:正式层或者交互图层为空!");
+                DebugTool.yDebugStr("获取临时层数据失败:正式层或者交互图层为空!");
                 return false;
             }
  
@@ -108,7 +108,7 @@ namespace Bridador.SurveyAlter
 
             if (OLDFID < 0)
             {
-                DebugTool.yDebugStr((string)"获取临时层数据失败:缺少或添加OLDOID字段失败");
+                DebugTool.yDebugStr("获取临时层数据失败:缺少或添加OLDOID字段失败");
                 return false;
             }
 
@@ -123,7 +123,7 @@ namespace Bridador.SurveyAlter
                      dataBaseTempX.Close();
                      dataBaseTempX.Dispose();
                  }
-                 DebugTool.yDebugStr((string)"获取临时层数据失败:创建叠加结果失败!");
+                 DebugTool.yDebugStr("获取临时层数据失败:创建叠加结果失败!");
                  return false;
              }
             
@@ -141,7 +141,7 @@ namespace Bridador.SurveyAlter
             //1.判断叠加结果
             if (!bOverLay || sfclsResult == null || sfclsResult.Count == 0)
             {
-                DebugTool.yDebugStr((string)"获取临时层失败:叠加失败或叠加结果为空!");
+                DebugTool.yDebugStr("获取临时层失败:叠加失败或叠加结果为空!");
                 goto END;
             }
             DebugTool.yDebugStrTime("叠加结果个数:"+ sfclsResult.Count);
@@ -150,7 +150,7 @@ namespace Bridador.SurveyAlter
             RecordSet pRecS = sfclsResult.Select(new QueryDef() { CursorType = SetCursorType.Browse | SetCursorType.RefreshCount });
             if (pRecS == null || pRecS.Count == 0)
             {
-                DebugTool.yDebugStr((string)"获取叠加结果失败");
+                DebugTool.yDebugStr("获取叠加结果失败");
                 goto END;
             }
             if (copyIds == null)
@@ -162,7 +162,7 @@ namespace Bridador.SurveyAlter
             int iGisFidClass1 = BaseFldOper.bridadorGetFieldNo(sfclsResult, "GIS_FID_Class1", false);
             if (iGisFidClass1 < 0)
             {
-                DebugTool.yDebugStr((string)"获取临时层数据失败:叠加获取原OID失败");
+                DebugTool.yDebugStr("获取临时层数据失败:叠加获取原OID失败");
                 goto END;
             }
             //3.获取OID
@@ -202,7 +202,7 @@ namespace Bridador.SurveyAlter
            //4.将copyIds加入目标层
             if (copyIds == null || copyIds.Count==0)
             {
-                DebugTool.yDebugStr((string)"获取叠加结果原图层OID列表失败");
+                DebugTool.yDebugStr("获取叠加结果原图层OID列表失败");
                 goto END;
             }
            

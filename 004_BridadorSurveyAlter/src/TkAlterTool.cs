@@ -74,7 +74,7 @@ namespace Bridador.SurveyAlter
             }
 
             //2.判断环境
-            if (GApp.g_driverobj.CheckEnv((string)"撤销变更范围") == false)
+            if (GApp.g_driverobj.CheckEnv("撤销变更范围") == false)
             {
                 rtnUndoActId = -1;
                 return;
@@ -95,10 +95,10 @@ namespace Bridador.SurveyAlter
 
         private void UpdateBgfwUndoId()
         {
-            DebugTool.yDebugStr((string)"正在执行变更范围的关联撤销动作ID更新");
+            DebugTool.yDebugStr("正在执行变更范围的关联撤销动作ID更新");
             if (GApp.alterBoundInfo == null || GApp.lStateId < 1)
             {
-                DebugTool.yDebugStr((string)"执行失败,变更范围信息为空或者当前提交动作ID获取失败");
+                DebugTool.yDebugStr("执行失败,变更范围信息为空或者当前提交动作ID获取失败");
                 return;
             }
 
@@ -107,16 +107,16 @@ namespace Bridador.SurveyAlter
                 MG_AlterManage manageObj = (MG_AlterManage)GApp.g_alterManageObj;
                 if (manageObj.UpdateBgfwUndoId(GApp.alterBoundInfo, GApp.lStateId))
                 {
-                    DebugTool.yDebugStr((string)"关联成功");
+                    DebugTool.yDebugStr("关联成功");
                 }
                 else
                 {
-                    DebugTool.yDebugStr((string)"关联失败");
+                    DebugTool.yDebugStr("关联失败");
                 }
             }
             else
             {
-                DebugTool.yDebugStr((string)"关联失败,变更管理类别获取错误");
+                DebugTool.yDebugStr("关联失败,变更管理类别获取错误");
             }
         }
     }
