@@ -430,7 +430,7 @@ namespace Bridador.SurveyAlter
                         LyrParm jzdParm = new LyrParm("界址点", fcls_JZD, listOid, "", "", "", "");
                         List<LyrParm> jzd_parmList = new List<LyrParm>();
                         jzd_parmList.Add(jzdParm);
-                        SetJzdPage(jzd_parmList as List<LyrParm>);
+                        SetJzdPage(jzd_parmList);
                     }
                 }
             }
@@ -465,7 +465,7 @@ namespace Bridador.SurveyAlter
                             LyrParm jzxParm = new LyrParm("界址线", fcls_JZX, listOid, "", "", "", "");
                             List<LyrParm> jzx_parmList = new List<LyrParm>();
                             jzx_parmList.Add(jzxParm);
-                            SetJzxPage(jzx_parmList as List<LyrParm>);
+                            SetJzxPage(jzx_parmList);
                         }
                     }
                     // This sits inside the create check, so the temp class is closed only when it

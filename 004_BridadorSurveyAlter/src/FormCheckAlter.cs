@@ -52,7 +52,7 @@ namespace Bridador.SurveyAlter
             // Columns that the result panel is told not to show.
             m_strFLdLstNoVis = new List<string> { "变更范围URL", "地类图斑OID", "问题类型", };
 
-            m_app = (IApplication)BaseGlobalOper.bridadorGetCurApplication();
+            m_app = BaseGlobalOper.bridadorGetCurApplication();
             m_dicPickOidDltbOid = new Dictionary<long, long>();
 
             //初始化Combox

@@ -211,7 +211,7 @@ namespace Bridador.SurveyAlter
             OtherFeaAlterInfo.lCurOid = -1;
 
             //拷贝一个地类图斑图元作为区域
-            SFeatureCls sfclsTemp = sfclsDltb as SFeatureCls;
+            SFeatureCls sfclsTemp = sfclsDltb;
             // The erase region is a temporary copy of the selected parcel (oldOid), not the parcel
             // itself. The later operation can then consume it without touching the parcel layer.
             IVectorCls reg = BaseClsOper.bridadorGetTempClsFromCls(sfclsTemp, new List<long>() { oldOid });

@@ -721,7 +721,7 @@ namespace Bridador.SurveyAlter
             System.Data.DataRow drTmp = m_dt.NewRow();
             int iCount = dicFldInfo.Count;
             if (iCount <= 0) return;
-            int iRowCount = (int)m_dt.Rows.Count;
+            int iRowCount = m_dt.Rows.Count;
             if (iRowCount <= 0) return;
             for (int i = 0; i < iRowCount; i++)
             {

@@ -20,7 +20,7 @@ namespace Bridador.SurveyAlter
         /// The host application is read once when the driver is built; later calls use this value
         /// and do not re-read GApp.g_app.
         /// </summary>
-        private IApplication m_app = GApp.g_app as  IApplication;
+        private IApplication m_app = GApp.g_app;
         /// <summary>
         /// Set by CheckHisRange and read by AppendHisRange, so AppendHisRange returns false unless
         /// CheckHisRange has found the history layer first on this instance.

@@ -1283,7 +1283,7 @@ namespace Bridador.SurveyAlter
             // record order. It is not a geometric union.
             GeoPolygon geoDrawed = new GeoPolygon();
             List<Dots3D> lstDots = new List<Dots3D>();
-            SFeatureCls vctcls = sfcls as SFeatureCls;
+            SFeatureCls vctcls = sfcls;
             RecordSet rcdset = null;
             QueryDef queryDef = new QueryDef();
             queryDef.CursorType = SetCursorType.cFORWARD;
@@ -1990,7 +1990,7 @@ namespace Bridador.SurveyAlter
             //SRef
             SRefData sref = null;
             //所有动作
-            List<AlterAct> lstActionID = GetActInfoList((long)alterPrj.lPrjID);
+            List<AlterAct> lstActionID = GetActInfoList(alterPrj.lPrjID);
 
             Dictionary<string, List<long>> dictLayerAndOIDs = new Dictionary<string, List<long>>();
             dictLayerAndOIDs = AlterCommonOper.GetLockLyrAndOIDsByActs(lstActionID);

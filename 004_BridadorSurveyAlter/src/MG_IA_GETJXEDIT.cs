@@ -342,7 +342,7 @@ namespace Bridador.SurveyAlter
 
             RecordSet recordReg;
             QueryDef pQF = new QueryDef();
-            pQF.CursorType = (SetCursorType)(SetCursorType.StaticCursor | SetCursorType.MultiRecord | SetCursorType.ReCal);
+            pQF.CursorType = SetCursorType.StaticCursor | SetCursorType.MultiRecord | SetCursorType.ReCal;
 
             recordReg = sfclsReg.Select(pQF);
             if (null == recordReg)
@@ -366,7 +366,7 @@ namespace Bridador.SurveyAlter
                     // with an outer ring and one hole adds 2 lines.
                     for (i = 0; i < nCirNum; i++)
                     {
-                        Dots3D bdot = (Dots3D)roughDots[i];
+                        Dots3D bdot = roughDots[i];
                         Dots3D roughDots3D = bdot.Clone();
                         GeoVarLine geoLin = new GeoVarLine(roughDots3D);
 

@@ -491,7 +491,7 @@ namespace Bridador.SurveyAlter
 
             RecordSet recordReg;
             QueryDef pQF = new QueryDef();
-            pQF.CursorType = (SetCursorType)(SetCursorType.StaticCursor | SetCursorType.MultiRecord | SetCursorType.ReCal);
+            pQF.CursorType = SetCursorType.StaticCursor | SetCursorType.MultiRecord | SetCursorType.ReCal;
 
             recordReg = sfclsReg.Select(pQF);
             if (null == recordReg)
@@ -515,7 +515,7 @@ namespace Bridador.SurveyAlter
                     // attributes. For example, a polygon with 2 rings appends 2 lines.
                     for (i = 0; i < nCirNum; i++)
                     {
-                        Dots3D bdot = (Dots3D)roughDots[i];
+                        Dots3D bdot = roughDots[i];
                         // The ring's points are cloned so that the new line does not share point
                         // storage with the polygon record.
                         Dots3D roughDots3D = bdot.Clone();

@@ -1998,7 +1998,7 @@ namespace Bridador.SurveyAlter
 
                     foreach (string strKey in dic.Keys)
                     {
-                        FldInfo fto = dic[strKey] as FldInfo;
+                        FldInfo fto = dic[strKey];
                         if (fto == null || fto.cmbInfo == null || string.IsNullOrWhiteSpace(fto.strRelateFld))
                         {
                             continue;
@@ -2038,7 +2038,7 @@ namespace Bridador.SurveyAlter
                 {
                     foreach (string strKey in dic.Keys)
                     {
-                        FldInfo fto = dic[strKey] as FldInfo;
+                        FldInfo fto = dic[strKey];
                         if (fto == null || fto.cmbInfo == null || string.IsNullOrWhiteSpace(fto.strRelateFld))
                         {
                             continue;
@@ -2267,7 +2267,7 @@ namespace Bridador.SurveyAlter
                         // Ownership and location codes share one lookup dictionary.
                         if (dic.ContainsKey(strQsdwdm))
                         {
-                            string strMc = dic[strQsdwdm] as string;
+                            string strMc = dic[strQsdwdm];
                             att.SetFldFromStr(iQsdwmc, strMc);
                         }
                     }
@@ -2276,7 +2276,7 @@ namespace Bridador.SurveyAlter
                     {
                         if (dic.ContainsKey(strZldw))
                         {
-                            string strMc = dic[strZldw] as string;
+                            string strMc = dic[strZldw];
                             att.SetFldFromStr(iZLdwmc, strMc);
                         }
                     }
@@ -2302,7 +2302,7 @@ namespace Bridador.SurveyAlter
                         }
                         else
                         {
-                            string strMc = dic[strCode] as string;
+                            string strMc = dic[strCode];
                             if (strMc != null)
                             {
                                 dr["座落单位名称"] = strMc;
@@ -2322,7 +2322,7 @@ namespace Bridador.SurveyAlter
                         }
                         else
                         {
-                            string strMc = dic[strCode] as string;
+                            string strMc = dic[strCode];
                             if (strMc != null)
                             {
                                 dr["权属单位名称"] = strMc;

@@ -104,7 +104,7 @@ namespace Bridador.SurveyAlter
 
             if (GApp.g_alterManageObj != null)
             {
-                MG_AlterManage manageObj = (MG_AlterManage)GApp.g_alterManageObj;
+                MG_AlterManage manageObj = GApp.g_alterManageObj;
                 if (manageObj.UpdateBgfwUndoId(GApp.alterBoundInfo, GApp.lStateId))
                 {
                     DebugTool.yDebugStr("关联成功");
