@@ -126,17 +126,17 @@ namespace Bridador.SurveyAlter
                                    && (fld.strVallst.Count > 0)
                                    && (!fld.strVallst.Contains(val.ToString())))
                         {
-                            string sss = "";
-                            foreach (string ssss in fld.strVallst)
+                            string strAllowed = "";
+                            foreach (string strItem in fld.strVallst)
                             {
                                 // Builds the allowed-values text for the message. Blank entries
                                 // show as 空. For example, ["1","2",""] becomes ",1,2,空", then
                                 // "1或2或空", then "【1或2或空】".
-                                sss = string.Format("{0},{1}", sss, (string.IsNullOrWhiteSpace(ssss) ? "空" : ssss));
+                                strAllowed = string.Format("{0},{1}", strAllowed, (string.IsNullOrWhiteSpace(strItem) ? "空" : strItem));
                             }
-                            sss = sss.Trim(',').Replace(",", "或");
-                            sss = string.IsNullOrWhiteSpace(sss) ? "空" : string.Format("【{0}】", sss);
-                            strErrlst.Add(string.Format("变更【地类编码】为{2}后,【{0}】必须为{1}", strName, sss, strKeyVal));
+                            strAllowed = strAllowed.Trim(',').Replace(",", "或");
+                            strAllowed = string.IsNullOrWhiteSpace(strAllowed) ? "空" : string.Format("【{0}】", strAllowed);
+                            strErrlst.Add(string.Format("变更【地类编码】为{2}后,【{0}】必须为{1}", strName, strAllowed, strKeyVal));
                         }
                     }
                 }
@@ -207,17 +207,17 @@ namespace Bridador.SurveyAlter
                     {
                         if (!vallst.Contains(val))
                         {
-                            string sss = "";
-                            foreach (string ssss in vallst)
+                            string strAllowed = "";
+                            foreach (string strItem in vallst)
                             {
                                 // Unlike the required-field loop, blank entries are not shown as 空
                                 // here. They only leave extra commas, which Trim and Replace fold
                                 // into the text.
-                                sss = string.Format("{0},{1}", sss, ssss);
+                                strAllowed = string.Format("{0},{1}", strAllowed, strItem);
                             }
-                            sss = sss.Trim(',').Replace(",", "或");
-                            sss = string.IsNullOrWhiteSpace(sss) ? "空" : string.Format("【{0}】", sss);
-                            strErrlst.Add(string.Format("变更【地类编码】为{0}后,【{1}】必须为{2}", strKeyVal, strName, sss));
+                            strAllowed = strAllowed.Trim(',').Replace(",", "或");
+                            strAllowed = string.IsNullOrWhiteSpace(strAllowed) ? "空" : string.Format("【{0}】", strAllowed);
+                            strErrlst.Add(string.Format("变更【地类编码】为{0}后,【{1}】必须为{2}", strKeyVal, strName, strAllowed));
                         }
                     }
                 }
@@ -264,14 +264,14 @@ namespace Bridador.SurveyAlter
                                    && (fld.strVallst.Count > 0)
                                    && (!fld.strVallst.Contains(oobj.ToString())))
                             {
-                                string sss = "";
-                                foreach (string ssss in fld.strVallst)
+                                string strAllowed = "";
+                                foreach (string strItem in fld.strVallst)
                                 {
-                                    sss = string.Format("{0},{1}", sss, (string.IsNullOrWhiteSpace(ssss) ? "空" : ssss));
+                                    strAllowed = string.Format("{0},{1}", strAllowed, (string.IsNullOrWhiteSpace(strItem) ? "空" : strItem));
                                 }
-                                sss = sss.Trim(',').Replace(",", "或");
-                                sss = string.IsNullOrWhiteSpace(sss) ? "空" : string.Format("【{0}】", sss);
-                                strErrlst.Add(string.Format("【{0}】必须为{1}", strName, sss));
+                                strAllowed = strAllowed.Trim(',').Replace(",", "或");
+                                strAllowed = string.IsNullOrWhiteSpace(strAllowed) ? "空" : string.Format("【{0}】", strAllowed);
+                                strErrlst.Add(string.Format("【{0}】必须为{1}", strName, strAllowed));
                             }
                         }
                     }
@@ -391,12 +391,12 @@ namespace Bridador.SurveyAlter
                         else
                         {
                             List<string> vallst = atwhere.strValuelst;
-                            string sss = "";
+                            string strAllowed = "";
                             // A matching condition with no allowed values means the field must be
                             // empty.
                             if (vallst == null || vallst.Count == 0)
                             {
-                                sss = "";
+                                strAllowed = "";
                                 //判断值是否为空
                                 if ((oobj != null) && (!string.IsNullOrWhiteSpace(oobj.ToString())))
                                 {
@@ -405,19 +405,19 @@ namespace Bridador.SurveyAlter
                             }
                             else
                             {
-                                foreach (string ssss in vallst)
+                                foreach (string strItem in vallst)
                                 {
-                                    sss = string.Format("{0},{1}", sss, ssss);
+                                    strAllowed = string.Format("{0},{1}", strAllowed, strItem);
                                 }
                                 string val = "";
                                 if (oobj != null) val = oobj.ToString();
                                 //判断值是否符合要求
                                 if (!vallst.Contains(val))
                                 {
-                                    sss = sss.Trim(',');
-                                    sss = sss.Replace(",", "或");
-                                    sss = string.IsNullOrWhiteSpace(sss) ? "空" : string.Format("【{0}】", sss);
-                                    strErrlst.Add(string.Format("变更【地类编码】为{0}后,{2}【{1}】必须为{3}", strKeyVal, strName, strCase, sss));
+                                    strAllowed = strAllowed.Trim(',');
+                                    strAllowed = strAllowed.Replace(",", "或");
+                                    strAllowed = string.IsNullOrWhiteSpace(strAllowed) ? "空" : string.Format("【{0}】", strAllowed);
+                                    strErrlst.Add(string.Format("变更【地类编码】为{0}后,{2}【{1}】必须为{3}", strKeyVal, strName, strCase, strAllowed));
                                 }
                             }
                         }
@@ -575,7 +575,7 @@ namespace Bridador.SurveyAlter
 
                     string strCase = string.Format("【地类编码】为{0}时", val);
                     List<string> str = new List<string>();//临时的错误信息
-                    string sss = "";
+                    string strAllowed = "";
 
                     // Here, unlike CheckAttSingle, a required field is checked even when the
                     // record lacks it, and a blank width is an error, not a tip. Zero and negative
@@ -614,14 +614,14 @@ namespace Bridador.SurveyAlter
                                && (fld.strVallst.Count > 0)
                                && (!fld.strVallst.Contains(val1.ToString())))
                                 {
-                                    sss = "";
-                                    foreach (string ssss in fld.strVallst)
+                                    strAllowed = "";
+                                    foreach (string strItem in fld.strVallst)
                                     {
-                                        sss = string.Format("{0},{1}", sss, (string.IsNullOrWhiteSpace(ssss) ? "空" : ssss));
+                                        strAllowed = string.Format("{0},{1}", strAllowed, (string.IsNullOrWhiteSpace(strItem) ? "空" : strItem));
                                     }
-                                    sss = sss.Trim(',').Replace(",", "或");
-                                    sss = string.IsNullOrWhiteSpace(sss) ? "空" : string.Format("【{0}】", sss);
-                                    str.Add(string.Format("【{0}】必须为{1}", strName, sss));
+                                    strAllowed = strAllowed.Trim(',').Replace(",", "或");
+                                    strAllowed = string.IsNullOrWhiteSpace(strAllowed) ? "空" : string.Format("【{0}】", strAllowed);
+                                    str.Add(string.Format("【{0}】必须为{1}", strName, strAllowed));
                                 }
                             }
                         }
@@ -664,14 +664,14 @@ namespace Bridador.SurveyAlter
                                     if ((fld.strVallst != null)
                                        && (!fld.strVallst.Contains(oobj.ToString())))
                                     {
-                                        sss = "";
-                                        foreach (string ssss in fld.strVallst)
+                                        strAllowed = "";
+                                        foreach (string strItem in fld.strVallst)
                                         {
-                                            sss = string.Format("{0},{1}", sss, (string.IsNullOrWhiteSpace(ssss) ? "空" : ssss));
+                                            strAllowed = string.Format("{0},{1}", strAllowed, (string.IsNullOrWhiteSpace(strItem) ? "空" : strItem));
                                         }
-                                        sss = sss.Trim(',').Replace(",", "或");
-                                        sss = string.IsNullOrWhiteSpace(sss) ? "空" : string.Format("【{0}】", sss);
-                                        str.Add(string.Format("【{0}】必须为{1}", strName, sss));
+                                        strAllowed = strAllowed.Trim(',').Replace(",", "或");
+                                        strAllowed = string.IsNullOrWhiteSpace(strAllowed) ? "空" : string.Format("【{0}】", strAllowed);
+                                        str.Add(string.Format("【{0}】必须为{1}", strName, strAllowed));
                                     }
                                 }
                             }
@@ -829,10 +829,10 @@ namespace Bridador.SurveyAlter
                                 else
                                 {
                                     List<string> vallst = atwhere.strValuelst;
-                                    sss = "";
+                                    strAllowed = "";
                                     if (vallst == null || vallst.Count == 0)
                                     {
-                                        sss = "";
+                                        strAllowed = "";
                                         //判断值是否为空
                                         if ((oobj != null) && (!string.IsNullOrWhiteSpace(oobj.ToString())))
                                         {
@@ -841,19 +841,19 @@ namespace Bridador.SurveyAlter
                                     }
                                     else
                                     {
-                                        foreach (string ssss in vallst)
+                                        foreach (string strItem in vallst)
                                         {
-                                            sss = string.Format("{0},{1}", sss, ssss);
+                                            strAllowed = string.Format("{0},{1}", strAllowed, strItem);
                                         }
                                         string val2 = "";
                                         if (oobj != null) val2 = oobj.ToString();
                                         //判断值是否符合要求
                                         if (!vallst.Contains(val2))
                                         {
-                                            sss = sss.Trim(',');
-                                            sss = sss.Replace(",", "或");
-                                            sss = string.IsNullOrWhiteSpace(sss) ? "空" : string.Format("【{0}】", sss);
-                                            str.Add(string.Format("{1}【{0}】必须为{2}", strName, strWhereCase, sss));
+                                            strAllowed = strAllowed.Trim(',');
+                                            strAllowed = strAllowed.Replace(",", "或");
+                                            strAllowed = string.IsNullOrWhiteSpace(strAllowed) ? "空" : string.Format("【{0}】", strAllowed);
+                                            str.Add(string.Format("{1}【{0}】必须为{2}", strName, strWhereCase, strAllowed));
                                         }
                                     }
                                 }

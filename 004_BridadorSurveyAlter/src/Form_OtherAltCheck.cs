@@ -428,9 +428,9 @@ namespace Bridador.SurveyAlter
                             para.lAlterNum = tostate;
                             para.strAlterName = "地类图斑变更";
 
-                            pa ccc = new pa(para);
-                            ccc.Visible = false;
-                            ccc.ShowDialog();
+                            pa frm = new pa(para);
+                            frm.Visible = false;
+                            frm.ShowDialog();
                         }
                     }
                 }
