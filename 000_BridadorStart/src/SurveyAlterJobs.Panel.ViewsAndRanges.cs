@@ -333,7 +333,7 @@ namespace Bridador.Start
                 Timer timer = new Timer { Interval = 10 };
                 timer.Tick += (s, e) =>
                 {
-                    pa frm = Application.OpenForms.OfType<pa>().FirstOrDefault(f => f.Modal && f.Visible);
+                    AlterCompareForm frm = Application.OpenForms.OfType<AlterCompareForm>().FirstOrDefault(f => f.Modal && f.Visible);
                     if (frm != null)
                     {
                         timer.Dispose();

@@ -7,9 +7,9 @@ namespace Bridador.SurveyAlter
     /// <summary>
     /// 变更前后对比窗口：承载AlterProcess(左为变更前，右为变更后)
     /// </summary>
-    public class pa : XtraForm
+    public class AlterCompareForm : XtraForm
     {
-        public pa(AlterItemParam alterParam)
+        public AlterCompareForm(AlterItemParam alterParam)
         {
             this.Text = alterParam.strAlterName;
             this.Size = new Size(1000, 640);

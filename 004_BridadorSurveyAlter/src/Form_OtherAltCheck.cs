@@ -428,7 +428,7 @@ namespace Bridador.SurveyAlter
                             para.lAlterNum = tostate;
                             para.strAlterName = "地类图斑变更";
 
-                            pa frm = new pa(para);
+                            AlterCompareForm frm = new AlterCompareForm(para);
                             frm.Visible = false;
                             frm.ShowDialog();
                         }

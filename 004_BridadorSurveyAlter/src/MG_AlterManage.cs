@@ -977,7 +977,7 @@ namespace Bridador.SurveyAlter
 
                 alterParam.lAlterNum = lActID.lActID;
                 alterParam.strAlterName = lActID.strActName;
-                pa frm = new pa(alterParam);
+                AlterCompareForm frm = new AlterCompareForm(alterParam);
                 frm.Visible = false;
                 frm.ShowDialog();
 
@@ -1227,7 +1227,7 @@ namespace Bridador.SurveyAlter
                                         alterParam.dicLyrLabFld.Add("地类图斑", "地类编码");
                                         alterParam.lAlterNum = actId;
                                         alterParam.strAlterName = string.Format("变更范围({0})变更动作", oid);
-                                        pa frm = new pa(alterParam);
+                                        AlterCompareForm frm = new AlterCompareForm(alterParam);
                                         frm.Visible = false;
                                         frm.ShowDialog();
                                     }
