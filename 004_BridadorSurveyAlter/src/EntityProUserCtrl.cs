@@ -681,7 +681,7 @@ namespace Bridador.SurveyAlter
                 return null;
             BlobFieldControl ctrl = new BlobFieldControl();
             DevExpress.XtraEditors.PopupContainerControl popup = new DevExpress.XtraEditors.PopupContainerControl();
-            popup.Size = new Size(304, 225);
+            popup.Size = new Size(BlobFieldControl.Form_X, BlobFieldControl.Form_Y);
             popup.Controls.Add(ctrl);
             ctrl.Dock = DockStyle.Fill;
             RepositoryItemPopupContainerEdit pop = new RepositoryItemPopupContainerEdit();
