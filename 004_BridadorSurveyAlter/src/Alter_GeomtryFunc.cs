@@ -362,8 +362,7 @@ namespace Bridador.SurveyAlter
         {
             QueryDef QyDef = new QueryDef();
             QyDef.Filter = strFilter;
-            RecordSet rcdsSele_Rgn = sfcls.Select(QyDef);
-            return rcdsSele_Rgn;
+            return sfcls.Select(QyDef);
         }
 
         /// <summary>

@@ -509,8 +509,7 @@ namespace Bridador.SurveyAlter
                 DebugTool.yDebugStrTime(string.Format("行政区图层取到行政区代码为[{0}],无法获取到县级代码，请查看图层属性是否正确！", strXZQ));
                 return null;
             }
-            string strCode = oCode.ToString().Substring(0, 6);
-            return strCode;
+            return oCode.ToString().Substring(0, 6);
         }
         /// <summary>
         /// 取该图层指定字段的当前已经存在数据的最大值
@@ -560,8 +559,7 @@ namespace Bridador.SurveyAlter
         /// <returns></returns>
         public string DistributeJzxID()
         {
-            string str = GetFieldMaxNumByZldwdm("", FN_JZX_MG.strJzxID, FN_COMM_MG.strJzx, strType_JZXID);
-            return str;
+            return GetFieldMaxNumByZldwdm("", FN_JZX_MG.strJzxID, FN_COMM_MG.strJzx, strType_JZXID);
         }
         /// <summary>
         /// 获得给定范围内和宗地代码下的最大号：该图层无则给1
@@ -657,8 +655,7 @@ namespace Bridador.SurveyAlter
         /// <returns></returns>
         public string DistributeTbbh(string strXzqdm, string strZldwdmFld = null)
         {
-            string str = GetFieldMaxNumByZldwdm(strXzqdm, FN_DLTB_MG.strTbbh, FN_LNDUSE_MG.strDltb, strType_Tbbh);
-            return str;
+            return GetFieldMaxNumByZldwdm(strXzqdm, FN_DLTB_MG.strTbbh, FN_LNDUSE_MG.strDltb, strType_Tbbh);
         }
         /// <summary>
         /// 分配零星地物编号
@@ -666,8 +663,7 @@ namespace Bridador.SurveyAlter
         /// <returns></returns>
         public string DistributeLxdwbh(string strXzqdm)
         {
-            string str = GetFieldMaxNumByZldwdm(strXzqdm, FN_LXDW_MG.strLxdwbh, FN_LNDUSE_MG.strLxdw, strType_Lxdwbh);
-            return str;
+            return GetFieldMaxNumByZldwdm(strXzqdm, FN_LXDW_MG.strLxdwbh, FN_LNDUSE_MG.strLxdw, strType_Lxdwbh);
         }
         /// <summary>
         /// 分配现状地物编号
@@ -675,8 +671,7 @@ namespace Bridador.SurveyAlter
         /// <returns></returns>
         public string DistributeXzdwbh(string strXzqdm)
         {
-            string str = GetFieldMaxNumByZldwdm(strXzqdm, FN_XZDW_MG.strXzdwbh, FN_LNDUSE_MG.strXzdw, strType_Xzdwbh);
-            return str;
+            return GetFieldMaxNumByZldwdm(strXzqdm, FN_XZDW_MG.strXzdwbh, FN_LNDUSE_MG.strXzdw, strType_Xzdwbh);
         }
         /// <summary>
         /// 分配承包地块编码
@@ -685,8 +680,7 @@ namespace Bridador.SurveyAlter
         /// <returns></returns>
         public string DistributeCbdkbh(string strXzqdm)
         {
-            string str = GetFieldMaxNumByZldwdm(strXzqdm, FN_CBDK_MG.strCbdkbm, LYR_SPE.strCbdk, strType_Cbdkbm);
-            return str;
+            return GetFieldMaxNumByZldwdm(strXzqdm, FN_CBDK_MG.strCbdkbm, LYR_SPE.strCbdk, strType_Cbdkbm);
         }
         /// <summary>
         /// 分配地块编号
@@ -695,8 +689,7 @@ namespace Bridador.SurveyAlter
         /// <returns></returns>
         public string DistributeDkbh(string strXzqdm)
         {
-            string str = GetFieldMaxNumByZldwdm(strXzqdm, FN_CBDK_MG.strDkbm, LYR_SPE.strDk, strType_Dkbm);
-            return str;
+            return GetFieldMaxNumByZldwdm(strXzqdm, FN_CBDK_MG.strDkbm, LYR_SPE.strDk, strType_Dkbm);
         }
         /// <summary>
         /// 根据行政区代码得到指定字段的最大值

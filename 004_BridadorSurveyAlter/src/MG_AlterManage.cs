@@ -2471,8 +2471,7 @@ namespace Bridador.SurveyAlter
                 return "";
             }
             Alter2Formal AF = new Alter2Formal();
-            string strRes = AF.CheckIsAllowedReCal(lPrjID);
-            return strRes;
+            return AF.CheckIsAllowedReCal(lPrjID);
         }
 
         /// <summary>

@@ -1359,8 +1359,7 @@ namespace Bridador.SurveyAlter
             string strSubjectDir = BaseGlobalOper.bridadorGetCurSystemSubject();
             string strServerConnStr = BaseGlobalOper.bridadorGetCurConnectionStr(BaseGlobalOper.bridadorGetCurApplication());
             CBaseDataDic attDic = new CBaseDataDic("BRIDADOR_DATADICTIONARY", strServerConnStr);
-            string bm = attDic.GetCodeByNameAndType(strDLMC, "地类代码");
-            return bm;
+            return attDic.GetCodeByNameAndType(strDLMC, "地类代码");
         }
     }
 }
