@@ -30,7 +30,7 @@ namespace Bridador.Tests.Survey
                 Assert.Single(Current("地类图斑", "座落单位代码='330102002001'"));
             };
             // 部分地区划改：划归类型选“村—》村”（类型图库中第二组第二项），劳动路社区划入东坡路社区，代码对照表中统赋为东坡路社区：图斑3划入东坡路社区
-            m_dicDialog["部分地区划改"] = UserFills(f => f is FormHG_TypeChoose ? () => SurveyJobTests.ClickAtR(SurveyJobTests.Member<Control>(f, "galleryTypeChoose"), new System.Drawing.Point(160, 200))
+            m_dicDialog["部分地区划改"] = UserFills(f => f is FormHG_TypeChoose ? () => SurveyJobTests.ClickAt(SurveyJobTests.Member<Control>(f, "galleryTypeChoose"), new System.Drawing.Point(160, 200))
                 : HgJoinAll(f, "330102002001") ?? MoveOut(f, "330102001002", "330102002001"));
             m_dicCheck["部分地区划改"] = c =>
             {
@@ -268,7 +268,7 @@ namespace Bridador.Tests.Survey
         {
             const string strAct = "部分地区划改";
             Func<Form, bool> dialog = m_dicDialog[strAct];
-            m_dicDialog[strAct] = UserFills(f => f is FormHG_TypeChoose ? () => SurveyJobTests.ClickAtR(SurveyJobTests.Member<Control>(f, "galleryTypeChoose"), new System.Drawing.Point(20, 200))
+            m_dicDialog[strAct] = UserFills(f => f is FormHG_TypeChoose ? () => SurveyJobTests.ClickAt(SurveyJobTests.Member<Control>(f, "galleryTypeChoose"), new System.Drawing.Point(20, 200))
                 : f is FormHG_XZQAtt ? () => ClickButton(SurveyJobTests.Member<Control>(f, "SBYes")) : f is FormSelChangeXzqEdit ? () =>
                 {
                     MoveOut(f, "330102001002", "330102002")();

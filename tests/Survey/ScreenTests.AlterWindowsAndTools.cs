@@ -35,10 +35,10 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 在新建的样例工作空间上，如启动程序打开功能strJob（“部分:名称”），返回它打开的窗口；c为所用的宿主
         /// </summary>
-        private static Form OpenB(string strJob, out StartContext c)
+        private static Form OpenForm(string strJob, out StartContext c)
         {
             c = NewSample();
-            return OpenB(strJob, c);
+            return OpenForm(strJob, c);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 在宿主c中如启动程序打开功能strJob，返回它打开的窗口
         /// </summary>
-        private static Form OpenB(string strJob, StartContext c)
+        private static Form OpenForm(string strJob, StartContext c)
         {
             StartJob job = JobList.GetAll().First(j => j.Part + ":" + j.Name == strJob);
             object obj = job.Run(c);
@@ -87,25 +87,25 @@ namespace Bridador.Tests.Survey
         {
             // 覆盖提示：按“是”记下覆盖，按“否”记下不覆盖
             StartContext c;
-            Form frm = OpenB("变更窗口:FrmIfExist", out c);
+            Form frm = OpenForm("变更窗口:FrmIfExist", out c);
             Member<Button>(frm, "btYES").PerformClick();
             Assert.True(FrmIfExist.bCover);
             Assert.Equal(DialogResult.Yes, frm.DialogResult);
-            frm = OpenB("变更窗口:FrmIfExist", out c);
+            frm = OpenForm("变更窗口:FrmIfExist", out c);
             Member<Button>(frm, "btNO").PerformClick();
             Assert.False(FrmIfExist.bCover);
             // 新增图斑的地类选择：按“建设用地”
-            frm = OpenB("变更窗口:FormAlterDl", out c);
+            frm = OpenForm("变更窗口:FormAlterDl", out c);
             Member<Button>(frm, "simpleButton2").PerformClick();
             Assert.Equal(Bridador.BaseSurvey.EnumAddDLTBType.JSYD, FormAlterDl.m_AlterType);
             Assert.Equal(DialogResult.OK, frm.DialogResult);
             // 划归类型：点在第二组（村划归方式）的第二项“村—》村”上；点在项外不选
-            frm = OpenB("变更窗口:FormHG_TypeChoose", out c);
+            frm = OpenForm("变更窗口:FormHG_TypeChoose", out c);
             Control gallery = Member<Control>(frm, "galleryTypeChoose");
             FormHG_TypeChoose.m_ChooseGHTyp = null;
-            ClickAtR(gallery, new System.Drawing.Point(500, 5));
+            ClickAt(gallery, new System.Drawing.Point(500, 5));
             Assert.Null(FormHG_TypeChoose.m_ChooseGHTyp);
-            ClickAtR(gallery, new System.Drawing.Point(160, 200));
+            ClickAt(gallery, new System.Drawing.Point(160, 200));
             Assert.Equal("Village2Village", FormHG_TypeChoose.m_ChooseGHTyp);
             Assert.Equal("村—》村", FormHG_TypeChoose.m_ChooseTypeName);
         }
@@ -121,7 +121,7 @@ namespace Bridador.Tests.Survey
         public void AttWindowSavesTheEditedValue(string strForm, string strLyr, string strFld)
         {
             StartContext c;
-            Form frm = OpenB("变更窗口:" + strForm, out c);
+            Form frm = OpenForm("变更窗口:" + strForm, out c);
             Bridador.SurveyAlter.EntityProUserCtrl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.SurveyAlter.EntityProUserCtrl>().First();
             if (strForm == "AttForm_DLTB")
             {
@@ -143,7 +143,7 @@ namespace Bridador.Tests.Survey
             // 如用户：在城镇村等用地类型的值格中把203改为201（县）。表格在编辑中（值未写入行）发出CellValueChanging（Mono的表格不报编辑中的格，由表格的视图发出）；
             // 城镇村代码按新类型取所在行政区代码（330102001）前6位补零
             StartContext c;
-            Form frm = OpenB("变更窗口:AttForm_CZCDYD", out c);
+            Form frm = OpenForm("变更窗口:AttForm_CZCDYD", out c);
             Bridador.SurveyAlter.EntityProUserCtrl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.SurveyAlter.EntityProUserCtrl>().First();
             System.Data.DataTable dt = (System.Data.DataTable)ctrl.entityProGridCtrl.DataSource;
             int n = dt.Rows.Cast<System.Data.DataRow>().ToList().FindIndex(r => r["属性字段名"].ToString() == "城镇村等用地类型");
@@ -158,7 +158,7 @@ namespace Bridador.Tests.Survey
         {
             // 如显示宗地属性：宗地窗口有权利人扩展表；按“权利人扩展表”打开宗地1的权利人，改权利人名称，按“确定”
             StartContext c;
-            Form frm = OpenB("变更窗口:AttForm_ZD", out c);
+            Form frm = OpenForm("变更窗口:AttForm_ZD", out c);
             List<string> lstShown = Answer(() => Click(Member<Control>(frm, "btnQLR")), f =>
             {
                 Bridador.SurveyAlter.EntityProUserCtrl ctrl = AlterActTests.AllControls(f).OfType<Bridador.SurveyAlter.EntityProUserCtrl>().First();
@@ -205,7 +205,7 @@ namespace Bridador.Tests.Survey
         public void RegionTreeWindowReturnsTheTickedRegions(string strForm)
         {
             StartContext c;
-            Bridador.BaseOneMap.BaseRegionTreeForm frm = (Bridador.BaseOneMap.BaseRegionTreeForm)OpenB("变更窗口:" + strForm, out c);
+            Bridador.BaseOneMap.BaseRegionTreeForm frm = (Bridador.BaseOneMap.BaseRegionTreeForm)OpenForm("变更窗口:" + strForm, out c);
             // 县（根）下两个街道，各街道下的社区
             List<DevExpress.XtraTreeList.Nodes.TreeListNode> lstNode = RegionNodes(frm);
             Assert.Equal(new[] { "330102", "330102001", "330102001001", "330102001002", "330102002", "330102002001" }, lstNode.Select(RegionCode).OrderBy(s => s));
@@ -241,7 +241,7 @@ namespace Bridador.Tests.Survey
         public void RegionRenameWindowTakesThePickedTownAndTheNewCode()
         {
             StartContext c;
-            FormModifyXZQName frm = (FormModifyXZQName)OpenB("变更窗口:FormModifyXZQName", out c);
+            FormModifyXZQName frm = (FormModifyXZQName)OpenForm("变更窗口:FormModifyXZQName", out c);
             DevExpress.XtraEditors.ButtonEdit editOld = Member<DevExpress.XtraEditors.ButtonEdit>(frm, "textEditOldOid");
             // 选县级区划：只能用于乡镇和村，提示且不取
             List<string> lstShown = Answered(() => editOld.PerformClick(null), PickRegion("330102"));
@@ -265,7 +265,7 @@ namespace Bridador.Tests.Survey
         public void RegionReassignWindowMapsEveryUnitToThePickedTown()
         {
             StartContext c;
-            FormHG_XZQAtt frm = (FormHG_XZQAtt)OpenB("变更窗口:FormHG_XZQAtt", out c);
+            FormHG_XZQAtt frm = (FormHG_XZQAtt)OpenForm("变更窗口:FormHG_XZQAtt", out c);
             // 统赋：座落单位全部并入湖滨街道（代码补足19位）；确定后记下新旧代码并把新区划写入行政区划索引
             Answered(() => Member<Button>(frm, "simpleButton1").PerformClick(), PickRegion("330102002"));
             Member<Button>(frm, "SBYes").PerformClick();
@@ -280,7 +280,7 @@ namespace Bridador.Tests.Survey
         public void RegionReassignRowMenuJoinsTheRowIntoThePickedTown()
         {
             StartContext c;
-            FormHG_XZQAtt frm = (FormHG_XZQAtt)OpenB("变更窗口:FormHG_XZQAtt", out c);
+            FormHG_XZQAtt frm = (FormHG_XZQAtt)OpenForm("变更窗口:FormHG_XZQAtt", out c);
             // 用户在第2行（劳动路社区）上点右键（由表格自己的鼠标处理），在弹出菜单中点“并入辖区”，选湖滨街道，确定：只这一行记下新代码
             DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(frm, "zlGridControl").Controls.OfType<DataGridView>().Single();
             System.Drawing.Point pt = dgv.GetCellDisplayRectangle(0, 1, false).Location + new System.Drawing.Size(5, 5);
@@ -293,7 +293,7 @@ namespace Bridador.Tests.Survey
             Assert.Equal("330102001002|3301020020000000000", string.Join(",", frm.m_old2NewZlInfo.Select(p => p.Key.strCode + "|" + p.Value.strCode)));
             SurveyOperJobs.ExecDic(false, "DELETE FROM XZQ_INDEX");
             // 按原始座落单位代码降序排过表格后，在第1行（东坡路社区）上这样做：记下的是这一行
-            frm = (FormHG_XZQAtt)OpenB("变更窗口:FormHG_XZQAtt", out c);
+            frm = (FormHG_XZQAtt)OpenForm("变更窗口:FormHG_XZQAtt", out c);
             dgv = Member<DevExpress.XtraGrid.GridControl>(frm, "zlGridControl").Controls.OfType<DataGridView>().Single();
             dgv.Sort(dgv.Columns.Cast<DataGridViewColumn>().First(col => col.DataPropertyName == HG_FN_DEF.strOldCode), System.ComponentModel.ListSortDirection.Descending);
             pt = dgv.GetCellDisplayRectangle(0, 0, false).Location + new System.Drawing.Size(5, 5);
@@ -315,7 +315,7 @@ namespace Bridador.Tests.Survey
         public void ParcelPickWindowTicksTheRowsForTheMerge()
         {
             StartContext c;
-            FormGeoUnitFilter frm = (FormGeoUnitFilter)OpenB("变更窗口:FormGeoUnitFilter", out c);
+            FormGeoUnitFilter frm = (FormGeoUnitFilter)OpenForm("变更窗口:FormGeoUnitFilter", out c);
             System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(frm, "gridctrlUnit").DataSource;
             // 全选后反选、再全选，按“合并”：勾选留在调用者给的图层参数的表中
             Member<Button>(frm, "btnSelAll").PerformClick();
@@ -331,7 +331,7 @@ namespace Bridador.Tests.Survey
         public void ParcelMaintenanceWindowStopsAtTheLicenceCheck()
         {
             StartContext c;
-            Form frm = OpenB("变更窗口:FormDLTBAttOperation", out c);
+            Form frm = OpenForm("变更窗口:FormDLTBAttOperation", out c);
             // 一项也没选：提示先选择，不执行
             Member<Button>(frm, "btnCl").PerformClick();
             Assert.Contains("请先选择要执行的操作", Answered(() => Member<Button>(frm, "simpleButton4").PerformClick()));
@@ -357,7 +357,7 @@ namespace Bridador.Tests.Survey
             MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
             Assert.Equal(1, Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, "要素代码='2001010100' and FROM_STATEID=0").Count);
             // 历史窗口列出年初状态与该动作；选年初状态，按“选择还原”：动作删去，图斑回到变更前
-            FormRecordAlterHis frm = (FormRecordAlterHis)OpenB("变更窗口:FormRecordAlterHis", c);
+            FormRecordAlterHis frm = (FormRecordAlterHis)OpenForm("变更窗口:FormRecordAlterHis", c);
             DevExpress.XtraEditors.ListBoxControl lst = Member<DevExpress.XtraEditors.ListBoxControl>(frm, "listBoxAct");
             Assert.Equal(2, lst.ItemCount);
             lst.SelectedIndex = 0;
@@ -375,7 +375,7 @@ namespace Bridador.Tests.Survey
             string strMsg;
             StartContext c;
             Assert.True(AlterActTests.RunBehindCheck("赋要素代码", out strMsg, out c) != null, strMsg);
-            Form frm = OpenB("变更窗口:FormCheckAlter", c);
+            Form frm = OpenForm("变更窗口:FormCheckAlter", c);
             // 没有选变更范围：提示先选择
             Assert.Contains("请先选择要检查的变更范围", Answered(() => Member<Button>(frm, "btnOK").PerformClick()));
             // 在下拉框中选外业变更范围（0601 工业用地，盖着图斑1的一部分），按“确定”
@@ -398,7 +398,7 @@ namespace Bridador.Tests.Survey
             StartContext c;
             try
             {
-                Form frm = OpenB("变更窗口:SubjectLayerSelForm", out c);
+                Form frm = OpenForm("变更窗口:SubjectLayerSelForm", out c);
                 TreeView tv = AlterActTests.AllControls(frm).OfType<TreeView>().Single();
                 TreeNode tnGroup = tv.Nodes[0].Nodes.Cast<TreeNode>().Single();
                 Assert.Equal("权属专题:宗地", tnGroup.Text + ":" + string.Join(",", tnGroup.Nodes.Cast<TreeNode>().Select(n => n.Text)));
@@ -462,7 +462,7 @@ namespace Bridador.Tests.Survey
         public void SortControlSavesTheNumberingSettings(string strCtrl, string strLayer, string strSaved)
         {
             StartContext c;
-            Form frm = OpenB("调查控件:" + strCtrl, out c);
+            Form frm = OpenForm("调查控件:" + strCtrl, out c);
             Bridador.Survey.BaseSortNumberControl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.BaseSortNumberControl>().Single();
             // 如编号窗口按“应用”：把控件中填的步长（地类图斑还有编号位数19位）存入编号设置
             Member<Control>(ctrl, "textEdit_y").Text = "10";
@@ -486,7 +486,7 @@ namespace Bridador.Tests.Survey
         public void ParcelLabelControlSavesTheAddedFixedText()
         {
             StartContext c;
-            Form frm = OpenB("调查控件:AnnDltbControl", out c);
+            Form frm = OpenForm("调查控件:AnnDltbControl", out c);
             Bridador.Survey.AnnDltbControl ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.AnnDltbControl>().Single();
             // 在“上”下加一个固定值“县”（如用户在输入固定值窗口中填写后按“确定”）
             DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(ctrl, "treeList_annText");
@@ -518,7 +518,7 @@ namespace Bridador.Tests.Survey
         public void PropertyPanelSavesTheEditedField()
         {
             StartContext c;
-            Form frm = OpenB("调查控件:UcPropertyEdit", out c);
+            Form frm = OpenForm("调查控件:UcPropertyEdit", out c);
             Bridador.Survey.UcPropertyEdit ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.UcPropertyEdit>().Single();
             // 在一起显示的判绘查询中选水田：它把地类图斑1交给属性面板
             Member<DevExpress.XtraEditors.ComboBoxEdit>(AlterActTests.AllControls(frm).OfType<Bridador.Survey.OidUserControl>().Single(), "cboEditDl").SelectedItem = "水田";
@@ -541,7 +541,7 @@ namespace Bridador.Tests.Survey
         public void AttControlWritesTheEditedValue(string strCtrl)
         {
             StartContext c;
-            Form frm = OpenB("调查控件:" + strCtrl, out c);
+            Form frm = OpenForm("调查控件:" + strCtrl, out c);
             UserControl ctrl = (UserControl)frm.Controls[0];
             // 点选图斑2（旱地，扣除地类系数0.08），点地类编码的值，在下拉表中按↑选“0102|水浇地”，回车：仍是耕地，扣除地类系数等照旧
             TreeView tv = AlterActTests.AllControls(ctrl).OfType<TreeView>().Single();
@@ -573,7 +573,7 @@ namespace Bridador.Tests.Survey
             // 图斑1伸进图斑2五十米（重叠）；启动程序把地类图斑本层面不重叠检查的结果交给面板
             StartContext c = NewSample();
             Assert.True(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
-            Form frm = OpenB("调查控件:TopoErrorResults", c);
+            Form frm = OpenForm("调查控件:TopoErrorResults", c);
             Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
             System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource;
             Assert.Equal(1, dt.Rows.Count);
@@ -584,7 +584,7 @@ namespace Bridador.Tests.Survey
             Send(dgv, WM_RBUTTONUP, IntPtr.Zero, (IntPtr)((pt.Y << 16) | pt.X));
             Answered(() => Click(Member<DevExpress.XtraBars.PopupMenu>(ctrl, "popupMenu1").ItemLinks.Single(l => l.Caption == "合并到要素1")));
             Assert.Empty(dt.Rows);
-            Dictionary<string, double> dicArea = AreasB("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
+            Dictionary<string, double> dicArea = CodeAreas("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
             Assert.Equal(50000, dicArea["330102001000001"], 3);
             Assert.Equal(30000, dicArea["330102001000002"], 3);
         }
@@ -593,7 +593,7 @@ namespace Bridador.Tests.Survey
         public void TopoErrorPanelRechecksByItsToolbarRefresh()
         {
             StartContext c;
-            Form frm = OpenB("调查控件:TopoErrorResults", out c);
+            Form frm = OpenForm("调查控件:TopoErrorResults", out c);
             Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
             // 面板先列出地类图斑没有错误的检查结果；之后图斑1伸进图斑2
             Assert.Equal("0个错误", Member<DevExpress.XtraBars.BarItem>(ctrl, "barStaticItem_ErrorCount").Caption);
@@ -620,7 +620,7 @@ namespace Bridador.Tests.Survey
         public void KeyParcelWindowCopiesTheTickedLandClasses()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:FrmZDHC", out c);
+            Form frm = OpenForm("调查界面:FrmZDHC", out c);
             // 没有选路径：提示选择路径
             Assert.Contains("请选择路径", Answered(() => Member<Button>(frm, "btnCreate").PerformClick()));
             // 源为地类图斑，结果存到样例库中的新类；默认勾选的“耕地”类（水田、水浇地、旱地），按“生成”
@@ -656,11 +656,11 @@ namespace Bridador.Tests.Survey
         public void ParcelNumberWindowRenumbersWithinEachLocatedUnit()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:FrmCreateTbbh", out c);
+            Form frm = OpenForm("调查界面:FrmCreateTbbh", out c);
             // 图斑编号乱了（2号改成9）；按“生成”：按座落单位代码分组重编，各组从1起
             AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "图斑编号", "9" } });
             Answered(() => AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "生成").PerformClick());
-            List<string> lst = AttsB("地类图斑", "座落单位代码", "图斑编号");
+            List<string> lst = FieldPairs("地类图斑", "座落单位代码", "图斑编号");
             Assert.Equal(new[] { "330102001001:1", "330102001001:2", "330102001002:1", "330102002001:1" }, lst.OrderBy(x => x));
         }
 
@@ -668,7 +668,7 @@ namespace Bridador.Tests.Survey
         public void PlaceNameWindowWritesTheNameOfThePointInsideEachParcel()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:FrmCreateTbdm", out c);
+            Form frm = OpenForm("调查界面:FrmCreateTbdm", out c);
             Button btn = AlterActTests.AllControls(frm).OfType<Button>().First(b => b.Text == "生成");
             // 以界址点的界址点号为地名写入描述说明：界址点J1在图斑2、4的角上，J2在图斑3、4的角上，图斑1上没有界址点
             List<TextBox> lstTxt = AlterActTests.AllControls(frm).OfType<TextBox>().ToList();
@@ -676,7 +676,7 @@ namespace Bridador.Tests.Survey
             lstTxt[2].Text = "界址点";
             lstTxt[3].Text = "界址点号";
             Assert.Contains("已写入3个图斑的地名", Answered(btn.PerformClick));
-            Dictionary<string, string> dic = AttsB("地类图斑", "图斑编号", "描述说明").ToDictionary(x => x.Split(':')[0], x => x.Split(':')[1]);
+            Dictionary<string, string> dic = FieldPairs("地类图斑", "图斑编号", "描述说明").ToDictionary(x => x.Split(':')[0], x => x.Split(':')[1]);
             Assert.Equal("", dic["1"]);
             Assert.Equal("J1", dic["2"]);
             Assert.Equal("J2", dic["3"]);
@@ -687,7 +687,7 @@ namespace Bridador.Tests.Survey
         public void ParcelAreaWindowRecomputesTheDeductedArea()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:FrmDltbArea", out c);
+            Form frm = OpenForm("调查界面:FrmDltbArea", out c);
             // 图斑2的扣除地类系数为8（百分数）、图斑3为0.05；按“执行”：扣除地类面积=图斑面积×系数，图斑地类面积为其余
             AlterActTests.SetAtt("地类图斑", 2, new Dictionary<string, string> { { "扣除地类系数", "8" } });
             AlterActTests.SetAtt("地类图斑", 3, new Dictionary<string, string> { { "扣除地类系数", "0.05" } });
@@ -700,7 +700,7 @@ namespace Bridador.Tests.Survey
         public void SingleParcelAreaWindowRecomputesOnlyThePickedParcel()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:FrmSingleDltbArea", out c);
+            Form frm = OpenForm("调查界面:FrmSingleDltbArea", out c);
             MapGIS.GISControl.MapControl ctrl = c.App.ActiveMapControl;
             ctrl.Size = new System.Drawing.Size(800, 600);
             ctrl.Restore();
@@ -718,7 +718,7 @@ namespace Bridador.Tests.Survey
         public void LayerAttributeWindowAddsPrefixAndSuffix()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:LayerInnerAttribute", out c);
+            Form frm = OpenForm("调查界面:LayerInnerAttribute", out c);
             // 地类图斑的权属单位名称，“属性值增加前后缀”
             DevExpress.XtraEditors.ComboBoxEdit cmbLyr = Member<DevExpress.XtraEditors.ComboBoxEdit>(frm, "cmb_SelLyr");
             cmbLyr.SelectedIndex = cmbLyr.Properties.Items.IndexOf("地类图斑");
@@ -730,14 +730,14 @@ namespace Bridador.Tests.Survey
             Member<Control>(frm, "textEdit_Prefix").Text = "杭州市";
             Member<Control>(frm, "textEdit_Suffix").Text = "居委";
             Assert.Contains("属性值增加前后缀完毕!", Answered(btnOk.PerformClick));
-            Assert.Equal(new[] { "1:杭州市柳翠井社区居委", "2:杭州市柳翠井社区居委", "3:杭州市劳动路社区居委", "4:杭州市东坡路社区居委" }, AttsB("地类图斑", "图斑编号", "权属单位名称").OrderBy(x => x));
+            Assert.Equal(new[] { "1:杭州市柳翠井社区居委", "2:杭州市柳翠井社区居委", "3:杭州市劳动路社区居委", "4:杭州市东坡路社区居委" }, FieldPairs("地类图斑", "图斑编号", "权属单位名称").OrderBy(x => x));
         }
 
         [Fact]
         public void RegionUnionWindowMergesNeighboursWithEqualFields()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:RegUnion", out c);
+            Form frm = OpenForm("调查界面:RegUnion", out c);
             Button btnUnion = Member<Button>(frm, "sBt_Union");
             // 没有选数据：提示
             Assert.Contains("请选择需要合并的数据", Answered(btnUnion.PerformClick));
@@ -766,7 +766,7 @@ namespace Bridador.Tests.Survey
         public void LayerReferenceWindowListsEachLayersReference()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:FrmStatMpLyrSRef", out c);
+            Form frm = OpenForm("调查界面:FrmStatMpLyrSRef", out c);
             // 按“刷新”：当前地图各图层一行，列出数据范围与空间参考
             Answered(() => Member<Button>(frm, "simpleButtonReflashMap").PerformClick());
             List<string> lst = ((System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(frm, "gridControlMpLyrSRef").DataSource).Rows.Cast<System.Data.DataRow>().Select(r => string.Join(";", r.ItemArray)).ToList();
@@ -777,7 +777,7 @@ namespace Bridador.Tests.Survey
         public void EllipsoidAreaSettingsWindowSavesTheSettings()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:FrmSetCalAreaPara", out c);
+            Form frm = OpenForm("调查界面:FrmSetCalAreaPara", out c);
             string strXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "landtool", "ToolBox", "椭球面积计算参数设置.xml");
             // 配置文件夹为各测试共用：之后还原
             KeepFile(strXml, () =>
@@ -796,7 +796,7 @@ namespace Bridador.Tests.Survey
         public void SlitWidthWindowSetsTheSnapWidth()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:FrmSetSlitWidth", out c);
+            Form frm = OpenForm("调查界面:FrmSetSlitWidth", out c);
             Control txt = Member<Control>(frm, "textEdit1");
             Button btnOk = Member<Button>(frm, "btnOK");
             // 空的与不大于0的宽度：提示，不改
@@ -818,7 +818,7 @@ namespace Bridador.Tests.Survey
         public void LandNameWindowFillsNamesFromCodes()
         {
             StartContext c;
-            Form frm = OpenB("调查界面:FrmUpdateDlmcDlbm", out c);
+            Form frm = OpenForm("调查界面:FrmUpdateDlmcDlbm", out c);
             Assert.Empty(m_lstOpenShown);
             Button btnOk = Member<Button>(frm, "btnOK");
             // 没有选要赋值的字段：提示
@@ -830,7 +830,7 @@ namespace Bridador.Tests.Survey
             Check(Member<DevExpress.XtraEditors.CheckEdit>(frm, "checkEditUpdateDLMC"), true);
             Answered(() => Member<DevExpress.XtraEditors.ButtonEdit>(frm, "buttonEdit1").PerformClick(null), PickGdb(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").URL));
             Assert.Contains("赋值完成！", Answered(btnOk.PerformClick));
-            Assert.Equal(new[] { "0101:水田", "0103:旱地", "0301:乔木林地", "0702:农村宅基地" }, AttsB("地类图斑", "地类编码", "地类名称").OrderBy(x => x));
+            Assert.Equal(new[] { "0101:水田", "0103:旱地", "0301:乔木林地", "0702:农村宅基地" }, FieldPairs("地类图斑", "地类编码", "地类名称").OrderBy(x => x));
         }
 
         [Fact]
@@ -840,9 +840,9 @@ namespace Bridador.Tests.Survey
             StartContext c = NewSample();
             Assert.True(Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").UpdateGeometry(4, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt(
                 "MULTIPOLYGON(((500400 3300000,500800 3300000,500800 3300100,500400 3300100,500400 3300000)),((500400 3300300,500800 3300300,500800 3300400,500400 3300400,500400 3300300)))")));
-            Form frm = OpenB("调查界面:FrmResolveMutliPoly", c);
+            Form frm = OpenForm("调查界面:FrmResolveMutliPoly", c);
             Assert.Contains("分解完成！", Answered(() => Member<Button>(frm, "btnResolve").PerformClick()));
-            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            List<KeyValuePair<string, double>> lstArea = CodeAreas("地类图斑");
             Assert.Equal(5, lstArea.Count);
             Assert.Equal(new[] { 40000.0, 40000.0 }, lstArea.Where(kv => kv.Key == "330102002000004").Select(kv => Math.Round(kv.Value, 3)));
         }
@@ -882,7 +882,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 图层各图元两个字段的值（“值1:值2”）
         /// </summary>
-        private static List<string> AttsB(string strLyr, string strFld1, string strFld2)
+        private static List<string> FieldPairs(string strLyr, string strFld1, string strFld2)
         {
             return AlterActTests.Records(strLyr, "").Select(r => r.GetFldToStr(strFld1) + ":" + r.GetFldToStr(strFld2)).ToList();
         }
@@ -894,7 +894,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 在新建的样例工作空间上（图层strEditLayer可编辑）如启动程序把地图工具strTool装到地图控件上（控件800×600，显示全图），返回地图控件
         /// </summary>
-        private static MapGIS.GISControl.MapControl InstallB(string strTool, string strEditLayer, out StartContext c)
+        private static MapGIS.GISControl.MapControl InstallMapTool(string strTool, string strEditLayer, out StartContext c)
         {
             MapGIS.GISControl.MapControl ctrl = MapHost(strEditLayer, out c);
             // 工具先显示的设置窗口（多线构面）按默认的确定
@@ -931,7 +931,7 @@ namespace Bridador.Tests.Survey
         public void MoveItemToolMovesThePickedParcel()
         {
             StartContext c;
-            MapGIS.GISControl.MapControl ctrl = InstallB("MoveItemTool", "地类图斑", out c);
+            MapGIS.GISControl.MapControl ctrl = InstallMapTool("MoveItemTool", "地类图斑", out c);
             MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
             MapGIS.GeoObjects.Geometry.Rect rc = sfcls.GetGeometry(1).CalRect();
             double dArea = ((MapGIS.GeoObjects.Geometry.GeomBase)sfcls.GetGeometry(1)).CalArea();
@@ -952,7 +952,7 @@ namespace Bridador.Tests.Survey
         public void GapToolFillsTheHoleBetweenParcels()
         {
             StartContext c;
-            MapGIS.GISControl.MapControl ctrl = InstallB("InputRegByGap", "地类图斑", out c);
+            MapGIS.GISControl.MapControl ctrl = InstallMapTool("InputRegByGap", "地类图斑", out c);
             MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
             // 图斑4中间留一块空隙（如相邻图斑间未录入的地方）
             Assert.True(sfcls.UpdateGeometry(4, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500400 3300000,500800 3300000,500800 3300400,500400 3300400,500400 3300000),(500500 3300100,500500 3300200,500600 3300200,500600 3300100,500500 3300100))")));
@@ -982,7 +982,7 @@ namespace Bridador.Tests.Survey
             AlterActTests.Click(ctrl, 500500, 3300200, MouseButtons.Left);
             AlterActTests.Click(ctrl, 500550, 3300150, MouseButtons.Right);
             // 方块成为新图斑（屏幕上不到一个像素的误差），图斑4留下其余部分、属性不变
-            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            List<KeyValuePair<string, double>> lstArea = CodeAreas("地类图斑");
             Assert.Equal(5, lstArea.Count);
             double dNew = lstArea.Single(kv => kv.Key == "").Value;
             Assert.InRange(dNew, 9500, 10500);
@@ -1014,13 +1014,13 @@ namespace Bridador.Tests.Survey
         public void ArcAdjustToolReshapesTheSharedBoundaryAlongTheDrawnLine()
         {
             StartContext c;
-            MapGIS.GISControl.MapControl ctrl = InstallB("AdjustArcByDrawLineEx", "地类图斑", out c);
+            MapGIS.GISControl.MapControl ctrl = InstallMapTool("AdjustArcByDrawLineEx", "地类图斑", out c);
             // 从图斑1画进图斑2再回到图斑1，右键结束：两图斑的公共边改走所画的线（图斑2中的三角约1786平方米划给图斑1，屏幕上有像素误差）
             AlterActTests.Click(ctrl, 500180, 3300050, MouseButtons.Left);
             AlterActTests.Click(ctrl, 500250, 3300100, MouseButtons.Left);
             AlterActTests.Click(ctrl, 500180, 3300150, MouseButtons.Left);
             AlterActTests.Click(ctrl, 500180, 3300150, MouseButtons.Right);
-            Dictionary<string, double> dicArea = AreasB("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
+            Dictionary<string, double> dicArea = CodeAreas("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
             Assert.Equal(4, dicArea.Count);
             Assert.InRange(dicArea["330102001000001"] - 40000, 1700, 1900);
             Assert.Equal(80000, dicArea["330102001000001"] + dicArea["330102001000002"], 3);
@@ -1033,7 +1033,7 @@ namespace Bridador.Tests.Survey
         public void LineToRegionToolsBuildRegionsAlongTheDrawnLine(string strTool)
         {
             StartContext c;
-            MapGIS.GISControl.MapControl ctrl = InstallB(strTool, "地类图斑", out c);
+            MapGIS.GISControl.MapControl ctrl = InstallMapTool(strTool, "地类图斑", out c);
             // 画一条400米长的东西向中线（多线构面在样例图斑以外，双线构面横穿图斑），右键结束（地图控件随右键弹出菜单）；
             // 多线构面在同一次使用中再画一条（北面900米）
             List<string> lst = Answered(() =>
@@ -1049,7 +1049,7 @@ namespace Bridador.Tests.Survey
                     ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
                 }
             }, PressOk);
-            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            List<KeyValuePair<string, double>> lstArea = CodeAreas("地类图斑");
             List<double> lstNew = lstArea.Where(kv => kv.Key == "").Select(kv => kv.Value).ToList();
             if (strTool == "Lines2RegsTool")
             {
@@ -1077,7 +1077,7 @@ namespace Bridador.Tests.Survey
         public void DoubleLineToolAcrossTheDistrictBoundaryLeavesNoSliver()
         {
             StartContext c;
-            MapGIS.GISControl.MapControl ctrl = InstallB("DrawLin2RegTool", "地类图斑", out c);
+            MapGIS.GISControl.MapControl ctrl = InstallMapTool("DrawLin2RegTool", "地类图斑", out c);
             // 斜线从图斑2画过行政区界（x=500400）到图斑4，右键结束，按“确定”覆盖所列各块
             Answered(() =>
             {
@@ -1089,7 +1089,7 @@ namespace Bridador.Tests.Survey
                 ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
             }, PressOk);
             // 双线面从图斑2、4中各切出一块；两块以外没有空白区（斜边上叠置的浮点误差曾留下面积为0的一块）
-            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            List<KeyValuePair<string, double>> lstArea = CodeAreas("地类图斑");
             List<double> lstNew = lstArea.Where(kv => kv.Key == "").Select(kv => kv.Value).ToList();
             Assert.Equal(2, lstNew.Count);
             Assert.All(lstNew, d => Assert.InRange(d, 400, 700));
@@ -1099,7 +1099,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 图层各图元的标识码与面积
         /// </summary>
-        private static List<KeyValuePair<string, double>> AreasB(string strLyr)
+        private static List<KeyValuePair<string, double>> CodeAreas(string strLyr)
         {
             MapGIS.GeoDataBase.RecordSet rs = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls(strLyr).Select(new MapGIS.GeoDataBase.QueryDef());
             List<KeyValuePair<string, double>> lst = new List<KeyValuePair<string, double>>();

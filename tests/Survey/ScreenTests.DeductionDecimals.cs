@@ -13,7 +13,7 @@ namespace Bridador.Tests.Survey
         public void AttControlShowsTheDeductionCoefficientWithItsDecimals()
         {
             StartContext c;
-            Form frm = OpenB("调查控件:EntityProUserCtrl", out c);
+            Form frm = OpenForm("调查控件:EntityProUserCtrl", out c);
             EntityProUserCtrl ctrl = (EntityProUserCtrl)frm.Controls[0];
             // 图斑2（旱地）的扣除地类系数0.08：样例的字段带两位小数
             ctrl.entityTree.FocusedNode = ctrl.entityTree.Nodes[0].Nodes[1];

@@ -16,7 +16,7 @@ namespace Bridador.Tests.Survey
             // 如在主窗口的地图上（约5.9米一像素）：从图斑西边约36米处（视图边缘，视图随即移到该点）起画一条东西向的线横穿图斑3，
             // 到该点现在显示之处点终点，右键结束；覆盖窗口中不勾“空白”（图斑外的一段）
             StartContext c;
-            MapControl ctrl = InstallB("DrawLin2RegTool", "地类图斑", out c);
+            MapControl ctrl = InstallMapTool("DrawLin2RegTool", "地类图斑", out c);
             ctrl.Size = new System.Drawing.Size(532, 390);
             ctrl.Restore();
             List<string> lstRows = new List<string>();
@@ -47,7 +47,7 @@ namespace Bridador.Tests.Survey
             });
             Assert.Equal(new[] { "3", "空白" }, lstRows);
             // 图斑3分为5米宽的一条（约300米长，屏幕上有像素误差）与其余部分，其他图斑不动，总面积不变
-            List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+            List<KeyValuePair<string, double>> lstArea = CodeAreas("地类图斑");
             Assert.InRange(lstArea.Single(kv => kv.Key == "").Value, 1400, 1600);
             Assert.Equal(new[] { 40000.0, 40000.0, 160000.0 }, lstArea.Where(kv => kv.Key != "" && kv.Key != "330102001000003").Select(kv => kv.Value).OrderBy(d => d));
             Assert.Equal(320000, lstArea.Sum(kv => kv.Value), 3);

@@ -488,7 +488,7 @@ namespace Bridador.Tests.Survey
             Button btnNext = Member<Button>(wizard, "m_btnNext");
             // 配置页（行政区、标准分幅）“下一步”算出行政区所涉的图幅并列出，列表页“完成”写入图幅表：点在窗口上按钮所在处
             System.Drawing.Point ptNext = frm.PointToClient(btnNext.PointToScreen(new System.Drawing.Point(btnNext.Width / 2, btnNext.Height / 2)));
-            List<string> lstShown = Answer(() => ClickAtR(frm, ptNext));
+            List<string> lstShown = Answer(() => ClickAt(frm, ptNext));
             Assert.Same(Member<Control>(frm, "wizardPageList"), wizard.SelectedPage);
             Assert.Empty(lstShown);
             DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(frm, "treeListMapSheet");
@@ -500,7 +500,7 @@ namespace Bridador.Tests.Survey
                 long nOld = (long)cmd.ExecuteScalar();
                 try
                 {
-                    Assert.Equal(new[] { "：创建成功!" }, Answer(() => ClickAtR(frm, ptNext)));
+                    Assert.Equal(new[] { "：创建成功!" }, Answer(() => ClickAt(frm, ptNext)));
                     Assert.Equal(nOld + 1, (long)cmd.ExecuteScalar());
                 }
                 finally

@@ -31,7 +31,7 @@ namespace Bridador.Tests.Survey
             // 缩放工具点选图斑1（及其下各图层的图元），按精确输入键（F5），在参数窗口中填放大200%（等比）后确定：选择集以其中心放大为2倍
             JobList.LoadPlugins();
             StartContext c;
-            MapControl ctrl = InstallB("ZoomTool", "地类图斑", out c);
+            MapControl ctrl = InstallMapTool("ZoomTool", "地类图斑", out c);
             AlterActTests.Click(ctrl, 500100, 3300100, MouseButtons.Left);
             Rect rcSel = new MapGIS.GeoMap.EditUtility.DataEditOper(ctrl.ActiveMap.GetSelectSet(), ctrl.EditHistory).GetRect(false, null);
             double dX = (rcSel.XMin + rcSel.XMax) / 2, dY = (rcSel.YMin + rcSel.YMax) / 2;
@@ -51,7 +51,7 @@ namespace Bridador.Tests.Survey
         public void ParcelLabelControlAddsTheChosenFieldPart()
         {
             StartContext c;
-            Form frm = OpenB("调查控件:AnnDltbControl", out c);
+            Form frm = OpenForm("调查控件:AnnDltbControl", out c);
             AnnDltbControl ctrl = AlterActTests.AllControls(frm).OfType<AnnDltbControl>().Single();
             DevExpress.XtraTreeList.TreeList tree = Member<DevExpress.XtraTreeList.TreeList>(ctrl, "treeList_annText");
             tree.FocusedNode = tree.Nodes[1];
@@ -134,7 +134,7 @@ namespace Bridador.Tests.Survey
                 ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
             }, PressOk);
             // 屏幕上有像素误差
-            List<double> lstNew = AreasB("地类图斑").Where(kv => kv.Key == "").Select(kv => kv.Value).OrderBy(d => d).ToList();
+            List<double> lstNew = CodeAreas("地类图斑").Where(kv => kv.Key == "").Select(kv => kv.Value).OrderBy(d => d).ToList();
             Assert.Equal(2, lstNew.Count);
             Assert.InRange(lstNew[0], 19000, 21000);
             Assert.InRange(lstNew[1], 31000, 33000);
@@ -193,7 +193,7 @@ namespace Bridador.Tests.Survey
         {
             // 工具箱（landtool/ToolBox.xml）的命令列入绑定列表，节点已绑定的外业成果附属属性检查已勾选；改选属性一致性检查、设定检查项后保存
             StartContext c;
-            Form frm = OpenB("调查界面:FormEditNodeParam", out c);
+            Form frm = OpenForm("调查界面:FormEditNodeParam", out c);
             DevExpress.XtraGrid.Views.Grid.GridView gv = Member<DevExpress.XtraGrid.Views.Grid.GridView>(frm, "gvBindCommands");
             Assert.Equal("True:外业成果附属属性检查:MapAttCheck | :属性一致性检查:MapAttCoherenceCheck", string.Join(" | ", Member<System.Data.DataTable>(frm, "m_DtBindCommandGridControlDataSource").Rows
                 .Cast<System.Data.DataRow>().Select(r => r["选择"] + ":" + r["工具名称"] + ":" + r["类名"])));
@@ -281,7 +281,7 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("12.1", strWidth);
                 // 覆盖窗口列出相交的各块（默认都覆盖）；12.1米宽的面只从图斑1、2中切出（约300米长，屏幕上有像素误差），图斑4不动
                 Assert.Equal(new[] { "4:True", "2:True", "1:True" }, lstRows);
-                List<KeyValuePair<string, double>> lstArea = AreasB("地类图斑");
+                List<KeyValuePair<string, double>> lstArea = CodeAreas("地类图斑");
                 Assert.InRange(lstArea.Single(kv => kv.Key == "").Value, 3500, 3760);
                 Assert.Equal(80000, lstArea.Where(kv => kv.Key != "330102001000003" && kv.Key != "330102002000004").Sum(kv => kv.Value), 3);
                 Assert.Equal(160000, lstArea.Single(kv => kv.Key == "330102002000004").Value, 3);
@@ -325,7 +325,7 @@ namespace Bridador.Tests.Survey
                 ctrl.ActiveTool.OnContextMenu((int)dx, (int)dy);
             }
             // 图斑3（80000）分为道路面（300米长，屏幕上有像素误差）与其余部分
-            List<double> lstNew = AreasB("地类图斑").Where(kv => kv.Key == "").Select(kv => kv.Value).OrderBy(d => d).ToList();
+            List<double> lstNew = CodeAreas("地类图斑").Where(kv => kv.Key == "").Select(kv => kv.Value).OrderBy(d => d).ToList();
             Assert.Equal(2, lstNew.Count);
             Assert.InRange(lstNew[0], 5900, 6100);
             Assert.Equal(80000, lstNew.Sum(), 3);
@@ -337,7 +337,7 @@ namespace Bridador.Tests.Survey
             // 线状地物可编辑，其中有一条南北向的沟渠（500250, 3300210—3300290）；画线工具从(500150, 3300250)起画，鼠标移到沟渠旁，按F12捕捉，
             // 在取点窗口中选“长度比例”0.5（在母线上加点），确定；右键结束
             StartContext c;
-            MapControl ctrl = InstallB("InputLin2", "线状地物", out c);
+            MapControl ctrl = InstallMapTool("InputLin2", "线状地物", out c);
             SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("线状地物");
             long lDitch = sfcls.Append(GeomUtil.FromWkt("LINESTRING(500250 3300210,500250 3300290)"));
             AlterActTests.Click(ctrl, 500150, 3300250, MouseButtons.Left);
@@ -364,7 +364,7 @@ namespace Bridador.Tests.Survey
         {
             // 湖滨街道尚无图斑（图斑4删去）；画一条线切过行政区的东北角，右键结束：角上的三角块成为新图斑，其余空白不动
             StartContext c;
-            MapControl ctrl = InstallB("InputRegByLin", "地类图斑", out c);
+            MapControl ctrl = InstallMapTool("InputRegByLin", "地类图斑", out c);
             Assert.True(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").Delete(4));
             Answered(() =>
             {
@@ -375,7 +375,7 @@ namespace Bridador.Tests.Survey
             // 三角块约 50×50/2（屏幕上有像素误差），以行政区的东北角为角
             SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
             Assert.Equal(4, sfcls.Count);
-            Assert.InRange(AreasB("地类图斑").Single(kv => kv.Key == "").Value, 1100, 1450);
+            Assert.InRange(CodeAreas("地类图斑").Single(kv => kv.Key == "").Value, 1100, 1450);
             Rect rc = sfcls.GetGeometry(5).CalRect();
             Assert.Equal("500800,3300400", Math.Round(rc.XMax, 3) + "," + Math.Round(rc.YMax, 3));
         }

@@ -42,7 +42,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 如用户以鼠标左键点击ctrl上的点pt：按下与抬起的窗口消息交给该处最里层的可见控件自己的鼠标处理
         /// </summary>
-        internal static void ClickAtR(Control ctrl, Point pt)
+        internal static void ClickAt(Control ctrl, Point pt)
         {
             for (Control k = ctrl.GetChildAtPoint(pt, GetChildAtPointSkip.Invisible); k != null; ctrl = k, k = ctrl.GetChildAtPoint(pt, GetChildAtPointSkip.Invisible))
             {

@@ -115,7 +115,7 @@ namespace Bridador.Tests.Survey
         {
             // 样例的县级行政区带描述说明（01 陆地）
             StartContext c = NewSample();
-            FormJHTBMapOut_HD_gauss frm = (FormJHTBMapOut_HD_gauss)OpenB("调查界面:FormJHTBMapOut_HD_gauss", c);
+            FormJHTBMapOut_HD_gauss frm = (FormJHTBMapOut_HD_gauss)OpenForm("调查界面:FormJHTBMapOut_HD_gauss", c);
             // 区划树只列出图层中的县：勾选上城区，不用高斯投影，按“确定”
             DevExpress.XtraTreeList.TreeList tree = frm.regionTree.Tree;
             Assert.Equal("330102", string.Join(",", tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(RegionCode)));
@@ -171,7 +171,7 @@ namespace Bridador.Tests.Survey
         public void EditManagerWritesOnlyTheFieldsAllowedForTheLandClass()
         {
             StartContext c;
-            Form frmHost = OpenB("调查控件:EditProCtl", out c);
+            Form frmHost = OpenForm("调查控件:EditProCtl", out c);
             EditProCtl ctrl = (EditProCtl)frmHost.Controls[0];
             // 启动程序如宿主以 EditManager 显示图斑1（水田，耕地类可编辑耕地类型、扣除地类系数、描述说明）
             Assert.Equal("耕地类型|扣除地类系数|描述说明", string.Join("|", ctrl._listEditFld));
@@ -194,7 +194,7 @@ namespace Bridador.Tests.Survey
         public void LegendTreeGroupsRenamesAndDeletesTheLegendItems()
         {
             StartContext c;
-            Form frmHost = OpenB("调查控件:LegendTreeCtrl", out c);
+            Form frmHost = OpenForm("调查控件:LegendTreeCtrl", out c);
             LegendTreeCtrl tree = (LegendTreeCtrl)frmHost.Controls[0];
             // 启动程序交给它按分类组织的图例板
             Func<string> show = () => string.Join(" | ", tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0) + ":"
@@ -240,7 +240,7 @@ namespace Bridador.Tests.Survey
         {
             StartContext c;
             // 启动程序如宿主登记判绘查询与属性编辑两个停靠窗口，一起显示，判绘查询加载地类图斑
-            Form frmHost = OpenB("调查控件:OidUserControl", out c);
+            Form frmHost = OpenForm("调查控件:OidUserControl", out c);
             OidUserControl ctrl = AlterActTests.AllControls(frmHost).OfType<OidUserControl>().Single();
             UcPropertyEdit prop = AlterActTests.AllControls(frmHost).OfType<UcPropertyEdit>().Single();
             // 地类图斑按判别类型（地类名称）分类；选水田：列出已判绘、未判绘的图斑（标识码），选中第一个，属性面板显示它

@@ -12,7 +12,7 @@ namespace Bridador.Tests.Survey
         public void PropertyPanelDropDownListsTheSubjectsDictionaryCodesInOrder()
         {
             StartContext c;
-            Form frm = OpenB("调查控件:UcPropertyEdit", out c);
+            Form frm = OpenForm("调查控件:UcPropertyEdit", out c);
             Bridador.Survey.UcPropertyEdit ctrl = AlterActTests.AllControls(frm).OfType<Bridador.Survey.UcPropertyEdit>().Single();
             // 属性面板显示一起打开的判绘查询所选的图斑
             // 业务库字典中另一专题的地类代码不列出

@@ -21,7 +21,7 @@ namespace Bridador.Tests.Survey
                 AlterActTests.Click(ctrl, p[0], p[1], MouseButtons.Left);
             }
             AlterActTests.Click(ctrl, 500550, 3300150, MouseButtons.Right);
-            Assert.InRange(AreasB("地类图斑").Single(kv => kv.Key == "").Value, 9500, 10500);
+            Assert.InRange(CodeAreas("地类图斑").Single(kv => kv.Key == "").Value, 9500, 10500);
         }
 
         [Fact]
@@ -29,7 +29,7 @@ namespace Bridador.Tests.Survey
         {
             // 缩放工具按F5打开的参数窗口：有标题，各控件在窗口（或其分组框）之内，互不重叠
             StartContext c;
-            Form frm = OpenB("调查界面:ChangeLineParamForm", out c);
+            Form frm = OpenForm("调查界面:ChangeLineParamForm", out c);
             Assert.NotEqual("", frm.Text);
             foreach (Control parent in new Control[] { frm }.Concat(AlterActTests.AllControls(frm).OfType<DevExpress.XtraEditors.GroupControl>()))
             {
