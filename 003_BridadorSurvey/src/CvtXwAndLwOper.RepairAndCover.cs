@@ -494,6 +494,8 @@ namespace Bridador.Survey
             if (BaseClsOper.bridadorClsCopy(sfClsDLTB, sfclsClipResult, "", false, false) == false)
             {
                 DebugTool.yDebugStr("拷贝失败");
+                BaseClsOper.bridadorFreeTempCls(sfclsClipResult, db);
+                return false;
             }
 
             BaseClsOper.bridadorFreeTempCls(sfclsClipResult, db);
