@@ -362,7 +362,13 @@ namespace Bridador.Survey
            
             DebugTool.yDebugStr("拷贝叠加结果到地类图斑");
             //将叠加结果拷贝到最终地类图斑
-            BaseClsOper.bridadorClsCopy(sfClsDLTB, iVctClipResult, "", true, true);
+            if (!BaseClsOper.bridadorClsCopy(sfClsDLTB, iVctClipResult, "", true, true))
+            {
+                DebugTool.yDebugStr("拷贝失败");
+                BaseClsOper.bridadorFreeTempCls(iVctClipResult, db);
+                BaseClsOper.bridadorFreeTempCls(sfClsBuffTemp, db);
+                return false;
+            }
 
             BaseClsOper.bridadorFreeTempCls(iVctClipResult, db);
             BaseClsOper.bridadorFreeTempCls(sfClsBuffTemp, db);
