@@ -1361,12 +1361,12 @@ namespace Bridador.StatEngine
                 tableset = tablesets[i];
                 if (strTblName == tableset.StatTbl)
                 {
-                    return false;
+                    return true;
                 }
 
             }
 
-            return true;
+            return false;
             #endregion//
         }
 
