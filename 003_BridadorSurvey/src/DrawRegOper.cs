@@ -795,9 +795,10 @@ namespace Bridador.Survey
         /// <param name="poly"></param>
         /// <param name="rcd"></param>
         /// <param name="mapControl"></param>
+        /// <param name="lstNewID">不为空时收到新区的ID</param>
         /// <returns></returns>
         public static bool AppendReg(MapGIS.GeoMap.MapLayer maplyrReg, MapGIS.GeoObjects.Geometry.GeoPolygon poly,
-                                          MapGIS.GeoObjects.Att.Record rcd, MapGIS.GeoObjects.Info.GeomInfo geoInfo, MapGIS.GISControl.MapControl mapControl)
+                                          MapGIS.GeoObjects.Att.Record rcd, MapGIS.GeoObjects.Info.GeomInfo geoInfo, MapGIS.GISControl.MapControl mapControl, List<long> lstNewID = null)
         {
             if (maplyrReg == null || poly == null || mapControl == null)
                 return false;
@@ -913,6 +914,8 @@ namespace Bridador.Survey
                 // The insert atom needs the ID that Append returns, so it is recorded after the
                 // write.
                 long id2 = sfcls.Append(orEntity.poly, orEntity.rcd, orEntity.info);
+                if (lstNewID != null && orEntity == regSlitObj)
+                    lstNewID.Add(id2);
                 MapGIS.GeoMap.VectorAtomOperData atom = new MapGIS.GeoMap.VectorAtomOperData();
                 atom.OperType = MapGIS.GeoMap.OperationType.otInsert;
                 atom.OperDataType = MapGIS.GeoMap.OperationDataType.ediVector;

@@ -410,11 +410,13 @@ namespace Bridador.Survey
                     }
                 }
             }
-            if (!DrawRegOper.AppendReg(layer, geoPolygon, rd, geo, mapControl))
+            List<long> lstNewID = new List<long>();
+            if (!DrawRegOper.AppendReg(layer, geoPolygon, rd, geo, mapControl, lstNewID))
             {
                 DebugTool.yDebugStr("添加失败");
                 return false;
             }
+            idListOut = lstNewID.ToArray();
             return true;
         }
 

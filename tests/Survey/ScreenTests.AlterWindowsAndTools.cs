@@ -976,6 +976,8 @@ namespace Bridador.Tests.Survey
             MapGIS.GISControl.MapControl ctrl = MapHost("地类图斑", out c);
             new Bridador.Survey.EditRegArcOper().ExcuteAddInReg(ctrl);
             Assert.IsType<Bridador.Survey.InputRegByLine>(ctrl.ActiveTool);
+            long lEndedOid = 0;
+            ((Bridador.Survey.InputRegByLine)ctrl.ActiveTool).InputEnded += (s, e) => lEndedOid = e.Oid;
             AlterActTests.Click(ctrl, 500500, 3300100, MouseButtons.Left);
             AlterActTests.Click(ctrl, 500600, 3300100, MouseButtons.Left);
             AlterActTests.Click(ctrl, 500600, 3300200, MouseButtons.Left);
@@ -987,6 +989,8 @@ namespace Bridador.Tests.Survey
             double dNew = lstArea.Single(kv => kv.Key == "").Value;
             Assert.InRange(dNew, 9500, 10500);
             Assert.Equal(160000 - dNew, lstArea.Single(kv => kv.Key == "330102002000004").Value, 3);
+            // 录入结束事件交出新图斑的ID
+            Assert.Equal(dNew, ((MapGIS.GeoObjects.Geometry.GeomBase)Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetGeometry(lEndedOid)).CalArea(), 3);
         }
 
         [Fact]
