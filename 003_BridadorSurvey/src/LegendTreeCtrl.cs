@@ -362,8 +362,9 @@ namespace Bridador.Survey
 
                 // 修改“根节点”Tag
                 RootItemTag tag = nodeParent.Tag as RootItemTag;
-                // The count is raised through the parent's RootItemTag. This relies on nodeParent
-                // being a group created with a tag.
+                // The count is raised through the parent's RootItemTag. Geometry-kind and
+                // unsorted roots carry none, so their caption stays as it is.
+                if (tag == null) return;
                 ++tag.iChildCount;
                 nodeParent.Tag = tag;
                 nodeParent.SetValue(0, tag.GetDispText());

@@ -207,6 +207,11 @@ namespace Bridador.Tests.Survey
             Assert.Empty(Answer(() => { tree.RenameNode(tree.Nodes[1], "农用地"); tree.ExcuteDeleteNode(tree.Nodes[1].Nodes[1]); }));
             Assert.Equal("交通(1):农村道路 | 农用地(1):水田", show());
             Assert.Equal("图例分类=农用地,图例名称=水田 | 图例分类=交通,图例名称=农村道路", Flds("图例板", "图例分类", "图例名称"));
+            // 按类型组织（类型的根节点不带分类标记）：在区图例下加一项
+            tree.SetLegendObj(new Bridador.DcMainUI.LandMapLegend(BaseGlobalOper.bridadorMapCurGetSfcls("图例板"), 1));
+            tree.BuildTree();
+            Assert.Empty(Answer(() => tree.ExcuteAddNode(tree.Nodes[1], new Bridador.DcMainUI.SLegItem { chLegType = MapGIS.GeoObjects.GeomType.Reg, szLegCls = "农用地", szLegName = "旱地", info = new MapGIS.GeoObjects.Info.RegInfo() })));
+            Assert.Equal("线图例(1):农村道路 | 区图例(1):水田,旱地", show());
         }
 
         [Fact]
