@@ -344,7 +344,7 @@ namespace Bridador.Survey
                                                         lIterp++;
                                                         // nVCount only shifts when the insertion happened at
                                                         // or before it.
-                                                        if (nVCount >= lIterp)
+                                                        if (nVCount >= lIterp - 1)
                                                             nVCount++;
                                                     }
                                                 }
