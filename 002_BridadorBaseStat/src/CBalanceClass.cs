@@ -1004,15 +1004,17 @@ namespace Bridador.BaseStat
                     BaseServerDebug.yDebugStrTime("数据字典中的地类配置可能不正确，导致无法调平!");
                     return false;
                 }
-                // Rows at or below one threshold are never changed. If every row is that small the
-                // outer loop never reduces the difference and does not end.
+                // Rows at or below one threshold are never changed. The loop stops once a pass
+                // moves no row, for example when every row is that small.
                 while (Math.Abs(dblDiffArea) > dblMinArea)
                 {
+                    bool bChanged = false;
                     for (int i = 0; i < lRow; i++)
                     {
                         dblSinArea = Convert.ToDouble(dtDes.Rows[i][3]);
                         if (dblSinArea > dblMinArea)
                         {
+                            bChanged = true;
                             dblSinArea = dblSinArea + dblMinAreaAdd;
                             // The database row is located by its current total area, so the
                             // in-memory value must be updated right after to match the next
@@ -1025,6 +1027,9 @@ namespace Bridador.BaseStat
                                 break;
                             }
                         }
+                    }
+                    if (!bChanged) {
+                        break;
                     }
                 }
             }
