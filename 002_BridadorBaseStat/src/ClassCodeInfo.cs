@@ -47,9 +47,9 @@ namespace Bridador.BaseStat
             if (!ClassCodeInfo.IsValidGrade(nClassGradeToBalance))
                 return null;
             
-            // The list returned is the stored one, so AddRange adds the parent grade's codes to it
-            // for good; calling this twice adds them twice.
-            List<string> lstClassCodeToBalance = _lstLstClassCode[nClassGradeToBalance];
+            // The list returned is a copy of the stored one, so the parent grade's codes added to
+            // it leave the stored grade unchanged, however often this is called.
+            List<string> lstClassCodeToBalance = new List<string>(_lstLstClassCode[nClassGradeToBalance]);
             if (lstClassCodeToBalance == null)
                 lstClassCodeToBalance = new List<string>();
 
