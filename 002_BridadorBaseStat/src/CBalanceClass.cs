@@ -1237,8 +1237,8 @@ namespace Bridador.BaseStat
                     }
 
                     // Only rows larger than 1 area unit receive steps, keeping small rows
-                    // unchanged.
-                    string strSQLTemp = string.Format(@"select 座落单位代码,土地总面积 from {0} where 座落单位代码 like '{1}%%' and 土地总面积 >1 order by 土地总面积 desc", strTableName, strZLCode);
+                    // unchanged. The five key columns come first, as UpdaeDataRow reads them.
+                    string strSQLTemp = string.Format(@"select 座落单位代码,权属单位代码,权属性质,耕地类型,耕地坡度级,土地总面积 from {0} where 座落单位代码 like '{1}%%' and 土地总面积 >1 order by 土地总面积 desc", strTableName, strZLCode);
                     DataTable dt = new DataTable();
                     SQLiteDataAdapter adapter = new SQLiteDataAdapter(strSQLTemp, m_statpara.DbConnectionDes as SQLiteConnection);
                     adapter.Fill(dt);
@@ -1250,19 +1250,15 @@ namespace Bridador.BaseStat
                         bool bChanged = false;
                         for (int j = 0; j < l; j++)
                         {
-                            dblFldArea = Convert.ToDouble(dt.Rows[j][1]);
+                            dblFldArea = Convert.ToDouble(dt.Rows[j][5]);
                             if (dblFldArea > dblMinArea)
                             {
                                 bChanged = true;
                                 dblFldArea = dblFldArea + dblFldArea1;
 
                                 CommApi.xcKeepPoint(ref dblFldArea, (short)shPointLen);
-                                // UpdaeDataRow is given the old area value as the column name and
-                                // expects a full statistics row layout; this select returns only
-                                // two columns, so the call throws and the catch ends the whole
-                                // method.
-                                UpdaeDataRow(strTableName, dt.Rows[j], dt.Rows[j][1].ToString(), dblFldArea.ToString());
-                                dt.Rows[j][1] = dblFldArea;
+                                UpdaeDataRow(strTableName, dt.Rows[j], "土地总面积", dblFldArea.ToString());
+                                dt.Rows[j][5] = dblFldArea;
 
                                 dblDiffArea -= dblFldArea1;
                                 if (Math.Abs(dblDiffArea) < dblMinArea) {
