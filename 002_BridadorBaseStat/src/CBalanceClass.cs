@@ -1619,14 +1619,18 @@ namespace Bridador.BaseStat
                     }
                     else
                     {
+                        // Stops once a pass steps no class, for example when every class of the
+                        // row rounded to zero while its total did not.
                         while (Math.Abs(dblAreaTemp) > dblFldArea1)
                         {
+                            bool bChanged = false;
                             for (int j = 0; j < lCount; j++)
                             {
                                 strCode = listCode[j];
                                 dblArea = Convert.ToDouble(DtDes.Rows[i][strCode]);
                                 if (dblArea >= dblFldArea1)
                                 {
+                                    bChanged = true;
                                     dblArea = dblArea + dblMinAreaAdd;
                                     if (dblArea <= 0) {
                                         dblArea = 0;
@@ -1641,6 +1645,9 @@ namespace Bridador.BaseStat
                                 }
                             }
                             if (Math.Abs(dblAreaTemp) < dblFldArea1) {
+                                break;
+                            }
+                            if (!bChanged) {
                                 break;
                             }
                         }
