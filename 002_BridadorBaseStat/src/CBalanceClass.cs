@@ -1362,16 +1362,18 @@ namespace Bridador.BaseStat
                         }
                         else if (dblAreaTemp > 0)//2.差值面积大于0
                         {
-                            // Unlike the other row balancers this loop has no iteration cap, and
-                            // the in-memory row is not updated after each step, so every step
-                            // recomputes from the original value.
+                            // Unlike the other row balancers this loop has no iteration cap; it
+                            // stops once a pass steps no class. The in-memory row is not updated
+                            // after each step, so every step recomputes from the original value.
                             while (dblAreaTemp > dblFldArea1) //写入的面积小于差值绝对值 并且 差值大于零界线
                             {
+                                bool bChanged = false;
                                 for (int j = 0; j < lCount; j++)
                                 {
                                     strCode = listCode[j];
                                     dblArea = Convert.ToDouble(DtDes.Rows[i][strCode]);
                                     if (dblArea > 0) {//循环到第一个存在图斑值则
+                                        bChanged = true;
                                         dblArea += dblMinAreaAdd;//获取该图斑值
                                         DataRow dr = DtDes.Rows[i];
                                         UpdaeDataRow(strDesTbl, dr, strCode, dblArea.ToString());
@@ -1382,6 +1384,9 @@ namespace Bridador.BaseStat
                                     }
                                 }
                                 if (Math.Abs(dblAreaTemp) <= dblFldArea1) {//差值绝对值小于零界线
+                                    break;
+                                }
+                                if (!bChanged) {
                                     break;
                                 }
                             }
@@ -1423,14 +1428,18 @@ namespace Bridador.BaseStat
                     }
                     else
                     {
+                        // Stops once a pass steps no class, for example when every class of the
+                        // row rounded to zero while its total did not.
                         while (Math.Abs(dblAreaTemp) > dblFldArea1)
                         {
+                            bool bChanged = false;
                             for (int j = 0; j < lCount; j++)
                             {
                                 strCode = listCode[j];
                                 dblArea = Convert.ToDouble(DtDes.Rows[i][strCode]);
                                 if (dblArea >= dblFldArea1)
                                 {
+                                    bChanged = true;
                                     dblArea = dblArea + dblMinAreaAdd;
                                     if (dblArea <= 0) {
                                         dblArea = 0;
@@ -1444,6 +1453,9 @@ namespace Bridador.BaseStat
                                 }
                             }
                             if (Math.Abs(dblAreaTemp) < dblFldArea1) {
+                                break;
+                            }
+                            if (!bChanged) {
                                 break;
                             }
                         }
@@ -1817,14 +1829,18 @@ namespace Bridador.BaseStat
                     }
                     else
                     {
+                        // Stops once a pass steps no class, for example when every class of the
+                        // row rounded to zero while its total did not.
                         while (Math.Abs(dblAreaTemp) > dblFldArea1)
                         {
+                            bool bChanged = false;
                             for (int j = 0; j < lCount; j++)
                             {
                                 strCode = listCode[j];
                                 dblArea = Convert.ToDouble(DtDes.Rows[i][strCode]);
                                 if (dblArea >= dblFldArea1)
                                 {
+                                    bChanged = true;
                                     dblArea = dblArea + dblMinAreaAdd;
                                     if (dblArea <= 0) {
                                         dblArea = 0;
@@ -1839,6 +1855,9 @@ namespace Bridador.BaseStat
                                 }
                             }
                             if (Math.Abs(dblAreaTemp) < dblFldArea1) {
+                                break;
+                            }
+                            if (!bChanged) {
                                 break;
                             }
                         }
