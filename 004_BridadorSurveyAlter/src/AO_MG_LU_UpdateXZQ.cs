@@ -1224,10 +1224,10 @@ namespace Bridador.SurveyAlter
                     info = new TempXzqInfo();
                     info.strXzqdm = strXzqdm;
                 }
-                // Only the first record with a given code adds its 调查面积; later records sharing the
-                // code add nothing. The stored area is therefore one record's value, not a sum.
-                // Example: two pieces of one area with 40 and 60 give dXzqArea 40.
-                if(info.dXzqArea==0)
+                // Each record with a given code adds its 调查面积 once, so the stored area is the sum
+                // over the records sharing the code.
+                // Example: two pieces of one area with 40 and 60 give dXzqArea 100.
+                if(!info.XZQOids.Contains(rSet.CurrentID))
                 {
                     object obj = r.get_FldVal("调查面积");
 

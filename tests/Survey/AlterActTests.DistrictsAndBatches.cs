@@ -240,6 +240,32 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 柳翠井社区分为两块（村级调查区1、2同一座落单位代码，调查面积各80000），图斑3也座落于它：两块之和与其图斑面积之和（160000）相符，没有变化，不提交变更
+        /// </summary>
+        [Fact]
+        public void UpdateVillageInTwoPartsWithEqualAreaCommitsNothing()
+        {
+            const string strAct = "利用更新村级调查区";
+            Action<StartContext> before = m_dicBefore[strAct];
+            m_dicBefore[strAct] = c =>
+            {
+                SetAtt("村级调查区", 2, new Dictionary<string, string> { { "座落单位代码", "330102001001" }, { "座落单位名称", "柳翠井社区" } });
+                SetAtt("地类图斑", 3, new Dictionary<string, string> { { "座落单位代码", "330102001001" }, { "座落单位名称", "柳翠井社区" } });
+            };
+            try
+            {
+                string strMsg;
+                StartContext c;
+                Assert.Null(RunBehindCheck(strAct, out strMsg, out c));
+                Assert.Contains("没有发生变化的村级调查区图元!", strMsg);
+            }
+            finally
+            {
+                m_dicBefore[strAct] = before;
+            }
+        }
+
+        /// <summary>
         /// 城镇村等用地的城镇村代码为19位（同赋城镇村代码所赋），面积与所含图斑（3号，座落单位代码12位）之和相等：按前12位相配，不重建，不提交变更
         /// </summary>
         [Fact]
