@@ -5,12 +5,13 @@ namespace Bridador.SurveyAlter
     using MapGIS.GeoDataBase;
     using MapGIS.GeoObjects;
     using MapGIS.GeoObjects.Att;
+    using MapGIS.GeoObjects.Geometry;
     using System;
     using System.Collections.Generic;
 
     /// <summary>
     /// Recomputes area fields of merged parcels as the sum of the source parcels' areas that
-    /// overlap each merged feature.
+    /// lie mostly within each merged feature.
     /// </summary>
     public class AO_MG_UnionSameAttArea : MG_AlterOper
     {
@@ -180,13 +181,18 @@ namespace Bridador.SurveyAlter
                     {
                         dictionary2 = new Dictionary<string, double>();
                     }
+                    // A source parcel counts only toward the merged feature that holds more than half
+                    // of it, so a tolerance sliver or the smaller part of a parcel split across two
+                    // merged features adds nothing.
+                    IGeometry geoSrc = sfclsSrcTemp.GetGeometry(Convert.ToInt64(att.get_FldVal("GIS_FID_Class1")));
+                    bool bMost = (geoSrc == null) || (set.Geometry.CalArea() * 2.0 > geoSrc.CalArea());
                     foreach (string str2 in strAreaFlds)
                     {
                         // Unparsable or negative areas count as 0, e.g. pieces of 120.5, -3 and 80
                         // give 200.5.
                         double num2 = 0.0;
                         object obj3 = att.get_FldVal(str2);
-                        if (obj3 != null)
+                        if ((obj3 != null) && bMost)
                         {
                             double.TryParse(obj3.ToString(), out num2);
                             if (num2 < 0.0)
@@ -195,9 +201,8 @@ namespace Bridador.SurveyAlter
                             }
                             if (dictionary2.ContainsKey(str2))
                             {
-                                // Each source parcel's full area is added per overlapping piece,
-                                // so a parcel split across two merged features contributes its
-                                // whole area to both.
+                                // Each source parcel's full area is added once, to the merged
+                                // feature that holds most of it.
                                 dictionary2[str2] += num2;
                             }
                             else

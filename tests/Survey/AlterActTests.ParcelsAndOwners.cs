@@ -155,6 +155,33 @@ namespace Bridador.Tests.Survey
         }
 
         /// <summary>
+        /// 合并相邻属性相同地类图斑时相邻的图斑3与合成的图斑有一窄条（宽0.01米）重叠：合成的图斑面积仍为图斑1、2之和，不计入图斑3的
+        /// </summary>
+        [Fact]
+        public void MergedAreaLeavesOutANeighboursSliver()
+        {
+            const string strAct = "合并相邻属性相同地类图斑";
+            Action<StartContext> before = m_dicBefore[strAct];
+            m_dicBefore[strAct] = c =>
+            {
+                before(c);
+                Assert.True(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").UpdateGeometry(3, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt(
+                    "POLYGON((500000 3300199.99,500400 3300199.99,500400 3300400,500000 3300400,500000 3300199.99))")));
+            };
+            try
+            {
+                string strMsg;
+                StartContext c;
+                Assert.True(RunBehindCheck(strAct, out strMsg, out c) != null, strMsg);
+                Assert.Equal(80000, Convert.ToDouble(Current("地类图斑", "标识码='330102001000001'").Single().get_FldVal("图斑面积")), 3);
+            }
+            finally
+            {
+                m_dicBefore[strAct] = before;
+            }
+        }
+
+        /// <summary>
         /// 提取权利人点在没有宗地处：选择工具留着等再选，不提交变更，权利人记录照旧
         /// </summary>
         [Fact]
