@@ -85,8 +85,8 @@ namespace Bridador.SurveyAlter
                             {
                                 continue;
                             }
-                            rctArea = tempRctArea;
                         }
+                        rctArea = tempRctArea;
                     }
                 }
                 // Both views get the same starting extent, which may be null, and the same label
