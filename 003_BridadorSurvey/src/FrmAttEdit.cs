@@ -24,6 +24,9 @@ namespace Bridador.Survey
         private List<long> m_oidList = null;
         //是否可编辑
         private bool m_bolEdit = false;
+        // Parcel records with the unit fields filled in from districts, by oid; Init puts them in
+        // the editor's table.
+        private Dictionary<long, Record> m_dicXzqAtt = new Dictionary<long, Record>();
         /// <summary>
         /// oidList holds the selected feature oids of the layer; bolEdit decides whether the
         /// control allows editing.
@@ -44,9 +47,9 @@ namespace Bridador.Survey
                 // both steps below do nothing.
                 m_sfcls = m_mapLyr.GetData() as SFeatureCls;
             }
-            // The parcel records are rewritten from the district layer before Init loads them, so
-            // the editor opens showing the filled-in unit codes; swapping these two calls would
-            // show stale values.
+            // The unit codes are worked out from the district layer before Init loads the parcels,
+            // so the editor opens showing them as edits that only 确定 saves; swapping these two
+            // calls would show stale values.
             UpdateXzqdm();
             Init();
         }
@@ -62,6 +65,9 @@ namespace Bridador.Survey
             {
                 return;
             }
+            // A view-only dialog fills nothing in, as its 确定 would save it.
+            if (!m_bolEdit)
+                return;
             // Only the 地类图斑 layer, matched by layer name, gets its unit codes filled in from
             // districts.
             if (m_mapLyr.Name != "地类图斑")
@@ -118,9 +124,8 @@ namespace Bridador.Survey
                     // unit, overwriting whatever was stored there.
                     tmpAtt.SetFldFromStr(fldNo_QsDWDM, xzq_dm);
                     tmpAtt.SetFldFromStr(fldNo_QsDWMC, xzq_mc);
-                    // This writes to the feature class as soon as the dialog loads, before the
-                    // user saves or cancels, so closing with 取消 does not undo it.
-                    m_sfcls.UpdateAtt(m_oidList[i], tmpAtt);
+                    // Kept, not written: the feature class changes only when the user saves.
+                    m_dicXzqAtt[m_oidList[i]] = tmpAtt;
                 }
               
             }
@@ -138,6 +143,18 @@ namespace Bridador.Survey
                 return;
             }
             LyrParm tmpLyrParm = new LyrParm(m_mapLyr.Name, m_sfcls, m_oidList, "");
+            // The filled-in unit fields become edits in the table, so 确定 writes them and 取消 drops them.
+            foreach (DataRow dr in tmpLyrParm.m_dt.Rows)
+            {
+                Record tmpAtt = null;
+                if (!m_dicXzqAtt.TryGetValue((long)dr["OID"], out tmpAtt))
+                    continue;
+                foreach (string strFld in new string[] { "座落单位代码", "座落单位名称", "权属单位代码", "权属单位名称" })
+                {
+                    if (tmpLyrParm.m_dt.Columns.Contains(strFld) && dr[strFld].ToString() != tmpAtt.GetFldToStr(strFld))
+                        dr[strFld] = tmpAtt.GetFldToStr(strFld);
+                }
+            }
             List<LyrParm> lstEntityPara = new List<LyrParm>() { tmpLyrParm };
             // Parcels get the specialised attribute control; every other layer gets the generic
             // one.

@@ -839,9 +839,9 @@ namespace Bridador.Tests.Survey
         {
             // 图斑1改为建设用地（农村宅基地）
             StartContext c = NewSample(EditedSample((s, l) => l.Replace("|1|0101|水田|", "|1|0702|农村宅基地|")));
-            // 如启动程序交给它地类图斑的图元、可编辑：打开时座落与权属单位取标注点所在行政区
+            // 如启动程序交给它地类图斑的图元、可编辑：打开时座落与权属单位取标注点所在行政区，作为改动显示，按“确定”才存入
             FrmAttEdit frm = OpenScreen<FrmAttEdit>(c);
-            Assert.Equal("座落单位代码=330102001,权属单位名称=清波街道", Flds("地类图斑", "座落单位代码", "权属单位名称").Split('|')[2].Trim());
+            Assert.Equal("座落单位代码=330102001002,权属单位名称=劳动路社区", Flds("地类图斑", "座落单位代码", "权属单位名称").Split('|')[2].Trim());
             // 改描述说明，在记录树中点选图斑2（图斑1的改动留下）再改其描述说明后保存：建设用地带扣除地类系数，检核提示；选“是”（重新编辑）不保存，选“否”照存并关闭
             EntityProUserCtrl ctrl = Member<EntityProUserCtrl>(frm, "m_entityProUserCtrl");
             DataTable dt = (DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "entityProGridCtrl").DataSource;
@@ -861,7 +861,23 @@ namespace Bridador.Tests.Survey
             Assert.Equal("", BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑").GetAtt(1).GetFldToStr("描述说明"));
             Press(frm, "btnSave_Click", f => DialogResult.No);
             Assert.Equal("描述说明=窗口中改 | 描述说明=图斑2改 | 描述说明= | 描述说明=", Flds("地类图斑", "描述说明"));
+            Assert.Equal("座落单位代码=330102001,权属单位名称=清波街道", Flds("地类图斑", "座落单位代码", "权属单位名称").Split('|')[2].Trim());
             Assert.False(frm.Visible);
+        }
+
+        [Fact]
+        public void AttEditLeavesTheUnitsWhenCancelledOrViewOnly()
+        {
+            StartContext c = NewSample();
+            string strUnits = Flds("地类图斑", "座落单位代码", "权属单位名称");
+            // 可编辑打开后按“取消”；只读打开后关闭：座落与权属单位都不改
+            FrmAttEdit frm = OpenScreen<FrmAttEdit>(c);
+            Press(frm, "btnCancel_Click");
+            Assert.Equal(strUnits, Flds("地类图斑", "座落单位代码", "权属单位名称"));
+            frm = new FrmAttEdit(BaseGlobalOper.bridadorMapCurGetLayer("地类图斑"), BaseClsOper.bridadorGetOidsByExp(BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑")), false);
+            Answer(() => { frm.Show(); Application.DoEvents(); });
+            frm.Close();
+            Assert.Equal(strUnits, Flds("地类图斑", "座落单位代码", "权属单位名称"));
         }
 
         [Fact]
