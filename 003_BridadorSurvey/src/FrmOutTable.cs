@@ -114,9 +114,9 @@ namespace Bridador.Survey
         private void btnOK_Click(object sender, EventArgs e)
         {
             // EditValue is null when a combo has no selection, for example when no simple feature
-            // class layer was found. In that case ToString throws before the checks below.
-            strLyrName_q = cmb_Layer1.EditValue.ToString();
-            strLyrName_h = cmb_Layer2.EditValue.ToString();
+            // class layer was found. The name then stays null for the check below.
+            strLyrName_q = cmb_Layer1.EditValue == null ? null : cmb_Layer1.EditValue.ToString();
+            strLyrName_h = cmb_Layer2.EditValue == null ? null : cmb_Layer2.EditValue.ToString();
             if (strLyrName_q == null && strLyrName_h == null)
             {
                 DebugTool.yDebugStrTime("取简单要素类名称失败！");

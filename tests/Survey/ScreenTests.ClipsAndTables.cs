@@ -127,6 +127,17 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void OutTableStopsAtOkWithoutFeatureLayers()
+        {
+            // 地图中没有简单要素类图层：两个图层框都空，按“确定”什么也不做
+            StartContext c = NewSample();
+            BaseGlobalOper.bridadorGetCurMap().Clear();
+            FrmOutTable frm = OpenScreen<FrmOutTable>(c);
+            Assert.Empty(Press(frm, "btnOK_Click"));
+            frm.Close();
+        }
+
+        [Fact]
         public void CreatePDTGradesTheSlopesBetweenContours()
         {
             // 样例的等高线：0米、12.5米与40米，南坡约2.4度、北坡约15.4度
