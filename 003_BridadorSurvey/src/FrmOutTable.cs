@@ -129,7 +129,7 @@ namespace Bridador.Survey
                 return;
             }
 
-            if(txtTolerance.Text==null)
+            if(string.IsNullOrEmpty(txtTolerance.Text))
             {
                 XtraMessageBox.Show("请输入需要叠加分析的容差！");
                 return;

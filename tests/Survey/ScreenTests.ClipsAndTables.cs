@@ -138,6 +138,19 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void OutTableAsksForTheToleranceWhenItsBoxIsEmpty()
+        {
+            StartContext c;
+            FrmOutTable frm = OpenScreen<FrmOutTable>(out c);
+            // 选了两个图层、清空容差框，按“确定”：提示输入容差，不做叠加
+            Member<Control>(frm, "cmb_Layer1").Text = "地类图斑";
+            Member<Control>(frm, "cmb_Layer2").Text = "线状地物";
+            Member<Control>(frm, "txtTolerance").Text = "";
+            Assert.Equal(new[] { "：请输入需要叠加分析的容差！" }, Press(frm, "btnOK_Click"));
+            frm.Close();
+        }
+
+        [Fact]
         public void CreatePDTGradesTheSlopesBetweenContours()
         {
             // 样例的等高线：0米、12.5米与40米，南坡约2.4度、北坡约15.4度
