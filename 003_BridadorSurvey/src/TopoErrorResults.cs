@@ -64,8 +64,7 @@ namespace Bridador.Survey
 
         /// <summary>
         /// Shared merge or clip target that SetSPLayerOIdPair fills and TopoErrorFix passes on. It
-        /// keeps its last value between fixes. The subtract button never sets it, so a clip uses
-        /// whatever the last merge click stored.
+        /// keeps its last value between fixes; each merge or subtract click sets it for its error.
         /// </summary>
         SPLayerOIdPair m_splop = new SPLayerOIdPair();
         #endregion
@@ -486,6 +485,9 @@ namespace Bridador.Survey
         private void barButtonItem_Subtract_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
             SPTopologyErrorFixType type = SPTopologyErrorFixType.SPTET_Clip;
+
+            // 要修正的要素ID：减去重叠的是源要素
+            SetSPLayerOIdPair(type, 1);
 
             //修正错误
             StartTopoErrorFix(type);

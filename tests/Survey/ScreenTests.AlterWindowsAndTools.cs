@@ -590,6 +590,31 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void TopoErrorPanelSubtractsTheOverlapFromTheFirstParcel()
+        {
+            // 图斑1伸进图斑2五十米（重叠）；面板列出地类图斑本层面裁剪规则的检查结果
+            StartContext c = NewSample();
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            Assert.True(sfcls.UpdateGeometry(1, MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500000 3300000,500250 3300000,500250 3300200,500000 3300200,500000 3300000))")));
+            Form frm = OpenForm("调查控件:TopoErrorResults", c);
+            Bridador.Survey.TopoErrorResults ctrl = (Bridador.Survey.TopoErrorResults)frm.Controls[0];
+            ctrl.ListTopoErrors(Bridador.ToolOper.MapGisTopoChecker.GetTopoError(new MapGIS.Analysis.SpatialAnalysis.SPTopologyChecker(), new MapGIS.Analysis.SpatialAnalysis.SPTopologyCheckParameter { Tolerance = 0.0001 },
+                (MapGIS.Analysis.SpatialAnalysis.SPTopologyRuleType)42, sfcls, null), Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑"));
+            System.Data.DataTable dt = (System.Data.DataTable)Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").DataSource;
+            Assert.Equal(1, dt.Rows.Count);
+            // 在这个错误上点右键，在弹出菜单中点“减去重叠”：重叠部分从图斑1去掉；错误从列表中移除
+            DataGridView dgv = Member<DevExpress.XtraGrid.GridControl>(ctrl, "gridControl1").Controls.OfType<DataGridView>().Single();
+            System.Drawing.Point pt = dgv.GetCellDisplayRectangle(0, 0, false).Location + new System.Drawing.Size(5, 5);
+            Send(dgv, WM_RBUTTONDOWN, (IntPtr)2, (IntPtr)((pt.Y << 16) | pt.X));
+            Send(dgv, WM_RBUTTONUP, IntPtr.Zero, (IntPtr)((pt.Y << 16) | pt.X));
+            Answered(() => Click(Member<DevExpress.XtraBars.PopupMenu>(ctrl, "popupMenu1").ItemLinks.Single(l => l.Caption == "减去重叠")));
+            Assert.Empty(dt.Rows);
+            Dictionary<string, double> dicArea = CodeAreas("地类图斑").ToDictionary(kv => kv.Key, kv => kv.Value);
+            Assert.Equal(40000, dicArea["330102001000001"], 3);
+            Assert.Equal(40000, dicArea["330102001000002"], 3);
+        }
+
+        [Fact]
         public void TopoErrorPanelRechecksByItsToolbarRefresh()
         {
             StartContext c;
