@@ -507,6 +507,13 @@ namespace Bridador.Survey
                 {
                     continue;
                 }
+                // Each compared layer is balanced on its own parcels, so what the previous layer
+                // left in the regions is dropped first.
+                foreach (SingleRegionInfo rInfo in DicRegionInfo.Values)
+                {
+                    rInfo.dic_OID_Area.Clear();
+                    rInfo.dicChange.Clear();
+                }
                 rdSet.MoveFirst();
                 while (!rdSet.IsEOF)
                 {

@@ -82,5 +82,20 @@ namespace Bridador.Tests.Survey
                 File.Delete(strCfg);
             }
         }
+
+        [Fact]
+        public void EachComparedLayerIsBalancedOnItsOwnParcels()
+        {
+            // 清波街道的控制面积多3；地类图斑与土地权属区（两块各80000，其OID与图斑1、2相同）都在其中平差
+            NewSample(EditedSample((s, l) => l.Replace("|清波街道|00|160000|", "|清波街道|00|160003|").Replace("|01||0|", "|01|80000|0|")));
+            DotNetBalanceClass balance = new DotNetBalanceClass();
+            balance.InitBaseLayer();
+            balance.BaseLayerAreafield = "调查面积";
+            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "地类图斑", AreaField = "图斑面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "土地权属区", AreaField = "调查面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            Assert.True(balance.meth());
+            Assert.Equal("图斑面积=40001 | 图斑面积=40001 | 图斑面积=80001 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
+            Assert.Equal("调查面积=80002 | 调查面积=80001", Flds("土地权属区", "调查面积"));
+        }
     }
 }
