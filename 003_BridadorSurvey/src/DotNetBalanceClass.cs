@@ -1159,6 +1159,12 @@ namespace Bridador.Survey
                 {
                     continue;
                 }
+                // Each compared layer's parcels are gathered on their own, so what the previous
+                // layer left in the regions is dropped first.
+                foreach (SingleRegionInfo rInfo in m_dicRegion_info.Values)
+                {
+                    rInfo.dic_OID_Area.Clear();
+                }
                 // For split regions, parcels are assigned by geometry instead of code. Each base
                 // polygon is buffered by 0.001 and turned into one polygon, and parcels lying
                 // within it are selected.

@@ -97,5 +97,21 @@ namespace Bridador.Tests.Survey
             Assert.Equal("图斑面积=40001 | 图斑面积=40001 | 图斑面积=80001 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
             Assert.Equal("调查面积=80002 | 调查面积=80001", Flds("土地权属区", "调查面积"));
         }
+
+        [Fact]
+        public void AreaDifferenceOfTheLastComparedLayerHoldsOnlyItsParcels()
+        {
+            // 土地权属区在清波街道的两块各70000，其OID与地类图斑1、2相同：差值取最后一个图层自己的图斑
+            NewSample(EditedSample((s, l) => l.Replace("|01||0|", "|01|70000|0|")));
+            DotNetBalanceClass balance = new DotNetBalanceClass();
+            balance.InitBaseLayer();
+            balance.BaseLayerAreafield = "调查面积";
+            balance.BaseLayerRegionName = "行政区名称";
+            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "地类图斑", AreaField = "图斑面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "土地权属区", AreaField = "调查面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            Assert.True(balance.meth_Dltb());
+            DotNetBalanceClass.SingleRegionInfo info = Member<System.Collections.Generic.Dictionary<string, DotNetBalanceClass.SingleRegionInfo>>(balance, "m_dicRegion_info")["330102001"];
+            Assert.Equal("2 140000 20000", info.recordList.Count + " " + info.dSumTBMJ + " " + info.dAreaDiff);
+        }
     }
 }
