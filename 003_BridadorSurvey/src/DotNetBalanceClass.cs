@@ -603,14 +603,14 @@ namespace Bridador.Survey
                                 // parcels are adjusted first.
                                 nCount %= nDicLyrItemNum;
                                 DicLayerItem LyerItem = recordList[nCount];
-                                // A parcel already at zero sends the walk back to index 0, so
+                                // A parcel already at zero is passed over for the next one, so
                                 // zero-area parcels are not pushed negative. BalanceArea also
                                 // refuses a negative step when Area is not positive; in that case
                                 // dBalancedValue does not drop and the loop goes round again.
                                 if (LyerItem.Area == 0.0)
                                 {
-                                    nCount = 0;
-                                    LyerItem = recordList[nCount];
+                                    nCount++;
+                                    continue;
                                 }
                                 if (LyerItem.BalanceArea(-AreaLeast, nPntLen))
                                 {

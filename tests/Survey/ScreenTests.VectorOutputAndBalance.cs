@@ -99,6 +99,19 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void ParcelsInReadOrderAreTakenDownToTheControlArea()
+        {
+            // 清波街道的控制面积只有30000，图斑按读入次序平差（不按面积排）：前两块减到0后，余下的由第三块减去
+            NewSample(EditedSample((s, l) => l.Replace("|清波街道|00|160000|", "|清波街道|00|30000|")));
+            DotNetBalanceClass balance = new DotNetBalanceClass { bOrderByArea = false };
+            balance.InitBaseLayer();
+            balance.BaseLayerAreafield = "调查面积";
+            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "地类图斑", AreaField = "图斑面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            Assert.True(System.Threading.Tasks.Task.Run(() => balance.meth()).Wait(60000));
+            Assert.Equal("图斑面积=0 | 图斑面积=0 | 图斑面积=30000 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
+        }
+
+        [Fact]
         public void AreaDifferenceOfTheLastComparedLayerHoldsOnlyItsParcels()
         {
             // 土地权属区在清波街道的两块各70000，其OID与地类图斑1、2相同：差值取最后一个图层自己的图斑
