@@ -587,7 +587,7 @@ namespace Bridador.Survey
 					DataBase dbTemp = null;
 					sfclsTemp = Bridador.BaseGisOper.BaseClsOper.bridadorOpenTempClsFromCls(m_sfcls, ref dbTemp) as SFeatureCls;
               Bridador.BaseGisOper.BaseClsOper.bridadorClsCopy(sfclsTemp, m_sfcls);
-				sfclsTemp.SrID = m_sfcls.SrID;
+				sfclsTemp.SrID = dbTemp.SpatialRefMng.GetID(m_sfcls.GDataBase.SpatialRefMng.Get(m_sfcls.SrID).SRSName);
               sfclsTemp.ProjTrans(sfcls.GDataBase.SpatialRefMng.Get(sfcls.SrID));
           }
           foreach (DataRow drRow in dt.Rows)
