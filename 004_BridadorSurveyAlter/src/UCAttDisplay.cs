@@ -84,6 +84,8 @@ namespace Bridador.SurveyAlter
 			{
 				foreach (MapLayer lyr in lyrList)
 				{
+					if (m_dicCls.ContainsKey(lyr.Name))
+						continue;
 					tblPage = new XtraTabPage();
 					strLyrName = lyr.Name;
 
@@ -92,9 +94,10 @@ namespace Bridador.SurveyAlter
 
 					//缓存图形图层
 					IVectorCls vectCls = lyr.GetData() as IVectorCls;
-					// Layer names double as dictionary keys and tab page names, so two layers with
-					// the same name make Add throw. A layer whose data is not an IVectorCls is
-					// stored as null and fails later in UpdatePageChanged.
+					// Layer names double as dictionary keys and tab page names, so of two layers with
+					// the same name only the first gets a page, as the views find layers by name. A
+					// layer whose data is not an IVectorCls is stored as null and fails later in
+					// UpdatePageChanged.
 					m_dicCls.Add(strLyrName, vectCls);
 
 					//添加TabPage;

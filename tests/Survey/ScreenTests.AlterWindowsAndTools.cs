@@ -451,6 +451,19 @@ namespace Bridador.Tests.Survey
             Bridador.BaseAlter.OtherFeaAlterInfo.lCurOid = -1;
         }
 
+        [Fact]
+        public void ChangeViewAttributeTablesAreBuiltWhenTwoLayersShareAName()
+        {
+            // 地图中地类图斑再加一个同名图层：变更视图的属性表各名称一页（取第一个同名图层），不因重名而建不成
+            NewSample();
+            MapGIS.GeoMap.Map map = Bridador.BaseGisOper.BaseGlobalOper.bridadorGetCurMap();
+            MapGIS.GeoMap.MapLayer lyr = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetLayer("地类图斑");
+            map.Append(new MapGIS.GeoMap.VectorLayer(MapGIS.GeoMap.VectorLayerType.SFeature) { Name = "地类图斑", URL = lyr.URL });
+            UCAttDisplay ctrl = new UCAttDisplay(map);
+            DevExpress.XtraTab.XtraTabControl tab = ctrl.Controls.OfType<DevExpress.XtraTab.XtraTabControl>().Single();
+            Assert.Equal(1, tab.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().Count(p => p.Name == "地类图斑"));
+        }
+
         #endregion
 
         #region 调查控件
