@@ -343,9 +343,9 @@ namespace Bridador.SurveyAlter
                         {
                             strCase = string.Format("当{0}时", strCase);
                         }
-                        // The coefficient is range-checked against [0,1) only when no coefficient
-                        // dictionary is loaded. A value that does not parse is taken as 0 and
-                        // passes.
+                        // The coefficient is range-checked against [0,1), whether or not a
+                        // coefficient dictionary is loaded. A value that does not parse is taken
+                        // as 0 and passes.
                         if (strName == "扣除地类系数")
                         {
                             strCaseBjHou = strCaseBjHou.Trim('-');
@@ -353,12 +353,9 @@ namespace Bridador.SurveyAlter
                             if (oobj != null)
                                 float.TryParse(oobj.ToString(), out xs);
 
-                            if (dicKcdlxs == null || dicKcdlxs.Count == 0)
+                            if (xs < 0f || xs >= 1f)
                             {
-                                if (xs < 0f || xs >= 1f)
-                                {
-                                    strErrlst.Add(string.Format("当前{0}为{1},不在范围[0,1)内", "扣除地类系数", xs));
-                                }
+                                strErrlst.Add(string.Format("当前{0}为{1},不在范围[0,1)内", "扣除地类系数", xs));
                             }
 
                         }

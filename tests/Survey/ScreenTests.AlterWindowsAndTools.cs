@@ -171,6 +171,37 @@ namespace Bridador.Tests.Survey
             Assert.Equal("330102001000100001:李四", ocls.GetAtt(1).GetFldToStr("宗地标识码") + ":" + ocls.GetAtt(1).GetFldToStr("权利人名称"));
         }
 
+        [Fact]
+        public void DeductionCoefficientOutOfRangeIsAnErrorWithTheCoefficientTableLoaded()
+        {
+            // 属性窗口的检查：扣除地类系数随耕地坡度级别配置（坡度级别大于1时查）；数据中心的田坎系数表有一行（330102的2级梯田0.08），
+            // 图斑的扣除地类系数1.5不在[0,1)内
+            NewSample();
+            const string strTkxs = "DELETE FROM DC_TKXS WHERE 行政区代码='330102' AND 坡度级别='2' AND 耕地类型='TT'";
+            using (System.Data.SQLite.SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
+            {
+                new System.Data.SQLite.SQLiteCommand(strTkxs + "; INSERT INTO DC_TKXS VALUES ('330102', '2', 'TT', 0.08)", conn).ExecuteNonQuery();
+            }
+            string strXml = Path.Combine(Path.GetTempPath(), "bridador_att_" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(strXml, "<AttAlterController><Layer name=\"地类图斑\" key=\"地类编码\" type=\"\"><CodeItem values=\"0103\">"
+                + "<FldName name=\"扣除地类系数\" editable=\"true\" relateFld=\"耕地坡度级别|耕地类型\"><where name=\"耕地坡度级别&gt;1\" /></FldName>"
+                + "</CodeItem></Layer></AttAlterController>");
+            try
+            {
+                Dictionary<Bridador.BaseOper.ATTCHECKTYPE, List<string>> dicRes = new AttAlterController("地类图斑", strXml).CheckAttSingle(new Dictionary<string, object>
+                    { { "地类编码", "0103" }, { "耕地坡度级别", "2" }, { "耕地类型", "TT" }, { "扣除地类系数", "1.5" }, { "座落单位代码", "330102001001" } });
+                Assert.Equal("当前扣除地类系数为1.5,不在范围[0,1)内", string.Join(" | ", dicRes.SelectMany(kv => kv.Value)));
+            }
+            finally
+            {
+                File.Delete(strXml);
+                using (System.Data.SQLite.SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
+                {
+                    new System.Data.SQLite.SQLiteCommand(strTkxs, conn).ExecuteNonQuery();
+                }
+            }
+        }
+
         #endregion
 
         #region 行政区划选择窗口
