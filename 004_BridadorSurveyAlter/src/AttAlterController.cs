@@ -790,12 +790,9 @@ namespace Bridador.SurveyAlter
                                     float xs = 0;
                                     if (oobj != null)
                                         float.TryParse(oobj.ToString(), out xs);
-                                    if (dicKcdlxs == null || dicKcdlxs.Count == 0)
+                                    if (xs < 0f || xs >= 1f)
                                     {
-                                        if (xs < 0f || xs >= 1f)
-                                        {
-                                            str.Add(string.Format("当前{0}为{1},不在范围[0,1)内", "扣除地类系数", xs));
-                                        }
+                                        str.Add(string.Format("当前{0}为{1},不在范围[0,1)内", "扣除地类系数", xs));
                                     }
                                 }
                                 else if (strName == "扣除地类编码")
