@@ -33,12 +33,19 @@ namespace Bridador.Tests.Survey
             StartContext c = NewSample();
             StartJob job = JobList.GetAll().Single(j => j.Part == "调查操作" && j.Name == "SurveyToolOper.OutPutVectorOper");
             string strResult = null;
+            bool bLooked = false;
             KeepFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "VctConfig", "VCTCONV_DEFAULT.xml"), () => Answer(() => strResult = Convert.ToString(job.Run(c)), f =>
             {
                 FormOutPutVector frm = f as FormOutPutVector;
                 if (frm == null || frm.DialogResult == DialogResult.OK)
                 {
                     return null;
+                }
+                if (!bLooked)
+                {
+                    // 如用户：窗口出现后先看一眼，下一刻再答（启动程序记下所显示的窗口之后）
+                    bLooked = true;
+                    return DialogResult.None;
                 }
                 DevExpress.XtraEditors.RadioGroup rg = Member<DevExpress.XtraEditors.RadioGroup>(frm, "radioGroupDataType");
                 rg.SelectedIndex = rg.Properties.Items.GetItemIndexByValue(OutPutVecType.MDB);
