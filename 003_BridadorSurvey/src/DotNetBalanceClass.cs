@@ -40,6 +40,7 @@ namespace Bridador.Survey
         private double m_dAreaLimit = 0.0;
         private double m_dAreaLeast = 0.0;
         private int m_nPointLen = 2;
+        private CompLyaerConfig m_clyDltb = null;
 
         public DotNetBalanceClass()
         {
@@ -1165,6 +1166,7 @@ namespace Bridador.Survey
                 {
                     rInfo.dic_OID_Area.Clear();
                 }
+                m_clyDltb = clyIter;
                 // For split regions, parcels are assigned by geometry instead of code. Each base
                 // polygon is buffered by 0.001 and turned into one polygon, and parcels lying
                 // within it are selected.
@@ -1333,6 +1335,12 @@ namespace Bridador.Survey
             {
                 foreach (CompLyaerConfig clyIter in DicCompLayer)
                 {
+                    // The regions hold the parcels of the compared layer meth_Dltb read last, so
+                    // only that layer is written.
+                    if (clyIter != m_clyDltb)
+                    {
+                        continue;
+                    }
                     MapGIS.GeoMap.MapLayer comLayer = BaseGlobalOper.bridadorMapCurGetLayer(clyIter.LayerName);
                     SFeatureCls comSfCls = null;
                     if (comLayer != null)
@@ -1344,7 +1352,7 @@ namespace Bridador.Survey
                         continue;
                     }
                     // All regions' changes are merged, and the first region that lists an oid
-                    // supplies its area. The same map is applied to every compared layer, by oid.
+                    // supplies its area. The map is applied to that layer's features, by oid.
                     Dictionary<long, double> dicGlobalChange = new Dictionary<long, double>();
                     foreach (KeyValuePair<string, SingleRegionInfo> item in m_dicRegion_Choice)
                     {

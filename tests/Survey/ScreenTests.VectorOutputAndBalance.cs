@@ -133,5 +133,22 @@ namespace Bridador.Tests.Survey
             DotNetBalanceClass.SingleRegionInfo info = Member<System.Collections.Generic.Dictionary<string, DotNetBalanceClass.SingleRegionInfo>>(balance, "m_dicRegion_info")["330102001"];
             Assert.Equal("2 140000 20000", info.recordList.Count + " " + info.dSumTBMJ + " " + info.dAreaDiff);
         }
+
+        [Fact]
+        public void ResultOfTheLastComparedLayerIsWrittenOnlyToThatLayer()
+        {
+            // 土地权属区在清波街道的两块各70000，其OID与地类图斑1、2相同：写入时只改土地权属区，地类图斑不动
+            NewSample(EditedSample((s, l) => l.Replace("|01||0|", "|01|70000|0|")));
+            DotNetBalanceClass balance = new DotNetBalanceClass();
+            balance.InitBaseLayer();
+            balance.BaseLayerAreafield = "调查面积";
+            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "地类图斑", AreaField = "图斑面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "土地权属区", AreaField = "调查面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            Assert.True(balance.meth_Dltb());
+            System.Collections.Generic.Dictionary<string, DotNetBalanceClass.SingleRegionInfo> dic = Member<System.Collections.Generic.Dictionary<string, DotNetBalanceClass.SingleRegionInfo>>(balance, "m_dicRegion_info");
+            Assert.Equal(new[] { "：写入完毕！" }, Answer(() => balance.WriteToSFCls_Dltb(dic.Where(kv => kv.Key == "330102001").ToDictionary(kv => kv.Key, kv => kv.Value))));
+            Assert.Equal("调查面积=80000 | 调查面积=80000", Flds("土地权属区", "调查面积"));
+            Assert.Equal("图斑面积=40000 | 图斑面积=40000 | 图斑面积=80000 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
+        }
     }
 }
