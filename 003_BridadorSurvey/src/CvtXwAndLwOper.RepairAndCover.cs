@@ -477,11 +477,13 @@ namespace Bridador.Survey
             DebugTool.yDebugStr("拷贝缓冲结果");
             DebugTool.yDebugStr(string.Format("裁剪结果个数{0}", sfclsClipResult.Count));
             DebugTool.yDebugStr(string.Format("缓冲结果个数{0}", sfclsBuff.Count));
-            // A failed copy is only logged; the method still goes on, clears the parcel layer and
-            // returns true.
+            // A failed copy stops here, before the parcel layer is cleared, so the parcels are not
+            // replaced by a result that lacks the import area.
             if (BaseClsOper.bridadorClsCopy(sfclsClipResult, sfclsBuff, "", false,false)  == false)
             {
                 DebugTool.yDebugStr("拷贝失败");
+                BaseClsOper.bridadorFreeTempCls(sfclsClipResult, db);
+                return false;
             }
             DebugTool.yDebugStr(string.Format("拷贝后结果个数{0}", sfclsClipResult.Count));
             //拷贝前先清空待更新图斑
