@@ -358,7 +358,13 @@ namespace Bridador.Survey
 
             DebugTool.yDebugStr("拷贝缓冲结果");
             //将缓冲结果拷贝到导入区
-            BaseClsOper.bridadorClsCopy(iVctClipResult, sfClsBuffTemp, "", false);
+            if (!BaseClsOper.bridadorClsCopy(iVctClipResult, sfClsBuffTemp, "", false))
+            {
+                DebugTool.yDebugStr("拷贝失败");
+                BaseClsOper.bridadorFreeTempCls(iVctClipResult, db);
+                BaseClsOper.bridadorFreeTempCls(sfClsBuffTemp, db);
+                return false;
+            }
            
             DebugTool.yDebugStr("拷贝叠加结果到地类图斑");
             //将叠加结果拷贝到最终地类图斑
