@@ -73,6 +73,9 @@ namespace Bridador.Survey
         //行政区代码位数
         public int NXzqdmLen = 9;
 
+        //工作线程是否已生成行政区界线
+        private volatile bool m_bGenOk;
+
         /// <summary>
         /// Replaces the caller's feature class with the named layer from the current map, closing
         /// any class already held. Required fields are given as one string separated by '|'.
@@ -140,8 +143,9 @@ namespace Bridador.Survey
             FormProgress fp = new FormProgress(string.Format("正在生成" + StrXzqjxMC + "..."), thread, new object[] { sfclsXzqjx, sfclsXzq });
             // The progress form reads its status text from this process environment variable.
             System.Environment.SetEnvironmentVariable("ThreadStatus", string.Format("正在生成" + StrXzqjxMC + "，请稍后..."));
+            m_bGenOk = false;
             fp.ShowDialog();
-            XtraMessageBox.Show("生成成功！");
+            XtraMessageBox.Show(m_bGenOk ? "生成成功！" : "生成失败！");
         }
 
         public struct XzqjxInfo
@@ -236,6 +240,7 @@ namespace Bridador.Survey
                 if (sfclsXzqjx.Clear())
                 {
                     sfclsXzqjx.Append(sfclsArb);
+                    m_bGenOk = true;
                 }
                 else
                 {

@@ -284,6 +284,16 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void DistrictBoundariesReportFailureWithoutDistricts()
+        {
+            // 行政区图层没有要素：提取弧段失败，原有行政区界线不动，提示生成失败而不是生成成功
+            string strOutput;
+            Assert.Equal(0, TryEdited("调查操作:XzqjxOper.GenXzqjxByXzq", (s, l) => s.StartsWith("类|行政区|") && l != s ? null : l, out strOutput));
+            Assert.Contains("提示框：：生成失败！", strOutput);
+            Assert.DoesNotContain("生成成功", strOutput);
+        }
+
+        [Fact]
         public void VillageExtractionSumsEachDescriptionPieceApart()
         {
             // 柳翠井社区的图斑2另有描述说明：按座落单位代码与描述说明合并为两块，各得其图斑的面积，不是全村的面积
