@@ -408,12 +408,12 @@ namespace Bridador.Survey
                     lIndexTmp = 0;
                 }
                 BridadorUseExportAPI.AddCoordinate(ref polyBufReg0, nXlIndex, lIndexTmp, dotCross);//动态增加点
-                // When both outlines use the same ring index, dotCross is inserted a second time
-                // in polyBufReg0 at the neighbour position found for polyBufReg1, and dot1Before
-                // is inserted into polyBufReg1; otherwise only dot1Before is inserted.
+                // When both outlines use the same ring index, dotCross is also inserted in
+                // polyBufReg1 at the neighbour position found for it, and dot1Before is inserted
+                // into polyBufReg1; otherwise only dot1Before is inserted.
                 if (nXlIndex == nXlIndex1)
                 {
-                    BridadorUseExportAPI.AddCoordinate(ref polyBufReg0, nXlIndex, nAddDotAfter, dotCross);
+                    BridadorUseExportAPI.AddCoordinate(ref polyBufReg1, nXlIndex1, nAddDotAfter, dotCross);
                     // nAddDotAfter1 is never assigned after its declaration and is still 0 here,
                     // so dot1Before is always inserted at position 0 of that ring.
                     BridadorUseExportAPI.AddCoordinate(ref polyBufReg1, nXlIndex1, nAddDotAfter1, dot1Before);
