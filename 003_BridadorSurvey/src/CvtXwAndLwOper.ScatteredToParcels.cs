@@ -94,10 +94,13 @@ namespace Bridador.Survey
             // geometry.
             AttSFClsToSFClsByLabel(sfClsLXDWTemp, sfClsDLTBDest);
 
+            //缓冲结果叠加到地类图斑
+            bool bCover = CoverAppendToDLTB3(sfClsDLTB, sfClsDLTBDest);
+
             BaseClsOper.bridadorFreeTempCls(sfClsLXDWTemp, dbTemp);
             BaseClsOper.bridadorFreeTempCls(sfClsDLTBDest, dbTemp);
 
-            return true;
+            return bCover;
         }
 
     }

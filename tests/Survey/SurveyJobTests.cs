@@ -120,7 +120,8 @@ namespace Bridador.Tests.Survey
             { "SurveyToolOper.SurveyNewPrj", new[] { "数据导入完成！", "外业变更范围 项目名称=样例变更,地类编码=0601 | 项目名称=样例变更,地类编码=0601\n土地供应 项目名称=东坡牧场,地类编码=0401,地类名称=天然牧草地" } },
             { "SurveyToolOper.ExtendAttByCondition", new[] { "扩展属性查看窗口列出的图斑（实体号:标识码）：2:330102001000002" } },
             { "SurveyToolOper.CreateTbdmOper", new[] { "已写入2个图斑的地名", "图斑编号=1,图斑地名=柳翠井 | 图斑编号=2,图斑地名= | 图斑编号=3,图斑地名= | 图斑编号=4,图斑地名=东坡" } },
-            { "SurveyToolOper.LXDW2DLTBOper", new[] { "拷贝1个图元:零星地物->" } },
+            // 水田中50平方米的设施农用地缓冲成圆，叠加到地类图斑：从水田中挖出
+            { "SurveyToolOper.LXDW2DLTBOper", new[] { "拷贝1个图元:零星地物->", "地类编码=0101,mpArea=39950.3", "地类编码=1202,mpArea=49.6" } },
             { "MapAttCheck.CheckFieldIsStd", new[] { "错误记录1条：地类图斑,2,330102001000002,有扣除地类系数的图斑缺扣除地类编码" } },
             { "MapAttCheck.CheckFieldIsStd2", new[] { "错误记录1条：地类图斑,2,,有扣除地类系数的图斑缺扣除地类编码" } },
             { "MapAttCheck.DataCheckInnerLryPropertyConsistency", new[] { "错误记录1条：地类图斑,,330102001000001|330102001000002,【权属单位代码】字段集（以|分割）的值【330102001001】（以|分割）对应的字段【权属性质】出现了【2】个值【10|30】" } },
