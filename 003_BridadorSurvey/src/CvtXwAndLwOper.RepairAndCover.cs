@@ -137,11 +137,21 @@ namespace Bridador.Survey
         {
             if (varline == null) return varline;
             Dots3D dots3d = varline.Get3Dots();
+            // A line that holds only 2D points gives no 3D points; its 2D points are read instead.
+            if (dots3d == null)
+            {
+                Dots dots2d = varline.Get2Dots();
+                if (dots2d == null) return varline;
+                dots3d = new Dots3D();
+                for (int i = 0; i < dots2d.Count; i++)
+                {
+                    dots3d.Append(new Dot3D(dots2d.GetItem(i).X, dots2d.GetItem(i).Y, 0));
+                }
+            }
             // Points closer than 0.001 on both X and Y are treated as the same point; Z is
             // ignored, so two points differing only in height are merged.
             double dUor = 0.001;
             int count = 0;
-            // Get3Dots is not checked for null; a line without 3D points would fail here.
             count = dots3d.Count;
             // Lines with three or fewer points are returned as they are, even if they contain
             // repeated points.
