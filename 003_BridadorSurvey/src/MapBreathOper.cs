@@ -168,9 +168,12 @@ namespace Bridador.Survey
 
          nMinute = (int)(dSecTemp);
          dSecTemp = (dSecTemp - nMinute) * 60;
-			 // Seconds are rounded to 3 decimals after minutes are fixed, so a result of 60.000
-			 // seconds can still come out for values just below a minute boundary.
+			 // Seconds are rounded to 3 decimals after minutes are fixed; a result of 60.000
+			 // seconds, for values just below a minute boundary, is carried into the minute and
+			 // 60 minutes into the degree.
 			 dSecond = Math.Round(dSecTemp, 3);
+			 if (dSecond >= 60) { dSecond -= 60; nMinute++; }
+			 if (nMinute >= 60) { nMinute -= 60; nDegree++; }
      }
 
      /// <summary>

@@ -80,6 +80,16 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void SheetEdgeOnATwentyMinuteLatitudeGivesWholeMinutes()
+        {
+            // 1:10万图幅的南边在40°20′：度分秒为40度20分0秒，不是19分60秒
+            int nDegree, nMinute;
+            double dSecond;
+            MapBreathOper.CoorConvert(40 + 20 / 60.0, out nDegree, out nMinute, out dSecond);
+            Assert.Equal("40 20 0", nDegree + " " + nMinute + " " + dSecond);
+        }
+
+        [Fact]
         public void InputDialogsHandOnTheirChoices()
         {
             // 接合图表生成的输入：范围图层行政区、存放图层接合图表（按名预选），比例尺取首字母
