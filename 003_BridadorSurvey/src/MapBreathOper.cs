@@ -853,7 +853,7 @@ namespace Bridador.Survey
                   if (sfclsScaleRange == null)
                       continue;
 
-                  GeoPolygon bigPolygon = CreateBigPolygon(sfclsScaleRange);
+                  GeoPolygons bigPolygon = CreateBigPolygon(sfclsScaleRange);
                   QueryDef queryDef = new QueryDef();
                   queryDef.SetSpatial(bigPolygon, SpaQueryMode.InterPolygon);
                   queryDef.CursorType = SetCursorType.Static;
@@ -946,19 +946,18 @@ namespace Bridador.Survey
       }
 
         /// <summary>
-        /// 将图层中所有区的轮廓合成一个区，并转换到地理坐标系
+        /// 将图层中所有区合成一个多区（各区保持为其中的一个区），并转换到地理坐标系
         /// </summary>
         /// <param name="sfcls"></param>
         /// <returns></returns>
-        private GeoPolygon CreateBigPolygon(MapGIS.GeoDataBase.SFeatureCls sfcls)
+        private GeoPolygons CreateBigPolygon(MapGIS.GeoDataBase.SFeatureCls sfcls)
         {
             if (sfcls == null)
                 return null;
 
             GeoPolygon polygon = null;
             GeoPolygons polygons = null;
-            GeoPolygon bigPolygon = new GeoPolygon();
-            List<Dots3D> lstDots = new List<Dots3D>();
+            GeoPolygons bigPolygon = new GeoPolygons();
             QueryDef queryDef = new QueryDef();
             queryDef.CursorType = SetCursorType.Static;
             RecordSet rcSet = sfcls.Select(queryDef);
@@ -968,18 +967,15 @@ namespace Bridador.Survey
             rcSet.MoveFirst();
             while (!rcSet.IsEOF)
             {
-                // Collects only the outer dots of every polygon into one dot array. The result is
-                // a single ring made of concatenated boundaries, not a true union.
+                // Every polygon, and every part of a multi-polygon, is appended as a polygon of
+                // its own, so each outline keeps its own rings.
                 switch (rcSet.Geometry.Type)
                 {
                     case MapGIS.GeoObjects.GeometryType.GeoPolygon:
                         polygon = rcSet.Geometry as GeoPolygon;
                         if (polygon.Dots != null)
                         {
-                            for (int i = 0; i < polygon.Dots.Length; i++)
-                            {
-                                lstDots.Add(polygon.Dots[i]);
-                            }
+                            bigPolygon.Append(polygon);
                         }
                         break;
                     case MapGIS.GeoObjects.GeometryType.GeoPolygons:
@@ -988,17 +984,13 @@ namespace Bridador.Survey
                         {
                             for (int i = 0; i < polygons.Count; i++)
                             {
-                                for (int j = 0; j < polygons[i].Dots.Length; j++)
-                                {
-                                    lstDots.Add(polygons[i].Dots[j]);
-                                }
+                                bigPolygon.Append(polygons[i]);
                             }
                         }
                         break;
                 }
                 rcSet.MoveNext();
             }
-            bigPolygon.Dots = lstDots.ToArray();
             rcSet.Detach();
 
             MapGIS.GeoObjects.SpatialRef.SRefData srefSrc = sfcls.GDataBase.SpatialRefMng.Get(sfcls.SrID);
@@ -1011,7 +1003,7 @@ namespace Bridador.Survey
                 // Converted to Xi'an geographic degrees so it matches the output class, which is
                 // still in degrees during refinement. If the temp database fails to open, it stays
                 // in the source system.
-                bigPolygon = bigPolygon.TransSRS(srefSrc, srefDest) as GeoPolygon;
+                bigPolygon = bigPolygon.TransSRS(srefSrc, srefDest) as GeoPolygons;
                 MapGIS.GeoDataBase.DataBase.FreeTempDB(dataBase);
             }
             return bigPolygon;

@@ -80,6 +80,18 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void SheetsOverEitherPolygonOfTheRefinementLayerAreRefined()
+        {
+            // 细分范围为行政区的两个街道：与其中任一个相交的1:1000图幅都按1:500细分，湖滨街道一侧的也是
+            StartContext c = NewSample();
+            string strRange = BaseGlobalOper.bridadorMapCurGetLayer("行政区").URL;
+            string strJhtb = BaseGlobalOper.bridadorMapCurGetLayer("接合图表").URL;
+            Answer(() => new MapBreathOper().GenerateJhtb(strRange, "J", strJhtb, new Dictionary<string, string> { { "K", strRange } }));
+            // 两行两列共4幅1:1000，各分为4幅1:500
+            Assert.Equal(Enumerable.Repeat("比例尺=K", 16), ClsFlds(strJhtb, "比例尺").Split(new[] { " | " }, StringSplitOptions.None));
+        }
+
+        [Fact]
         public void SheetEdgeOnATwentyMinuteLatitudeGivesWholeMinutes()
         {
             // 1:10万图幅的南边在40°20′：度分秒为40度20分0秒，不是19分60秒
