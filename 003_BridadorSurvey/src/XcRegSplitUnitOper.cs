@@ -2236,6 +2236,7 @@ namespace Bridador.Survey
                             #endregion 事务栈记录 原分割地类图斑要素删除操作
 
                             #region 删除原分割地类图斑要素
+                            Record rcdSrc = sfclsSrc.GetAtt(lOid);
                             sfclsSrc.Delete(lOid);
                             #endregion 删除原分割地类图斑要素
 
@@ -2267,7 +2268,7 @@ namespace Bridador.Survey
 
                                 // Each inserted piece gets its own insert atom, so one undo
                                 // removes all of them together with restoring the deleted feature.
-                                long lIDTemp = sfclsSrc.Append(recordSet.Geometry, recordSet.Att, recordSet.Info);
+                                long lIDTemp = sfclsSrc.Append(recordSet.Geometry, rcdSrc, recordSet.Info);
                                 VectorAtomOperData atomTemp = new VectorAtomOperData();
                                 atomTemp.OperType = OperationType.OperInsert;
                                 atomTemp.OperDataType = OperationDataType.OperVector;

@@ -90,6 +90,16 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void SlitRegionPiecesKeepTheSplitParcelsAttributes()
+        {
+            // 如启动程序的狭缝区分割：狭长图斑（1006）分成的两块都留其地类编码
+            NewSample();
+            MapGIS.GeoDataBase.SFeatureCls sfcls = BaseGlobalOper.bridadorMapCurGetSfcls("狭缝区图斑");
+            XcRegSplitUnitOper.XcRegSplit(sfcls, BaseClsOper.bridadorGetOidsByExp(sfcls, "地类编码='1006'").First(), BaseGlobalOper.bridadorMapCurGetLayer("狭缝区图斑"));
+            Assert.Equal("地类编码=0101 | 地类编码=0103 | 地类编码=1006 | 地类编码=1006", ClsFlds(sfcls.URL, "地类编码"));
+        }
+
+        [Fact]
         public void SlitRegionIsSplitAtTheForkThenMergedIntoItsNeighbours()
         {
             // 狭缝区图斑只留狭长图斑，其两侧的两个图斑另为一类
