@@ -48,6 +48,11 @@ namespace Bridador.Survey
         string m_strDocDirPath = "";
 
         /// <summary>
+        /// 成果包路径：生成时取路径框的值，作各分类文件夹的根目录（为空时用当前成果目录）
+        /// </summary>
+        string m_strPackageDirPath = "";
+
+        /// <summary>
         /// First six characters of the district code read from the map, e.g. "12345678" gives
         /// "123456".
         /// </summary>
@@ -409,6 +414,7 @@ namespace Bridador.Survey
             if (icount <= 0)
                 return;
 
+            m_strPackageDirPath = btnDirPath.Text;
             Thread thread = new Thread(new ParameterizedThreadStart(ThreadMaker));
             FormProgress form = new FormProgress("正在生成成果包", thread, treeListNodes);
             // The completion message appears once the progress dialog has closed.
@@ -430,9 +436,9 @@ namespace Bridador.Survey
                 return;
 
             // Target folders are resolved once per run from the six-character code.
-            string strDirTarget = OutPutDirManager.GetFolderPath(m_TblDirName, null, "I", m_strCode, "");
-            string  strDocDirTarget = OutPutDirManager.GetFolderPath(m_DocDirName, null, "I", m_strCode, "");
-            string strMapDirTarget = OutPutDirManager.GetFolderPath(m_MapDirName, null, "I", m_strCode, "");
+            string strDirTarget = OutPutDirManager.GetFolderPath(m_TblDirName, null, "I", m_strCode, m_strPackageDirPath);
+            string  strDocDirTarget = OutPutDirManager.GetFolderPath(m_DocDirName, null, "I", m_strCode, m_strPackageDirPath);
+            string strMapDirTarget = OutPutDirManager.GetFolderPath(m_MapDirName, null, "I", m_strCode, m_strPackageDirPath);
 
 
             for(int i=0; i< icount; i++)
@@ -491,7 +497,7 @@ namespace Bridador.Survey
                 // district name does not occur in it.
                 string strName = strPath.Substring(childNode.Tag.ToString().LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 strName = strName.Replace("(", "").Replace(")","").Replace(m_strName, "").Replace(m_strCode, "");
-                string strDirTargetPath = OutPutDirManager.GetFilePathbyFileName(strName, null, "I", null, "");
+                string strDirTargetPath = OutPutDirManager.GetFilePathbyFileName(strName, null, "I", null, m_strPackageDirPath);
                 // Files with no known target path are skipped silently.
                 if (string.IsNullOrWhiteSpace(strDirTargetPath))
                     continue;
@@ -539,7 +545,7 @@ namespace Bridador.Survey
                 string strPath = childNode.Tag.ToString();
                 string strName = strPath.Substring(strPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 strName = strName.Replace("(", "").Replace(")", "").Replace(m_strName, "").Replace(m_strCode,"");
-                string strDirTargetPath = OutPutDirManager.GetFilePathbyFileName(strName, null, "I", null, "");
+                string strDirTargetPath = OutPutDirManager.GetFilePathbyFileName(strName, null, "I", null, m_strPackageDirPath);
                 if (string.IsNullOrWhiteSpace(strDirTargetPath))
                     continue;
 

@@ -45,14 +45,15 @@ namespace Bridador.Tests.Survey
         {
             StartContext c = NewSample();
             // 统计出表中的汇总表格（样例中没有，本程序也不写到“公顷”之下：用户放入的表）：去掉行政区代码与名称后
-            // 复制到成果目录（样例的图层在库中：用户目录下的“成果”）的I\汇总表格中；权属单位代码表不列出
+            // 复制到用户在路径框选的成果包路径的I\汇总表格中；权属单位代码表不列出
             string strTbl = Path.Combine(Path.GetDirectoryName(c.Workspace), "History", "统计出表", "330102", "公顷");
             Directory.CreateDirectory(strTbl);
             File.WriteAllText(Path.Combine(strTbl, "土地利用现状一级分类面积汇总表(330102上城区).xls"), "一级");
             File.WriteAllText(Path.Combine(strTbl, "权属单位代码表.xls"), "代码");
-            string strOut = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Bridador", Environment.UserName, "成果", "I", "汇总表格", "土地利用现状一级分类面积汇总表.xls");
-            File.Delete(strOut);
+            string strPackage = Path.Combine(Path.GetDirectoryName(c.Workspace), "成果包");
+            string strOut = Path.Combine(strPackage, "I", "汇总表格", "土地利用现状一级分类面积汇总表.xls");
             FrmPackageData frm = OpenScreen<FrmPackageData>(c);
+            Member<Control>(frm, "btnDirPath").Text = strPackage;
             Assert.Equal(new[] { "：生成完成！" }, Answer(() => Click(Member<Control>(frm, "btnOutPut"))));
             Assert.Equal("一级", File.ReadAllText(strOut));
             Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(strOut), "权属单位代码表.xls")));
