@@ -115,11 +115,29 @@ namespace Bridador.Survey
                 {
                     string strFldName = row.Tag is Field ? (row.Tag as Field).FieldName : row.Properties.Caption;
                     object val = row.Properties.Value;
+                    Field fld = row.Tag as Field;
 
                     if (val == null)
                        curRecord.set_IsFldNULL(strFldName, true);
                     else
+                    {
+                        // The rows show yes/no, the subtype name and the list item name; the
+                        // record takes back the stored value, as RefreshVGridControl mapped it.
+                        if (fld != null && val is string)
+                        {
+                            ExtField efld = fld.GetExtField();
+                            if (fld.FieldType == FieldType.Boolean)
+                                val = (string)val == "是";
+                            else if (!string.IsNullOrEmpty(subTypeFldName) && dicSubTypes != null && string.Compare(subTypeFldName, fld.FieldName, true) == 0)
+                            {
+                                if (dicSubTypes.ContainsKey((string)val))
+                                    val = dicSubTypes[(string)val];
+                            }
+                            else if (efld != null && efld.Shape == FieldShape.List && object.Equals(FieldFunctions.GetComboNameByFieldValue(efld, curRecord.get_FldVal(strFldName)), val))
+                                val = curRecord.get_FldVal(strFldName);
+                        }
                         curRecord.set_FldVal(strFldName, val);
+                    }
                 }
 
                 return curRecord;

@@ -241,6 +241,25 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void ExtendAttGridGivesBackTheStoredValuesOfShownRecord()
+        {
+            // 布尔字段显示“是”，下拉列表字段显示项名：读回的记录仍是true与代码
+            MapGIS.GeoObjects.Att.Fields flds = new MapGIS.GeoObjects.Att.Fields();
+            flds.AppendField(new MapGIS.GeoObjects.Att.Field { FieldName = "已核实", FieldType = MapGIS.GeoObjects.Att.FieldType.Boolean });
+            MapGIS.GeoObjects.Att.Field fldList = new MapGIS.GeoObjects.Att.Field { FieldName = "类型", FieldType = MapGIS.GeoObjects.Att.FieldType.Str };
+            MapGIS.GeoObjects.Att.ExtField ext = new MapGIS.GeoObjects.Att.ExtField { Shape = MapGIS.GeoObjects.Att.FieldShape.List };
+            ext.ComboItems.Add("01", "耕地");
+            fldList.SetExtField(ext);
+            flds.AppendField(fldList);
+            MapGIS.GeoObjects.Att.Record rcd = new MapGIS.GeoObjects.Att.Record { Fields = flds };
+            rcd.set_FldVal("已核实", true);
+            rcd.set_FldVal("类型", "01");
+            ucExtendAttGridControl grid = new ucExtendAttGridControl();
+            grid.CurrentRecord = rcd;
+            Assert.Equal("True,01", grid.CurrentRecord.get_FldVal("已核实") + "," + grid.CurrentRecord.get_FldVal("类型"));
+        }
+
+        [Fact]
         public void JudgeListGroupsParcelsAndFollowsThePropertyPanelsSave()
         {
             StartContext c;
