@@ -358,7 +358,7 @@ namespace Bridador.Survey
                     }
                     else if (dQKXS > 0 && dHKZBLXS > 0)
                     {
-                        if (rcTemp.get_FldVal("扣除地类编码") == rcTemp.get_FldVal("扣除地类编码0"))
+                        if (strKCDLBM == strKCDLBM0)
                         {
                             // Equal coefficients take the first branch: the net flow, and no
                             // deduction left over (its row has area 0).

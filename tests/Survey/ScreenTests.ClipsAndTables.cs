@@ -127,6 +127,41 @@ namespace Bridador.Tests.Survey
             }
         }
 
+        [Theory]
+        [InlineData("0.08", "0103,0103,3.68 | 1203,0103,0")]
+        public void OutTableFlowsOnlyTheDeductionDifferenceOfTheSameDeductionClass(string strCoef, string strFlows)
+        {
+            // 图斑2旱地前后都扣除田坎（1203），变更后扣除地类系数为strCoef：旱地净面积为主流量，只有扣除面积之差在旱地与田坎间
+            List<string> lstCopy = new List<string>();
+            string strDir = EditedSample((s, l) =>
+            {
+                if (s.StartsWith("类|地类图斑|") && l.Contains("|330102001000002|"))
+                {
+                    string[] arrVal = l.Split('|');
+                    arrVal[21] = "1203";
+                    l = string.Join("|", arrVal);
+                    arrVal[11] = strCoef;
+                    lstCopy.Add(string.Join("|", arrVal));
+                }
+                else if (s.StartsWith("类|地类图斑|"))
+                {
+                    lstCopy.Add(l == s ? l.Replace("类|地类图斑|", "类|变更后地类图斑|") : l);
+                }
+                return s.StartsWith("类|线状地物|") && l == s ? string.Join("\n", lstCopy) + "\n" + l : l;
+            });
+            StartContext c;
+            FrmOutTable frm = OpenScreen<FrmOutTable>(out c, strDir);
+            Member<Control>(frm, "cmb_Layer1").Text = "地类图斑";
+            Member<Control>(frm, "cmb_Layer2").Text = "变更后地类图斑";
+            Member<Control>(frm, "cmb_unit").Text = "公顷";
+            Assert.IsType<System.ComponentModel.Win32Exception>(Record.Exception(() => Press(frm, "btnOK_Click")));
+            using (ClosedXML.Excel.XLWorkbook book = new ClosedXML.Excel.XLWorkbook(Path.Combine(Path.GetDirectoryName(c.Workspace), "History", "统计出表", "土地利用现状变更表.xlsx")))
+            {
+                Assert.Equal(strFlows, string.Join(" | ", book.Worksheet(1).RowsUsed().Skip(2).Select(r => string.Join(",", r.Cells(1, 3).Select(v => v.GetString())))
+                    .Where(r => r.Contains("1203") || r.StartsWith("0103"))));
+            }
+        }
+
         [Fact]
         public void OutTableStopsAtOkWithoutFeatureLayers()
         {
