@@ -374,7 +374,7 @@ namespace Bridador.Survey
                             }
                             else if (dQKXS < dHKZBLXS)
                             {
-                                d2 = dChangeArea - d0;
+                                d2 = d0;
                                 Insert(ref record, strDLBM, strDLBM0, strDLMJ, strDLMJ0, d2);
                                 lOID = objCls.Append(null, record, null);
 

@@ -129,6 +129,7 @@ namespace Bridador.Tests.Survey
 
         [Theory]
         [InlineData("0.08", "0103,0103,3.68 | 1203,0103,0")]
+        [InlineData("0.1", "0103,0103,3.6 | 0103,1203,0.08")]
         public void OutTableFlowsOnlyTheDeductionDifferenceOfTheSameDeductionClass(string strCoef, string strFlows)
         {
             // 图斑2旱地前后都扣除田坎（1203），变更后扣除地类系数为strCoef：旱地净面积为主流量，只有扣除面积之差在旱地与田坎间
