@@ -129,6 +129,7 @@ namespace Bridador.Survey
 
         private void simpleButtonOK_Click(object sender, EventArgs e)
         {
+            this.DialogResult = DialogResult.OK;
             this.Close();
         }
 
@@ -181,11 +182,14 @@ namespace Bridador.Survey
         }
 
         /// <summary>
-        /// Runs on both OK and Cancel, since each only closes the form. Pending edits in either
-        /// panel are passed to ModifyAtt.
+        /// Runs on OK, Cancel and the window's close box. Only OK passes the pending edits in
+        /// either panel to ModifyAtt; Cancel and the close box drop them.
         /// </summary>
         private void FrmZDRelevanceQLR_FormClosed(object sender, FormClosedEventArgs e)
         {
+            if (this.DialogResult != DialogResult.OK)
+                return;
+
             if (entityProUserCtrlZD != null)
                 entityProUserCtrlZD.ModifyAtt();
 

@@ -41,6 +41,19 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void ZDRelevanceQLRDropsTheEditsOnCancel()
+        {
+            StartContext c;
+            // 改宗地1的权利人名称，按“取消”：权利人扩展表不变
+            FrmZDRelevanceQLR frm = OpenScreen<FrmZDRelevanceQLR>(out c);
+            Member<EntityProUserCtrl>(frm, "entityProUserCtrlQLR").SetCurAtt("权利人名称", "李四");
+            Press(frm, "simpleButtonCancel_Click");
+            RecordSet rs = BaseGlobalOper.bridadorMapCurGetObjcls("权利人扩展表").Select(new QueryDef());
+            rs.MoveFirst();
+            Assert.Equal("张三", rs.Att.GetFldToStr("权利人名称"));
+        }
+
+        [Fact]
         public void PackageDataCopiesTheSummaryTablesIntoTheResultFolder()
         {
             StartContext c = NewSample();
