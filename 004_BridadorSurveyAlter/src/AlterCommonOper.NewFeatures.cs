@@ -38,7 +38,7 @@ namespace Bridador.SurveyAlter
                 if (l != null)
                 {
                     dLineLen = Convert.ToDouble(l);
-                    Math.Round(dLineLen,2);
+                    dLineLen = Math.Round(dLineLen,2);
                     //长度为修正后的长度
                     if (dMaxLineLen < dLineLen)
                     {
@@ -65,8 +65,8 @@ namespace Bridador.SurveyAlter
             }
             // When the new pieces add up to within 0.01 of the old total length, the longest piece
             // takes up the rounding gap so that the total matches the old length exactly. For
-            // example, with an old length of 100.00 and pieces of 60.004 and 39.999, the longest
-            // piece is reset to 100.00 - 39.999 = 60.001.
+            // example, with an old length of 100.00 and pieces of 60.004 and 39.999, written as
+            // 60.00 and 40.00, the longest piece is reset to 100.00 - 40.00 = 60.00.
             if (oldEntireXcd != 0 && Math.Abs(oldEntireXcd - (dMaxLineLen + dInternalLineLen)) < 0.01)
             {
                 dMaxLineLen = oldEntireXcd - dInternalLineLen;

@@ -137,5 +137,26 @@ namespace Bridador.Tests.Survey
             // 它的三个临时类同在一个临时库中，用完即删：工作空间中不留临时库
             Assert.Empty(Directory.GetFiles(strDir, "Temp_*"));
         }
+
+        [Fact]
+        public void LineLengthAndAreaAreWrittenWithTwoDecimals()
+        {
+            // 线状地物重算长度与面积：一条新线（无原图元）长10.004米、宽2米，线长度写为10.00，线状地物面积为宽乘该长度20.00
+            MapGIS.GeoDataBase.DataBase db = null;
+            MapGIS.GeoObjects.Att.Fields flds = new MapGIS.GeoObjects.Att.Fields();
+            foreach (string strFld in new[] { "线长度", "宽度", "线状地物面积" })
+            {
+                flds.AppendField(new MapGIS.GeoObjects.Att.Field { FieldName = strFld, FieldType = MapGIS.GeoObjects.Att.FieldType.Double });
+            }
+            flds.AppendField(new MapGIS.GeoObjects.Att.Field { FieldName = "OLDOID", FieldType = MapGIS.GeoObjects.Att.FieldType.Int64 });
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseClsOper.bridadorOpenTempSFCls(MapGIS.GeoObjects.GeomType.Lin, flds, ref db);
+            MapGIS.GeoObjects.Att.Record rcd = new MapGIS.GeoObjects.Att.Record { Fields = sfcls.Fields };
+            rcd.SetFldValByName("宽度", 2.0);
+            long lOid = sfcls.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("LINESTRING (0 0, 10.004 0)"), rcd, null);
+            Assert.True(Bridador.SurveyAlter.AlterCommonOper.UpDataXzdwAreaAndLen(sfcls, new System.Collections.Generic.List<long> { 99 }));
+            MapGIS.GeoObjects.Att.Record rcdNew = sfcls.GetAtt(lOid);
+            Bridador.BaseGisOper.BaseClsOper.bridadorFreeTempCls(sfcls, db);
+            Assert.Equal(new[] { 10.0, 20.0 }, new[] { Convert.ToDouble(rcdNew.GetFldValByName("线长度")), Convert.ToDouble(rcdNew.GetFldValByName("线状地物面积")) });
+        }
     }
 }
