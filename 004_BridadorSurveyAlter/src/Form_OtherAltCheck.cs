@@ -343,9 +343,9 @@ namespace Bridador.SurveyAlter
 
             QueryDef query = new QueryDef();
             query.CursorType = SetCursorType.FilterCursor;
-            // Take parcels lying inside the current geometry whose FROM_STATEID equals this
+            // Take parcels intersecting the current geometry whose FROM_STATEID equals this
             // parcel's TO_STATEID, meaning those that this change action replaced.
-            query.SetSpatial(geo, SpaQueryMode.SpaSearchInside);
+            query.SetSpatial(geo, SpaQueryMode.Intersect);
             query.Filter = string.Format("{0}={1}", "FROM_STATEID", tostate);
 
             RecordSet recBefore = sfclsDltbWithHis.Select(query);

@@ -483,6 +483,33 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void OtherFeatureCheckComparesWithAPredecessorReachingBeyondTheParcel()
+        {
+            // 图斑1（TO_STATEID 7）由动作7替换的原图斑（FROM_STATEID 7）一半在图斑1中、一半伸出其外：“对比前后”打开对比窗口
+            StartContext c = NewSample();
+            Assert.Null(Bridador.Start.SurveyAlterJobs.Start(c));
+            AlterActTests.SetAtt("地类图斑", 1, new Dictionary<string, string> { { "TO_STATEID", "7" } });
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("地类图斑");
+            MapGIS.GeoObjects.Att.Record rcd = new MapGIS.GeoObjects.Att.Record { Fields = sfcls.Fields };
+            rcd.SetFldValByName("地类编码", "0103");
+            rcd.SetFldValByName("FROM_STATEID", 7);
+            sfcls.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500100 3300000,500300 3300000,500300 3300200,500100 3300200,500100 3300000))"), rcd, null);
+            System.Data.DataTable dt = new System.Data.DataTable();
+            dt.Columns.Add("OID", typeof(long));
+            dt.Columns.Add("地类图斑OID", typeof(long));
+            dt.Columns.Add("图斑归属");
+            dt.Rows.Add(1L, 1L, "");
+            Form_OtherAltCheck frm = new Form_OtherAltCheck();
+            frm.Init("临时用地", dt, new Dictionary<string, List<long>>());
+            frm.Show();
+            Application.DoEvents();
+            Bridador.BaseDC.UCCheckResultView view = AlterActTests.AllControls(frm).OfType<Bridador.BaseDC.UCCheckResultView>().Single();
+            view.MainDataCheckResView.FocusedRowHandle = 0;
+            Assert.Equal(new List<string> { "地类图斑变更：" }, Answer(() => view.CompareItem.PerformClick()));
+            frm.Close();
+        }
+
+        [Fact]
         public void ChangeViewAttributeTablesAreBuiltWhenTwoLayersShareAName()
         {
             // 地图中地类图斑再加一个同名图层：变更视图的属性表各名称一页（取第一个同名图层），不因重名而建不成
