@@ -311,8 +311,10 @@ namespace Bridador.SurveyAlter
                     }
                 }
             }
-            // Returns either an opened database or null. The caller is responsible for closing and
-            // disposing it.
+            // Returns either an opened database or null. The server is only needed to open it and
+            // is released here; the caller is responsible for closing and disposing the database.
+            gdbSvr.DisConnect();
+            gdbSvr.Dispose();
             return gdbPtr;
         }
     }
