@@ -34,8 +34,8 @@ namespace Bridador.SurveyAlter
         /// <returns></returns>
         public bool GetExcelByDataSet(DataSet ds, string filePath = "")
         {
-            // A null DataSet returns true with no workbook created. A blank filePath also returns
-            // true, because Save writes nothing.
+            // A null DataSet returns true with no workbook created. A blank filePath returns false,
+            // because Save writes nothing.
             bool isSuccess = true;
             if (ds != null)
             {
@@ -45,7 +45,7 @@ namespace Bridador.SurveyAlter
                     CreateExcelRef(ds, filePath);
                     WriteData(ds);
                     Save(filePath);
-                    isSuccess = true;
+                    isSuccess = !string.IsNullOrWhiteSpace(filePath);
                 }
                 catch (Exception)
                 {

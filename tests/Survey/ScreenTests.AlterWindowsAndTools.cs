@@ -423,6 +423,16 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void CheckResultExportWithoutAPathReportsFailure()
+        {
+            // 检查结果导出Excel不给文件路径（缺省的空路径）：没有文件写出，不报成功
+            System.Data.DataSet ds = new System.Data.DataSet();
+            ds.Tables.Add("检查结果").Columns.Add("检查结果");
+            ds.Tables[0].Rows.Add("该变更范围图斑未变更!");
+            Assert.False(new ExcelHelper().GetExcelByDataSet(ds));
+        }
+
+        [Fact]
         public void SubjectLayerWindowTurnsOnTheChosenSubjectLayer()
         {
             // 启动程序的地图如宿主载入了权属专题：权属专题组中有区图层宗地
