@@ -442,14 +442,15 @@ namespace Bridador.SurveyAlter
                         //针对显示条件进行设置
                         if (mpLayer is VectorLayer)
                         {
-                            // The default condition is "From_stateid=0"; passing an empty or
-                            // whitespace condition sets no filter and draws every feature.
+                            // The default condition is "From_stateid=0", narrowed to the
+                            // selected ids; passing an empty or whitespace condition sets no
+                            // filter and draws every feature.
                             if (!string.IsNullOrWhiteSpace(strEspView))
                             {
                                 VectorLayer vtLayer = (VectorLayer)mpLayer;
                                 QueryDef queryDef = new QueryDef()
                                 {
-                                    Filter = strEspView
+                                    Filter = string.Format("({0}) AND OID IN ({1})", strEspView, string.Join(",", lstOid))
                                 };
 
                                 vtLayer.SetDispCondition(queryDef);

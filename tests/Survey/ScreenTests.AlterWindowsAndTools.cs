@@ -462,6 +462,23 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void OtherFeatureCheckWindowMapShowsOnlyTheListedFeatures()
+        {
+            // 临时用地有两块现状图元，检查结果只列出临时用地1：窗口地图中的临时用地图层只显示临时用地1
+            StartContext c = NewSample();
+            Assert.Null(Bridador.Start.SurveyAlterJobs.Start(c));
+            MapGIS.GeoDataBase.SFeatureCls sfcls = Bridador.BaseGisOper.BaseGlobalOper.bridadorMapCurGetSfcls("临时用地");
+            MapGIS.GeoObjects.Att.Record rcd = new MapGIS.GeoObjects.Att.Record { Fields = sfcls.Fields };
+            rcd.SetFldValByName("FROM_STATEID", 0);
+            sfcls.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POLYGON((500050 3300050,500150 3300050,500150 3300150,500050 3300150,500050 3300050))"), rcd, null);
+            Form_OtherAltCheck frm = new Form_OtherAltCheck();
+            frm.Init("临时用地", new System.Data.DataTable(), new Dictionary<string, List<long>> { { "临时用地", new List<long> { 1 } } });
+            Dictionary<string, MapGIS.GeoMap.MapLayer> dicLyr = Member<Dictionary<string, MapGIS.GeoMap.MapLayer>>(Member<UCMapContrl>(frm, "m_UCMapControl"), "m_dicMpLyr");
+            string strFilter = ((MapGIS.GeoMap.VectorLayer)dicLyr["临时用地"]).GetDispCondition().Filter;
+            Assert.Equal(new List<long> { 1 }, Bridador.BaseGisOper.BaseClsOper.bridadorGetOidsByExp(sfcls, strFilter));
+        }
+
+        [Fact]
         public void OtherFeatureCheckWindowFiltersAndHandsTheFeatureToTheDelete()
         {
             // 其他要素检查的结果：临时用地1盖着图斑3（未归属）与图斑4（已归属）
