@@ -90,16 +90,28 @@ namespace Bridador.Tests.Survey
             }
         }
 
+        /// <summary>
+        /// 如控制面积平差：行政区的调查面积为控制面积，比较图层为地类图斑，bWithQsq时其后还有土地权属区
+        /// </summary>
+        private static DotNetBalanceClass NewBalance(bool bWithQsq)
+        {
+            DotNetBalanceClass balance = new DotNetBalanceClass();
+            balance.InitBaseLayer();
+            balance.BaseLayerAreafield = "调查面积";
+            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "地类图斑", AreaField = "图斑面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            if (bWithQsq)
+            {
+                balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "土地权属区", AreaField = "调查面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            }
+            return balance;
+        }
+
         [Fact]
         public void EachComparedLayerIsBalancedOnItsOwnParcels()
         {
             // 清波街道的控制面积多3；地类图斑与土地权属区（两块各80000，其OID与图斑1、2相同）都在其中平差
             NewSample(EditedSample((s, l) => l.Replace("|清波街道|00|160000|", "|清波街道|00|160003|").Replace("|01||0|", "|01|80000|0|")));
-            DotNetBalanceClass balance = new DotNetBalanceClass();
-            balance.InitBaseLayer();
-            balance.BaseLayerAreafield = "调查面积";
-            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "地类图斑", AreaField = "图斑面积", RegionField = "座落单位代码", BlncUnit = "P" });
-            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "土地权属区", AreaField = "调查面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            DotNetBalanceClass balance = NewBalance(true);
             Assert.True(balance.meth());
             Assert.Equal("图斑面积=40001 | 图斑面积=40001 | 图斑面积=80001 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
             Assert.Equal("调查面积=80002 | 调查面积=80001", Flds("土地权属区", "调查面积"));
@@ -110,10 +122,8 @@ namespace Bridador.Tests.Survey
         {
             // 清波街道的控制面积只有30000，图斑按读入次序平差（不按面积排）：前两块减到0后，余下的由第三块减去
             NewSample(EditedSample((s, l) => l.Replace("|清波街道|00|160000|", "|清波街道|00|30000|")));
-            DotNetBalanceClass balance = new DotNetBalanceClass { bOrderByArea = false };
-            balance.InitBaseLayer();
-            balance.BaseLayerAreafield = "调查面积";
-            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "地类图斑", AreaField = "图斑面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            DotNetBalanceClass balance = NewBalance(false);
+            balance.bOrderByArea = false;
             Assert.True(System.Threading.Tasks.Task.Run(() => balance.meth()).Wait(60000));
             Assert.Equal("图斑面积=0 | 图斑面积=0 | 图斑面积=30000 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
         }
@@ -123,12 +133,8 @@ namespace Bridador.Tests.Survey
         {
             // 土地权属区在清波街道的两块各70000，其OID与地类图斑1、2相同：差值取最后一个图层自己的图斑
             NewSample(EditedSample((s, l) => l.Replace("|01||0|", "|01|70000|0|")));
-            DotNetBalanceClass balance = new DotNetBalanceClass();
-            balance.InitBaseLayer();
-            balance.BaseLayerAreafield = "调查面积";
+            DotNetBalanceClass balance = NewBalance(true);
             balance.BaseLayerRegionName = "行政区名称";
-            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "地类图斑", AreaField = "图斑面积", RegionField = "座落单位代码", BlncUnit = "P" });
-            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "土地权属区", AreaField = "调查面积", RegionField = "座落单位代码", BlncUnit = "P" });
             Assert.True(balance.meth_Dltb());
             DotNetBalanceClass.SingleRegionInfo info = Member<System.Collections.Generic.Dictionary<string, DotNetBalanceClass.SingleRegionInfo>>(balance, "m_dicRegion_info")["330102001"];
             Assert.Equal("2 140000 20000", info.recordList.Count + " " + info.dSumTBMJ + " " + info.dAreaDiff);
@@ -139,11 +145,7 @@ namespace Bridador.Tests.Survey
         {
             // 土地权属区在清波街道的两块各70000，其OID与地类图斑1、2相同：写入时只改土地权属区，地类图斑不动
             NewSample(EditedSample((s, l) => l.Replace("|01||0|", "|01|70000|0|")));
-            DotNetBalanceClass balance = new DotNetBalanceClass();
-            balance.InitBaseLayer();
-            balance.BaseLayerAreafield = "调查面积";
-            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "地类图斑", AreaField = "图斑面积", RegionField = "座落单位代码", BlncUnit = "P" });
-            balance.DicCompLayer.Add(new DotNetBalanceClass.CompLyaerConfig { LayerName = "土地权属区", AreaField = "调查面积", RegionField = "座落单位代码", BlncUnit = "P" });
+            DotNetBalanceClass balance = NewBalance(true);
             Assert.True(balance.meth_Dltb());
             System.Collections.Generic.Dictionary<string, DotNetBalanceClass.SingleRegionInfo> dic = Member<System.Collections.Generic.Dictionary<string, DotNetBalanceClass.SingleRegionInfo>>(balance, "m_dicRegion_info");
             Assert.Equal(new[] { "：写入完毕！" }, Answer(() => balance.WriteToSFCls_Dltb(dic.Where(kv => kv.Key == "330102001").ToDictionary(kv => kv.Key, kv => kv.Value))));
