@@ -144,7 +144,7 @@ namespace Bridador.Tests.Survey
         /// <summary>
         /// 在数据中心库（Config/DataCenter.sqlite）执行SQL
         /// </summary>
-        private static void DcExec(params string[] arrSql)
+        internal static void DcExec(params string[] arrSql)
         {
             using (System.Data.SQLite.SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
             {

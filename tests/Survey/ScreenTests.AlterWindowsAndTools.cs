@@ -178,10 +178,7 @@ namespace Bridador.Tests.Survey
             // 图斑的扣除地类系数1.5不在[0,1)内
             NewSample();
             const string strTkxs = "DELETE FROM DC_TKXS WHERE 行政区代码='330102' AND 坡度级别='2' AND 耕地类型='TT'";
-            using (System.Data.SQLite.SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
-            {
-                new System.Data.SQLite.SQLiteCommand(strTkxs + "; INSERT INTO DC_TKXS VALUES ('330102', '2', 'TT', 0.08)", conn).ExecuteNonQuery();
-            }
+            AlterActTests.DcExec(strTkxs, "INSERT INTO DC_TKXS VALUES ('330102', '2', 'TT', 0.08)");
             string strXml = Path.Combine(Path.GetTempPath(), "bridador_att_" + Guid.NewGuid().ToString("N") + ".xml");
             File.WriteAllText(strXml, "<AttAlterController><Layer name=\"地类图斑\" key=\"地类编码\" type=\"\"><CodeItem values=\"0103\">"
                 + "<FldName name=\"扣除地类系数\" editable=\"true\" relateFld=\"耕地坡度级别|耕地类型\"><where name=\"耕地坡度级别&gt;1\" /></FldName>"
@@ -195,10 +192,7 @@ namespace Bridador.Tests.Survey
             finally
             {
                 File.Delete(strXml);
-                using (System.Data.SQLite.SQLiteConnection conn = Bridador.BaseDC.DC.DcDataBase.Open())
-                {
-                    new System.Data.SQLite.SQLiteCommand(strTkxs, conn).ExecuteNonQuery();
-                }
+                AlterActTests.DcExec(strTkxs);
             }
         }
 
