@@ -63,7 +63,8 @@ namespace MapGIS.GeoDataBase
             Directory.CreateDirectory(Path.GetDirectoryName(strFull));
             lock (s_dicConn)
             {
-                if (!s_dicConn.TryGetValue(strFull, out m_shared))
+                // 文件已删去而旧连接还由开着的类占着时，新开一个（建新文件），旧连接留给那些类
+                if (!s_dicConn.TryGetValue(strFull, out m_shared) || !File.Exists(strFull))
                 {
                     SQLiteConnection conn = new SQLiteConnection("Data Source=" + strFull + ";Default Timeout=30");
                     conn.Open();
@@ -101,7 +102,11 @@ namespace MapGIS.GeoDataBase
                         m_shared.Trans.Commit();
                     }
                     m_shared.Conn.Dispose();
-                    s_dicConn.Remove(FilePath);
+                    SharedConn shared;
+                    if (s_dicConn.TryGetValue(FilePath, out shared) && shared == m_shared)
+                    {
+                        s_dicConn.Remove(FilePath);
+                    }
                 }
             }
             m_shared = null;
