@@ -811,15 +811,13 @@ namespace Bridador.SurveyAlter
             // ends.
             dDis1 = MapGIS.GeoMap.EditUtility.GisMath.DistanceOf2Pnt(oriPnt.X, oriPnt.Y, pDots.GetItem(0).X, pDots.GetItem(0).Y);
             dDis2 = MapGIS.GeoMap.EditUtility.GisMath.DistanceOf2Pnt(oriPnt.X, oriPnt.Y, pDots.GetItem(pDots.Count - 1).X, pDots.GetItem(pDots.Count - 1).Y);
-            // This returns true only when the point lies farther than dEsp from both ends of the
-            // line. Being near either end gives false.
             if (dDis1 < dEsp || dDis2 < dEsp)
             {
-                return false;
+                return true;
             }
             else
             {
-                return true;
+                return false;
             }
         }
 

@@ -158,5 +158,21 @@ namespace Bridador.Tests.Survey
             Bridador.BaseGisOper.BaseClsOper.bridadorFreeTempCls(sfcls, db);
             Assert.Equal(new[] { 10.0, 20.0 }, new[] { Convert.ToDouble(rcdNew.GetFldValByName("线长度")), Convert.ToDouble(rcdNew.GetFldValByName("线状地物面积")) });
         }
+
+        [Fact]
+        public void PointAtAnEndOfALineIsAnEndAndAPointInItsMiddleIsNot()
+        {
+            // 线(0 0, 10 0)：点(10 0)是它的端点，点(5 0)在线中间不是
+            MapGIS.GeoDataBase.DataBase dbLin = null, dbPnt = null;
+            MapGIS.GeoDataBase.SFeatureCls sfclsLin = Bridador.BaseGisOper.BaseClsOper.bridadorOpenTempSFCls(MapGIS.GeoObjects.GeomType.Lin, new MapGIS.GeoObjects.Att.Fields(), ref dbLin);
+            MapGIS.GeoDataBase.SFeatureCls sfclsPnt = Bridador.BaseGisOper.BaseClsOper.bridadorOpenTempSFCls(MapGIS.GeoObjects.GeomType.Pnt, new MapGIS.GeoObjects.Att.Fields(), ref dbPnt);
+            long lLinOid = sfclsLin.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("LINESTRING (0 0, 10 0)"), new MapGIS.GeoObjects.Att.Record { Fields = sfclsLin.Fields }, null);
+            long lEndOid = sfclsPnt.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POINT (10 0)"), new MapGIS.GeoObjects.Att.Record { Fields = sfclsPnt.Fields }, null);
+            long lMidOid = sfclsPnt.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POINT (5 0)"), new MapGIS.GeoObjects.Att.Record { Fields = sfclsPnt.Fields }, null);
+            bool[] aryIsPort = { Bridador.SurveyAlter.AlterCommonOper.PntIsPortOfLine(sfclsLin, lLinOid, sfclsPnt, lEndOid, 0.001), Bridador.SurveyAlter.AlterCommonOper.PntIsPortOfLine(sfclsLin, lLinOid, sfclsPnt, lMidOid, 0.001) };
+            Bridador.BaseGisOper.BaseClsOper.bridadorFreeTempCls(sfclsLin, dbLin);
+            Bridador.BaseGisOper.BaseClsOper.bridadorFreeTempCls(sfclsPnt, dbPnt);
+            Assert.Equal(new[] { true, false }, aryIsPort);
+        }
     }
 }
