@@ -834,7 +834,7 @@ namespace Bridador.SurveyAlter
             long onLineOid = 0;//距离点最近的线对象OID
 
             // This large value stands for "nothing found yet". It stays in place unless some line
-            // gives a positive distance.
+            // gives a distance, 0 for a point lying on the line included.
             double minDisOnShp = 99999999;
             double minDisOnDot = 99999999;
             if (newJzd == null)
@@ -874,12 +874,12 @@ namespace Bridador.SurveyAlter
                     // dLength1 and ldot1 track the best point found on the line's shape. dLength2
                     // and ldot2 track the best point in onDot. Ties on dLength2 take the later
                     // line.
-                    if (dLength1 > 0 && minDisOnShp > dLength1)
+                    if (dLength1 >= 0 && minDisOnShp > dLength1)
                     {
                         minDisOnShp = dLength1;
                         onShpDot = ldot1.Clone();
                     }
-                    if (dLength2 > 0 && minDisOnDot >= dLength2)
+                    if (dLength2 >= 0 && minDisOnDot >= dLength2)
                     {
                         minDisOnDot = dLength2;
                         onDot = ldot2.Clone();
@@ -908,12 +908,12 @@ namespace Bridador.SurveyAlter
                         continue;
                     }
                     onLineOid = oidLine;
-                    if (dLength1 > 0 && minDisOnShp > dLength1)
+                    if (dLength1 >= 0 && minDisOnShp > dLength1)
                     {
                         minDisOnShp = dLength1;
                         onShpDot = ldot1.Clone();
                     }
-                    if (dLength2 > 0 && minDisOnDot >= dLength2)
+                    if (dLength2 >= 0 && minDisOnDot >= dLength2)
                     {
                         minDisOnDot = dLength2;
                         onDot = ldot2.Clone();
