@@ -1701,6 +1701,7 @@ namespace Bridador.BaseStat
             catch (Exception err)
             {
                 err.ToString();
+                return false;
             }
 
             return true;
@@ -2890,7 +2891,10 @@ namespace Bridador.BaseStat
                 }
                 else
                 {
-                    BalanceEveryRowToDt(strDesTbl, dtSour, dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowToDt(strDesTbl, dtSour, dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
 
                 if (dtDes.GetChanges() != null)
@@ -3104,7 +3108,10 @@ namespace Bridador.BaseStat
                 }
                 else
                 {
-                    BalanceEveryRowToDt(strDesTbl, dtSour, dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowToDt(strDesTbl, dtSour, dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
 
                 if (dtDes.GetChanges() != null)
