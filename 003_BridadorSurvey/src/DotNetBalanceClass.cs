@@ -954,10 +954,11 @@ namespace Bridador.Survey
                 else
                 {
                     // The region's key, either a code or code_oid, is paired with the parcel total
-                    // that will be written to the base layer.
+                    // that will be written to the base layer. The total is in the compared layer's
+                    // unit and is converted back into the base layer's unit.
                     if (!dicChange_Xzq.ContainsKey(item.Key))
                     {
-                        dicChange_Xzq.Add(item.Key, item.Value.dSumTBMJ);
+                        dicChange_Xzq.Add(item.Key, KeepPoint(ConvertAreaUnit(item.Value.dSumTBMJ, m_clyDltb.BlncUnit, BaseLayerUnit), BaseLayerDigit));
                     }
                     item.Value.dicChange_Xzq = dicChange_Xzq;
                 }

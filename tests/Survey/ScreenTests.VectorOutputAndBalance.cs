@@ -152,5 +152,18 @@ namespace Bridador.Tests.Survey
             Assert.Equal("调查面积=80000 | 调查面积=80000", Flds("土地权属区", "调查面积"));
             Assert.Equal("图斑面积=40000 | 图斑面积=40000 | 图斑面积=80000 | 图斑面积=160000", Flds("地类图斑", "图斑面积"));
         }
+
+        [Fact]
+        public void ParcelTotalIsWrittenToTheBaseLayerInItsOwnUnit()
+        {
+            // 行政区的调查面积以公顷计（清波街道16公顷），地类图斑以平方米计：按图斑调平行政区时写回换成公顷的图斑面积之和
+            NewSample(EditedSample((s, l) => l.Replace("|清波街道|00|160000|", "|清波街道|00|16|")));
+            DotNetBalanceClass balance = NewBalance(false);
+            balance.BaseLayerUnit = "G";
+            Assert.True(balance.meth_Dltb());
+            System.Collections.Generic.Dictionary<string, DotNetBalanceClass.SingleRegionInfo> dic = Member<System.Collections.Generic.Dictionary<string, DotNetBalanceClass.SingleRegionInfo>>(balance, "m_dicRegion_info");
+            Assert.Equal(new[] { "：写入完毕！" }, Answer(() => balance.WriteToSFCls_Dltb(dic.Where(kv => kv.Key == "330102001").ToDictionary(kv => kv.Key, kv => kv.Value), 1)));
+            Assert.Equal("调查面积=16 | 调查面积=160000", Flds("行政区", "调查面积"));
+        }
     }
 }
