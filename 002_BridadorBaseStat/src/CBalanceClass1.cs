@@ -1920,6 +1920,7 @@ namespace Bridador.BaseStat
                 catch (Exception err)
                 {
                     err.ToString();
+                    return false;
         }
 
         return true;
@@ -2146,6 +2147,7 @@ namespace Bridador.BaseStat
             catch (Exception err)
             {
                 err.ToString();
+                return false;
 
             }
             BaseServerDebug.yDebugStrTime("平差每行数据结束");
@@ -2351,6 +2353,7 @@ namespace Bridador.BaseStat
             catch (Exception err)
             {
                 err.ToString();
+                return false;
             }
 
             return true;
@@ -2510,11 +2513,17 @@ namespace Bridador.BaseStat
 
                 if (aeUnit == AreaUnit.AREA_UNITM2)
                 {
-                    BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes1, listLowestDLFld, ipoint   );            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes1, listLowestDLFld, ipoint   ))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
-                    BalanceEveryRowComm(strDesTbl, dtSour, dtDes1, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowComm(strDesTbl, dtSour, dtDes1, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
 
                 // Changes are written back through a command builder on the original select. This
@@ -2638,7 +2647,10 @@ namespace Bridador.BaseStat
                 {
                     return false;
                 }
-                    BalanceEveryRowComm(strDesTbl, dtSour, dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowComm(strDesTbl, dtSour, dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
 
                 if (dtDes.GetChanges() != null)
                 {
@@ -2887,7 +2899,10 @@ namespace Bridador.BaseStat
 
                 if (aeUnit == AreaUnit.AREA_UNITM2)
                 {
-                    BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
@@ -3104,7 +3119,10 @@ namespace Bridador.BaseStat
 
                 if (aeUnit == AreaUnit.AREA_UNITM2)
                 {
-                    BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
@@ -3409,11 +3427,17 @@ namespace Bridador.BaseStat
 
                 if (aeUnit == AreaUnit.AREA_UNITM2)
                 {
-                    BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
-                    BalanceEveryRow(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRow(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
 
                 // The target is rewritten in full: every row is deleted, then the whole adjusted
@@ -3709,11 +3733,17 @@ namespace Bridador.BaseStat
 
                 if (aeUnit == AreaUnit.AREA_UNITM2)
                 {
-                    BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
-                    BalanceEveryRow(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRow(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
 
                 strSql = string.Format("delete from {0}", strDesTbl);
@@ -3867,11 +3897,17 @@ namespace Bridador.BaseStat
 
                 if (aeUnit == AreaUnit.AREA_UNITM2)
                 {
-                    BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowPM(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
-                    BalanceEveryRow(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint);            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRow(strDesTbl, dtSour, ref dtDes, listLowestDLFld, ipoint))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
 
                 // Logs the first three column names, so the target table must have at least three
@@ -4061,13 +4097,19 @@ namespace Bridador.BaseStat
 
                 if (aeUnit == AreaUnit.AREA_UNITM2)
                 {
-                    BalanceEveryRowPM(strDesTblName, dtTemp, ref dt, listLowestDLFld,ipoint   );            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRowPM(strDesTblName, dtTemp, ref dt, listLowestDLFld,ipoint   ))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
                     // The row balancer gets the already-adjusted dt, so class columns are balanced
                     // against the new row totals.
-                    BalanceEveryRow1(strDesTblName, dtTemp, ref dt, listLowestDLFld, ipoint );            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    if (!BalanceEveryRow1(strDesTblName, dtTemp, ref dt, listLowestDLFld, ipoint ))            //部调平局部修改 调整调平到乡镇级数据表的各地类上
+                    {
+                        return false;
+                    }
                 }
 
                 strSql = string.Format("delete from {0}", strDesTblName);
