@@ -81,6 +81,7 @@ namespace Bridador.BaseStat
                     if (m_statpara.LPointLenPM > 0 && m_statpara.LPointLenPM < 4) {
                         strTblName = m_statpara.StrblPrefix + strSourTbl;
                         strDesTblName = m_statpara.StrblPrefix + strDesTbl + "_PM" + m_statpara.LPointLenPM;
+                        BalanceBaseStatTblEx(strTblName, strDesTblName, AreaUnit.AREA_UNITM2, (int)m_statpara.LPointLenPM, m_listXzCode[i]);//调平土地利用表
                     }
                     if (m_statpara.LPointLenGQ > 0 && m_statpara.LPointLenGQ < 4) {
                         strTblName = m_statpara.StrblPrefix + strSourTbl;
