@@ -85,16 +85,13 @@ namespace Bridador.BaseStat
                     }
                     if (m_statpara.LPointLenGQ > 0 && m_statpara.LPointLenGQ < 4) {
                         strTblName = m_statpara.StrblPrefix + strSourTbl;
-                        // The hectare and mu branches build both the table suffix and the rounding
-                        // precision from LPointLenPM, not from the unit's own precision setting,
-                        // so those tables are named and rounded by the square-metre digit count.
-                        strDesTblName = m_statpara.StrblPrefix + strDesTbl + "_GQ" +  m_statpara.LPointLenPM;
-                        BalanceBaseStatTblEx(strTblName, strDesTblName, AreaUnit.AREA_UNITGQ, (int)m_statpara.LPointLenPM, m_listXzCode[i]);//调平土地利用表
+                        strDesTblName = m_statpara.StrblPrefix + strDesTbl + "_GQ" +  m_statpara.LPointLenGQ;
+                        BalanceBaseStatTblEx(strTblName, strDesTblName, AreaUnit.AREA_UNITGQ, (int)m_statpara.LPointLenGQ, m_listXzCode[i]);//调平土地利用表
                     }
                     if (m_statpara.LPointLenMU > 0 && m_statpara.LPointLenMU < 4) {
                         strTblName = m_statpara.StrblPrefix + strSourTbl;
-                        strDesTblName = m_statpara.StrblPrefix + strDesTbl + "_MU" +  m_statpara.LPointLenPM;
-                        BalanceBaseStatTblEx(strTblName, strDesTblName, AreaUnit.AREA_UNITMU, (int)m_statpara.LPointLenPM, m_listXzCode[i]);//调平土地利用表
+                        strDesTblName = m_statpara.StrblPrefix + strDesTbl + "_MU" +  m_statpara.LPointLenMU;
+                        BalanceBaseStatTblEx(strTblName, strDesTblName, AreaUnit.AREA_UNITMU, (int)m_statpara.LPointLenMU, m_listXzCode[i]);//调平土地利用表
                     }
                 }
             } 
