@@ -144,14 +144,12 @@ namespace Bridador.BaseStat
                     }
                     if (m_statpara.LPointLenGQ > 0 && m_statpara.LPointLenGQ < 4) {
                         strTblName = m_statpara.StrblPrefix + strSourTbl;
-                        // The table suffix uses LPointLenPM while the rounding uses LPointLenGQ,
-                        // so the two differ when the precisions are configured differently.
-                        strDesTblName = m_statpara.StrblPrefix + strDesTbl + "_GQ" + m_statpara.LPointLenPM;
+                        strDesTblName = m_statpara.StrblPrefix + strDesTbl + "_GQ" + m_statpara.LPointLenGQ;
                         BalanceStatDataJbnt(strDesTblName, strTblName, AreaUnit.AREA_UNITGQ, (int)m_statpara.LPointLenGQ, m_listXzCode[i]);//调平土地利用表
                     }
                     if (m_statpara.LPointLenMU > 0 && m_statpara.LPointLenMU < 4) {
                         strTblName = m_statpara.StrblPrefix + strSourTbl;
-                        strDesTblName = m_statpara.StrblPrefix + strDesTbl + "_MU" +  m_statpara.LPointLenPM;
+                        strDesTblName = m_statpara.StrblPrefix + strDesTbl + "_MU" +  m_statpara.LPointLenMU;
                         BalanceStatDataJbnt(strDesTblName, strTblName, AreaUnit.AREA_UNITMU, (int)m_statpara.LPointLenMU, m_listXzCode[i]);//调平土地利用表
                     }
                 }
