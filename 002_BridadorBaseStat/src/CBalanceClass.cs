@@ -97,11 +97,9 @@ namespace Bridador.BaseStat
             } 
             catch (Exception ex)
             {
-                // Any exception ends the loop for the remaining districts, and the method still
-                // reports true.
                 ex.ToString();
+                return false;
             }
-            // Returns true whenever both names are non-empty, whatever happened inside the loop.
             return true;
         }
         /// <summary>
