@@ -155,8 +155,8 @@ namespace Bridador.BaseStat
             catch (Exception ex)
             {
                 ex.ToString();
+                return false;
             }
-            // Returns true even if an exception stopped the balancing part way.
             return true;
         }
 
