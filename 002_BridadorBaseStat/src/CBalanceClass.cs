@@ -280,15 +280,13 @@ namespace Bridador.BaseStat
                     ProcessPEWY(strGqTbl, listCode, AreaUnit.AREA_UNITGQ);
                 }
                 if (statpara.LPointLenMU > 0 && statpara.LPointLenMU < 4) {
-                    // The mu and square-metre table suffixes use LPointLenGQ, not the precision of
-                    // their own unit.
-                    strMuTbl = m_statpara.StrblPrefix + strDesTbl + "_ZM" + m_statpara.LPointLenGQ;
+                    strMuTbl = m_statpara.StrblPrefix + strDesTbl + "_ZM" + m_statpara.LPointLenMU;
                     ProcessPEWY(strMuTbl, listCode, AreaUnit.AREA_UNITMU);
                 }
                 if (statpara.LPointLenPM > 0 && statpara.LPointLenPM < 4) {
                     // The square-metre table gets no unit conversion in ProcessPEWY because
                     // neither conversion branch there matches AREA_UNITM2.
-                    strPmTblName = m_statpara.StrblPrefix + strDesTbl + "_ZP" + m_statpara.LPointLenGQ;
+                    strPmTblName = m_statpara.StrblPrefix + strDesTbl + "_ZP" + m_statpara.LPointLenPM;
                     ProcessPEWY(strPmTblName, listCode, AreaUnit.AREA_UNITM2);
                 }
             }
