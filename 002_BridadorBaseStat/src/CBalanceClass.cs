@@ -233,6 +233,7 @@ namespace Bridador.BaseStat
             catch (Exception ex)
             {
                 ex.ToString();
+                return false;
             }
             return true;
         }
