@@ -1403,10 +1403,8 @@ namespace Bridador.BaseStat
                                     }
                                     //修改该图斑值
                                     CommApi.xcKeepPoint(ref dblArea, (short)shPoint);
-                                    // DtDes is not updated after the write, so the next sweep
-                                    // reads the old value again and re-writes the same step rather
-                                    // than accumulating.
                                     UpdaeDataRow(strDesTbl, DtDes.Rows[i], strCode, dblArea.ToString());
+                                    DtDes.Rows[i][strCode] = dblArea;
                                     dblAreaTemp -= dblMinAreaAdd;//差值改变
                                     //直到差值绝对值小于零界线，此时跳出图斑值修改
                                     if (Math.Abs(dblAreaTemp) < dblFldArea1) {
@@ -1462,8 +1460,6 @@ namespace Bridador.BaseStat
                         dblArea = Convert.ToDouble(DtDes.Rows[i][strCode]);
                         if (dblArea > 0)
                         {
-                            // Here DtDes still holds the pre-balancing leaf values, so the roll-up
-                            // uses those.
                             strCode = strCode.Substring(0, strCode.Length - 1);//地类代码变成10
                             while (strCode.Length >= 4)
                             {
