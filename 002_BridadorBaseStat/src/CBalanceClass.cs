@@ -1466,6 +1466,7 @@ namespace Bridador.BaseStat
                                 dblUpperArea = Convert.ToDouble(DtDes.Rows[i][strCode]);//获取地类为 10 时的图斑值
                                 dblUpperArea += dblArea;//加上变化了的地类的值
                                 UpdaeDataRow(strDesTbl, DtDes.Rows[i], strCode, dblUpperArea.ToString());//将 10 处图斑值更新
+                                DtDes.Rows[i][strCode] = dblUpperArea;
 
                                 strCode = strCode.Substring(0, strCode.Length - 1);
                             }
