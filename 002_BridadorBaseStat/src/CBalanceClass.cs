@@ -878,9 +878,8 @@ namespace Bridador.BaseStat
                 SQLiteDataAdapter adapterDes = new SQLiteDataAdapter(strSql, m_statpara.DbConnectionDes as SQLiteConnection);
                 adapterDes.Fill(dtDes);
 
-                // Square-metre rows go through BalanceEveryRowPM, which updates the database but
-                // not the DataTable copy; the other units use BalanceEveryRow, which keeps both in
-                // step.
+                // Square-metre rows go through BalanceEveryRowPM, the other units through
+                // BalanceEveryRow.
                 if (aeUnit == AreaUnit.AREA_UNITM2) {
                     BalanceEveryRowPM(strDesTbl, dtSour, dtDes, listLowestDLFld, ipoint);//逐行调平  
                 }
@@ -1356,8 +1355,7 @@ namespace Bridador.BaseStat
                         else if (dblAreaTemp > 0)//2.差值面积大于0
                         {
                             // Unlike the other row balancers this loop has no iteration cap; it
-                            // stops once a pass steps no class. The in-memory row is not updated
-                            // after each step, so every step recomputes from the original value.
+                            // stops once a pass steps no class.
                             while (dblAreaTemp > dblFldArea1) //写入的面积小于差值绝对值 并且 差值大于零界线
                             {
                                 bool bChanged = false;
@@ -1370,6 +1368,7 @@ namespace Bridador.BaseStat
                                         dblArea += dblMinAreaAdd;//获取该图斑值
                                         DataRow dr = DtDes.Rows[i];
                                         UpdaeDataRow(strDesTbl, dr, strCode, dblArea.ToString());
+                                        dr[strCode] = dblArea;
                                         dblAreaTemp -= dblMinAreaAdd;
                                     }
                                     if (Math.Abs(dblAreaTemp) < dblFldArea1) {
@@ -1437,6 +1436,7 @@ namespace Bridador.BaseStat
                                     }
                                     CommApi.xcKeepPoint(ref dblArea, (short)shPoint);
                                     UpdaeDataRow(strDesTbl, DtDes.Rows[i], strCode, dblArea.ToString());
+                                    DtDes.Rows[i][strCode] = dblArea;
                                     dblAreaTemp -= dblMinAreaAdd;
                                     if (Math.Abs(dblAreaTemp) < dblFldArea1) {
                                         break;
