@@ -1575,6 +1575,7 @@ namespace Bridador.BaseStat
                                         CommApi.xcKeepPoint(ref dblArea, (short)shPoint);
                                         DataRow dr = DtDes.Rows[i];
                                         UpdaeDataRow(strDesTbl, dr, strCode, dblArea.ToString());
+                                        dr[strCode] = dblArea;
 
                                         dblAreaTemp -= dblMinAreaAdd;
                                     }
@@ -1776,6 +1777,7 @@ namespace Bridador.BaseStat
                                         // and the total from index 6, matching the column layout
                                         // of the farmland table this variant is used for.
                                         UpdaeDataRow2(strDesTbl, dr, strCode, dblArea.ToString());
+                                        dr[strCode] = dblArea;
                                         dblAreaTemp -= dblMinAreaAdd;
                                     }
                                     if (Math.Abs(dblAreaTemp) < dblFldArea1) {
