@@ -227,6 +227,9 @@ namespace Bridador.Survey
                 if (!BatUpdateAtt(sfclsArb, dic))
                 {
                     DebugTool.yDebugStrTime("批量更新数据失败!");
+                    sfclsArb.Dispose();
+                    DataBase.FreeTempDB(dbTemp);
+                    return;
                 }
                 DebugTool.yDebugStrTime("完成批量更新数据...");
             }
