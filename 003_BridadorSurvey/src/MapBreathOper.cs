@@ -236,9 +236,9 @@ namespace Bridador.Survey
 			// Row and column are padded to three digits, so 1:50000 J50 row 2 column 3 gives
 			// "J50E002003".
 			string strRet = string.Format("{0}{1}{2}{3,3:D3}{4,3:D3}", chRow, nColumn, strScale, nX, nY);
-			// Only the first letter of strScale is used. Scales L and K have row counts above 999,
+			// Only the first letter of strScale is used. Scales J and K have row counts above 999,
 			// so their row and column are padded to four digits.
-			if (strScale.Equals("L") || strScale.Equals("K"))
+			if (strScale.Equals("J") || strScale.Equals("K"))
 			{
 				strRet = string.Format("{0}{1}{2}{3:D4}{4:D4}", chRow, nColumn, strScale, nX, nY);
 			}

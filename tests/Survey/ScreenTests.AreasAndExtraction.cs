@@ -102,6 +102,14 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
+        public void ThousandScaleSheetNumberHasFourDigitRowAndColumn()
+        {
+            // 1:1000（J）每4度有1152行：东经117.5°北纬39.9°在第29行第673列，行列号各4位
+            double dStartX, dStartY;
+            Assert.Equal("J50J00290673", new MapBreathOper().CountBreadthSerialNumber(117.5, 39.9, 9, "J", out dStartX, out dStartY));
+        }
+
+        [Fact]
         public void InputDialogsHandOnTheirChoices()
         {
             // 接合图表生成的输入：范围图层行政区、存放图层接合图表（按名预选），比例尺取首字母
