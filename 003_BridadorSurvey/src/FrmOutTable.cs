@@ -561,9 +561,10 @@ Label:
             {
                 objCls.Close();
             }
-            // The temporary database is freed here, and the field still holds the old reference
-            // afterwards.
+            // The temporary database is freed here and the field cleared, so the next run opens a
+            // new one.
             DataBase.FreeTempDB(m_dataBaseTemp);
+            m_dataBaseTemp = null;
         }
 
         /// <summary>
