@@ -135,6 +135,8 @@ namespace Bridador.Survey
                 return;
             }
 
+            // A previous run's table path is cleared so a failed run does not open the old table.
+            m_strTablePathName = "";
             //线程
             ParameterizedThreadStart parStart = OverLayAnalysis;
             Thread myThread = new Thread(parStart);

@@ -138,6 +138,9 @@ namespace Bridador.Tests.Survey
                 Assert.Equal("AreaUnit,公顷, | 变更前地类编码,变更后地类编码,变更面积 | ,0103,0 | 0101,0702,4 | 0103,0103,3.68 | 0301,0301,16 | 0702,0702,8",
                     string.Join(" | ", book.Worksheet(1).RowsUsed().Skip(2).Select(r => string.Join(",", r.Cells(1, 3).Select(v => v.GetString())))));
             }
+            // 同一窗口改选行政区为变更后图层再按“确定”：没有地类字段，出表失败，不打开前一次的表格
+            Member<Control>(frm, "cmb_Layer2").Text = "行政区";
+            Assert.Equal(new[] { "：分析完成" }, Press(frm, "btnOK_Click"));
         }
 
         [Theory]
