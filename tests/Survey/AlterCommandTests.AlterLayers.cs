@@ -160,35 +160,23 @@ namespace Bridador.Tests.Survey
         }
 
         [Fact]
-        public void PointAtAnEndOfALineIsAnEndAndAPointInItsMiddleIsNot()
+        public void PointAtAnEndOfALineIsAnEndAndANewPointThereSnapsToIt()
         {
-            // 线(0 0, 10 0)：点(10 0)是它的端点，点(5 0)在线中间不是
+            // 线(0 0, 10 0)：点类为空时，新界址点(10 0)正落在端点上，捕捉点就是该端点；点(10 0)是它的端点，点(5 0)在线中间不是
             MapGIS.GeoDataBase.DataBase dbLin = null, dbPnt = null;
             MapGIS.GeoDataBase.SFeatureCls sfclsLin = Bridador.BaseGisOper.BaseClsOper.bridadorOpenTempSFCls(MapGIS.GeoObjects.GeomType.Lin, new MapGIS.GeoObjects.Att.Fields(), ref dbLin);
             MapGIS.GeoDataBase.SFeatureCls sfclsPnt = Bridador.BaseGisOper.BaseClsOper.bridadorOpenTempSFCls(MapGIS.GeoObjects.GeomType.Pnt, new MapGIS.GeoObjects.Att.Fields(), ref dbPnt);
             long lLinOid = sfclsLin.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("LINESTRING (0 0, 10 0)"), new MapGIS.GeoObjects.Att.Record { Fields = sfclsLin.Fields }, null);
+            MapGIS.GeoObjects.Geometry.Dot dotSnap = null;
+            bool bSnapToLine = Bridador.SurveyAlter.AlterCommonOper.FindPadelPnt(new MapGIS.GeoObjects.Geometry.Dot(10, 0), sfclsPnt, sfclsLin, ref dotSnap, 0.001);
             long lEndOid = sfclsPnt.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POINT (10 0)"), new MapGIS.GeoObjects.Att.Record { Fields = sfclsPnt.Fields }, null);
             long lMidOid = sfclsPnt.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("POINT (5 0)"), new MapGIS.GeoObjects.Att.Record { Fields = sfclsPnt.Fields }, null);
             bool[] aryIsPort = { Bridador.SurveyAlter.AlterCommonOper.PntIsPortOfLine(sfclsLin, lLinOid, sfclsPnt, lEndOid, 0.001), Bridador.SurveyAlter.AlterCommonOper.PntIsPortOfLine(sfclsLin, lLinOid, sfclsPnt, lMidOid, 0.001) };
             Bridador.BaseGisOper.BaseClsOper.bridadorFreeTempCls(sfclsLin, dbLin);
             Bridador.BaseGisOper.BaseClsOper.bridadorFreeTempCls(sfclsPnt, dbPnt);
-            Assert.Equal(new[] { true, false }, aryIsPort);
-        }
-
-        [Fact]
-        public void NewPointLyingAtAnEndOfALineSnapsToThatEnd()
-        {
-            // 新界址点(10 0)正落在线(0 0, 10 0)的端点上，点类为空：捕捉点就是该端点
-            MapGIS.GeoDataBase.DataBase dbLin = null, dbPnt = null;
-            MapGIS.GeoDataBase.SFeatureCls sfclsLin = Bridador.BaseGisOper.BaseClsOper.bridadorOpenTempSFCls(MapGIS.GeoObjects.GeomType.Lin, new MapGIS.GeoObjects.Att.Fields(), ref dbLin);
-            MapGIS.GeoDataBase.SFeatureCls sfclsPnt = Bridador.BaseGisOper.BaseClsOper.bridadorOpenTempSFCls(MapGIS.GeoObjects.GeomType.Pnt, new MapGIS.GeoObjects.Att.Fields(), ref dbPnt);
-            sfclsLin.Append(MapGIS.GeoObjects.Geometry.GeomUtil.FromWkt("LINESTRING (0 0, 10 0)"), new MapGIS.GeoObjects.Att.Record { Fields = sfclsLin.Fields }, null);
-            MapGIS.GeoObjects.Geometry.Dot dotSnap = null;
-            bool bSnapToLine = Bridador.SurveyAlter.AlterCommonOper.FindPadelPnt(new MapGIS.GeoObjects.Geometry.Dot(10, 0), sfclsPnt, sfclsLin, ref dotSnap, 0.001);
-            Bridador.BaseGisOper.BaseClsOper.bridadorFreeTempCls(sfclsLin, dbLin);
-            Bridador.BaseGisOper.BaseClsOper.bridadorFreeTempCls(sfclsPnt, dbPnt);
             Assert.True(bSnapToLine);
             Assert.Equal("10,0", dotSnap == null ? "null" : dotSnap.X + "," + dotSnap.Y);
+            Assert.Equal(new[] { true, false }, aryIsPort);
         }
     }
 }
